@@ -1,0 +1,10 @@
+namespace Quarovan.Geographic
+{
+	/// <summary>
+	/// Exposes a single location point.
+	/// </summary>
+	public interface IHasGeographicPoint
+	{
+		IGeographicPoint GeographicPoint { get; }
+	}
+}

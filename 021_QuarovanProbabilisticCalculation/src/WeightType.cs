@@ -1,0 +1,13 @@
+namespace Quarovan.Probabilistic.Calculation
+{
+    /// <summary>
+    /// Weighting schemes that go with variance data.
+    /// </summary>
+    public enum WeightType
+    {
+        Equal,
+        Log,
+        Linear,
+        Quadratic
+    }
+}

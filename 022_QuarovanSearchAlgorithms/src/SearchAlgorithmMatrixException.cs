@@ -1,0 +1,15 @@
+using System;
+
+namespace Quarovan.SearchAlgorithms
+{
+    /// <summary>
+    /// Exception type for matrix operations in the search algorithms.
+    /// </summary>
+    public class SearchAlgorithmMatrixException : Exception
+    {
+        public SearchAlgorithmMatrixException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Quarovan.Standard.Forms
+{
+    /// <summary>
+    /// Defines the repeat mode for shape insertion.
+    /// </summary>
+    public enum ShapeInsertRepeatMode
+    {
+        /// <summary>
+        /// Does not repeat; only one shape is inserted.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Repeats to insert shape of same type.
+        /// </summary>
+        Repeat,
+
+        /// <summary>
+        /// Inserts connected shapes.
+        /// </summary>
+        Connect,
+    }
+}

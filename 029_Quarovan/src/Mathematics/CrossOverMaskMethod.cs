@@ -1,0 +1,17 @@
+namespace Quarovan.Mathematics
+{
+    /// <summary>
+    /// Method used to build the cross-over mask.
+    /// </summary>
+    internal enum CrossOverMaskMethod
+    {
+        /// <summary>
+        /// Values for how the cross-over mask is built.
+        /// </summary>
+        Scatter,
+
+        SinglePoint,
+
+        DoublePoint
+    }
+}

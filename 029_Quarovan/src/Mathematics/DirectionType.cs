@@ -1,0 +1,17 @@
+namespace Quarovan.Mathematics
+{
+    /// <summary>
+    /// Direction of a value.
+    /// </summary>
+    internal enum DirectionType
+    {
+        /// <summary>
+        /// Sign of a value, with zero kept separate.
+        /// </summary>
+        Positive,
+
+        Negative,
+
+        Zero
+    }
+}

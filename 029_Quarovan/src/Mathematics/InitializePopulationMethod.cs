@@ -1,0 +1,15 @@
+namespace Quarovan.Mathematics
+{
+    /// <summary>
+    /// Method used to initialize a population.
+    /// </summary>
+    internal enum InitializePopulationMethod
+    {
+        /// <summary>
+        /// Values for how a population is first filled.
+        /// </summary>
+        Uniform,
+
+        Parabolic
+    }
+}

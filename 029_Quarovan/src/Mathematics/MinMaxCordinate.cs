@@ -1,0 +1,15 @@
+namespace Quarovan.Mathematics
+{
+    /// <summary>
+    /// Coordinate for a minimum/maximum determination.
+    /// </summary>
+    internal enum MinMaxCordinate
+    {
+        /// <summary>
+        /// Axis on which a minimum or maximum is searched.
+        /// </summary>
+        X,
+
+        Y
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate returning a boolean.
+    /// </summary>
+    internal delegate bool BoolDelegate();
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard.Calculate
+{
+    /// <summary>
+    /// Delegate which runs a calculation.
+    /// </summary>
+    internal delegate void RunCalculation();
+}

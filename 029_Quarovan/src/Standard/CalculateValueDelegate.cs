@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate which calculates a value for a given x.
+    /// </summary>
+    internal delegate double CalculateValueDelegate(double x);
+}

@@ -1,0 +1,9 @@
+using Quarovan.Standard.EventPublisher;
+
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate for events published by the data event publisher.
+    /// </summary>
+    internal delegate void DataEventPublisherEventDelegate(object sender, PublishEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate without arguments.
+    /// </summary>
+    internal delegate void EmptyDelegate();
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate which passes an exception.
+    /// </summary>
+    internal delegate void ExceptionDelegate(Exception e);
+}

@@ -1,0 +1,15 @@
+using Quarovan.Standard.Reflection;
+
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Definition of an object with an associated property.
+    /// </summary>
+    internal interface IAssociatedProperty
+    {
+        /// <summary>
+        /// Returns the property this object is associated with.
+        /// </summary>
+        BindPropertyInfo GetAssociatedPropertyInfo();
+    }
+}

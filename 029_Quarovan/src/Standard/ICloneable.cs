@@ -1,0 +1,16 @@
+using System.Runtime.InteropServices;
+
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Definition of a typed cloneable object.
+    /// </summary>
+    [ComVisible(true)]
+    internal interface ICloneable<out T>
+    {
+        /// <summary>
+        /// Returns a copy typed as T instead of object.
+        /// </summary>
+        T Clone();
+    }
+}

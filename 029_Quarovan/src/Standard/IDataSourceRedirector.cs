@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Definition of an object which redirects data sources.
+    /// </summary>
+    internal interface IDataSourceRedirector
+    {
+        /// <summary>
+        /// Returns the source and property pairs that supply data for the given property.
+        /// </summary>
+        IEnumerable<SourceProperty> GetRedirectedDataSources(object source, string property);
+    }
+}

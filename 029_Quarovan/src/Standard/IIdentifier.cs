@@ -1,0 +1,13 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Definition of an object with a numeric identifier.
+    /// </summary>
+    internal interface IIdentifier
+    {
+        /// <summary>
+        /// Numeric identifier of the object.
+        /// </summary>
+        int Id { get; set; }
+    }
+}

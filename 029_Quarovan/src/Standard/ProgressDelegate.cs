@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate which passes the progress.
+    /// </summary>
+    internal delegate void ProgressDelegate(double progress);
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Request delegate with a single argument.
+    /// </summary>
+    internal delegate bool SingleArgumentRequestDelegate<T>(T argument) where T : class;
+}

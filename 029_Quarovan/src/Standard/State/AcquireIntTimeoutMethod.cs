@@ -1,0 +1,7 @@
+namespace Quarovan.Standard.State
+{
+	/// <summary>
+	/// Acquires with a timeout in milliseconds.
+	/// </summary>
+	delegate void AcquireIntTimeoutMethod(int millisecondsTimeout);
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Delegate which passes the progress as text.
+    /// </summary>
+    internal delegate void TextualProgressDelegate(string progressText);
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.ComponentModel;
+
+namespace Quarovan.MacroStability.Io.XmlInput
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
+    [Serializable()]
+    [DebuggerStepThrough()]
+    [DesignerCategory("code")]
+    [XmlTypeAttribute(AnonymousType=true)]
+    public partial class ConstructionStageInputTypeNail : NailType {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quarovan.MacroStability.Io.XmlOutput {
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class DualSlidingCircleMinimumSafetyCurveTypeNail : NailOutputType {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Quarovan.Standard.Attributes
+{
+    public enum ColorChangeType { Equal, Lighter, Darker, Dimmed, Opposite };
+}

@@ -1,0 +1,34 @@
+namespace Quarovan.Standard.Attributes;
+
+public enum UserColumnFilters
+{
+    DGeoStability,
+    DGeoStabilityCPhiModel,
+    DGeoStabilitySuMeasured,
+    DGeoStabilitySuCalculated,
+    /// <summary>
+    /// The old name lets files that saved the previous member name still map to this member when
+    /// read.
+    /// </summary>
+    [XmlOldName("DikesOnPeatSuCalculated")]
+    DGeoStabilitySuGradient,
+    ShearStrengthParameters,
+    ShearStrengthInput,
+    ShearStrengthModel,
+    /// <summary>
+    /// Older files stored this filter as "UnitWeight", and this attribute maps that name here.
+    /// </summary>
+    [XmlOldName("UnitWeight")]
+    UnitWeightFilter,
+    Probabilistic,
+    StiffnessParameters,
+    BishopProbabilistic,
+    Piping,
+    FlowSlideGlobalDetailed,
+    FlowSlideAdvancedLiquefaction,
+    FlowSlideAdvancedBreaching,
+    StoneRevetment,
+    MacrostabilityWti,
+    PipingWti,
+    FlowSlideWti
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// The last two values mean that no orientation could be determined from the given points.
+    /// </summary>
+    public enum Clockwise { IsClockwise, AntiClockwise, NotEnoughUniquePoints, PointsOnLine };
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard.Data
+{
+    public interface IDictionaryProvided
+    {
+        bool IsKeyProvided(object key);
+    }
+}

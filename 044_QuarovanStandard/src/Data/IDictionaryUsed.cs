@@ -1,0 +1,7 @@
+namespace Quarovan.Standard.Data
+{
+    public interface IDictionaryUsed
+    {
+        bool IsKeyUsed(object key);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Default scenario item class.
+    /// </summary>
+    public class DefaultScenarioItem : ScenarioItem<object> { }
+}

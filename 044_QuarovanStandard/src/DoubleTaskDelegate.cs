@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public delegate void DoubleTaskDelegate<T, R>(T arg1, R arg2);
+}

@@ -1,0 +1,28 @@
+namespace Quarovan.Standard.EventPublisher.Enum;
+
+/// <summary>
+/// Event enumeration.
+/// </summary>
+public enum EventType
+{
+    /// <summary>
+    /// Numbering starts at 1, so a default (0) EventType matches no member; stored numbers depend
+    /// on this order.
+    /// </summary>
+    Changed = 1,
+    Created,
+    Deleted,
+    AfterChange,
+    BeforeChange,
+    DataListModified,
+    RefreshView,
+    SelectionChanged,
+    SelectionShowChanged,
+    OpenRequest,
+    Loaded,
+    AfterObjectChange,
+    SubSelectionChanged,
+    ActionCompleted,
+    Request,
+    RefreshReport
+}

@@ -1,0 +1,13 @@
+namespace Quarovan.Standard.EventPublisher;
+
+/// <summary>
+/// None is the default value (0) and means no list change.
+/// </summary>
+public enum ListModifyAction
+{
+    None,
+    Delete,
+    Add,
+    Update,
+    Insert
+}

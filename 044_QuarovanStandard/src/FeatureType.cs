@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public enum FeatureType { Point, Line, Polygon, MultiPoint }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface IDateTime
+    {
+        bool IsDateTime(string property);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface IDescription
+    {
+        string GetDescription(string property);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface IFormat
+    {
+        string GetFormat(string property);
+    }
+}

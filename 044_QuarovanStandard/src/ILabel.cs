@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface ILabel
+    {
+        string GetLabel(string property);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface ILocation
+    {
+        string Location { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quarovan.Standard.IO
+{
+    public interface IArrayRepresentable
+    {
+        double[] GetArray();
+
+        void SetArray(double[] array);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quarovan.Standard.IO;
+
+public interface IClassFactory
+{
+    /// <summary>
+    /// This creates an instance of the requested type.
+    /// </summary>
+    object Create(Type type);
+}

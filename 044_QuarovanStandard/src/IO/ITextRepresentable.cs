@@ -1,0 +1,9 @@
+namespace Quarovan.Standard.IO
+{
+    public interface ITextRepresentable
+    {
+        string GetText();
+
+        void SetText(string text);
+    }
+}

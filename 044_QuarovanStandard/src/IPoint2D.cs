@@ -1,0 +1,8 @@
+namespace Quarovan.Standard
+{
+    public interface IPoint2D
+    {
+        double X { get; }
+        double Y { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface IProvided
+    {
+        bool IsProvided(string property);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    public interface IUsed
+    {
+        bool IsUsed(string property);
+    }
+}

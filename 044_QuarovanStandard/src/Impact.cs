@@ -1,0 +1,14 @@
+namespace Quarovan.Standard;
+
+/// <summary>Specifies the impact type of a change.</summary>
+public enum Impact
+{
+    /// <summary>The change has no impact.</summary>
+    None,
+
+    /// <summary>The change has impact on the appearance or meta data.</summary>
+    Descriptive,
+
+    /// <summary>The change has impact on the computed results.</summary>
+    Computation
+}

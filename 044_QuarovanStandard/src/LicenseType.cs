@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public enum LicenseType { Always, Standard, Advanced, Never }
+};

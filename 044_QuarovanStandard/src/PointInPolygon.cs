@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public enum PointInPolygon { InsidePolygon, OnPolygonEdge, OutsidePolygon }
+}

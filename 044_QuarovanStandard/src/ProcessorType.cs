@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public enum ProcessorType { PreProcessor, PostProcessor, Initializer };
+}

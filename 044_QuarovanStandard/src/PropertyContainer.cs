@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+	/// <summary>
+	/// Called with the reader when a query ends.
+	/// </summary>
+	public delegate void OnQueryEndDelegate(System.Data.Common.DbDataReader aReader);
+}

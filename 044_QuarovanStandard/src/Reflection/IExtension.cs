@@ -1,0 +1,7 @@
+namespace Quarovan.Standard.Reflection
+{
+    public interface IExtension
+    {
+        void SetSource(object source);
+    }
+}

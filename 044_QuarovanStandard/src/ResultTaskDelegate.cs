@@ -1,0 +1,7 @@
+namespace Quarovan.Standard
+{
+    /// <summary>
+    /// Restricted to reference types, so a null result can be returned.
+    /// </summary>
+    public delegate T ResultTaskDelegate<T, A>(A argument) where T : class;
+}

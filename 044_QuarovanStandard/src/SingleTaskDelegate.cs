@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public delegate void SingleTaskDelegate<T>(T argument);
+}

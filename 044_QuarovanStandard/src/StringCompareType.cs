@@ -1,0 +1,4 @@
+namespace Quarovan.Standard
+{
+    public enum StringCompareType { Equals, StartsWith, EndsWith, Contains }
+}

@@ -1,0 +1,16 @@
+using NGeoLabel = Quarovan.Standard.Attributes.LabelAttribute;
+
+namespace Quarovan.Standard.Units;
+
+public enum GeometryAngleUnit
+{
+    /// <summary>
+    /// Only deg has a label; the other members have none.
+    /// </summary>
+    [NGeoLabel("DegreesID")]
+    deg,
+    rad,
+    grad,
+    tan,
+    cot
+}

@@ -1,0 +1,10 @@
+using Quarovan.Standard.Attributes;
+using Quarovan.Standard.Reflection;
+
+namespace Quarovan.Standard.Units
+{
+    public enum YSpaceUnit {
+        [Label("y")]
+        y
+        }
+}

@@ -1,0 +1,17 @@
+using Quarovan.Standard.Attributes;
+using Quarovan.Standard.Exceptions;
+
+namespace Quarovan.Standard.Validation
+{
+    /// <summary>
+    /// Implementations repair a problem identified by subject, property name and id.
+    /// </summary>
+    public interface IRepairer
+    {
+        void Repair(object subject, string property, string id);
+        /// <summary>
+        /// Describes what Repair would do for the same arguments, without changing anything.
+        /// </summary>
+        string GetRepairDescription(object subject, string property, string id);
+    }
+}

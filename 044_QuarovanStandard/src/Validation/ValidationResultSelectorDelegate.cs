@@ -1,0 +1,4 @@
+namespace Quarovan.Standard.Validation
+{
+    public delegate void ValidationResultSelectorDelegate(ValidationResult result);
+}

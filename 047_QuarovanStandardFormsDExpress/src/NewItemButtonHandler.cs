@@ -1,0 +1,8 @@
+namespace Quarovan.Standard.Forms.DExpress
+{
+    /// <summary>
+    /// Delegate used to set the new item button event
+    /// </summary>
+    public delegate void NewItemButtonHandler();
+
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Quarovan.Standard.Forms.DExpress
+{
+    /// <summary>
+    /// Delegate definition for update to datasource handlers.
+    /// </summary>
+    public delegate void UpdateToDataSourceEventHandler();
+
+
+}

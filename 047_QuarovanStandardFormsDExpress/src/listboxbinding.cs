@@ -1,0 +1,57 @@
+using Quarovan.Standard.EventPublisher;
+using Quarovan.Standard.Reflection;
+using DevExpress.XtraEditors;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Quarovan.Standard.Forms.DExpress
+{
+    public class ListBoxBinding : ControlBinding
+    {
+        private ListBoxControl listBox;
+
+        public ListBoxBinding(Component component)
+            : base(component)
+        {
+            listBox = (ListBoxControl)component;
+        }
+
+        public override void Initialize(BindPropertyInfo propertyInfo, params string[] properties)
+        {
+            DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            base.Initialize(propertyInfo, properties);
+        }
+
+        public override void SetEnabled(bool enabled)
+        {
+        }
+
+        /// <summary>
+        /// The control reads the value directly; change events only ask for a refresh and the list
+        /// is not rebuilt here.
+        /// </summary>
+        public override void SetValue(object value)
+        {
+            listBox.DataSource = value;
+        }
+
+        private void DataEventPublisher_OnDataListModified(object sender, PublishEventArgs e)
+        {
+            if (sender == listBox.DataSource)
+            {
+                Delayed.Invoke(ThreadSafeRefresh);
+            }
+        }
+
+        private void DataEventPublisher_OnAfterChange(object sender, PublishEventArgs e)
+        {
+            // The cast throws if DataSource is set but is not an IList.
+            if (listBox.DataSource != null && ((System.Collections.IList)listBox.DataSource).Contains(sender))
+            {
+                Delayed.Invoke(ThreadSafeRefresh);
+            }
+        }
+    }
+}

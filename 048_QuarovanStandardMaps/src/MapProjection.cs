@@ -1,0 +1,14 @@
+namespace Quarovan.Standard.Maps
+{
+    public enum MapProjection
+    {
+        DutchRD,
+        WebMercator,
+        WGS1984,
+        Belge_Lambert_1972,
+        /// <summary>
+        /// Fixed at 999 so it stays apart from the named projections numbered from zero.
+        /// </summary>
+        Custom = 999
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quarovan.Geotechnics.Forms
+{
+    /// <summary>
+    /// gui update
+    /// </summary>
+    public delegate void UpdateWaternetUI();
+}

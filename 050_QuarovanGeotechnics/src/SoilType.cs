@@ -1,0 +1,18 @@
+namespace Quarovan.Geotechnics
+{
+    /// <summary>
+    /// Sand is value 0, so an uninitialised SoilType reads as Sand.
+    /// </summary>
+    public enum SoilType
+    {
+        Sand,
+
+        Peat,
+
+        Loam,
+
+        Clay,
+
+        Gravel
+    }
+}
