@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds the solution and runs all tests under Mono. Installs Mono, libgdiplus and xvfb from
+# Debian's packages where they are missing. Prints "N passed, N failed"; exits non-zero on a failure.
+set -euo pipefail
+cd "$(dirname "$0")"
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! ldconfig -p | grep -q libgdiplus; then
+  export DEBIAN_FRONTEND=noninteractive
+  apt-get update -qq
+  apt-get install -y -qq mono-complete libgdiplus xvfb xauth >/dev/null
+fi
+dotnet build Quarovan.sln -c Release -nologo -v q -clp:ErrorsOnly
+export MONO_IOMAP=all
+runner=$(ls -d ~/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe)
+mkdir -p test-results
+set +e
+xvfb-run -a mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${NUNIT_WHERE:+--where "$NUNIT_WHERE"} > test-results/console.txt 2>&1
+code=$?
+set -e
+tail -n 40 test-results/console.txt
+python3 - <<'PY'
+import xml.etree.ElementTree as ET, sys
+r = ET.parse('test-results/TestResult.xml').getroot()
+print(f"{r.get('passed')} passed, {r.get('failed')} failed, {r.get('skipped')} skipped")
+PY
+exit $code
