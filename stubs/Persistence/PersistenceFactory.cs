@@ -1,6 +1,6 @@
 // Stand-in for the stability persistence library: the factory and the archive persister/reader
 // that 028 (StixFileWriter) writes .stix files through. A .stix file is a zip archive holding
-// one JSON document per section of the data model (projectinfo.json, soils.json, ...).
+// one JSON document per section of the data model (info.json, soils.json, ...).
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
