@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NetTopologySuite.Geometries;
+using NetTopologySuite.Features;
 using NetTopologySuite.Index.Quadtree;
 
 namespace Quarovan.Maps

@@ -1,6 +1,6 @@
 using System;
 using NetTopologySuite.Features;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace Quarovan.Maps
 {

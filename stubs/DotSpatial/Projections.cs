@@ -28,6 +28,26 @@ namespace DotSpatial.Projections
 
         public bool IsLatLon => CoordinateSystem is GeographicCoordinateSystem;
 
+        /// <summary>The unit of the coordinates: the last UNIT of the text (metres per unit, or radians per unit for degrees).</summary>
+        public Unit Unit
+        {
+            get
+            {
+                Match last = Regex.Matches(wkt, "UNIT\\[\"([^\"]*)\",\\s*([-0-9.eE+]+)").Cast<Match>().LastOrDefault();
+                return last == null ? new Unit("Meter", 1) : new Unit(last.Groups[1].Value, double.Parse(last.Groups[2].Value, CultureInfo.InvariantCulture));
+            }
+        }
+
+        /// <summary>The projection method as the text names it (e.g. Double_Stereographic); null for geographic systems.</summary>
+        public Transform Transform
+        {
+            get
+            {
+                Match method = Regex.Match(wkt, "PROJECTION\\[\"([^\"]*)\"");
+                return method.Success ? new Transform(method.Groups[1].Value) : null;
+            }
+        }
+
         /// <summary>The coordinate system, parsed when first needed (after mapping ESRI names to those ProjNET knows).</summary>
         internal CoordinateSystem CoordinateSystem => coordinateSystem ?? (coordinateSystem = (CoordinateSystem)factory.CreateFromWkt(ToOgcWkt(wkt)));
 
@@ -163,6 +183,19 @@ namespace DotSpatial.Projections
         }
 
         private static double Parse(string s) => double.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    public class Unit
+    {
+        public Unit(string name, double meters) { Name = name; Meters = meters; }
+        public string Name { get; }
+        public double Meters { get; }
+    }
+
+    public class Transform
+    {
+        public Transform(string name) { Name = name; }
+        public string Name { get; }
     }
 
     public static class KnownCoordinateSystems

@@ -11,6 +11,16 @@ using System.Text.RegularExpressions;
 using DotSpatial.Data;
 using DotSpatial.Projections;
 
+namespace DotSpatial.Data
+{
+    public class FeatureLayerDrawnState
+    {
+        public bool IsSelected { get; set; }
+        public bool IsVisible { get; set; } = true;
+        public DotSpatial.Symbology.IFeatureCategory SchemeCategory { get; set; }
+    }
+}
+
 namespace DotSpatial.Symbology
 {
     public enum DynamicVisibilityMode { ZoomedIn, ZoomedOut }
@@ -210,13 +220,6 @@ namespace DotSpatial.Symbology
             return Color.FromArgb(mix(category.LowColor.A, category.HighColor.A), mix(category.LowColor.R, category.HighColor.R),
                 mix(category.LowColor.G, category.HighColor.G), mix(category.LowColor.B, category.HighColor.B));
         }
-    }
-
-    public class FeatureLayerDrawnState
-    {
-        public bool IsSelected { get; set; }
-        public bool IsVisible { get; set; } = true;
-        public IFeatureCategory SchemeCategory { get; set; }
     }
 
     public interface IDrawingFilter
