@@ -292,7 +292,10 @@ namespace DotSpatial.Data
                     {
                         continue;
                     }
-                    featureSet.AddFeature(Geometry.FromNts(reader.Geometry));
+                    // A shape of one part is a single line or polygon, as the map expects.
+                    Nts.Geometry geometry = reader.Geometry is Nts.GeometryCollection parts && !(parts is Nts.MultiPoint) && parts.NumGeometries == 1
+                        ? parts.GetGeometryN(0) : reader.Geometry;
+                    featureSet.AddFeature(Geometry.FromNts(geometry));
                     rows.Add(Enumerable.Range(0, reader.Fields.Count).Select(i => reader.Fields[i].Value).ToArray());
                 }
                 featureSet.pendingColumns = Enumerable.Range(0, reader.Fields.Count)

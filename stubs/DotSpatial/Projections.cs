@@ -89,12 +89,9 @@ namespace DotSpatial.Projections
             {
                 string method = projected.Projection.ClassName.ToLowerInvariant();
                 parts.Add("+proj=" + (Proj4Names.FirstOrDefault(p => p.Value == method).Key ?? method));
-                for (int i = 0; i < projected.Projection.NumParameters; i++)
-                {
-                    ProjectionParameter p = projected.Projection.GetParameter(i);
-                    string key = Proj4Parameters.FirstOrDefault(kv => kv.Value == p.Name.ToLowerInvariant()).Key ?? p.Name.ToLowerInvariant();
-                    parts.Add("+" + key + "=" + Format(p.Value));
-                }
+                parts.AddRange(Enumerable.Range(0, projected.Projection.NumParameters).Select(i => projected.Projection.GetParameter(i))
+                    .Select(p => "+" + (Proj4Parameters.FirstOrDefault(kv => kv.Value == p.Name.ToLowerInvariant()).Key ?? p.Name.ToLowerInvariant()) + "=" + Format(p.Value))
+                    .OrderBy(s => s, StringComparer.Ordinal));
                 geographic = projected.GeographicCoordinateSystem;
             }
             else
