@@ -127,6 +127,7 @@ namespace DotSpatial.Data
             }
             base.InsertItem(index, item);
             owner.InvalidateExtent();
+            owner.Version++;
         }
 
         protected override void RemoveItem(int index)
@@ -138,6 +139,7 @@ namespace DotSpatial.Data
             }
             base.RemoveItem(index);
             owner.InvalidateExtent();
+            owner.Version++;
         }
 
         protected override void ClearItems()
@@ -145,6 +147,7 @@ namespace DotSpatial.Data
             owner.DataTable.Rows.Clear();
             base.ClearItems();
             owner.InvalidateExtent();
+            owner.Version++;
         }
     }
 
@@ -225,6 +228,9 @@ namespace DotSpatial.Data
         }
 
         internal void InvalidateExtent() => extent = null;
+
+        /// <summary>Counts the changes to the list of features.</summary>
+        internal int Version { get; set; }
 
         public void InitializeVertices() => InvalidateExtent();
 

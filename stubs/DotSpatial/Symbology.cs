@@ -368,6 +368,7 @@ namespace DotSpatial.Symbology
     {
         private readonly Dictionary<IFeature, FeatureLayerDrawnState> drawnStates = new Dictionary<IFeature, FeatureLayerDrawnState>();
         private IFeatureScheme symbology;
+        private int syncedVersion = -2;
 
         protected FeatureLayer(IFeatureSet featureSet)
         {
@@ -405,8 +406,10 @@ namespace DotSpatial.Symbology
         {
             get
             {
-                if (drawnStates.Count != DataSet.Features.Count || DataSet.Features.Any(f => !drawnStates.ContainsKey(f)))
+                int version = (DataSet as FeatureSet)?.Version ?? -1;
+                if (version != syncedVersion || version == -1)
                 {
+                    syncedVersion = version;
                     var current = new HashSet<IFeature>(DataSet.Features);
                     foreach (IFeature stale in drawnStates.Keys.Where(f => !current.Contains(f)).ToList()) drawnStates.Remove(stale);
                     foreach (IFeature feature in current.Where(f => !drawnStates.ContainsKey(f))) drawnStates[feature] = new FeatureLayerDrawnState();
