@@ -119,5 +119,30 @@ namespace Quarovan.Dam.Tests.Maps
                 Assert.AreEqual(Color.White.ToArgb(), bitmap.GetPixel(100, 50).ToArgb());
             }
         }
+
+        [Test]
+        public void GetCategory_SchemeWithFilters_FirstMatchingCategoryPerFeature()
+        {
+            // As the DAM map colours locations by job result: "[Result] = 1" and "[Result] >= 1"
+            // both select the feature with Result 1, the first category wins; Result 0 matches none.
+            FeatureSet points = CreatePoints(0, 0, 1, 1, 2, 2);
+            points.DataTable.Columns.Add("Result", typeof(int));
+            for (int i = 0; i < 3; i++)
+            {
+                points.Features[i].DataRow["Result"] = i;
+            }
+            var good = new DotSpatial.Symbology.PointCategory(new Bitmap(4, 4), 4) { FilterExpression = "[Result] = 1" };
+            var atLeastOne = new DotSpatial.Symbology.PointCategory(new Bitmap(4, 4), 4) { FilterExpression = "[Result] >= 1" };
+            var scheme = new DotSpatial.Symbology.PointScheme();
+            scheme.AddCategory(good);
+            scheme.AddCategory(atLeastOne);
+            var layer = new MapPointLayer(points);
+
+            layer.ApplyScheme(scheme);
+
+            Assert.IsNull(layer.GetCategory(points.Features[0]));
+            Assert.AreSame(good, layer.GetCategory(points.Features[1]));
+            Assert.AreSame(atLeastOne, layer.GetCategory(points.Features[2]));
+        }
     }
 }
