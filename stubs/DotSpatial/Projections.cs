@@ -88,7 +88,7 @@ namespace DotSpatial.Projections
             if (CoordinateSystem is ProjectedCoordinateSystem projected)
             {
                 string method = projected.Projection.ClassName.ToLowerInvariant();
-                parts.Add("+proj=" + (Proj4Names.FirstOrDefault(p => p.Value == method).Key ?? method));
+                parts.Add("+proj=" + (Proj4Names.FirstOrDefault(p => p.Value.StartsWith(method)).Key ?? method));
                 parts.AddRange(Enumerable.Range(0, projected.Projection.NumParameters).Select(i => projected.Projection.GetParameter(i))
                     .Select(p => "+" + (Proj4Parameters.FirstOrDefault(kv => kv.Value == p.Name.ToLowerInvariant()).Key ?? p.Name.ToLowerInvariant()) + "=" + Format(p.Value))
                     .OrderBy(s => s, StringComparer.Ordinal));
