@@ -1,3 +1,5 @@
+using Quarovan.Standard.Scenarios;
+
 namespace Quarovan.Standard
 {
     /// <summary>

@@ -80,6 +80,14 @@ namespace Quarovan.Standard
 
         public virtual void SetVersion(string version) {}
 
+        public virtual bool CanHandle(Type type)
+        {
+            // Only property conversions are registered here, no whole-object ones.
+            return false;
+        }
+
+        public virtual void HandleObject(object target, object value) {}
+
         public virtual bool CanHandle(Type type, string property)
         {
             return converters.ContainsKey(type, property);

@@ -1,7 +1,6 @@
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
-using Quarovan.Standard.Validation.Repair;
 using System;
 
 namespace Quarovan.Standard

@@ -28,7 +28,7 @@ namespace Quarovan.Standard
 
         #endregion
 
-        public static double GetDistance(IPoint2D point1, IPoint2D point2) {
+        public static double GetDistance(this IPoint2D point1, IPoint2D point2) {
             return Math.Sqrt(GetDistance2(point1, point2));
         }
 
@@ -515,7 +515,7 @@ namespace Quarovan.Standard
             {
                 return Clockwise.PointsOnLine;
             }
-            return returnValue > 0 ? Clockwise.Anticlockwise : Clockwise.Clockwise;
+            return returnValue > 0 ? Clockwise.AntiClockwise : Clockwise.IsClockwise;
         }
 
         /// <summary>

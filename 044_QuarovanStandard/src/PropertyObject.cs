@@ -7,6 +7,7 @@ using Quarovan.Standard.Units;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.Validation;
 
 namespace Quarovan.Standard
 {

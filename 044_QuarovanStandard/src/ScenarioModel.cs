@@ -3,6 +3,7 @@ using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Properties;
 using Quarovan.Standard.Validation;
 using Quarovan.Standard.Language;
+using Quarovan.Standard.Scenarios;
 
 namespace Quarovan.Standard
 {

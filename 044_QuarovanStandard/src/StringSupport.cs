@@ -196,7 +196,7 @@ namespace Quarovan.Standard
         /// <summary>
         /// Determines whether the specified word is numeric.
         /// </summary>
-        public static bool IsNumeric(string word)
+        public static bool IsNumeric(this string word)
         {
             double value;
             // NumberStyles.Any allows thousands separators, currency symbols and surrounding
@@ -472,7 +472,7 @@ namespace Quarovan.Standard
         /// <summary>
         /// Gets the numeric value
         /// </summary>
-        public static double GetNumericValue(string word)
+        public static double GetNumericValue(this string word)
         {
             double value;
             // Unparseable words become NaN rather than throwing, so the result array always has
@@ -1372,7 +1372,7 @@ namespace Quarovan.Standard
         /// <summary>
         /// Compares the versions of the given texts
         /// </summary>
-        public static int CompareVersions(string version1, string version2)
+        public static int CompareVersions(this string version1, string version2)
         {
             // Only '.' splits components here, unlike IsVersion. Numeric components compare by
             // value, so "1.10" is above "1.9"; others compare ordinally ignoring case.
@@ -1400,7 +1400,7 @@ namespace Quarovan.Standard
         /// <summary>
         /// Determines whether the versions match on their common components
         /// </summary>
-        public static bool IsVersion(string version1, string version2)
+        public static bool IsVersion(this string version1, string version2)
         {
             string[] components1 = version1.Trim().Split(versionSeparators, StringSplitOptions.RemoveEmptyEntries);
             string[] components2 = version2.Trim().Split(versionSeparators, StringSplitOptions.RemoveEmptyEntries);
@@ -1421,7 +1421,7 @@ namespace Quarovan.Standard
         /// <summary>
         /// Determines whether the given version is a valid version
         /// </summary>
-        public static bool IsValidVersion(string version)
+        public static bool IsValidVersion(this string version)
         {
             string[] components = version.Trim().Split(versionSeparators, StringSplitOptions.RemoveEmptyEntries);
             // An empty or separator-only version has no components and is rejected.
@@ -1526,7 +1526,7 @@ namespace Quarovan.Standard
         /// Makes sure a value surrounds with quote
         /// For example to store pathData
         /// </summary>
-        public static string SafeQuote(string text)
+        public static string SafeQuote(this string text)
         {
             // Empty or whitespace-only text is quoted too, so it stays visible as a field.
             return text.Contains(" ") || string.IsNullOrWhiteSpace(text)

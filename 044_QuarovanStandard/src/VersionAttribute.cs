@@ -3,7 +3,6 @@ using Quarovan.Standard.Validation;
 using Quarovan.Standard.Reflection;
 using System;
 using Quarovan.Standard.Units;
-using Quarovan.Standard.Validation.Repair;
 
 namespace Quarovan.Standard
 {
@@ -12,7 +11,7 @@ namespace Quarovan.Standard
     /// it stores a value of a certain version number.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
-    public class VersionAttribute : ValidationAttribute, IRepairer
+    public class VersionAttribute : ValidationAttribute, Validation.IRepairer
     {
         private readonly string minimumVersion = string.Empty;
 

@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Method used to build the cross-over mask.
     /// </summary>
-    internal enum CrossOverMaskMethod
+    public enum CrossOverMaskMethod
     {
         /// <summary>
         /// Values for how the cross-over mask is built.

@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Direction of a value.
     /// </summary>
-    internal enum DirectionType
+    public enum DirectionType
     {
         /// <summary>
         /// Sign of a value, with zero kept separate.

@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Definition of a calculation of which the extreme is searched.
     /// </summary>
-    internal interface IExtremeCalculation
+    public interface IExtremeCalculation
     {
         /// <summary>
         /// Computes the result for the given parameters.

@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Definition of a calculation used for fitting.
     /// </summary>
-    internal interface IFittingCalculation
+    public interface IFittingCalculation
     {
         /// <summary>
         /// Computes the results for the given parameters.

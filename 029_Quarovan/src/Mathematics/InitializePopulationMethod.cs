@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Method used to initialize a population.
     /// </summary>
-    internal enum InitializePopulationMethod
+    public enum InitializePopulationMethod
     {
         /// <summary>
         /// Values for how a population is first filled.

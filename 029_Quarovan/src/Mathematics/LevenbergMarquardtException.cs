@@ -5,7 +5,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Exception for <see cref="LevenbergMarquardt"/>
     /// </summary>
-    internal class LevenbergMarquardtException : Exception
+    public class LevenbergMarquardtException : Exception
     {
         /// <summary>
         /// Creates an exception using the specified <paramref name="message"/>.

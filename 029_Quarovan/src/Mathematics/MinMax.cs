@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// State of a minimum/maximum determination.
     /// </summary>
-    internal enum MinMax
+    public enum MinMax
     {
         /// <summary>
         /// Tells whether a minimum or maximum was found.

@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Coordinate for a minimum/maximum determination.
     /// </summary>
-    internal enum MinMaxCordinate
+    public enum MinMaxCordinate
     {
         /// <summary>
         /// Axis on which a minimum or maximum is searched.

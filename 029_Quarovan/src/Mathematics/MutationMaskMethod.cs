@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Method used to build the mutation mask.
     /// </summary>
-    internal enum MutationMaskMethod
+    public enum MutationMaskMethod
     {
         /// <summary>
         /// Values for how the mutation mask is built.

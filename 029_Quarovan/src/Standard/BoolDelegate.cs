@@ -3,5 +3,5 @@ namespace Quarovan.Standard
     /// <summary>
     /// Delegate returning a boolean.
     /// </summary>
-    internal delegate bool BoolDelegate();
+    public delegate bool BoolDelegate();
 }

@@ -3,5 +3,5 @@ namespace Quarovan.Standard
     /// <summary>
     /// Delegate which calculates a value for a given x.
     /// </summary>
-    internal delegate double CalculateValueDelegate(double x);
+    public delegate double CalculateValueDelegate(double x);
 }

@@ -5,5 +5,5 @@ namespace Quarovan.Standard
     /// <summary>
     /// Delegate for events published by the data event publisher.
     /// </summary>
-    internal delegate void DataEventPublisherEventDelegate(object sender, PublishEventArgs e);
+    public delegate void DataEventPublisherEventDelegate(object sender, PublishEventArgs e);
 }

@@ -3,7 +3,7 @@ namespace Quarovan.Standard
 	/// <summary>
 	/// Here all the data systems are listed from which data can be retrieved
 	/// </summary>
-	enum DataSourceSystemType
+	public enum DataSourceSystemType
 	{
 		/// <summary>
 		/// No system

@@ -3,5 +3,5 @@ namespace Quarovan.Standard
     /// <summary>
     /// Delegate without arguments.
     /// </summary>
-    internal delegate void EmptyDelegate();
+    public delegate void EmptyDelegate();
 }

@@ -5,5 +5,5 @@ namespace Quarovan.Standard
     /// <summary>
     /// Delegate which passes an exception.
     /// </summary>
-    internal delegate void ExceptionDelegate(Exception e);
+    public delegate void ExceptionDelegate(Exception e);
 }

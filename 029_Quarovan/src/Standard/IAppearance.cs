@@ -7,7 +7,7 @@ namespace Quarovan.Standard
     /// Definition of an object that determines its appearance.
     /// </summary>
     [Obsolete("Will be relocated to Quarovan.Standard.Forms as soon as possible.")]
-    internal interface IAppearance
+    public interface IAppearance
     {
         /// <summary>
         /// Returns the background colour to show for the named property.

@@ -5,7 +5,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object with an associated property.
     /// </summary>
-    internal interface IAssociatedProperty
+    public interface IAssociatedProperty
     {
         /// <summary>
         /// Returns the property this object is associated with.

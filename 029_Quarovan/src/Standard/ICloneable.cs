@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// Definition of a typed cloneable object.
     /// </summary>
     [ComVisible(true)]
-    internal interface ICloneable<out T>
+    public interface ICloneable<out T>
     {
         /// <summary>
         /// Returns a copy typed as T instead of object.

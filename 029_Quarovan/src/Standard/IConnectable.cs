@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// Definition of an object which can be connected to another object.
     /// </summary>
     [Obsolete("Will be moved to Quarovan.Standard.Forms or removed")]
-    internal interface IConnectable
+    public interface IConnectable
     {
         /// <summary>
         /// Returns whether a connection to the target object was made.

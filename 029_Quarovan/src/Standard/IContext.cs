@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of a context which decorates the members of objects.
     /// </summary>
-    internal interface IContext
+    public interface IContext
     {
         /// <summary>
         /// Nullable answers mean the context makes no decision and the caller falls back to its own

@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// Definition of an object converter.
     /// </summary>
     [Obsolete("Only implemented for Ringtoets.")]
-    internal interface IConverter
+    public interface IConverter
     {
         /// <summary>
         /// Converts the source into another object.

@@ -5,7 +5,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object which redirects data sources.
     /// </summary>
-    internal interface IDataSourceRedirector
+    public interface IDataSourceRedirector
     {
         /// <summary>
         /// Returns the source and property pairs that supply data for the given property.

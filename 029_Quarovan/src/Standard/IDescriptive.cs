@@ -5,7 +5,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object which describes its properties.
     /// </summary>
-    internal interface IDescriptive
+    public interface IDescriptive
     {
         /// <summary>
         /// Each method describes the named property; a null result means nothing is given.

@@ -5,7 +5,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object which provides the domain of its properties.
     /// </summary>
-    internal interface IDomain
+    public interface IDomain
     {
         /// <summary>
         /// Returns the allowed values of the named property.

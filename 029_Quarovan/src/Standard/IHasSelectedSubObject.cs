@@ -3,7 +3,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object with a selected sub object.
     /// </summary>
-    internal interface IHasSelectedSubObject
+    public interface IHasSelectedSubObject
     {
         /// <summary>
         /// Sub object currently selected within this object.

@@ -3,7 +3,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object with a numeric identifier.
     /// </summary>
-    internal interface IIdentifier
+    public interface IIdentifier
     {
         /// <summary>
         /// Numeric identifier of the object.

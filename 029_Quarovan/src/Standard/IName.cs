@@ -3,7 +3,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object with a name.
     /// </summary>
-    internal interface IName
+    public interface IName
     {
         /// <summary>
         /// Name of the object.

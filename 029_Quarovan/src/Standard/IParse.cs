@@ -3,7 +3,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object which can be parsed from text.
     /// </summary>
-    internal interface IParse
+    public interface IParse
     {
         /// <summary>
         /// Returns false when the text cannot be parsed.

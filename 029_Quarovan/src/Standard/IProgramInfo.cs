@@ -3,7 +3,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of the program information.
     /// </summary>
-    internal interface IProgramInfo
+    public interface IProgramInfo
     {
         /// <summary>
         /// Product information shown to users, such as in an about view.

@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Definition of an object which exposes its properties by name.
     /// </summary>
-    internal interface IPropertyObject
+    public interface IPropertyObject
     {
         /// <summary>
         /// Reads and writes property values by name instead of by compiled members.

@@ -6,7 +6,7 @@ namespace Quarovan.Standard
     /// <summary>
     /// Used to register the <see cref="PropertyObjectDescriptor"/>.
     /// </summary>
-    internal sealed class PropertyObjectDescriptionProvider : TypeDescriptionProvider
+    public sealed class PropertyObjectDescriptionProvider : TypeDescriptionProvider
     {
         private readonly TypeDescriptionProvider baseProvider;
 

@@ -9,8 +9,8 @@ namespace Quarovan.Standard.Data
     /// Strongly typed variant; the selection is restricted to reference types, so null can mean
     /// that nothing is selected.
     /// </summary>
-    public interface ISelectionList<T> where T : class
+    public interface ISelectionList<T> : ISelectionList where T : class
     {
-        T Selection { get; set; }
+        new T Selection { get; set; }
     }
 }

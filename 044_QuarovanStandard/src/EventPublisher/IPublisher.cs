@@ -1,3 +1,4 @@
+using System;
 using Quarovan.Standard.EventPublisher.Enum;
 
 namespace Quarovan.Standard.EventPublisher;

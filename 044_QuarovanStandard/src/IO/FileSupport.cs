@@ -7,7 +7,7 @@ namespace Quarovan.Standard.IO
     /// <summary>
     /// Utility functions related to files.
     /// </summary>
-    public static class FileSupport
+    public static partial class FileSupport
     {
         /// <summary>
         /// Gets the SHA512 hash.

@@ -1,6 +1,7 @@
+using System;
 namespace Quarovan.Standard.IO;
 
-public interface IClassFactory
+public partial interface IClassFactory
 {
     /// <summary>
     /// This creates an instance of the requested type.

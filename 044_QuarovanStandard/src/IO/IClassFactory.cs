@@ -37,7 +37,7 @@ namespace Quarovan.Standard.IO
     /// <summary>
     /// Interface which should be implemented by any factory which supports loading based on a filename
     /// </summary>
-    public interface IClassFactory : IDataFactory
+    public partial interface IClassFactory : IDataFactory
     {
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 namespace Quarovan.Standard.IO;
 
 public interface IDataFactory

@@ -6,7 +6,7 @@ namespace Quarovan.Standard.IO
     /// Defines a set of imports, based on an xml file
     /// </summary>
     [XmlNoKey]
-    public class ImportSet : ImportSetBase<ImportItem>
+    public partial class ImportSet : ImportSetBase<ImportItem>
     {
     }
 }

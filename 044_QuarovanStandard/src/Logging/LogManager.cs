@@ -50,6 +50,14 @@ namespace Quarovan.Standard.Logging
         /// Messages above the lowest type are always kept. Messages of the lowest type are dropped
         /// once MaxMessages is reached, and a single warning is added the first time this happens.
         /// </summary>
+        /// <summary>
+        /// Id of the running process, stored with the messages of processes it starts.
+        /// </summary>
+        public static int GetCurrentProcess()
+        {
+            return System.Diagnostics.Process.GetCurrentProcess().Id;
+        }
+
         public static void Add(LogMessage message)
         {
             // Re-arms the overflow warning after the list has dropped below the limit, for example

@@ -51,6 +51,25 @@ namespace Quarovan.Standard.Logging
             Detail = detail;
         }
 
+        public LogMessage(object subject, string message) : this(LogMessageType.Info, subject, message)
+        {
+        }
+
+        /// <summary>
+        /// An error message for the exception; its stack trace is the detail.
+        /// </summary>
+        public LogMessage(object subject, System.Exception exception)
+            : this(LogMessageType.Error, subject, exception.Message, exception.ToString())
+        {
+        }
+
+        /// <summary>
+        /// Id of the process the message came from.
+        /// </summary>
+        [XmlIgnore]
+        [Browsable(false)]
+        public int Process { get; set; }
+
 
         /// <summary>
         /// Kept out of XML and the grid; SubjectName shows it as text instead.

@@ -192,7 +192,7 @@ namespace Quarovan.Standard.Reflection
                 localizedName = LocalizationManager.GetTranslatedText(FinalDeclaringType, GetTranslationID);
                 // In English, an explicit Label attribute that differs from both the translation
                 // and the member name wins and is written back into the translations.
-                if ((LocalizationManager.CurrentLanguage == LanguageCountry.English) &&
+                if ((LocalizationManager.CurrentLanguage == LanguageType.English) &&
                     (!string.IsNullOrEmpty(localizedName))
                     && (!localizedName.Equals(label)) // label is not localized name
                     && (!label.Equals(memberInfo.Name))) // label is not memberName (but e.g. specific label)
@@ -487,6 +487,31 @@ namespace Quarovan.Standard.Reflection
             return dataUnitType;
         }
 
+        /// <summary>
+        /// The allowed values of the property: those the source gives (IDomain), unless the
+        /// current context gives a domain.
+        /// </summary>
+        public virtual ICollection GetDomain(object source)
+        {
+            var domain = source is IDomain ? ((IDomain) source).GetDomain(Name) : null;
+            return Context.GetDomain(source, Name, domain);
+        }
+
+        /// <summary>
+        /// The method this describes; null for a property.
+        /// </summary>
+        public MethodInfo Method => memberInfo as MethodInfo;
+
+        public T GetAttribute<T>() where T : System.Attribute
+        {
+            return AttributesHelper.GetAttribute<T>(memberInfo);
+        }
+
+        public UnitType GetUnitType()
+        {
+            return unitType;
+        }
+
         public virtual bool AllowNullInput()
         {
             return clearable;
@@ -778,7 +803,7 @@ namespace Quarovan.Standard.Reflection
         {
             if (!String.IsNullOrWhiteSpace(helpLocation))
             {
-                if (LocalizationManager.CurrentLanguage == LanguageCountry.English)
+                if (LocalizationManager.CurrentLanguage == LanguageType.English)
                 {
                     sourceDescription += Environment.NewLine + "Press F1 for more information.";
                 }

@@ -1,3 +1,4 @@
+using System;
 namespace Quarovan.Standard.Units;
 
 public static class PhysicalConstants

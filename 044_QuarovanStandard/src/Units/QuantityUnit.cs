@@ -7,6 +7,13 @@ namespace Quarovan.Standard.Units
         /// <summary>
         /// Linear unit: Factor and Offset define the conversion, and no converter is set.
         /// </summary>
+        /// <summary>
+        /// The base unit of its quantity (factor 1).
+        /// </summary>
+        public QuantityUnit(Enum unit) : this(unit, 1.0)
+        {
+        }
+
         public QuantityUnit(Enum unit, double factor, double offset = 0)
         {
             Unit = unit;

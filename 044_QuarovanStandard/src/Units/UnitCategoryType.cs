@@ -38,5 +38,11 @@ namespace Quarovan.Standard.Units
         Velocity = 18,
         Acceleration = 19,
         Enthalpy = 20,
+        Numbers = 21,
+        WeightAndForces = 22,
+        Discharges = 23,
+        Density = 24,
+        DynamicViscosity = 25,
+        KinematicViscosity = 26,
     }
 }

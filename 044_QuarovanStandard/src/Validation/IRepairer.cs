@@ -1,5 +1,4 @@
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Exceptions;
 
 namespace Quarovan.Standard.Validation
 {

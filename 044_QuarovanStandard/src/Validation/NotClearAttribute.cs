@@ -25,6 +25,13 @@ namespace Quarovan.Standard.Validation
             RepairValue = repairValue;
         }
 
+        public ValidationResultType ValidationResultType { get; } = ValidationResultType.Error;
+
+        public NotClearAttribute(ValidationResultType validationResultType)
+        {
+            ValidationResultType = validationResultType;
+        }
+
         public NotClearAttribute(bool validateOnNotClear)
         {
             ValidateOnNotClear = validateOnNotClear;
@@ -45,10 +52,10 @@ namespace Quarovan.Standard.Validation
 
                 if (double.IsNaN(RepairValue))
                 {
-                    return new[] { new ValidationResult(ValidationResultType.Error, message, source, property, "NULL", null) };
+                    return new[] { new ValidationResult(ValidationResultType, message, source, property, "NULL", null) };
                 }
 
-                return new[] { new ValidationResult(ValidationResultType.Error, message, source, property, "notclearrepair", this) };
+                return new[] { new ValidationResult(ValidationResultType, message, source, property, "notclearrepair", this) };
             }
             return new ValidationResult[0];
         }

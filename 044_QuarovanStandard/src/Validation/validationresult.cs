@@ -83,7 +83,7 @@ namespace Quarovan.Standard.Validation
         /// <param name="property"></param>
         /// <param name="id"></param>
         public ValidationResult(ValidationResultType messageType, string text, object subject, string property,
-                                string id, IRepairer repairer)
+                                string id = "", IRepairer repairer = null)
         {
             MessageType = messageType;
             Text = text;

@@ -11,7 +11,7 @@ namespace Quarovan.Standard.EventPublisher
     /// AfterChange and BeforeChange each have three lists (early, normal and late), so subscribers
     /// can run in tiers.
     /// </summary>
-    internal class ThreadPublisher : IPublisher
+    public class ThreadPublisher : IPublisher
     {
         /// <summary>
         /// Maps an EventType to its list for the sender-filter methods. Only the types registered

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
+using Quarovan.Standard.Validation;
 
 namespace Quarovan.Standard.Extensions
 {
@@ -68,7 +69,7 @@ namespace Quarovan.Standard.Extensions
         /// Builds the validation rules for the object's runtime type. A null source throws before
         /// anything is cached.
         /// </summary>
-        public static ValidationItem[] GetValidationItems(object source)
+        public static ValidationItem[] GetValidationItems(this object source)
         {
             Type type = source.GetType();
             if (!validationItems.ContainsKey(type))

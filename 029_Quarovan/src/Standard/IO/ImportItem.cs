@@ -12,7 +12,7 @@ namespace Quarovan.Standard.IO
     /// One file to import, keyed by an enum value. It sorts by ID, then by file path.
     /// </summary>
     [XmlNoKey]
-    internal class ImportItem : IDescriptive, IComparable<ImportItem>
+    public class ImportItem : IDescriptive, IComparable<ImportItem>
     {
         private readonly Type idType;
         private System.IO.FileSystemInfo file;

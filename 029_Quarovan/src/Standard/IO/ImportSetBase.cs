@@ -9,7 +9,7 @@ namespace Quarovan.Standard.IO
     /// and do not replace it.
     /// </summary>
     [XmlNoKey]
-    internal class ImportSetBase<T> where T : ImportItem
+    public class ImportSetBase<T> where T : ImportItem
     {
         private readonly List<T> importItems = new List<T>();
 
@@ -23,8 +23,7 @@ namespace Quarovan.Standard.IO
         }
     }
 
-    [XmlNoKey]
-    internal class ImportSet : ImportSetBase<ImportItem>
+    public partial class ImportSet : ImportSetBase<ImportItem>
     {
     }
 }

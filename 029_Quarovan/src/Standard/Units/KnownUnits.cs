@@ -5,8 +5,6 @@ using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
-using Quarovan.Standard.Utils;
-using Quarovan.Standard.Utils.Metadata;
 
 namespace Quarovan.Standard.Units
 {
@@ -14,7 +12,7 @@ namespace Quarovan.Standard.Units
     /// Class holding all known quantities and their units.
     /// To be used to generate the users model
     /// </summary>
-    internal class KnownUnits : IVisibleEnabled
+    public class KnownUnits : IVisibleEnabled
     {
         /// <summary>
         /// The one shared instance. Building it runs the constructor, which fills UnitsManager with

@@ -27,7 +27,7 @@ namespace Quarovan.Standard.IO.Xml
         /// </summary>
         public Object Read(Assembly assembly, string target)
         {
-            XmlSerializer serializer = new XmlSerializer(this.type);
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(this.type);
             Stream stream = assembly.GetManifestResourceStream(target);
             if (stream != null)
             {
@@ -42,7 +42,7 @@ namespace Quarovan.Standard.IO.Xml
         /// </summary>
         public Object Read(string target)
         {
-            XmlSerializer serializer = new XmlSerializer(this.type);
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(this.type);
             using (Stream stream = File.OpenRead(target))
             {
                 if (stream != null)
@@ -57,7 +57,7 @@ namespace Quarovan.Standard.IO.Xml
         {
             // Serializes by the runtime type of the object, not the configured type, so derived
             // types write their own members.
-            XmlSerializer serializer = new XmlSerializer(writeObject.GetType());
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(writeObject.GetType());
             using (FileStream stream = new FileStream(file.FullName, FileMode.Create))
             {
                 // Closing the writer flushes buffered text before the file stream is disposed.

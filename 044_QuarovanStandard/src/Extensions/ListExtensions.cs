@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Quarovan.Standard.Extensions
+{
+    /// <summary>
+    /// List operations for any IList.
+    /// </summary>
+    public static class ListExtensions
+    {
+        public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                list.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Sorts the list in place with the default comparer of T.
+        /// </summary>
+        public static void Sort<T>(this IList<T> list)
+        {
+            var sorted = list.ToList();
+            sorted.Sort();
+            for (int i = 0; i < sorted.Count; i++)
+            {
+                list[i] = sorted[i];
+            }
+        }
+    }
+}
