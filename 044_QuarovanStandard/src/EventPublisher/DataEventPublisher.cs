@@ -175,9 +175,7 @@ namespace Quarovan.Standard.EventPublisher
         /// </summary>
         public static DataEvent CreateEvent(object sender, EventType eventType, params string[] properties)
         {
-            var args = properties == null || properties.Length == 0 ? new PublishEventArgs() :
-                       properties.Length == 1 ? new PublishEventArgs(properties[0]) : new PublishEventArgs(properties);
-            return new DataEvent(sender, eventType, args);
+            return new DataEvent(sender, eventType, PropertyArgs(properties));
         }
 
         private static void Notify(object sender, PublishEventArgs args, EventType eventType)
@@ -188,13 +186,13 @@ namespace Quarovan.Standard.EventPublisher
             }
         }
 
+        /// <summary>
+        /// Arguments naming the properties (Properties, and the first one as Property); none
+        /// means the whole object.
+        /// </summary>
         private static PublishEventArgs PropertyArgs(string[] properties)
         {
-            if (properties == null || properties.Length == 0)
-            {
-                return new PublishEventArgs();
-            }
-            return properties.Length == 1 ? new PublishEventArgs(properties[0]) : new PublishEventArgs(properties);
+            return new PublishEventArgs(properties ?? new string[0]);
         }
 
         /// <summary>
@@ -208,7 +206,7 @@ namespace Quarovan.Standard.EventPublisher
 
         public static void BeforeChange(object sender, object[] properties)
         {
-            Notify(sender, new PublishEventArgs(properties, Impact.None), EventType.BeforeChange);
+            Notify(sender, new PublishEventArgs(properties), EventType.BeforeChange);
         }
 
         public static void BeforeChange<T>(T sender, Expression<Func<T, object>> expression)
@@ -227,7 +225,7 @@ namespace Quarovan.Standard.EventPublisher
 
         public static void AfterChange(object sender, object[] properties)
         {
-            Notify(sender, new PublishEventArgs(properties, Impact.None), EventType.AfterChange);
+            Notify(sender, new PublishEventArgs(properties), EventType.AfterChange);
         }
 
         public static void AfterChange<T>(T sender, Expression<Func<T, object>> expression)

@@ -1,0 +1,31 @@
+using NUnit.Framework;
+using Quarovan.Standard.Units;
+
+namespace Quarovan.Dam.Tests.Standard
+{
+    [TestFixture]
+    public class UnitsTest
+    {
+        [Test]
+        public void LengthIsShownInTheUserUnitAndStoredInMeters()
+        {
+            Assert.IsNotNull(KnownUnits.Units); // registers the known units
+            var former = UnitsManager.GetUserUnitIndex(UnitType.Length);
+            try
+            {
+                UnitsManager.SetUserUnitIndex(UnitType.Length, GeometryLengthUnit.mm);
+                // 2 m is 2 * 1000 = 2000 mm; back: 2000 / 1000 = 2 m.
+                Assert.AreEqual(2000.0, UnitsManager.GetUserValue(UnitType.Length, 2.0), 1e-9);
+                Assert.AreEqual(2.0, UnitsManager.GetBaseValue(UnitType.Length, 2000.0), 1e-12);
+
+                UnitsManager.SetUserUnitIndex(UnitType.Length, GeometryLengthUnit.ft);
+                // 0.3048 m is exactly one foot.
+                Assert.AreEqual(1.0, UnitsManager.GetUserValue(UnitType.Length, 0.3048), 1e-12);
+            }
+            finally
+            {
+                UnitsManager.SetUserUnitIndex(UnitType.Length, former);
+            }
+        }
+    }
+}
