@@ -9,5 +9,7 @@ public enum ListModifyAction
     Delete,
     Add,
     Update,
-    Insert
+    Insert,
+    Remove,
+    Append
 }
