@@ -192,7 +192,7 @@ namespace Quarovan.WTIPiping
             // skipped, plus one more layer, and then non-aquifers are skipped. The first aquifer
             // found after that is used.
             var layerBelowEvaluatedLayer = SoilProfile.Layers
-                .Reverse()
+                .AsEnumerable().Reverse()
                 .SkipWhile(l => l.TopLevel < exitPointZ)
                 .Skip(1)
                 .SkipWhile(l => !l.IsAquifer)
