@@ -211,7 +211,7 @@ namespace Quarovan.Geometry
         public GeometryPoint GetHeadPoint(CurveDirection aDirection)
         {
             // Left direction walks from head to end. Any other direction walks the curve reversed.
-            if (aDirection == CurveDirection.Left)
+            if (aDirection == CurveDirection.Forward)
             {
                 return headPoint;
             }
@@ -224,7 +224,7 @@ namespace Quarovan.Geometry
         /// </summary>
         public GeometryPoint GetEndPoint(CurveDirection aDirection)
         {
-            if (aDirection == CurveDirection.Left)
+            if (aDirection == CurveDirection.Forward)
             {
                 return endPoint;
             }

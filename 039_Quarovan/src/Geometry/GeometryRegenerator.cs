@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Quarovan.Geometry.EventArgsClasses;
-using Quarovan.Geometry.GeometryWriting;
 using Quarovan.Mathematics;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Functions;

@@ -15,7 +15,11 @@ namespace Quarovan.Geometry
         /// <summary>
         /// GeoTechnics
         /// </summary>
-        GeoTechnics = 1
+        GeoTechnics = 1,
+
+        Soils = 2,
+
+        Waternet = 3
 
         #endregion
     }
