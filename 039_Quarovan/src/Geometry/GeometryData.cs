@@ -17,7 +17,7 @@ namespace Quarovan.Geometry
     /// </summary>
     [Serializable]
     [XmlObjectType("GeometryData")]
-    public class GeometryData : GeometryObject, IHasGeometryPointString
+    public class GeometryData : GeometryObject, IHasGeometryPointString, IDisposable
     {
         private readonly GeometryRegenerator regenerator;
         private readonly GeometryPointString surfaceLine = new GeometryPointString();
@@ -145,6 +145,14 @@ namespace Quarovan.Geometry
             Surfaces.Clear();
             NewlyEffectedPoints.Clear();
             NewlyEffectedCurves.Clear();
+        }
+
+        /// <summary>
+        /// Lets go of the listeners.
+        /// </summary>
+        public void Dispose()
+        {
+            GeometryBuilderListenersList.Clear();
         }
 
         public void DeleteAllLoops()

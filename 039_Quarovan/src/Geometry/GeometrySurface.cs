@@ -17,7 +17,7 @@ namespace Quarovan.Geometry
     /// </summary>
     [Serializable]
     [System.ComponentModel.Category("Object Data")]
-    [XmlObjectTypeAttribute(new[] { "Surface" })]
+    [XmlObjectType("Surface")]
     public class GeometrySurface : GeometryObject
     {
         #region Private Properties
