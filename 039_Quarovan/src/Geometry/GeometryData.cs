@@ -61,10 +61,6 @@ namespace Quarovan.Geometry
         [Browsable(false)]
         public bool IsAutomaticRegeneration { get; set; } = true;
 
-        [XmlIgnore]
-        [Browsable(false)]
-        public GeometryRegenerator Regenerator => regenerator;
-
         public double Left { get; set; } = GeometryConstants.DefaultLeftLimitGeometry;
 
         public double Right { get; set; } = GeometryConstants.DefaultRightLimitGeometry;
