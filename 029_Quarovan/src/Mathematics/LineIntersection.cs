@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Outcome of intersecting two lines.
     /// </summary>
-    enum LineIntersection
+    public enum LineIntersection
     {
         /// <summary>
         /// There is no intersection of the lines.
@@ -18,6 +18,18 @@ namespace Quarovan.Mathematics
         /// <summary>
         /// The lines are parallel.
         /// </summary>
-        Parallel
+        Parallel,
+
+        /// <summary>
+        /// The lines lie on one line.
+        /// </summary>
+        Collinear,
+
+        SinglePoint = Intersects,
+        StricktIntersection = Intersects,
+        IsIntersecting = Intersects,
+        BetweenLineSegment = Intersects,
+        IsParallel = Parallel,
+        IsLineCollinear = Collinear
     }
 }

@@ -8,7 +8,7 @@ namespace Quarovan.Mathematics
    /// The type is named as its own type converter.
    /// </summary>
    [TypeConverterAttribute(typeof(Vector3D))]
-   class Vector3D : ExpandableObjectConverter
+   public class Vector3D : ExpandableObjectConverter
    {
       private double x;
       private double y;
