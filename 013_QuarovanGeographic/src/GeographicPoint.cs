@@ -52,7 +52,7 @@ namespace Quarovan.Geographic
 		/// <preconditions>
 		/// Value must be between -1000000 and 1000000
 		/// </preconditions>
-		[Unit(UnitType.Metric)]
+		[Unit(UnitType.Length)]
 		[Minimum(-1e6, true, 1e-6)]
 		[Maximum(1e6, true, 1e-6)]
 		[PropertyOrder(1, 1)]
@@ -89,7 +89,7 @@ namespace Quarovan.Geographic
 		/// <preconditions>
 		/// Value must be between -1000000 and 1000000
 		/// </preconditions>
-		[Unit(UnitType.Metric)]
+		[Unit(UnitType.Length)]
 		[Minimum(-1e6, true, 1e-6)]
 		[Maximum(1e6, true, 1e-6)]
 		[PropertyOrder(1, 2)]

@@ -47,7 +47,7 @@ namespace Quarovan.Geographic
 			set => Points.AddRange(WKTSupport.GetGeographic(value));
 		}
 
-		[Unit(UnitType.Metric)]
+		[Unit(UnitType.Length)]
 		[Format("F2")]
 		public double Length
 		{

@@ -14,7 +14,7 @@ namespace Quarovan.Geographic
 		/// </summary>
 		[PropertyOrder(1, 0)]
 		[Format("F3")]
-		[Unit(UnitType.Metric)]
+		[Unit(UnitType.Length)]
 		double X { get; set; }
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace Quarovan.Geographic
 		/// </summary>
 		[PropertyOrder(1, 1)]
 		[Format("F3")]
-		[Unit(UnitType.Metric)]
+		[Unit(UnitType.Length)]
 		double Y { get; set; }
 	}
 }

@@ -108,7 +108,7 @@ namespace Quarovan.Geometry
         ///     Length of the line
         /// </summary>
         [PropertyOrder(4)]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [ReadOnly(true)]
         public double Length
@@ -121,7 +121,7 @@ namespace Quarovan.Geometry
         /// </summary>
         [PropertyOrder(5)]
         [Format("F3")]
-        [Unit(UnitType.DecimalDegree)]
+        [Unit(UnitType.Angle)]
         public double Slope
         {
             get { return ComputeSlope(); }

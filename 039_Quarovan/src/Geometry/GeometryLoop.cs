@@ -104,12 +104,12 @@ namespace Quarovan.Geometry
             {
                 throw new NotEnoughUniquePointsException();
             }
-            if (clockwise == Clockwise.StraightLine)
+            if (clockwise == Clockwise.PointsOnLine)
             {
                 throw new InvalidOperationException("Cannot determine if loop is clockwise if " +
                                                     "checked location forms a straight line with its neighboring vectors.");
             }
-            return clockwise == Clockwise.ClockWise;
+            return clockwise == Clockwise.IsClockwise;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Quarovan.Geometry
         public bool IsPointInLoopArea(GeometryPoint aPoint)
         {
             // Any result other than Outside counts as inside.
-            return (Routines2D.CheckIfPointIsInPolygon(GetLocalPoint2DList(), aPoint.X, aPoint.Z) != PointInPolygon.Outside);
+            return (Routines2D.CheckIfPointIsInPolygon(GetLocalPoint2DList(), aPoint.X, aPoint.Z) != Mathematics.PointInPolygon.OutsidePolygon);
         }
 
         /// <summary>

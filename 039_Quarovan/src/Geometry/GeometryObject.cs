@@ -8,7 +8,7 @@ using Quarovan.Standard.EventPublisher;
 namespace Quarovan.Geometry
 {
     [Serializable]
-    [Impact(Impact.Geometry)]
+    [Impact(Impact.Computation)]
     public abstract class GeometryObject : IGeometryObject, IName
     {
         /// <summary>
@@ -33,7 +33,7 @@ namespace Quarovan.Geometry
         [PropertyOrder(0, 0)]
         [Label("Name")]
         [Description("Textual identification")]
-        [Impact(Impact.Serialize)]
+        [Impact(Impact.Descriptive)]
         [ReadOnly(true)]
         public virtual string Name
         {

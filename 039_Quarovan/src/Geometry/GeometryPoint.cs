@@ -160,7 +160,7 @@ namespace Quarovan.Geometry
         /// <summary>
         /// Horizontal primary coordinate
         /// </summary>
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 1)]
@@ -198,7 +198,7 @@ namespace Quarovan.Geometry
         /// <summary>
         /// Horizontal secondary coordinate
         /// </summary>
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(3)]
@@ -232,7 +232,7 @@ namespace Quarovan.Geometry
         /// <summary>
         /// Vertical coordinate
         /// </summary>
-        [Unit(UnitType.Z)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 3)]
@@ -412,8 +412,8 @@ namespace Quarovan.Geometry
 
         public override string ToString()
         {
-            var xCoor = UnitsManager.GetUserValue(UnitType.X, X);
-            var zCoor = UnitsManager.GetUserValue(UnitType.X, Z);
+            var xCoor = UnitsManager.GetUserValue(UnitType.Length, X);
+            var zCoor = UnitsManager.GetUserValue(UnitType.Length, Z);
 
             // Shows X and Z only, in user units with three decimals.
             return "(" + xCoor.ToString("F3") + ";" + zCoor.ToString("F3") + ")";

@@ -79,7 +79,7 @@ namespace Quarovan.Geometry
             }
         }
 
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 1)]
@@ -104,7 +104,7 @@ namespace Quarovan.Geometry
             }
         }
 
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 2)]
@@ -127,7 +127,7 @@ namespace Quarovan.Geometry
             }
         }
 
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 3)]
@@ -150,7 +150,7 @@ namespace Quarovan.Geometry
             }
         }
 
-        [Unit(UnitType.X)]
+        [Unit(UnitType.Length)]
         [Minimum(-1e6)]
         [Maximum(1e6)]
         [PropertyOrder(1, 4)]

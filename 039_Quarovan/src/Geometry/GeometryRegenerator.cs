@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Mathematics;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Logging;
 using Quarovan.Standard.Attributes;

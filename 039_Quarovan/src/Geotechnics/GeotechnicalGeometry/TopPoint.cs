@@ -190,14 +190,14 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
                 // A surface whose points give an error is skipped, so it does not affect the
                 // bounds.
                 var err = localPoints.GetMinMax(ref min, ref max);
-                if (err == MinMax.MmNoError)
+                if (err == MinMax.Calculated)
                 {
                     xMin = Math.Min(xMin, min);
                     xMax = Math.Max(xMax, max);
                 }
 
-                err = localPoints.GetMinMax(ref min, ref max, MinMaxCordinate.MmZ);
-                if (err == MinMax.MmNoError)
+                err = localPoints.GetMinMax(ref min, ref max, MinMaxCordinate.Y);
+                if (err == MinMax.Calculated)
                 {
                     zMin = Math.Min(zMin, min);
                     zMax = Math.Max(zMax, max);
@@ -310,7 +310,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
             {
                 var minMaxErr = surface.OuterLoop.GetLocalPoint2DList().GetMinMax(ref minimumX, ref maximumX);
 
-                if (minMaxErr != MinMax.MmNoError)
+                if (minMaxErr != MinMax.Calculated)
                 {
                     continue;
                 }
@@ -373,7 +373,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
             foreach (var surface in this.geometryManager.Surfaces)
             {
                 var err = surface.OuterLoop.GetLocalPoint2DList().GetMinMax(ref min, ref max);
-                if (err == MinMax.MmNoError)
+                if (err == MinMax.Calculated)
                 {
                     minimumCoordinate.Add(min);
                     maximumCoordinate.Add(max);
@@ -473,7 +473,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
                 var listOfPoints = outerLoop.GetLocalPoint2DList();
                 var err = listOfPoints.GetMinMax(ref minX, ref maxX);
 
-                if (err == MinMax.MmNoError
+                if (err == MinMax.Calculated
                     && verticalLineX.IsLessThanOrEqualTo(maxX)
                     && verticalLineX.IsGreaterThanOrEqualTo(minX))
                 {
