@@ -9,6 +9,8 @@ using Point = Quarovan.Geographic.GeographicPoint;
 
 namespace Quarovan.Standard.Maps
 {
+    using Feature = DotSpatial.Data.Feature;
+    using FeatureType = DotSpatial.Topology.FeatureType;
     /// <summary>
     /// Class for converting <see cref="IGeographic"/> geometric objects to DotSpatial geomertic objects.
     /// </summary>

@@ -8,14 +8,16 @@ using DotSpatial.Topology;
 
 namespace Quarovan.Standard.Maps
 {
-    public class FeatureSupport
+    using Feature = DotSpatial.Data.Feature;
+    using FeatureType = DotSpatial.Topology.FeatureType;
+    public static class FeatureSupport
     {
         /// <summary>
         /// The invariant culture keeps '.' as the decimal separator. The regexes strip trailing
         /// zeros before a space, comma or closing bracket; brackets are masked as ';' so "0)" can
         /// be matched. Example: "1.500 2.0)" becomes "1.5 2)".
         /// </summary>
-        public static string GetWKT(IFeature feature)
+        public static string GetWKT(this IFeature feature)
         {
             var currentThread = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -36,7 +38,7 @@ namespace Quarovan.Standard.Maps
         /// Supports only the listed uppercase type names; anything else throws. If an exception is
         /// thrown, the thread culture is not restored.
         /// </summary>
-        public static IFeature GetFeature(string wkt) 
+        public static IFeature GetFeature(this string wkt) 
         {
             var currentCulture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo(CultureInfo.InvariantCulture.LCID, false);

@@ -57,6 +57,14 @@ namespace Quarovan.Standard.IO
         }
 
         /// <summary>
+        /// The field marked as key, or null when there is none.
+        /// </summary>
+        protected FieldDefinition GetKeyDefinition()
+        {
+            return PropertyMaps != null ? PropertyMaps.GetKey() : null;
+        }
+
+        /// <summary>
         /// Sets the property the field maps to. Text is converted to the property type (numbers
         /// in invariant culture); a text for a property of a class type is the key of the object
         /// to refer to.

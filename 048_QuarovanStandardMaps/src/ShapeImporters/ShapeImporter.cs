@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Quarovan.Geographic;
 using DotSpatial.Topology;
+using Quarovan.Standard.Extensions;
 
 namespace Quarovan.Standard.Maps.ShapeImporters
 {
