@@ -107,7 +107,8 @@ namespace Quarovan.Dam.Tests.Geometry
         /// <summary>
         /// Four curves around the rectangle x 0..10, z -5..0 form one loop and one surface of area
         /// 10 * 5 = 50. (5, -2) lies inside, (12, -2) outside. The top of the geometry runs from (0,0)
-        /// to (10,0); the surface height at x 3 is 0.
+        /// to (10,0); the surface height at x 3 is 0. The loop runs clockwise, so its bottom is walked
+        /// from (10,-5) to (0,-5) and then reversed to run left to right.
         /// </summary>
         [Test]
         public void CurvesAroundRectangleBecomeOneSurface()
@@ -123,6 +124,10 @@ namespace Quarovan.Dam.Tests.Geometry
             Assert.IsFalse(surface.ContainsPoint(new Point3D(12, 0, -2), 0));
             CollectionAssert.AreEqual(new[] { 0.0, 10 }, data.SurfaceLine.Points.Select(p => p.X).ToArray());
             Assert.AreEqual(0.0, data.GetSurfaceHeight(3), 1e-9);
+            CollectionAssert.AreEqual(new[] { 0.0, 10 }, surface.DetermineTopGeometrySurface().Points.Select(p => p.X).ToArray());
+            var bottom = surface.DetermineBottomGeometrySurface().Points;
+            CollectionAssert.AreEqual(new[] { 0.0, 10 }, bottom.Select(p => p.X).ToArray());
+            Assert.AreEqual(-5.0, bottom[0].Z);
         }
 
         /// <summary>
