@@ -48,6 +48,31 @@ namespace Quarovan.Standard.Forms
         /// <summary>
         /// Selecting object in a polygonal area.
         /// </summary>
-        PolygonSelect
+        PolygonSelect,
+
+        /// <summary>
+        /// The tool the spatial editor starts with: clicking selects, dragging a selection moves it.
+        /// </summary>
+        Normal,
+
+        /// <summary>
+        /// Selecting; behaves as Normal.
+        /// </summary>
+        Select,
+
+        /// <summary>
+        /// Dragging with the left mouse button pans the view.
+        /// </summary>
+        Pan,
+
+        /// <summary>
+        /// Dragging a rectangle zooms to it.
+        /// </summary>
+        ZoomRectangle,
+
+        /// <summary>
+        /// Clicks add the points of a shape to insert.
+        /// </summary>
+        Insert
     }
 }

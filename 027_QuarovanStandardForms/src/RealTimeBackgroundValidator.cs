@@ -27,6 +27,11 @@ namespace Quarovan.Standard.Forms
         }
 
         public static bool IsValidating { get; private set; }
+
+        /// <summary>
+        /// While false, completed actions start no validation (for example while an edit dialog is open).
+        /// </summary>
+        public static bool Active { get; set; } = true;
         public bool IsUsed { get; private set; }
 
         public void Register(params object[] source)
@@ -74,7 +79,7 @@ namespace Quarovan.Standard.Forms
         {
             // A null thread here would throw; validationThread is set by Register or Start before
             // this matters.
-            if(IsUsed)
+            if(IsUsed && Active)
                 if(!validationThread.IsAlive)
                     StartValidation();
         }

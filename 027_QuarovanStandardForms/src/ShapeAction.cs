@@ -36,6 +36,18 @@ namespace Quarovan.Standard.Forms
         /// <summary>
         /// Delete object
         /// </summary>
-        Deleted
+        Deleted,
+        /// <summary>
+        /// The user starts dragging shapes
+        /// </summary>
+        DragDropBegin,
+        /// <summary>
+        /// The user releases dragged shapes
+        /// </summary>
+        DragDropEnd,
+        /// <summary>
+        /// The points of a shape to insert are complete
+        /// </summary>
+        Insert
     }
 }

@@ -16,6 +16,10 @@ namespace Quarovan.Standard.Forms
         /// <summary>
         /// Multiple shapes
         /// </summary>
-        PolyLine
+        PolyLine,
+        /// <summary>
+        /// Multiple points, with a line from the last point to the mouse
+        /// </summary>
+        Rubberband
     }
 }

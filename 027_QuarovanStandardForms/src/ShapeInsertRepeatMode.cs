@@ -19,5 +19,10 @@ namespace Quarovan.Standard.Forms
         /// Inserts connected shapes.
         /// </summary>
         Connect,
+
+        /// <summary>
+        /// As None: after one shape the editor returns to normal mode.
+        /// </summary>
+        Default
     }
 }
