@@ -41,6 +41,7 @@ namespace Quarovan.Dam.Tests.StandardForms
             var list = new List<Point2D> { new Point2D(3, 4), new Point2D(5, 6) };
             editor.AddList(list);
             Assert.AreEqual(3, editor.Shapes.Count);
+            Assert.IsTrue(editor.PropertyManager.ContainsList(list));
             var second = list[1];
             editor.RemoveDataObjectFromList(second);
             Assert.AreEqual(1, list.Count);

@@ -19,7 +19,6 @@ namespace Quarovan.Standard.Forms
         private const int HitDistance = 5;
 
         private readonly List<Registration> registrations = new List<Registration>();
-        private readonly Dictionary<object, IList> sourceLists = new Dictionary<object, IList>();
         private readonly List<IShape> hoveredShapes = new List<IShape>();
         private readonly ShapeComparer shapeComparer = new ShapeComparer();
         private readonly SpatialEditorContextMenu multipleObjectContextMenu;
@@ -43,6 +42,7 @@ namespace Quarovan.Standard.Forms
             DoubleBuffered = true;
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
             multipleObjectContextMenu = new SpatialEditorContextMenu(this);
+            PropertyManager = new SpatialEditorPropertyManager(this);
             shapeComparer.HoveredShapes = hoveredShapes;
             shapeComparer.SelectedShapes = SelectedShapes;
             shapeComparer.CoordinateSystem = CoordinateSystem;
@@ -59,6 +59,11 @@ namespace Quarovan.Standard.Forms
         public Projection CoordinateSystem { get; } = new Projection();
 
         public List<IShape> Shapes { get; } = new List<IShape>();
+
+        /// <summary>
+        /// The lists whose items are shown.
+        /// </summary>
+        public SpatialEditorPropertyManager PropertyManager { get; }
 
         public List<IShape> SelectedShapes { get; } = new List<IShape>();
 
@@ -269,16 +274,9 @@ namespace Quarovan.Standard.Forms
         /// </summary>
         public void AddList(IEnumerable list)
         {
-            if (list == null)
+            if (list != null)
             {
-                return;
-            }
-            foreach (var item in list.Cast<object>().ToList())
-            {
-                if (AddObject(item) != null && list is IList sourceList)
-                {
-                    sourceLists[item] = sourceList;
-                }
+                PropertyManager.AddList(list);
             }
         }
 
@@ -287,11 +285,7 @@ namespace Quarovan.Standard.Forms
         /// </summary>
         public void RemoveDataObjectFromList(object data)
         {
-            if (data != null && sourceLists.TryGetValue(data, out var list))
-            {
-                list.Remove(data);
-                sourceLists.Remove(data);
-            }
+            PropertyManager.RemoveFromList(data);
         }
 
         /// <summary>
@@ -299,7 +293,7 @@ namespace Quarovan.Standard.Forms
         /// </summary>
         public void RemoveObject(object data)
         {
-            var removed = Shapes.Where(s => ReferenceEquals(s, data) || (data != null && Equals(s.DataObject, data))).ToList();
+            var removed = Shapes.Where(s => ReferenceEquals(s, data) || (data != null && ReferenceEquals(s.DataObject, data))).ToList();
             foreach (var shape in removed)
             {
                 Shapes.Remove(shape);
@@ -311,20 +305,19 @@ namespace Quarovan.Standard.Forms
         }
 
         /// <summary>
-        /// Removes all shapes, without reporting them as removed.
+        /// Removes all shapes, without reporting them as removed; <see cref="PropertyManager"/> keeps its lists.
         /// </summary>
         public void Clear()
         {
             Shapes.Clear();
             SelectedShapes.Clear();
             hoveredShapes.Clear();
-            sourceLists.Clear();
             Invalidate();
         }
 
         public IShape GetShape(object data)
         {
-            return data == null ? null : Shapes.FirstOrDefault(s => Equals(s.DataObject, data));
+            return data == null ? null : Shapes.FirstOrDefault(s => ReferenceEquals(s.DataObject, data));
         }
 
         /// <summary>
