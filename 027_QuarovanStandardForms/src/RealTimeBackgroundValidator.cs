@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Threading;
-using Quarovan.Standard.Timers;
 using Quarovan.Standard.Validation;
 using System.Threading;
 
@@ -71,7 +69,7 @@ namespace Quarovan.Standard.Forms
                 // Pumping messages while waiting keeps the UI thread responsive and lets pending
                 // UI work complete before the worker stops.
                 while(!validationThread.Join(50))
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Helpers;
 
 namespace Quarovan.Standard.Forms
 {

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Helpers;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 
@@ -96,7 +95,7 @@ namespace Quarovan.Standard.Forms
         /// Repairer.
         /// </summary>
         [Browsable(false)]
-        public IRepairer Repairer
+        public Validation.IRepairer Repairer
         {
             get => validationResult.Repairer;
             set => validationResult.Repairer = value;

@@ -152,7 +152,7 @@ namespace Quarovan.Standard.Forms
             int vertZoom = Convert.ToInt32(((double)picture.Parent.Height / (double)picture.Image.Height) * 1000d);
             // Width takes the larger ratio so the image fills the panel; otherwise the smaller
             // ratio keeps the whole image visible.
-            if (this.FillZoom == FillZoom.Width)
+            if (this.FillZoom == FillZoom.FillArea)
                 autofitZoom = Math.Max(horzZoom, vertZoom);
             else
                 autofitZoom = Math.Min(horzZoom, vertZoom);
