@@ -125,8 +125,10 @@ namespace DotSpatial.Topology
             return Coordinate.FromNts(points[0]);
         }
 
-        /// <summary>Well-known text, with the invariant culture.</summary>
-        public override string ToString() => new NetTopologySuite.IO.WKTWriter().Write(ToNts());
+        /// <summary>Well-known text, with the invariant culture; whole ordinates keep a decimal part ("4.0"),
+        /// which callers' clean-up of trailing zeros expects.</summary>
+        public override string ToString() =>
+            System.Text.RegularExpressions.Regex.Replace(new NetTopologySuite.IO.WKTWriter().Write(ToNts()), @"(?<=[( ,])(-?\d+)(?=[ ,)])", "$1.0");
 
         protected internal abstract Nts.Geometry ToNts();
 
