@@ -272,7 +272,7 @@ namespace DevExpress.XtraEditors
             Box.KeyDown += (s, e) => { Properties.RaiseKeyDown(this, e); OnKeyDown(e); if (e.KeyCode == Keys.Enter && Properties.ValidateOnEnterKey) DoValidate(); };
             Box.KeyPress += (s, e) => OnKeyPress(e);
             Box.KeyUp += (s, e) => OnKeyUp(e);
-            Box.MouseDown += (s, e) => OnMouseDown(e);
+            Box.MouseDown += (s, e) => { Properties.RaiseMouseDown(this, e); OnMouseDown(e); };
             Box.MouseUp += (s, e) => OnMouseUp(e);
             Box.MouseMove += (s, e) => OnMouseMove(e);
             Box.DoubleClick += (s, e) => OnDoubleClick(e);

@@ -473,6 +473,7 @@ namespace DevExpress.XtraEditors.Repository
         public event ConvertEditValueEventHandler FormatEditValue;
         public event CustomDisplayTextEventHandler CustomDisplayText;
         public event EventHandler Click;
+        public event MouseEventHandler MouseDown;
         public event KeyEventHandler KeyDown;
         public event CancelEventHandler Validating;
 
@@ -480,6 +481,7 @@ namespace DevExpress.XtraEditors.Repository
         internal void RaiseEditValueChanging(BaseEdit edit, ChangingEventArgs e) => EditValueChanging?.Invoke(edit, e);
         internal void RaiseParseEditValue(BaseEdit edit, ConvertEditValueEventArgs e) => ParseEditValue?.Invoke(edit, e);
         internal void RaiseClick(BaseEdit edit) => Click?.Invoke(edit, EventArgs.Empty);
+        internal void RaiseMouseDown(BaseEdit edit, MouseEventArgs e) => MouseDown?.Invoke(edit, e);
         internal void RaiseKeyDown(BaseEdit edit, KeyEventArgs e) => KeyDown?.Invoke(edit, e);
         internal void RaiseValidating(BaseEdit edit, CancelEventArgs e) => Validating?.Invoke(edit, e);
 
@@ -508,6 +510,7 @@ namespace DevExpress.XtraEditors.Repository
             edit.Properties.FormatEditValue += (s, e) => FormatEditValue?.Invoke(s, e);
             edit.Properties.Validating += (s, e) => Validating?.Invoke(s, e);
             edit.Properties.Click += (s, e) => Click?.Invoke(s, e);
+            edit.Properties.MouseDown += (s, e) => MouseDown?.Invoke(s, e);
             edit.Properties.KeyDown += (s, e) => KeyDown?.Invoke(s, e);
             return edit;
         }

@@ -6,3 +6,7 @@ namespace DevExpress.Drawing { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraBars.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraBars.Docking2010 { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraBars.Docking2010.Views.Tabbed { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraGrid.Views.Base.ViewInfo { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraGrid.Views.Layout { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.Popup { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.Container { internal static class NamespaceMarker { } }

@@ -509,7 +509,6 @@ namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
     public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
-    public enum CollectionChangeAction { Add, Remove, Refresh }
 
     public class SelectionChangedEventArgs : EventArgs
     {
