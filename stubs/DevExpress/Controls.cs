@@ -101,6 +101,7 @@ namespace DevExpress.XtraEditors
 
     public class XtraForm : Form
     {
+        public bool AllowFormSkin { get; set; } = true;
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }

@@ -47,9 +47,8 @@ namespace DevExpress.XtraBars.Docking
     public delegate void ActivePanelChangedEventHandler(object sender, ActivePanelChangedEventArgs e);
 
     /// <summary>The strings of the dock manager; a derived class may translate them.</summary>
-    public class DockManagerResXLocalizer : Utils.Localization.XtraLocalizer<DockManagerStringId>
+    public class DockManagerResXLocalizer : Utils.Localization.XtraResXLocalizer<DockManagerStringId>
     {
-        public static DockManagerResXLocalizer Active { get; set; } = new DockManagerResXLocalizer();
         public override Utils.Localization.XtraLocalizer<DockManagerStringId> CreateResXLocalizer() => new DockManagerResXLocalizer();
         protected override void PopulateStringTable() { foreach (DockManagerStringId id in Enum.GetValues(typeof(DockManagerStringId))) AddString(id, id.ToString().Replace("Command", "")); }
     }

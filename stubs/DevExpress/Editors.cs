@@ -146,6 +146,7 @@ namespace DevExpress.XtraEditors.Repository
         public DateTime MinValue { get; set; } = DateTimePicker.MinimumDateTime;
         public DateTime MaxValue { get; set; } = DateTimePicker.MaximumDateTime;
         public RepositoryItemButtonEdit VistaTimeProperties { get; } = new RepositoryItemButtonEdit();
+        public override string GetDisplayText(object value) => value is DateTime d && DisplayFormat.FormatType == FormatType.None ? (d.TimeOfDay == TimeSpan.Zero ? d.ToShortDateString() : d.ToString("g")) : base.GetDisplayText(value);
         protected override BaseEdit CreateEditorInstance() => new DateEdit();
     }
 
@@ -155,6 +156,7 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowSystemColors { get; set; } = true;
         public bool ShowWebColors { get; set; } = true;
         public Color[] CustomColors { get; } = new Color[16];
+        public override string GetDisplayText(object value) => value is Color c ? (c.IsNamedColor ? c.Name : c.R + ", " + c.G + ", " + c.B) : base.GetDisplayText(value);
         protected override BaseEdit CreateEditorInstance() => new ColorEdit();
     }
 
@@ -189,6 +191,7 @@ namespace DevExpress.XtraEditors.Repository
         public string Caption { get => caption; set { caption = value ?? ""; OwnerEdit?.UpdateDisplay(); } }
         public CheckStyles CheckStyle { get; set; }
         public bool AllowGrayed { get; set; }
+        public StyleIndeterminate NullStyle { get; set; } = StyleIndeterminate.Grayed;
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
         public object ValueGrayed { get; set; }
@@ -380,7 +383,15 @@ namespace DevExpress.XtraEditors
             {
                 if (!b.Visible) continue;
                 var editorButton = b;
-                var button = new Button { Text = b.Glyph, Image = b.Image, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 20, Height = 20, Margin = Padding.Empty, FlatStyle = FlatStyle.System, TabStop = false, Tag = b };
+                int arrow = b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown || b.Kind == ButtonPredefines.Down || b.Kind == ButtonPredefines.SpinDown ? 1 : b.Kind == ButtonPredefines.Up || b.Kind == ButtonPredefines.SpinUp ? -1 : 0;
+                var button = new Button { Text = arrow == 0 || b.Caption.Length > 0 ? b.Glyph : "", Image = b.Image, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 18, Height = 20, Margin = Padding.Empty, Padding = Padding.Empty, TabStop = false, Tag = b };
+                if (arrow != 0 && b.Caption.Length == 0 && b.Image == null)
+                    button.Paint += (s, e) =>
+                    {
+                        int cx = button.Width / 2, cy = button.Height / 2;
+                        var tip = new[] { new Point(cx - 4, cy - 2 * arrow), new Point(cx + 4, cy - 2 * arrow), new Point(cx, cy + 2 * arrow) };
+                        e.Graphics.FillPolygon(button.Enabled ? SystemBrushes.ControlText : SystemBrushes.GrayText, tip);
+                    };
                 button.Click += (s, e) => PerformClick(editorButton);
                 buttonPanel.Controls.Add(button);
             }
@@ -514,7 +525,7 @@ namespace DevExpress.XtraEditors
 
         protected override Control CreatePopupContent()
         {
-            var list = new ListBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, IntegralHeight = false };
+            var list = new ListBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, IntegralHeight = false, Font = Font };
             foreach (var item in Properties.Items) list.Items.Add(item);
             list.Height = Math.Min(Math.Max(Properties.Items.Count, 1), Properties.DropDownRows) * list.ItemHeight + 4;
             list.SelectedIndex = SelectedIndex;

@@ -19,6 +19,7 @@ namespace DevExpress.XtraEditors.Controls
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
     public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
     public enum CheckStyles { Standard, Radio, UserDefined }
+    public enum StyleIndeterminate { Unchecked, Grayed, Inactive }
     public enum ShowDropDown { SingleClick, DoubleClick, Never }
     public enum EditValueChangedFiringMode { Default, Buffered }
     public enum PopupCloseMode { Normal, Cancel, Immediate, ButtonClick, CloseUpKey }

@@ -462,9 +462,9 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (UpdateCount > 0) return;
             int oldCount = RowOrder.Count;
-            var list = ListBindingHelper.GetList(DataSource, GridControl?.DataMember ?? "") as IList;
+            var list = ListHelper.GetList(DataSource);
             SourceRows = list != null ? list.Cast<object>().ToList() : new List<object>();
-            properties = DataSource != null ? ListBindingHelper.GetListItemProperties(DataSource, GridControl?.DataMember ?? "", null) : null;
+            properties = DataSource != null ? ListHelper.GetItemProperties(DataSource) : null;
             if (Columns.Count == 0 && properties != null && AutoPopulateColumns)
                 foreach (PropertyDescriptor p in properties) if (p.IsBrowsable) Columns.AddVisible(p.Name, p.DisplayName);
             foreach (var c in Columns) c.Property = properties?.Find(c.FieldName, false);

@@ -1,7 +1,6 @@
 // Stand-in for the DevExpress UI library: namespaces the program imports that hold none of the
 // types it uses; each needs one type to exist for the compiler.
 namespace DevExpress.Utils.Imaging { internal static class NamespaceMarker { } }
-namespace DevExpress.Utils.Serializing.Helpers { internal static class NamespaceMarker { } }
 namespace DevExpress.Drawing { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraBars.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraBars.Docking2010 { internal static class NamespaceMarker { } }

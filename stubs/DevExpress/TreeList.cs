@@ -217,6 +217,18 @@ namespace DevExpress.XtraTreeList.Menu
         public TreeListMenu(TreeList tree) { TreeList = tree; }
         public TreeList TreeList { get; }
     }
+
+    /// <summary>The menu of a column header: best fit of the column or of all columns.</summary>
+    public class TreeListColumnMenu : TreeListMenu
+    {
+        public TreeListColumnMenu(TreeList tree, TreeListColumn column) : base(tree)
+        {
+            Column = column;
+            Items.Add(new DXMenuItem("Best Fit", (s, e) => column?.BestFit()));
+            Items.Add(new DXMenuItem("Best Fit (all columns)", (s, e) => tree.BestFitColumns()));
+        }
+        public TreeListColumn Column { get; }
+    }
 }
 
 namespace DevExpress.XtraTreeList
@@ -427,10 +439,10 @@ namespace DevExpress.XtraTreeList
         public void RefreshDataSource()
         {
             if (dataSource == null) { Invalidate(); return; }
-            var props = ListBindingHelper.GetListItemProperties(dataSource);
+            var props = DevExpress.Data.ListHelper.GetItemProperties(dataSource);
             if (Columns.Count == 0) foreach (PropertyDescriptor p in props) if (p.IsBrowsable && p.Name != KeyFieldName && p.Name != ParentFieldName) Columns.AddVisible(p.Name).Caption = p.DisplayName;
             foreach (var c in Columns) c.Property = props.Find(c.FieldName, false);
-            var rows = (ListBindingHelper.GetList(dataSource) as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+            var rows = DevExpress.Data.ListHelper.GetList(dataSource).Cast<object>().ToList();
             int focusedIndex = focusedNode?.DataRow != null ? rows.IndexOf(focusedNode.DataRow) : -1;
             ClearNodes();
             var key = props.Find(KeyFieldName ?? "", false);
@@ -453,7 +465,7 @@ namespace DevExpress.XtraTreeList
             Invalidate();
         }
 
-        internal void OnColumnsChanged() { if (dataSource != null) { var props = ListBindingHelper.GetListItemProperties(dataSource); foreach (var c in Columns) c.Property = props.Find(c.FieldName, false); } Invalidate(); }
+        internal void OnColumnsChanged() { if (dataSource != null) { var props = DevExpress.Data.ListHelper.GetItemProperties(dataSource); foreach (var c in Columns) c.Property = props.Find(c.FieldName, false); } Invalidate(); }
 
         private TreeListNode CreateNode(TreeListNode parent) => new TreeListNode(this, parent, nextId++);
 
@@ -515,7 +527,7 @@ namespace DevExpress.XtraTreeList
         private List<TreeListNode> ShownNodes() => Flatten(Nodes, true).ToList();
         public TreeListNode FindNodeByID(int id) => AllNodes().FirstOrDefault(n => n.Id == id);
         public TreeListNode FindNodeByFieldValue(string fieldName, object value) => AllNodes().FirstOrDefault(n => Equals(n.GetValue(fieldName), value));
-        public TreeListNode FindNodeByKeyID(object key) => AllNodes().FirstOrDefault(n => n.DataRow != null && Equals(ListBindingHelper.GetListItemProperties(dataSource).Find(KeyFieldName, false)?.GetValue(n.DataRow), key));
+        public TreeListNode FindNodeByKeyID(object key) => AllNodes().FirstOrDefault(n => n.DataRow != null && Equals(DevExpress.Data.ListHelper.GetItemProperties(dataSource).Find(KeyFieldName, false)?.GetValue(n.DataRow), key));
         public object GetDataRecordByNode(TreeListNode node) => node?.DataRow ?? node?.Tag;
         public void ExpandAll() { foreach (var n in AllNodes()) n.Expanded = true; }
         public void CollapseAll() { foreach (var n in AllNodes()) n.Expanded = false; }
@@ -770,7 +782,7 @@ namespace DevExpress.XtraTreeList
             base.OnMouseUp(e);
             if (e.Button != MouseButtons.Right) return;
             var hit = CalcHitInfo(e.Location);
-            var args = new PopupMenuShowingEventArgs(new TreeListMenu(this), e.Location, hit.InColumn ? TreeListMenuType.Column : hit.Node != null ? TreeListMenuType.Node : TreeListMenuType.User);
+            var args = new PopupMenuShowingEventArgs(hit.InColumn ? new TreeListColumnMenu(this, hit.Column) : new TreeListMenu(this), e.Location, hit.InColumn ? TreeListMenuType.Column : hit.Node != null ? TreeListMenuType.Node : TreeListMenuType.User);
             PopupMenuShowing?.Invoke(this, args);
             if (args.Allow && args.Menu.Items.Count > 0) args.Menu.ShowPopup(this, e.Location);
         }

@@ -394,13 +394,39 @@ namespace DevExpress.Utils.Localization
         public virtual string GetLocalizedString(T id) => strings.TryGetValue(id, out var s) ? s : id.ToString();
         public abstract XtraLocalizer<T> CreateResXLocalizer();
     }
+
+    /// <summary>A string table with an active instance per id type.</summary>
+    public abstract class XtraResXLocalizer<T> : XtraLocalizer<T> where T : struct
+    {
+        public static XtraLocalizer<T> Active { get; set; }
+    }
 }
 
 namespace DevExpress.Utils.Serializing
 {
+    public class XtraObjectInfo
+    {
+        public XtraObjectInfo(string name, object instance) { Name = name; Instance = instance; }
+        public string Name { get; }
+        public object Instance { get; }
+    }
+
+    /// <summary>The name/value pairs read from a layout file.</summary>
+    public class XtraPropertyCollection : Dictionary<string, string> { }
+
     /// <summary>Saves and restores the public properties of an object as XML.</summary>
     public class XmlXtraSerializer
     {
+        protected XtraObjectInfo[] CreateXtraObjectInfoArray(object obj) => new[] { new XtraObjectInfo(obj.GetType().Name, obj) };
+
+        /// <summary>Reads the property elements of a layout file.</summary>
+        protected XtraPropertyCollection Deserialize(string path, string appName, XtraObjectInfo[] objects)
+        {
+            var result = new XtraPropertyCollection();
+            foreach (var e in System.Xml.Linq.XElement.Load(path).Elements("property")) result[(string)e.Attribute("name") ?? ""] = e.Value;
+            return result;
+        }
+
         public virtual bool SerializeObject(object obj, string path, string appName)
         {
             var doc = new System.Xml.Linq.XElement("XtraSerializer", new System.Xml.Linq.XAttribute("application", appName ?? ""));
@@ -426,6 +452,14 @@ namespace DevExpress.Utils.Serializing
     }
 }
 
+
+namespace DevExpress.Utils.Serializing.Helpers
+{
+    public static class DeserializeHelper
+    {
+        public static string GetLayoutVersion(XtraPropertyCollection properties) => properties != null && properties.TryGetValue("LayoutVersion", out var v) ? v : "";
+    }
+}
 
 namespace DevExpress.LookAndFeel
 {
@@ -507,6 +541,28 @@ namespace DevExpress.UserSkins
 
 namespace DevExpress.Data
 {
+    /// <summary>Rows and fields of a data source (list, list source, typed list or one object).</summary>
+    internal static class ListHelper
+    {
+        public static System.Collections.IList GetList(object dataSource)
+        {
+            if (dataSource is IListSource source) dataSource = source.GetList();
+            if (dataSource is System.Collections.IList list) return list;
+            if (dataSource is System.Collections.IEnumerable items && !(dataSource is string)) return items.Cast<object>().ToList();
+            return dataSource == null ? new List<object>() : new List<object> { dataSource };
+        }
+
+        public static PropertyDescriptorCollection GetItemProperties(object dataSource)
+        {
+            var list = GetList(dataSource);
+            if (list is ITypedList typed) return typed.GetItemProperties(null);
+            var type = list.GetType().GetInterfaces().Concat(new[] { list.GetType() }).Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>)).Select(i => i.GetGenericArguments()[0]).FirstOrDefault();
+            if (type == null || type == typeof(object)) type = list.GetType().GetProperty("Item", new[] { typeof(int) })?.PropertyType;
+            if ((type == null || type == typeof(object)) && list.Count > 0 && list[0] != null) type = list[0].GetType();
+            return type == null || type == typeof(object) ? new PropertyDescriptorCollection(new PropertyDescriptor[0]) : TypeDescriptor.GetProperties(type);
+        }
+    }
+
     public enum ColumnSortOrder { None, Ascending, Descending }
     public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
 

@@ -205,7 +205,7 @@ namespace DevExpress.XtraVerticalGrid
         public int RowHeaderWidth { get; set; } = 120;
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public bool AutoGenerateRows { get; set; } = true;
-        public bool OptionsBehaviorEditable { get; set; } = true;
+        public VGridOptionsBehavior OptionsBehavior { get; } = new VGridOptionsBehavior();
         public BaseEdit ActiveEditor { get; private set; }
         public int TopVisibleRowIndex { get => topIndex; set { topIndex = Math.Max(0, value); Invalidate(); } }
         public VGridViewInfo ViewInfo => BuildViewInfo(null);
@@ -268,6 +268,16 @@ namespace DevExpress.XtraVerticalGrid
         internal List<BaseRow> VisibleRowList() => Shown(Rows).ToList();
         private static IEnumerable<BaseRow> Shown(IEnumerable<BaseRow> rows) { foreach (var r in rows.Where(r => r.Visible)) { yield return r; if (r.Expanded) foreach (var c in Shown(r.ChildRows)) yield return c; } }
         private static int Level(BaseRow r) => r.ParentRow == null ? 0 : Level(r.ParentRow) + 1;
+
+        /// <summary>Moves a row (with its children) before or after another row.</summary>
+        public void MoveRow(BaseRow source, BaseRow target, bool before)
+        {
+            if (source == null || target == null || source == target) return;
+            (source.ParentRow?.ChildRows ?? Rows).Remove(source);
+            var rows = target.ParentRow?.ChildRows ?? Rows;
+            rows.Insert(Math.Max(0, rows.IndexOf(target) + (before ? 0 : 1)), source);
+            Invalidate();
+        }
 
         public void FullExpandRow(BaseRow row) { row.Expanded = true; foreach (var c in row.ChildRows) FullExpandRow(c); Invalidate(); }
         public void ExpandAllRows() { foreach (var r in Rows) FullExpandRow(r); }
@@ -388,7 +398,7 @@ namespace DevExpress.XtraVerticalGrid
         public void ShowEditor()
         {
             var row = focusedRow;
-            if (ActiveEditor != null || row == null || row is CategoryRow || row.Descriptor == null || row.Properties.ReadOnly == true || !OptionsBehaviorEditable) return;
+            if (ActiveEditor != null || row == null || row is CategoryRow || row.Descriptor == null || row.Properties.ReadOnly == true || !OptionsBehavior.Editable) return;
             var showing = new CancelEventArgs();
             ShowingEditor?.Invoke(this, showing);
             if (showing.Cancel) return;
@@ -441,4 +451,10 @@ namespace DevExpress.XtraVerticalGrid
     }
 
     public class VGridControl : PropertyGridControl { }
+
+    public class VGridOptionsBehavior
+    {
+        public bool Editable { get; set; } = true;
+        public bool ResizeHeaderPanel { get; set; } = true;
+    }
 }
