@@ -5,7 +5,8 @@ using System.Linq;
 namespace Quarovan.Mathematics
 {
     /// <summary>
-    /// Plane geometry on points (X, Y); geometry code passes the vertical Z as Y.
+    /// Routines on lines in a plane; coordinates are the X and Y of <see cref="Point2D"/> (X and
+    /// Z of a cross-section).
     /// </summary>
     public static class Routines2D
     {
@@ -156,6 +157,10 @@ namespace Quarovan.Mathematics
             return result;
         }
 
+        /// <summary>
+        /// As above with a tolerance of 0.001; intersectionPoint is left as it was when no point is
+        /// found. Example: (0,0)-(2,2) and (0,2)-(2,0) meet at (1,1).
+        /// </summary>
         public static LineIntersection DetermineIf2DLinesIntersectStrickly(Point2D p1, Point2D p2, Point2D p3, Point2D p4,
                                                                           ref Point2D intersectionPoint)
         {
