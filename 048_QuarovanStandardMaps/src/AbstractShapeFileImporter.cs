@@ -10,7 +10,6 @@ using System.Text;
 
 namespace Quarovan.Standard.Maps
 {
-    using Feature = DotSpatial.Data.Feature;
     /// <summary>
     /// This class implements the logic of importing shape files by using shape importers.
     /// </summary>

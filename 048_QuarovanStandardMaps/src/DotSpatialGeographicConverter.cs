@@ -9,8 +9,6 @@ using Point = Quarovan.Geographic.GeographicPoint;
 
 namespace Quarovan.Standard.Maps
 {
-    using Feature = DotSpatial.Data.Feature;
-    using FeatureType = DotSpatial.Topology.FeatureType;
     /// <summary>
     /// Class for converting <see cref="IGeographic"/> geometric objects to DotSpatial geomertic objects.
     /// </summary>

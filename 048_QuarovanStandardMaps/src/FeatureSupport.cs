@@ -8,8 +8,6 @@ using DotSpatial.Topology;
 
 namespace Quarovan.Standard.Maps
 {
-    using Feature = DotSpatial.Data.Feature;
-    using FeatureType = DotSpatial.Topology.FeatureType;
     public static class FeatureSupport
     {
         /// <summary>
