@@ -44,6 +44,7 @@ using Quarovan.Standard.Maps;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using DotSpatialGeographicHelper = Quarovan.Standard.Maps.DotSpatialGeographicHelper;
+using FeatureSupport = Quarovan.Standard.Maps.FeatureSupport;
 using Point = System.Drawing.Point;
 
 namespace Quarovan.Standard.Forms.Maps
@@ -664,7 +665,7 @@ namespace Quarovan.Standard.Forms.Maps
                 }
                 catch (Exception e)
                 {
-                    LogManager.Add(new LogMessage(LogMessageType.Warn, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
+                    LogManager.Add(new LogMessage(LogMessageType.Warning, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
                     webLayerType = WebLayerTypes.NoWebLayer;
                     if (webLayer != null)
                     {
@@ -1566,7 +1567,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch (Exception e)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
                 layer = null;
             }
 
@@ -1597,7 +1598,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + url));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + url));
             }
             return false;
         }
@@ -1648,7 +1649,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + domain));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + domain));
             }
 
             return false;
@@ -1693,7 +1694,7 @@ namespace Quarovan.Standard.Forms.Maps
                 }
                 catch (Exception ex)
                 {
-                    LogManager.Add(new LogMessage(LogMessageType.Warn, this, ex.Message));
+                    LogManager.Add(new LogMessage(LogMessageType.Warning, this, ex.Message));
                 }
             }
         }
@@ -2071,8 +2072,8 @@ namespace Quarovan.Standard.Forms.Maps
         {
             // The first event carries reaction None, which this control's own selection handler
             // ignores. The second asks the property editor to show this control.
-            DataEventPublisher.SelectionChanged(null, PropertyEditorReactionType.None);
-            DataEventPublisher.SelectionChanged(this, PropertyEditorReactionType.Refresh);
+            DataEventPublisher.SelectionChanged(null, PropertyEditorReactionType.Ignore);
+            DataEventPublisher.SelectionChanged(this, PropertyEditorReactionType.Update);
         }
 
         private void ExecuteClearSelectionCommand()
@@ -3004,7 +3005,7 @@ namespace Quarovan.Standard.Forms.Maps
         private void DataEventPublisher_OnSelectionChanged(object sender, PublishEventArgs e)
         {
             SelectionEventArgs selectionEventArgs = e as SelectionEventArgs;
-            if (selectionEventArgs == null || selectionEventArgs.PropertyEditorReactionType == PropertyEditorReactionType.None)
+            if (selectionEventArgs == null || selectionEventArgs.PropertyEditorReactionType == PropertyEditorReactionType.Ignore)
             {
                 return;
             }
@@ -3756,12 +3757,12 @@ namespace Quarovan.Standard.Forms.Maps
         /// </summary>
         public static Quarovan.Standard.Forms.DExpress.ExportFileTypes[] SupportedExportedFileTypes =
             {
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.PNG,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.BMP,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.GIF,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.JPEG,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.TIFF,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.WMF,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.png,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.bmp,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.gif,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.jpeg,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.tiff,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.wmf,
             };
 
         #endregion

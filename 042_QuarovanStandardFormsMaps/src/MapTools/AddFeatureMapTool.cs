@@ -10,7 +10,6 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Maps.MapControls;
 using Quarovan.Geographic;
 using Point = System.Drawing.Point;
 

@@ -83,7 +83,7 @@ namespace Quarovan.Standard.Forms.Maps.WmtsLayer
             // the next line.
             var response = client.GetAsync(CapabilitiesUrl).Result;
             response.EnsureSuccessStatusCode();
-            using (var stream = response.Content.ReadAsStream())
+            using (var stream = response.Content.ReadAsStreamAsync().Result)
             {
                 // The stream is disposed when the block exits, so the parser must finish reading
                 // it before returning.

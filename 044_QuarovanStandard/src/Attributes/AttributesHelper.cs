@@ -28,6 +28,15 @@ namespace Quarovan.Standard.Attributes
         }
 
         /// <summary>
+        /// A member is browsable unless it is marked Browsable(false).
+        /// </summary>
+        public static bool IsBrowsable(this MemberInfo memberInfo)
+        {
+            var attribute = GetAttribute<BrowsableAttribute>(memberInfo);
+            return attribute == null || attribute.Browsable;
+        }
+
+        /// <summary>
         /// A property is saved unless it is marked XmlIgnore.
         /// </summary>
         public static bool ShouldSave(PropertyInfo property)

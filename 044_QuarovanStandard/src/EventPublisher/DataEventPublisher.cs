@@ -316,6 +316,14 @@ namespace Quarovan.Standard.EventPublisher
             Notify(selection, new SelectionEventArgs(reactionType), EventType.SelectionChanged);
         }
 
+        /// <summary>
+        /// Selection with arguments of the caller's, e.g. the several selected Objects.
+        /// </summary>
+        public static void SelectionChanged(object selection, SelectionEventArgs selectionEventArgs)
+        {
+            Notify(selection, selectionEventArgs, EventType.SelectionChanged);
+        }
+
         public static void DoRefreshView(object sender, PublishEventArgs e = null)
         {
             Notify(sender, e ?? new PublishEventArgs(), EventType.RefreshView);
