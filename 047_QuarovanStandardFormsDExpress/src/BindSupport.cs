@@ -32,6 +32,7 @@ using DevExpress.XtraTreeList.Columns;
 
 using DelaySupport = Quarovan.Standard.Delayed;
 using Impact = Quarovan.Standard.Impact;
+using ToolTipVisibilityEventArgs = Quarovan.Standard.Forms.DExpress.ComponentWrappers.ToolTipVisibilityEventArgs;
 
 namespace Quarovan.Standard.Forms.DExpress
 {

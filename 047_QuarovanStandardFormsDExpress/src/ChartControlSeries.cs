@@ -9,6 +9,7 @@ using Quarovan.Standard.Extensions;
 
 namespace Quarovan.Standard.Forms.DExpress
 {
+    using Series = DevExpress.XtraCharts.Series;
     /// <summary>
     /// Turns the visible series of a chart into table rows, exposing the X-axis title as a label
     /// and series names as a value domain.

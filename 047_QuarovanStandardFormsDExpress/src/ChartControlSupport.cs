@@ -11,6 +11,7 @@ using DevExpress.XtraCharts;
 
 namespace Quarovan.Standard.Forms.DExpress
 {
+    using Series = DevExpress.XtraCharts.Series;
     public static class ChartControlSupport
     {
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.IO;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Application;

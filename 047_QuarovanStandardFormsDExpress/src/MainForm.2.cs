@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using System.Linq.Expressions;
-using Quarovan.Standard.Forms.DExpress.Skins;
 using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
@@ -16,15 +15,12 @@ using DevExpress.Utils.Localization;
 using DevExpress.XtraGauges.Win;
 using Quarovan.Standard.Forms.DExpress.Interfaces;
 using DevExpress.XtraPrinting;
-using Quarovan.Mathematics.Geometry;
 using Quarovan.Standard.Forms.DExpress;
 using DevExpress.XtraEditors.Controls;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.EventPublisher.Enum;
-using Quarovan.Standard.EventPublisher.Mapper;
 using DevExpress.XtraBars.Docking;
-using Quarovan.Standard.Forms.DExpress.Utils;
 
 
 namespace Quarovan.Standard.Forms.DExpress

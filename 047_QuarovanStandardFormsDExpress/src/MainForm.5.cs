@@ -10,16 +10,10 @@ using DevExpress.XtraNavBar;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraTreeList.Columns;
-using Quarovan.Standard.Documents;
 using Quarovan.Standard.Logging;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.IO;
 using Quarovan.Standard.Reflection;
-using Quarovan.Standard.Reporting;
-using Quarovan.Standard.Tables;
-using Quarovan.Standard.PropertyService;
-using Quarovan.Standard.Threading;
-using Quarovan.Standard.Time;
 using Quarovan.Standard.Validation;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -31,7 +25,7 @@ using System.Runtime.Versioning;
 
 namespace Quarovan.Standard.Forms.DExpress
 {
-    public partial class MainForm : XtraForm, Standard.IReloadableUI, Standard.IVisibleEnabled, Standard.IDescriptive
+    public partial class MainForm : XtraForm, IReloadableUI, IVisibleEnabled, IDescriptive
     {
         /// <summary>
         /// Static and public, so one value is shared by every MainForm in the process and any code

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
-using Quarovan.Standard.Forms.WinForms;
 
 namespace Quarovan.Standard.Forms.DExpress
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Mask;
-using Quarovan.Standard.Forms.WinForms;
 
 namespace Quarovan.Standard.Forms.DExpress
 {

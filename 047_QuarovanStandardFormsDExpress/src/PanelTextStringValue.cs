@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Quarovan.Standard.Forms.WinForms;
 
 namespace Quarovan.Standard.Forms.DExpress
 {

@@ -5,7 +5,6 @@ using Quarovan.Standard.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using Quarovan.Standard.Reflection;
-using Quarovan.Standard.Localization;
 using Quarovan.Standard.Extensions;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Repository;

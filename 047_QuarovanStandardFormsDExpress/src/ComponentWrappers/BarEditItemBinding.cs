@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Localization;
 using Quarovan.Standard.Reflection;
 using DevExpress.Utils;
 using DevExpress.XtraBars;

@@ -4,7 +4,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Forms.DExpress.Properties;
-using Quarovan.Standard.IO.Native;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using System;

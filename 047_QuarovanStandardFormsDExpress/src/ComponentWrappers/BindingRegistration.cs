@@ -13,7 +13,6 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using Quarovan.Standard.IO.Native;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

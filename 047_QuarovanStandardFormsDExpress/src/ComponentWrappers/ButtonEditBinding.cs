@@ -1,7 +1,6 @@
 using Quarovan.Standard.Attributes;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using Quarovan.Standard.IO.Native;
 using Quarovan.Standard.Reflection;
 using System;
 using System.ComponentModel;

@@ -3,7 +3,6 @@ using System.Reflection;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Forms.DExpress.Bindings;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers

@@ -9,7 +9,6 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Forms.DExpress.Bindings;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers

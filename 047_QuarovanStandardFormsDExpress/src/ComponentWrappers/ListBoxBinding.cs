@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Forms.DExpress.Bindings;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers

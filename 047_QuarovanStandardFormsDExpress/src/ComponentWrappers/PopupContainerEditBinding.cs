@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Forms.DExpress.Bindings;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using Quarovan.Standard.Forms.DExpress.Bindings;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers

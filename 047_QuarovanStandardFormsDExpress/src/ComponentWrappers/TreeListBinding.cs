@@ -25,7 +25,6 @@ using DevExpress.XtraTreeList.Data;
 using DevExpress.XtraTreeList.Nodes;
 
 using Panel = System.Windows.Forms.Panel;
-using Quarovan.Standard.Forms.DExpress.Controls;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 {

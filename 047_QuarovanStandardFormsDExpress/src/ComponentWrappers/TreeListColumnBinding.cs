@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Reflection;
-using Quarovan.Standard.Forms.DExpress.Controls;
 
 using DevExpress.XtraTreeList.Columns;
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Quarovan.Standard.Forms.DExpress.Controls;
 
 using DevExpress.XtraReports.UI;
 

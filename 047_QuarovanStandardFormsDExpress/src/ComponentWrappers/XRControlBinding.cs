@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Forms.DExpress.Controls;
 
 using DevExpress.XtraReports.UI;
 

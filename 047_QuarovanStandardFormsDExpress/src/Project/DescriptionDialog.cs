@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Quarovan.Standard.Localization;
 using Quarovan.Standard.Project;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
@@ -15,7 +14,7 @@ namespace Quarovan.Standard.Forms.DExpress.Project
     /// Property panel for a project's identification: three titles, project and annex IDs, drawn-by
     /// initials, a date or today's date, and field notes.
     /// </summary>
-    public class DescriptionDialog : UserControl, IReloadableUI
+    public class DescriptionDialog : UserControl, IReloadableUI, IPropertyControl
     {
 #region Fields
 
