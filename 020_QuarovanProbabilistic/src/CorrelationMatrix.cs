@@ -79,6 +79,20 @@ namespace Quarovan.Probabilistic
         public DelegatedList<StochastCorrelation> StochastCorrelations { get; } = new DelegatedList<StochastCorrelation>();
 
         /// <summary>
+        /// The matrix this one is a part of: stochasts added here take their correlation from it
+        /// (0 when it does not hold both stochasts).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        [Browsable(false)]
+        public CorrelationMatrix IndexMatrix { get; set; }
+
+        private double GetIndexedCorrelation(Stochast stochast1, Stochast stochast2)
+        {
+            var row = IndexMatrix?.StochastCorrelations.FirstOrDefault(c => c.Stochast == stochast1);
+            return row != null && row.CorrelationValues.TryGetValue(stochast2, out var value) ? value : 0;
+        }
+
+        /// <summary>
         /// Gets the index of the <paramref name="stochastKey"/> in this correlation matrix.
         /// </summary>
         /// <param name="stochastKey">Stochast to get the index of</param>
@@ -322,7 +336,7 @@ namespace Quarovan.Probabilistic
                 {
                     // A new stochast starts with 1 against itself and 0 against the others, i.e.
                     // uncorrelated.
-                    correlation.CorrelationValues[addStochast] = addStochast == correlation.Stochast ? 1 : 0;
+                    correlation.CorrelationValues[addStochast] = addStochast == correlation.Stochast ? 1 : GetIndexedCorrelation(correlation.Stochast, addStochast);
                 }
             }
             // Indices are rebuilt after the correlation rows change so GetIndex matches the new
@@ -357,7 +371,7 @@ namespace Quarovan.Probabilistic
                     // Repair.
                     if (stochastCorrelation.CorrelationValues[correlationStochast] < -1.0)
                     {
-                        resultList.Add(new ValidationResult(ValidationResultType.CTE,
+                        resultList.Add(new ValidationResult(ValidationResultType.Error,
                             string.Format(LocalizationManager.GetTranslatedText(GetType(), "CorrelationValueTooLow"), stochastCorrelation.Stochast.Name, correlationStochast.Name),
                             "Low", new[] { stochastCorrelation.Stochast, correlationStochast }, this));
                     }
@@ -365,7 +379,7 @@ namespace Quarovan.Probabilistic
                     {
                         // Values exactly at -1 or 1 pass; only values strictly outside are
                         // reported.
-                        resultList.Add(new ValidationResult(ValidationResultType.CTE,
+                        resultList.Add(new ValidationResult(ValidationResultType.Error,
                             string.Format(LocalizationManager.GetTranslatedText(GetType(), "CorrelationValueTooHigh"), stochastCorrelation.Stochast.Name, correlationStochast.Name),
                             "High", new[] { stochastCorrelation.Stochast, correlationStochast }, this));
                     }

@@ -81,7 +81,29 @@ namespace Quarovan.Probabilistic
         /// <summary>
         /// Band width
         /// </summary>
-        BandWidth = 2
+        BandWidth = 2,
+
+        // Names the calculation part uses for the same outputs.
+        Output = Model,
+        Value = Model,
+        Reliability = DesignPoint,
+        ReliabilityIndex = DesignPoint,
+        SafetyIndex = DesignPoint,
+        StandardCalculation = DesignPoint,
+        Statistics = BandWidth,
+        Bandwidth = BandWidth,
+        ConvergenceCalculation = BandWidth,
+
+        /// <summary>
+        /// Values are given for all parameters.
+        /// </summary>
+        All = 3,
+
+        /// <summary>
+        /// Values are given for the varying parameters only.
+        /// </summary>
+        Varying = 4,
+        DetailedOutput = Varying
     }
 
     /// <summary>

@@ -52,12 +52,12 @@ namespace Quarovan.Probabilistic
         [Label(nameof(Reliability))]
         [Format("g3")]
         [PropertyOrder(1, 1)]
-        [Unit(UnitType.ProbabilityPerYear, ProbabilityPerYearUnit.PerYear)]
+        [Unit(UnitType.ProbabilityPerYear, ProbabilityPerYearUnit.Fraction)]
         [ReadOnly(true)]
         public double Beta { get; set; }
 
         [Format("g3", true)]
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         public double ReliabilityIndex => Beta;
 
         /// <summary>

@@ -5,11 +5,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using Quarovan.Mathematics.SpecialFunctions;
 using Quarovan.Probabilistic.Distributions;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Collections.Generic;
 using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
@@ -358,7 +356,7 @@ namespace Quarovan.Probabilistic
         /// <value>The variation.</value>
         [XmlIgnore]
         [Browsable(false)]
-        [Unit(UnitType.Percent)]
+        [Unit(UnitType.Percentage)]
         [Format("G5")]
         [Clearable]
         public double Variation
@@ -592,7 +590,7 @@ namespace Quarovan.Probabilistic
         /// This value is ignored in case different stochast parameters have different timestamps.
         /// </para>
         /// </remarks>
-        [Unit(UnitType.DefaultFormat)]
+        [Unit(UnitType.None)]
         [Format("G5")]
         [Minimum(-1, true)]
         [Maximum(1, true)]
@@ -640,7 +638,7 @@ namespace Quarovan.Probabilistic
         /// This value is ignored in case different stochast parameters have different timestamps.
         /// </para>
         /// </remarks>
-        [Unit(UnitType.DefaultFormat)]
+        [Unit(UnitType.None)]
         [Format("G5")]
         [Minimum(-1, true)]
         [Maximum(1, true)]
@@ -839,7 +837,7 @@ namespace Quarovan.Probabilistic
         [Format("G5")]
         [Minimum(0.0001, true)]
         [Maximum("HighDefinition", true)]
-        [Unit(UnitType.Percent)]
+        [Unit(UnitType.Percentage)]
         [NotClear]
         [Browsable(false)]
         [XmlIgnore]
@@ -881,7 +879,7 @@ namespace Quarovan.Probabilistic
         [Format("G5")]
         [Minimum("LowDefinition", true)]
         [Maximum(0.9999, true)]
-        [Unit(UnitType.Percent)]
+        [Unit(UnitType.Percentage)]
         [NotClear]
         [Browsable(false)]
         [XmlIgnore]
@@ -1641,7 +1639,7 @@ namespace Quarovan.Probabilistic
                         {
                             string fromName = LocalizationManager.GetTranslatedText(Owner.GetType(), Name);
                             string toName = UnitsManager.GetUserValue(associatedPropertyInfo.GetUnitType(), minimumAttribute.Minimum)
-                                .ToString(associatedPropertyInfo.GetFormat()) + " " + associatedPropertyInfo.GetUnitString();
+                                .ToString(associatedPropertyInfo.GetFormat(Owner)) + " " + associatedPropertyInfo.GetUnitString();
                             string message = string.Format(
                                 LocalizationManager.GetTranslatedText(typeof(Stochast), "{0} can become lower than {1}"),
                                 fromName, toName);
@@ -1666,7 +1664,7 @@ namespace Quarovan.Probabilistic
                             string fromName = LocalizationManager.GetTranslatedText(Owner.GetType(), Name);
                             string
                                 toName = UnitsManager.GetUserValue(associatedPropertyInfo.GetUnitType(), maximumAttribute.Maximum)
-                                    .ToString(associatedPropertyInfo.GetFormat()) + " " +
+                                    .ToString(associatedPropertyInfo.GetFormat(Owner)) + " " +
                                 associatedPropertyInfo.GetUnitString();
                             string message = string.Format(
                                 LocalizationManager.GetTranslatedText(typeof(Stochast), "{0} can become bigger than {1}"),
@@ -2154,7 +2152,7 @@ namespace Quarovan.Probabilistic
 
         public Quarovan.Standard.Impact? GetImpact(string property)
         {
-            return Quarovan.Standard.Impact.NoReset;
+            return Quarovan.Standard.Impact.Descriptive;
         }
 
         public string GetFormat(string property)
@@ -2210,17 +2208,17 @@ namespace Quarovan.Probabilistic
             // associated or holding property.
             if (property == "Variation")
             {
-                return UnitType.Percent;
+                return UnitType.Percentage;
             }
 
             if (property == "Observations")
             {
-                return UnitType.Count;
+                return UnitType.Number;
             }
 
             if (property == "DesignFactor" || property == "DesignDeviation")
             {
-                return UnitType.DefaultFormat;
+                return UnitType.None;
             }
 
 
@@ -2272,7 +2270,7 @@ namespace Quarovan.Probabilistic
             // The flags are reset before the attribute is read, so a stochast moved to another
             // owner does not keep the old settings.
             stochastPropertyInfo =
-                PropertyInfoSupport.GetPropertyInfoForValue(Owner, this);
+                Owner == null ? null : PropertyInfoSupport.GetProperties(Owner.GetType()).FirstOrDefault(p => typeof(Stochast).IsAssignableFrom(p.PropertyType) && p.GetValue(Owner, null) == this);
             errorOnly = false;
             meanDisabled = false;
             errorDisabled = false;
@@ -2607,7 +2605,7 @@ namespace Quarovan.Probabilistic
             // taken as a relative variation in that unit.
             if (relativeSplit.Length > 1)
             {
-                var variationUnit = UnitsManager.GetUserUnitFromString(UnitType.Percent, relativeSplit[1].Trim());
+                var variationUnit = UnitsManager.GetUserUnitFromString(UnitType.Percentage, relativeSplit[1].Trim());
                 if (variationUnit != null)
                 {
                     DeviationType = StochastDeviationType.Relative;
@@ -2619,10 +2617,10 @@ namespace Quarovan.Probabilistic
                     // raises no events.
                     DataEventPublisher.InvokeWithoutPublishingEvents(() =>
                     {
-                        var originalVariationUnit = UnitsManager.GetUserUnitIndex(UnitType.Percent);
-                        UnitsManager.SetUserUnitIndex(UnitType.Percent, variationUnit);
-                        parsedVariation = UnitsManager.GetBaseValue(UnitType.Percent, parsedDeviation);
-                        UnitsManager.SetUserUnitIndex(UnitType.Percent, originalVariationUnit);
+                        var originalVariationUnit = UnitsManager.GetUserUnitIndex(UnitType.Percentage);
+                        UnitsManager.SetUserUnitIndex(UnitType.Percentage, variationUnit);
+                        parsedVariation = UnitsManager.GetBaseValue(UnitType.Percentage, parsedDeviation);
+                        UnitsManager.SetUserUnitIndex(UnitType.Percentage, originalVariationUnit);
                     });
 
                     Variation = parsedVariation;

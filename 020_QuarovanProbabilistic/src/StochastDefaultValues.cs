@@ -32,7 +32,7 @@ namespace Quarovan.Probabilistic
         [Format("G5")]
         [Minimum(0.0001)]
         [Maximum("HighDefinition")]
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [NotClear]
         public double LowDefinition
         {
@@ -68,7 +68,7 @@ namespace Quarovan.Probabilistic
         [Format("G5")]
         [Minimum("LowDefinition")]
         [Maximum(0.9999)]
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [NotClear]
         public double HighDefinition
         {

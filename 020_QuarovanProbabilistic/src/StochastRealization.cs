@@ -45,7 +45,7 @@ namespace Quarovan.Probabilistic
         [Label("Alpha")]
         [Format("F3")]
         [PropertyOrder(1, 1)]
-        [Unit(UnitType.Alpha)]
+        [Unit(UnitType.None)]
         [ReadOnly(true)]
         public double Alpha { get; set; }
 
@@ -53,7 +53,7 @@ namespace Quarovan.Probabilistic
         [Format("F3")]
         [PropertyOrder(1, 2)]
         [Browsable(false)]
-        [Unit(UnitType.Alpha)]
+        [Unit(UnitType.None)]
         public double U { get; set; }
 
         [Label("X")]
@@ -64,7 +64,7 @@ namespace Quarovan.Probabilistic
         [Label("Influence factor")]
         [Format("F3")]
         [PropertyOrder(1, 3)]
-        [Unit(UnitType.Alpha)]
+        [Unit(UnitType.None)]
         [ReadOnly(true)]
         public double InfluenceFactor { get; set; }
 

@@ -70,7 +70,7 @@ namespace Quarovan.Probabilistic
             }
 
             // Every Stochast-typed property of the owner is scanned, and null values are skipped.
-            var stochasts = PropertyInfoSupport.GetPropertiesOfType(owner.GetType(), typeof(Stochast))
+            var stochasts = PropertyInfoSupport.GetProperties(owner.GetType()).Where(p => typeof(Stochast).IsAssignableFrom(p.PropertyType))
                  .Select(sp => sp.GetValue(owner, null) as Stochast)
                  .Where(sp => sp != null);
             // If several stochasts link to the same property, the first one in reflection order

@@ -1,5 +1,6 @@
 using System;
 
+using Quarovan.Mathematics;
 using Quarovan.Standard;
 
 namespace Quarovan.Probabilistic.Calculation
@@ -33,7 +34,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// <returns>
         /// The value of the parameter so that the result is equal to the resultValue +/ tolerance. <see cref="double.NaN"/> if nothing was found
         /// </returns>
-        public double CalculateValue(double minStart, double maxStart, double resultValue, double tolerance, CalculateValueDelegate function, BoolDelegate stopped)
+        public double CalculateValue(double minStart, double maxStart, double resultValue, double tolerance, CalculateValueDelegate function, BoolDelegate stopped = null)
         {
             // The bounds are swapped if given in reverse, so minStart is never above maxStart from
             // here on.

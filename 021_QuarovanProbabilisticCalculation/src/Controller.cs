@@ -443,7 +443,7 @@ namespace Quarovan.Probabilistic.Calculation
                     Matrix.CholeskyDecompose(probabilisticProject.VaryingCorrelation);
                 switch (this.ProbabilisticProject.ProbabilisticInfo.Method)
                 {
-                    case ProbabilisticMethod.CrudeMonteCarlo:
+                    case ProbabilisticMethod.MonteCarlo:
                         designPointCalculator = new CrudeMonteCarlo();
                         break;
                     case ProbabilisticMethod.ImportanceSampling:
@@ -622,7 +622,7 @@ namespace Quarovan.Probabilistic.Calculation
 
                 switch (this.ProbabilisticProject.ProbabilisticInfo.Method)
                 {
-                    case ProbabilisticMethod.CrudeMonteCarlo:
+                    case ProbabilisticMethod.MonteCarlo:
                         bandWidthCalculator = new CrudeMonteCarloBandWidth();
                         break;
                     case ProbabilisticMethod.ImportanceSampling:

@@ -57,6 +57,6 @@ namespace Quarovan.Probabilistic.Calculation
         /// Defines which log messages will be written.
         /// </summary>
         [XmlAttribute]
-        public LogMessageType Verbosity { get; set; } = LogMessageType.Information;
+        public LogMessageType Verbosity { get; set; } = LogMessageType.Info;
     }
 }

@@ -64,7 +64,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// </summary>
         public ProbabilisticProject()
         {
-            probabilisticInfo.StartMethod = StartMethodType.DefaultValues;
+            probabilisticInfo.StartMethod = StartMethodType.StartZero;
             // The add handlers set Project on each added evaluation and task to this project.
             evaluations.AddMethod = AddEvaluation;
             tasks.AddMethod = AddTask;
@@ -476,7 +476,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// Indicates whether a model run was performed
         /// </summary>
         [Browsable(false)]
-        [XmlOmit(boolValue: false)]
+        [XmlOmit(false)]
         public bool Calculated { get; set; }
 
         /// <summary>
@@ -621,7 +621,7 @@ namespace Quarovan.Probabilistic.Calculation
                             // sampling estimate are 0.
                             return 7 * (1 + variableCount) * limitStateCount;
                         case ProbabilisticMethod.MonteCarlo:
-                        case ProbabilisticMethod.Importance:
+                        case ProbabilisticMethod.ImportanceSampling:
                             int samples = ProbabilisticInfo.MaximumSamples;
                             if (samples < 1)
                             {
@@ -726,6 +726,14 @@ namespace Quarovan.Probabilistic.Calculation
             eval.Z = zValue;
             eval.Remark = remark;
             evaluations.Add(eval);
+        }
+
+        /// <summary>
+        /// No property of the project itself has a restricted choice list; derived projects add theirs.
+        /// </summary>
+        public virtual System.Collections.ICollection GetDomain(string property)
+        {
+            return null;
         }
 
         /// <summary>
@@ -883,7 +891,7 @@ namespace Quarovan.Probabilistic.Calculation
         public List<LimitStateFunction> GetEffectiveLimitStateFunctions()
         {
             List<LimitStateFunction> effectiveLimitStateFunctions = new List<LimitStateFunction>();
-            if (ProbabilisticInfo.DesignPointCombineMethod == LimitStateCombineType.SeparateDesignPoints)
+            if (ProbabilisticInfo.DesignPointCombineMethod == DesignPointCombineMethod.SeparateDesignPoints)
             {
                 effectiveLimitStateFunctions.AddRange(LimitStateFunctions);
             }

@@ -369,8 +369,8 @@ namespace Quarovan.Probabilistic.Calculation
         /// The valid range is strictly between 0.001 and 0.5, with a rounding tolerance of 1e-6 at
         /// each bound.
         /// </summary>
-        [Minimum(0.001, minimumExclusive: true, roundingTolerance: 0.000001)]
-        [Maximum(0.5, maximumExclusive: true, roundingTolerance: 0.000001)]
+        [Minimum(0.001, false, 0.000001)]
+        [Maximum(0.5, false, 0.000001)]
         [Format("F3")]
         [NotClear]
         public double BandWidthDefinition

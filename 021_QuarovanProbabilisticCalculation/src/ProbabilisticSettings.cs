@@ -54,7 +54,7 @@ namespace Quarovan.Probabilistic.Calculation
         private int minimumSamples = 1000;
         private int nrintervals = 200;
         private double relaxationFactor = 0.75;
-        private StartMethodType startMethod = StartMethodType.HistoricalProgression;
+        private StartMethodType startMethod = StartMethodType.StartZero;
         private double umax = 10;
         private double umin = -10;
         private double varianceFactor = 1.5;
@@ -88,7 +88,7 @@ namespace Quarovan.Probabilistic.Calculation
                     method = ProbabilisticMethod.FORM;
                     break;
                 case ProbabilisticOutputType.ConvergenceCalculation:
-                    method = ProbabilisticMethod.MonteCarloConvergence;
+                    method = ProbabilisticMethod.MonteCarlo;
                     break;
             }
         }
@@ -610,6 +610,14 @@ namespace Quarovan.Probabilistic.Calculation
         }
 
         /// <summary>
+        /// No property has a restricted choice list: every value of its type can be chosen.
+        /// </summary>
+        public System.Collections.ICollection GetDomain(string property)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Properties not listed are always visible. VarianceFactor falls through to share
         /// VarianceShift's rule.
         /// </summary>
@@ -622,11 +630,11 @@ namespace Quarovan.Probabilistic.Calculation
                            Method == ProbabilisticMethod.DirectionalSampling ||
                            Method == ProbabilisticMethod.ImportanceSampling;
                 case "Umin":
-                    return Method == ProbabilisticMethod.Simple;
+                    return Method == ProbabilisticMethod.NumericalIntegration;
                 case "Umax":
-                    return Method == ProbabilisticMethod.Simple;
+                    return Method == ProbabilisticMethod.NumericalIntegration;
                 case "Intervals":
-                    return Method == ProbabilisticMethod.Simple;
+                    return Method == ProbabilisticMethod.NumericalIntegration;
 
                 case "StartMethod":
                     return Method == ProbabilisticMethod.FORM;

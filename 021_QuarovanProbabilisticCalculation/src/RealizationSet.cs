@@ -83,7 +83,7 @@ namespace Quarovan.Probabilistic.Calculation
             // notified of the cleared list.
             if (XStochast != null && YStochast != null)
             {
-                double[][] samples = Project.GetRandomRealizations(count);
+                List<double[]> samples = Project.GetRandomRealizations(count);
                 foreach (double[] sample in samples)
                 {
                     xyValues.Add(new XYValue(this, sample, null, XYValueType.Realization));

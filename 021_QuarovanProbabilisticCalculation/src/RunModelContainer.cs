@@ -4,7 +4,6 @@ using Quarovan.Probabilistic.Calculation.RunModels;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Reliability;
 using Quarovan.Standard.Validation;
 
 namespace Quarovan.Probabilistic.Calculation

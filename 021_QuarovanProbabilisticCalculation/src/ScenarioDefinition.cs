@@ -7,7 +7,6 @@ using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Reliability;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
-using Quarovan.Probabilistic.ReliabilityAnalysis;
-using Quarovan.Probabilistic.Utils;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 

@@ -1,5 +1,6 @@
 using System;
 using Quarovan.Mathematics;
+using Quarovan.Probabilistic.Calculation;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;

@@ -1,4 +1,5 @@
 using System;
+using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Probabilistic.Distributions

@@ -19,7 +19,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
     /// </para>
     /// </summary>
     [XmlOldName(new[] { "Quarovan.Probabilistic.ExperimentalDesign" })]
-    [XmlObjectType(new [] { "ExperimentalDesign" })]
+    [XmlObjectType("ExperimentalDesign")]
     public class ExperimentalDesign : LinearProxyModel
     {
         private readonly ProxyModel[] compareProxyModels = { new FirstOrderProxyModel(ProxyDirection.P10), new FirstOrderProxyModel(ProxyDirection.P90), new FirstOrderDoubleProxyModel() };
@@ -274,7 +274,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
             var mLine = new QualitativeValue[stochasts.Length];
             for (var i = 0; i < stochasts.Length; i++)
             {
-                mLine[i] = QualitativeValue.Med;
+                mLine[i] = QualitativeValue.Medium;
             }
             // The all-median line always comes first, as the base scenario.
             inputTable.Add(mLine);
@@ -298,7 +298,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
                         {
                             // Non-varying stochasts are set to median after filtering, so lines
                             // differing only there become duplicates and are removed below.
-                            newLine[i] = QualitativeValue.Med;
+                            newLine[i] = QualitativeValue.Medium;
                         }
                     }
 

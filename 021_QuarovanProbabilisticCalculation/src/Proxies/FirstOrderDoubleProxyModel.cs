@@ -10,7 +10,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
     /// A first order general proxy.
     /// </summary>
     [XmlOldName(new[] { "Quarovan.Probabilistic.FirstOrderDoubleProxyModel" })]
-    [XmlObjectType(new[] { "FirstOrderDoubleProxyModel" })]
+    [XmlObjectType("FirstOrderDoubleProxyModel")]
     public class FirstOrderDoubleProxyModel : ProxyModel
     {
         public override string Name => "FirstOrderDoubleProxy";
@@ -89,12 +89,12 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
                 headers[i + stochasts.Length + 1] = stochasts[i].Name;
             }
 
-            LogManager.Add(new LogMessage(LogMessageType.Information, this,
+            LogManager.Add(new LogMessage(LogMessageType.Info, this,
                 "New coefficients calculated for double linear proxy model of " + GetResponseName(solicitationIndex)));
 
             for (var i = 0; i < coefficients.Length; i++)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Information, this, headers[i] + "=" + coefficients[i]));
+                LogManager.Add(new LogMessage(LogMessageType.Info, this, headers[i] + "=" + coefficients[i]));
             }
 
             return coefficients;

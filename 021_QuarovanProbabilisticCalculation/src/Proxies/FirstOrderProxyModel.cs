@@ -8,7 +8,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
     /// A first order general proxy.
     /// </summary>
     [XmlOldName(new[] { "Quarovan.Probabilistic.FirstOrderProxyModel" })]
-    [XmlObjectType(new[] { "FirstOrderProxyModel" })]
+    [XmlObjectType("FirstOrderProxyModel")]
     public class FirstOrderProxyModel : LinearProxyModel
     {
         public ProxyDirection Direction { get; } = ProxyDirection.P90;

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Quarovan.Probabilistic.Calculation.QuasiNewton;
-using Quarovan.Probabilistic.Calculation.SecondOrder;
-using Quarovan.Probabilistic.Logging;
-using Quarovan.Probabilistic.Sampling;
 using Quarovan.Standard.Attributes;
 using MathNet.Numerics.LinearAlgebra.Double;
 using MathNet.Numerics.LinearAlgebra.Factorization;

@@ -787,11 +787,11 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
         {
             switch (qualitativeValue)
             {
-                case QualitativeValue.Left:
+                case QualitativeValue.Low:
                     // Left and Right headers are the definition values times 100 with up to five
                     // significant digits, e.g. 0.05 becomes "5". Any other value gives "50".
                     return ((stochast.LowDefinition * 100).ToString("G5"));
-                case QualitativeValue.Right:
+                case QualitativeValue.High:
                     return ((stochast.HighDefinition * 100).ToString("G5"));
                 default:
                     return ("50");

@@ -1,9 +1,4 @@
 using System;
-using Quarovan.Probabilistic.Calculation.Methods;
-using Quarovan.Probabilistic.Calculation.QuasiNewton.Sensitivities;
-using Quarovan.Probabilistic.Calculation.SecondOrder;
-using Quarovan.Probabilistic.Calculation.Statistic;
-using Quarovan.Probabilistic.IO.Misc;
 using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Probabilistic.Calculation.Proxies

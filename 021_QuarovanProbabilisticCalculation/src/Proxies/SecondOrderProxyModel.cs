@@ -19,7 +19,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
     /// Second order proxy model, consisting of an offset, first order terms and quadratic terms.
     /// </summary>
     [XmlOldName(new[] { "Quarovan.Probabilistic.SecondOrderProxyModel" })]
-    [XmlObjectType(new[] { "SecondOrderProxyModel" })]
+    [XmlObjectType("SecondOrderProxyModel")]
     public class SecondOrderProxyModel : ProxyModel
     {
         #region Public Properties
@@ -183,13 +183,13 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
                 }
             }
 
-            LogManager.Add(new LogMessage(LogMessageType.Information, this, "New coefficients calculated for second order proxy model" +
+            LogManager.Add(new LogMessage(LogMessageType.Info, this, "New coefficients calculated for second order proxy model" +
                 " of " + GetResponseName(solicitationIndex)));
             for (int l = 0; l < coefficients.Length; l++)
             {
                 // ToString uses the current culture, so the logged decimal separator depends on
                 // it.
-                LogManager.Add(new LogMessage(LogMessageType.Information, this, headers[l] + "=" + coefficients[l].ToString()));
+                LogManager.Add(new LogMessage(LogMessageType.Info, this, headers[l] + "=" + coefficients[l].ToString()));
             }
 
             return coefficients;
@@ -325,9 +325,9 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
         {
             switch (tableValue)
             {
-                case QualitativeValue.Minus1:
+                case QualitativeValue.Low:
                     return Reliability.GetUFromP(GetModifiedValue(stochast.LowDefinition));
-                case QualitativeValue.Plus1:
+                case QualitativeValue.High:
                     return Reliability.GetUFromP(GetModifiedValue(stochast.HighDefinition));
                 default:
                     // Zero means the median, so u is 0 here, in line with P50Value in
@@ -340,9 +340,9 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
         {
             switch (tableValue)
             {
-                case QualitativeValue.Minus1:
+                case QualitativeValue.Low:
                     return stochast.GetXFromP(GetModifiedValue(stochast.LowDefinition));
-                case QualitativeValue.Plus1:
+                case QualitativeValue.High:
                     return stochast.GetXFromP(GetModifiedValue(stochast.HighDefinition));
                 default:
                     return stochast.P50Value;
@@ -364,7 +364,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
             QualitativeValue[] row0 = new QualitativeValue[stochasts.Length];
             for (int j = 0; j < stochasts.Length; j++)
             {
-                row0[j] = QualitativeValue.Zero;
+                row0[j] = QualitativeValue.Medium;
             }
 
             tableList.Add(row0);
@@ -394,12 +394,12 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
                         }
                         else
                         {
-                            row[j] = QualitativeValue.Zero;
+                            row[j] = QualitativeValue.Medium;
                         }
                     }
                     else
                     {
-                        row[j] = (first) ? QualitativeValue.Plus1 : QualitativeValue.Minus1;
+                        row[j] = (first) ? QualitativeValue.High : QualitativeValue.Low;
                     }
                 }
 

@@ -132,7 +132,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     }
                     catch (Exception e)
                     {
-                        LogManager.Add(new LogMessage(LogMessageType.ERROR, type, "Could not load type: " + e.Message));
+                        LogManager.Add(new LogMessage(LogMessageType.Error, type, "Could not load type: " + e.Message));
                         break;
                     }
                 }

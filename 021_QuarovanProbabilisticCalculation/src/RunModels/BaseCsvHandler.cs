@@ -1,5 +1,5 @@
 using System.IO;
-using Quarovan.Probabilistic.IO;
+using System.Linq;
 
 namespace Quarovan.Probabilistic.Calculation.RunModels
 {

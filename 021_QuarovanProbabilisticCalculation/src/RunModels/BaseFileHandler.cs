@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Quarovan.Probabilistic.Data;
 
 namespace Quarovan.Probabilistic.Calculation.RunModels
 {

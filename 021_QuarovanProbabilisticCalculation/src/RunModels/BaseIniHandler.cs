@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Quarovan.Standard.Language;
-using Quarovan.Probabilistic.Data;
 
 namespace Quarovan.Probabilistic.Calculation.RunModels
 {

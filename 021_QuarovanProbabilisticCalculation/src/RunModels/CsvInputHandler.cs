@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Quarovan.Probabilistic.IO;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;

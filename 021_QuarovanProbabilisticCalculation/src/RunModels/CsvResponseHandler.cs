@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Quarovan.Probabilistic.IO;
-using Quarovan.Probabilistic.Statistics;
 using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Probabilistic.Calculation.RunModels

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.Probabilistic.IO;
 
 // ReSharper disable once CheckNamespace
 namespace Quarovan.Probabilistic.Calculation.RunModels

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using Quarovan.Standard.Attributes;
-using Quarovan.Probabilistic.Math;
-using Quarovan.Probabilistic.Math.Serializable;
 
 // ReSharper disable once CheckNamespace
 namespace Quarovan.Probabilistic.Calculation.RunModels

@@ -4,7 +4,6 @@ using System.IO;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
 using System.Linq;
-using Quarovan.Probabilistic.Data;
 
 namespace Quarovan.Probabilistic.Calculation.RunModels
 {

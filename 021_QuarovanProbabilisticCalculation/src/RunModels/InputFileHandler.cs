@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Quarovan.Standard.Language;
-using Quarovan.Probabilistic.Data;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Validation;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Xml.Serialization;
-using Quarovan.Probabilistic.Data;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Data;
@@ -67,7 +66,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// <summary>
         /// Sets the performed status of all runs.
         /// </summary>
-        [Impact(Impact.SecondaryData)]
+        [Impact(Impact.Descriptive)]
         public void SetPerformedAll()
         {
             var list = Tasks.ToArray();
@@ -206,7 +205,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         public override bool IsVisible(string property)
         {
             // Manual runs are done by the user, so the thread count has no meaning here.
-            if (property == nameof(MaxParallelThreads))
+            if (property == nameof(UserModel.MaxParallelThreads))
             {
                 return false;
             }
@@ -279,7 +278,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// <summary>
         /// Gets or sets a value indicating whether the run has been performed.
         /// </summary>
-        [Impact(Impact.SecondaryData)]
+        [Impact(Impact.Descriptive)]
         public bool Performed {
             get { return performed; }
             set

@@ -10,8 +10,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
-using Quarovan.Probabilistic.Calculation.RunModels.Python;
-using Quarovan.Probabilistic.Calculation.SolicitationModels;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Logging;
@@ -128,7 +126,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 // returned as null.
                 foreach (string line in python.RunAndGetOutput(arguments.ToArray()))
                 {
-                    validationResults.Add(new ValidationResult(ValidationResultType.ErrorsFound, line));
+                    validationResults.Add(new ValidationResult(ValidationResultType.Error, line));
                     result = null;
                     compiled = false;
                 }

@@ -11,7 +11,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
-using Quarovan.Probabilistic.Calculation.Properties;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
@@ -50,7 +49,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         private bool scriptParsed;
         private string[] responseParameters = new string[]{};
         private string sourceCode = string.Empty;
-        private SourceLocationType sourceLocationType = SourceLocationType.File;
+        private SourceLocationType sourceLocationType = SourceLocationType.External;
         private FileInfo? tempScriptFile;
 
         [XmlIgnore]
@@ -86,14 +85,14 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         }
 
         [XmlElement("SourceCode")]
-        [XmlOmit(string.Empty)]
+        [XmlOmit("")]
         public string XMLSourceCode
         {
             // A script that comes from a file is stored by its path only; inline source is stored
             // as text.
             get => SourceLocationType switch
             {
-                SourceLocationType.File => string.Empty,
+                SourceLocationType.External => string.Empty,
                 _ => SourceCode,
             };
             set => SourceCode = value;
@@ -132,7 +131,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             get => SourceLocationType switch
             {
-                SourceLocationType.File => ScriptFile,
+                SourceLocationType.External => ScriptFile,
                 _ => null
             };
             set => ScriptFile = value;
@@ -144,7 +143,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private FileInfo? ModelFile => SourceLocationType switch
         {
-            SourceLocationType.File => ScriptFile,
+            SourceLocationType.External => ScriptFile,
             _ =>
                 SaveSourceToTempFile()
         };
@@ -384,7 +383,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             return property switch
             {
-                nameof(SourceCode) => this.SourceLocationType == SourceLocationType.Custom,
+                nameof(SourceCode) => this.SourceLocationType == SourceLocationType.Internal,
                 _ => base.IsEnabled(property),
             };
         }
@@ -393,7 +392,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             return property switch
             {
-                nameof(ScriptFile) => this.SourceLocationType == SourceLocationType.File,
+                nameof(ScriptFile) => this.SourceLocationType == SourceLocationType.External,
                 _ => base.IsVisible(property),
             };
         }

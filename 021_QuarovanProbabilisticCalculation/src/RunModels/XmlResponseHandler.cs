@@ -7,7 +7,7 @@ using Quarovan.Standard.Attributes;
 namespace Quarovan.Probabilistic.Calculation.RunModels
 {
     [XmlOldName(new[] { "Quarovan.Probabilistic.XmlResponseHandler" })]
-    [XmlObjectType(new string[] { "XmlResponseHandler" })]
+    [XmlObjectType("XmlResponseHandler")]
     public class XmlResponseHandler : BaseXmlHandler, IResponseModelData
     {
         public string[] GetResponseParameters(string fileName, int runs = 1)

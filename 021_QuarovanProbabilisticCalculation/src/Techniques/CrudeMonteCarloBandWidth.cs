@@ -146,7 +146,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             // rather than a location distribution.
             var hasVariation = dzvalist[0] != dzvalist[dzvalist.Count - 1];
 
-            var bw = new Stochast("Value", hasVariation ? DistributionType.Location : DistributionType.Constant);
+            var bw = new Stochast("Value", hasVariation ? DistributionType.Table : DistributionType.Deterministic);
             bw.Fit(dzvalist.ToArray());
             return bw;
         }

@@ -146,7 +146,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             var upar = new double[nstochasts];
             alfa = new double[nstochasts];
 
-            LogManager.Add(new LogMessage(LogMessageType.Progress, null, "start computation with directional sampling"));
+            LogManager.Add(new LogMessage(LogMessageType.Info, null, "start computation with directional sampling"));
 
             for (var i = 0; i < nstochasts; i++)
             {
@@ -292,7 +292,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                         if (volf && pok)
                         {
                             LogManager.Add(
-                                new LogMessage(LogMessageType.Information, null,
+                                new LogMessage(LogMessageType.Info, null,
                                                string.Format(
                                                    "variation coefficient small enough after {0} samples.",
                                                    j)));

@@ -74,7 +74,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             // 0.75 and 50 iterations become 0.375 and 100, then 0.1875 and 200.
             for (int i = 0; i < probdb.TrialLoops; i++)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Detail, null, "FORM: trial with relaxation factor" + relaxF.ToString()));
+                LogManager.Add(new LogMessage(LogMessageType.Debug, null, "FORM: trial with relaxation factor" + relaxF.ToString()));
                 // Every trial restarts from the same initial vector, because the iteration
                 // overwrites uOut in place.
                 uOut = (from double p in xini select p).ToArray();
@@ -91,7 +91,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             }
             if (!converged)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, null, "no convergence achieved with form"));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, null, "no convergence achieved with form"));
             }
 
             // If no trial converged, the last trial's beta and point are still returned; the only
@@ -110,17 +110,17 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             // define initial solution vector
             switch (probdb.StartMethod)
             {
-                case StartMethodType.ProbabilisticDesign:
+                case StartMethodType.StartZero:
                     return uini;
-                case StartMethodType.AllParameters:
+                case StartMethodType.StartOne:
                     for (int j = 0; j < nstochasts; j++)
                         uini[j] = 1.0;
                     return uini;
-                case StartMethodType.Manual:
+                case StartMethodType.StartGivenVector:
                     for (int j = 0; j < nstochasts; j++)
                         uini[j] = probdb.StartVector.Count > j ? (double)probdb.StartVector[j] : 0.0;
                     return uini;
-                case StartMethodType.OneDimensional:
+                case StartMethodType.StartRaySearch:
                     List<double[]> uray = new List<double[]>();
                     double[] dummy = null;
 
@@ -158,7 +158,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                         }
                     }
                     return uini;
-                case StartMethodType.Spherical:
+                case StartMethodType.StartSphereSearch:
                     for (int j = 0; j < nstochasts; j++)
                     {
                         idir[j] = probdb.StartVector.Count > j ? (double)probdb.StartVector[j] : 0.0;
@@ -384,7 +384,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                     LogManager.Add(new LogMessage(LogMessageType.Error, null, "Variation too small - increase or extend your uncertainties"));
                     ReportResult(i, iterm, beta, Double.NaN);
 
-                    if (probdb.ErrorHandling == ErrorHandlingType.Exception)
+                    if (probdb.ErrorHandling == ProbabilisticSettings.EnumErrorHandling.ThrowException)
                     {
                         throw new Exception("Variation too small - increase or extend your uncertainties");
                     }
@@ -475,7 +475,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                 }
             }
             string text2 = inorde ? ("convergence reached - number of iterations:" + niter.ToString()) : "no convergence reached";
-            LogManager.Add(new LogMessage(LogMessageType.Detail, null, text2));
+            LogManager.Add(new LogMessage(LogMessageType.Debug, null, text2));
             return beta;
 
         }

@@ -113,7 +113,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                 if (flag)
                 {
                     string message = "Updated standard deviation " + i.ToString() + " amounts " + Convert.ToString(this.fParameterCovarianceUpdate[i, i]) + ". Set to " + Convert.ToString(0.00001) + ".";
-                    LogManager.Add(new LogMessage(LogMessageType.Warn, this, message));
+                    LogManager.Add(new LogMessage(LogMessageType.Warning, this, message));
                     this.fParameterCovarianceUpdate[i, i] = 0.00001;
                 }
             }

@@ -180,7 +180,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
 
                             if (miter && converrr)
                             {
-                                LogManager.Add(new LogMessage(LogMessageType.Detail, null, string.Format("Variation coefficient small enough after {0} samples.", ichr)));
+                                LogManager.Add(new LogMessage(LogMessageType.Debug, null, string.Format("Variation coefficient small enough after {0} samples.", ichr)));
                                 break;
                             }
                         }
@@ -189,7 +189,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             }
             if (!converrr)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Detail, null, "Variation still too large"));
+                LogManager.Add(new LogMessage(LogMessageType.Debug, null, "Variation still too large"));
                 failureProb = probdb.MaximumSamples != 0 ? wftot / Convert.ToDouble(nWeights + 1) : 0.0;
             }
             beta = Reliability.GetUFromQ(failureProb);
@@ -198,7 +198,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                 // With no failing sample at all, a fixed direction with equal components of length
                 // one is used instead.
                 designpoint = (from double p in ustrk select -Math.Sqrt(1.0 / nstochasts)).ToArray();
-                LogManager.Add(new LogMessage(LogMessageType.Warn, null, "no point with negative z-function found"));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, null, "no point with negative z-function found"));
             }
             for (int j = 0; j < nstochasts; j++)
             {

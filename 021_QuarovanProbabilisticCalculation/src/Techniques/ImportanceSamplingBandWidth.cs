@@ -21,14 +21,14 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             double[] varianceFactors = probdb.GetVarianceFactors();
             double[] varianceShifts = probdb.GetVarianceShifts();
 
-            LogManager.Add(new LogMessage(LogMessageType.INFORMATION, null, "Start computation with Monte Carlo Importance Sampling."));
+            LogManager.Add(new LogMessage(LogMessageType.Info, null, "Start computation with Monte Carlo Importance Sampling."));
 
             int step = 0;
             bool stop = false;
 
             var wsamples = new SortedWeightedSamples();
             
-            LogManager.Add(new LogMessage(LogMessageType.INFORMATION, null, "number of steps:" + probdb.MaximumSamples));
+            LogManager.Add(new LogMessage(LogMessageType.Info, null, "number of steps:" + probdb.MaximumSamples));
 
             // A value of -1 for either bound means "derive it": the count is sized so the rarest
             // requested band percentage reaches the average target variation coefficient.
@@ -130,7 +130,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
 
                     if (stop)
                     {
-                        LogManager.Add(new LogMessage(LogMessageType.DEBUG, null, string.Format("Variation coefficient small enough after {0} samples.", i)));
+                        LogManager.Add(new LogMessage(LogMessageType.Debug, null, string.Format("Variation coefficient small enough after {0} samples.", i)));
                         break;
                     }
                 }
@@ -138,8 +138,8 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
 
             if (!stop)
             {
-                LogManager.Add(new LogMessage(LogMessageType.DEBUG, null, "variation coefficient varPf:" + vpf));
-                LogManager.Add(new LogMessage(LogMessageType.DEBUG, null, "variation coefficient varNp:" + vnp));
+                LogManager.Add(new LogMessage(LogMessageType.Debug, null, "variation coefficient varPf:" + vpf));
+                LogManager.Add(new LogMessage(LogMessageType.Debug, null, "variation coefficient varNp:" + vnp));
             }
 
             double[] z = wsamples.GetExtremes();
@@ -148,7 +148,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             // value; otherwise an empirical distribution is fitted to the weighted samples.
             if (z[0] != z[z.Length - 1])
             {
-                Stochast yScenario = new Stochast("Value", DistributionType.Empirical);
+                Stochast yScenario = new Stochast("Value", DistributionType.Table);
                 yScenario.Fit(wsamples);
                 return yScenario;
             }

@@ -34,7 +34,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                 xdp = new double[nstochasts];
             }
 
-            LogManager.Add(new LogMessage(LogMessageType.INFORMATION, null, "Start computation with numerical integration."));
+            LogManager.Add(new LogMessage(LogMessageType.Info, null, "Start computation with numerical integration."));
 
             // Starting distance that any grid point closer to the origin will replace as the
             // design point candidate.
@@ -48,13 +48,13 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             // with the number of stochasts.
             if (nstochasts > 11)
             {
-                LogManager.Add(new LogMessage(LogMessageType.ERROR, null, "Numerical integration with more than 11 stochastic parameters. This is practically impossible."));
+                LogManager.Add(new LogMessage(LogMessageType.Error, null, "Numerical integration with more than 11 stochastic parameters. This is practically impossible."));
                 return null;
             }
 
             if (nstochasts > 4)
             {
-                LogManager.Add(new LogMessage(LogMessageType.WARNING, null, "Numerical integration with more than 4 stochastic parameters. Large computation time is possible."));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, null, "Numerical integration with more than 4 stochastic parameters. Large computation time is possible."));
             }
 
             upar = new double[probDb.Intervals + 1, nstochasts];
@@ -71,7 +71,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             if (Routines2D.AreEqual(probFailure, 0, 1e-08))
             {
                 alfa = u.Select(p => -Math.Sqrt(1.0 / nstochasts)).ToArray();
-                LogManager.Add(new LogMessage(LogMessageType.WARNING, null, "Probability of exceedance is equal to zero."));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, null, "Probability of exceedance is equal to zero."));
             }
             var alphas = new double[nstochasts];
 

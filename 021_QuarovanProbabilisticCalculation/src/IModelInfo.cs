@@ -1,0 +1,10 @@
+namespace Quarovan.Probabilistic.Calculation
+{
+    /// <summary>
+    /// A model that describes itself by a <see cref="ModelInfo"/>.
+    /// </summary>
+    public interface IModelInfo
+    {
+        ModelInfo GetModelInfo();
+    }
+}

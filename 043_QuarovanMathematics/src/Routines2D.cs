@@ -1,0 +1,18 @@
+using System;
+
+namespace Quarovan.Mathematics
+{
+    /// <summary>
+    /// Routines on numbers and points in a plane.
+    /// </summary>
+    public static partial class Routines2D
+    {
+        /// <summary>
+        /// Whether two values differ by no more than the tolerance.
+        /// </summary>
+        public static bool AreEqual(double x1, double x2, double tolerance)
+        {
+            return Math.Abs(x1 - x2) <= tolerance;
+        }
+    }
+}
