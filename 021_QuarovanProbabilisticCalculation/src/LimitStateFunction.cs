@@ -282,7 +282,7 @@ namespace Quarovan.Probabilistic.Calculation
 
         public ICollection GetDomain(string property)
         {
-            return Context.GetDomain(this, property);
+            return Context.GetDomain(this, property, null);
         }
 
         #endregion

@@ -9,7 +9,6 @@ using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
-using Quarovan.Mathematics.Random;
 
 namespace Quarovan.Probabilistic.Calculation
 {

@@ -9,7 +9,6 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Logging;
 using Math = System.Math;
-using Quarovan.Standard.Xml;
 
 namespace Quarovan.Probabilistic.Calculation.Proxies
 {

@@ -14,7 +14,6 @@ using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.FileHelpers;
 using Quarovan.Standard.Logging;
 using Quarovan.Standard.Validation;
 

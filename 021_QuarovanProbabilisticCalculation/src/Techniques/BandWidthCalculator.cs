@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Quarovan.Standard.Exceptions;
 using Quarovan.Standard;
 using Quarovan.Standard.Logging;
-using Quarovan.Standard.Threading;
-using Quarovan.Standard.Time;
 
 namespace Quarovan.Probabilistic.Calculation.Techniques {
 	/// <summary>

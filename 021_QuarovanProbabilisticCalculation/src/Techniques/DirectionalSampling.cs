@@ -6,7 +6,6 @@ using MathNet.Numerics;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Logging;
-using Quarovan.Standard.Threading;
 
 namespace Quarovan.Probabilistic.Calculation.Techniques
 {
