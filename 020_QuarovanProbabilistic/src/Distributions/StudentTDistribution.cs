@@ -39,6 +39,17 @@ namespace Quarovan.Probabilistic.Distributions
             return part1 * part3 / part2;
         }
 
+        /// <summary>
+        /// Student-t with Observations - 1 degrees of freedom, located at Mean and scaled by
+        /// Deviation; NaN without degrees of freedom. Also gives GetUFromX, which otherwise would
+        /// go round through GetCDF for ever.
+        /// </summary>
+        public override double GetCDF(double x, IStochastProperties stochast)
+        {
+            var n = stochast.Observations - 1;
+            return n > 0 ? MathNet.Numerics.Distributions.StudentT.CDF(stochast.Mean, stochast.Deviation, n, x) : double.NaN;
+        }
+
         public override bool SupportsAllUValues()
         {
             return false;

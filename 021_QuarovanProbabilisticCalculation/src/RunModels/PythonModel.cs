@@ -441,9 +441,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             commands.Add("import sys");
             commands.Add("import os");
-            commands.Add("import imp");
+            commands.Add("import importlib");
             commands.Add("import socket");
-            commands.Add("import numpy as np");
 
             // Backslashes are doubled so that the Windows directory path stays literal inside the
             // Python string.
@@ -459,13 +458,13 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             commands.Add("port = portOffset           # Reserve a port for your service.");
             commands.Add("s.bind((host, port))        # Bind to the port");
             commands.Add("s.listen(5)                 # Now wait for client connection.");
-            commands.Add("print 'Started'");
+            commands.Add("print('Started')");
             commands.Add("conn, addr = s.accept()");
-            commands.Add("print 'Connected with ' + addr[0] + ':' + str(addr[1])");
+            commands.Add("print('Connected with ' + addr[0] + ':' + str(addr[1]))");
             commands.Add(Indent(0, "while True:"));
             // Each recv is taken as one whole command, so the client must send one message and
             // wait for its reply before sending the next.
-            commands.Add(Indent(1, "data = conn.recv(1024)"));
+            commands.Add(Indent(1, "data = conn.recv(1024).decode()"));
             commands.Add(Indent(1, "reply = ''"));
 
             commands.Add(Indent(1, "if data == 'exit':"));
@@ -496,10 +495,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             // A send failure is printed and the loop keeps running. For commands that no branch
             // matches, the empty reply is still sent.
             commands.Add(Indent(1, "try:"));
-            commands.Add(Indent(2, "conn.send(str(reply))"));
+            commands.Add(Indent(2, "conn.send(str(reply).encode())"));
             commands.Add(Indent(1, "except Exception as e:"));
             commands.Add(Indent(2, "msg = str(e)"));
-            commands.Add(Indent(2, "print 'Error Code : ' + msg"));
+            commands.Add(Indent(2, "print('Error Code : ' + msg)"));
 
             commands.Add(Indent(0, "conn.close()"));
             commands.Add(Indent(0, "s.close()"));

@@ -529,9 +529,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add("import sys");
             result.Add("import os");
-            result.Add("import imp");
+            result.Add("import importlib");
             result.Add("import socket");
-            result.Add("import numpy as np");
 
             // Backslashes are doubled so Windows paths stay valid inside a Python string literal.
             result.Add("filepath = \"" + file.DirectoryName.Replace("\\", "\\\\") + "\"");
@@ -548,16 +547,15 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add("s.listen(5)                 # Now wait for client connection.");
 
-            // The wrapper uses Python 2 syntax (print statement, str comparison on recv data, imp
-            // module), so the runner must be a Python 2 interpreter.
-            result.Add("print 'Started'");
+            // The wrapper is run by Python 3: messages are decoded from and encoded to bytes.
+            result.Add("print('Started')");
 
             result.Add("conn, addr = s.accept()");
-            result.Add("print 'Connected with ' + addr[0] + ':' + str(addr[1])");
+            result.Add("print('Connected with ' + addr[0] + ':' + str(addr[1]))");
 
             result.Add(Indent(0, "while True:"));
             // A request or reply longer than 1024 bytes is cut off, on both sides.
-            result.Add(Indent(1, "data = conn.recv(1024)"));
+            result.Add(Indent(1, "data = conn.recv(1024).decode()"));
             result.Add(Indent(1, "reply = ''"));
             result.Add(Indent(1, "if data == 'exit':"));
             result.Add(Indent(2, "break"));
@@ -585,10 +583,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             result.Add(Indent(1, "try:"));
             // Every reply, including lists, is sent as its str() form, which the C# side parses by
             // stripping brackets and quotes.
-            result.Add(Indent(2, "conn.send(str(reply))"));
+            result.Add(Indent(2, "conn.send(str(reply).encode())"));
             result.Add(Indent(1, "except Exception as e:"));
             result.Add(Indent(2, "msg = str(e)"));
-            result.Add(Indent(2, "print 'Error Code : ' + msg"));
+            result.Add(Indent(2, "print('Error Code : ' + msg)"));
 
             result.Add(Indent(0, "conn.close()"));
             result.Add(Indent(0, "s.close()"));
