@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using NUnit.Framework;
+using Quarovan.Probabilistic;
+using Quarovan.Probabilistic.Calculation;
+using Quarovan.Probabilistic.Calculation.Techniques;
+
+namespace Quarovan.Dam.Tests.Probabilistic
+{
+    /// <summary>
+    /// Reliability index of the linear limit state Z = R - S with R ~ N(10, 2) and S ~ N(5, 1.5),
+    /// independent: beta = (10 - 5) / sqrt(2^2 + 1.5^2) = 5 / 2.5 = 2.0 exactly, with influence
+    /// factors 2 / 2.5 = 0.8 for R and 1.5 / 2.5 = 0.6 for S, so the design point is
+    /// R* = 10 - 0.8 * 2 * 2 = 6.8 and S* = 5 + 0.6 * 2 * 1.5 = 6.8.
+    /// </summary>
+    [TestFixture]
+    public class ReliabilityTests
+    {
+        private class LinearModel : ZModel
+        {
+            public override string[] GetInputParameters() => new[] { "R", "S" };
+
+            public override string[] GetResponseParameters() => new[] { "Z" };
+
+            public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] - x[1]);
+        }
+
+        private static List<Stochast> GetStochasts() => new List<Stochast>
+        {
+            new Stochast("R", DistributionType.Normal, 10, 2),
+            new Stochast("S", DistributionType.Normal, 5, 1.5)
+        };
+
+        private static Realization Calculate(DesignPointCalculator calculator, ProbabilisticMethod method, List<Stochast> stochasts)
+        {
+            var settings = new ProbabilisticSettings { Method = method, Seed = 1, MaximumSamples = 200000 };
+            // Failure when Z = response - 0 drops below zero.
+            var limitStateFunction = new LimitStateFunction("Z", FailureEnum.TooLow, 0);
+            return calculator.CalculateDesignPoint(new LinearModel(), limitStateFunction, settings, stochasts, new List<ZEvaluation>(), null, null);
+        }
+
+        [Test]
+        public void FormGivesExactReliabilityIndexAndDesignPoint()
+        {
+            var stochasts = GetStochasts();
+            var designPoint = Calculate(new FORM(), ProbabilisticMethod.FORM, stochasts);
+
+            Assert.AreEqual(2.0, designPoint.Beta, 1e-3);
+            Assert.AreEqual(0.02275, designPoint.ProbabilityFailure, 1e-4);
+            // Influence factors: positive for the resistance, negative for the load.
+            Assert.AreEqual(0.8, designPoint.Alphas[0].Alpha, 1e-3);
+            Assert.AreEqual(-0.6, designPoint.Alphas[1].Alpha, 1e-3);
+            // The iteration stops once beta has converged, with the point within 0.02 of R* = S* = 6.8.
+            Assert.AreEqual(6.8, designPoint.Alphas[0].X, 0.02);
+            Assert.AreEqual(6.8, designPoint.Alphas[1].X, 0.02);
+        }
+
+        [Test]
+        public void MonteCarloApproachesReliabilityIndex()
+        {
+            // Pf = Phi(-2) = 0.02275; with 200000 samples its standard error is 0.00033, which is
+            // 0.006 in beta.
+            var designPoint = Calculate(new CrudeMonteCarlo(), ProbabilisticMethod.MonteCarlo, GetStochasts());
+
+            Assert.AreEqual(2.0, designPoint.Beta, 0.03);
+        }
+
+        [Test]
+        public void DirectionalSamplingApproachesReliabilityIndex()
+        {
+            var designPoint = Calculate(new DirectionalSampling(), ProbabilisticMethod.DirectionalSampling, GetStochasts());
+
+            Assert.AreEqual(2.0, designPoint.Beta, 0.05);
+        }
+    }
+}

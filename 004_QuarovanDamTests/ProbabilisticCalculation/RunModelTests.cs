@@ -1,0 +1,67 @@
+using System;
+using NUnit.Framework;
+using Quarovan.Probabilistic.Calculation.RunModels;
+
+namespace Quarovan.Dam.Tests.Probabilistic
+{
+    /// <summary>
+    /// A C# run model compiled at run time from the user's code (the compiler is given
+    /// Quarovan.Standard.dll, Quarovan.Probabilistic.dll and Quarovan.Probabilistic.Calculation.dll,
+    /// found in the test directory).
+    /// </summary>
+    [TestFixture]
+    public class RunModelTests
+    {
+        private string currentDirectory;
+
+        [SetUp]
+        public void SetUp()
+        {
+            currentDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = TestContext.CurrentContext.TestDirectory;
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            Environment.CurrentDirectory = currentDirectory;
+        }
+
+        private static CompiledRunModel CreateModel(string sourceCode)
+        {
+            var runModel = new CompiledRunModel();
+            runModel.InputParameters.Add(new CompiledRunModelParameter { Name = "r" });
+            runModel.InputParameters.Add(new CompiledRunModelParameter { Name = "s" });
+            runModel.OutputParameters.Add(new CompiledRunModelParameter { Name = "z" });
+            runModel.SourceCode = sourceCode;
+            return runModel;
+        }
+
+        [Test]
+        public void CSharpModelIsCompiledAndEvaluated()
+        {
+            var runModel = CreateModel("z = r - s * s;");
+
+            Assert.IsEmpty(runModel.Validate());
+            Assert.IsTrue(runModel.IsValid());
+            CollectionAssert.AreEqual(new[] { "r", "s" }, runModel.GetInputParameters());
+            CollectionAssert.AreEqual(new[] { "z" }, runModel.GetResponseParameters());
+
+            // z = 10 - 3 * 3 = 1
+            string location = null;
+            CollectionAssert.AreEqual(new[] { 1.0 }, runModel.GetResponse(new[] { 10.0, 3.0 }, ref location));
+        }
+
+        [Test]
+        public void InvalidCSharpModelGivesValidationError()
+        {
+            var runModel = CreateModel("z = r - ;");
+
+            var results = runModel.Validate();
+
+            Assert.IsNotEmpty(results);
+            Assert.AreEqual(Quarovan.Standard.Validation.ValidationResultType.Error, results[0].MessageType);
+            Assert.IsFalse(runModel.IsValid());
+        }
+    }
+}
