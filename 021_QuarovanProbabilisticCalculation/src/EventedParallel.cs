@@ -1,5 +1,6 @@
 using System.Collections;
 using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Probabilistic.Calculation
 {
@@ -14,6 +15,21 @@ namespace Quarovan.Probabilistic.Calculation
         /// <param name="action">Action to be called. In the action communication between task and model can be perfomed</param>
         /// <param name="tasks">Tasks to perform</param>
         public static void Run(IList tasks, TaskDelegate action, IModel model)
+        {
+            // Tasks stop data event publishing while they run (possibly on this thread); the
+            // state of before the run is restored after it.
+            bool publishStopped = DataEventPublisher.IsDataEventPublishStopped;
+            try
+            {
+                RunTasks(tasks, action, model);
+            }
+            finally
+            {
+                DataEventPublisher.IsDataEventPublishStopped = publishStopped;
+            }
+        }
+
+        private static void RunTasks(IList tasks, TaskDelegate action, IModel model)
         {
             // Models that can prepare runs get every task's x values ahead of time, so they can
             // set up all evaluations before any run starts.

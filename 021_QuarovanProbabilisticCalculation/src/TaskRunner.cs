@@ -1,5 +1,3 @@
-using Quarovan.Standard.EventPublisher;
-
 namespace Quarovan.Probabilistic.Calculation
 {
     /// <summary>
@@ -32,16 +30,7 @@ namespace Quarovan.Probabilistic.Calculation
                 }
             }
 
-            // Each task stops event publishing while it runs; the state is restored afterwards.
-            bool publishStopped = DataEventPublisher.IsDataEventPublishStopped;
-            try
-            {
-                EventedParallel.Run(tasks, ModelTask.ComputeSolicitation, tasks[0].Model);
-            }
-            finally
-            {
-                DataEventPublisher.IsDataEventPublishStopped = publishStopped;
-            }
+            EventedParallel.Run(tasks, ModelTask.ComputeSolicitation, tasks[0].Model);
         }
     }
 }
