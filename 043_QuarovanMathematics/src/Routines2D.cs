@@ -35,5 +35,13 @@ namespace Quarovan.Mathematics
             intersectionPoint = new Point2D(point1.X + t * dx, point1.Y + t * dy);
             return true;
         }
+
+        /// <summary>
+        /// Whether two values differ by no more than the tolerance.
+        /// </summary>
+        public static bool AreEqual(double x1, double x2, double tolerance)
+        {
+            return Math.Abs(x1 - x2) <= tolerance;
+        }
     }
 }
