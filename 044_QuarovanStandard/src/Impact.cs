@@ -10,5 +10,17 @@ public enum Impact
     Descriptive,
 
     /// <summary>The change has impact on the computed results.</summary>
-    Computation
+    Computation,
+
+    /// <summary>The impact of a change is not known (treated as a change of the project).</summary>
+    Unknown,
+
+    /// <summary>The property can not be changed while editing is restricted.</summary>
+    ReadOnly,
+
+    /// <summary>A change of hydraulic input.</summary>
+    Hydraulic,
+
+    /// <summary>A change that affects all activities.</summary>
+    AllActivities
 }

@@ -9,7 +9,7 @@ namespace Quarovan.Standard.Forms.DExpress
     {
         internal static Control ControlWithOpenToolTip { get; private set; }
 
-        internal static void SetUpToolTipNotification(Quarovan.Standard.Forms.DExpress.ComponentBinding componentBinding)
+        internal static void SetUpToolTipNotification(ComponentBinding componentBinding)
         {
             if (componentBinding is ControlBinding controlBinding)
             {
@@ -22,7 +22,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// Unsubscribe to match SetUpToolTipNotification so the static handlers do not keep the
         /// binding alive.
         /// </summary>
-        internal static void TearDownToolTipNotification(Quarovan.Standard.Forms.DExpress.ComponentBinding componentBinding)
+        internal static void TearDownToolTipNotification(ComponentBinding componentBinding)
         {
             if (componentBinding is ControlBinding controlBinding)
             {

@@ -58,7 +58,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 // would use the old value or fail on null.
                 propertyInfo = value;
 
-                if(Unit != UnitType.Nothing)
+                if(Unit != UnitType.None)
                 {
                     UnitsManager.UseUnitType(Unit);
                 }

@@ -141,7 +141,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 unit = ((UnitAttribute)Attribute.GetCustomAttribute(property, typeof(UnitAttribute))).UnitType;
             }
 
-            return unit == null ? UnitType.Dimensionless : unit.Value;
+            return unit == null ? UnitType.None : unit.Value;
         }
 
         public static bool CanShowChartValues(ChartControl chartControl)

@@ -12,6 +12,8 @@ namespace Quarovan.Standard.Forms.DExpress
         ButtonEnabled,
         ButtonDisabled,
         Transparent,
-        Unhandled
+        Unhandled,
+        /// <summary>Another name of NormalEnabled.</summary>
+        Normal = NormalEnabled
     }
 }

@@ -12,6 +12,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <summary>
         /// Dialog type editor
         /// </summary>
-        Dialog
+        Dialog,
+        Title
     };
 }

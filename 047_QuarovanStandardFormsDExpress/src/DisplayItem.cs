@@ -93,7 +93,7 @@ public class DisplayItem(System.Enum value) : System.IComparable
             // In English, a LabelAttribute name that differs from the stored translation is
             // written back, so the next lookup matches it; the label returned now is still the old
             // one.
-            if (LocalizationManager.CurrentLanguage == LanguageType.EN)
+            if (LocalizationManager.CurrentLanguage == LanguageType.English)
             {
                 var englishLabel = staticLabel.Name;
                 if (!staticLabel.Name.Equals(translatedLabel))

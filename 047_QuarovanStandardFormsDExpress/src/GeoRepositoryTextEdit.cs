@@ -214,7 +214,7 @@ namespace Quarovan.Standard.Forms.DExpress {
                 // The first condition is true for any non-empty hint, including the default one,
                 // so the customHint branch below is reached only when the hint is empty.
                 if ((customHint != string.Empty) || (customHint == null)) {
-                    if (unitType != UnitType.NoDimension) {
+                    if (unitType != UnitType.None) {
                         // The range shown is MinimumRange and MaximumRange converted to the user's
                         // units. The format arguments are description, a newline, min, max and the
                         // unit string.

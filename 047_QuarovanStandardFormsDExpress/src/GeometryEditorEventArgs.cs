@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Quarovan.Mathematics;
 
 namespace Quarovan.Standard.Forms.DExpress
 {

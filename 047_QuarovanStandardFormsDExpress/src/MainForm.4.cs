@@ -252,7 +252,7 @@ namespace Quarovan.Standard.Forms.DExpress
 			OpenInitialProject();
 			// 2. Open the last saved project, if and only if
 			// the mode is set to LastSavedProject
-			if (ProgramSettings.ProjectStartMode != ProjectStartMode.LastSavedProject) return;
+			if (ProgramSettings.ProjectStartMode != ProjectStartMode.LastProject) return;
 
 			// If the Last saved project still exist then open it.
 

@@ -356,7 +356,7 @@ namespace Quarovan.Standard.Forms.DExpress
             OpenInitialProject();
             // The last saved project is opened only in ProjectStartMode.Last, after the initial
             // project has already been opened or created.
-            if (ProgramSettings.ProjectStartMode != ProjectStartMode.Last)
+            if (ProgramSettings.ProjectStartMode != ProjectStartMode.LastProject)
             {
                 return;
             }
@@ -526,7 +526,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
         }
 
-        private void AddFilterToDialog(FileDialog dialog, string extension, string filter)
+        private void AddFilterToDialog(System.Windows.Forms.FileDialog dialog, string extension, string filter)
         {
             // The first registered handler sets DefaultExt and the filter. Later ones append to
             // the filter and advance FilterIndex, so the last registered filter is preselected.
@@ -543,7 +543,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
         }
 
-        private void ClearFilterForDialog(FileDialog dialog)
+        private void ClearFilterForDialog(System.Windows.Forms.FileDialog dialog)
         {
             dialog.DefaultExt = "";
             dialog.Filter = "";

@@ -4,5 +4,5 @@ namespace Quarovan.Standard.Application
     /// Every value except None pauses data-change notifications when it is assigned to
     /// ApplicationState.State.
     /// </summary>
-    public enum ApplicationStateType { None, Updating, Validating, Calculating, Loading, Saving, Closing }
+    public enum ApplicationStateType { None, Updating, Validating, Calculating, Loading, Saving, Closing, NotApplicationChange, ReloadingData, ImportOrExport }
 }

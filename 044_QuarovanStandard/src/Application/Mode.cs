@@ -7,4 +7,5 @@ public enum Mode
 {
     Edit,
     Result,
+    SelectionMode,
 }

@@ -316,6 +316,11 @@ namespace Quarovan.Standard.EventPublisher
             Notify(selection, new SelectionEventArgs(reactionType), EventType.SelectionChanged);
         }
 
+        public static void SelectionChanged(object selection, SelectionEventArgs e)
+        {
+            Notify(selection, e ?? new SelectionEventArgs(), EventType.SelectionChanged);
+        }
+
         public static void DoRefreshView(object sender, PublishEventArgs e = null)
         {
             Notify(sender, e ?? new PublishEventArgs(), EventType.RefreshView);

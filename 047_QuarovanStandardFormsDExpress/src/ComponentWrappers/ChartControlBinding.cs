@@ -315,7 +315,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 }
             }
 
-            if (GetUnit(descriptive, prop) != UnitType.Undefined)
+            if (GetUnit(descriptive, prop) != UnitType.None)
             {
                 label = label + @" " + prop.GetUnitString();
             }

@@ -16,7 +16,11 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         /// <summary>
         /// Update control with value from datasource when it leaves another control
         /// </summary>
-        LeftControl
+        LeftControl,
+        /// <summary>
+        /// Not handled delayed at all
+        /// </summary>
+        None
     }
 
 }

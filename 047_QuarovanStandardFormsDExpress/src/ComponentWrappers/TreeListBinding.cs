@@ -656,7 +656,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             if (data is IVisibleEnabled)
                 allowEdit &= ((IVisibleEnabled) data).IsEnabled(bindPropertyInfo.Name);
             // When BindSupport.enabledAll is false, properties with impact X are always read-only.
-            if (!BindSupport.enabledAll && bindPropertyInfo.GetImpact(null) == Impact.X) allowEdit = false;
+            if (!BindSupport.enabledAll && bindPropertyInfo.GetImpact(null) == Impact.ReadOnly) allowEdit = false;
             e.RepositoryItem.ReadOnly = !allowEdit;
 
             // The grayed state is only allowed while the stored value is null, so the user cannot

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Quarovan.Standard.Language;
+using Quarovan.Standard.Reflection;
 
 using DevExpress.XtraReports.UI;
 

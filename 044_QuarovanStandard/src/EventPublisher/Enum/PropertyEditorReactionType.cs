@@ -13,5 +13,34 @@ public enum PropertyEditorReactionType
     Update,
 
     /// <summary>Show the current object in the propertygrid in 'Edit' mode when visible.</summary>
-    Show
+    Show,
+
+    /// <summary>No reaction at all: the selection is only announced.</summary>
+    None,
+
+    NoReaction,
+
+    /// <summary>The property editor shows nothing for this selection.</summary>
+    DisplayNothing,
+
+    /// <summary>The property editor is activated and the tree shows the selection.</summary>
+    ActivateAndShowInTree,
+
+    /// <summary>A grid announces its selection to everyone.</summary>
+    SelectionBroadcast,
+
+    /// <summary>A list reacts on a single click.</summary>
+    SingleClick,
+
+    /// <summary>A tree keeps its selection in step with the others.</summary>
+    Synced,
+
+    /// <summary>A tree reacts when the mouse leaves it.</summary>
+    MouseLeave,
+
+    /// <summary>The selected object is opened.</summary>
+    Open,
+
+    /// <summary>The properties of the selected object are shown.</summary>
+    Properties
 }

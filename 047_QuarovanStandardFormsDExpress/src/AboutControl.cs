@@ -1,0 +1,10 @@
+using System;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace Quarovan.Standard.Forms.DExpress
+{
+    public class AboutControl : UserControl
+    {
+    }
+}
