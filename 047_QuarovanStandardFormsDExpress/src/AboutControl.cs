@@ -1,10 +1,42 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
 namespace Quarovan.Standard.Forms.DExpress
 {
-    public class AboutControl : UserControl
+    /// <summary>
+    /// The About page: product, version, copyright and company of the running program (see
+    /// <see cref="About"/>).
+    /// </summary>
+    public class AboutControl : UserControl, IPropertyControl
     {
+        private readonly LabelControl textLabel = new LabelControl { Location = new Point(12, 12), AutoSizeMode = LabelAutoSizeMode.Vertical, Width = 400 };
+        private object selectedObject;
+
+        public AboutControl()
+        {
+            Name = "About";
+            Size = new Size(430, 120);
+            Controls.Add(textLabel);
+            ShowAbout();
+        }
+
+        public object SelectedObject
+        {
+            get => selectedObject;
+            set
+            {
+                selectedObject = value;
+                ShowAbout();
+            }
+        }
+
+        public bool IsVisible => Visible;
+
+        private void ShowAbout()
+        {
+            textLabel.Text = string.Join(Environment.NewLine, About.Product, "Version " + About.Version, About.Copyright, About.Company);
+        }
     }
 }

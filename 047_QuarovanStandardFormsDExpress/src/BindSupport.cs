@@ -213,7 +213,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 }
                 // Pending messages are processed before loading ends, so edit events raised by the
                 // refresh are still ignored.
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 Loading = false;
                 foreach (Type t in timings.Keys)
                 {

@@ -1036,12 +1036,12 @@ Hold down alt key and click to zoom in by rectangle without pressing this button
             this.SpatialEditor.BackColor = System.Drawing.Color.White;
             this.SpatialEditor.ContextMenuStrip = this.objectContextMenu;
             this.SpatialEditor.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.SpatialEditor.EditorMode = Quarovan.Standard.Forms.DExpress.EditorMode.Normal;
+            this.SpatialEditor.EditorMode = Quarovan.Standard.Forms.EditorMode.Normal;
             this.SpatialEditor.EmptySelection = null;
             this.SpatialEditor.InsertIncrease = false;
             this.SpatialEditor.InsertIncreaseOffset = 0F;
-            this.SpatialEditor.InsertMode = Quarovan.Standard.Forms.DExpress.ShapeInsertMode.Rubberband;
-            this.SpatialEditor.InsertRepeatMode = Quarovan.Standard.Forms.DExpress.ShapeInsertRepeatMode.Default;
+            this.SpatialEditor.InsertMode = Quarovan.Standard.Forms.ShapeInsertMode.Rubberband;
+            this.SpatialEditor.InsertRepeatMode = Quarovan.Standard.Forms.ShapeInsertRepeatMode.Default;
             this.SpatialEditor.InsertType = null;
             this.SpatialEditor.Location = new System.Drawing.Point(0, 31);
             this.SpatialEditor.MakeProportionalOnResize = false;

@@ -142,7 +142,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 // keeps the column ungrouped.
                 if (groupAttribute != null)
                 {
-                    column.GroupIndex = groupAttribute.Level;
+                    column.GroupIndex = groupAttribute.GroupIndex;
                 }
                 else
                 {

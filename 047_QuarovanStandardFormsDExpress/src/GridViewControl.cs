@@ -766,7 +766,7 @@ namespace Quarovan.Standard.Forms.DExpress
             return type;
         }
 
-        private void UpdateButtons()
+        internal void UpdateButtons()
         {
             // Paste is first allowed by the context for the list, or its first item if there is
             // one, and then needs at least one editable selected cell, or any editable column when

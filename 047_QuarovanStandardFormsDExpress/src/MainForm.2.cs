@@ -887,7 +887,7 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 // The third part of the product version is the build number, e.g. "8.1.1234.0"
                 // gives 1234; fewer than three parts or a non-number throws.
-                var buildNumber = int.Parse(Application.ProductVersion.Split('.')[2]);
+                var buildNumber = int.Parse(System.Windows.Forms.Application.ProductVersion.Split('.')[2]);
                 ApplicationVersionTypeText = new ApplicationTypeDeterminator().DetermineApplicationTypeName(buildNumber);
             }
         }
@@ -1023,7 +1023,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 CreateDirectoryIfNotExists(Path.GetDirectoryName(fileName));
                 // The version stamped here is the one LoadLayout compares against on the next
                 // start.
-                MainDockManager.LayoutVersion = Application.ProductVersion;
+                MainDockManager.LayoutVersion = System.Windows.Forms.Application.ProductVersion;
                 MainDockManager.SaveToXml(fileName);
                 // The temporary layout file from LoadLayout is removed only after the new layout
                 // was written; if SaveToXml throws, the empty catch leaves it in place.
@@ -1051,7 +1051,7 @@ namespace Quarovan.Standard.Forms.DExpress
                     // Only a layout saved by the same product version is restored; SaveLayout
                     // stamps LayoutVersion with Application.ProductVersion, so after an update the
                     // saved layout is dropped and the designer layout stays.
-                    if (serializer.GetLayoutVersion(MainDockManager, layoutFile) == Application.ProductVersion)
+                    if (serializer.GetLayoutVersion(MainDockManager, layoutFile) == System.Windows.Forms.Application.ProductVersion)
                     {
                         MainDockManager.RestoreFromXml(layoutFile);
                     }

@@ -512,7 +512,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// The first filter added sets DefaultExt and starts the index at 0. Each later filter is
         /// joined with "|" and moves the index on by one, so after three calls the index is 2.
         /// </summary>
-        private static void AddFilterToDialog ( FileDialog dialog, string extension, string filter )
+        private static void AddFilterToDialog ( System.Windows.Forms.FileDialog dialog, string extension, string filter )
         {
             if ( dialog.DefaultExt == "" )
             {
@@ -530,7 +530,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <summary>
         /// Empties DefaultExt, so the next AddFilterToDialog call starts a new filter list.
         /// </summary>
-        private static void ClearFilterForDialog ( FileDialog dialog )
+        private static void ClearFilterForDialog ( System.Windows.Forms.FileDialog dialog )
         {
             dialog.DefaultExt = "";
             dialog.Filter = "";
@@ -678,7 +678,7 @@ namespace Quarovan.Standard.Forms.DExpress
             // loop ends.
             RealTimeBackgroundValidator.Instance.Stop ();
             RealTimeBackgroundValidator.Instance.Dispose ();
-            Application.Exit ();
+            System.Windows.Forms.Application.Exit ();
         }
 
         private static UserControl CreateUnitsPropertyControl ()

@@ -112,13 +112,13 @@ namespace Quarovan.Standard.Forms.DExpress
                     var saveDialog = new FolderBrowserDialog()
                     {
                         ShowNewFolderButton = true,
-                        SelectedPath = mainForm.Core.ProgramSettings.TranslationsDirectory,
+                        SelectedPath = mainForm.ProgramSettings.TranslationsDirectory,
                         Description = LocalizationManager.GetTranslatedText(typeof(MainFormSupport), "SelectTranslationFolder")
                     };
                     if (saveDialog.ShowDialog(mainForm) == DialogResult.OK)
                     {
                         LocalizationManager.SaveTranslationFiles(saveDialog.SelectedPath);
-                        mainForm.Core.ProgramSettings.TranslationsDirectory = saveDialog.SelectedPath;
+                        mainForm.ProgramSettings.TranslationsDirectory = saveDialog.SelectedPath;
                     }
                 }
             }

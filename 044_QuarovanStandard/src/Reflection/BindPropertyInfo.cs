@@ -165,7 +165,7 @@ namespace Quarovan.Standard.Reflection
         /// <param name="source">Object to be invoked</param>
         /// <param name="parameters">Parameters used for the invoke</param>
         /// <returns>Object</returns>
-        public virtual object Invoke(object source, object[] parameters)
+        public virtual object Invoke(object source, params object[] parameters)
         {
             return methodInfo.Invoke(source, parameters);
         }
@@ -177,7 +177,7 @@ namespace Quarovan.Standard.Reflection
         /// </summary>
         /// <param name="source">The source object</param>
         /// <returns>A string containing the label</returns>
-        public virtual string GetLabel(object source)
+        public virtual string GetLabel(object source = null)
         {
             var localizedName = "";
             if (source is IDescriptive descriptive)
@@ -253,7 +253,7 @@ namespace Quarovan.Standard.Reflection
         /// </summary>
         /// <param name="source">The source object</param>
         /// <returns>True if it is enabled, otherwise it returns false</returns>
-        public virtual bool IsEnabled(object source)
+        public virtual bool IsEnabled(object source = null)
         {
             // A context value overrides everything; it is also stored in the enabled field, so it
             // changes later default answers for this shared info.
@@ -393,7 +393,7 @@ namespace Quarovan.Standard.Reflection
         /// <summary>
         /// Gives back the format for a property
         /// </summary>
-        public virtual string GetFormat(object source)
+        public virtual string GetFormat(object source = null)
         {
             // is there a Format defined in the Context class for the DictionaryMap
             var contextFormat = Context.GetFormat(DeclaringType, source, memberInfo.Name);
@@ -418,7 +418,7 @@ namespace Quarovan.Standard.Reflection
         /// <summary>
         /// Gives back the format for a value
         /// </summary>
-        public string GetFormatForValue(double value, object parent)
+        public string GetFormatForValue(double value, object parent = null)
         {
             // is there a Format defined in the Context class for the DictionaryMap
             var contextFormat = Context.GetFormat(DeclaringType, parent, memberInfo.Name);
@@ -450,7 +450,7 @@ namespace Quarovan.Standard.Reflection
         /// <summary>
         /// Returns the impact from a property
         /// </summary>
-        public virtual Impact GetImpact(object source)
+        public virtual Impact GetImpact(object source = null)
         {
             if (source is IDescriptive descriptive)
             {

@@ -162,6 +162,14 @@ namespace Quarovan.Standard.Reflection
             return Key is IName ? ((IName)Key).Name : Key.ToString();
         }
 
+        /// <summary>
+        /// The label of the dictionary property itself, not of the entry.
+        /// </summary>
+        public string GetBaseLabel(object source)
+        {
+            return base.GetLabel(source);
+        }
+
         public override string GetFormat( object source )
         {
             return keyProperty != null ? keyProperty.GetFormat( source ) : base.GetFormat( source );

@@ -1,0 +1,16 @@
+using System;
+
+namespace Quarovan.Standard.Extensions
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// Whether a number (of any numeric type) equals the other within the tolerance; anything
+        /// that is no number is never almost equal.
+        /// </summary>
+        public static bool AlmostEquals(this object value, double other, double tolerance = 1e-9)
+        {
+            return value is IConvertible && !(value is string) && Convert.ToDouble(value).AlmostEquals(other, tolerance);
+        }
+    }
+}
