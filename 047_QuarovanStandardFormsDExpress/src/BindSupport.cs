@@ -1439,6 +1439,16 @@ namespace Quarovan.Standard.Forms.DExpress
             return new[] {sourceComponentBinding};
         }
 
+        /// <summary>
+        /// The binding of a bound control: its property and binding type (null when unbound).
+        /// </summary>
+        internal static BindingInfo GetBindingInfo(Component control)
+        {
+            return members.TryGetValue(control, out var propertyInfo) && propertyInfo != null
+                ? new BindingInfo { PropertyInfo = propertyInfo, BindingType = bindingTypes[control] }
+                : null;
+        }
+
         private static IEnumerable<Component> GetBindableChildComponents(Component control)
         {
             if (control is IHasBindableChildren hasBindableChildren)

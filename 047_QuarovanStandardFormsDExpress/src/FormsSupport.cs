@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.XtraBars;
 using DevExpress.XtraBars.Alerter;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
@@ -19,7 +20,7 @@ namespace Quarovan.Standard.Forms.DExpress
     /// Static layout helpers. Every dictionary here holds strong references to the controls and is
     /// never pruned, so registered controls stay reachable for the lifetime of the process.
     /// </summary>
-    public class FormsSupport
+    public static class FormsSupport
     {
         private static readonly Dictionary<Control, int> rightOffset;
         private static readonly Dictionary<Control, int> bottomOffset;
@@ -76,7 +77,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// Replaces WinForms right and bottom anchoring with manual resizing. The original gap to
         /// the edge is recorded, and the control keeps only its top and left anchors.
         /// </summary>
-        public static void RepairRightAnchoredControls(Control container)
+        public static void RepairRightAnchoredControls(this Control container)
         {
             container.Resize += container_Resize;
             rightAnchoredControls[container] = new List<Control>();
@@ -134,6 +135,20 @@ namespace Quarovan.Standard.Forms.DExpress
         /// Records the intended visibility rather than setting Visible. The parent's layout is only
         /// queued, and it is applied when UpdateDirtyControls runs.
         /// </summary>
+        /// <summary>
+        /// Adds a button showing the glyph to the toolbar (and to its bar manager), optionally
+        /// starting a new group, at the given position among the toolbar's links (at the end when
+        /// the position is beyond them).
+        /// </summary>
+        public static BarButtonItem CreateToolBarButton(Bar toolbar, Image glyph, bool beginGroup, bool visible, int position)
+        {
+            var button = new BarButtonItem { Glyph = glyph, Visibility = visible ? BarItemVisibility.Always : BarItemVisibility.Never };
+            toolbar.Manager?.Items.Add(button);
+            var link = toolbar.ItemLinks.Insert(Math.Min(position, toolbar.ItemLinks.Count), button);
+            link.BeginGroup = beginGroup;
+            return button;
+        }
+
         public static void SetVisible(Control control, bool visible)
         {
             if (!visibleControls.ContainsKey(control) || visibleControls[control] != visible)
@@ -224,7 +239,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// them in order of Top. It then stretches each row to reach the top of the next row, so
         /// the gap below a row collapses along with it when the row is hidden.
         /// </summary>
-        public static void AdjustSizeToContents(Control groupControl)
+        public static void AdjustSizeToContents(this Control groupControl)
         {
             var controlsSorted = new List<ControlsRecord>();
             controlsRecords[groupControl] = controlsSorted;
@@ -414,7 +429,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
         }
 
-        private static void SetDirty(Control container)
+        internal static void SetDirty(Control container)
         {
             if (container == null)
             {

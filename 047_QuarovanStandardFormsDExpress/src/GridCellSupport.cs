@@ -115,8 +115,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
         public static void SetCellColors(object dataSource, BindPropertyInfo memberInfo, RowCellCustomDrawEventArgs e)
         {
-            var foreColor = BindColorSupport.GetForeColor(null, dataSource, memberInfo);
-            var backColor = BindColorSupport.GetBackColor(null, dataSource, memberInfo);
+            var foreColor = BindSupport.GetForeColor(null, dataSource, memberInfo);
+            var backColor = BindSupport.GetBackColor(null, dataSource, memberInfo);
 
             // Color.Empty means no background override, so the default painting is kept.
             if (!backColor.Equals(Color.Empty))

@@ -150,7 +150,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             }
         }
 
-        protected void RaiseLeave()
+        protected internal void RaiseLeave()
         {
             if (Leave != null)
             {

@@ -385,5 +385,17 @@ namespace Quarovan.Standard.Forms.DExpress.Properties {
         public static string ZoomtoExtentsCaption {
             get { return ResourceManager.GetString("ZoomtoExtentsCaption", resourceCulture); }
         }
+        public static string NoData {
+            get { return ResourceManager.GetString("NoData", resourceCulture); }
+        }
+        public static global::System.Drawing.Bitmap SplitHorizontal {
+            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("SplitHorizontal", resourceCulture))); }
+        }
+        public static global::System.Drawing.Bitmap SplitVertical {
+            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("SplitVertical", resourceCulture))); }
+        }
+        public static string Version {
+            get { return ResourceManager.GetString("Version", resourceCulture); }
+        }
     }
 }
