@@ -65,6 +65,7 @@ namespace Quarovan.Stability.Calculation.Inner
         None
 	}
 
+#if DUPLICATE_TYPES // a second TCalculationTypeSet; Types.cs holds the one the kernel uses
     /// <summary>
     /// Calculation Types
     /// </summary>
@@ -73,6 +74,7 @@ namespace Quarovan.Stability.Calculation.Inner
         Deterministic = 0,
         Probabilistic = 1
 	}
+#endif
 
 	/// <summary>
 	/// pivNone is 0, so a default-initialised record reads as no input-value choice.
@@ -81,7 +83,10 @@ namespace Quarovan.Stability.Calculation.Inner
 	{
 		pivNone= 0,
 		pivMean= 1,
-		pivDesign= 2
+		pivDesign= 2,
+		// Take the model's default input values (both names are used).
+		pivDefaults= 3,
+		pivAdapt= pivDefaults
 	}
 	
 	/// <summary>
@@ -92,7 +97,8 @@ namespace Quarovan.Stability.Calculation.Inner
 	{
 		pctDeterministicMean,
 		pctDeterministicDesign,
-		pctProbabilistic
+		pctProbabilistic,
+		pctNone
 	}
 	
 	//!< Load type

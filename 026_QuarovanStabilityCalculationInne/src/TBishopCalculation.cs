@@ -614,7 +614,7 @@ namespace Quarovan.Stability.Calculation.Inner
             zCenter = FBishopCalculation.ZCenterPoint;
             radius = FBishopCalculation.Radius;
             // Which surface points are passed depends on the side on which stability is assessed.
-            if (FInterfaceData.ZoneData.StabilitySide == TStabilitySide.Left)
+            if (FInterfaceData.ZoneData.StabilitySide == TStabilitySideSet.LeftSide)
             {
                 xSurface = FBishopCalculation.XRightSurface;
                 zSurface = FBishopCalculation.ZLeftSurface;

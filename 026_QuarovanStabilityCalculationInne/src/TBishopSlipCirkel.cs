@@ -395,7 +395,7 @@ namespace Quarovan.Stability.Calculation.Inner
 
             // Only Bishop and Fellenius calculation types give a rotated factor. Any other type
             // leaves it at 1001.
-            if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
+            if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
             {
                 result = this.BishopRotationMethode();
             }
@@ -774,7 +774,7 @@ namespace Quarovan.Stability.Calculation.Inner
                         // phi for the next slice pass.
                         SigmaAlfa = (LNewSF*LBaseSlice.EffectiveStress - coh*innerResult)/(LNewSF + LTan_Phi_M*innerResult);
 
-                        if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
+                        if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
                         {
                             if (new ArrayList(new TMatStrengthTypeSet[2] { TMatStrengthTypeSet.mstStressTab, TMatStrengthTypeSet.mstPseudoStressTab }).Contains(this.GetSlice(slNum).StrengthType))
                             {
@@ -1255,7 +1255,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 this.FEndsectionMom = 0;
                 // The alternative strength formulation is used only for the Bishop and Fellenius
                 // types, when the option is switched on.
-                if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType) 
+                if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType) 
                     && this.FInterfaceData.CalculationOptions.IsAlternativeStrengthUsed)
                 {
                     Result = this.BishopMethodeStudy(ref iter);

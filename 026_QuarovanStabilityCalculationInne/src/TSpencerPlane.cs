@@ -1,7 +1,5 @@
 namespace Quarovan.Stability.Calculation.Inner
 {
-    using Quarovan.Stability.Data;
-    using Quarovan.Stability.Geometry;
     using System;
     using System.Collections.Generic;
 

@@ -6,7 +6,7 @@ namespace Quarovan.Stability.Calculation.Inner
     /// </summary>
     public class TSpencerResult
     {
-        protected Quarovan.Stability.Data.TCalculationTypeSet FCalcMethod;
+        protected TCalculationTypeSet FCalcMethod;
         protected double FDrivingMoment;
         protected double FEndsectionMom;
         protected double FHorQuakeMom;
@@ -15,7 +15,7 @@ namespace Quarovan.Stability.Calculation.Inner
         protected double FRadius;
         protected double FResistingMom;
         protected double FResistingMomUniterated;
-        protected Quarovan.Stability.Data.Tslice[] FSlices;
+        protected Tslice[] FSlices;
         protected double FSoilMoment;
         protected double FStabilityFactor;
         protected double FTextileMoment;
@@ -28,7 +28,7 @@ namespace Quarovan.Stability.Calculation.Inner
         {
         }
 
-        public Quarovan.Stability.Data.TCalculationTypeSet CalcMethod
+        public TCalculationTypeSet CalcMethod
         {
             get
             {
@@ -136,7 +136,7 @@ namespace Quarovan.Stability.Calculation.Inner
             }
         }
 
-        public Quarovan.Stability.Data.Tslice[] Slices
+        public Tslice[] Slices
         {
             get
             {
@@ -238,10 +238,10 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         public void SetSliceDimension(int ASliceCount)
         {
-            this.FSlices = new Quarovan.Stability.Data.Tslice[ASliceCount];
+            this.FSlices = new Tslice[ASliceCount];
         }
 
-        public Quarovan.Stability.Data.Tslice[] GetSlices()
+        public Tslice[] GetSlices()
         {
             return this.Slices;
         }

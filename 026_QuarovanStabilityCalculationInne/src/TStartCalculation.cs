@@ -2,7 +2,6 @@ namespace Quarovan.Stability.Calculation.Inner
 {
     using Quarovan.Mathematics;
     using Quarovan.Standard;
-    using Quarovan.Stability.Data;
     using Quarovan.Stability.IO;
     using System;
 

@@ -177,7 +177,10 @@ namespace Quarovan.Stability.Calculation.Inner
         dsUniform,
         dsNormal,
         dsLogNormal,
-        dsExponential
+        dsExponential,
+        // No spread: only the partial factor applies (both names are used).
+        dsDeterministic,
+        dsStatic = dsDeterministic
     }
 
     public delegate void TDoSetValuesDelegate(object AIdentification, object AValues);
@@ -199,6 +202,7 @@ namespace Quarovan.Stability.Calculation.Inner
         public double VerticalQuakeFactor;
     }
 
+#if DUPLICATE_TYPES // a second TExceedingFrequencySet; ContractSpendings.cs holds the one the kernel uses
     public enum TExceedingFrequencySet
     {
         efTenThousand,
@@ -206,5 +210,6 @@ namespace Quarovan.Stability.Calculation.Inner
         efTwoThousend,
         efTwelveFifty
     }
+#endif
 
 }
