@@ -868,7 +868,7 @@ namespace Quarovan.Stability.Calculation.Inner
             if (Math.Abs(this.FDrivingMoment) < 0.001)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "DrivingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Driving moment too small.@";
@@ -876,7 +876,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if (iter >= 15)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     string.Format(Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "TooManyIterations"), 15));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "More than maximum " + 15.ToString() + " iterations.@";
@@ -885,7 +885,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if ((Math.Abs(this.FResistingMom) < 0.001) || (LOldSF < 0.001))
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "ResistingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Resisting moment too small.@";
@@ -1033,7 +1033,7 @@ namespace Quarovan.Stability.Calculation.Inner
             if (Math.Abs(this.FDrivingMoment) < 0.001)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "DrivingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Driving moment too small.@";
@@ -1042,7 +1042,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if (iter >= 15)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     string.Format(Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "TooManyIterations"), 15));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "More than max" + 15.ToString() + " iterations.@";
@@ -1052,7 +1052,7 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 stabilityFactor = 1001;
 
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "ResistingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Resisting moment too small.@";
