@@ -56,6 +56,8 @@ namespace Quarovan.Stability.Calculation.Inner
         private void FillSlice(Tslice ASlice)
         {
             double zBottom = ASlice.ZBottomMid;
+            // The soil at the base is looked up first: a base without soil raises EDSoilError.
+            ASlice.SoilNumber = InterfaceCalls.DetermineSoilNumberFromPoint(ASlice.XMid, zBottom);
             TVertical vertical = new TVertical();
             vertical.InterfaceCalls = InterfaceCalls;
             vertical.SurfaceLine = SurfaceLine;
@@ -117,7 +119,6 @@ namespace Quarovan.Stability.Calculation.Inner
             ASlice.SigmaWaterQuake = EarthquakeData.VerticalQuakeFactor * poreOnSurface;
             ASlice.HorizontalQuakeforce = EarthquakeData.HorizontalQuakeFactor * ASlice.Weight;
 
-            ASlice.SoilNumber = InterfaceCalls.DetermineSoilNumberFromPoint(ASlice.XMid, zBottom);
             ASlice.InLayer = vertical.DetermineLayerNumber(zBottom);
             FillStrength(ASlice, vertical, SoilData[ASlice.SoilNumber]);
         }
