@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using NUnit.Framework;
+using Quarovan.Mathematics;
 using Quarovan.Stability.Calculation.Inner;
 using Quarovan.Stability.IO;
+using Quarovan.Standard.Logging;
 
 namespace Quarovan.Dam.Tests.StabilityInner
 {
@@ -109,6 +111,46 @@ namespace Quarovan.Dam.Tests.StabilityInner
         }
 
         /// <summary>
+        /// The genetic search (centre X 8 to 16, centre Z 9 to 15, tangent -3 to 1) finds a circle
+        /// at least as critical as the best of a 5 x 5 grid with 5 tangent lines over the same
+        /// ranges, and dumps that circle with its factor.
+        /// </summary>
+        [Test]
+        public void GeneticSearchFindsNoWorseCircleThanGrid()
+        {
+            TInterfaceData grid = CreateSlope(5.0, 30.0, TCalculationTypeSet.csBishop);
+            grid.SlipCircleData = new TSlipCircleData
+            {
+                XLeftCenterPoint = 8, XRightCenterPoint = 16, XIntervalCount = 4,
+                ZBottomCenterPoint = 9, ZTopCenterPoint = 15, ZIntervalCount = 4,
+                BottomTangentZ = -3, TopTangentZ = 1, TangentIntervalCount = 4
+            };
+            TDump gridDump = new TDump();
+            new TStartCalculation().Calculate(grid, gridDump);
+
+            TInterfaceData genetic = CreateSlope(5.0, 30.0, TCalculationTypeSet.csBishop);
+            genetic.SlipCircleData = grid.SlipCircleData;
+            TCalculationOptions options = genetic.CalculationOptions;
+            options.GeneticAlgorithm = true;
+            genetic.CalculationOptions = options;
+            genetic.GeneticAlgorithmOptions = new GeneticAlgorithmOptions { PopulationCount = 30, GenerationCount = 20, Seed = 1 };
+            TDump geneticDump = new TDump();
+            new TStartCalculation().Calculate(genetic, geneticDump);
+
+            double gridMinimum = gridDump.MinimumCircles[0].StabilityFactor;
+            TCircleResult best = geneticDump.MinimumCircles[0];
+            Assert.LessOrEqual(best.StabilityFactor, gridMinimum + 1e-6);
+            Assert.That(best.XCenterPoint, Is.InRange(8.0, 16.0));
+            Assert.That(best.ZCenterPoint, Is.InRange(9.0, 15.0));
+            Assert.That(best.ZCenterPoint - best.Radius, Is.InRange(-3.0, 1.0));
+            TBishopSlipCirkel again = new TBishopSlipCirkel
+            {
+                InterfaceData = genetic, XCenterPoint = best.XCenterPoint, ZCenterPoint = best.ZCenterPoint, Radius = best.Radius
+            };
+            Assert.AreEqual(best.StabilityFactor, again.StabilityFactor, 1e-9);
+        }
+
+        /// <summary>
         /// The kernel's error paths: a centre inside the geometry is no valid circle (factor
         /// 9999.999); a soil without strength gives no resisting moment (factor 1001 and a note);
         /// a point without soil raises EDSoilError; a model type without algorithm is refused.
@@ -123,7 +165,8 @@ namespace Quarovan.Dam.Tests.StabilityInner
             };
             Assert.AreEqual(9999.999, inGeometry.StabilityFactor, 1e-9);
 
-            // Soil without strength (c = 0, phi = 0) has no resisting moment.
+            // Soil without strength (c = 0, phi = 0) has no resisting moment; it is logged too.
+            LogManager.Clear();
             TBishopSlipCirkel noStrength = new TBishopSlipCirkel
             {
                 InterfaceData = CreateSlope(0.0, 0.0, TCalculationTypeSet.csBishop),
@@ -131,6 +174,7 @@ namespace Quarovan.Dam.Tests.StabilityInner
             };
             Assert.AreEqual(1001.0, noStrength.StabilityFactor, 1e-9);
             StringAssert.Contains("Resisting moment too small.", noStrength.CalculationNote);
+            Assert.IsTrue(LogManager.Messages.Exists(m => m.MessageType == LogMessageType.Error && m.Message == "Resisting moment too small"));
 
             TInterfaceData noSoil = CreateSlope(10.0, 0.0, TCalculationTypeSet.csBishop);
             noSoil.InterfaceCalls.SetSoilNumberFromPointDelegate((x, z) => -999);
