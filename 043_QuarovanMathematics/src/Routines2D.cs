@@ -1,96 +1,39 @@
 using System;
-using System.Collections.Generic;
 
 namespace Quarovan.Mathematics
 {
     /// <summary>
-    /// Plane geometry helpers on coordinates and Point2D.
+    /// Routines on lines in a plane; coordinates are the X and Y of <see cref="Point2D"/> (X and
+    /// Z of a cross-section).
     /// </summary>
-    public static class Routines2D
+    public static partial class Routines2D
     {
-        private const double Epsilon = 1E-9;
-
-        public static double Compute2DDistance(double aX1, double aY1, double aX2, double aY2)
-        {
-            double dx = aX1 - aX2;
-            double dy = aY1 - aY2;
-            return Math.Sqrt(dx * dx + dy * dy);
-        }
-
         /// <summary>
-        /// Y at x on the straight line through (x1, y1) and (x2, y2); y1 when x1 equals x2.
+        /// Intersection of the segments point1-point2 and point3-point4, ends included. True with
+        /// the crossing in intersectionPoint when they meet; false, leaving it as it was, when
+        /// they do not or are parallel. Example: (0,0)-(2,2) and (0,2)-(2,0) meet at (1,1).
         /// </summary>
-        public static double LinInpolY(double aX1, double aY1, double aX2, double aY2, double aX)
+        public static bool DetermineIf2DLinesIntersectStrickly(Point2D point1, Point2D point2, Point2D point3, Point2D point4,
+                                                               ref Point2D intersectionPoint)
         {
-            if (Math.Abs(aX2 - aX1) < Epsilon)
+            double dx = point2.X - point1.X, dy = point2.Y - point1.Y;
+            double ex = point4.X - point3.X, ey = point4.Y - point3.Y;
+            double denominator = dx * ey - dy * ex;
+            if (Math.Abs(denominator) < Point2D.Epsilon)
             {
-                return aY1;
+                return false;
             }
-            return aY1 + (aY2 - aY1) * (aX - aX1) / (aX2 - aX1);
-        }
 
-        /// <summary>
-        /// Where the point lies with respect to the closed polygon (the last point joins the
-        /// first): on an edge, inside (crossing count odd) or outside.
-        /// </summary>
-        public static PointInPolygon CheckIfPointIsInPolygon(List<Point2D> polygon, double x, double z)
-        {
-            int count = polygon.Count;
-            bool inside = false;
-            for (int i = 0, j = count - 1; i < count; j = i++)
+            // Fractions along the first (t) and second (u) segment.
+            double t = ((point3.X - point1.X) * ey - (point3.Y - point1.Y) * ex) / denominator;
+            double u = ((point3.X - point1.X) * dy - (point3.Y - point1.Y) * dx) / denominator;
+            if (t < -Point2D.Epsilon || t > 1 + Point2D.Epsilon || u < -Point2D.Epsilon || u > 1 + Point2D.Epsilon)
             {
-                Point2D a = polygon[j];
-                Point2D b = polygon[i];
-                double cross = (b.X - a.X) * (z - a.Y) - (b.Y - a.Y) * (x - a.X);
-                if (Math.Abs(cross) < Epsilon
-                    && x >= Math.Min(a.X, b.X) - Epsilon && x <= Math.Max(a.X, b.X) + Epsilon
-                    && z >= Math.Min(a.Y, b.Y) - Epsilon && z <= Math.Max(a.Y, b.Y) + Epsilon)
-                {
-                    return PointInPolygon.OnPolygonEdge;
-                }
-                if ((b.Y > z) != (a.Y > z) && x < a.X + (b.X - a.X) * (z - a.Y) / (b.Y - a.Y))
-                {
-                    inside = !inside;
-                }
+                return false;
             }
-            return inside ? PointInPolygon.InsidePolygon : PointInPolygon.OutsidePolygon;
-        }
 
-        /// <summary>
-        /// Intersections of the circle (centre aX, aY; radius aR) with the segment from (aX1, aY1)
-        /// to (aX2, aY2); note the order x1, x2, y1, y2. A touching line gives one point.
-        /// </summary>
-        public static List<Point2D> IntersectCircleline(double aX, double aY, double aR, double aX1, double aX2, double aY1, double aY2)
-        {
-            var result = new List<Point2D>();
-            double dx = aX2 - aX1;
-            double dy = aY2 - aY1;
-            double fx = aX1 - aX;
-            double fy = aY1 - aY;
-            double a = dx * dx + dy * dy;
-            if (a < Epsilon)
-            {
-                return result;
-            }
-            double b = 2.0 * (fx * dx + fy * dy);
-            double c = fx * fx + fy * fy - aR * aR;
-            double discriminant = b * b - 4.0 * a * c;
-            if (discriminant < -Epsilon)
-            {
-                return result;
-            }
-            double root = Math.Sqrt(Math.Max(0.0, discriminant));
-            double t1 = (-b - root) / (2.0 * a);
-            double t2 = (-b + root) / (2.0 * a);
-            if (t1 >= -Epsilon && t1 <= 1.0 + Epsilon)
-            {
-                result.Add(new Point2D(aX1 + t1 * dx, aY1 + t1 * dy));
-            }
-            if (root > Epsilon && t2 >= -Epsilon && t2 <= 1.0 + Epsilon)
-            {
-                result.Add(new Point2D(aX1 + t2 * dx, aY1 + t2 * dy));
-            }
-            return result;
+            intersectionPoint = new Point2D(point1.X + t * dx, point1.Y + t * dy);
+            return true;
         }
     }
 }
