@@ -151,6 +151,29 @@ namespace Quarovan.Dam.Tests.StabilityInner
         }
 
         /// <summary>
+        /// Spencer on the same slip surface, given as a polyline of 41 points on the circle
+        /// (entry to exit), lies within 2 % of Bishop's 2.189 for c = 5, phi = 30: for a circle both
+        /// methods satisfy moment equilibrium and differ only in the inter-slice forces.
+        /// </summary>
+        [Test]
+        public void SpencerOnCircularPlaneAgreesWithBishop()
+        {
+            double angleEntry = Math.Asin((7.0 - XCentre) / Radius);
+            double angleExit = Math.Asin(Math.Sqrt(120.0) / Radius);
+            var points = new TPoints[41];
+            for (int i = 0; i < points.Length; i++)
+            {
+                double angle = angleEntry + i * (angleExit - angleEntry) / (points.Length - 1);
+                points[i] = new TPoints(XCentre + Radius * Math.Sin(angle), ZCentre - Radius * Math.Cos(angle));
+            }
+            TInterfaceData data = CreateSlope(5.0, 30.0, TCalculationTypeSet.csSpencer);
+            data.SpencerPlaneData = new TSpencerPlaneData { NumberofIntervals = 0, BottomLine = points, Topline = points };
+            TDump dump = new TDump();
+            new TStartCalculation().Calculate(data, dump);
+            Assert.AreEqual(2.189, dump.SpencerResults[0].StabilityFactor, 0.02 * 2.189);
+        }
+
+        /// <summary>
         /// The kernel's error paths: a centre inside the geometry is no valid circle (factor
         /// 9999.999); a soil without strength gives no resisting moment (factor 1001 and a note);
         /// a point without soil raises EDSoilError; a model type without algorithm is refused.
