@@ -64,9 +64,7 @@ namespace DevExpress.XtraBars
         public bool Enabled { get => enabled; set { enabled = value; UpdateViews(); } }
         public BarItemVisibility Visibility { get => visibility; set { visibility = value; UpdateViews(); } }
         public Image Glyph { get => glyph; set { glyph = value; UpdateViews(); } }
-        public Image LargeGlyph { get; set; }
         public int ImageIndex { get => imageIndex; set { imageIndex = value; UpdateViews(); } }
-        public int LargeImageIndex { get; set; } = -1;
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public string Hint { get; set; }
         public SuperToolTip SuperTip { get; set; }
@@ -83,7 +81,6 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection Links => new BarItemLinkCollection(null, OwnLinks);
         public event ItemClickEventHandler ItemClick;
         public event ItemClickEventHandler ItemPress;
-        public event ItemClickEventHandler ItemDoubleClick;
 
         public void PerformClick() => PerformClick(OwnLinks.FirstOrDefault());
 
@@ -145,9 +142,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearances
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Pressed { get; } = new AppearanceObject();
-        public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
 
     public class BarItemImageOptions
@@ -168,7 +162,6 @@ namespace DevExpress.XtraBars
         public bool AllowAllUp { get; set; }
         public bool ActAsDropDown { get; set; }
         public PopupMenu DropDownControl { get; set; }
-        public bool DropDownEnabled { get; set; } = true;
         public event ItemClickEventHandler DownChanged;
 
         public bool Down
@@ -211,7 +204,6 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarLargeButtonItem : BarButtonItem { }
 
     /// <summary>A menu item with a check mark that toggles when clicked.</summary>
     public class BarCheckItem : BarItem
@@ -251,8 +243,6 @@ namespace DevExpress.XtraBars
         public BarStaticItemSize AutoSize { get; set; } = BarStaticItemSize.Content;
         public XtraEditors.Controls.BorderStyles Border { get; set; }
         public DefaultBoolean AllowHtmlText { get; set; }
-        public int LeftIndent { get; set; }
-        public int RightIndent { get; set; }
 
         internal override ToolStripItem CreateView(BarItemLink link, bool inMenu)
         {
@@ -279,8 +269,6 @@ namespace DevExpress.XtraBars
         public BarEditItem(BarManager manager) { manager?.Items.Add(this); }
         public BarEditItem(BarManager manager, RepositoryItem edit) : this(manager) { Edit = edit; }
         public RepositoryItem Edit { get => edit; set { edit = value; foreach (var v in Views.OfType<ToolStripControlHost>().ToArray()) v.Owner?.Items.Remove(v); } }
-        public int EditWidth { get => Width; set => Width = value; }
-        public int EditHeight { get; set; }
         public event EventHandler EditValueChanged;
         public event EventHandler ShownEditor;
         public event EventHandler HiddenEditor;
@@ -322,13 +310,11 @@ namespace DevExpress.XtraBars
         public BarSubItem(BarManager manager, string caption) : this() { Caption = caption; manager?.Items.Add(this); }
         public BarItemLinkCollection ItemLinks { get; }
         public LinksInfo LinksPersistInfo { get; }
-        public BarMenuAppearance MenuAppearance { get; } = new BarMenuAppearance();
         public event EventHandler Popup;
         public event EventHandler CloseUp;
         public event EventHandler GetItemData;
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
-        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
         public BarItemLink InsertItem(BarItemLink before, BarItem item) => ItemLinks.Insert(before, item);
         public void ClearLinks() => ItemLinks.Clear();
 
@@ -348,11 +334,6 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarMenuAppearance
-    {
-        public AppearanceObject Menu { get; } = new AppearanceObject();
-    }
-
     /// <summary>One appearance of an item in a bar or menu.</summary>
     public class BarItemLink
     {
@@ -360,7 +341,6 @@ namespace DevExpress.XtraBars
         protected internal BarItemLink(BarItem item, BarItemLinkCollection owner) { Item = item; Links = owner; }
         public BarItem Item { get; }
         public BarItemLinkCollection Links { get; }
-        public object LinkedObject => Links?.Owner;
         public Bar Bar => Links?.Owner as Bar;
         public bool BeginGroup { get => beginGroup; set { beginGroup = value; Links?.Changed(); } }
         public string Caption { get; set; }
@@ -369,9 +349,6 @@ namespace DevExpress.XtraBars
         public BarLinkUserDefines UserDefine { get; set; }
         public int Width { get; set; }
         public bool Enabled => Item.Enabled;
-        public string DisplayCaption => Caption ?? Item.Caption;
-        public void Focus() { }
-        public void PerformClick() => Item.PerformClick(this);
     }
 
     /// <summary>The links of a bar, sub menu or popup menu; the owner's view rebuilds when it changes.</summary>
@@ -400,7 +377,6 @@ namespace DevExpress.XtraBars
         public void Remove(BarItemLink link) { if (links.Remove(link)) { link.Item.OwnLinks.Remove(link); Changed(); } }
         public void RemoveAt(int index) => Remove(links[index]);
         public void Clear() { foreach (var l in links) l.Item.OwnLinks.Remove(l); links.Clear(); Changed(); }
-        public int IndexOf(BarItemLink link) => links.IndexOf(link);
         internal void Changed() => CollectionChanged?.Invoke(this, EventArgs.Empty);
         public IEnumerator<BarItemLink> GetEnumerator() => links.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => links.GetEnumerator();
@@ -456,9 +432,6 @@ namespace DevExpress.XtraBars
         public bool DisableClose { get; set; }
         public bool AllowDelete { get; set; }
         public bool AllowCollapse { get; set; }
-        public bool AllowRename { get; set; }
-        public bool DrawSizeGrip { get; set; }
-        public bool Hidden { get; set; }
         public bool RotateWhenVertical { get; set; } = true;
     }
 
@@ -482,9 +455,7 @@ namespace DevExpress.XtraBars
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int DockCol { get; set; }
         public int DockRow { get; set; }
-        public int Offset { get; set; }
         public Point FloatLocation { get; set; }
-        public Size FloatSize { get; set; }
         public BarCanDockStyle CanDockStyle { get; set; } = BarCanDockStyle.All;
         public BarDockStyle DockStyle { get => dockStyle; set { dockStyle = value; Rebuild(); } }
         public bool Visible { get => visible; set { visible = value; if (Strip != null) Strip.Visible = value; } }
@@ -494,7 +465,6 @@ namespace DevExpress.XtraBars
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public void ApplyDockRowCol() { }
 
         /// <summary>Shows the bar's links as tool strip items in its dock control (or the form).</summary>
         internal void Rebuild()
@@ -521,7 +491,6 @@ namespace DevExpress.XtraBars
         private BarDockStyle dockStyle;
         public BarDockControl() { AutoSize = true; AutoSizeMode = AutoSizeMode.GrowAndShrink; }
         public BarManager Manager { get; set; }
-        public bool CausesValidationForBar { get; set; }
         public BarDockStyle DockStyle { get => dockStyle; set { dockStyle = value; base.Dock = value == BarDockStyle.Bottom ? System.Windows.Forms.DockStyle.Bottom : value == BarDockStyle.Left ? System.Windows.Forms.DockStyle.Left : value == BarDockStyle.Right ? System.Windows.Forms.DockStyle.Right : System.Windows.Forms.DockStyle.Top; } }
         public new System.Windows.Forms.DockStyle Dock { get => base.Dock; set { base.Dock = value; dockStyle = value == System.Windows.Forms.DockStyle.Bottom ? BarDockStyle.Bottom : value == System.Windows.Forms.DockStyle.Left ? BarDockStyle.Left : value == System.Windows.Forms.DockStyle.Right ? BarDockStyle.Right : BarDockStyle.Top; } }
     }
@@ -567,7 +536,6 @@ namespace DevExpress.XtraBars
         public bool AllowLinkLighting { get; set; } = true;
         public Size DefaultGlyphSize { get; set; } = new Size(16, 16);
         public Size DefaultLargeGlyphSize { get; set; } = new Size(32, 32);
-        public DefaultBoolean ScaleIcons { get; set; }
     }
 
     /// <summary>Owns the bars and items of a form; puts the bars into their dock controls when set up.</summary>
@@ -583,17 +551,10 @@ namespace DevExpress.XtraBars
         public BarItems Items { get; }
         public BarDockControls DockControls { get; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public int MaxItemId { get; set; } = 1;
         public bool AllowCustomization { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
         public bool AllowShowToolbarsPopup { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
-        public bool ShowScreenTipsInToolbars { get; set; } = true;
-        public bool ShowShortcutInScreenTips { get; set; } = true;
-        public bool CloseButtonAffectAllTabs { get; set; }
-        public ToolTipController ToolTipController { get; set; }
-        public Docking.DockManager DockManager { get; set; }
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public bool TransparentEditors { get; set; }
 
@@ -639,11 +600,7 @@ namespace DevExpress.XtraBars
         public void EndInit() { IsLoading = false; RebuildAll(); }
         public void BeginUpdate() => IsLoading = true;
         public void EndUpdate() => EndInit();
-        public void ForceInitialize() => EndInit();
-        public void ForceLinkCreate() => RebuildAll();
 
-        /// <summary>Shows a popup menu as a context menu at a screen point.</summary>
-        public void ShowPopupMenu(PopupMenu menu, Point screenPoint) => menu.ShowPopup(screenPoint);
     }
 
     /// <summary>A context menu of item links.</summary>
@@ -663,8 +620,6 @@ namespace DevExpress.XtraBars
         public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
-        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public void ClearLinks() => ItemLinks.Clear();
         internal void Fill(ToolStripItemCollection target, bool inMenu) => ItemLinks.Fill(target, inMenu);
 
         public void ShowPopup(Point screenPoint)
@@ -681,14 +636,11 @@ namespace DevExpress.XtraBars
         }
 
         public void ShowPopup(BarManager manager, Point screenPoint) { Manager = manager; ShowPopup(screenPoint); }
-        public void HidePopup() => strip?.Close();
     }
 }
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    public class RibbonControl : Control { }
-    public class RibbonStatusBar : Control { }
 }
 
 namespace DevExpress.XtraBars.Alerter

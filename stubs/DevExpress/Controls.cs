@@ -21,11 +21,8 @@ namespace DevExpress.XtraEditors
         private LabelAutoSizeMode autoSizeMode;
         public LabelControl() { AutoSize = true; Appearance.Changed += (s, e) => Invalidate(); }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public ToolTipController ToolTipController { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public bool AllowHtmlString { get; set; }
         public LabelAutoSizeMode AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal; Invalidate(); } }
-        public BorderStyles BorderStyle { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
 
         protected override void OnPaint(PaintEventArgs e)
@@ -57,7 +54,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
-        public bool AllowTouchScroll { get; set; }
         public void BeginInit() => SuspendLayout();
         public void EndInit() => ResumeLayout();
     }
@@ -69,7 +65,6 @@ namespace DevExpress.XtraEditors
         public GroupControl() { Padding = new Padding(2, CaptionHeight + 2, 2, 2); ResizeRedraw = true; }
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public bool ShowCaption { get => Padding.Top > 2; set { Padding = new Padding(2, value ? CaptionHeight + 2 : 2, 2, 2); Invalidate(); } }
-        public Locations CaptionLocation { get; set; }
         public override string Text { get => base.Text; set { base.Text = value; Invalidate(); } }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -92,10 +87,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public SuperToolTip SuperTip { get; set; }
-        public ToolTipController ToolTipController { get; set; }
-        public bool AllowFocus { get => TabStop; set => TabStop = value; }
-        public BorderStyles ButtonStyle { get; set; }
-        public ImageLocation ImageLocation { get; set; }
         public new Image Image { get => base.Image; set { base.Image = value; TextImageRelation = value != null ? TextImageRelation.ImageBeforeText : TextImageRelation.Overlay; } }
     }
 
@@ -112,13 +103,11 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
-    public class XtraScrollableControl : ScrollableControl { }
 
     /// <summary>One of the two panels of a SplitContainerControl.</summary>
     public class SplitGroupPanel : PanelControl
     {
         public SplitGroupPanel() { BorderStyle = BorderStyles.NoBorder; }
-        public bool ShowCaption { get; set; }
     }
 
     /// <summary>Two panels with a movable splitter between them, side by side or (Horizontal = false) stacked.</summary>
@@ -148,7 +137,6 @@ namespace DevExpress.XtraEditors
         public event EventHandler SplitterMoved;
         public bool Horizontal { get => horizontal; set { horizontal = value; PerformLayout(); } }
         public SplitPanelVisibility PanelVisibility { get => panelVisibility; set { panelVisibility = value; PerformLayout(); } }
-        public bool Collapsed { get; set; }
 
         /// <summary>Size of the fixed panel (Panel2 when it is the fixed one).</summary>
         public int SplitterPosition
@@ -198,21 +186,6 @@ namespace DevExpress.XtraEditors
         protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); if (dragOffset >= 0) SplitterMoved?.Invoke(this, EventArgs.Empty); dragOffset = -1; }
     }
 
-    public static class XtraMessageBox
-    {
-        public static bool AllowCustomLookAndFeel { get; set; }
-        public static DialogResult Show(string text) => MessageBox.Show(text);
-        public static DialogResult Show(string text, string caption) => MessageBox.Show(text, caption);
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) => MessageBox.Show(text, caption, buttons);
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(text, caption, buttons, icon);
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(text, caption, buttons, icon, defaultButton);
-        public static DialogResult Show(IWin32Window owner, string text) => MessageBox.Show(owner, text);
-        public static DialogResult Show(IWin32Window owner, string text, string caption) => MessageBox.Show(owner, text, caption);
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons) => MessageBox.Show(owner, text, caption, buttons);
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(owner, text, caption, buttons, icon);
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
-    }
-
     public class ListBoxDrawItemEventArgs : EventArgs
     {
         public ListBoxDrawItemEventArgs(Graphics graphics, AppearanceObject appearance, Rectangle bounds, object item, int index, DrawItemState state)
@@ -235,22 +208,21 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public new event ListBoxDrawItemEventHandler DrawItem;
-        public ToolTipController ToolTipController { get; set; }
-        public BorderStyles BorderStyle { get; set; }
-        public bool HotTrackItems { get; set; }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             if (e.Index < 0 || e.Index >= Items.Count) return;
-            var args = new ListBoxDrawItemEventArgs(e.Graphics, Appearance, e.Bounds, Items[e.Index], e.Index, e.State);
+            var appearance = new AppearanceObject();
+            appearance.Assign(Appearance);
+            var args = new ListBoxDrawItemEventArgs(e.Graphics, appearance, e.Bounds, Items[e.Index], e.Index, e.State);
             DrawItem?.Invoke(this, args);
             if (args.Handled) return;
             e.DrawBackground();
-            DrawItemContent(e);
+            DrawItemContent(e, appearance);
             e.DrawFocusRectangle();
         }
 
-        protected virtual void DrawItemContent(DrawItemEventArgs e) => TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, e.Bounds, e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+        protected virtual void DrawItemContent(DrawItemEventArgs e, AppearanceObject appearance) => TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, e.Bounds, (e.State & DrawItemState.Selected) == 0 && appearance.Options.UseForeColor ? appearance.ForeColor : e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
     }
 
     /// <summary>A list box whose items show an image of ImageList before their text.</summary>
@@ -258,13 +230,13 @@ namespace DevExpress.XtraEditors
     {
         public object ImageList { get; set; }
 
-        protected override void DrawItemContent(DrawItemEventArgs e)
+        protected override void DrawItemContent(DrawItemEventArgs e, AppearanceObject appearance)
         {
             var item = Items[e.Index] as ImageListBoxItem;
             var image = item != null ? ImageCollection.GetImage(ImageList, item.ImageIndex) : null;
             int x = e.Bounds.X + 2;
             if (image != null) { e.Graphics.DrawImage(image, x, e.Bounds.Y + (e.Bounds.Height - image.Height) / 2, image.Width, image.Height); x += image.Width + 2; }
-            TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, new Rectangle(x, e.Bounds.Y, e.Bounds.Right - x, e.Bounds.Height), e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), Font, new Rectangle(x, e.Bounds.Y, e.Bounds.Right - x, e.Bounds.Height), (e.State & DrawItemState.Selected) == 0 && appearance.Options.UseForeColor ? appearance.ForeColor : e.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
         }
 
         protected override void OnMeasureItem(MeasureItemEventArgs e) { base.OnMeasureItem(e); }
@@ -273,27 +245,7 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
 
-    /// <summary>Marks controls with an error icon and text, on the Windows Forms error provider.</summary>
-    public class DXErrorProvider : Component
-    {
-        private readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-        private readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
-        public DXErrorProvider() { }
-        public DXErrorProvider(IContainer container) { container?.Add(this); }
-        public ContainerControl ContainerControl { get => provider.ContainerControl; set => provider.ContainerControl = value; }
-        public bool HasErrors { get { foreach (var e in errors.Values) if (!string.IsNullOrEmpty(e)) return true; return false; } }
-        public void SetError(Control control, string text) => SetError(control, text, ErrorType.Default);
-        public void SetError(Control control, string text, ErrorType type)
-        {
-            errors[control] = text;
-            provider.SetError(control, type == ErrorType.None ? "" : text ?? "");
-        }
-        public string GetError(Control control) => errors.TryGetValue(control, out var e) ? e : "";
-        public void ClearErrors() { foreach (var c in errors.Keys) provider.SetError(c, ""); errors.Clear(); }
-        protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
-    }
 }
 
 namespace DevExpress.XtraTab
@@ -322,7 +274,6 @@ namespace DevExpress.XtraTab
         public bool PageVisible { get => pageVisible; set { if (pageVisible == value) return; pageVisible = value; TabControl?.Rebuild(); } }
         public bool PageEnabled { get; set; } = true;
         public Image Image { get; set; }
-        public new bool TabStop { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public XtraTabControl TabControl { get; internal set; }
     }
@@ -362,7 +313,6 @@ namespace DevExpress.XtraTab
         private XtraTabPage previous;
 
         public XtraTabPage SelectedTabPage { get => (XtraTabPage)SelectedTab; set { if (value != null && base.TabPages.Contains(value)) SelectedTab = value; } }
-        public int SelectedTabPageIndex { get => SelectedTabPage == null ? -1 : TabPages.IndexOf(SelectedTabPage); set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; } }
 
         /// <summary>Shows the visible pages in order; call after changing PageVisible.</summary>
         internal void Rebuild()

@@ -60,17 +60,10 @@ namespace DevExpress.XtraBars.Docking
         public bool ShowCloseButton { get; set; } = true;
         public bool ShowAutoHideButton { get; set; } = true;
         public bool AllowFloating { get; set; } = true;
-        public bool AllowDockFill { get; set; } = true;
     }
 
     public class DockingOptions
     {
-        public bool ShowCloseButton { get; set; } = true;
-        public bool ShowMaximizeButton { get; set; } = true;
-        public bool ShowAutoHideButton { get; set; } = true;
-        public bool FloatOnDblClick { get; set; } = true;
-        public bool HideImmediatelyOnAutoHide { get; set; }
-        public bool CloseActiveTabOnly { get; set; } = true;
         public bool ShowCaptionOnMouseHover { get; set; }
     }
 
@@ -78,7 +71,6 @@ namespace DevExpress.XtraBars.Docking
     public class ControlContainer : Panel
     {
         public ControlContainer() { Dock = DockStyle.Fill; }
-        public DockPanel Panel => Parent as DockPanel;
     }
 
     /// <summary>A captioned panel: a leaf shows its container's content; a parent panel shows its child
@@ -97,15 +89,12 @@ namespace DevExpress.XtraBars.Docking
         public Guid ID { get; set; } = Guid.NewGuid();
         public Size OriginalSize { get; set; }
         public bool FloatVertical { get; set; }
-        public Point FloatLocation { get; set; }
         public DockPanelOptions Options { get; } = new DockPanelOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public string Hint { get; set; }
         public Image Image { get; set; }
         public int Index => ParentPanel?.ChildPanels.IndexOf(this) ?? -1;
         public DockPanel ParentPanel => Parent as DockPanel;
         public DockPanel RootPanel => ParentPanel?.RootPanel ?? this;
-        public ControlContainer ControlContainer => Controls.OfType<ControlContainer>().FirstOrDefault();
         public List<DockPanel> ChildPanels => Controls.OfType<DockPanel>().Reverse().ToList();
         public int Count => ChildPanels.Count;
         public DockPanel this[int index] => ChildPanels[index];
@@ -162,8 +151,6 @@ namespace DevExpress.XtraBars.Docking
 
         public new bool Visible { get => base.Visible && visibility != DockVisibility.Hidden; set => Visibility = value ? DockVisibility.Visible : DockVisibility.Hidden; }
         public new void Show() => Visibility = DockVisibility.Visible;
-        public new void Hide() => Visibility = DockVisibility.Hidden;
-        public void Restore() => Show();
 
         /// <summary>Hides the panel unless a ClosingPanel handler cancels it.</summary>
         public void Close()
@@ -374,6 +361,5 @@ namespace DevExpress.XtraBars.Docking
             }
         }
 
-        public void RestoreLayoutFromXml(string path) => RestoreFromXml(path);
     }
 }

@@ -20,10 +20,8 @@ namespace DevExpress.XtraEditors.Repository
         public bool HideSelection { get; set; } = true;
         public bool ValidateOnEnterKey { get; set; }
         public char PasswordChar { get; set; }
-        public bool UseSystemPasswordChar { get; set; }
         public CharacterCasing CharacterCasing { get; set; }
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
-        public int EditValueChangedDelay { get; set; }
         protected override BaseEdit CreateEditorInstance() => new TextEdit();
 
         public override string GetDisplayText(object value)
@@ -88,7 +86,6 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemPopupBase() { Buttons.Add(new EditorButton(ButtonPredefines.Combo)); }
         public ShowDropDown ShowDropDown { get; set; } = ShowDropDown.SingleClick;
         public Size PopupFormSize { get; set; }
-        public Size PopupFormMinSize { get; set; }
         public bool CloseOnOuterMouseClick { get; set; } = true;
         public bool CloseOnLostFocus { get; set; } = true;
         public event EventHandler Popup;
@@ -106,10 +103,10 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemComboBox() { Items.CollectionChanged += (s, e) => OwnerEdit?.UpdateDisplay(); }
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public int DropDownRows { get; set; } = 7;
-        public bool Sorted { get; set; }
-        public bool CycleOnDblClick { get; set; } = true;
         public event EventHandler SelectedIndexChanged;
         public event EventHandler SelectedValueChanged;
+        public event ListBoxDrawItemEventHandler DrawItem;
+        internal void RaiseDrawItem(BaseEdit e, ListBoxDrawItemEventArgs a) => DrawItem?.Invoke(e, a);
         internal void RaiseSelectedIndexChanged(BaseEdit e) { SelectedIndexChanged?.Invoke(e, EventArgs.Empty); SelectedValueChanged?.Invoke(e, EventArgs.Empty); }
         protected override BaseEdit CreateEditorInstance() => new ComboBoxEdit();
 
@@ -117,6 +114,7 @@ namespace DevExpress.XtraEditors.Repository
         {
             var edit = base.CreateEditor();
             ((RepositoryItemComboBox)edit.Properties).SelectedIndexChanged += (s, e) => SelectedIndexChanged?.Invoke(s, e);
+            ((RepositoryItemComboBox)edit.Properties).DrawItem += (s, e) => DrawItem?.Invoke(s, e);
             return edit;
         }
 
@@ -153,8 +151,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemColorEdit : RepositoryItemPopupBase
     {
         public HorzAlignment ColorAlignment { get; set; }
-        public bool ShowSystemColors { get; set; } = true;
-        public bool ShowWebColors { get; set; } = true;
         public Color[] CustomColors { get; } = new Color[16];
         public override string GetDisplayText(object value) => value is Color c ? (c.IsNamedColor ? c.Name : c.R + ", " + c.G + ", " + c.B) : base.GetDisplayText(value);
         protected override BaseEdit CreateEditorInstance() => new ColorEdit();
@@ -195,9 +191,6 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
         public object ValueGrayed { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
-        public Image PictureChecked { get; set; }
-        public Image PictureUnchecked { get; set; }
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
         internal void RaiseCheckedChanged(BaseEdit e) { CheckedChanged?.Invoke(e, EventArgs.Empty); CheckStateChanged?.Invoke(e, EventArgs.Empty); }
@@ -247,7 +240,6 @@ namespace DevExpress.XtraEditors.Repository
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 100;
         public int Step { get; set; } = 10;
-        public bool ShowTitle { get; set; }
         public bool PercentView { get; set; } = true;
         protected override BaseEdit CreateEditorInstance() => new ProgressBarControl();
         public override string GetDisplayText(object value)
@@ -293,7 +285,6 @@ namespace DevExpress.XtraEditors
         public int SelectionLength { get => Box.SelectionLength; set => Box.SelectionLength = value; }
         public string SelectedText { get => Box.SelectedText; set => Box.SelectedText = value; }
         public override bool Focused => Box.Focused;
-        public new bool Focus() => Box.Focus();
         public override void SelectAll() => Box.SelectAll();
         public void DeselectAll() => Box.DeselectAll();
         public override bool IsEditorActive => Box.Focused;
@@ -351,7 +342,6 @@ namespace DevExpress.XtraEditors
         public MemoEdit() { Box.Multiline = true; Box.ScrollBars = ScrollBars.Vertical; Box.AcceptsReturn = true; Size = new Size(100, 96); }
         protected override RepositoryItem CreateProperties() => new RepositoryItemMemoEdit();
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
-        public string[] Lines { get => Box.Lines; set => EditValue = string.Join(Environment.NewLine, value); }
         protected internal override void UpdateDisplay()
         {
             base.UpdateDisplay();
@@ -525,7 +515,17 @@ namespace DevExpress.XtraEditors
 
         protected override Control CreatePopupContent()
         {
-            var list = new ListBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, IntegralHeight = false, Font = Font };
+            var list = new ListBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, IntegralHeight = false, Font = Font, DrawMode = DrawMode.OwnerDrawFixed };
+            list.DrawItem += (s, e) =>
+            {
+                if (e.Index < 0) return;
+                var args = new ListBoxDrawItemEventArgs(e.Graphics, new AppearanceObject(), e.Bounds, list.Items[e.Index], e.Index, e.State);
+                Properties.RaiseDrawItem(this, args);
+                if (args.Handled) return;
+                e.DrawBackground();
+                bool selected = (e.State & DrawItemState.Selected) != 0;
+                TextRenderer.DrawText(e.Graphics, list.GetItemText(list.Items[e.Index]), e.Font, e.Bounds, selected || !args.Appearance.Options.UseForeColor ? e.ForeColor : args.Appearance.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            };
             foreach (var item in Properties.Items) list.Items.Add(item);
             list.Height = Math.Min(Math.Max(Properties.Items.Count, 1), Properties.DropDownRows) * list.ItemHeight + 4;
             list.SelectedIndex = SelectedIndex;
@@ -535,7 +535,6 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class ImageComboBoxEdit : ComboBoxEdit { }
 
     /// <summary>A popup editor that shows the PopupContainerControl set in its properties.</summary>
     public class PopupContainerEdit : PopupBaseEdit
@@ -842,7 +841,6 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemProgressBar Properties => (RepositoryItemProgressBar)base.Properties;
         public int Position { get => Convert.ToInt32(EditValue ?? 0); set => EditValue = value; }
         public void Increment(int value) => Position += value;
-        public void PerformStep() => Position += Properties.Step;
 
         protected internal override void UpdateDisplay()
         {

@@ -55,7 +55,6 @@ namespace DevExpress.XtraEditors.Controls
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public bool IsLeft { get; set; }
-        public bool IsDefaultButton { get; set; }
         public Image Image { get; set; }
         public KeyShortcut Shortcut { get; set; }
         public string ToolTip { get; set; }
@@ -233,9 +232,6 @@ namespace DevExpress.XtraEditors.Mask
         public MaskType MaskType { get; set; }
         public string EditMask { get; set; } = "";
         public bool UseMaskAsDisplayFormat { get; set; }
-        public bool IgnoreMaskBlank { get; set; } = true;
-        public bool BeepOnError { get; set; }
-        public bool SaveLiteral { get; set; } = true;
         public CultureInfo Culture { get; set; } = CultureInfo.CurrentCulture;
 
         internal bool Accepts(string text)
@@ -261,11 +257,7 @@ namespace DevExpress.XtraEditors
         private string toolTip;
         private static readonly ToolTip Tips = new ToolTip();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
-        public ToolTipController ToolTipController { get; set; }
-        public BorderStyles BorderStyle { get; set; }
         public string ToolTip { get => toolTip; set { toolTip = value; Tips.SetToolTip(this, value); } }
-        public string ToolTipTitle { get; set; }
-        public ToolTipIconType ToolTipIconType { get; set; }
         public SuperToolTip SuperTip { get => superTip; set { superTip = value; Tips.SetToolTip(this, value?.ToString()); } }
         public virtual AppearanceObject Appearance { get; } = new AppearanceObject();
     }
@@ -287,12 +279,10 @@ namespace DevExpress.XtraEditors
         protected virtual RepositoryItem CreateProperties() => new RepositoryItem();
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties { get; }
-        public virtual string EditorTypeName => GetType().Name;
         public bool IsModified { get; set; }
         public bool EnterMoveNextControl { get; set; }
         public bool AutoSizeInLayoutControl { get; set; }
         public object MenuManager { get; set; }
-        public bool InplaceType { get; set; }
         public override AppearanceObject Appearance => Properties.Appearance;
         public bool ReadOnly { get => Properties.ReadOnly; set => Properties.ReadOnly = value; }
         public virtual bool IsEditorActive => ContainsFocus;
@@ -388,8 +378,6 @@ namespace DevExpress.XtraEditors
             base.OnKeyDown(e);
             if (EnterMoveNextControl && e.KeyCode == Keys.Enter && !e.Handled) { Parent?.SelectNextControl(this, !e.Shift, true, true, true); e.Handled = true; }
         }
-        public virtual void Reset() => EditValue = null;
-        public void SendKey(Message msg, KeyEventArgs e) => OnKeyDown(e);
         public virtual void ShowPopup() { }
         public virtual void ClosePopup() { }
         public virtual void CancelPopup() { }
@@ -449,10 +437,7 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItem() { }
         internal void SetOwner(BaseEdit edit) => owner = edit;
         public BaseEdit OwnerEdit => owner;
-        public virtual string EditorTypeName => GetType().Name.Replace("RepositoryItem", "") + "Edit";
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
@@ -460,9 +445,7 @@ namespace DevExpress.XtraEditors.Repository
         public string Name { get; set; }
         public object Tag { get; set; }
         public bool AutoHeight { get; set; } = true;
-        public bool AllowFocused { get; set; } = true;
         public DefaultBoolean AllowNullInput { get; set; } = DefaultBoolean.Default;
-        public BorderStyles BorderStyle { get; set; }
         public ExceptionMode ExceptionMode { get; set; }
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
         public bool ReadOnly { get => readOnly; set { readOnly = value; owner?.UpdateReadOnly(); } }

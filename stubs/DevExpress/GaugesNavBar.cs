@@ -70,12 +70,9 @@ namespace DevExpress.XtraGauges.Win
     {
         public GaugeControl() { Gauges = new GaugeCollection(this); SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true); BackColor = Color.Transparent; }
         public GaugeCollection Gauges { get; }
-        public bool AutoLayout { get; set; } = true;
-        public Padding LayoutPadding { get; set; }
         public void BeginInit() { }
         public void EndInit() => Invalidate();
 
-        public StateIndicatorGauge AddStateIndicatorGauge() { var g = new StateIndicatorGauge(); Gauges.Add(g); return g; }
 
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -116,12 +113,8 @@ namespace DevExpress.XtraNavBar
         public NavBarItem(string caption) { Caption = caption; }
         public string Name { get; set; }
         public string Caption { get; set; } = "";
-        public string Hint { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
-        public Image SmallImage { get; set; }
-        public Image LargeImage { get; set; }
-        public int SmallImageIndex { get; set; } = -1;
         public object Tag { get; set; }
         public event NavBarLinkEventHandler LinkClicked;
         public event NavBarLinkEventHandler LinkPressed;

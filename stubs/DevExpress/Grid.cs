@@ -38,18 +38,6 @@ namespace DevExpress.XtraGrid
 
     public class ControlNavigator : Control
     {
-        public bool ShowToolTips { get; set; }
-        public NavigatorButtons Buttons { get; } = new NavigatorButtons();
-    }
-
-    public class NavigatorButton { public bool Visible { get; set; } = true; public bool Enabled { get; set; } = true; }
-    public class NavigatorButtons
-    {
-        public NavigatorButton Append { get; } = new NavigatorButton();
-        public NavigatorButton Remove { get; } = new NavigatorButton();
-        public NavigatorButton Edit { get; } = new NavigatorButton();
-        public NavigatorButton EndEdit { get; } = new NavigatorButton();
-        public NavigatorButton CancelEdit { get; } = new NavigatorButton();
     }
 
     /// <summary>The grid control: shows its MainView over DataSource.</summary>
@@ -73,15 +61,9 @@ namespace DevExpress.XtraGrid
         }
 
         public const int InvalidRowHandle = int.MinValue;
-        public const int NewItemRowHandle = int.MinValue + 1;
         public ViewCollection Views { get; }
-        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public ControlNavigator EmbeddedNavigator { get; } = new ControlNavigator();
-        public bool UseEmbeddedNavigator { get; set; }
-        public bool ShowOnlyPredefinedDetails { get; set; }
-        public string DataMember { get; set; }
         public UserLookAndFeelHolder LookAndFeel { get; } = new UserLookAndFeelHolder();
-        public ToolTipController ToolTipController { get; set; }
         public event ViewOperationEventHandler ViewRegistered;
         public event ViewOperationEventHandler ViewRemoved;
         public event EventHandler DataSourceChanged;
@@ -90,7 +72,6 @@ namespace DevExpress.XtraGrid
         public ViewCollection ViewCollection => Views;
         internal HScrollBar HScroll => hScroll;
         public BaseView DefaultView => MainView;
-        public BaseView FocusedView { get => MainView; set { } }
 
         public BaseView MainView
         {
@@ -120,18 +101,10 @@ namespace DevExpress.XtraGrid
         internal void RaiseViewRemoved(BaseView v) => ViewRemoved?.Invoke(this, new ViewOperationEventArgs(v));
 
         public void RefreshDataSource() => mainView?.RefreshData();
-        public void ForceInitialize() => mainView?.RefreshData();
         public void BeginInit() { }
         public void EndInit() => mainView?.RefreshData();
         public void BeginUpdate() => mainView?.BeginUpdate();
         public void EndUpdate() => mainView?.EndUpdate();
-        public void ExportToXls(string path) => (mainView as ColumnView)?.Export(ExportTarget.Xls, path);
-        public void ExportToXlsx(string path) => (mainView as ColumnView)?.Export(ExportTarget.Xlsx, path);
-        public void ExportToCsv(string path) => (mainView as ColumnView)?.Export(ExportTarget.Csv, path);
-        public void ExportToPdf(string path) => (mainView as ColumnView)?.Export(ExportTarget.Pdf, path);
-        public void ExportToHtml(string path) => (mainView as ColumnView)?.Export(ExportTarget.Html, path);
-        public void ExportToText(string path) => (mainView as ColumnView)?.Export(ExportTarget.Text, path);
-        public void ExportToRtf(string path) => (mainView as ColumnView)?.Export(ExportTarget.Rtf, path);
 
         internal Rectangle ViewBounds => new Rectangle(0, 0, ClientSize.Width - (vScroll.Visible ? vScroll.Width : 0), ClientSize.Height - (hScroll.Visible ? hScroll.Height : 0));
 
@@ -171,12 +144,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool ReadOnly { get; set; }
         public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
         public bool AllowMove { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowFocus { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
-        public bool ShowCaption { get; set; } = true;
-        public bool FixedWidth { get; set; }
-        public DefaultBoolean AllowFilter { get; set; }
     }
 
     /// <summary>A grid column: a field of the rows (or unbound data), its caption, width and editor.</summary>
@@ -192,16 +159,16 @@ namespace DevExpress.XtraGrid.Columns
         public string FieldName { get; set; } = "";
         public string Caption { get => caption ?? FieldName; set { caption = value; View?.Invalidate(); } }
         public bool ReadOnly { get => OptionsColumn.ReadOnly; set => OptionsColumn.ReadOnly = value; }
-        public string CustomizationCaption { get; set; }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public RepositoryItem ColumnEdit { get; set; }
+        /// <summary>The editor the cells use: ColumnEdit, else the one for the column's value type.</summary>
+        public RepositoryItem RealColumnEdit => ColumnEdit ?? View?.DefaultRepositoryItem(this);
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
         public UnboundColumnType UnboundType { get; set; }
-        public string UnboundExpression { get; set; }
         public FixedStyle Fixed { get; set; }
         public ColumnSortOrder SortOrder { get; set; }
         public int SortIndex { get; set; } = -1;
@@ -231,7 +198,6 @@ namespace DevExpress.XtraGrid.Columns
         internal GridColumnCollection(ColumnView view) { this.view = view; }
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
         public GridColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
-        public GridColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
         public GridColumn AddField(string fieldName) { var c = new GridColumn { FieldName = fieldName, Visible = false }; Add(c); return c; }
         public GridColumn AddVisible(string fieldName) { var c = new GridColumn { FieldName = fieldName }; Add(c); c.Visible = true; return c; }
         public GridColumn AddVisible(string fieldName, string caption) { var c = AddVisible(fieldName); c.Caption = caption; return c; }
@@ -316,7 +282,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object CellValue { get; }
         public string DisplayText { get; set; }
         public bool Handled { get; set; }
-        public void DefaultDraw() { }
     }
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 
@@ -334,10 +299,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
         public bool ImmediateUpdateRowPosition { get; set; } = true;
-        public bool KeepSelectedOnClick { get; set; } = true;
-        public bool AutoSelectAllInEditor { get; set; } = true;
-        public DefaultBoolean AllowAddRows { get; set; }
-        public DefaultBoolean AllowDeleteRows { get; set; }
         public DevExpress.Utils.EditorShowMode EditorShowMode { get; set; }
     }
 
@@ -346,7 +307,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool MultiSelect { get; set; }
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
     }
 
     public class ViewAppearances
@@ -368,8 +328,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridControl GridControl { get => grid; set => grid = value; }
         public string Name { get; set; }
         public object Tag { get; set; }
-        public BaseView ParentView { get; internal set; }
-        public bool IsDetailView => ParentView != null;
         public virtual object DataSource => GridControl?.DataSource;
         public BaseGridController DataController { get; }
         protected BaseView() { DataController = new BaseGridController(this); }
@@ -387,12 +345,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual void OnDataSourceChanged() { RefreshData(); DataSourceChanged?.Invoke(this, EventArgs.Empty); }
         public abstract void RefreshData();
         public void Invalidate() { if (UpdateCount == 0) GridControl?.Invalidate(); }
-        public void LayoutChanged() => Invalidate();
         public void BeginUpdate() => UpdateCount++;
         public void EndUpdate() { if (--UpdateCount <= 0) { UpdateCount = 0; RefreshData(); } }
-        public void BeginDataUpdate() => BeginUpdate();
-        public void EndDataUpdate() => EndUpdate();
-        public bool IsFocusedView => GridControl != null && GridControl.ContainsFocus;
         public virtual object GetViewInfo() => null;
         public virtual bool PostEditor() => true;
         public virtual void CloseEditor() { }
@@ -411,11 +365,8 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         private readonly BaseView view;
         internal BaseGridController(BaseView view) { this.view = view; }
-        public int ListSourceRowCount => (view as ColumnView)?.SourceRows.Count ?? 0;
-        public IList ListSource => (view as ColumnView)?.SourceRows;
-        public object GetListSourceRow(int index) => (view as ColumnView)?.SourceRows[index];
         public object GetRow(int rowHandle) => (view as ColumnView)?.GetRow(rowHandle);
-        public int GetControllerRow(int rowHandle) => rowHandle;
+        public int CurrentListSourceIndex => (view as ColumnView)?.GetFocusedDataSourceRowIndex() ?? -1;
     }
 
     /// <summary>A view of rows and columns: data, focus, selection, editing and export.</summary>
@@ -439,9 +390,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public BaseEdit ActiveEditor { get; protected set; }
         public bool IsEditing => ActiveEditor != null;
         public int RowCount => RowOrder.Count;
+        public bool IsEmpty => RowOrder.Count == 0;
         public int DataRowCount => RowOrder.Count;
         public int SelectedRowsCount => SelectedRowSet.Count;
-        public string ActiveFilterString { get; set; }
         public bool IsSelectionChanging { get; private set; }
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event FocusedColumnChangedEventHandler FocusedColumnChanged;
@@ -493,10 +444,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public int GetDataSourceRowIndex(int rowHandle) => IsValidRowHandle(rowHandle) ? RowOrder[rowHandle] : -1;
         public int GetRowHandle(int dataSourceIndex) => RowOrder.IndexOf(dataSourceIndex);
         public int GetVisibleRowHandle(int visibleIndex) => IsValidRowHandle(visibleIndex) ? visibleIndex : GridControl.InvalidRowHandle;
-        public int GetVisibleIndex(int rowHandle) => rowHandle;
         public int GetFocusedDataSourceRowIndex() => GetDataSourceRowIndex(FocusedRowHandle);
         public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? SourceRows[RowOrder[rowHandle]] : null;
-        public object GetFocusedRow() => GetRow(FocusedRowHandle);
         public GridColumn GetVisibleColumn(int visibleIndex) { var v = VisibleColumns; return visibleIndex >= 0 && visibleIndex < v.Count ? v[visibleIndex] : null; }
         public bool IsLastRow => FocusedRowHandle == RowCount - 1;
 
@@ -515,7 +464,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, GridColumn column) => column != null && IsValidRowHandle(rowHandle) ? GetListSourceValue(RowOrder[rowHandle], column) : null;
         public object GetRowCellValue(int rowHandle, string fieldName) => GetRowCellValue(rowHandle, Columns.ColumnByFieldName(fieldName));
-        public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(FocusedRowHandle, column);
         public object FocusedValue => GetRowCellValue(FocusedRowHandle, FocusedColumn);
         public object EditingValue { get => ActiveEditor?.EditValue; set { if (ActiveEditor != null) ActiveEditor.EditValue = value; } }
 
@@ -547,7 +495,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, Columns.ColumnByFieldName(fieldName), value);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(FocusedRowHandle, column, value);
 
         /// <summary>The text a cell shows: the column's editor or display format, then CustomColumnDisplayText.</summary>
         public string GetRowCellDisplayText(int rowHandle, GridColumn column)
@@ -610,9 +557,10 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>The editor of a cell: CustomRowCellEdit's choice, the column's, or one for the value type.</summary>
-        protected virtual RepositoryItem GetCellRepositoryItem(int rowHandle, GridColumn column)
+        protected virtual RepositoryItem GetCellRepositoryItem(int rowHandle, GridColumn column) => column.ColumnEdit ?? DefaultRepositoryItem(column);
+
+        internal RepositoryItem DefaultRepositoryItem(GridColumn column)
         {
-            if (column.ColumnEdit != null) return column.ColumnEdit;
             var type = Nullable.GetUnderlyingType(column.ColumnType) ?? column.ColumnType;
             if (type == typeof(bool)) return new RepositoryItemCheckEdit();
             if (type.IsEnum) { var combo = new RepositoryItemComboBox(); combo.TextEditStyle = XtraEditors.Controls.TextEditStyles.DisableTextEditor; combo.Items.AddRange(Enum.GetValues(type)); return combo; }
@@ -680,9 +628,6 @@ namespace DevExpress.XtraGrid.Views.Base
             Invalidate();
         }
 
-        public bool UpdateCurrentRow() => PostEditor();
-        public void RefreshRow(int rowHandle) => Invalidate();
-        public void RefreshRowCell(int rowHandle, GridColumn column) => Invalidate();
         public virtual void BestFitColumn(GridColumn column) { }
 
         /// <summary>Writes the visible columns of all rows to a file of the given type.</summary>
@@ -695,13 +640,6 @@ namespace DevExpress.XtraGrid.Views.Base
             TableExporter.Export(target, path, columns.Select(c => c.Caption).ToArray(), rows, options);
         }
 
-        public void ExportToXls(string path) => Export(ExportTarget.Xls, path);
-        public void ExportToXlsx(string path) => Export(ExportTarget.Xlsx, path);
-        public void ExportToCsv(string path) => Export(ExportTarget.Csv, path);
-        public void ExportToPdf(string path) => Export(ExportTarget.Pdf, path);
-        public void ExportToHtml(string path) => Export(ExportTarget.Html, path);
-        public void ExportToText(string path) => Export(ExportTarget.Text, path);
-        public void ExportToRtf(string path) => Export(ExportTarget.Rtf, path);
     }
 }
 
@@ -711,7 +649,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class CustomRowCellEditEventArgs : EventArgs
     {
-        public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem item) { RowHandle = rowHandle; Column = column; RepositoryItem = item; }
+        public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, RepositoryItem item, object value) { RowHandle = rowHandle; Column = column; RepositoryItem = item; CellValue = value; }
+        public object CellValue { get; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
         public RepositoryItem RepositoryItem { get; set; }
@@ -741,11 +680,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowIndicator { get; set; } = true;
         public bool ColumnAutoWidth { get; set; } = true;
         public bool RowAutoHeight { get; set; }
-        public bool ShowAutoFilterRow { get; set; }
-        public bool ShowFooter { get; set; }
-        public bool ShowColumnHeaders { get; set; } = true;
-        public bool EnableAppearanceEvenRow { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
     }
 
     public class GridOptionsCustomization
@@ -753,21 +687,16 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AllowSort { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
         public bool AllowFilter { get; set; } = true;
-        public bool AllowColumnMoving { get; set; } = true;
-        public bool AllowColumnResizing { get; set; } = true;
     }
 
     public class GridOptionsMenu
     {
         public bool EnableColumnMenu { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
-        public bool EnableGroupPanelMenu { get; set; } = true;
     }
 
     public class GridOptionsNavigation
     {
         public bool AutoFocusNewRow { get; set; }
-        public bool EnterMoveNextColumn { get; set; }
     }
 
     public class GridOptionsDetail
@@ -841,18 +770,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         public void MakeColumnVisible(GridColumn column) { }
-        public void FocusInvalidRow() => FocusedRowHandle = GridControl.InvalidRowHandle;
-        public void MoveFirst() => FocusedRowHandle = RowCount > 0 ? 0 : GridControl.InvalidRowHandle;
-        public void MoveLast() => FocusedRowHandle = RowCount - 1;
         public void MoveNext() { if (FocusedRowHandle < RowCount - 1) FocusedRowHandle++; }
         public void MovePrev() { if (FocusedRowHandle > 0) FocusedRowHandle--; }
         public bool IsMasterRow(int rowHandle) => false;
+        /// <summary>Rows are not grouped here, so all rows are shown; shows them again.</summary>
+        public void ExpandAllGroups() => RefreshData();
         private readonly Scrolling.ScrollInfo scrollInfo;
         public int LocateByValue(string fieldName, object value) { for (int r = 0; r < RowCount; r++) if (Equals(GetRowCellValue(r, fieldName), value)) return r; return GridControl.InvalidRowHandle; }
         public bool GetMasterRowExpanded(int rowHandle) => false;
         public BaseView GetDetailView(int rowHandle, int relationIndex) => null;
-        public void ExpandMasterRow(int rowHandle) => MasterRowExpanded?.Invoke(this, new CustomMasterRowEventArgs(rowHandle, 0));
-        public void CollapseMasterRow(int rowHandle) => MasterRowCollapsed?.Invoke(this, new CustomMasterRowEventArgs(rowHandle, 0));
 
         public GridCell[] GetSelectedCells()
         {
@@ -879,7 +805,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         protected override RepositoryItem GetCellRepositoryItem(int rowHandle, GridColumn column)
         {
             var item = base.GetCellRepositoryItem(rowHandle, column);
-            var args = new CustomRowCellEditEventArgs(rowHandle, column, item);
+            var args = new CustomRowCellEditEventArgs(rowHandle, column, item, GetRowCellValue(rowHandle, column));
             CustomRowCellEdit?.Invoke(this, args);
             CustomRowCellEditForEditing?.Invoke(this, args);
             return args.RepositoryItem ?? item;
@@ -888,7 +814,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         private RepositoryItem GetDisplayItem(int rowHandle, GridColumn column)
         {
             if (CustomRowCellEdit == null) return column.ColumnEdit;
-            var args = new CustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit);
+            var args = new CustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit, GetRowCellValue(rowHandle, column));
             CustomRowCellEdit(this, args);
             return args.RepositoryItem;
         }
@@ -901,7 +827,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             column.Width = width;
         }
 
-        public void BestFitColumns() { foreach (var c in VisibleColumns) BestFitColumn(c); }
 
         public GridHitInfo CalcHitInfo(Point point) => CalcHitInfo(point.X, point.Y);
 
@@ -1055,8 +980,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InColumn => HitTest == GridHitTest.Column;
-        public bool InColumnPanel => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnPanel;
-        public bool IsValid => HitTest != GridHitTest.None;
     }
 
     public class GridCellInfo

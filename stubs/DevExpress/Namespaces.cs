@@ -9,3 +9,5 @@ namespace DevExpress.XtraGrid.Views.Base.ViewInfo { internal static class Namesp
 namespace DevExpress.XtraGrid.Views.Layout { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.Popup { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraEditors.Container { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.DXErrorProvider { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Parameters { internal static class NamespaceMarker { } }

@@ -35,11 +35,6 @@ namespace DevExpress.XtraPrinting
         public CsvExportOptions(string separator, Encoding encoding, TextExportMode mode) : base(separator, encoding) { TextExportMode = mode; }
     }
 
-    public class XlsExportOptions : ExportOptionsBase { }
-    public class XlsxExportOptions : ExportOptionsBase { }
-    public class PdfExportOptions : ExportOptionsBase { }
-    public class HtmlExportOptions : ExportOptionsBase { }
-    public class RtfExportOptions : ExportOptionsBase { }
 
     /// <summary>Writes a header row and data rows of text to a file of the chosen type.</summary>
     public static class TableExporter

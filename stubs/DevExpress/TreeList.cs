@@ -42,23 +42,14 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeList TreeList { get; }
         public TreeListNode ParentNode { get; internal set; }
         public TreeListNodes Nodes { get; }
-        public TreeListNodes OwnerCollection => ParentNode?.Nodes ?? TreeList.Nodes;
         public int Id { get; }
         public object Tag { get; set; }
         public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
         public bool HasChildren => Nodes.Count > 0;
         public bool Visible { get; set; } = true;
         public int ImageIndex { get; set; } = -1;
-        public int SelectImageIndex { get; set; } = -1;
-        public int StateImageIndex { get; set; } = -1;
         public CheckState CheckState { get; set; }
-        public bool Checked { get => CheckState == CheckState.Checked; set => CheckState = value ? CheckState.Checked : CheckState.Unchecked; }
         public bool Selected { get => TreeList.Selection.Contains(this); set { if (value) TreeList.Selection.Add(this); else TreeList.Selection.Remove(this); } }
-        public bool Focused => TreeList.FocusedNode == this;
-        public TreeListNode FirstNode => Nodes.FirstNode;
-        public TreeListNode LastNode => Nodes.LastNode;
-        public TreeListNode PrevNode { get { int i = OwnerCollection.IndexOf(this); return i > 0 ? OwnerCollection[i - 1] : null; } }
-        public TreeListNode NextNode { get { int i = OwnerCollection.IndexOf(this); return i >= 0 && i < OwnerCollection.Count - 1 ? OwnerCollection[i + 1] : null; } }
 
         public bool Expanded
         {
@@ -66,8 +57,6 @@ namespace DevExpress.XtraTreeList.Nodes
             set { if (expanded == value) return; expanded = value; TreeList.OnExpandedChanged(this); }
         }
 
-        public void ExpandAll() { Expanded = true; foreach (var n in Nodes) n.ExpandAll(); }
-        public void CollapseAll() { Expanded = false; foreach (var n in Nodes) n.CollapseAll(); }
 
         /// <summary>A cell value: from the bound data row, else the value stored with SetValue.</summary>
         public object GetValue(TreeListColumn column)
@@ -106,8 +95,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Count => nodes.Count;
         public TreeListNode this[int index] => nodes[index];
         public TreeListNode FirstNode => nodes.FirstOrDefault();
-        public TreeListNode LastNode => nodes.LastOrDefault();
-        public int IndexOf(TreeListNode node) => nodes.IndexOf(node);
         public TreeListNode Add(object[] values) => TreeList.AppendNode(values, ParentNode);
         public TreeListNode Add(object nodeData) => TreeList.AppendNode(nodeData, ParentNode);
         internal void AddNode(TreeListNode node) => nodes.Add(node);
@@ -158,10 +145,6 @@ namespace DevExpress.XtraTreeList.Columns
         public bool ReadOnly { get; set; }
         public bool AllowSort { get; set; } = true;
         public bool AllowMove { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowFocus { get; set; } = true;
-        public bool ShowInCustomizationForm { get; set; } = true;
-        public bool FixedWidth { get; set; }
     }
 
     public class TreeListColumn : Component
@@ -199,7 +182,6 @@ namespace DevExpress.XtraTreeList.Columns
         internal TreeListColumnCollection(TreeList tree) { this.tree = tree; }
         public TreeListColumn this[string fieldName] => ColumnByFieldName(fieldName);
         public TreeListColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
-        public TreeListColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
         public TreeListColumn Add() { var c = new TreeListColumn(); Add(c); return c; }
         public TreeListColumn AddField(string fieldName) { var c = new TreeListColumn { FieldName = fieldName }; Add(c); return c; }
         public TreeListColumn AddVisible(string fieldName) { var c = AddField(fieldName); c.Visible = true; return c; }
@@ -250,7 +232,6 @@ namespace DevExpress.XtraTreeList
         public TreeListColumn Column { get; }
         public TreeListNode Node { get; }
         public object Value { get; }
-        public object ChangedByUser => true;
     }
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
@@ -270,7 +251,6 @@ namespace DevExpress.XtraTreeList
         public Graphics Graphics { get; }
         public GraphicsCache Cache { get; }
         public Rectangle Bounds { get; }
-        public Rectangle EditViewInfoBounds => Bounds;
         public AppearanceObject Appearance { get; }
         public TreeListNode Node { get; }
         public TreeListColumn Column { get; }
@@ -304,7 +284,6 @@ namespace DevExpress.XtraTreeList
         public TreeListColumn Column { get; internal set; }
         public Rectangle Bounds { get; internal set; }
         public Point MousePoint { get; internal set; }
-        public bool InRow => Node != null;
         public bool InRowCell => HitInfoType == HitInfoType.Cell;
         public bool InColumn => HitInfoType == HitInfoType.Column;
     }
@@ -333,30 +312,22 @@ namespace DevExpress.XtraTreeList
         public bool ShowIndicator { get; set; } = true;
         public bool ShowColumns { get; set; } = true;
         public bool ShowHorzLines { get; set; } = true;
-        public bool ShowVertLines { get; set; } = true;
         public bool ShowButtons { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
-        public bool ShowCheckBoxes { get; set; }
-        public bool ShowFocusedFrame { get; set; } = true;
     }
 
     public class TreeListOptionsSelection
     {
         public bool MultiSelect { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool InvertSelection { get; set; }
     }
 
     public class TreeListOptionsBehavior
     {
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AutoChangeParent { get; set; } = true;
         public bool AllowExpandOnDblClick { get; set; } = true;
         public bool KeepSelectedOnClick { get; set; } = true;
-        public bool ImmediateEditor { get; set; } = true;
-        public bool EnableFiltering { get; set; }
-        public bool PopulateServiceColumns { get; set; }
     }
 
     /// <summary>A tree of nodes shown in columns. Nodes come from AppendNode or, bound, from DataSource (using
@@ -392,19 +363,15 @@ namespace DevExpress.XtraTreeList
         public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
         public ViewAppearance Appearance { get; } = new ViewAppearance();
-        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
         public object SelectImageList { get; set; }
-        public object StateImageList { get; set; }
         public string KeyFieldName { get; set; } = "";
         public string ParentFieldName { get; set; } = "";
-        public string PreviewFieldName { get; set; }
         public int ColumnPanelRowHeight { get; set; } = -1;
         public int RowHeight { get; set; } = -1;
         public BaseEdit ActiveEditor { get; private set; }
         public bool IsLoading { get; private set; }
         public List<TreeListColumn> VisibleColumns => Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndexValue).ThenBy(c => Columns.IndexOf(c)).ToList();
-        public int AllNodesCount => AllNodes().Count();
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
         public event EventHandler FocusedColumnChanged;
         public event CellValueChangedEventHandler CellValueChanged;
@@ -509,9 +476,6 @@ namespace DevExpress.XtraTreeList
         public void EndUpdate() { IsLoading = false; Invalidate(); }
         public void BeginInit() { }
         public void EndInit() { }
-        public void BeginDataUpdate() => BeginUpdate();
-        public void EndDataUpdate() => EndUpdate();
-        public void ForceInitialize() => RefreshDataSource();
 
         internal IEnumerable<TreeListNode> AllNodes() => Flatten(Nodes, false);
         private static IEnumerable<TreeListNode> Flatten(TreeListNodes nodes, bool visibleOnly)
@@ -526,14 +490,9 @@ namespace DevExpress.XtraTreeList
 
         private List<TreeListNode> ShownNodes() => Flatten(Nodes, true).ToList();
         public TreeListNode FindNodeByID(int id) => AllNodes().FirstOrDefault(n => n.Id == id);
-        public TreeListNode FindNodeByFieldValue(string fieldName, object value) => AllNodes().FirstOrDefault(n => Equals(n.GetValue(fieldName), value));
-        public TreeListNode FindNodeByKeyID(object key) => AllNodes().FirstOrDefault(n => n.DataRow != null && Equals(DevExpress.Data.ListHelper.GetItemProperties(dataSource).Find(KeyFieldName, false)?.GetValue(n.DataRow), key));
-        public object GetDataRecordByNode(TreeListNode node) => node?.DataRow ?? node?.Tag;
         public void ExpandAll() { foreach (var n in AllNodes()) n.Expanded = true; }
-        public void CollapseAll() { foreach (var n in AllNodes()) n.Expanded = false; }
         public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
-        public void SelectNode(TreeListNode node) => Selection.Add(node);
-        public void UnselectNode(TreeListNode node) => Selection.Remove(node);
+        public void InvalidateNode(TreeListNode node) => Invalidate();
         internal void OnSelectionChanged() { SelectionChanged?.Invoke(this, EventArgs.Empty); Invalidate(); }
 
         internal void OnExpandedChanged(TreeListNode node)
@@ -830,7 +789,6 @@ namespace DevExpress.XtraTreeList
         public void ExportToXlsx(string path) => Export(ExportTarget.Xlsx, path);
         public void ExportToHtml(string path) => Export(ExportTarget.Html, path);
         public void ExportToText(string path) => Export(ExportTarget.Text, path);
-        public void ExportToCsv(string path) => Export(ExportTarget.Csv, path);
     }
 
     public class ViewAppearance

@@ -14,10 +14,7 @@ namespace DevExpress.Utils
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, Wrap, NoWrap }
-    public enum Locations { Default, Left, Top, Right, Bottom }
     public enum ToolTipLocation { Default, BottomLeft, BottomRight, BottomCenter, TopLeft, TopRight, TopCenter, LeftTop, LeftBottom, LeftCenter, RightTop, RightBottom, RightCenter }
-    public enum ToolTipType { Default, Standard, SuperTip }
-    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindLogo }
 
     /// <summary>Formats values for display: a .NET format string applied to numbers or dates.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -62,7 +59,6 @@ namespace DevExpress.Utils
         public bool UseForeColor { get; set; }
         public bool UseFont { get; set; }
         public bool UseBorderColor { get; set; }
-        public bool UseImage { get; set; }
     }
 
     /// <summary>Colours, font and text layout of a control part; setting a colour turns its Use flag on.</summary>
@@ -81,8 +77,6 @@ namespace DevExpress.Utils
         public Image Image { get; set; }
         public TextOptions GetTextOptions() => TextOptions;
         public StringFormat GetStringFormat() => TextOptions.GetStringFormat();
-        public Font GetFont() => Font;
-        public Color GetBackColor() => backColor;
         public Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
 
         public void Assign(AppearanceObject source)
@@ -92,7 +86,6 @@ namespace DevExpress.Utils
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Reset() { backColor = foreColor = borderColor = Color.Empty; font = null; Changed?.Invoke(this, EventArgs.Empty); }
 
         public void DrawString(GraphicsCache cache, string text, Rectangle bounds)
         {
@@ -106,7 +99,6 @@ namespace DevExpress.Utils
     }
 
     public class SerializableAppearanceObject : AppearanceObject { }
-    public class AppearanceObjectEx : AppearanceObject { }
 
     /// <summary>Wraps a Graphics for custom draw handlers.</summary>
     public class GraphicsCache : IDisposable
@@ -145,7 +137,6 @@ namespace DevExpress.Utils
         public ImageCollection(IContainer container) { container?.Add(this); }
         public ImageList.ImageCollection Images => ImageList.Images;
         public ImageList ImageList { get; } = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
-        public Size ImageSize { get => ImageList.ImageSize; set => ImageList.ImageSize = value; }
         public Color TransparentColor { get => ImageList.TransparentColor; set => ImageList.TransparentColor = value; }
 
         public ImageCollectionStreamer ImageStream
@@ -155,6 +146,7 @@ namespace DevExpress.Utils
         }
 
         public void AddImage(Image image) => Images.Add(image);
+        public void Clear() => Images.Clear();
         public void AddImage(Image image, string name) => Images.Add(name, image);
 
         public static Image GetImage(object images, int index)
@@ -195,44 +187,12 @@ namespace DevExpress.Utils
         public string ToolTip { get; set; }
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
-        public ToolTipIconType IconType { get; set; }
-        public object SelectedObject { get; set; }
         public Control SelectedControl { get; set; }
         public bool Show { get; set; } = true;
     }
 
-    public class ToolTipControllerCustomDrawEventArgs : EventArgs
-    {
-        public ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, ToolTipControllerShowEventArgs showInfo, Rectangle bounds) { Cache = cache; ShowInfo = showInfo; Bounds = bounds; }
-        public GraphicsCache Cache { get; }
-        public ToolTipControllerShowEventArgs ShowInfo { get; }
-        public Rectangle Bounds { get; }
-        public bool Handled { get; set; }
-    }
-    public delegate void ToolTipControllerCustomDrawEventHandler(object sender, ToolTipControllerCustomDrawEventArgs e);
 
-    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
-    {
-        public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, object info, Point point) { SelectedControl = control; ControlMousePosition = point; }
-        public Control SelectedControl { get; }
-        public Point ControlMousePosition { get; }
-        public ToolTipControlInfo Info { get; set; }
-    }
-    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
 
-    public class ToolTipControlInfo
-    {
-        public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
-        public ToolTipControlInfo(object obj, string text, string title) : this(obj, text) { Title = title; }
-        public object Object { get; }
-        public string Text { get; set; }
-        public string Title { get; set; }
-        public SuperToolTip SuperTip { get; set; }
-    }
-
-    public class ToolTipVisibilityEventArgs : EventArgs { }
 
     /// <summary>Shows hints at the mouse position with a Windows Forms tool tip.</summary>
     public class ToolTipController : Component
@@ -242,12 +202,7 @@ namespace DevExpress.Utils
         public ToolTipController() { }
         public ToolTipController(IContainer container) { container?.Add(this); }
         public int AutoPopDelay { get => toolTip.AutoPopDelay; set => toolTip.AutoPopDelay = value; }
-        public int InitialDelay { get => toolTip.InitialDelay; set => toolTip.InitialDelay = value; }
         public ToolTipLocation ToolTipLocation { get; set; }
-        public ToolTipType ToolTipType { get; set; }
-        public bool Active { get => toolTip.Active; set => toolTip.Active = value; }
-        public event ToolTipControllerCustomDrawEventHandler CustomDraw;
-        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event EventHandler<ToolTipControllerShowEventArgs> BeforeShow;
 
         public ToolTipControllerShowEventArgs CreateShowArgs() => new ToolTipControllerShowEventArgs();
@@ -272,9 +227,6 @@ namespace DevExpress.Utils
         private Control lastOwner;
         public void HideHint() { if (lastOwner != null) toolTip.Hide(lastOwner); }
 
-        public void SetToolTip(Control control, string text) => toolTip.SetToolTip(control, text);
-        public void SetSuperTip(Control control, SuperToolTip tip) => toolTip.SetToolTip(control, tip?.ToString());
-        public void SetTitle(Control control, string title) { }
 
         protected override void Dispose(bool disposing) { if (disposing) toolTip.Dispose(); base.Dispose(disposing); }
     }
@@ -314,22 +266,6 @@ namespace DevExpress.Utils.Menu
         internal virtual ToolStripItem CreateToolStripItem()
         {
             var item = new ToolStripMenuItem(Caption, Image, (s, e) => GenerateClickEvent()) { Enabled = Enabled, Visible = Visible, Tag = this };
-            return item;
-        }
-    }
-
-    public class DXMenuCheckItem : DXMenuItem
-    {
-        public DXMenuCheckItem() { }
-        public DXMenuCheckItem(string caption, bool check) : base(caption) { Checked = check; }
-        public DXMenuCheckItem(string caption, bool check, Image image, EventHandler checkedChanged) : base(caption, null, image) { Checked = check; if (checkedChanged != null) CheckedChanged += checkedChanged; }
-        public bool Checked { get; set; }
-        public event EventHandler CheckedChanged;
-
-        internal override ToolStripItem CreateToolStripItem()
-        {
-            var item = new ToolStripMenuItem(Caption, Image) { Checked = Checked, Enabled = Enabled, Visible = Visible };
-            item.Click += (s, e) => { Checked = !Checked; CheckedChanged?.Invoke(this, EventArgs.Empty); GenerateClickEvent(); };
             return item;
         }
     }
@@ -375,10 +311,6 @@ namespace DevExpress.Utils.Menu
         }
     }
 
-    public static class MenuManagerHelper
-    {
-        public static void ShowMenu(DXPopupMenu menu, object lookAndFeel, object menuManager, Control control, Point point) => menu.ShowPopup(control, point);
-    }
 }
 
 namespace DevExpress.Utils.Localization
@@ -388,7 +320,6 @@ namespace DevExpress.Utils.Localization
     {
         private readonly Dictionary<T, string> strings = new Dictionary<T, string>();
         protected XtraLocalizer() { PopulateStringTable(); }
-        public virtual string Language => "English";
         protected virtual void PopulateStringTable() { }
         protected void AddString(T id, string text) => strings[id] = text;
         public virtual string GetLocalizedString(T id) => strings.TryGetValue(id, out var s) ? s : id.ToString();
@@ -473,12 +404,8 @@ namespace DevExpress.LookAndFeel
         public string SkinName { get; set; } = "Default";
         public bool UseDefaultLookAndFeel { get; set; } = true;
         public bool UseWindowsXPTheme { get; set; }
-        public string ActiveSkinName => SkinName;
         public event EventHandler StyleChanged;
-        public void SetSkinStyle(string skinName) { SkinName = skinName; Style = LookAndFeelStyle.Skin; StyleChanged?.Invoke(this, EventArgs.Empty); }
         public void SetDefaultStyle() { Style = LookAndFeelStyle.Skin; SkinName = "Default"; StyleChanged?.Invoke(this, EventArgs.Empty); }
-        public void SetStyle(LookAndFeelStyle style, bool windowsXP, bool useDefault) { Style = style; UseWindowsXPTheme = windowsXP; UseDefaultLookAndFeel = useDefault; StyleChanged?.Invoke(this, EventArgs.Empty); }
-        public UserLookAndFeel ActiveLookAndFeel => this;
     }
 
     public class DefaultLookAndFeel : Component
@@ -496,12 +423,10 @@ namespace DevExpress.LookAndFeel
 
 namespace DevExpress.Skins
 {
-    public interface ISkinOwner { }
 
     public class SkinColor
     {
         public Color BackColor { get; set; } = SystemColors.Control;
-        public Color ForeColor { get; set; } = SystemColors.ControlText;
     }
 
     public class SkinElement

@@ -42,7 +42,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
         public bool Expanded { get; set; } = true;
-        public int Height { get; set; } = -1;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int Index => (ParentRow?.ChildRows ?? Grid?.Rows)?.IndexOf(this) ?? -1;
         public int VisibleIndex => Grid?.VisibleRowList().IndexOf(this) ?? -1;
@@ -201,7 +200,6 @@ namespace DevExpress.XtraVerticalGrid
         }
 
         public VGridRows Rows { get; }
-        public int RecordWidth { get; set; } = 100;
         public int RowHeaderWidth { get; set; } = 120;
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public bool AutoGenerateRows { get; set; } = true;
@@ -209,7 +207,6 @@ namespace DevExpress.XtraVerticalGrid
         public BaseEdit ActiveEditor { get; private set; }
         public int TopVisibleRowIndex { get => topIndex; set { topIndex = Math.Max(0, value); Invalidate(); } }
         public VGridViewInfo ViewInfo => BuildViewInfo(null);
-        public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public event CellValueChangedEventHandler CellValueChanged;
         public event CellValueChangedEventHandler CellValueChanging;
         public event CancelEventHandler ShowingEditor;
@@ -262,7 +259,6 @@ namespace DevExpress.XtraVerticalGrid
         }
 
         public BaseRow GetRowByFieldName(string fieldName) => AllRows(Rows).FirstOrDefault(r => r.Properties.FieldName == fieldName);
-        public BaseRow GetFirst() => VisibleRowList().FirstOrDefault();
         public BaseRow GetNext(BaseRow row) { var all = AllRows(Rows).ToList(); int i = all.IndexOf(row); return i >= 0 && i < all.Count - 1 ? all[i + 1] : null; }
         private static IEnumerable<BaseRow> AllRows(IEnumerable<BaseRow> rows) { foreach (var r in rows) { yield return r; foreach (var c in AllRows(r.ChildRows)) yield return c; } }
         internal List<BaseRow> VisibleRowList() => Shown(Rows).ToList();
@@ -280,10 +276,6 @@ namespace DevExpress.XtraVerticalGrid
         }
 
         public void FullExpandRow(BaseRow row) { row.Expanded = true; foreach (var c in row.ChildRows) FullExpandRow(c); Invalidate(); }
-        public void ExpandAllRows() { foreach (var r in Rows) FullExpandRow(r); }
-        public void CollapseAllRows() { foreach (var r in AllRows(Rows)) r.Expanded = false; Invalidate(); }
-        public void UpdateRows() => Invalidate();
-        public void RefreshDataSource() => Invalidate();
 
         public BaseRow FocusedRow
         {
@@ -450,11 +442,9 @@ namespace DevExpress.XtraVerticalGrid
         }
     }
 
-    public class VGridControl : PropertyGridControl { }
 
     public class VGridOptionsBehavior
     {
         public bool Editable { get; set; } = true;
-        public bool ResizeHeaderPanel { get; set; } = true;
     }
 }
