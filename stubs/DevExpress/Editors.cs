@@ -634,7 +634,7 @@ namespace DevExpress.XtraEditors
     /// <summary>A numeric editor with up and down buttons; the value is a decimal.</summary>
     public class SpinEdit : ButtonEdit
     {
-        public SpinEdit() { Box.MouseWheel += (s, e) => { if (Properties.AllowMouseWheel && !Properties.ReadOnly) Spin(e.Delta > 0 ? 1 : -1); }; EditValue = 0m; }
+        public SpinEdit() { Box.MouseWheel += (s, e) => { if (Properties.AllowMouseWheel && !Properties.ReadOnly) Spin(e.Delta > 0 ? 1 : -1); }; EditValue = 0m; IsModified = false; }
         protected override RepositoryItem CreateProperties() => new RepositoryItemSpinEdit();
         public new RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)base.Properties;
         public decimal Value { get => Convert.ToDecimal(EditValue ?? 0m, CultureInfo.CurrentCulture); set => EditValue = Properties.Clamp(value); }
@@ -706,6 +706,7 @@ namespace DevExpress.XtraEditors
             };
             box.Click += (s, e) => OnClick(e);
             EditValue = Properties.ValueUnchecked;
+            IsModified = false;
         }
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemCheckEdit();
@@ -797,6 +798,7 @@ namespace DevExpress.XtraEditors
             Controls.Add(bar);
             bar.ValueChanged += (s, e) => { if (!updatingDisplay) EditValue = bar.Value; };
             EditValue = 0;
+            IsModified = false;
             Size = new Size(104, 45);
         }
 
@@ -836,7 +838,7 @@ namespace DevExpress.XtraEditors
     public class ProgressBarControl : BaseEdit
     {
         private readonly ProgressBar bar = new ProgressBar { Dock = DockStyle.Fill };
-        public ProgressBarControl() { Controls.Add(bar); EditValue = 0; Size = new Size(100, 18); }
+        public ProgressBarControl() { Controls.Add(bar); EditValue = 0; IsModified = false; Size = new Size(100, 18); }
         protected override RepositoryItem CreateProperties() => new RepositoryItemProgressBar();
         public new RepositoryItemProgressBar Properties => (RepositoryItemProgressBar)base.Properties;
         public int Position { get => Convert.ToInt32(EditValue ?? 0); set => EditValue = value; }
