@@ -3,7 +3,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Helpers for arrays of numbers.
     /// </summary>
-    public static class ArraySupport
+    public static partial class ArraySupport
     {
         /// <summary>
         /// A jagged array of rowCount rows of columnCount zeros.

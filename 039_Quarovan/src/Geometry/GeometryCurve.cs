@@ -108,7 +108,7 @@ namespace Quarovan.Geometry
         ///     Length of the line
         /// </summary>
         [PropertyOrder(4)]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [ReadOnly(true)]
         public double Length
@@ -121,7 +121,7 @@ namespace Quarovan.Geometry
         /// </summary>
         [PropertyOrder(5)]
         [Format("F3")]
-        [Unit(UnitType.DecimalDegree)]
+        [Unit(UnitType.Angle)]
         public double Slope
         {
             get { return ComputeSlope(); }
@@ -211,7 +211,7 @@ namespace Quarovan.Geometry
         public GeometryPoint GetHeadPoint(CurveDirection aDirection)
         {
             // Left direction walks from head to end. Any other direction walks the curve reversed.
-            if (aDirection == CurveDirection.Left)
+            if (aDirection == CurveDirection.Forward)
             {
                 return headPoint;
             }
@@ -224,7 +224,7 @@ namespace Quarovan.Geometry
         /// </summary>
         public GeometryPoint GetEndPoint(CurveDirection aDirection)
         {
-            if (aDirection == CurveDirection.Left)
+            if (aDirection == CurveDirection.Forward)
             {
                 return endPoint;
             }
