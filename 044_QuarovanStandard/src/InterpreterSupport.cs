@@ -74,6 +74,14 @@ namespace Quarovan.Standard
             return texts.Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>
+        /// True when the value equals one of the given values.
+        /// </summary>
+        public static bool IsContainedBy<T>(this T value, params T[] values)
+        {
+            return values.Contains(value);
+        }
+
         private static IEnumerable<FileInfo> FindOnPath(IEnumerable<string> names)
         {
             var directories = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator);

@@ -12,6 +12,14 @@ public class DisplayItem(System.Enum value) : System.IComparable
         get { return value; }
     }
 
+    /// <summary>
+    /// Whether the granted licence allows the wrapped enum value (a null value is always allowed).
+    /// </summary>
+    public bool IsLicensed()
+    {
+        return value == null || LicenseManager.IsAllowed(LicenseManager.GetRequiredLicense(value));
+    }
+
     #region Overrides
 
     /// <summary>

@@ -151,8 +151,8 @@ namespace Quarovan.Standard.Forms.DExpress
             if (dataSourceRowIndex >= 0 && dataSourceRowIndex < rows.Count)
             {
                 object obj = rows[dataSourceRowIndex];
-                object instance;
-                domain = BindSupport.GetDomain(obj, bi, out instance);
+                object instance = null;
+                domain = BindSupport.GetDomain(obj, bi, ref instance);
                 if (domain != null)
                 {
                     ((RepositoryItemComboBox)hi.Column.RealColumnEdit).Items.Clear();

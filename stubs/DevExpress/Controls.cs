@@ -226,9 +226,9 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A list box whose items show an image of ImageList before their text.</summary>
-    public class ImageListBoxControl : ListBoxControl
+    public partial class ImageListBoxControl : ListBoxControl
     {
-        public object ImageList { get; set; }
+        public ImageCollection ImageList { get; set; } = new ImageCollection();
 
         protected override void DrawItemContent(DrawItemEventArgs e, AppearanceObject appearance)
         {

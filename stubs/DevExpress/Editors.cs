@@ -255,7 +255,7 @@ namespace DevExpress.XtraEditors
     /// <summary>A single line text editor on a Windows Forms text box; typing changes EditValue.</summary>
     public class TextEdit : BaseEdit
     {
-        protected readonly TextBox Box = new TextBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, Dock = DockStyle.Fill };
+        protected readonly TextBox Box = new TextBoxMaskBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, Dock = DockStyle.Fill };
 
         public TextEdit()
         {
@@ -280,7 +280,7 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemTextEdit();
         public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
-        public TextBox MaskBox => Box;
+        public TextBoxMaskBox MaskBox => (TextBoxMaskBox) Box;
         public int SelectionStart { get => Box.SelectionStart; set => Box.SelectionStart = value; }
         public int SelectionLength { get => Box.SelectionLength; set => Box.SelectionLength = value; }
         public string SelectedText { get => Box.SelectedText; set => Box.SelectedText = value; }

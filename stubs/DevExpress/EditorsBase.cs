@@ -430,12 +430,18 @@ namespace DevExpress.XtraEditors.ViewInfo
 namespace DevExpress.XtraEditors.Repository
 {
     /// <summary>The settings and events of an editor; grid columns create editors from it.</summary>
-    public class RepositoryItem : Component
+    public partial class RepositoryItem : Component
     {
         private bool readOnly;
         private BaseEdit owner;
         public RepositoryItem() { }
-        internal void SetOwner(BaseEdit edit) => owner = edit;
+        internal void SetOwner(BaseEdit edit)
+        {
+            owner = edit;
+            edit.Enter += (s, e) => RaiseEnter(s);
+            edit.Leave += (s, e) => RaiseLeave(s);
+            edit.MouseEnter += (s, e) => RaiseMouseEnter(s);
+        }
         public BaseEdit OwnerEdit => owner;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();

@@ -192,7 +192,7 @@ namespace DevExpress.XtraGrid.Columns
         public override string ToString() => Caption;
     }
 
-    public class GridColumnCollection : Collection<GridColumn>
+    public partial class GridColumnCollection : Collection<GridColumn>
     {
         private readonly ColumnView view;
         internal GridColumnCollection(ColumnView view) { this.view = view; }
@@ -991,7 +991,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     }
 
     /// <summary>Where the cells of a grid view lie.</summary>
-    public class GridViewInfo
+    public partial class GridViewInfo
     {
         private readonly GridView view;
         public GridViewInfo(GridView view) { this.view = view; }

@@ -43,7 +43,17 @@ namespace DevExpress.XtraVerticalGrid.Rows
         public bool Visible { get; set; } = true;
         public bool Expanded { get; set; } = true;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public int Index => (ParentRow?.ChildRows ?? Grid?.Rows)?.IndexOf(this) ?? -1;
+        public int Index
+        {
+            get => (ParentRow?.ChildRows ?? Grid?.Rows)?.IndexOf(this) ?? -1;
+            set
+            {
+                // Moves the row to that position among its siblings.
+                var rows = ParentRow?.ChildRows ?? Grid?.Rows;
+                if (rows == null || !rows.Remove(this)) return;
+                rows.Insert(Math.Max(0, Math.Min(value, rows.Count)), this);
+            }
+        }
         public int VisibleIndex => Grid?.VisibleRowList().IndexOf(this) ?? -1;
         public bool HasChildren => ChildRows.Count > 0;
         internal PropertyDescriptor Descriptor;

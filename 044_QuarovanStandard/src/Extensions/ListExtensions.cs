@@ -8,6 +8,14 @@ namespace Quarovan.Standard.Extensions
     /// </summary>
     public static class ListExtensions
     {
+        /// <summary>
+        /// A dictionary with every (distinct) item as key and the same start value for each.
+        /// </summary>
+        public static Dictionary<TKey, TValue> GetStandardDictionary<TKey, TValue>(this IEnumerable<TKey> keys, TValue value)
+        {
+            return keys.Distinct().ToDictionary(k => k, k => value);
+        }
+
         public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
         {
             foreach (var item in items.ToList())

@@ -85,6 +85,14 @@ namespace Quarovan.Standard.IO
         }
 
         /// <summary>
+        /// The user's documents folder, where the program's courses and examples are put.
+        /// </summary>
+        public static string GetUserDirectory()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+        }
+
+        /// <summary>
         /// A directory for the named tool under the temporary folder; it is created when missing.
         /// </summary>
         public static string GetWorkingDirectory(string name)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Standard.Reflection
 {
@@ -83,6 +84,30 @@ namespace Quarovan.Standard.Reflection
                             .Distinct()
                             .Where(n => excludedNames == null || !excludedNames.Contains(n));
             return names.Select(n => GetPropertyInfo(type, n)).Where(p => p != null).ToArray();
+        }
+
+        /// <summary>
+        /// The properties of the type marked [DynamicProperties] (their values give extra columns),
+        /// without the excluded names.
+        /// </summary>
+        public static BindPropertyInfo[] GetDynamicProperties(Type type, string[] excludedNames)
+        {
+            return type.GetProperties()
+                       .Where(p => Attribute.IsDefined(p, typeof(DynamicPropertiesAttribute), true) && (excludedNames == null || !excludedNames.Contains(p.Name)))
+                       .Select(p => GetPropertyInfo(type, p.Name)).Where(p => p != null).ToArray();
+        }
+
+        /// <summary>
+        /// The named members (properties or methods) of the type in the order given, or all its
+        /// public properties when no names are given.
+        /// </summary>
+        public static IEnumerable<BindPropertyInfo> GetProperties(Type type, string[] names)
+        {
+            if (names == null || names.Length == 0)
+            {
+                return GetProperties(type);
+            }
+            return names.Select(n => GetPropertyInfo(type, n)).Where(p => p != null).ToList();
         }
 
         /// <summary>

@@ -18,6 +18,7 @@ using DevExpress.XtraCharts;
 
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 {
+    using Series = DevExpress.XtraCharts.Series;
     /// <summary>
     /// Present a <see cref="IEnumerable"/>-property xy-values of type <see cref="BindPropertyInfo"/>
     /// as a graphical line, consisting of <see cref="ChartControl"/> <see cref="SeriesPoint"/>s
@@ -169,6 +170,34 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         /// BindPropertyInfo array with the X (or argument) property at index 0 and the Y (or value)
         /// property at index 1.
         /// </summary>
+        /// <summary>
+        /// One series per value property after the first (the argument) property: the series the
+        /// chart already has are used in order, further ones are added as lines. Each series keeps
+        /// its argument and value property in its Tag, where LoadChartControl reads them.
+        /// </summary>
+        private static void InitializeChartControl(ChartControl chart, Type type, string[] properties)
+        {
+            if (properties == null || properties.Length < 2)
+            {
+                return;
+            }
+            var argumentProperty = PropertyInfoSupport.GetPropertyInfo(type, properties[0]);
+            for (var i = 1; i < properties.Length; i++)
+            {
+                Series series;
+                if (i - 1 < chart.Series.Count)
+                {
+                    series = chart.Series[i - 1];
+                }
+                else
+                {
+                    series = new Series(properties[i], ViewType.Line);
+                    chart.Series.Add(series);
+                }
+                series.Tag = new[] { argumentProperty, PropertyInfoSupport.GetPropertyInfo(type, properties[i]) };
+            }
+        }
+
         private void LoadChartControl(object data, object parent)
         {
             var list = data as IList;

@@ -524,7 +524,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 			// Properties with a primary rank of 0 are pinned to the left so they stay visible
 			// while scrolling horizontally.
 			if (Attribute.IsDefined(propertyInfo, typeof(PropertyOrderAttribute)) &&
-				((PropertyOrderAttribute)GetCustomAttribute(propertyInfo, typeof(PropertyOrderAttribute))).PrimaryRank == 0)
+				((PropertyOrderAttribute)Attribute.GetCustomAttribute(propertyInfo, typeof(PropertyOrderAttribute))).PrimaryRank == 0)
 			{
 				column.Fixed = FixedStyle.Left;
 			}

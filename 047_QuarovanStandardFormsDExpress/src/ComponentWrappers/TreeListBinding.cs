@@ -633,6 +633,180 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             }
         }
 
+        private void treeList_MouseUp(object sender, MouseEventArgs e)
+        {
+            // With Ctrl held, the click only changes the selection and opens no editor.
+            if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
+            {
+                return; // multiselect
+            }
+
+            var treeList = (TreeList) sender;
+            TreeListHitInfo hitInfo = treeList.CalcHitInfo(e.Location);
+
+            if (hitInfo.Node == null || hitInfo.Column == null)
+            {
+                return; // empty space was clicked
+            }
+
+            var columnInfo = (BindPropertyInfo) hitInfo.Column.Tag;
+            object data = TreeViewControl.GetInnerDataObject(hitInfo.Node.Tag);
+
+            treeList.FocusedNode = hitInfo.Node;
+            treeList.FocusedColumn = hitInfo.Column;
+
+            // combobox
+            if (hitInfo.Column.ColumnEdit is RepositoryItemComboBox)
+            {
+                treeList.ShowEditor();
+                RaiseLeave();
+
+                // possible update of domain
+                object domainContext = null;
+                // The domain is read again on every click, because it may depend on the current
+                // data.
+                System.Collections.ICollection domain = BindSupport.GetDomain(data, columnInfo, ref domainContext);
+                if (domain != null)
+                {
+                    ((RepositoryItemComboBox) hitInfo.Column.ColumnEdit).Items.Clear();
+                    ((RepositoryItemComboBox) hitInfo.Column.ColumnEdit).Items.AddRange(domain);
+                }
+
+                var editor = treeList.ActiveEditor as ComboBoxEdit;
+                if (editor != null)
+                {
+                    var bei = editor.GetViewInfo() as ButtonEditViewInfo;
+
+                    // The dropdown opens only when the click falls on the right-hand buttons. A
+                    // click anywhere else in the cell closes the editor.
+                    Rectangle buttonEditIconRect = new Rectangle(hitInfo.Bounds.X + hitInfo.Bounds.Width - bei.RightButtons.Width, hitInfo.Bounds.Y,
+                                                                 bei.RightButtons.Width, hitInfo.Bounds.Height);
+
+                    if (buttonEditIconRect.Contains(e.Location))
+                    {
+                        ((treeList.ActiveEditor as ComboBoxEdit)).ShowPopup();
+                    }
+                    else
+                    {
+                        treeList.CloseEditor();
+                    }
+                }
+            }
+            else
+                // flag
+                if (hitInfo.Column.ColumnEdit is RepositoryItemCheckEdit)
+                {
+                    treeList.ShowEditor();
+                    var editor = treeList.ActiveEditor as CheckEdit;
+                    if (editor != null)
+                    {
+                        var cei = (CheckEditViewInfo) editor.GetViewInfo();
+
+                        Rectangle checkBoxRect = cei.CheckInfo.GlyphRect;
+
+                        // The glyph rectangle is relative to the cell, so it is shifted by the
+                        // cell bounds. A click outside the glyph does not toggle.
+                        Rectangle checkBoxHitRect = new Rectangle(hitInfo.Bounds.X + checkBoxRect.X, hitInfo.Bounds.Y + checkBoxRect.Y, checkBoxRect.Width, checkBoxRect.Height);
+
+                        if (!checkBoxHitRect.Contains(e.Location))
+                        {
+                            treeList.CloseEditor();
+                        }
+                        else
+                        {
+                            if (editor.Properties.AllowGrayed)
+                            {
+                                // Tri-state cycle: Checked becomes Unchecked, Unchecked becomes
+                                // Indeterminate, and Indeterminate becomes Checked.
+                                switch (editor.CheckState)
+                                {
+                                    case CheckState.Checked:
+                                        editor.CheckState = CheckState.Unchecked;
+                                        break;
+                                    case CheckState.Unchecked:
+                                        editor.CheckState = CheckState.Indeterminate;
+                                        break;
+                                    case CheckState.Indeterminate:
+                                        editor.CheckState = CheckState.Checked;
+                                        break;
+                                }
+                            }
+                            else
+                            {
+                                editor.Checked = !editor.Checked;
+                            }
+
+                            // Closing the editor posts the toggled value, which raises
+                            // CellValueChanged.
+                            treeList.CloseEditor();
+                        }
+                    }
+                }
+                else
+                    // link
+                    if (hitInfo.Column.ColumnEdit is RepositoryItemHyperLinkEdit)
+                    {
+                        RaiseLeave();
+                        var bpi = (BindPropertyInfo) hitInfo.Column.Tag;
+                        try
+                        {
+                            // The link's member is invoked inside its own undo action, with
+                            // delayed propagation, just like a cell edit.
+                            UndoRedoManager.Instance.BeginAction(BindSupport.ForceBeginAction);
+                            Delayed.BeginDelay();
+                            // invoke  corresponding method on  data
+                            bpi.Invoke(data, null);
+                        }
+                        finally
+                        {
+                            Delayed.EndDelay(); // end delay is called, change is propagated here
+                            UndoRedoManager.Instance.EndAction();
+                        }
+                    }
+                    else
+                        // popup container edit
+                        if (hitInfo.Column.ColumnEdit is RepositoryItemPopupContainerEdit)
+                        {
+                            treeList.ShowEditor();
+                            var editor = treeList.ActiveEditor as PopupContainerEdit;
+
+                            object value = columnInfo.GetValue(data, null);
+
+                            // init popup
+                            if (editor.Properties.PopupControl.Controls.Count == 0)
+                            {
+                                var control = BindSupport.GetPopupControl(columnInfo.PropertyType);
+                                control.Dock = DockStyle.Fill;
+                                editor.Properties.PopupControl.Size = control.Size;
+                                editor.Properties.PopupControl.Controls.Add(control);
+                            }
+
+                            // assign data
+                            var controlHost = editor.Properties.PopupControl.Controls[0];
+                            BindSupport.Assign(controlHost, value);
+
+                            editor.ShowPopup();
+                        }
+                        else
+                            // file editor
+                            if (hitInfo.Column.ColumnEdit is RepositoryItemButtonEdit)
+                            {
+                                RaiseLeave();
+                                treeList.ShowEditor();
+
+                                if (ButtonPressedInEditor(treeList, e.Location))
+                                {
+                                    EditFileInfo(data, columnInfo);
+                                    treeList.CloseEditor();
+                                }
+                                else
+                                {
+                                    treeList.CloseEditor();
+                                }
+                            }
+            RaiseLeave();
+        }
+
         private static bool ButtonPressedInEditor(TreeList view, Point location)
         {
             if (view.ActiveEditor is ButtonEdit editor)
