@@ -395,7 +395,7 @@ namespace Quarovan.Stability.Calculation.Inner
 
             // Only Bishop and Fellenius calculation types give a rotated factor. Any other type
             // leaves it at 1001.
-            if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
+            if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
             {
                 result = this.BishopRotationMethode();
             }
@@ -774,7 +774,7 @@ namespace Quarovan.Stability.Calculation.Inner
                         // phi for the next slice pass.
                         SigmaAlfa = (LNewSF*LBaseSlice.EffectiveStress - coh*innerResult)/(LNewSF + LTan_Phi_M*innerResult);
 
-                        if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
+                        if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType))
                         {
                             if (new ArrayList(new TMatStrengthTypeSet[2] { TMatStrengthTypeSet.mstStressTab, TMatStrengthTypeSet.mstPseudoStressTab }).Contains(this.GetSlice(slNum).StrengthType))
                             {
@@ -868,7 +868,7 @@ namespace Quarovan.Stability.Calculation.Inner
             if (Math.Abs(this.FDrivingMoment) < 0.001)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "DrivingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Driving moment too small.@";
@@ -876,7 +876,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if (iter >= 15)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     string.Format(Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "TooManyIterations"), 15));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "More than maximum " + 15.ToString() + " iterations.@";
@@ -885,7 +885,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if ((Math.Abs(this.FResistingMom) < 0.001) || (LOldSF < 0.001))
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "ResistingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Resisting moment too small.@";
@@ -1033,7 +1033,7 @@ namespace Quarovan.Stability.Calculation.Inner
             if (Math.Abs(this.FDrivingMoment) < 0.001)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "DrivingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Driving moment too small.@";
@@ -1042,7 +1042,7 @@ namespace Quarovan.Stability.Calculation.Inner
             else if (iter >= 15)
             {
                 stabilityFactor = 1001;
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     string.Format(Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "TooManyIterations"), 15));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "More than max" + 15.ToString() + " iterations.@";
@@ -1052,7 +1052,7 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 stabilityFactor = 1001;
 
-                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.LogicalError, null,
+                Quarovan.Standard.Logging.LogMessage LError = new Quarovan.Standard.Logging.LogMessage(LogMessageType.Error, null,
                     Quarovan.Standard.Language.LocalizationManager.GetTranslatedText(this.GetType(), "ResistingMomentTooSmall"));
                 LogManager.Add(LError);
                 this.FCalculationNote = this.FCalculationNote + "Resisting moment too small.@";
@@ -1255,7 +1255,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 this.FEndsectionMom = 0;
                 // The alternative strength formulation is used only for the Bishop and Fellenius
                 // types, when the option is switched on.
-                if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishopSlip, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType) 
+                if (new ArrayList(new TCalculationTypeSet[2] { TCalculationTypeSet.csBishop, TCalculationTypeSet.csFellenius }).Contains(this.FInterfaceData.ModelData.CalcType) 
                     && this.FInterfaceData.CalculationOptions.IsAlternativeStrengthUsed)
                 {
                     Result = this.BishopMethodeStudy(ref iter);

@@ -522,34 +522,34 @@ namespace Quarovan.Standard.Forms.Maps
                 DataEventPublisher.OnRequest -= ZoomToSelection;
             };
 
-            BindSupport.Bind(this, SelectionBarButton, x => x.Selection());
-            BindSupport.Bind(this, ZoomToButton, x => x.ZoomTo());
+            BindSupport.Bind<MapEditor>(this, SelectionBarButton, x => x.Selection());
+            BindSupport.Bind<MapEditor>(this, ZoomToButton, x => x.ZoomTo());
             ZoomToButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomSelection;
 
-            BindSupport.Bind(this, ZoomExtentsBarButton, x => x.ZoomExtents());
+            BindSupport.Bind<MapEditor>(this, ZoomExtentsBarButton, x => x.ZoomExtents());
             ZoomExtentsBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomExtents;
 
-            BindSupport.Bind(this, ZoomDataBarButton, x => x.ZoomData());
+            BindSupport.Bind<MapEditor>(this, ZoomDataBarButton, x => x.ZoomData());
             ZoomDataBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomAll;
 
-            BindSupport.Bind(this, ZoomRectangleBarButton, x => x.ZoomRectangle());
+            BindSupport.Bind<MapEditor>(this, ZoomRectangleBarButton, x => x.ZoomRectangle());
             ZoomRectangleBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomRectangle;
 
-            BindSupport.Bind(this, FileOpenButton, x => x.FileOpenLayer());
+            BindSupport.Bind<MapEditor>(this, FileOpenButton, x => x.FileOpenLayer());
             FileOpenButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.OpenImage;
 
-            BindSupport.Bind(this, ExportLayersButton, x => x.ExportLayers());
+            BindSupport.Bind<MapEditor>(this, ExportLayersButton, x => x.ExportLayers());
             ExportLayersButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.Export;
 
-            BindSupport.Bind(this, FileSaveImageButton, x => x.FileSaveImage());
+            BindSupport.Bind<MapEditor>(this, FileSaveImageButton, x => x.FileSaveImage());
             FileSaveImageButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.SaveImage;
 
-            BindSupport.Bind(this, LegendBarButton, x => x.ShowLegend());
+            BindSupport.Bind<MapEditor>(this, LegendBarButton, x => x.ShowLegend());
 
-            BindSupport.Bind(this, ShowWebLayerButton, x => x.ShowWebLayer);
+            BindSupport.Bind<MapEditor>(this, ShowWebLayerButton, x => x.ShowWebLayer);
             ShowWebLayerButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.Web;
 
-            BindSupport.Bind(this, SelectWebLayer, x => x.WebLayerType);
+            BindSupport.Bind<MapEditor>(this, SelectWebLayer, x => x.WebLayerType);
 
             AddMapTools(selectFeatureMapTool);
             AddMapTools(rectangleZoomMapTool);
@@ -2072,7 +2072,7 @@ namespace Quarovan.Standard.Forms.Maps
         {
             // The first event carries reaction None, which this control's own selection handler
             // ignores. The second asks the property editor to show this control.
-            DataEventPublisher.SelectionChanged(null, PropertyEditorReactionType.Ignore);
+            DataEventPublisher.SelectionChanged(null, PropertyEditorReactionType.None);
             DataEventPublisher.SelectionChanged(this, PropertyEditorReactionType.Update);
         }
 
@@ -3005,7 +3005,7 @@ namespace Quarovan.Standard.Forms.Maps
         private void DataEventPublisher_OnSelectionChanged(object sender, PublishEventArgs e)
         {
             SelectionEventArgs selectionEventArgs = e as SelectionEventArgs;
-            if (selectionEventArgs == null || selectionEventArgs.PropertyEditorReactionType == PropertyEditorReactionType.Ignore)
+            if (selectionEventArgs == null || selectionEventArgs.PropertyEditorReactionType == PropertyEditorReactionType.None)
             {
                 return;
             }
@@ -3079,13 +3079,13 @@ namespace Quarovan.Standard.Forms.Maps
 
             var toolStripLegend = new ToolStripMenuItem();
             ContextMenuStrip.Items.Add(toolStripLegend);
-            BindSupport.Bind(this, toolStripLegend, x => x.ShowLegend());
+            BindSupport.Bind<MapEditor>(this, toolStripLegend, x => x.ShowLegend());
 
             ContextMenuStrip.Items.Add(new ToolStripSeparator());
 
             var toolStripClearSelection = new ToolStripMenuItem();
             ContextMenuStrip.Items.Add(toolStripClearSelection);
-            BindSupport.Bind(this, toolStripClearSelection, x => x.ExecuteClearSelectionCommand());
+            BindSupport.Bind<MapEditor>(this, toolStripClearSelection, x => x.ExecuteClearSelectionCommand());
         }
 
         #endregion ContextMenu handling

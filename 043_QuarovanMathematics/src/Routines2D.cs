@@ -8,7 +8,7 @@ namespace Quarovan.Mathematics
     /// Routines on lines in a plane; coordinates are the X and Y of <see cref="Point2D"/> (X and
     /// Z of a cross-section).
     /// </summary>
-    public static class Routines2D
+    public static partial class Routines2D
     {
         private const double Epsilon = 1e-9;
 
@@ -173,35 +173,6 @@ namespace Quarovan.Mathematics
         }
 
         /// <summary>
-        /// Where the line (x1,y1)-(x2,y2) extended meets the circle around (xm,ym) with radius r:
-        /// none, one (touching) or two points.
-        /// </summary>
-        public static List<Point2D> IntersectCircleline(double xm, double ym, double r, double x1, double x2, double y1, double y2)
-        {
-            var result = new List<Point2D>();
-            double dx = x2 - x1, dy = y2 - y1;
-            double fx = x1 - xm, fy = y1 - ym;
-            var a = dx * dx + dy * dy;
-            if (a < Epsilon)
-            {
-                return result;
-            }
-            var b = 2 * (fx * dx + fy * dy);
-            var c = fx * fx + fy * fy - r * r;
-            var discriminant = b * b - 4 * a * c;
-            if (discriminant < 0)
-            {
-                return result;
-            }
-            var root = Math.Sqrt(discriminant);
-            foreach (var t in root < Epsilon ? new[] { -b / (2 * a) } : new[] { (-b - root) / (2 * a), (-b + root) / (2 * a) })
-            {
-                result.Add(new Point2D(x1 + t * dx, y1 + t * dy));
-            }
-            return result;
-        }
-
-        /// <summary>
         /// Inside, on the edge (within 1e-6) or outside the polygon (closed by its first point).
         /// </summary>
         public static PointInPolygon CheckIfPointIsInPolygon(IList<Point2D> polygon, double x, double y)
@@ -277,6 +248,14 @@ namespace Quarovan.Mathematics
             var dy = lineEnd.Y - lineStart.Y;
             var length = Math.Sqrt(dx * dx + dy * dy);
             return length < Epsilon ? 0 : ((point.X - lineStart.X) * dx + (point.Y - lineStart.Y) * dy) / length;
+        }
+
+        /// <summary>
+        /// Whether two values differ by no more than the tolerance.
+        /// </summary>
+        public static bool AreEqual(double x1, double x2, double tolerance)
+        {
+            return Math.Abs(x1 - x2) <= tolerance;
         }
     }
 }

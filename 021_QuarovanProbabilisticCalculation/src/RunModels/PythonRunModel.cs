@@ -11,11 +11,9 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
-using Quarovan.Probabilistic.Calculation.Properties;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.FileHelpers;
 using Quarovan.Standard.Logging;
 using Quarovan.Standard.Validation;
 
@@ -50,7 +48,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         private bool scriptParsed;
         private string[] responseParameters = new string[]{};
         private string sourceCode = string.Empty;
-        private SourceLocationType sourceLocationType = SourceLocationType.File;
+        private SourceLocationType sourceLocationType = SourceLocationType.External;
         private FileInfo? tempScriptFile;
 
         [XmlIgnore]
@@ -86,14 +84,14 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         }
 
         [XmlElement("SourceCode")]
-        [XmlOmit(string.Empty)]
+        [XmlOmit("")]
         public string XMLSourceCode
         {
             // A script that comes from a file is stored by its path only; inline source is stored
             // as text.
             get => SourceLocationType switch
             {
-                SourceLocationType.File => string.Empty,
+                SourceLocationType.External => string.Empty,
                 _ => SourceCode,
             };
             set => SourceCode = value;
@@ -132,7 +130,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             get => SourceLocationType switch
             {
-                SourceLocationType.File => ScriptFile,
+                SourceLocationType.External => ScriptFile,
                 _ => null
             };
             set => ScriptFile = value;
@@ -144,7 +142,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private FileInfo? ModelFile => SourceLocationType switch
         {
-            SourceLocationType.File => ScriptFile,
+            SourceLocationType.External => ScriptFile,
             _ =>
                 SaveSourceToTempFile()
         };
@@ -384,7 +382,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             return property switch
             {
-                nameof(SourceCode) => this.SourceLocationType == SourceLocationType.Custom,
+                nameof(SourceCode) => this.SourceLocationType == SourceLocationType.Internal,
                 _ => base.IsEnabled(property),
             };
         }
@@ -393,7 +391,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             return property switch
             {
-                nameof(ScriptFile) => this.SourceLocationType == SourceLocationType.File,
+                nameof(ScriptFile) => this.SourceLocationType == SourceLocationType.External,
                 _ => base.IsVisible(property),
             };
         }
@@ -531,9 +529,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add("import sys");
             result.Add("import os");
-            result.Add("import imp");
+            result.Add("import importlib");
             result.Add("import socket");
-            result.Add("import numpy as np");
 
             // Backslashes are doubled so Windows paths stay valid inside a Python string literal.
             result.Add("filepath = \"" + file.DirectoryName.Replace("\\", "\\\\") + "\"");
@@ -550,16 +547,15 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add("s.listen(5)                 # Now wait for client connection.");
 
-            // The wrapper uses Python 2 syntax (print statement, str comparison on recv data, imp
-            // module), so the runner must be a Python 2 interpreter.
-            result.Add("print 'Started'");
+            // The wrapper is run by Python 3: messages are decoded from and encoded to bytes.
+            result.Add("print('Started')");
 
             result.Add("conn, addr = s.accept()");
-            result.Add("print 'Connected with ' + addr[0] + ':' + str(addr[1])");
+            result.Add("print('Connected with ' + addr[0] + ':' + str(addr[1]))");
 
             result.Add(Indent(0, "while True:"));
             // A request or reply longer than 1024 bytes is cut off, on both sides.
-            result.Add(Indent(1, "data = conn.recv(1024)"));
+            result.Add(Indent(1, "data = conn.recv(1024).decode()"));
             result.Add(Indent(1, "reply = ''"));
             result.Add(Indent(1, "if data == 'exit':"));
             result.Add(Indent(2, "break"));
@@ -587,10 +583,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             result.Add(Indent(1, "try:"));
             // Every reply, including lists, is sent as its str() form, which the C# side parses by
             // stripping brackets and quotes.
-            result.Add(Indent(2, "conn.send(str(reply))"));
+            result.Add(Indent(2, "conn.send(str(reply).encode())"));
             result.Add(Indent(1, "except Exception as e:"));
             result.Add(Indent(2, "msg = str(e)"));
-            result.Add(Indent(2, "print 'Error Code : ' + msg"));
+            result.Add(Indent(2, "print('Error Code : ' + msg)"));
 
             result.Add(Indent(0, "conn.close()"));
             result.Add(Indent(0, "s.close()"));

@@ -316,12 +316,9 @@ namespace Quarovan.Standard.EventPublisher
             Notify(selection, new SelectionEventArgs(reactionType), EventType.SelectionChanged);
         }
 
-        /// <summary>
-        /// Selection with arguments of the caller's, e.g. the several selected Objects.
-        /// </summary>
-        public static void SelectionChanged(object selection, SelectionEventArgs selectionEventArgs)
+        public static void SelectionChanged(object selection, SelectionEventArgs e)
         {
-            Notify(selection, selectionEventArgs, EventType.SelectionChanged);
+            Notify(selection, e ?? new SelectionEventArgs(), EventType.SelectionChanged);
         }
 
         public static void DoRefreshView(object sender, PublishEventArgs e = null)
