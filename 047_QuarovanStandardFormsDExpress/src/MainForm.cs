@@ -274,7 +274,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
         }
 
-        public MainForm(Type splashAssemblyType, Image splashImage, bool splashDemoMode, SplashDialog customSplashDialog = null,
+        public MainForm(Type splashAssemblyType, Image splashImage, bool splashDemoMode = false, SplashDialog customSplashDialog = null,
                 bool allowLanguageSelection = true, LanguageType selectedLanguage = LanguageType.English)
         {
             // The localizers are set before InitializeComponent, so the bar and dock captions that

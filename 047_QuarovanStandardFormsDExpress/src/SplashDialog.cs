@@ -45,9 +45,24 @@ namespace Quarovan.Standard.Forms.DExpress
         public void SetAssemblyInfo(Type type, string email, string phone)
         {
             var info = new AssemblyInfoHelper(type);
-            infoLabel.Text = $"{info.Product} {info.AssemblyVersion}{(DemoMode ? " (demo)" : "")}{Environment.NewLine}" +
-                             $"{info.Copyright}{Environment.NewLine}" +
+            infoLabel.Text = $"{Read(() => info.Product)} {Read(() => info.AssemblyVersion)}{(DemoMode ? " (demo)" : "")}{Environment.NewLine}" +
+                             $"{Read(() => info.Copyright)}{Environment.NewLine}" +
                              $"{(string.IsNullOrEmpty(info.Email) ? email : info.Email)}  {(string.IsNullOrEmpty(info.Phone) ? phone : info.Phone)}";
+        }
+
+        /// <summary>
+        /// An assembly attribute's text, or "" when the assembly has no such attribute.
+        /// </summary>
+        private static string Read(Func<string> attributeText)
+        {
+            try
+            {
+                return attributeText();
+            }
+            catch (InvalidOperationException)
+            {
+                return "";
+            }
         }
 
         /// <summary>

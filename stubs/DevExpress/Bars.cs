@@ -122,7 +122,8 @@ namespace DevExpress.XtraBars
         protected virtual void UpdateView(ToolStripItem view)
         {
             var link = view.Tag as BarItemLink;
-            view.Text = link?.Caption ?? caption;
+            // A hosted editor's text is its value, not the item's caption.
+            if (!(view is ToolStripControlHost)) view.Text = link?.Caption ?? caption;
             view.Image = ShownImage;
             view.Enabled = enabled;
             if (ItemAppearance.Normal.Options.UseFont) view.Font = ItemAppearance.Normal.Font;
@@ -299,7 +300,6 @@ namespace DevExpress.XtraBars
         protected override void UpdateView(ToolStripItem view)
         {
             base.UpdateView(view);
-            view.Text = "";
         }
     }
 
@@ -522,7 +522,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>Visual settings shared by bar and dock managers.</summary>
-    public class BarAndDockingController : Component
+    public partial class BarAndDockingController : Component
     {
         public BarAndDockingController() { }
         public BarAndDockingController(IContainer container) { container?.Add(this); }
@@ -604,7 +604,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A context menu of item links.</summary>
-    public class PopupMenu : Component, BarLinksHolder
+    public partial class PopupMenu : Component, BarLinksHolder
     {
         private ContextMenuStrip strip;
         public PopupMenu() { ItemLinks = new BarItemLinkCollection(this); LinksPersistInfo = new LinksInfo(ItemLinks); }

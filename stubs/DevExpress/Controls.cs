@@ -111,7 +111,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Two panels with a movable splitter between them, side by side or (Horizontal = false) stacked.</summary>
-    public class SplitContainerControl : Control
+    public partial class SplitContainerControl : Control
     {
         private const int SplitterSize = 5;
         private bool horizontal = true;
@@ -202,7 +202,7 @@ namespace DevExpress.XtraEditors
     public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
 
     /// <summary>A list box; DrawItem handlers may draw items themselves.</summary>
-    public class ListBoxControl : ListBox
+    public partial class ListBoxControl : ListBox
     {
         public ListBoxControl() { DrawMode = DrawMode.OwnerDrawFixed; IntegralHeight = false; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -291,7 +291,7 @@ namespace DevExpress.XtraTab
     }
 
     /// <summary>A tab control whose pages can be hidden (PageVisible) without being removed.</summary>
-    public class XtraTabControl : TabControl
+    public partial class XtraTabControl : TabControl
     {
         private bool rebuilding;
         public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }

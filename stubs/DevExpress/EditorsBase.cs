@@ -263,7 +263,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>Base of the value editors: holds EditValue, shows it, and raises the change events.</summary>
-    public class BaseEdit : BaseControl
+    public partial class BaseEdit : BaseControl
     {
         private object editValue;
         private bool inChange;

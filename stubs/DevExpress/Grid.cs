@@ -321,7 +321,7 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     /// <summary>Base of the views: belongs to a grid control and reads its data source.</summary>
-    public abstract class BaseView : Component
+    public abstract partial class BaseView : Component
     {
         private GridControl grid;
         protected int UpdateCount;

@@ -99,3 +99,77 @@ namespace DevExpress.Data
     {
     }
 }
+
+// Designer code brackets its set-up of these with ISupportInitialize.BeginInit/EndInit. Controls
+// hold their layout meanwhile; the components here have nothing to defer.
+namespace DevExpress.XtraEditors
+{
+    public partial class SplitContainerControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+
+    public partial class ListBoxControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+
+    public partial class BaseEdit : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+}
+
+namespace DevExpress.XtraTab
+{
+    public partial class XtraTabControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+}
+
+namespace DevExpress.XtraBars
+{
+    public partial class BarAndDockingController : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+
+    public partial class PopupMenu : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public partial class RepositoryItem : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public partial class BaseView : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    public partial class ImageCollection : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}

@@ -131,7 +131,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images, addressed by index, shared by bars, trees and buttons.</summary>
-    public class ImageCollection : Component
+    public partial class ImageCollection : Component
     {
         public ImageCollection() { }
         public ImageCollection(IContainer container) { container?.Add(this); }

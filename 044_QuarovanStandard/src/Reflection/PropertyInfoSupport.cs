@@ -57,7 +57,9 @@ namespace Quarovan.Standard.Reflection
                 }
                 return new PathPropertyInfo(path.ToArray());
             }
-            MemberInfo member = GetProperty(type, name) ?? (MemberInfo)type.GetMethods().FirstOrDefault(m => m.Name == name);
+            // Commands bound to buttons may be protected or private methods of the bound control.
+            MemberInfo member = GetProperty(type, name) ??
+                                (MemberInfo)type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(m => m.Name == name);
             return member != null ? new BindPropertyInfo(member) : null;
         }
 

@@ -126,6 +126,16 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 case "DevExpress.XtraReports.v24.2":
                     method = typeof(BindingRegistration).GetMethod("InitializeXtraReportsBindings", flags);
                     break;
+                case "DevExpress":
+                    // The stand-in for the DevExpress libraries is one assembly holding them all.
+                    foreach (var initialize in new[] { "InitializeQuarovanFormsDExpressBindings", "InitializeXtraEditorsBindings", "InitializeGaugesBindings",
+                                                       "InitializeXtraBarsBindings", "InitializeXtraNavBarBindings", "InitializeXtraGridBindings",
+                                                       "InitializeXtraTreelistBindings", "InitializeXtraChartsBindings", "InitializeXtraReportsBindings" })
+                    {
+                        typeof(BindingRegistration).GetMethod(initialize, flags).Invoke(null, new object[] { });
+                    }
+                    loadedAssemblies.Add(assembly);
+                    break;
                 default:
                     // Unknown assemblies are marked as loaded so that they are not looked up
                     // again.
