@@ -352,7 +352,15 @@ namespace DotSpatial.Data
                 }
                 return (NetTopologySuite.Features.IFeature)new NetTopologySuite.Features.Feature(Geometry.ToNts(f.BasicGeometry), attributes);
             }).ToList();
-            Shapefile.WriteAllFeatures(features, fileName, Projection?.ToEsriString());
+            // The fields follow the table's columns, so a column whose values are all empty is written too.
+            var shapeType = FeatureType == FeatureType.Point ? ShapeType.Point : FeatureType == FeatureType.Line ? ShapeType.PolyLine
+                : FeatureType == FeatureType.Polygon ? ShapeType.Polygon : ShapeType.MultiPoint;
+            var fields = columns.Select(c => NetTopologySuite.IO.Esri.Dbf.Fields.DbfField.Create(c.ColumnName, c.DataType)).ToArray();
+            var options = new NetTopologySuite.IO.Esri.Shapefiles.Writers.ShapefileWriterOptions(shapeType, fields) { Projection = Projection?.ToEsriString() };
+            using (var writer = Shapefile.OpenWrite(fileName, options))
+            {
+                writer.Write(features);
+            }
             Filename = fileName;
         }
 

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using DotSpatial.Controls;
+using DotSpatial.Topology;
+using NetTopologySuite.Features;
+using NetTopologySuite.IO.Esri;
+using NUnit.Framework;
+using Quarovan.Geographic;
+using Quarovan.Standard.Forms.Maps;
+using Quarovan.Standard.Forms.Maps.Forms;
+using Quarovan.Standard.Maps;
+
+namespace Quarovan.Dam.Tests.StandardMaps
+{
+    [TestFixture]
+    public class MapEditorTest
+    {
+        private string directory;
+        private MapEditor editor;
+
+        public class DikeLocation : IGeographicPoint
+        {
+            public DikeLocation(double x, double y) { X = x; Y = y; }
+            public double X { get; set; }
+            public double Y { get; set; }
+            public string Name { get; set; }
+        }
+
+        private class ExportDialog : IExportLayersDialog
+        {
+            public List<SelectableLayerItem> SelectableLayerItems { get; set; }
+            public DirectoryInfo DestinationDirectory { get; set; }
+        }
+
+        /// <summary>
+        /// Writes what the dialog's OK would: the ticked layers, as shapefiles in the chosen directory.
+        /// </summary>
+        private class ExportController : ExportLayersController
+        {
+            public ExportController(IMapLayerCollection layers, IExportLayersDialog dialog) : base(layers, dialog) { }
+            public List<SelectableLayerItem> Offer(IMapLayerCollection layers) => GetSelectLayerItemsOfRastersAndFeatures(layers);
+            public void Export() => ExportLayers();
+        }
+
+        [SetUp]
+        public void SetUp()
+        {
+            directory = Path.Combine(Path.GetTempPath(), "MapEditorTest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            editor = new MapEditor { Size = new Size(400, 300) };
+            editor.RegisterLayer(typeof(DikeLocation), new MapLayerDefinition(FeatureType.Point, "Locations", Color.Red));
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            editor.Dispose();
+            Directory.Delete(directory, true);
+        }
+
+        [Test]
+        public void AddLayer_Locations_PointLayerWithTheirExtent()
+        {
+            var locations = new List<DikeLocation> { new DikeLocation(155000, 463000), new DikeLocation(155400, 463300), new DikeLocation(154900, 463100) };
+
+            IMapFeatureLayer layer = editor.AddLayer(locations);
+
+            Assert.IsInstanceOf<MyMapPointLayer>(layer);
+            Assert.AreEqual("Locations", layer.LegendText);
+            Assert.AreEqual(3, layer.DataSet.Features.Count);
+            // Extent of the three points: x 154900..155400, y 463000..463300.
+            Assert.AreEqual(154900, layer.Extent.MinX, 1e-6);
+            Assert.AreEqual(155400, layer.Extent.MaxX, 1e-6);
+            Assert.AreEqual(463000, layer.Extent.MinY, 1e-6);
+            Assert.AreEqual(463300, layer.Extent.MaxY, 1e-6);
+            // The layer stands for the list: the second feature is found by its location object.
+            Assert.AreEqual(155400, ((ISelectableLayer)layer).GetFeature(locations[1]).BasicGeometry.Coordinates[0].X, 1e-6);
+        }
+
+        [Test]
+        public void AddLayer_EmptyOrNonGenericList_NoLayer()
+        {
+            Assert.IsNull(editor.AddLayer(new List<DikeLocation>()));
+            Assert.IsNull(editor.AddLayer(new System.Collections.ArrayList { new DikeLocation(1, 2) }));
+            Assert.AreEqual(0, editor.MapControl.Layers.Count);
+        }
+
+        [Test]
+        public void ShowBackgroundMap_ShapeFile_BackgroundLayerOfItsPolygons()
+        {
+            // A 1000 by 500 rectangle with a name, as a background shapefile.
+            string fileName = Path.Combine(directory, "polder.shp");
+            var ring = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(new[]
+            {
+                new NetTopologySuite.Geometries.Coordinate(150000, 460000), new NetTopologySuite.Geometries.Coordinate(151000, 460000),
+                new NetTopologySuite.Geometries.Coordinate(151000, 460500), new NetTopologySuite.Geometries.Coordinate(150000, 460000)
+            }));
+            Shapefile.WriteAllFeatures(new[] { new NetTopologySuite.Features.Feature(ring, new AttributesTable { { "OMSCHRIJVI", "Land" } }) }, fileName);
+
+            BackgroundMap backgroundMap = FeatureSupport.GetBackgroundMap(fileName);
+            editor.ShowBackgroundMap(backgroundMap);
+
+            IMapFeatureLayer layer = editor.GetBackgroundLayer(backgroundMap);
+            Assert.AreEqual("polder.shp", layer.LegendText);
+            Assert.AreEqual(1, layer.DataSet.Features.Count);
+            Assert.AreEqual(150000, layer.Extent.MinX, 1e-6);
+            Assert.AreEqual(460500, layer.Extent.MaxY, 1e-6);
+            Assert.IsFalse(layer.SelectionEnabled);
+        }
+
+        [Test]
+        public void ExportLayers_TickedLayer_ShapeFileNamedWithoutSpecialCharacters()
+        {
+            editor.RegisterLayer(typeof(DikeLocation), new MapLayerDefinition(FeatureType.Point, "Zone 1.b", Color.Red));
+            editor.AddLayer(new List<DikeLocation> { new DikeLocation(10, 20), new DikeLocation(30, 40) });
+            var dialog = new ExportDialog { DestinationDirectory = new DirectoryInfo(directory) };
+            var controller = new ExportController(editor.MapControl.Layers, dialog);
+            dialog.SelectableLayerItems = controller.Offer(editor.MapControl.Layers);
+
+            controller.Export();
+
+            // "Zone 1.b": the space and the dot become underscores.
+            string written = Path.Combine(directory, "Zone_1_b.shp");
+            Assert.IsTrue(File.Exists(written));
+            var read = DotSpatial.Data.FeatureSet.Open(written);
+            CollectionAssert.AreEqual(new[] { 10.0, 30.0 }, read.Features.Select(f => f.BasicGeometry.Coordinates[0].X).ToArray());
+        }
+
+        [Test]
+        public void ExportLayers_UntickedLayer_NothingWritten()
+        {
+            editor.AddLayer(new List<DikeLocation> { new DikeLocation(10, 20) });
+            var dialog = new ExportDialog { DestinationDirectory = new DirectoryInfo(directory) };
+            var controller = new ExportController(editor.MapControl.Layers, dialog);
+            dialog.SelectableLayerItems = controller.Offer(editor.MapControl.Layers);
+            dialog.SelectableLayerItems.ForEach(i => i.Selected = false);
+
+            controller.Export();
+
+            CollectionAssert.IsEmpty(Directory.GetFiles(directory));
+        }
+    }
+}
