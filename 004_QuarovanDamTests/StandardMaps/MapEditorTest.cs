@@ -29,6 +29,14 @@ namespace Quarovan.Dam.Tests.StandardMaps
             public string Name { get; set; }
         }
 
+        private class HeadRaster : IHasRaster
+        {
+            public string Raster { get; set; }
+            public string RasterType => "asc";
+            public string RasterDataType => "Head";
+            public string RasterId => "1";
+        }
+
         private class ExportDialog : IExportLayersDialog
         {
             public List<SelectableLayerItem> SelectableLayerItems { get; set; }
@@ -142,5 +150,28 @@ namespace Quarovan.Dam.Tests.StandardMaps
 
             CollectionAssert.IsEmpty(Directory.GetFiles(directory));
         }
+
+        [Test]
+        public void AddRaster_ClassesWithColours_LegendOfTheVisibleClassesUntilRemoved()
+        {
+            // Three classes: below 0 red, 0 to 10 transparent (not in the legend), 10 and above blue.
+            editor.RegisterLayer("Head", new RasterLayerDefinition(new[] { Color.Red, Color.Transparent, Color.Blue },
+                double.NegativeInfinity, 0, 10, double.PositiveInfinity));
+            var raster = new HeadRaster { Raster = "ncols 2\nnrows 2\nxllcorner 0\nyllcorner 0\ncellsize 10\nNODATA_value -9999\n-2 4\n12 7\n" };
+
+            editor.AddRaster(raster);
+
+            var legend = LegendItems();
+            CollectionAssert.AreEqual(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, legend.Select(i => i.Color.ToArgb()).ToArray());
+            StringAssert.StartsWith("< 0", legend[0].Text);
+            StringAssert.StartsWith("\u2265 10", legend[1].Text);
+
+            editor.RemoveRaster(raster);
+
+            CollectionAssert.IsEmpty(LegendItems());
+        }
+
+        private List<Quarovan.Standard.Forms.LegendItem> LegendItems() =>
+            (List<Quarovan.Standard.Forms.LegendItem>)typeof(MapEditor).GetField("legendItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
     }
 }

@@ -215,7 +215,8 @@ namespace DotSpatial.Symbology
             {
                 return Color.Transparent;
             }
-            double f = category.Maximum > category.Minimum ? (value - category.Minimum) / (category.Maximum - category.Minimum) : 0;
+            // An open class (an infinite bound) has the colour of its low end.
+            double f = category.Maximum > category.Minimum && !double.IsInfinity(category.Maximum - category.Minimum) ? (value - category.Minimum) / (category.Maximum - category.Minimum) : 0;
             Func<byte, byte, int> mix = (a, b) => (int)Math.Round(a + (b - a) * Math.Min(1, Math.Max(0, f)));
             return Color.FromArgb(mix(category.LowColor.A, category.HighColor.A), mix(category.LowColor.R, category.HighColor.R),
                 mix(category.LowColor.G, category.HighColor.G), mix(category.LowColor.B, category.HighColor.B));
