@@ -95,6 +95,14 @@ namespace Quarovan.Geo.Common.Geometry
             }
         }
 
+        /// <summary>
+        /// Forgets all degrees of consolidation, so every pair counts as fully consolidated again.
+        /// </summary>
+        public void ClearConsolidations()
+        {
+            consValues.Clear();
+        }
+
         public override string ToString()
         {
             return "Degree of consolidation";

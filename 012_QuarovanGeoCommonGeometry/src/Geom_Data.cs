@@ -50,6 +50,15 @@ namespace Quarovan.Geo.Common.Geometry
         /// </summary>
         public List<GeometrySurface> Surfaces { get; } = new List<GeometrySurface>();
 
+        /// <summary>
+        /// True once the bottom was lowered for the calculation; <see cref="OriginalBottom"/> holds the bottom before.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsBottomAdjusted { get; set; }
+
+        [XmlIgnore]
+        public double OriginalBottom { get; set; }
+
         
         public virtual GeometryPointString SurfaceLine
         {

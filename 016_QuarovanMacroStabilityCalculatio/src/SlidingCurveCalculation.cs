@@ -122,27 +122,25 @@ namespace Quarovan.MacroStability.Calculation
             {
                 // Non horizontal bottom (very steep) or same soil above and below
                 // Just take the value
-                slice.CohesionCalculated = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, slice.EffectiveStress, out double cohesionOutput, LimitType.Average); // C, S
+                slice.CohesionCalculated = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, out double cohesionOutput, LimitType.None); // C, S
                 slice.CohesionOutput = cohesionOutput;
-                slice.PhiCalculated = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, out double phiOutput, LimitType.Average); // tanfi,  sf
-                slice.PhiOutput = phiOutput;
-                // Recomputed below at zp; this value is always overwritten.
-                slice.DilatancyCalculated = StressCalculation.GetCalcDilatancy(x, z, slice.UpliftReductionFactor);
+                slice.PhiCalculated = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.None); // tanfi,  sf
+                slice.PhiOutput = slice.PhiCalculated;
             }
             else
             {
                 // Normal bottom
 
                 // first get the properties of the one side
-                double cohesionLower = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, slice.EffectiveStress, out double cohesionOutputLower, LimitType.Bottom); // C, S
-                double phiLower = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, out double phiOutputLower, LimitType.Bottom); // tanfi,  sf
+                double cohesionLower = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, out double cohesionOutputLower, LimitType.Below); // C, S
+                double phiLower = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Below); double phiOutputLower = phiLower; // tanfi,  sf
                 // Each side's strength is compared at the same effective stress, so only cohesion
                 // and friction differ.
                 double lowerStrength = StressCalculation.GetShearStrength(cohesionLower, phiLower, slice.EffectiveStress);
 
                 // then get the properties of the other side
-                double cohesionUpper = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, slice.EffectiveStress, out double cohesionOutputUpper, LimitType.Top); // C, S
-                double phiUpper = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, out double phiOutputUpper, LimitType.Top); // tanfi,  sf
+                double cohesionUpper = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, out double cohesionOutputUpper, LimitType.Above); // C, S
+                double phiUpper = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Above); double phiOutputUpper = phiUpper; // tanfi,  sf
                 double upperStrength = StressCalculation.GetShearStrength(cohesionUpper, phiUpper, slice.EffectiveStress);
 
                 // select lowest value
@@ -165,9 +163,6 @@ namespace Quarovan.MacroStability.Calculation
                     slice.PhiOutput = phiOutputLower;
                 }
             }
-
-            // In the averaged branch zp equals z, so this repeats the earlier value.
-            slice.DilatancyCalculated = StressCalculation.GetCalcDilatancy(x, zp, slice.UpliftReductionFactor);
 
             Geo.Common.Geometry.SoilProperties soil = StressCalculation.GetSoil(x, zp); // to determine soil parameters
 
@@ -192,11 +187,9 @@ namespace Quarovan.MacroStability.Calculation
 
             // attempt to just set all properties
             // Setting unused properties in a slice is harmless
-            slice.Cohesion = double.NaN;
+            slice.DilatancyInput = double.NaN;
             // Reset to NaN so values left from an earlier fill of this slice cannot leak into a
             // model that does not use them.
-            slice.Phi = double.NaN;
-            slice.Dilatancy = double.NaN;
             slice.POP = double.NaN;
             slice.OCR = double.NaN;
             slice.PGrens = double.NaN;
@@ -205,7 +198,7 @@ namespace Quarovan.MacroStability.Calculation
 
             // SHANSEP needs the preconsolidation state read at zp, the point that decides the
             // soil.
-            if (slice.ShearStrengthModel == ShearStrengthModel.SHANSEPStrengthIncrease)
+            if (slice.ShearStrengthModel == ShearStrengthModel.Shansep)
             {
                 slice.POP = StressCalculation.GetPOP(x, zp);
                 slice.OCR = StressCalculation.GetOCR(x, zp);
@@ -214,21 +207,27 @@ namespace Quarovan.MacroStability.Calculation
 
             if (soil != null && soil.ShearStrengthModel == ShearStrengthModel.MohrCoulomb)
             {
-                slice.Cohesion = soil.Cohesion;
-                slice.Phi = soil.FrictionAngle;
-                slice.Dilatancy = soil.Dilatancy;
+                slice.DilatancyInput = soil.Dilatancy;
             }
-            else if (soil != null && soil.ShearStrengthModel == ShearStrengthModel.SHANSEPStrengthIncrease)
+            else if (soil != null && soil.ShearStrengthModel == ShearStrengthModel.Shansep)
             {
                 slice.RatioCuPc = soil.RatioCuPc;
                 slice.StrengthIncreaseExponent = soil.StrengthIncreaseExponent;
             }
 
-            // A NaN cohesion output marks undrained strength, so the calculated cohesion is
-            // reported as Su.
-            if (double.IsNaN(slice.CohesionOutput))
+            // The cohesion output holds the undrained strength (Su) of undrained models and is NaN
+            // otherwise; undrained strength is reported as Su.
+            if (!double.IsNaN(slice.CohesionOutput))
             {
+                slice.SuInput = slice.CohesionOutput;
                 slice.SuOutput = slice.CohesionCalculated;
+            }
+            slice.CohesionOutput = slice.CohesionCalculated;
+            if (slice.ShearStrengthModel == ShearStrengthModel.SigmaTauTable)
+            {
+                slice.ShearStressInput = StressCalculation.GetShearStrengthFromSigmaTauTable(x, zp, out SigmaTauTable sigmaTauTable, out double tauMultiplier);
+                slice.SigmaTauTable = sigmaTauTable;
+                slice.TauMultiplier = tauMultiplier;
             }
 
             // ------- Convert unit loads to slice loads

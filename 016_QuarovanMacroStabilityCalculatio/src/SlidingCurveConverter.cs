@@ -25,12 +25,12 @@ namespace Quarovan.MacroStability.Calculation
 
             switch (stabilityModel.ModelOption)
             {
-                case ModelOptions.BishopBruteForce:
-                case ModelOptions.FellowniusGrid:
+                case ModelOptions.Bishop:
+                case ModelOptions.Fellenius:
                     return GetCircularSearchArea(maxGridMoves, minZ, maxZ, left, right, bottom, stabilityModel.SlipCircle, searchAlgorithm);
-                case ModelOptions.UpliftVanGrid:
+                case ModelOptions.UpliftVan:
                     return GetDualCircularSearchArea(maxGridMoves, minZ, maxZ, left, right, bottom, stabilityModel.SlipPlaneUpliftVan, searchAlgorithm);
-                case ModelOptions.SpencerGenetic:
+                case ModelOptions.Spencer:
                     return GetFreePlaneSearchArea(maxGridMoves, 
                         stabilityModel.TraversalGridPoints ,
                         stabilityModel.TraversalRefinements,
@@ -51,12 +51,12 @@ namespace Quarovan.MacroStability.Calculation
         {
             switch (modelOption)
             {
-                case ModelOptions.BishopBruteForce:
-                case ModelOptions.FellowniusGrid:
+                case ModelOptions.Bishop:
+                case ModelOptions.Fellenius:
                     return GetCircularSlidingCurve(useFixedPoint, fixedGeometryPoint, slidingCurveParameters);
-                case ModelOptions.UpliftVanGrid:
+                case ModelOptions.UpliftVan:
                     return GetDualCircularSlidingCurve(slidingCurveParameters);
-                case ModelOptions.SpencerGenetic:
+                case ModelOptions.Spencer:
                     return GetFreeSlidingPlane(innerSpencerSlipPlane, outerSpencerSlipPlane, surfaceLine, slidingCurveParameters, allowInputModification);
             }
 
@@ -147,7 +147,7 @@ namespace Quarovan.MacroStability.Calculation
             };
 
             // Fixed values search only the listed boundary heights, in their stored order.
-            if (tangentLines.SearchValuesType == SearchValuesType.FixedValues)
+            if (tangentLines.SearchValuesType == SearchValuesType.Enumerated)
             {
                 searchDimension.EnumeratedValues.AddRange(tangentLines.BoundaryHeights.Select(p => p.Height));
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Quarovan.Geo.Common.Geometry;
 using Quarovan.Geo.Common.Standard;
 using Quarovan.MacroStability.Data;
@@ -36,6 +37,11 @@ namespace Quarovan.MacroStability.Calculation
         /// The algorithm used for the final refinement of the search.
         /// </summary>
         public ExtremeSearchAlgorithm FinalSearchAlgorithm { get; set; }
+
+        /// <summary>
+        /// Every valid slip plane evaluated by the searches, with its safety factor, in the order of evaluation.
+        /// </summary>
+        public List<ICalculatedSlipPlane> CalculatedSlipPlanes { get; } = new List<ICalculatedSlipPlane>();
 
         /// <summary>
         /// Maximum slice width for sliding curve calculation.
@@ -208,11 +214,40 @@ namespace Quarovan.MacroStability.Calculation
             // so the search cannot select them as best.
             if (safetyFactor < 9999.999)
             {
+                AddCalculatedSlipPlane(slidingCurve, safetyFactor);
                 data = slidingCurve;
                 return safetyFactor;
             }
             data = null;
             return 9999.999;
+        }
+
+        private void AddCalculatedSlipPlane(SlidingCurve slidingCurve, double safetyFactor)
+        {
+            switch (slidingCurve)
+            {
+                case SlidingCircle circle:
+                    CalculatedSlipPlanes.Add(new BishopCalculatedSlipPlane
+                    {
+                        Center = new Point2D(circle.Center.X, circle.Center.Z), Radius = circle.Radius, SafetyFactor = safetyFactor
+                    });
+                    break;
+                case SlidingDualCircle dualCircle:
+                    CalculatedSlipPlanes.Add(new UpliftVanCalculatedSlipPlane
+                    {
+                        LeftCenter = new Point2D(dualCircle.LeftCircle.X, dualCircle.LeftCircle.Z),
+                        RightCenter = new Point2D(dualCircle.RightCircle.X, dualCircle.RightCircle.Z),
+                        TangentHeight = dualCircle.TangentLine,
+                        SafetyFactor = safetyFactor
+                    });
+                    break;
+                case SlidingPlane plane:
+                    CalculatedSlipPlanes.Add(new SpencerCalculatedSlipPlane
+                    {
+                        SlipPlane = plane.SpencerSlipPlane.Select(p => new Point2D(p.X, p.Z)).ToList(), SafetyFactor = safetyFactor
+                    });
+                    break;
+            }
         }
     }
 }

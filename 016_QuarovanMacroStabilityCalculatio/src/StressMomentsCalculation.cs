@@ -3,6 +3,7 @@ using Quarovan.Geo.Common.Geometry;
 using Quarovan.SoilStress.Data;
 using Quarovan.SoilStress.Calculation;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Quarovan.MacroStability.Calculation
 {
@@ -267,7 +268,7 @@ namespace Quarovan.MacroStability.Calculation
             // Side water acts only on the first near-vertical surface segment, and only when that
             // segment lies between the circle's left and right x (with a 1e-3 margin) and is more
             // than 1e-3 high.
-            GeometryPointString verticalLine = HelpFunctions.FindVerticalLine(surfaceLine);
+            GeometryPointString verticalLine = HelpFunctions.FindVerticalLines(surfaceLine).FirstOrDefault() ?? new GeometryPointString();
             if (verticalLine.CalcPoints.Count>0)
             {
                 // Despite the names, zLeft is the x of the vertical segment, zRight the z of its
@@ -363,9 +364,9 @@ namespace Quarovan.MacroStability.Calculation
         /// Gets the nail moment.
         /// </summary>
         /// <param name="circle">The circle.</param>
-        public double GetNailMoment(Circle circle)
+        public double GetNailMoment(Circle circle, out List<NailOutput> nailsOutput)
         {
-            return reinforcementsModel.GetNailMoment(circle);
+            return reinforcementsModel.GetNailMoment(circle, out nailsOutput);
         }
     }
 }

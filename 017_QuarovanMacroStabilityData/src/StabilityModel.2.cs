@@ -5,6 +5,7 @@ using Quarovan.SoilStress.Data;
 
 namespace Quarovan.MacroStability.Data
 {
+#if STRESSMOMENTSMODEL_017 // Quarovan.MacroStability.CSharpWrapper builds 040's StressMomentsModel; this copy stays out.
     public class StressMomentsModel
     {
         /// <summary>
@@ -89,6 +90,7 @@ namespace Quarovan.MacroStability.Data
             set { earthquake = value; }
         }
     }
+#endif
 
     public enum GridOrientation
     {
@@ -104,7 +106,7 @@ namespace Quarovan.MacroStability.Data
     }
 
     public enum ModelOptions {
-        Bishop, UpliftVan, Spencer, Fellenius
+        Bishop, UpliftVan, Spencer, Fellenius, Janbu, UpliftVan2P
     }
 
     public interface ITangentLinesBoundaries {
@@ -160,6 +162,8 @@ namespace Quarovan.MacroStability.Data
         Grid,
         Genetic,
         Beeswarm,
-        LevenbergMarquardt
+        LevenbergMarquardt,
+        RandomWalk,
+        FinalSearchAlgorithm
     }
 }

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Quarovan.Geo.Common.Geometry;
 using Quarovan.Geo.Common.Standard;
 using Quarovan.SearchAlgorithms;
-using Quarovan.WaternetCreator.Creator.Creator.Helper;
 
 namespace Quarovan.MacroStability.Data
 {
@@ -30,11 +29,11 @@ namespace Quarovan.MacroStability.Data
         /// Both slip plane objects are linked back to this model here. The genetic algorithm starts
         /// with seed 1 unless it is changed later.
         /// </summary>
-        public StabilityModel()
+        public StabilityModel(bool autoSearchArea = false)
         {
             IsDailyWaternetRequired = false;
             MinimumSafetyCurve = null;
-            Validator = new StabilityModelValidator(this);
+            Validator = new StabilityModelValidator(this, autoSearchArea);
             SlipPlaneUpliftVan.StabilityModel = this;
             SlipCircle.StabilityModel = this;
             slipPlaneUpliftVan.StabilityModel = this;
@@ -155,13 +154,38 @@ namespace Quarovan.MacroStability.Data
         [Validate]
         public IValidationResult[] ValidateWaternetInfo()
         {
-            return Validator.ValidateWaternetInfo();
+            return Validator.ValidateWaterDefinition();
         }
 
         [Validate]
         public IValidationResult[] ValidateDailyInfo()
         {
-            return Validator.ValidateDailyInfo();
+            // The kernel's validator has no separate check of a daily waternet; each stage's water
+            // definition is checked by ValidateWaternetInfo.
+            return new IValidationResult[0];
+        }
+
+        [Validate]
+        public IValidationResult[] ValidateModelOptions()
+        {
+            return Validator.ValidateModelOptions();
+        }
+
+        [Validate]
+        public IValidationResult[] ValidateMinimumEffectiveStress()
+        {
+            return Validator.ValidateMinimumEffectiveStress();
+        }
+
+        /// <summary>
+        /// Lowers the bottom of every stage's geometry so sliding curves stay inside the soil.
+        /// </summary>
+        public void AdjustBottomForProfile()
+        {
+            foreach (var constructionStage in ConstructionStages)
+            {
+                constructionStage.AdjustBottomForProfile();
+            }
         }
 
         public IEnumerable<IValidationResult> GetErrorList(object target)
@@ -246,6 +270,11 @@ namespace Quarovan.MacroStability.Data
 
         [Unit(UnitType.Length)]
         public double MaximumSliceWidth { get; set; } = 1.0;
+
+        /// <summary>
+        /// Lower limit of the effective stress used in the calculations, in kPa.
+        /// </summary>
+        public double MinimumEffectiveStress { get; set; }
 
         #endregion
 

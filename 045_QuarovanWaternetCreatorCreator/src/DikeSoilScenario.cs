@@ -23,6 +23,7 @@ namespace Quarovan.WaternetCreator.Creator
         /// <summary>
         /// Dike built of sand on a layer of sand.
         /// </summary>
-        SandDikeOnSand
+        SandDikeOnSand,
+        HomogenousSand
     }
 }

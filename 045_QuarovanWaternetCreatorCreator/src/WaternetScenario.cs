@@ -14,5 +14,7 @@ namespace Quarovan.WaternetCreator.Creator
         /// Low water level &lt; 0.0m - Winterdike.
         /// </summary>
         WbiLowWater,
+        Standard,
+        Both
     }
 }

@@ -45,7 +45,7 @@ namespace Quarovan.SearchAlgorithms
 
         protected void DoTextualProgress(ProgressType type, string message)
         {
-            doTextualProgress?.Invoke(type, message);
+            doTextualProgress?.Invoke(message);
         }
 
         protected void DoBestResultProgress(double modelValue, object modelData)

@@ -142,7 +142,7 @@ namespace Quarovan.SearchAlgorithms
         {
             for (int i = 0; i < searchArea.Dimensions.Count; i++)
             {
-                if (searchArea.Dimensions[i].Move && searchArea.Dimensions[i].NumberOfValues > 2 && searchArea.Dimensions[i].SearchValuesType == SearchValuesType.MinMax &&
+                if (searchArea.Dimensions[i].Move && searchArea.Dimensions[i].NumberOfValues > 2 && searchArea.Dimensions[i].SearchValuesType == SearchValuesType.Interval &&
                     (searchArea.Dimensions[i].MinValue.AlmostEquals(sample[i], Tolerance) ||
                      searchArea.Dimensions[i].MaxValue.AlmostEquals(sample[i], Tolerance)))
                 {
@@ -163,7 +163,7 @@ namespace Quarovan.SearchAlgorithms
             for (int i = 0; i < searchArea.Dimensions.Count; i++)
             {
                 var searchDimension = searchArea.Dimensions[i];
-                if (searchDimension.Move && searchDimension.NumberOfValues > 2 && searchDimension.SearchValuesType == SearchValuesType.MinMax)
+                if (searchDimension.Move && searchDimension.NumberOfValues > 2 && searchDimension.SearchValuesType == SearchValuesType.Interval)
                 {
                     var interval = searchDimension.Interval;
                     if (searchDimension.MinValue.AlmostEquals(sample[i], Tolerance))
@@ -196,7 +196,7 @@ namespace Quarovan.SearchAlgorithms
                 var searchDimension = searchArea.Dimensions[i];
                 if (refinements < searchDimension.NumberOfRefinements)
                 {
-                    if (searchDimension.SearchValuesType == SearchValuesType.MinMax)
+                    if (searchDimension.SearchValuesType == SearchValuesType.Interval)
                     {
                         var inc = searchDimension.Interval / 2;
                         searchDimension.MinValue = input[i] - inc;
@@ -245,7 +245,7 @@ namespace Quarovan.SearchAlgorithms
                 }
                 else
                 {
-                    if (searchDimension.SearchValuesType == SearchValuesType.MinMax)
+                    if (searchDimension.SearchValuesType == SearchValuesType.Interval)
                     {
                         // Once a dimension's refinements are used up, it is fixed to the best
                         // value so later passes do not vary it.

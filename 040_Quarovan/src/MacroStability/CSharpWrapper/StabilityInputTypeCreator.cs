@@ -3,6 +3,7 @@ namespace Quarovan.MacroStability.CSharpWrapper
     using System;
     using Quarovan.MacroStability.CSharpWrapper.Input;
     using Quarovan.MacroStability.Io.XmlInput;
+    using StabilityInput = Quarovan.MacroStability.CSharpWrapper.Input.StabilityInput;
 
     /// <summary>
     /// Builds the top-level stability input from the model, sharing one registry so soil keys match

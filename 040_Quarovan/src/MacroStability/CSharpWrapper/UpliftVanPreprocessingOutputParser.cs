@@ -26,7 +26,7 @@ namespace Quarovan.MacroStability.CSharpWrapper
             return new UpliftVanPreprocessingOutput
             {
                 UpliftVanCalculationGrid = UpliftVanCalculationGridCreator.Create(output.UpliftVanCalculationGrid),
-                ForbiddenZone = ForbiddenLineCreator.Create(output.ForbiddenZone),
+                ForbiddenZone = ForbiddenZonesCreator.Create(output.ForbiddenZone),
                 Waternet = WaternetCreator.Create(output.Waternet)
             };
         }

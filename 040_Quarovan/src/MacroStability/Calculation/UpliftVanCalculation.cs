@@ -1,7 +1,6 @@
 using Quarovan.Geo.Common.Geometry;
 using Quarovan.Geo.Common.Standard;
 using Quarovan.MacroStability.Data;
-using Quarovan.MacroStability.Data.Utils;
 using Quarovan.SoilStress.Calculation;
 using Quarovan.SoilStress.Data;
 using System;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Geo.Common.WaterMesh;
-using Constants = Quarovan.SoilStress.Data.Constants;
 
 namespace Quarovan.MacroStability.Data
 {

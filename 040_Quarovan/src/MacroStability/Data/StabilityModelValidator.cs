@@ -650,7 +650,7 @@ namespace Quarovan.MacroStability.Data
         {
             var validationResults = new List<IValidationResult>();
 
-            if (Model.ModelOption == ModelOptions.BishopBrute || Model.ModelOption == ModelOptions.Spencer || Model.ModelOption == ModelOptions.Fellenius || Model.ModelOption == ModelOptions.UpliftVan)
+            if (Model.ModelOption == ModelOptions.Bishop || Model.ModelOption == ModelOptions.Spencer || Model.ModelOption == ModelOptions.Fellenius || Model.ModelOption == ModelOptions.UpliftVan)
             {
                 foreach (ConstructionStage stage in Model.ConstructionStages)
                 {
@@ -1025,7 +1025,7 @@ namespace Quarovan.MacroStability.Data
             var validationResults = new List<IValidationResult>();
             foreach (ConstructionStage stage in Model.ConstructionStages)
             {
-                if (Model.ModelOption != ModelOptions.BishopBrute &&
+                if (Model.ModelOption != ModelOptions.Bishop &&
                     Model.ModelOption != ModelOptions.Fellenius)
                 {
                     if (stage.Nails.Count > 0)
@@ -1741,7 +1741,7 @@ namespace Quarovan.MacroStability.Data
 
         private bool IsBishopVariant()
         {
-            return Model.ModelOption == ModelOptions.BishopBrute || Model.ModelOption == ModelOptions.Fellenius;
+            return Model.ModelOption == ModelOptions.Bishop || Model.ModelOption == ModelOptions.Fellenius;
         }
 
         private bool IsEarthquakePresent(ConstructionStage stage)

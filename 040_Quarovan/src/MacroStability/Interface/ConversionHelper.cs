@@ -19,6 +19,7 @@ namespace Quarovan.MacroStability.Interface
     using CharacteristicPointType = Quarovan.MacroStability.Io.XmlInput.CharacteristicPointType;
     using MessageType = Quarovan.MacroStability.Io.XmlOutput.MessageType;
     using WaternetCreatorOutput = Quarovan.MacroStability.Io.XmlWaternetCreatorOutput;
+    using SoilType = Quarovan.Geo.Common.Geometry.SoilType;
 
     /// <summary>
     /// Maps engine enumerations to and from the enumerations of the XML input, output and water-net
@@ -34,7 +35,7 @@ namespace Quarovan.MacroStability.Interface
         /// Maps the strength model to the input file enum one to one. Any ShearStrengthModel member
         /// not among MohrCoulomb, SuTable and Shansep throws KeyNotFoundException.
         /// </summary>
-        public static ShearStrengthModelType ConvertToInputType(ShearStrengthModel shearStrengthModel)
+        public static ShearStrengthModelType ConvertToInputType(this ShearStrengthModel shearStrengthModel)
         {
             Dictionary<ShearStrengthModel, ShearStrengthModelType> shearStrengthModelDictionary =
                 new Dictionary<ShearStrengthModel, ShearStrengthModelType>
@@ -53,7 +54,7 @@ namespace Quarovan.MacroStability.Interface
         /// Levenberg-Marquardt flag into a combined member when one exists. For example Grid with
         /// the flag set gives GridAndLevenbergMarquardt, while Grid without it gives Grid.
         /// </summary>
-        public static SearchAlgorithmType ConvertToInputType(SearchAlgorithm searchAlgorithm, bool finalizeWithLevenbergMarquardt)
+        public static SearchAlgorithmType ConvertToInputType(this SearchAlgorithm searchAlgorithm, bool finalizeWithLevenbergMarquardt)
         {
             Dictionary<SearchAlgorithm, SearchAlgorithmType> shearStrengthModelDictionary =
                 new Dictionary<SearchAlgorithm, SearchAlgorithmType>
@@ -95,7 +96,7 @@ namespace Quarovan.MacroStability.Interface
         /// One to one mapping of the population start method. Values other than Uniform and
         /// Parabolic throw KeyNotFoundException.
         /// </summary>
-        public static InitializePopulationMethodType ConvertToInputType(InitializePopulationMethod initializePopulationMethod)
+        public static InitializePopulationMethodType ConvertToInputType(this InitializePopulationMethod initializePopulationMethod)
         {
             Dictionary<InitializePopulationMethod, InitializePopulationMethodType> methodDictionary =
                 new Dictionary<InitializePopulationMethod, InitializePopulationMethodType>
@@ -112,7 +113,7 @@ namespace Quarovan.MacroStability.Interface
         /// One to one mapping of the stability model. Only Bishop, UpliftVan, Spencer and Fellenius
         /// are in the table.
         /// </summary>
-        public static StabilityModelOption ConvertToInputType(ModelOptions modelOption)
+        public static StabilityModelOption ConvertToInputType(this ModelOptions modelOption)
         {
             Dictionary<ModelOptions, StabilityModelOption> modelOptionsDictionary =
                 new Dictionary<ModelOptions, StabilityModelOption>
@@ -131,7 +132,7 @@ namespace Quarovan.MacroStability.Interface
         /// One to one mapping of the eight soil types to the input classification. Any other
         /// SoilType value throws KeyNotFoundException.
         /// </summary>
-        public static SoilClassificationType ConvertToInputType(SoilType soilType)
+        public static SoilClassificationType ConvertToInputType(this SoilType soilType)
         {
             Dictionary<SoilType, SoilClassificationType> soilClassificationTypeDictionary =
                 new Dictionary<SoilType, SoilClassificationType>
@@ -154,7 +155,7 @@ namespace Quarovan.MacroStability.Interface
         /// The parameter is the geometry StressValueType, qualified because the alias at the top
         /// points the short name at the input file enum.
         /// </summary>
-        public static StressValueType ConvertToInputType(Geo.Common.Geometry.StressValueType domainStressValueType)
+        public static StressValueType ConvertToInputType(this Geo.Common.Geometry.StressValueType domainStressValueType)
         {
             Dictionary<Geo.Common.Geometry.StressValueType, StressValueType> stressValueTypeDictionary =
                 new Dictionary<Geo.Common.Geometry.StressValueType, StressValueType>
@@ -174,7 +175,7 @@ namespace Quarovan.MacroStability.Interface
         /// Qualified name again, because the short name is aliased to the input file's
         /// YieldStressLinePriority.
         /// </summary>
-        public static YieldStressLinePriority ConvertToInputType(Geo.Common.Geometry.YieldStressLinePriority domainYieldStressLinePriority)
+        public static YieldStressLinePriority ConvertToInputType(this Geo.Common.Geometry.YieldStressLinePriority domainYieldStressLinePriority)
         {
             Dictionary<Geo.Common.Geometry.YieldStressLinePriority, YieldStressLinePriority> yieldStressLinePriorityDictionary =
                 new Dictionary<Geo.Common.Geometry.YieldStressLinePriority, YieldStressLinePriority>
@@ -192,7 +193,7 @@ namespace Quarovan.MacroStability.Interface
         /// Only Automatic and Hydrostatic are mapped. The domain enum is spelled
         /// WaterpressureInterpolationModel, with a lower case p.
         /// </summary>
-        public static WaterPressureInterpolationModelType ConvertToInputType(WaterpressureInterpolationModel waterPressureInterpolationModel)
+        public static WaterPressureInterpolationModelType ConvertToInputType(this WaterpressureInterpolationModel waterPressureInterpolationModel)
         {
             Dictionary<WaterpressureInterpolationModel, WaterPressureInterpolationModelType> waterPressureInterpolationModelDictionary =
                 new Dictionary<WaterpressureInterpolationModel, WaterPressureInterpolationModelType>
@@ -208,7 +209,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Grid orientation is carried over one to one as Inwards or Outwards.
         /// </summary>
-        public static OrientationType ConvertToInputType(GridOrientation domainOrientation)
+        public static OrientationType ConvertToInputType(this GridOrientation domainOrientation)
         {
             Dictionary<GridOrientation, OrientationType> orientationTypeDictionary =
                 new Dictionary<GridOrientation, OrientationType>
@@ -224,7 +225,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Slip plane position is carried over one to one as Low or High.
         /// </summary>
-        public static SearchAreaConditionsTypeSlipPlanePosition ConvertToInputType(SlipPlanePosition domainSlipPlanePosition)
+        public static SearchAreaConditionsTypeSlipPlanePosition ConvertToInputType(this SlipPlanePosition domainSlipPlanePosition)
         {
             Dictionary<SlipPlanePosition, SearchAreaConditionsTypeSlipPlanePosition> slipPlanePositionDictionary =
                 new Dictionary<SlipPlanePosition, SearchAreaConditionsTypeSlipPlanePosition>
@@ -242,7 +243,7 @@ namespace Quarovan.MacroStability.Interface
         /// This table and the one in the reverse method must list the same members, or a round trip
         /// throws.
         /// </summary>
-        public static CharacteristicPointType ConvertToInputType(Geo.Common.Geometry.CharacteristicPointType domainCharacteristicPoint)
+        public static CharacteristicPointType ConvertToInputType(this Geo.Common.Geometry.CharacteristicPointType domainCharacteristicPoint)
         {
             Dictionary<Geo.Common.Geometry.CharacteristicPointType, CharacteristicPointType> characteristicPointTypeDictionary =
                 new Dictionary<Geo.Common.Geometry.CharacteristicPointType, CharacteristicPointType>
@@ -273,7 +274,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// One to one mapping of the four dike and subsoil scenarios.
         /// </summary>
-        public static DikeSoilScenarioType ConvertToInputType(DikeSoilScenario domainDikeSoilScenario)
+        public static DikeSoilScenarioType ConvertToInputType(this DikeSoilScenario domainDikeSoilScenario)
         {
             Dictionary<DikeSoilScenario, DikeSoilScenarioType> dikeSoilScenarioDictionary =
                 new Dictionary<DikeSoilScenario, DikeSoilScenarioType>
@@ -291,7 +292,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// One to one mapping of WaterNone, WaterNet and WaterMesh.
         /// </summary>
-        public static WaterDefinitionType ConvertToInputType(WaterDefinitionOptions waterDefinition)
+        public static WaterDefinitionType ConvertToInputType(this WaterDefinitionOptions waterDefinition)
         {
             Dictionary<WaterDefinitionOptions, WaterDefinitionType> waterDefinitionDictionary = new Dictionary<WaterDefinitionOptions, WaterDefinitionType>
                                                                                                     {
@@ -320,7 +321,7 @@ namespace Quarovan.MacroStability.Interface
         /// Reverse of the strength model mapping for the input file. Every input member maps to one
         /// domain member, so the two methods are exact inverses for these three values.
         /// </summary>
-        public static ShearStrengthModel ConvertToDomainType(ShearStrengthModelType shearStrengthModel)
+        public static ShearStrengthModel ConvertToDomainType(this ShearStrengthModelType shearStrengthModel)
         {
             Dictionary<ShearStrengthModelType, ShearStrengthModel> shearStrengthModelDictionary =
                 new Dictionary<ShearStrengthModelType, ShearStrengthModel>
@@ -339,7 +340,7 @@ namespace Quarovan.MacroStability.Interface
         /// Levenberg-Marquardt flag. For example GeneticAndLevenbergMarquardt gives Genetic with
         /// the flag set to true.
         /// </summary>
-        public static SearchAlgorithm ConvertToDomainType(SearchAlgorithmType searchAlgorithmType, out bool finalizeWithLevenbergMarquardt)
+        public static SearchAlgorithm ConvertToDomainType(this SearchAlgorithmType searchAlgorithmType, out bool finalizeWithLevenbergMarquardt)
         {
             // Each combined member maps to its base algorithm, so several keys share a value.
             // Because of that, this table can't be made by inverting the forward one.
@@ -379,7 +380,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the population start method mapping.
         /// </summary>
-        public static InitializePopulationMethod ConvertToDomainType(InitializePopulationMethodType initializePopulationMethodType)
+        public static InitializePopulationMethod ConvertToDomainType(this InitializePopulationMethodType initializePopulationMethodType)
         {
             Dictionary<InitializePopulationMethodType, InitializePopulationMethod> methodDictionary =
                 new Dictionary<InitializePopulationMethodType, InitializePopulationMethod>
@@ -396,7 +397,7 @@ namespace Quarovan.MacroStability.Interface
         /// Reverse of the stability model mapping. Input members other than the four listed throw
         /// KeyNotFoundException.
         /// </summary>
-        public static ModelOptions ConvertToDomainType(StabilityModelOption stabilityModelOption)
+        public static ModelOptions ConvertToDomainType(this StabilityModelOption stabilityModelOption)
         {
             Dictionary<StabilityModelOption, ModelOptions> modelOptionsDictionary =
                 new Dictionary<StabilityModelOption, ModelOptions>
@@ -414,7 +415,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the soil type mapping. Its eight entries mirror the forward table.
         /// </summary>
-        public static SoilType ConvertToDomainType(SoilClassificationType soilType)
+        public static SoilType ConvertToDomainType(this SoilClassificationType soilType)
         {
             Dictionary<SoilClassificationType, SoilType> soilTypeDictionary =
                 new Dictionary<SoilClassificationType, SoilType>
@@ -437,7 +438,7 @@ namespace Quarovan.MacroStability.Interface
         /// Converts the input stress value type back to the geometry enum. The return type is
         /// qualified for the same aliasing reason as the forward method.
         /// </summary>
-        public static Geo.Common.Geometry.StressValueType ConvertToDomainType(StressValueType inputStressValueType)
+        public static Geo.Common.Geometry.StressValueType ConvertToDomainType(this StressValueType inputStressValueType)
         {
             Dictionary<StressValueType, Geo.Common.Geometry.StressValueType> stressValueTypeDictionary =
                 new Dictionary<StressValueType, Geo.Common.Geometry.StressValueType>
@@ -456,7 +457,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Converts the input yield stress line priority back to the geometry enum.
         /// </summary>
-        public static Geo.Common.Geometry.YieldStressLinePriority ConvertToDomainType(YieldStressLinePriority inputYieldStressLinePriority)
+        public static Geo.Common.Geometry.YieldStressLinePriority ConvertToDomainType(this YieldStressLinePriority inputYieldStressLinePriority)
         {
             Dictionary<YieldStressLinePriority, Geo.Common.Geometry.YieldStressLinePriority> yieldStressLinePriorityDictionary =
                 new Dictionary<YieldStressLinePriority, Geo.Common.Geometry.YieldStressLinePriority>
@@ -473,7 +474,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the water pressure interpolation mapping.
         /// </summary>
-        public static WaterpressureInterpolationModel ConvertToDomainType(WaterPressureInterpolationModelType waterPressureInterpolationModelType)
+        public static WaterpressureInterpolationModel ConvertToDomainType(this WaterPressureInterpolationModelType waterPressureInterpolationModelType)
         {
             Dictionary<WaterPressureInterpolationModelType, WaterpressureInterpolationModel> waterPressureInterpolationModelDictionary =
                 new Dictionary<WaterPressureInterpolationModelType, WaterpressureInterpolationModel>
@@ -489,7 +490,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the orientation mapping.
         /// </summary>
-        public static GridOrientation ConvertToDomainType(OrientationType inputOrientation)
+        public static GridOrientation ConvertToDomainType(this OrientationType inputOrientation)
         {
             Dictionary<OrientationType, GridOrientation> orientationTypeDictionary =
                 new Dictionary<OrientationType, GridOrientation>
@@ -505,7 +506,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the slip plane position mapping.
         /// </summary>
-        public static SlipPlanePosition ConvertToDomainType(SearchAreaConditionsTypeSlipPlanePosition inputSlipPlanePosition)
+        public static SlipPlanePosition ConvertToDomainType(this SearchAreaConditionsTypeSlipPlanePosition inputSlipPlanePosition)
         {
             Dictionary<SearchAreaConditionsTypeSlipPlanePosition, SlipPlanePosition> slipPlanePositionDictionary =
                 new Dictionary<SearchAreaConditionsTypeSlipPlanePosition, SlipPlanePosition>
@@ -522,7 +523,7 @@ namespace Quarovan.MacroStability.Interface
         /// Converts a characteristic point from the input file back to the geometry enum. It must
         /// cover the same members as the forward table.
         /// </summary>
-        public static Geo.Common.Geometry.CharacteristicPointType ConvertToDomainType(CharacteristicPointType inputCharacteristicPoint)
+        public static Geo.Common.Geometry.CharacteristicPointType ConvertToDomainType(this CharacteristicPointType inputCharacteristicPoint)
         {
             Dictionary<CharacteristicPointType, Geo.Common.Geometry.CharacteristicPointType> characteristicPointTypeDictionary =
                 new Dictionary<CharacteristicPointType, Geo.Common.Geometry.CharacteristicPointType>
@@ -553,7 +554,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the dike and subsoil scenario mapping.
         /// </summary>
-        public static DikeSoilScenario ConvertToDomainType(DikeSoilScenarioType inputDikeSoilScenario)
+        public static DikeSoilScenario ConvertToDomainType(this DikeSoilScenarioType inputDikeSoilScenario)
         {
             Dictionary<DikeSoilScenarioType, DikeSoilScenario> dikeSoilScenarioDictionary =
                 new Dictionary<DikeSoilScenarioType, DikeSoilScenario>
@@ -571,7 +572,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the water definition mapping.
         /// </summary>
-        public static WaterDefinitionOptions ConvertToDomainType(WaterDefinitionType waterDefinitionType)
+        public static WaterDefinitionOptions ConvertToDomainType(this WaterDefinitionType waterDefinitionType)
         {
             Dictionary<WaterDefinitionType, WaterDefinitionOptions> waterDefinitionTypeDictionary = new Dictionary<WaterDefinitionType, WaterDefinitionOptions>
                                                                             {
@@ -601,7 +602,7 @@ namespace Quarovan.MacroStability.Interface
         /// Strength model for the output file. The output schema has its own enum type, separate
         /// from the input one, so it needs its own table.
         /// </summary>
-        public static Io.XmlOutput.ShearStrengthModelType ConvertToOutputType(ShearStrengthModel shearStrengthModel)
+        public static Io.XmlOutput.ShearStrengthModelType ConvertToOutputType(this ShearStrengthModel shearStrengthModel)
         {
             Dictionary<ShearStrengthModel, Io.XmlOutput.ShearStrengthModelType> shearStrengthModelDictionary =
                 new Dictionary<ShearStrengthModel, Io.XmlOutput.ShearStrengthModelType>
@@ -619,7 +620,7 @@ namespace Quarovan.MacroStability.Interface
         /// Reads the output file strength model back. It is named ConvertOutputToDomainType because
         /// the input file overload already takes a type with the same short name.
         /// </summary>
-        public static ShearStrengthModel ConvertOutputToDomainType(Io.XmlOutput.ShearStrengthModelType shearStrengthModel)
+        public static ShearStrengthModel ConvertOutputToDomainType(this Io.XmlOutput.ShearStrengthModelType shearStrengthModel)
         {
             Dictionary<Io.XmlOutput.ShearStrengthModelType, ShearStrengthModel> shearStrengthModelDictionary =
                 new Dictionary<Io.XmlOutput.ShearStrengthModelType, ShearStrengthModel>
@@ -636,7 +637,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Stability model for the output file, with the same four members as for input.
         /// </summary>
-        public static Io.XmlOutput.StabilityModelOption ConvertToOutputType(ModelOptions modelOption)
+        public static Io.XmlOutput.StabilityModelOption ConvertToOutputType(this ModelOptions modelOption)
         {
             Dictionary<ModelOptions, Io.XmlOutput.StabilityModelOption> modelOptionsDictionary =
                 new Dictionary<ModelOptions, Io.XmlOutput.StabilityModelOption>
@@ -655,7 +656,7 @@ namespace Quarovan.MacroStability.Interface
         /// Reads the output stability model back. The different name keeps it apart from the input
         /// overload.
         /// </summary>
-        public static ModelOptions ConvertOutputToDomainType(Io.XmlOutput.StabilityModelOption stabilityModelOption)
+        public static ModelOptions ConvertOutputToDomainType(this Io.XmlOutput.StabilityModelOption stabilityModelOption)
         {
             Dictionary<Io.XmlOutput.StabilityModelOption, ModelOptions> modelOptionsDictionary =
                 new Dictionary<Io.XmlOutput.StabilityModelOption, ModelOptions>
@@ -674,7 +675,7 @@ namespace Quarovan.MacroStability.Interface
         /// Calculation outcome for the output file. All nine outcomes map by name, so no outcome is
         /// lost in either direction.
         /// </summary>
-        public static Result ConvertToOutputType(CalculationResult calculationResult)
+        public static Result ConvertToOutputType(this CalculationResult calculationResult)
         {
             Dictionary<CalculationResult, Result> calculationResultDictionary =
                 new Dictionary<CalculationResult, Result>
@@ -697,7 +698,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reverse of the outcome mapping. An unmapped Result value throws KeyNotFoundException.
         /// </summary>
-        public static CalculationResult ConvertToDomainType(Result result)
+        public static CalculationResult ConvertToDomainType(this Result result)
         {
             Dictionary<Result, CalculationResult> calculationResultDictionary =
                 new Dictionary<Result, CalculationResult>
@@ -721,7 +722,7 @@ namespace Quarovan.MacroStability.Interface
         /// Log level for the output file. That file only has Error, Warning and Info, so Debug and
         /// Trace are written as Info.
         /// </summary>
-        public static MessageType ConvertToOutputType(LogMessageType logMessageType)
+        public static MessageType ConvertToOutputType(this LogMessageType logMessageType)
         {
             Dictionary<LogMessageType, MessageType> logMessageTypeDictionary =
                 new Dictionary<LogMessageType, MessageType>
@@ -756,7 +757,7 @@ namespace Quarovan.MacroStability.Interface
         /// Reads an output message level back. Info always returns LogMessageType.Info, never Debug
         /// or Trace.
         /// </summary>
-        public static LogMessageType ConvertOutputToDomainType(MessageType messageType)
+        public static LogMessageType ConvertOutputToDomainType(this MessageType messageType)
         {
             Dictionary<MessageType, LogMessageType> messageTypeDictionary =
                 new Dictionary<MessageType, LogMessageType>
@@ -778,7 +779,7 @@ namespace Quarovan.MacroStability.Interface
         /// Log level for the water-net creator output file. Its message enum is separate from the
         /// calculation output one but is folded the same way, with Debug and Trace becoming Info.
         /// </summary>
-        public static WaternetCreatorOutput.MessageType ConvertToWaternetCreatorOutputType(LogMessageType domainMessageType)
+        public static WaternetCreatorOutput.MessageType ConvertToWaternetCreatorOutputType(this LogMessageType domainMessageType)
         {
             Dictionary<LogMessageType, WaternetCreatorOutput.MessageType> logMessageTypeDictionary =
                 new Dictionary<LogMessageType, WaternetCreatorOutput.MessageType>
@@ -811,7 +812,7 @@ namespace Quarovan.MacroStability.Interface
         /// <summary>
         /// Reads a water-net creator message level back. Info becomes LogMessageType.Info.
         /// </summary>
-        public static LogMessageType ConvertWaternetCreatorOutputToDomainType(WaternetCreatorOutput.MessageType messageType)
+        public static LogMessageType ConvertWaternetCreatorOutputToDomainType(this WaternetCreatorOutput.MessageType messageType)
         {
             Dictionary<WaternetCreatorOutput.MessageType, LogMessageType> messageTypeDictionary =
                 new Dictionary<WaternetCreatorOutput.MessageType, LogMessageType>

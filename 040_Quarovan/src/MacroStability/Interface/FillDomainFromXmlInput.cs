@@ -11,6 +11,7 @@ using Quarovan.MacroStability.Preprocessing;
 using Quarovan.SearchAlgorithms;
 using Quarovan.SoilStress.Data;
 using GeometryPoint = Quarovan.Geo.Common.Geometry.GeometryPoint;
+using SoilType = Quarovan.MacroStability.Io.XmlInput.SoilType;
 
 namespace Quarovan.MacroStability.Interface
 {

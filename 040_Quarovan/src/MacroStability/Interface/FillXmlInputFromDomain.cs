@@ -10,8 +10,11 @@ using Quarovan.MacroStability.Kernel;
 using Quarovan.MacroStability.Preprocessing;
 using Quarovan.SearchAlgorithms;
 using Quarovan.SoilStress.Data;
+using SoilType = Quarovan.MacroStability.Io.XmlInput.SoilType;
+using YieldStressField = Quarovan.MacroStability.Io.XmlInput.YieldStressField;
+using Quarovan.MacroStability.Interface;
 
-namespace Quarovan.MacroStability.Interface
+namespace Quarovan.MacroStability.XmlConversion
 {
     /// <summary>
     /// Class supporting initializing a <see cref="FullInputModelType"/> by using

@@ -13,6 +13,7 @@ using Quarovan.MacroStability.Io.XmlOutput;
 using Quarovan.MacroStability.Io.XmlValidationOutput;
 using Quarovan.MacroStability.Io.XmlWaternetCreatorOutput;
 using Quarovan.WaternetCreator.Creator;
+using StressValueType = Quarovan.MacroStability.Io.XmlInput.StressValueType;
 
 namespace Quarovan.MacroStability.Interface
 {

@@ -1,4 +1,4 @@
-namespace Quarovan.MacroStability.Interface
+namespace Quarovan.MacroStability.Data
 {
     /// <summary>
     /// Outcome of a run; NoRun is -1, Succeeded is 0 and the failures follow as 1 to 7.

@@ -312,7 +312,7 @@ namespace Quarovan.MacroStability.Preprocessing
         /// <param name="logMessages">The log messages.</param>
         private void UpdateWaterNetUsingCreator(Waternet waterNet, MacroStabilityWaternetModelInput location, List<LogMessage> logMessages)
         {
-            var creator = new WaternetCreator();
+            var creator = new Quarovan.WaternetCreator.Creator.WaternetCreator();
 
             // If the geometry or the creator input is rejected, the net lines and creation points
             // are cleared rather than left in place.

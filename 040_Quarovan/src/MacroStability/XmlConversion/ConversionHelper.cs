@@ -8,6 +8,7 @@ using MessageType = Quarovan.MacroStability.Io.XmlWaternetCreatorOutput.MessageT
 using LogMessageType = Quarovan.Geo.Common.Standard.LogMessageType;
 using Quarovan.SearchAlgorithms;
 using Quarovan.WaternetCreator.Creator;
+using SoilType = Quarovan.Geo.Common.Geometry.SoilType;
 
 namespace Quarovan.MacroStability.XmlConversion
 {

@@ -102,7 +102,7 @@ namespace Quarovan.MacroStability.XmlConversion
                         {
                             // Throws KeyNotFoundException if the key matches neither the phreatic
                             // line nor a head line.
-                            waternetLine.HeadLine = (GeometryPointString)keyDictionary[xmlWaternetLine.AssociatedHeadLine];
+                            waternetLine.HeadLine = (HeadLine)keyDictionary[xmlWaternetLine.AssociatedHeadLine];
                         }
 
                         waternet.WaternetLineList.Add(waternetLine);

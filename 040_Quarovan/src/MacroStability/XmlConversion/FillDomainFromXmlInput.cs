@@ -10,6 +10,8 @@ using Quarovan.MacroStability.Kernel;
 using Quarovan.MacroStability.Preprocessing;
 using Quarovan.SearchAlgorithms;
 using Quarovan.SoilStress.Data;
+using SoilType = Quarovan.MacroStability.Io.XmlInput.SoilType;
+using StressValueType = Quarovan.Geo.Common.Geometry.StressValueType;
 
 namespace Quarovan.MacroStability.XmlConversion
 {
@@ -611,7 +613,7 @@ namespace Quarovan.MacroStability.XmlConversion
                             // phreatic line or a head line read above in this waternet, or one
                             // from an earlier stage. Waternet lines are read after both for this
                             // reason.
-                            waternetLine.HeadLine = (GeometryPointString)keyDictionary[inputWaternetLine.AssociatedHeadLine];
+                            waternetLine.HeadLine = (HeadLine)keyDictionary[inputWaternetLine.AssociatedHeadLine];
                         }
                         waternet.WaternetLineList.Add(waternetLine);
                     }

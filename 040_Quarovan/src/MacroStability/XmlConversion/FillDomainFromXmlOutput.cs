@@ -230,7 +230,7 @@ namespace Quarovan.MacroStability.XmlConversion
                         // with no matching line makes the dictionary lookup throw
                         // KeyNotFoundException, and the cast needs the stored object to be a
                         // GeometryPointString.
-                        waternetLineDomain.HeadLine = (GeometryPointString) createdPhreaticAndHeadLines[waternetLine.AssociatedHeadLine];
+                        waternetLineDomain.HeadLine = (HeadLine) createdPhreaticAndHeadLines[waternetLine.AssociatedHeadLine];
                     }
                     
                     stabilityOutputModelWaternet.WaternetLineList.Add(waternetLineDomain);

@@ -47,7 +47,7 @@ namespace Quarovan.SoilStress.Calculation
         public static double DeterminePhreaticLevelAtX(double x, WaterDefinitionOptions waterDefinition, GeometryPointString phreaticLine, double surfaceLevel)
         {
             // NaN means there is no governing phreatic level.
-            if (phreaticLine == null || phreaticLine.CalcPoints.Count < 2 || waterDefinition == WaterDefinitionOptions.None)
+            if (phreaticLine == null || phreaticLine.CalcPoints.Count < 2 || waterDefinition == WaterDefinitionOptions.WaterNone)
             {
                 return double.NaN;
             }

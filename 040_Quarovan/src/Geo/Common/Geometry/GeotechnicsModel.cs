@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Xml.Serialization;
 using Quarovan.Geo.Common.Standard;
-using Quarovan.Geo.Common.Standard.Core;
 using ValidationResult = Quarovan.Geo.Common.Standard.ValidationResult;
 
 namespace Quarovan.Geo.Common.Geometry

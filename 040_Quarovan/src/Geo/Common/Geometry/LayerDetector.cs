@@ -1,3 +1,4 @@
+using Quarovan.Geo.Common.Standard;
 using System;
 using System.Collections.Generic;
 
@@ -226,7 +227,7 @@ namespace Quarovan.Geo.Common.Geometry
             Soil soil = aPoint1.Surface.Soil;
             bool isAquifer = aPoint1.Surface.IsAquifer;
             bool isNewInStage = aPoint1.Surface.NewInStage;
-            if (isInOuterLoop == PointInPolygon.Inside || isInOuterLoop == PointInPolygon.OnPolygonEdge)
+            if (isInOuterLoop == PointInPolygon.InsidePolygon || isInOuterLoop == PointInPolygon.OnPolygonEdge)
             {
                 var isInInnerLoop = false;
                 foreach (GeometryLoop innerLoop in aPoint1.Surface.GeometrySurface.InnerLoops)

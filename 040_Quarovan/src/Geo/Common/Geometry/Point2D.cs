@@ -1,3 +1,4 @@
+using Quarovan.Geo.Common.Standard;
 using System;
 using System.ComponentModel;
 

@@ -103,7 +103,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
             return typeMapping[shearStrengthModel];
         }
 
-        public static ShearStrengthModel ConvertToDomainType(ShearStrengthModelType shearStrengthModel)
+        public static ShearStrengthModel ConvertToDomainType(this ShearStrengthModelType shearStrengthModel)
         {
             var typeMapping = new Dictionary<ShearStrengthModelType, ShearStrengthModel>
             {
@@ -182,7 +182,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
         /// Only Error, Info and Warning exist on the output side, so a round trip cannot restore
         /// Debug or FatalError.
         /// </summary>
-        public static LogMessageType ConvertToDomainType(MessageType messageType)
+        public static LogMessageType ConvertToDomainType(this MessageType messageType)
         {
             var typeMapping = new Dictionary<MessageType, LogMessageType>
             {

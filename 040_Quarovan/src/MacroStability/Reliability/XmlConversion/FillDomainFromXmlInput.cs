@@ -6,6 +6,7 @@ using Quarovan.MacroStability.Io.XmlInput;
 using Quarovan.MacroStability.Reliability.Data;
 using Quarovan.MacroStability.Reliability.Io.XmlInput;
 using Quarovan.MacroStability.XmlConversion;
+using VersionInfoType = Quarovan.MacroStability.Reliability.Io.XmlInput.VersionInfoType;
 
 namespace Quarovan.MacroStability.Reliability.XmlConversion
 {

@@ -15,6 +15,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
     using SlidingCurve = global::Quarovan.MacroStability.Data.SlidingCurve;
     using GeometryPoint = global::Quarovan.Geo.Common.Geometry.GeometryPoint;
     using Point2D = global::Quarovan.Geo.Common.Geometry.Point2D;
+    using VersionInfoType = Quarovan.MacroStability.Reliability.Io.XmlOutput.VersionInfoType;
 
     #endregion
 

@@ -1,7 +1,6 @@
 using Quarovan.Geo.Common.Geometry;
 using Quarovan.Geo.Common.Standard;
 using Quarovan.MacroStability.Calculation;
-using Quarovan.MacroStability.Calculation.Converters;
 using Quarovan.MacroStability.Data;
 using Quarovan.MacroStability.Reliability.Data;
 using Quarovan.MacroStability.Reliability.Io.XmlInput;
@@ -10,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using VersionInfoType = Quarovan.MacroStability.Reliability.Io.XmlOutput.VersionInfoType;
 
 namespace Quarovan.MacroStability.Reliability.XmlConversion
 {
@@ -39,7 +39,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       // Convergence, beta, probability and the design point are written only for a successful run
       // with a design point; otherwise ConvergenceInfo stays as created and DesignPoint stays
       // unset, while version info and messages are still filled.
-      if (calculationResult == CalculationResult.Success && reliabilityModel.DesignPoint != null)
+      if (calculationResult == CalculationResult.Succeeded && reliabilityModel.DesignPoint != null)
       {
         reliabilityOutput.ConvergenceInfo.IsConverged = reliabilityModel.DesignPoint.ConvergenceInfo.IsConverged;
         reliabilityOutput.ConvergenceInfo.RelativeConvergence1 = reliabilityModel.DesignPoint.ConvergenceInfo.RelativeConvergence1;

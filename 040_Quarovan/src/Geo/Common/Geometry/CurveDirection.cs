@@ -1,0 +1,11 @@
+namespace Quarovan.Geo.Common.Geometry
+{
+    /// <summary>
+    /// Direction in which a curve is walked.
+    /// </summary>
+    public enum CurveDirection
+    {
+        Forward,
+        Normal
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quarovan.Geo.Common.Geometry
+{
+    /// <summary>
+    /// Side of a vertical line.
+    /// </summary>
+    public enum VerticalSideType
+    {
+        Below,
+        Above
+    }
+}

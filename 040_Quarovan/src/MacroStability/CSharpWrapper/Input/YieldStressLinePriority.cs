@@ -1,0 +1,12 @@
+namespace Quarovan.MacroStability.CSharpWrapper.Input
+{
+    /// <summary>
+    /// Which yield stress wins where a yield stress line and other definitions meet.
+    /// </summary>
+    public enum YieldStressLinePriority
+    {
+        Line,
+        Soil,
+        Preconsolidation
+    }
+}
