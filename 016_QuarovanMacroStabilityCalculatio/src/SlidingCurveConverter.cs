@@ -381,10 +381,10 @@ namespace Quarovan.MacroStability.Calculation
         {
             return new SlidingDualCircle
             {
-                ActiveCircle = new GeometryPoint(slidingCurveParameters[0], slidingCurveParameters[1]),
-                PassiveCircle = new GeometryPoint(slidingCurveParameters[2], slidingCurveParameters[3]),
-                ActiveRadius = slidingCurveParameters[1] - slidingCurveParameters[4],
-                PassiveRadius = slidingCurveParameters[3] - slidingCurveParameters[4],
+                LeftCircle = new GeometryPoint(slidingCurveParameters[0], slidingCurveParameters[1]),
+                RightCircle = new GeometryPoint(slidingCurveParameters[2], slidingCurveParameters[3]),
+                LeftRadius = slidingCurveParameters[1] - slidingCurveParameters[4],
+                RightRadius = slidingCurveParameters[3] - slidingCurveParameters[4],
                 TangentLine = slidingCurveParameters[4]
             };
         }

@@ -65,14 +65,14 @@ namespace Quarovan.MacroStability.Calculation
                     centerInGeometryCurves++;
                     return false;
                 }
-                if (ExitPointsBeyondGeometry(slidingDualCircle.ActiveCircle, slidingDualCircle.ActiveRadius)
-                    || ExitPointsBeyondGeometry(slidingDualCircle.PassiveCircle, slidingDualCircle.PassiveRadius))
+                if (ExitPointsBeyondGeometry(slidingDualCircle.LeftCircle, slidingDualCircle.LeftRadius)
+                    || ExitPointsBeyondGeometry(slidingDualCircle.RightCircle, slidingDualCircle.RightRadius))
                 {
                     curveBeyondGeometryCurves++;
                     return false;
                 }
-                // Only the active circle's lowest point is checked against the bottom.
-                if (BottomBelowGeometry(slidingDualCircle.ActiveCircle.Z, slidingDualCircle.ActiveRadius))
+                // Only the left circle's lowest point (both touch the tangent line) is checked against the bottom.
+                if (BottomBelowGeometry(slidingDualCircle.LeftCircle.Z, slidingDualCircle.LeftRadius))
                 {
                     curveBeyondGeometryCurves++;
                     return false;
@@ -200,11 +200,11 @@ namespace Quarovan.MacroStability.Calculation
 
         private bool CentrePointsInGeometry(SlidingDualCircle slidingCurve)
         {
-            if (surface.GetZatX(slidingCurve.ActiveCircle.X) > slidingCurve.ActiveCircle.Z)
+            if (surface.GetZatX(slidingCurve.LeftCircle.X) > slidingCurve.LeftCircle.Z)
             {
                 return true;
             }
-            if (surface.GetZatX(slidingCurve.PassiveCircle.X) > slidingCurve.PassiveCircle.Z)
+            if (surface.GetZatX(slidingCurve.RightCircle.X) > slidingCurve.RightCircle.Z)
             {
                 return true;
             }

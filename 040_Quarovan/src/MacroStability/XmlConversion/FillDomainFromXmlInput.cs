@@ -1247,7 +1247,7 @@ namespace Quarovan.MacroStability.XmlConversion
             }
             // The new tangent line is assigned to SlipPlaneTangentLine, but the heights are added
             // through SlipCircleTangentLine.
-            slipPlaneUpliftVan.SlipPlaneTangentLine = new SlipCircleTangentLine();
+            slipPlaneUpliftVan.SlipPlaneTangentLine = new SlipCircleTangentLine { SearchValuesType = SearchValuesType.Enumerated };
             int numTangentLines = upliftVanCalculationGrid.TangentLines.Length;
             for (int i = 0; i < numTangentLines; i++)
             {
@@ -1282,7 +1282,7 @@ namespace Quarovan.MacroStability.XmlConversion
             }
             // Tangent line heights are read unconditionally, so TangentLines must be non-null even
             // when the grid is absent.
-            slipCircle.SlipCircleTangentLine = new SlipCircleTangentLine();
+            slipCircle.SlipCircleTangentLine = new SlipCircleTangentLine { SearchValuesType = SearchValuesType.Enumerated };
             int numTangentLines = bishopCalculationCircle.TangentLines.Length;
             for (int i = 0; i < numTangentLines; i++)
             {

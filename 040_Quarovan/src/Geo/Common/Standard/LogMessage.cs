@@ -28,14 +28,18 @@ namespace Quarovan.Geo.Common.Standard
         }
     }
 
+    /// <summary>
+    /// Kinds of log messages; the order matters: kinds up to <see cref="SearchAreaEntryError"/> are not written
+    /// as output messages.
+    /// </summary>
     public enum LogMessageType
     {
         Trace,
         Debug,
+        SearchAreaEntryError,
         Info,
         Warning,
         Error,
-        FatalError,
-        SearchAreaEntryError
+        FatalError
     }
 }

@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NUnit.Framework;
+using Quarovan.MacroStability.CSharpWrapper;
+using Quarovan.MacroStability.CSharpWrapper.Input;
+using Quarovan.MacroStability.CSharpWrapper.Output;
+using Quarovan.MacroStability.CSharpWrapper.Water;
+
+namespace Quarovan.Dam.Tests.MacroStability
+{
+    /// <summary>
+    /// Runs the macro stability kernel through its wrapper on a dry, homogeneous slope:
+    /// crest z = 10 for x &lt;= 0, slope 1:1 down to the toe at (10, 0), level ground z = 0 for x &gt;= 10,
+    /// bottom z = -10, one soil with unit weight 18 kN/m³, c' = 5 kPa, phi' = 25°, no water.
+    /// </summary>
+    [TestFixture]
+    public partial class MacroStabilityWrapperTests
+    {
+        private const double UnitWeight = 18.0;
+        private const double Cohesion = 5.0;
+        private const double FrictionAngle = 25.0;
+
+        [Test]
+        public void Bishop_SingleCircle_GivesSafetyFactorOfHandCalculation()
+        {
+            // One centre (5, 14) and one tangent line z = -1: radius 15, the circle enters the crest at
+            // x = 5 - sqrt(15² - 4²) = -9.457 and leaves the level ground at x = 5 + sqrt(15² - 14²) = 10.385.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+
+            MacroStabilityOutput output = new Calculator(input).Calculate();
+
+            Assert.That(output.StabilityOutput.Succeeded, Is.True, Describe(output));
+            var slipPlane = (BishopCalculatedSlipPlane) output.StabilityOutput.CalculatedSlipPlanes.Single();
+            Assert.That(slipPlane.Center.X, Is.EqualTo(5.0).Within(1e-6));
+            Assert.That(slipPlane.Center.Z, Is.EqualTo(14.0).Within(1e-6));
+            Assert.That(slipPlane.Radius, Is.EqualTo(15.0).Within(1e-6));
+            double expected = BishopByHand(5, 14, 15);
+            Assert.That(output.StabilityOutput.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+            Assert.That(slipPlane.SafetyFactor, Is.EqualTo(output.StabilityOutput.SafetyFactor).Within(1e-9));
+        }
+
+        [Test]
+        public void Bishop_Grid_FindsLowestSafetyFactorOfItsCircles()
+        {
+            // 3 x 3 centres and two tangent lines: the result is the lowest factor of the 18 circles,
+            // and no circle of the grid, worked out by hand, is lower than it.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 3, GridXRight = 7, GridXNumber = 3, GridZTop = 16, GridZBottom = 12, GridZNumber = 3 },
+                TangentLines = new List<double> { -1.0, 2.0 }
+            };
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            Assert.That(output.Succeeded, Is.True);
+            List<BishopCalculatedSlipPlane> planes = output.CalculatedSlipPlanes.Cast<BishopCalculatedSlipPlane>().ToList();
+            Assert.That(planes.Count, Is.GreaterThan(1));
+            Assert.That(output.SafetyFactor, Is.EqualTo(planes.Min(p => p.SafetyFactor)).Within(1e-9));
+            double lowestByHand = new[] { 3.0, 5.0, 7.0 }.SelectMany(x => new[] { 12.0, 14.0, 16.0 }.SelectMany(z =>
+                new[] { -1.0, 2.0 }.Select(tangent => BishopByHand(x, z, z - tangent)))).Min();
+            Assert.That(output.SafetyFactor, Is.EqualTo(lowestByHand).Within(0.01 * lowestByHand));
+        }
+
+        [Test]
+        public void UpliftVan_TwoCircles_GivesSafetyFactorAndSlipPlane()
+        {
+            // Left (active) circle centred at (2, 10), right (passive) circle at (14, 4), both touching the
+            // tangent line z = -1 (radii 11 and 5): the slip plane enters the crest at x = -9, runs horizontally at
+            // z = -1 from x = 2 to x = 14 and leaves the level ground at x = 17.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.UpliftVan);
+            input.StabilityModel.UpliftVanCalculationGrid = new UpliftVanCalculationGrid
+            {
+                LeftGrid = new CalculationGrid { GridXLeft = 2, GridXRight = 2, GridXNumber = 1, GridZTop = 10, GridZBottom = 10, GridZNumber = 1 },
+                RightGrid = new CalculationGrid { GridXLeft = 14, GridXRight = 14, GridXNumber = 1, GridZTop = 4, GridZBottom = 4, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            Assert.That(output.Succeeded, Is.True, string.Join("; ", output.Messages?.Select(m => m.Content) ?? new string[0]));
+            var slipPlane = (UpliftVanCalculatedSlipPlane) output.CalculatedSlipPlanes.Single();
+            Assert.That(slipPlane.TangentHeight, Is.EqualTo(-1.0).Within(1e-6));
+            Assert.That(new[] { slipPlane.LeftCenter.X, slipPlane.RightCenter.X }.OrderBy(x => x), Is.EqualTo(new[] { 2.0, 14.0 }).Within(1e-6));
+            Assert.That(output.SafetyFactor, Is.EqualTo(slipPlane.SafetyFactor).Within(1e-9));
+            // A slip plane reaching deeper than the Bishop circle through the same soil: more resistance
+            // along the horizontal part, still a positive factor of the order of the Bishop factors.
+            Assert.That(output.SafetyFactor, Is.GreaterThan(0.5).And.LessThan(5.0));
+        }
+
+        [Test]
+        public void Validate_ValidInput_HasNoErrors()
+        {
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+
+            ValidationOutput validation = new Validator(input).Validate();
+
+            Assert.That(validation.Messages.Where(m => m.MessageType == MessageType.Error).Select(m => m.Content), Is.Empty);
+            Assert.That(validation.IsValid, Is.True);
+        }
+
+        [Test]
+        public void Validate_BadInput_ReportsErrors()
+        {
+            // A negative cohesion, a negative friction angle and a negative minimum effective stress: each is
+            // below its lower bound of 0.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+            Soil soil = input.StabilityModel.Soils.Single();
+            soil.Cohesion = -5;
+            soil.FrictionAngle = -10;
+            input.StabilityModel.MinimumEffectiveStress = -1;
+
+            ValidationOutput validation = new Validator(input).Validate();
+
+            Assert.That(validation.IsValid, Is.False);
+            List<string> errors = validation.Messages.Where(m => m.MessageType == MessageType.Error).Select(m => m.Content).ToList();
+            Assert.That(errors.Count(e => e.StartsWith("Clay")), Is.EqualTo(2), string.Join("; ", errors));
+            Assert.That(errors.Count, Is.EqualTo(3), string.Join("; ", errors));
+        }
+
+        /// <summary>
+        /// Simplified Bishop for a circle through the slope, worked out independently of the kernel with 40000 slices
+        /// of equal width over the width of the circle (slices where the circle lies above the surface count for
+        /// nothing):
+        ///   F = sum[(c b + W tan(phi)) / m] / sum[W sin(alpha)],  m = cos(alpha) + sin(alpha) tan(phi) / F,
+        /// with W = gamma b (surface - circle) at the slice centre and alpha = asin((xc - x) / R), the angle of the
+        /// circle bottom, positive where it rises towards the crest (the slip moves towards larger x). Iterated from
+        /// F = 1. For the circle (5, 14), R = 15 (entry x = -9.457 on the crest, exit x = 10.385) this gives
+        /// F = 1.491; the kernel must agree within 1 %.
+        /// </summary>
+        private static double BishopByHand(double xc, double zc, double radius)
+        {
+            const int n = 40000;
+            double width = 2 * radius / n;
+            double tanPhi = Math.Tan(FrictionAngle * Math.PI / 180);
+            double f = 1.0;
+            for (int iteration = 0; iteration < 100; iteration++)
+            {
+                double resisting = 0, driving = 0;
+                for (int i = 0; i < n; i++)
+                {
+                    double x = xc - radius + (i + 0.5) * width;
+                    double bottom = zc - Math.Sqrt(radius * radius - (x - xc) * (x - xc));
+                    if (Surface(x) <= bottom)
+                    {
+                        continue;
+                    }
+                    double weight = UnitWeight * width * (Surface(x) - bottom);
+                    double alpha = Math.Asin((xc - x) / radius);
+                    resisting += (Cohesion * width + weight * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
+                    driving += weight * Math.Sin(alpha);
+                }
+                double next = resisting / driving;
+                if (Math.Abs(next - f) < 1e-9)
+                {
+                    break;
+                }
+                f = next;
+            }
+            return f;
+        }
+
+        private static double Surface(double x) => x <= 0 ? 10 : x >= 10 ? 0 : 10 - x;
+
+        private static string Describe(MacroStabilityOutput output)
+        {
+            return output.ResultType + ": " + string.Join("; ", output.StabilityOutput?.Messages?.Select(m => m.Content) ?? new string[0]);
+        }
+
+        /// <summary>
+        /// The slope of the fixture as one soil layer, without water, for the given model.
+        /// </summary>
+        private static MacroStabilityInput CreateInput(StabilityModelOptionType model)
+        {
+            var soil = new Soil
+            {
+                Name = "Clay",
+                AbovePhreaticLevel = UnitWeight,
+                BelowPhreaticLevel = UnitWeight,
+                Cohesion = Cohesion,
+                FrictionAngle = FrictionAngle,
+                ShearStrengthAbovePhreaticLevelModel = ShearStrengthModelType.MohrCoulomb,
+                ShearStrengthBelowPhreaticLevelModel = ShearStrengthModelType.MohrCoulomb,
+                // Dilatancy equal to the friction angle: the kernel uses c and phi as given (no reduction for
+                // non-associated flow).
+                Dilatancy = FrictionAngle
+            };
+            var points = new[]
+            {
+                new Point2D(-10, -10), new Point2D(30, -10), new Point2D(30, 0), new Point2D(10, 0), new Point2D(0, 10), new Point2D(-10, 10)
+            };
+            List<Curve> curves = points.Select((p, i) => new Curve { HeadPoint = p, EndPoint = points[(i + 1) % points.Length] }).ToList();
+            var loop = new Loop { Curves = curves };
+            var surface = new Surface { OuterLoop = loop };
+            var stage = new ConstructionStage
+            {
+                SoilProfile = new SoilProfile
+                {
+                    Geometry = new Geometry { Left = -10, Right = 30, Bottom = -10, Points = points, Curves = curves, Loops = new List<Loop> { loop }, Surfaces = new List<Surface> { surface } },
+                    SoilSurfaces = new List<SoilProfileSurface> { new SoilProfileSurface { Name = "Clay", Soil = soil, Surface = surface } }
+                },
+                WaterDefinition = WaterDefinition.WaterNet,
+                // Phreatic line well below the bottom of the geometry: no pore pressures.
+                Waternet = new Waternet { Name = "Dry", PhreaticLine = new HeadLine { Name = "Phreatic line", Points = new List<Point2D> { new Point2D(-10, -20), new Point2D(30, -20) } } }
+            };
+            var surfaceLine = new SurfaceLine();
+            foreach (Point2D point in new[] { points[5], points[4], points[3], points[2] })
+            {
+                surfaceLine.CharacteristicPoints.Add(new SurfaceLineCharacteristicPoint { GeometryPoint = point, CharacteristicPointType = CharacteristicPointType.None });
+            }
+            return new MacroStabilityInput
+            {
+                StabilityModel = new StabilityInput
+                {
+                    ModelOption = model,
+                    SearchAlgorithm = SearchAlgorithm.Grid,
+                    MaximumSliceWidth = 0.25,
+                    Soils = new List<Soil> { soil },
+                    ConstructionStages = new List<ConstructionStage> { stage }
+                },
+                PreprocessingInput = new PreprocessingInput
+                {
+                    PreConstructionStages = new List<PreConstructionStage> { new PreConstructionStage { SurfaceLine = surfaceLine } }
+                }
+            };
+        }
+    }
+}
