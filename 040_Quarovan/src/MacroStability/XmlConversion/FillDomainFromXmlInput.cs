@@ -10,6 +10,8 @@ using Quarovan.MacroStability.Kernel;
 using Quarovan.MacroStability.Preprocessing;
 using Quarovan.SearchAlgorithms;
 using Quarovan.SoilStress.Data;
+using SoilType = Quarovan.MacroStability.Io.XmlInput.SoilType;
+using StressValueType = Quarovan.Geo.Common.Geometry.StressValueType;
 
 namespace Quarovan.MacroStability.XmlConversion
 {
@@ -611,7 +613,7 @@ namespace Quarovan.MacroStability.XmlConversion
                             // phreatic line or a head line read above in this waternet, or one
                             // from an earlier stage. Waternet lines are read after both for this
                             // reason.
-                            waternetLine.HeadLine = (GeometryPointString)keyDictionary[inputWaternetLine.AssociatedHeadLine];
+                            waternetLine.HeadLine = (HeadLine)keyDictionary[inputWaternetLine.AssociatedHeadLine];
                         }
                         waternet.WaternetLineList.Add(waternetLine);
                     }
@@ -1245,7 +1247,7 @@ namespace Quarovan.MacroStability.XmlConversion
             }
             // The new tangent line is assigned to SlipPlaneTangentLine, but the heights are added
             // through SlipCircleTangentLine.
-            slipPlaneUpliftVan.SlipPlaneTangentLine = new SlipCircleTangentLine();
+            slipPlaneUpliftVan.SlipPlaneTangentLine = new SlipCircleTangentLine { SearchValuesType = SearchValuesType.Enumerated };
             int numTangentLines = upliftVanCalculationGrid.TangentLines.Length;
             for (int i = 0; i < numTangentLines; i++)
             {
@@ -1280,7 +1282,7 @@ namespace Quarovan.MacroStability.XmlConversion
             }
             // Tangent line heights are read unconditionally, so TangentLines must be non-null even
             // when the grid is absent.
-            slipCircle.SlipCircleTangentLine = new SlipCircleTangentLine();
+            slipCircle.SlipCircleTangentLine = new SlipCircleTangentLine { SearchValuesType = SearchValuesType.Enumerated };
             int numTangentLines = bishopCalculationCircle.TangentLines.Length;
             for (int i = 0; i < numTangentLines; i++)
             {
