@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Components.Persistence.Stability.Version2.Data;
 using Quarovan.MacroStability.CSharpWrapper.Input;
 
@@ -11,11 +14,11 @@ internal static class PersistableLoadsFactory
 {
     public static IEnumerable<PersistableLoads> Create(List<UniformLoad> loads, IdFactory idFactory, List<PersistableSoilLayer> surfaces, List<ConsolidationValue> consolidationValues, Dictionary<Surface, string> surfaceDictionary)
     {
-        ArgumentNullException.ThrowIfNull(loads);
-        ArgumentNullException.ThrowIfNull(idFactory);
-        ArgumentNullException.ThrowIfNull(surfaces);
-        ArgumentNullException.ThrowIfNull(consolidationValues);
-        ArgumentNullException.ThrowIfNull(surfaceDictionary);
+        if (loads == null) throw new ArgumentNullException(nameof(loads));
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
+        if (surfaces == null) throw new ArgumentNullException(nameof(surfaces));
+        if (consolidationValues == null) throw new ArgumentNullException(nameof(consolidationValues));
+        if (surfaceDictionary == null) throw new ArgumentNullException(nameof(surfaceDictionary));
 
         return [CreateLoads(loads, idFactory, surfaces, consolidationValues, surfaceDictionary)];
     }

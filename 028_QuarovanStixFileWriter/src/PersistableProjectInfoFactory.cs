@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Components.Persistence.Stability.Version2.Data;
 
 namespace Quarovan.StixFileWriter;

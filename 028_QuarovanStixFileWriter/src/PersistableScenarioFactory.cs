@@ -1,5 +1,6 @@
+using System;
 using Components.Persistence.Stability.Version2.Data;
-using Quarovan.MacroStability.CSharpWrapper.Calculation;
+using System.Collections.Generic;
 
 namespace Quarovan.StixFileWriter;
 
@@ -11,7 +12,7 @@ internal class PersistableScenarioFactory
     /// </summary>
     public static IEnumerable<PersistableScenario> Create(string calculationSettingsId, string? geometryId, string? soilLayersId, string? waterNetId, string? loadsId, string? stateId, IdFactory idFactory)
     {
-        ArgumentNullException.ThrowIfNull(idFactory);
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
 
         return [CreatePersistableScenario(calculationSettingsId, geometryId, soilLayersId, waterNetId, loadsId, stateId, idFactory)];
     }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Components.Persistence.Stability.Version2.Data;
 using Quarovan.MacroStability.CSharpWrapper.Input;
 
@@ -12,9 +15,9 @@ internal static class PersistableSoilCollectionFactory
     /// </summary>
     public static PersistableSoilCollection Create(List<Soil> soils, IdFactory idFactory, Dictionary<Soil, string> soilDictionary)
     {
-        ArgumentNullException.ThrowIfNull(soils);
-        ArgumentNullException.ThrowIfNull(idFactory);
-        ArgumentNullException.ThrowIfNull(soilDictionary);
+        if (soils == null) throw new ArgumentNullException(nameof(soils));
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
+        if (soilDictionary == null) throw new ArgumentNullException(nameof(soilDictionary));
 
         return new PersistableSoilCollection
         {

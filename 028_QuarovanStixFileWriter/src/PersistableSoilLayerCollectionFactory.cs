@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Components.Persistence.Stability.Version2.Data;
 using Quarovan.MacroStability.CSharpWrapper.Input;
 
@@ -11,10 +14,10 @@ internal class PersistableSoilLayerCollectionFactory
     /// </summary>
     public static IEnumerable<PersistableSoilLayerCollection> Create(SoilProfile soilProfile, IdFactory idFactory, Dictionary<Soil, string> soilDictionary, Dictionary<Surface, string> surfaceDictionary)
     {
-        ArgumentNullException.ThrowIfNull(soilProfile);
-        ArgumentNullException.ThrowIfNull(idFactory);
-        ArgumentNullException.ThrowIfNull(soilDictionary);
-        ArgumentNullException.ThrowIfNull(surfaceDictionary);
+        if (soilProfile == null) throw new ArgumentNullException(nameof(soilProfile));
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
+        if (soilDictionary == null) throw new ArgumentNullException(nameof(soilDictionary));
+        if (surfaceDictionary == null) throw new ArgumentNullException(nameof(surfaceDictionary));
 
         return [CreateSoilLayerCollection(soilProfile, idFactory, soilDictionary, surfaceDictionary)];
     }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Components.Persistence.Stability.Version2.Data;
 
 namespace Quarovan.StixFileWriter;
@@ -10,12 +12,12 @@ internal class PersistableStageFactory
     /// </summary>
     public IEnumerable<PersistableStage> Create(string? geometryId, string? soilLayersId, string? waterNetId, string? loadsId, string? stateId, IdFactory idFactory)
     {
-        ArgumentNullException.ThrowIfNull(geometryId);
-        ArgumentNullException.ThrowIfNull(soilLayersId);
-        ArgumentNullException.ThrowIfNull(waterNetId);
-        ArgumentNullException.ThrowIfNull(loadsId);
-        ArgumentNullException.ThrowIfNull(stateId);
-        ArgumentNullException.ThrowIfNull(idFactory);
+        if (geometryId == null) throw new ArgumentNullException(nameof(geometryId));
+        if (soilLayersId == null) throw new ArgumentNullException(nameof(soilLayersId));
+        if (waterNetId == null) throw new ArgumentNullException(nameof(waterNetId));
+        if (loadsId == null) throw new ArgumentNullException(nameof(loadsId));
+        if (stateId == null) throw new ArgumentNullException(nameof(stateId));
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
 
         return [ Create("Stage1", geometryId, soilLayersId, waterNetId, loadsId, stateId, idFactory) ];
     }

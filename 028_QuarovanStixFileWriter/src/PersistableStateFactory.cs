@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Components.Persistence.Stability.Version2.Data;
 using Quarovan.MacroStability.CSharpWrapper;
 using Quarovan.MacroStability.CSharpWrapper.Input;
@@ -8,10 +11,10 @@ internal static class PersistableStateFactory
 {
     public static IEnumerable<PersistableState> Create(List<FixedSoilStress> fixedSoilStresses, SoilProfile soilProfile, IdFactory idFactory, Dictionary<Surface, string> surfaceDictionary)
     {
-        ArgumentNullException.ThrowIfNull(fixedSoilStresses);
-        ArgumentNullException.ThrowIfNull(soilProfile);
-        ArgumentNullException.ThrowIfNull(idFactory);
-        ArgumentNullException.ThrowIfNull(surfaceDictionary);
+        if (fixedSoilStresses == null) throw new ArgumentNullException(nameof(fixedSoilStresses));
+        if (soilProfile == null) throw new ArgumentNullException(nameof(soilProfile));
+        if (idFactory == null) throw new ArgumentNullException(nameof(idFactory));
+        if (surfaceDictionary == null) throw new ArgumentNullException(nameof(surfaceDictionary));
 
         return [CreateState(fixedSoilStresses, soilProfile, idFactory, surfaceDictionary)];
     }

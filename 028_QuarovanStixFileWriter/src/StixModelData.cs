@@ -6,6 +6,7 @@ using Components.Persistence.Stability.Version2.Data;
 using Quarovan.MacroStability.CSharpWrapper;
 using Quarovan.MacroStability.CSharpWrapper.Input;
 using Quarovan.MacroStability.CSharpWrapper.Output;
+using SpencerSlipPlanes = Quarovan.MacroStability.CSharpWrapper.Input.SpencerSlipPlanes;
 
 namespace Quarovan.StixFileWriter
 {

@@ -31,6 +31,76 @@ namespace Components.Persistence.Stability.Version2.Data
     public class PersistableCalculationSettings
     {
         public string Id { get; set; }
+        public PersistableAnalysisType AnalysisType { get; set; }
+        public PersistableBishopSettings Bishop { get; set; }
+        public PersistableUpliftVanSettings UpliftVan { get; set; }
+        public PersistableSpencerSettings Spencer { get; set; }
+        public PersistableSlipPlaneConstraints SlipPlaneConstraints { get; set; }
+    }
+
+    public enum PersistableAnalysisType
+    {
+        Bishop,
+        UpliftVan,
+        Spencer
+    }
+
+    /// <summary>The calculated circle (null when not known), its search grid and tangent lines.</summary>
+    public class PersistableBishopSettings
+    {
+        public PersistableCircle Circle { get; set; }
+        public PersistableSearchGrid Grid { get; set; }
+        public IEnumerable<double> TangentLines { get; set; }
+    }
+
+    public class PersistableUpliftVanSettings
+    {
+        public PersistableTwoCirclesOnTangentLine SlipPlane { get; set; }
+        public PersistableSearchGrid LeftGrid { get; set; }
+        public PersistableSearchGrid RightGrid { get; set; }
+        public IEnumerable<double> TangentLines { get; set; }
+    }
+
+    public class PersistableSpencerSettings
+    {
+        public string SearchAlgorithm { get; set; }
+        public IEnumerable<PersistablePoint> UpperSlipPlane { get; set; }
+        public IEnumerable<PersistablePoint> LowerSlipPlane { get; set; }
+    }
+
+    public class PersistableCircle
+    {
+        public PersistablePoint Center { get; set; }
+        public double Radius { get; set; }
+    }
+
+    /// <summary>Two circles on one tangent line: the second circle's radius follows from it.</summary>
+    public class PersistableTwoCirclesOnTangentLine
+    {
+        public PersistablePoint FirstCircleCenter { get; set; }
+        public double FirstCircleRadius { get; set; }
+        public PersistablePoint SecondCircleCenter { get; set; }
+    }
+
+    public class PersistableSearchGrid
+    {
+        public double XLeft { get; set; }
+        public double XRight { get; set; }
+        public int NumberOfPointsInX { get; set; }
+        public double ZTop { get; set; }
+        public double ZBottom { get; set; }
+        public int NumberOfPointsInZ { get; set; }
+    }
+
+    /// <summary>Entry and exit ranges of the slip plane; NaN is an unset bound.</summary>
+    public class PersistableSlipPlaneConstraints
+    {
+        public double XEntryMin { get; set; }
+        public double XEntryMax { get; set; }
+        public double XExitMin { get; set; }
+        public double XExitMax { get; set; }
+        public double MinimumSlipPlaneDepth { get; set; }
+        public double MinimumSlipPlaneLength { get; set; }
     }
 
     public class PersistableScenario
@@ -44,6 +114,7 @@ namespace Components.Persistence.Stability.Version2.Data
     public class PersistableCalculation
     {
         public string Id { get; set; }
+        public string Label { get; set; }
         public string CalculationSettingsId { get; set; }
     }
 

@@ -8,6 +8,8 @@ namespace Quarovan.MacroStability.CSharpWrapper
         MohrCoulomb,
         Shansep,
         SuTable,
-        SigmaTauTable
+        SigmaTauTable,
+        // The name the stix file writer (028) uses for the same model.
+        SigmaTau = SigmaTauTable
     }
 }
