@@ -6,7 +6,7 @@ namespace Quarovan.Mathematics
     /// Routines on lines in a plane; coordinates are the X and Y of <see cref="Point2D"/> (X and
     /// Z of a cross-section).
     /// </summary>
-    public static class Routines2D
+    public static partial class Routines2D
     {
         /// <summary>
         /// Intersection of the segments point1-point2 and point3-point4, ends included. True with
@@ -34,6 +34,14 @@ namespace Quarovan.Mathematics
 
             intersectionPoint = new Point2D(point1.X + t * dx, point1.Y + t * dy);
             return true;
+        }
+
+        /// <summary>
+        /// Whether two values differ by no more than the tolerance.
+        /// </summary>
+        public static bool AreEqual(double x1, double x2, double tolerance)
+        {
+            return Math.Abs(x1 - x2) <= tolerance;
         }
     }
 }
