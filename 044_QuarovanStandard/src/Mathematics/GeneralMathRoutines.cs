@@ -1,6 +1,6 @@
 namespace Quarovan.Mathematics
 {
-    public static class GeneralMathRoutines
+    public static partial class GeneralMathRoutines
     {
         /// <summary>
         /// The value at fraction between start (0) and end (1); fractions outside 0..1 extrapolate.

@@ -7,7 +7,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Plane geometry on points (X, Y); geometry code passes the vertical Z as Y.
     /// </summary>
-    public static class Routines2D
+    public static partial class Routines2D
     {
         private const double Epsilon = 1e-9;
 
