@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Threading;
-using Quarovan.Standard.Timers;
 using Quarovan.Standard.Validation;
 using System.Threading;
 
@@ -27,6 +25,11 @@ namespace Quarovan.Standard.Forms
         }
 
         public static bool IsValidating { get; private set; }
+
+        /// <summary>
+        /// While false, completed actions start no validation (for example while an edit dialog is open).
+        /// </summary>
+        public static bool Active { get; set; } = true;
         public bool IsUsed { get; private set; }
 
         public void Register(params object[] source)
@@ -66,7 +69,7 @@ namespace Quarovan.Standard.Forms
                 // Pumping messages while waiting keeps the UI thread responsive and lets pending
                 // UI work complete before the worker stops.
                 while(!validationThread.Join(50))
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
             }
         }
 
@@ -74,7 +77,7 @@ namespace Quarovan.Standard.Forms
         {
             // A null thread here would throw; validationThread is set by Register or Start before
             // this matters.
-            if(IsUsed)
+            if(IsUsed && Active)
                 if(!validationThread.IsAlive)
                     StartValidation();
         }
