@@ -5,7 +5,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// General mathematical helpers.
     /// </summary>
-    public static class GeneralMathRoutines
+    public static partial class GeneralMathRoutines
     {
         /// <summary>
         /// Degrees to radians: 180° is π.

@@ -21,7 +21,7 @@ namespace Quarovan.Standard
 		/// <param name="expression">The expression.</param>
 		/// <param name="measuredValue">The measured value.</param>
 		/// <returns></returns>
-		public static double GetTransformedValue<T>(object owner, Expression<Func<T, object>> expression, double measuredValue)
+		public static double GetTransformedValue<T>(T owner, Expression<Func<T, object>> expression, double measuredValue)
 		{
 			if (!UseTransformer || Transformer == null)
 				return measuredValue;
@@ -52,7 +52,7 @@ namespace Quarovan.Standard
 		/// <param name="expression">The expression.</param>
 		/// <param name="transformedValue">The transformed value.</param>
 		/// <returns></returns>
-		public static double SetTransformedValue<T>(object owner, Expression<Func<T, object>> expression, double transformedValue)
+		public static double SetTransformedValue<T>(T owner, Expression<Func<T, object>> expression, double transformedValue)
 		{
 			// This is the reverse direction: it takes a transformed value and returns what the
 			// transformer yields for it.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Geometry;
 using Quarovan.Mathematics;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
@@ -258,7 +259,7 @@ namespace Quarovan.Geotechnics
 
         public IAttachmentProvider AttachmentProvider { get; set; }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Anchor X")]
         [Description("X coordinate of the anchor")]
         [Category("Structural")]
@@ -279,7 +280,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Category("Structural")]
         [Format("F2")]
         [Minimum(-100000, true, 1e-06)]
@@ -299,7 +300,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Length")]
         [Description("Length of the Tie Rod")]
         [Category("Structural")]
@@ -323,7 +324,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Diameter")]
         [Description("Diameter of the Tie Rod")]
         [Category("Structural")]
@@ -345,7 +346,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Angle, GeometryAngleUnit.Radian)]
+        [Unit(UnitType.Angle, GeometryAngleUnit.rad)]
         [Label("Attachment Angle")]
         [Description("Angle of Attachment of the Tie Rod (0 is horizontal)")]
         [Category("Structural")]
@@ -369,7 +370,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Inter-anchor Distance")]
         [Description("Distance between consecutive anchors in the Y direction ")]
         [Category("Structural")]
@@ -388,7 +389,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Pressure, PressureUnit.MegaPascal)]
+        [Unit(UnitType.LargePressure, LargePressureUnit.MPa)]
         [Label("E Modulus")]
         [Description("E Modulus of the Tie Rod")]
         [Category("Material")]
@@ -409,7 +410,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Force, ForceUnit.KiloNewton)]
+        [Unit(UnitType.Force, ForceUnit.kN)]
         [Label("Pre-tension Force")]
         [Description("The force on the Anchor as a result of ground load")]
         [Category("Material")]
@@ -430,7 +431,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Length, GeometryLengthUnit.Meter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Attachment Height")]
         [Description("Absolute Attachment Height of the Tie Rod")]
         [Category("Structural")]
@@ -563,7 +564,7 @@ namespace Quarovan.Geotechnics
                 Routines2D.CheckIfPointIsInPolygon(
                     RodDrawPoints().Select(p => new Point2D(p.X, p.Y)).ToList(),
                     point.X, point.Z);
-            return intersect != PointInPolygon.Outside;
+            return intersect != PointInPolygon.OutsidePolygon;
         }
 
         public bool IsPointInAnchor(Point3D point, double tolerance)
@@ -572,7 +573,7 @@ namespace Quarovan.Geotechnics
                 Routines2D.CheckIfPointIsInPolygon(
                     AnchorDrawPoints().Select(p => new Point2D(p.X, p.Y)).ToList(),
                     point.X, point.Z);
-            return intersect != PointInPolygon.Outside;
+            return intersect != PointInPolygon.OutsidePolygon;
         }
 
         /// <summary>

@@ -144,13 +144,13 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(1, 3)]
         [Label("Top")]
         [Format("F2")]
-        [Unit(UnitType.LevelRelativeToReference)]
+        [Unit(UnitType.Length)]
         public double Top => definition.MeasuredData.Count > 0 ? definition.MeasuredData.First().TopLevel : 0;
 
         [PropertyOrder(1, 4)]
         [Label("Bottom")]
         [Format("F2")]
-        [Unit(UnitType.LevelRelativeToReference)]
+        [Unit(UnitType.Length)]
         public double Bottom => definition.MeasuredData.Count > 0 ? definition.MeasuredData.Last().BottomLevel : 0;
 
 
@@ -216,7 +216,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.LevelRelativeToReference)]
+        [Unit(UnitType.Length)]
         [Translation("BoringGroundLevel")]
         public double GroundLevel
         {
@@ -242,7 +242,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.LevelRelativeToReference)]
+        [Unit(UnitType.Length)]
         public double GroundWaterLevel
         {
             get => definition.GroundWaterLevel;
@@ -353,7 +353,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MicroMeter)]
+        [Unit(UnitType.TinyLength)]
         public double MedianVoid
         {
             get => definition.MedianVoid;
@@ -367,7 +367,7 @@ namespace Quarovan.Geotechnics
         }
 
         /// <summary> Volumetric weight in saturated state </summary>
-        [Unit(UnitType.UnitWeightOfWater)]
+        [Unit(UnitType.Weight)]
         public double GammaSatVoid
         {
             get => definition.GammaSatVoid;
@@ -381,7 +381,7 @@ namespace Quarovan.Geotechnics
         }
 
         /// <summary> Volumetric weight in unsaturated state </summary>
-        [Unit(UnitType.UnitWeightOfWater)]
+        [Unit(UnitType.Weight)]
         public double GammaUnsatVoid
         {
             get => definition.GammaUnsatVoid;
@@ -426,7 +426,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(1, 1)]
         [Label("X (RD)")]
         [Format("F3")]
-        [Unit(UnitType.Coordinate)]
+        [Unit(UnitType.Length)]
         public double X
         {
             // An explicit value set through this property or Clone takes precedence over the
@@ -438,7 +438,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(1, 2)]
         [Label("Y (RD)")]
         [Format("F3")]
-        [Unit(UnitType.Coordinate)]
+        [Unit(UnitType.Length)]
         public double Y
         {
             get => y ?? definition.Yworld;

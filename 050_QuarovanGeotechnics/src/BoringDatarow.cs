@@ -42,7 +42,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(1, 0)]
         [Validate()]
         [Quarovan.Standard.Attributes.Format("F3")]
-        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Z)]
+        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Length)]
         public double TopLevel
         {
             get
@@ -63,7 +63,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(1, 1)]
         [Validate()]
         [Quarovan.Standard.Attributes.Format("F3")]
-        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Z)]
+        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Length)]
         public double BottomLevel
         {
             get
@@ -101,7 +101,7 @@ namespace Quarovan.Geotechnics
         [System.Xml.Serialization.XmlAttributeAttribute()]
         [PropertyOrder(1, 7)]
         [Quarovan.Standard.Attributes.Format("F3")]
-        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.U1)]
+        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.None)]
         public double SandMedian
         {
             get
@@ -135,7 +135,7 @@ namespace Quarovan.Geotechnics
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
         [PropertyOrder(1, 5)]
-        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.DenPerLength)]
+        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Weight)]
         [Quarovan.Standard.Attributes.Format("F3")]
         public double GammaSat
         {
@@ -170,7 +170,7 @@ namespace Quarovan.Geotechnics
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
         [PropertyOrder(1, 6)]
-        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.DenPerLength)]
+        [Quarovan.Standard.Units.Unit(Quarovan.Standard.Units.UnitType.Weight)]
         [Quarovan.Standard.Attributes.Format("F3")]
         public double GammaUnsat
         {

@@ -16,13 +16,13 @@ namespace Quarovan.Geotechnics
         /// This value and the gamma values stay NaN unless the row's matching specified flag is
         /// true.
         /// </summary>
-        [Unit(UnitType.MicroMeter)]
+        [Unit(UnitType.TinyLength)]
         public double SandMedian { get; set; } = double.NaN;
 
-        [Unit(UnitType.UnitWeightOfWater)]
+        [Unit(UnitType.Weight)]
         public double GammaSat { get; set; } = double.NaN;
 
-        [Unit(UnitType.UnitWeightOfWater)]
+        [Unit(UnitType.Weight)]
         public double GammaUnsat { get; set; } = double.NaN;
 
         public BoringLayer(SoilList soils, BoringDatarow row)
@@ -56,7 +56,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Coordinate)]
+        [Unit(UnitType.Length)]
         public override double BottomLevel
         {
             get

@@ -82,7 +82,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.UnitLess)]
+        [Unit(UnitType.None)]
         [Label("BreakWaterType")]
         [Description("BreakWaterType")]
         [PropertyOrder(1)]
@@ -97,7 +97,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MetreDatum)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [PropertyOrder(2)]
         public double CrestHeight
@@ -110,7 +110,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Metre)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [PropertyOrder(3)]
         public double CrestWidth
@@ -123,7 +123,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         [Format("F2")]
         [PropertyOrder(4)]
         public double InsideTaludAngle
@@ -136,7 +136,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         [Format("F2")]
         [PropertyOrder(5)]
         public double OutsideTaludAngle
@@ -149,7 +149,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.UnitLess)]
+        [Unit(UnitType.None)]
         public IList<IGeographicPoint> Points
         {
             get { return breakwaterPoints; }

@@ -1,7 +1,7 @@
 using Quarovan.Geotechnics.Mechanisms;
 using Quarovan.Standard.Attributes;
 
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.SurfaceLines
 {
     /// <summary>
     /// Values are set explicitly, so reordering or inserting members leaves existing numbers
@@ -154,5 +154,23 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.Dunes)]
         [Color(System.Drawing.KnownColor.Black)]
         DunesTransectLocation = 31,
+
+        // Points that other parts name (the geotechnics importer's secondary dike along a channel,
+        // the stability model's traffic load bounds on the water side).
+        [Mechanism(Mechanism.DAM, Mechanism.Stability)]
+        [Label("Dike toe at polder (secondary dike)")]
+        DikeToeAtPolderLocationSecondaryDike = 32,
+
+        [Mechanism(Mechanism.DAM, Mechanism.Stability)]
+        [Label("Dike top at polder (secondary dike)")]
+        DikeTopAtPolderLocationSecondaryDike = 33,
+
+        [Mechanism(Mechanism.Stability)]
+        [Label("Dike heel water side")]
+        DikeHeelWaterSide = 34,
+
+        [Mechanism(Mechanism.Stability)]
+        [Label("Dike traffic load water side")]
+        DikeTrafficLoadWaterSide = 35,
     }
 }

@@ -8,6 +8,7 @@ using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
+using Validator = Quarovan.Standard.Validation.Validator;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1790,7 +1791,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [PropertyOrder(4)]
         [Label("Exceeding frequency")]
         [Category("WaterDataCategory")]

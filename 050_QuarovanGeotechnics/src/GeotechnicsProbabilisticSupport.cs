@@ -1,3 +1,4 @@
+using Quarovan.Geotechnics.Soils;
 namespace Quarovan.Geotechnics
 {
     public class AquiferLayerWithParameters

@@ -13,7 +13,7 @@ namespace Quarovan.Geotechnics
     /// <summary>
     /// The geotechnics utilities exception.
     /// </summary>
-    public class GeotechnicsUtilitiesException : Exception
+    public class GeotechnicsUtilitiesException : System.Exception
     {
         public GeotechnicsUtilitiesException(string message) : base(message)
         {
@@ -137,7 +137,7 @@ namespace Quarovan.Geotechnics
                 {
                     // Only surfaces the line classifies as Above are removed. Surfaces that are
                     // crossed or below stay.
-                    if (surfaceLine.GetPosition(surface.OuterLoop)==RelativeXzPosition.Above)
+                    if (surfaceLine.GetPosition(surface.OuterLoop)==RelativeXzPosition.AboveGeometricLine)
                     {
                         result.Surfaces.Remove(surface);
                         foreach (var loop in surface.OuterLoop.CurveList)
@@ -372,7 +372,7 @@ namespace Quarovan.Geotechnics
                     //find intersection of curve and boundary
                     var boundaryHeadPoint = new Point2D(curveAtXBoundary.HeadPoint.X, curveAtXBoundary.HeadPoint.Z);
                     var boundaryEndPoint= new Point2D(curveAtXBoundary.EndPoint.X, curveAtXBoundary.EndPoint.Z);
-                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(headPoint, endPoint, boundaryHeadPoint, boundaryEndPoint, ref geometryIntersection) == LineIntersection.IntersectStrictly)
+                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(headPoint, endPoint, boundaryHeadPoint, boundaryEndPoint, ref geometryIntersection) == LineIntersection.Intersects)
                     {
                         var geometryIntersectionPoint = new GeometryPoint(geometryIntersection.X, 0, geometryIntersection.Y);
                         SplitCurveAtPoint(result.Geometry, geometryCurve, geometryIntersectionPoint);
@@ -453,7 +453,7 @@ namespace Quarovan.Geotechnics
                     //find intersection of curve and boundary
                     var boundaryHeadPoint = new Point2D(curveAtXBoundary.HeadPoint.X, curveAtXBoundary.HeadPoint.Z);
                     var boundaryEndPoint = new Point2D(curveAtXBoundary.EndPoint.X, curveAtXBoundary.EndPoint.Z);
-                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(headPoint, endPoint, boundaryHeadPoint, boundaryEndPoint, ref geometryIntersection) == LineIntersection.IntersectStrictly)
+                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(headPoint, endPoint, boundaryHeadPoint, boundaryEndPoint, ref geometryIntersection) == LineIntersection.Intersects)
                     {
                         var geometryIntersectionPoint = new GeometryPoint(geometryIntersection.X, 0, geometryIntersection.Y);
                         SplitCurveAtPoint(result.Geometry, geometryCurve, geometryIntersectionPoint);

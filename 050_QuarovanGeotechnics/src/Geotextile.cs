@@ -51,7 +51,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// ReductionArea property
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(0)]
         [Maximum(1000)]
         [PropertyOrder(2, 2)]
@@ -72,7 +72,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Discharge permeability
         /// </summary>
-        [UnitAttribute(UnitType.MPerSecond)]
+        [UnitAttribute(UnitType.Velocity)]
         [Minimum(0)]
         [Maximum(1000000000)]
         [LabelAttribute("DoorlatendheidDebiet")]
@@ -96,7 +96,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Pressure permeability
         /// </summary>
-        [UnitAttribute(UnitType.Verval)]
+        [UnitAttribute(UnitType.Permeability)]
         [Minimum(0)]
         [Maximum(1000000000)]
         [LabelAttribute("DoorlatendheidVerval")]
@@ -120,7 +120,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// O90
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(0)]
         [Maximum(1000000000)]
         [LabelAttribute("O90")]

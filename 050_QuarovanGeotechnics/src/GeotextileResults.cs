@@ -36,7 +36,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// IntersectionX
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(-1000000)]
         [Maximum(1000000)]
         [PropertyOrder(1, 3)]
@@ -48,7 +48,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Get the IntersectionZ
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(-1000000)]
         [Maximum(1000000)]
         [PropertyOrder(1, 4)]
@@ -60,7 +60,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Get the Intersection2Z
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(-1000000)]
         [Maximum(1000000)]
         [PropertyOrder(1, 6)]
@@ -72,7 +72,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Get the Intersection2X
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(-1000000)]
         [Maximum(1000000)]
         [PropertyOrder(1, 5)]
@@ -84,7 +84,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// EmbeddingLength
         /// </summary>
-        [UnitAttribute(UnitType.Distance)]
+        [UnitAttribute(UnitType.Length)]
         [Minimum(-1000000)]
         [Maximum(1000000)]
         [PropertyOrder(1, 7)]

@@ -1,4 +1,3 @@
-using Quarovan.Standard.TypeConversion;
 
 namespace Quarovan.Geotechnics
 {

@@ -9,7 +9,7 @@ namespace Quarovan.Geotechnics
     /// <summary>
     /// Layer Object
     /// </summary>
-    [Impact(Impact.Major)]
+    [Impact(Impact.Computation)]
     public class Layer : SoilLayer1D
     {
         #region Constructor
@@ -34,7 +34,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Soil
         /// </summary>
-        [Impact(Impact.Major)]
+        [Impact(Impact.Computation)]
         public override Soil Soil
         {
             get 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Quarovan.Geometry;
 using Quarovan.Mathematics;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 using Quarovan.Geotechnics.Soils;
 
 namespace Quarovan.Geotechnics
@@ -238,7 +239,7 @@ namespace Quarovan.Geotechnics
 
             var aquifer = aPoint1.SurfaceRefKey.IsAquifer;
             var interpolationModel = aPoint1.SurfaceRefKey.WaterpressureInterpolationModel;
-            if (value == PointInPolygon.Inside || value == PointInPolygon.Edge)
+            if (value == PointInPolygon.InsidePolygon || value == PointInPolygon.OnPolygonEdge)
             {
                 var intersectsInnerloop = false;
                 foreach (var innerloop in aPoint1.SurfaceRefKey.GeometrySurface.InnerLoops)
@@ -247,7 +248,7 @@ namespace Quarovan.Geotechnics
 
                     // A midpoint inside or on an edge of any hole means the span is not soil of
                     // this surface, so no layer is made.
-                    if (innerLoopValue != PointInPolygon.Outside)
+                    if (innerLoopValue != PointInPolygon.OutsidePolygon)
                     {
                         intersectsInnerloop = true;
                     }

@@ -108,7 +108,7 @@ namespace Quarovan.Geotechnics
         }
 
         [NotClear]
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Head, type 1")]
         [Description("Head, type 1")]
@@ -137,7 +137,7 @@ namespace Quarovan.Geotechnics
         }
 
         [NotClear]
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Head, type 2")]
         [Description("Head, type 2")]
@@ -159,7 +159,7 @@ namespace Quarovan.Geotechnics
         }
 
         [NotClear]
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Head, type 3")]
         [Description("Head, type 3")]
@@ -180,7 +180,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Label("Damping factor PL3")]
         [Description("Damping factor PL3")]
@@ -208,7 +208,7 @@ namespace Quarovan.Geotechnics
         }
 
         [NotClear]
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Head, type 4")]
         [Description("Head, type 4")]
@@ -229,7 +229,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Label("Damping factor PL4")]
         [Description("Damping factor PL4")]
@@ -258,7 +258,7 @@ namespace Quarovan.Geotechnics
 
         #region Probabilistic
 
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Mechanism(Mechanism.Piping, Mechanism.Stability)]
         [Translation("HeadPl1")]
@@ -277,7 +277,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Translation("HeadPl2")]
@@ -295,7 +295,7 @@ namespace Quarovan.Geotechnics
         }
 
 
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Mechanism(Mechanism.Piping, Mechanism.Stability)]
         [Translation("HeadPl3")]
@@ -312,7 +312,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Translation("HeadPl4")]
@@ -329,7 +329,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Translation("DampingFactorPl3")]
         [Mechanism(Mechanism.Stability)]
@@ -346,7 +346,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MeterAreaChange)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Translation("DampingFactorPl4")]
@@ -368,7 +368,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Leakage length outwards on geohydraulic model type 3
         /// </summary>
-        [Unit(UnitType.MeterAreaChange)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Minimum(1, true)]
@@ -386,7 +386,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Leakage length outwards on geohydraulic model type 4
         /// </summary>
-        [Unit(UnitType.MeterAreaChange)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Minimum(1, true)]
@@ -403,7 +403,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Leakage length inwards on geohydraulic model type 3
         /// </summary>
-        [Unit(UnitType.MeterAreaChange)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Minimum(1, true)]
@@ -420,7 +420,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Leakage length inwards on geohydraulic model type 4
         /// </summary>
-        [Unit(UnitType.MeterAreaChange)]
+        [Unit(UnitType.None)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         [Minimum(1, true)]
@@ -434,7 +434,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.MeterDatumA)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Mechanism(Mechanism.Stability)]
         public double HeadInPlLine2Inwards
@@ -490,7 +490,7 @@ namespace Quarovan.Geotechnics
             // An empty line is rejected here, before the nearest-string search runs.
             if (line.Points.Count == 0)
             {
-                throw new Exception("Empty dikeline found in projection of piezometeric heads");
+                throw new System.Exception("Empty dikeline found in projection of piezometeric heads");
             }
 
             return GetNearestPiezometricHead(line, piezometricHeads);

@@ -257,9 +257,9 @@ namespace Quarovan.Geotechnics
         /// Gets or sets the value of the uniform settlement.
         /// </summary>
         /// <value>The value of the uniform settlement.</value>
-        [UnitAttribute(UnitType.Geometry, GeometryLengthUnit.Meter)]
+        [UnitAttribute(UnitType.Length, GeometryLengthUnit.m)]
         [Description("The value of the uniform settlement")]
-        [Maximum(0.0, isValueValid: true, errorMargin: 1E-06)]
+        [Maximum(0.0, true, 1E-06)]
         [Format("F2")]
         public double UniformSettlement
         {
@@ -285,7 +285,7 @@ namespace Quarovan.Geotechnics
         [Label("Exaggeration Factor")]
         [Description("The drawing multiplication value for the settlement curve")]
         [Format("F2")]
-        [Minimum(0.0, isValueValid: true, errorMargin: 1E-06)]
+        [Minimum(0.0, true, 1E-06)]
         public double Exaggeration
         {
             get { return exaggeration; }

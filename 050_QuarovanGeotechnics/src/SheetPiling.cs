@@ -48,11 +48,11 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets and sets the Bending Stiffness of the Pilesheet, [kN.m²].
         /// </summary>
-        [UnitAttribute(UnitType.StiffnessBending, BendingStiffnessUnit.kNm2PerMeter)]
+        [UnitAttribute(UnitType.BendingStiffness, BendingStiffnessUnit.kNm2_per_m)]
         [Label("Bending Stiffness")]
         [Description("The Bending Stiffness of the Pilesheet")]
         [Category("Material")]
-        [Minimum(0.0, isValueValid: true, errorMargin: 1E-06)]
+        [Minimum(0.0, true, 1E-06)]
         [Format("F4")]
         public double BendingStiffness
         {
@@ -71,11 +71,11 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets and sets the Modulus of Sub-grade Reaction
         /// </summary>
-        [UnitAttribute(UnitType.Weight, WeightUnit.kNPerM3)]
+        [UnitAttribute(UnitType.Weight, WeightUnit.kN_per_m3)]
         [Label("Modulus of Sub-grade Reaction")]
         [Description("")]
         [Category("Material")]
-        [Minimum(0.0, isValueValid: true, errorMargin: 1E-06)]
+        [Minimum(0.0, true, 1E-06)]
         [Format("F4")]
         public double SubgradeReactionModulus
         {
@@ -94,7 +94,7 @@ namespace Quarovan.Geotechnics
         ///<summary>
         /// Gets and sets pilesheet height,[m]
         ///</summary>
-        [UnitAttribute(UnitType.Geometry, GeometryLengthUnit.Meter)]
+        [UnitAttribute(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Height")]
         [Description("The Total Height of the Pilesheet")]
         [Category("Structural")]
@@ -123,7 +123,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets and sets the top Z Coordinate of the Pile Sheet [m]
         /// </summary>
-        [UnitAttribute(UnitType.Geometry, GeometryLengthUnit.Meter)]
+        [UnitAttribute(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Top")]
         [Description("The top Z Coordinate of the Pile Sheet")]
         [Category("Structural")]
@@ -148,7 +148,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets and sets the bottom Z Coordinate of the Pile Sheet [m]
         /// </summary>
-        [UnitAttribute(UnitType.Geometry, GeometryLengthUnit.Meter)]
+        [UnitAttribute(UnitType.Length, GeometryLengthUnit.m)]
         [Label("Bottom")]
         [Description("The bottom Z Coordinate of the Pile Sheet")]
         [Category("Structural")]

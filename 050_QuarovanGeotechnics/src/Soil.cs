@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using Quarovan.Geotechnics.Mechanisms;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
@@ -16,13 +17,13 @@ using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.Soils
 {
     /// <summary>
     /// This class represent the soil of a dike profile. 
     /// </summary>
-    [Serializable, Impact(Impact.High), TrackChanges]
-    public class Soil : IVisibleEnabled, IDomain, IName, IComparable, ICloneable, IDescriptive, IDisposable
+    [Serializable, Impact(Impact.Computation), TrackChanges]
+    public partial class Soil : IVisibleEnabled, IDomain, IName, IComparable, ICloneable, IDescriptive, IDisposable
     {
         #region Fields and properties
 
@@ -371,7 +372,7 @@ namespace Quarovan.Geotechnics
                                           Owner = this,
                                           Name = "DiameterD70",
                                           DistributionType = DistributionType.LogNormal,
-                                          DeviationType = StochastDeviationType.Percentage,
+                                          DeviationType = StochastDeviationType.Relative,
                                           Mean = 0.01,
                                           ActualValue = 0.01
                                       };
@@ -381,7 +382,7 @@ namespace Quarovan.Geotechnics
                                           Owner = this,
                                           Name = "DiameterD50",
                                           DistributionType = DistributionType.LogNormal,
-                                          DeviationType = StochastDeviationType.Percentage,
+                                          DeviationType = StochastDeviationType.Relative,
                                           Mean = 0.01,
                                           ActualValue = 0.01
                                       };
@@ -391,7 +392,7 @@ namespace Quarovan.Geotechnics
                                         Owner = this,
                                         Name = "PermeabKx",
                                         DistributionType = DistributionType.LogNormal,
-                                        DeviationType = StochastDeviationType.Percentage
+                                        DeviationType = StochastDeviationType.Relative
                                     };
 
             // Bedding angle and Whites constant start at their allowed minimums (18 degrees and
@@ -657,7 +658,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(0, 0)]
         [Label("Name")]
         [Description("Name")]
-        [Impact(Impact.Low)]
+        [Impact(Impact.Descriptive)]
         public string Name
         {
             get
@@ -705,7 +706,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Description("Description")]
         [PropertyOrder(0, 3)]
-        [Impact(Impact.Low)]
+        [Impact(Impact.Descriptive)]
         [Label("Description")]
         public string Description
         {
@@ -725,7 +726,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the color of the <see cref="Soil"/>.
         /// </summary>
-        [Impact(Impact.Low)]
+        [Impact(Impact.Descriptive)]
         [XmlOldName("ColorHtml")]
         [PropertyOrder(0, 1)]
         [Description("Color")]
@@ -772,7 +773,7 @@ namespace Quarovan.Geotechnics
         [UserColumnFilter(UserColumnFilters.General, UserColumnFilters.Distribution)]
         [Minimum(0.001, Inclusive = true)]
         [Maximum(100.0, Inclusive = true)]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         public double BelowPhreaticLevel
         {
             set
@@ -803,7 +804,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Validate]
         [Mechanism(Mechanism.Stability, Mechanism.Piping)]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         [Translation("BelowPhreaticLevel")]
         [Stochast(AutoAssociatedProperty = true)]
         public Stochast BelowPhreaticLevelStochast { get; private set; }
@@ -812,7 +813,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the above phreatic level of the <see cref="Soil"/>.
         /// </summary>
         [PropertyOrder(1, 2)]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         [Minimum(0.001, Inclusive = true)]
         [Maximum(100.0, Inclusive = true)]
         [Mechanism(Mechanism.Stability, Mechanism.Piping)]
@@ -845,7 +846,7 @@ namespace Quarovan.Geotechnics
         [Validate]
         [Mechanism(Mechanism.Stability, Mechanism.Piping)]
         [Translation("AbovePhreaticLevel")]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         [Stochast(AutoAssociatedProperty = true)]
         public Stochast AbovePhreaticLevelStochast { get; private set; }
 
@@ -854,7 +855,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Mechanism(Mechanism.DAM)]
         [Label("Ovendry unit weight")]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         [Maximum(100.0, Inclusive = true)]
         [PropertyOrder(1, 2)]
         [Minimum(0.01, Inclusive = true)]
@@ -880,7 +881,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the cohesion of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0.0, Inclusive = true)]
         [Maximum(1E+09, Inclusive = true)]
         [PropertyOrder(1, 3)]
@@ -918,7 +919,7 @@ namespace Quarovan.Geotechnics
         [Stochast(AutoAssociatedProperty = true)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Measured)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Translation("Cohesion")]
         public Stochast CohesionStochast { get; private set; }
 
@@ -926,7 +927,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the E Mod of the <see cref="Soil"/>.
         /// </summary>
         [Label("E Mod")]
-        [Unit(UnitType.Stress, PressureUnit.KiloNewtonPerSquareMeter)]
+        [Unit(UnitType.Pressure, PressureUnit.kN_per_m2)]
         [Description("E Mod")]
         [Format("F3")]
         [Mechanism(Mechanism.AnchorLoading)]
@@ -964,7 +965,7 @@ namespace Quarovan.Geotechnics
         [Maximum(89.0, Inclusive = true)]
         [Label("Friction angle")]
         [Description("Friction angle")]
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         public double FrictionAngle
         {
             get
@@ -993,7 +994,7 @@ namespace Quarovan.Geotechnics
         [Stochast(AutoAssociatedProperty = true)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Iterations)]
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         public Stochast FrictionAngleStochast { get; private set; }
 
         /// <summary>
@@ -1070,7 +1071,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(10, 4)]
         [Label("POP")]
         [Description("POP")]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         public double POP
         {
             get
@@ -1097,7 +1098,7 @@ namespace Quarovan.Geotechnics
         [Validate]
         [Translation("POP")]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Stability)]
         public Stochast POPStochast { get; private set; }
@@ -1107,7 +1108,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Measured, UserColumnFilters.Distribution, UserColumnFilters.CalculationPoint)]
         [Minimum(0.0, Inclusive = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Maximum(1000.00, Inclusive = true)]
         [PropertyOrder(10, 4)]
         [Label("OCR")]
@@ -1137,7 +1138,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets the OCR stochast.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Settlement)]
         [Translation("OCR")]
@@ -1151,7 +1152,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Measured, UserColumnFilters.Distribution, UserColumnFilters.CalculationPoint)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Minimum(0.0001, Inclusive = true)]
         [Maximum(1E+09, Inclusive = true)]
         [PropertyOrder(9, 3)]
@@ -1183,7 +1184,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Validate]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.Stability)]
         [Translation("RatioCuPc")]
         [Stochast(AutoAssociatedProperty = true)]
@@ -1192,7 +1193,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the Passive Su/Pc ratio of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.Stability)]
         [Minimum(0.0, Inclusive = true)]
         [Maximum(1E+09, Inclusive = true)]
@@ -1227,7 +1228,7 @@ namespace Quarovan.Geotechnics
         [Translation("RatioCuPcPassive")]
         [Stochast(AutoAssociatedProperty = true)]
         [Validate]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Stability)]
         public Stochast RatioCuPcPassiveStochast { get; private set; }
@@ -1236,7 +1237,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the Active Su/Pc ratio of the <see cref="Soil"/>.
         /// </summary>
         [Minimum(0.0, Inclusive = true)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Label("Active ratio Su/Pc")]
         [Maximum(1E+09, Inclusive = true)]
         [PropertyOrder(9, 3)]
@@ -1267,7 +1268,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets the RatioCuPcActive stochast.
         /// </summary>
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Stability)]
         [Translation("RatioCuPcActive")]
@@ -1279,7 +1280,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the undrained cohesion (Cu) of the <see cref="Soil"/>.
         /// </summary>
         [Description("Undrained cohesion")]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Label("Undrained cohesion")]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Format("F3")]
@@ -1311,7 +1312,7 @@ namespace Quarovan.Geotechnics
         [Validate]
         [Mechanism(Mechanism.FlowSlide, Mechanism.Stability)]
         [Translation("Cu")]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Stochast(AutoAssociatedProperty = true)]
         public Stochast CuStochast { get; private set; }
 
@@ -1319,7 +1320,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the Su top of the <see cref="Soil"/>.
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Measured, UserColumnFilters.Distribution, UserColumnFilters.Probabilistic, UserColumnFilters.DesignPoint)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Maximum(1e7, Inclusive = true)]
         [PropertyOrder(11, 5)]
         [Label("Su Top")]
@@ -1350,7 +1351,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets the Cu top stochast.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Mechanism(Mechanism.Stability)]
         [Translation("CuTop")]
         [Stochast(AutoAssociatedProperty = true)]
@@ -1362,7 +1363,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the Su active top of the <see cref="Soil"/>.
         /// </summary>
         [Maximum(1E+09, Inclusive = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Label("Su active top")]
         [Description("Su active top")]
         [UserColumnFilter(UserColumnFilters.Measured)]
@@ -1397,7 +1398,7 @@ namespace Quarovan.Geotechnics
         [Translation("CuActiveTop")]
         [XmlElement("CuActiveTopStochast")]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Mechanism(Mechanism.Stability)]
         [Validate]
         public Stochast CuActiveTopStochast { get; private set; }
@@ -1408,7 +1409,7 @@ namespace Quarovan.Geotechnics
         [Format("F4")]
         [PropertyOrder(9, 3)]
         [Maximum(1E+09, Inclusive = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Label("Su passive top")]
@@ -1439,7 +1440,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Mechanism(Mechanism.Stability)]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [PropertyOrder(11, 5)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Validate]
@@ -1452,7 +1453,7 @@ namespace Quarovan.Geotechnics
         [Minimum(0.0, Inclusive = true)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Measured, UserColumnFilters.Distribution, UserColumnFilters.Probabilistic)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Maximum(1e7, Inclusive = true)]
         [PropertyOrder(12, 6)]
         [Label("Su bottom")]
@@ -1483,7 +1484,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Validate]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Stability)]
         [Translation("CuBottom")]
@@ -1500,7 +1501,7 @@ namespace Quarovan.Geotechnics
         [Label("Cu active bottom")]
         [Description("Cu active bottom")]
         [UserColumnFilter(UserColumnFilters.Measured)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         public double CuActiveBottom
         {
             get
@@ -1526,7 +1527,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Validate]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0.0, Inclusive = true)]
         [Maximum(1E+07, Inclusive = true)]
         [UserColumnFilter(UserColumnFilters.Measured)]
@@ -1538,7 +1539,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the Su passive bottom of the <see cref="Soil"/>.
         /// </summary>
         [Mechanism(Mechanism.Stability)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0.0001, Inclusive = true)]
         [Maximum(1E+09, Inclusive = true)]
         [PropertyOrder(9, 3)]
@@ -1571,7 +1572,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Measured)]
         [Mechanism(Mechanism.Stability)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Validate]
         [PropertyOrder(12, 6)]
         [Translation("CuPassiveBottom")]
@@ -1589,7 +1590,7 @@ namespace Quarovan.Geotechnics
         [Format("F3")]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Measured, UserColumnFilters.Distribution, UserColumnFilters.DesignPoint)]
-        [Unit(UnitType.StressGradient)]
+        [Unit(UnitType.PressurePerLength)]
         public double CuGradient
         {
             get
@@ -1616,7 +1617,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.Stability)]
         [Validate]
         [UserColumnFilter(UserColumnFilters.Measured)]
-        [Unit(UnitType.StressGradient)]
+        [Unit(UnitType.PressurePerLength)]
         [Stochast(AutoAssociatedProperty = true)]
         [Translation("CuGradient")]
         public Stochast CuGradientStochast { get; private set; }
@@ -1680,7 +1681,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the R ratio of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Format("F3")]
@@ -1712,7 +1713,7 @@ namespace Quarovan.Geotechnics
         [Validate]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.Stability)]
         public Stochast RRatioStochast { get; private set; }
 
@@ -1772,7 +1773,7 @@ namespace Quarovan.Geotechnics
         [UserColumnFilter(UserColumnFilters.Boolean)]
         [Format("F3")]
         [Mechanism(Mechanism.Stability)]
-        [Unit(UnitType.Stress)]        
+        [Unit(UnitType.Pressure)]        
         [Minimum(-1.0e8, Inclusive = true)]
         [Maximum(1.0e8, Inclusive = true)]
         [PropertyOrder(19, 0)]
@@ -1798,7 +1799,7 @@ namespace Quarovan.Geotechnics
         [Minimum(0.0, Inclusive = true)]
         [Maximum(1.0, Inclusive = true)]
         [Description("Pore pressure factor")]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Label("Pore pressure factor")]
         [PropertyOrder(20, 0)]
         [UserColumnFilter(UserColumnFilters.Boolean)]        
@@ -1827,7 +1828,7 @@ namespace Quarovan.Geotechnics
         [Maximum(1, Inclusive = true)]
         [Description("Correlation friction angle")]
         [PropertyOrder(16, 2)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Format("F3")]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Mechanism(Mechanism.Stability)]
@@ -1849,7 +1850,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the pN of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Mechanism(Mechanism.Stability)]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         public virtual double Pn
@@ -1881,7 +1882,7 @@ namespace Quarovan.Geotechnics
         [Validate]
         [Translation("Pn")]
         [Stochast(AutoAssociatedProperty = true, ErrorOnly = true)]
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Mechanism(Mechanism.Stability)]
         public Stochast PnStochast { get; private set; }
@@ -1891,7 +1892,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Calculated)]
         [Minimum(0.0, Inclusive = true)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Maximum(1.0, Inclusive = true)]
         [Label("FormReferencePnCaption")]
         [Description("FormReferencePnDescription")]
@@ -1969,7 +1970,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.Stability)]
         [PropertyOrder(5, 3)]
         [Description("Strength Increase Exponent")]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         public double StrengthIncreaseExponent
         {
             get
@@ -1994,7 +1995,7 @@ namespace Quarovan.Geotechnics
         /// Gets the strength increase exponent stochast.
         /// </summary>
         [Stochast(AutoAssociatedProperty = true)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Translation("StrengthIncreaseExponent")]
         [Validate]
         [Mechanism(Mechanism.Stability)]
@@ -2168,7 +2169,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the soil type of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [PropertyOrder(0, 2)]
         public virtual SoilType SoilType
         {
@@ -2238,7 +2239,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the D15 of the <see cref="Soil"/>.
         /// </summary>
         [Clearable]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [PropertyOrder(26, 3)]
         [Label("D15")]
         [Description("Fine diameter D15")]
@@ -2267,7 +2268,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Description("Median diameter D50")]
         [Mechanism(Mechanism.FlowSlide, Mechanism.Dunes)]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [PropertyOrder(26, 1)]
         [Label("D50")]
         [UserColumnFilter(UserColumnFilters.Display, UserColumnFilters.Measure)]
@@ -2298,7 +2299,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets the d50.
         /// </summary>
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Validate]
         [PropertyOrder(26, 2)]
         [Mechanism(Mechanism.FlowSlide, Mechanism.Dunes)]
@@ -2309,7 +2310,7 @@ namespace Quarovan.Geotechnics
         /// This property gets or sets the D70 of the <see cref="Soil"/>.
         /// </summary>
         [PropertyOrder(5, 3)]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Mechanism(Mechanism.Piping, Mechanism.PipingUpliftGradient)]
         [Label("Diameter D70")]
         [Description("Diameter D70")]
@@ -2342,7 +2343,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Stochast(AutoAssociatedProperty = true)]
         [Translation("DiameterD70")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Mechanism(Mechanism.Piping, Mechanism.PipingUpliftGradient)]
         [Validate]
         [UserColumnFilter(UserColumnFilters.Probability)]
@@ -2353,7 +2354,7 @@ namespace Quarovan.Geotechnics
         /// </summary>
         [Mechanism(Mechanism.Piping, Mechanism.PipingUpliftGradient, Mechanism.None)]
         [Description("Diameter D90")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [PropertyOrder(5, 4)]
         [Label("Diameter D90")]
         [Minimum(0.00000001, Inclusive = true)]
@@ -2382,7 +2383,7 @@ namespace Quarovan.Geotechnics
         [PropertyOrder(5, 3)]
         [Mechanism(Mechanism.Piping, Mechanism.PipingUpliftGradient, Mechanism.None)]
         [Description("Bedding angle")]
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         [Label("Bedding angle")]
         [Minimum(18.0, Inclusive = true)]
         [Format("F2")]
@@ -2411,7 +2412,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets the angle of natural repose stochast.
         /// </summary>
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         [Stochast(AutoAssociatedProperty = true)]
         [Validate]
         [PropertyOrder(5, 4)]
@@ -2423,7 +2424,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// This property gets or sets the whites constant of the <see cref="Soil"/>.
         /// </summary>
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.Piping, Mechanism.PipingUpliftGradient, Mechanism.None)]
         [PropertyOrder(5, 3)]
         [Label("Whites constant")]
@@ -2456,7 +2457,7 @@ namespace Quarovan.Geotechnics
         /// Gets the Whites constant stochast.
         /// </summary>
         [UserColumnFilter(UserColumnFilters.Probability)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [PropertyOrder(5, 4)]
         [Stochast(AutoAssociatedProperty = true)]
         [Validate]
@@ -2523,7 +2524,7 @@ namespace Quarovan.Geotechnics
         /// Gets the alpha of this block in degrees.
         /// </summary>
         [Label("Alpha")]
-        [Unit(UnitType.Degree)]
+        [Unit(UnitType.Angle)]
         [Description("Parameter Alpha (HMBreach)")]
         [PropertyOrder(29, 1)]
         [UserColumnFilter(UserColumnFilters.Measure)]
@@ -2551,7 +2552,7 @@ namespace Quarovan.Geotechnics
         [Label("Equilibrium")]
         [Description("Equilibrium (HMBreach)")]
         [PropertyOrder(29, 2)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         public bool Equilibrium
         {
             get { return equilibrium; }
@@ -2572,7 +2573,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.FlowSlide)]
         [Description("Iterations (HMBreach)")]
         [Label("Iterations")]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.Measure)]
         public int Iterations
         {
@@ -2586,7 +2587,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Browsable(false)]
         [Description("Calculation points (HMBreach)")]
         [Label("Calculation points")]
@@ -2732,7 +2733,7 @@ namespace Quarovan.Geotechnics
         }
 
         [Description("State parameter Psi")]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Minimum(-10.0, Inclusive = true)]
         [Maximum(10.0, Inclusive = true)]
         [PropertyOrder(28, 4)]
@@ -2750,7 +2751,7 @@ namespace Quarovan.Geotechnics
         }
 
         [Description("Relative density Dr (also called Rn): Dr = (nmax - n) / (nmax - nmin)")]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.DesignPointData)]
         [Format("F3")]
         [Mechanism(Mechanism.FlowSlide)]
@@ -2771,7 +2772,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.FlowSlide)]
         [Minimum(0.0003, Inclusive = true)]
         [PropertyOrder(28, 5)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         public double Evoldm
         {
             get { return evoldm; }
@@ -2784,7 +2785,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(10000, Inclusive = true)]
         [Maximum(140000, Inclusive = true)]
         [Mechanism(Mechanism.FlowSlide)]
@@ -2810,7 +2811,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.FlowSlide)]
         [Minimum(1.1, Inclusive = true)]
         [PropertyOrder(28, 8)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         public double ParS2
         {
             get { return parS2; }
@@ -2830,7 +2831,7 @@ namespace Quarovan.Geotechnics
         [Description("Unit weight of soil grain (Sliq2d)")]
         [Minimum(20, Inclusive = true)]
         [PropertyOrder(28, 9)]
-        [Unit(UnitType.KiloNewtonPerCubicMeter)]
+        [Unit(UnitType.Weight)]
         public double GammaKorrel
         {
             get { return gammaKorrel; }
@@ -2849,7 +2850,7 @@ namespace Quarovan.Geotechnics
         [Format("F2")]
         [Mechanism(Mechanism.FlowSlide)]
         [PropertyOrder(30, 1)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Description("Parameter m (Sliq2D) describing f(s), defined in the following equation: f(s) = A * s^m – B * s^r / (smax – s)")]
         public double ParM
         {
@@ -2863,7 +2864,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [Mechanism(Mechanism.FlowSlide)]
         [Description("Parameter r (Sliq2d) describing f(s), defined in the following equation: f(s) = A * s^m – B * s^r / (smax – s)")]
         [PropertyOrder(30, 2)]
@@ -2893,7 +2894,7 @@ namespace Quarovan.Geotechnics
         [Mechanism(Mechanism.FlowSlide)]
         [Description("Parameter u (Sliq2d) describing the influence of p' on Ks defined in equation: Ks = Ks0 (p' / p0')^u")]
         [PropertyOrder(30, 3)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.DesignPointData)]
         [Minimum(0.50, Inclusive = true)]
         [Maximum(1.50, Inclusive = true)]
@@ -2915,7 +2916,7 @@ namespace Quarovan.Geotechnics
         [Description("Parameter v (Sliq2d) describing the influence of p'_CON on Eps_voldm, defined in equation: Eps_vol;dm = Eps_vol;dm0 (p'_CON / p0')^v")]
         [Mechanism(Mechanism.FlowSlide)]
         [PropertyOrder(30, 4)]
-        [Unit(UnitType.Undefined)]
+        [Unit(UnitType.None)]
         [UserColumnFilter(UserColumnFilters.DesignPointData)]
         [Minimum(0.5, Inclusive = true)]        
         public double ParV

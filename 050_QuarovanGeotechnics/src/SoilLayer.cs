@@ -2,11 +2,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Xml.Serialization;
 using Quarovan.Geometry;
-using Quarovan.Geometry.Serializers.XmlSerializers;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Serializers;
+using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard.Validation;
 
 namespace Quarovan.Geotechnics
 {
@@ -14,7 +14,7 @@ namespace Quarovan.Geotechnics
     /// <see cref="SoilLayer"></see> defines a layer in a <see cref="SoilProfile"></see>.
     /// </summary>
     [TrackChanges]
-    public class SoilLayer : GeometryObject, IDomain
+    public partial class SoilLayer : GeometryObject, IDomain
     {
         /// <summary>
         /// Stored directly rather than through Soil, so the aquifer flag belongs to this layer and

@@ -4,11 +4,10 @@ using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Serializers;
 using System;
 using Quarovan.Standard.Units;
 
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.Soils
 {
     /// <summary>
     /// Defines a 1 soil layer in a 1D soil profile.
@@ -167,7 +166,7 @@ namespace Quarovan.Geotechnics
         [Translation("LayerHeight")]
         [Label("Height")]
         [Format("F3")]
-        [Unit(UnitType.LengthAlt1)]
+        [Unit(UnitType.Length)]
         public double Height
         {
             // Levels decrease downward, so the result is positive. For example, a top of -1.0 and

@@ -9,6 +9,7 @@ namespace Quarovan.Geotechnics
     using Quarovan.Standard;
     using Quarovan.Standard.Attributes;
     using Quarovan.Standard.EventPublisher;
+    using Quarovan.Geotechnics.Soils;
 
     /// <summary>
     /// SoilLayer2D is a soil layer in a 2-dimensional soil profile.
@@ -129,7 +130,7 @@ namespace Quarovan.Geotechnics
         [ReadOnly(true)]
         [Label("Name")]
         [PropertyOrder(0)]
-        [Impact(Impact.MajorImpactOnPersistence)]
+        [Impact(Impact.Computation)]
         public override string Name
         {
             get

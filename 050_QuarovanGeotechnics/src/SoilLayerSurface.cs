@@ -3,6 +3,7 @@ namespace Quarovan.Geotechnics
     using System.
 ComponentModel;
     using Quarovan.Standard.Attributes;
+    using Quarovan.Geotechnics.Soils;
 
     /// <summary>
     /// This class is used as a soil layer at the surface of the soil profile.

@@ -1,4 +1,4 @@
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.Soils
 {
     /// <summary>
     /// Sand is value 0, so an uninitialised SoilType reads as Sand.
@@ -13,6 +13,12 @@ namespace Quarovan.Geotechnics
 
         Clay,
 
-        Gravel
+        Gravel,
+
+        BeachSand,
+
+        Silt,
+
+        Fill
     }
 }

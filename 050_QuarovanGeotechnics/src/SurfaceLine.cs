@@ -8,10 +8,10 @@ using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Exceptions;
 using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;
+using Quarovan.Geotechnics.SurfaceLines;
 
 namespace Quarovan.Geotechnics
 {

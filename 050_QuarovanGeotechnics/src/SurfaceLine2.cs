@@ -10,13 +10,13 @@ using Quarovan.Standard.Validation;
 using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Geotechnics.Validation;
 
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.SurfaceLines
 {
     /// <summary>
     /// Class containing data for a <see cref="SurfaceLine2"/>.
     /// </summary>
     [TrackChanges]
-    public class SurfaceLine2 : GeometryObject, ICloneable, IDisposable
+    public partial class SurfaceLine2 : GeometryObject, ICloneable, IDisposable
     {
         private CharacteristicPointSet characteristicPoints;
         private LocalizedGeometryPointString geometry;

@@ -25,7 +25,7 @@ namespace Quarovan.Geotechnics
         private SurfaceLine2 surfaceLine2;
         private double waterLevel;
 
-        [Unit(UnitType.LevelAmsl)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         public double WaterLevel
         {
@@ -42,7 +42,7 @@ namespace Quarovan.Geotechnics
         }
 
         [Label("Setup level")]
-        [Unit(UnitType.LevelAmsl)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         public double SetupLevel
         {

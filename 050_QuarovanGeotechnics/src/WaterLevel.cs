@@ -33,7 +33,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         ///   Gets or sets the level.
         /// </summary>
-        [Unit(UnitType.LevelAmsl)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Level")]
         [Description("Level")]

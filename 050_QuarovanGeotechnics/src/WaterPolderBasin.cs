@@ -17,7 +17,7 @@ namespace Quarovan.Geotechnics
         {
         }
 
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         public double WaterLevel
         {

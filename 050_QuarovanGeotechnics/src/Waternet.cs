@@ -20,7 +20,7 @@ namespace Quarovan.Geotechnics
         private PhreaticLine phreaticLine;
         private double unitWeight = 9.81;
 
-        [Unit(UnitType.General)]
+        [Unit(UnitType.None)]
         [Minimum(0, true, 1.0E-6)]
         [Maximum(100, true, 1.0E-6)]
         [LabelAttribute("Unit weight of water")]
@@ -151,7 +151,7 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// Gets or sets the external water level.
         /// </summary>
-        [Unit(UnitType.LevelAmsl)]
+        [Unit(UnitType.Length)]
         [Minimum(double.MinValue, true, 1.0E-6)]
         [Maximum(double.MaxValue, true, 1.0E-6)]
         [Label("External water level")]

@@ -25,7 +25,7 @@ namespace Quarovan.Geotechnics
         {
         }
 
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [PropertyOrder(0, 1)]
         [Clearable]
@@ -46,7 +46,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [PropertyOrder(1, 2)]
         [Minimum(0.01)]
@@ -67,7 +67,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Format("F2")]
         [PropertyOrder(1, 3)]
         [Minimum(0.01)]
@@ -89,7 +89,7 @@ namespace Quarovan.Geotechnics
         }
 
 
-        [Unit(UnitType.Sec)]
+        [Unit(UnitType.Time)]
         [Format("F2")]
         [PropertyOrder(1, 4)]
         [Clearable]
@@ -108,7 +108,7 @@ namespace Quarovan.Geotechnics
             }
         }
 
-        [Unit(UnitType.Deg)]
+        [Unit(UnitType.Angle)]
         [Format("F2")]
         [PropertyOrder(1, 5)]
         [Minimum(0)]

@@ -22,7 +22,7 @@ namespace Quarovan.Geotechnics
         /// Direction of the sector
         /// </summary>
         [ReadOnly(true)]
-        [Unit(UnitType.Deg)]
+        [Unit(UnitType.Angle)]
         [Format("F1")]
         public double Direction { get; set; }
 

@@ -17,7 +17,7 @@ namespace Quarovan.Geometry
     /// </summary>
     [Serializable]
     [XmlObjectType("GeometryData")]
-    public class GeometryData : GeometryObject, IHasGeometryPointString, IDisposable
+    public partial class GeometryData : GeometryObject, IHasGeometryPointString, IDisposable
     {
         private readonly GeometryRegenerator regenerator;
         private readonly GeometryPointString surfaceLine = new GeometryPointString();

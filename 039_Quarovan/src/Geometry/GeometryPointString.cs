@@ -14,7 +14,7 @@ namespace Quarovan.Geometry
     /// </summary>
     [Serializable]
     [XmlObjectType("GeometryPointString")]
-    public class GeometryPointString : GeometryObject
+    public partial class GeometryPointString : GeometryObject
     {
         private readonly List<GeometryPoint> points = new List<GeometryPoint>();
 

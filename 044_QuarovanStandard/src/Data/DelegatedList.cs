@@ -9,7 +9,7 @@ namespace Quarovan.Standard.Data
     /// removed, so its owner can link and unlink the items. DeleteRequestMethod may refuse a
     /// removal. Changes made through the VirtualList base (a cast) call none of them.
     /// </summary>
-    public class DelegatedList<T> : VirtualList<T>, IList<T>, IList where T : class
+    public partial class DelegatedList<T> : VirtualList<T>, IList<T>, IList where T : class
     {
         public SingleArgumentDelegate<T> AddMethod { get; set; }
 

@@ -294,12 +294,12 @@ namespace Quarovan.Standard.EventPublisher
         }
 
         /// <summary>
-        /// Announces the items added, inserted or deleted; the arguments' Objects hold one
-        /// DataListModifiedArgs.
+        /// Announces the items added, inserted or deleted; the arguments are a DataListModifiedArgs
+        /// with the action, whose Objects are the items.
         /// </summary>
         public static void DataListModified(object list, ListModifyAction action, params object[] items)
         {
-            Notify(list, new PublishEventArgs(new object[] { new DataListModifiedArgs(action, items) }), EventType.DataListModified);
+            Notify(list, new DataListModifiedArgs(action, items), EventType.DataListModified);
         }
 
         /// <summary>

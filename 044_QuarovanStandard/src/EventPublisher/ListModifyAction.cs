@@ -11,5 +11,6 @@ public enum ListModifyAction
     Update,
     Insert,
     Remove,
-    Append
+    Append,
+    Clear
 }

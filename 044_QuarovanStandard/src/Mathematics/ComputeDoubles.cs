@@ -5,7 +5,7 @@ namespace Quarovan.Mathematics
     /// <summary>
     /// Comparisons of doubles with a tolerance: values closer than the tolerance count as equal.
     /// </summary>
-    public static class ComputeDoubles
+    public static partial class ComputeDoubles
     {
         public const double DefaultTolerance = 1e-9;
 

@@ -8,7 +8,7 @@ namespace Quarovan.Standard.Reflection
     /// <summary>
     /// Gives (cached) BindPropertyInfo descriptions of the members of a type.
     /// </summary>
-    public static class PropertyInfoSupport
+    public static partial class PropertyInfoSupport
     {
         private static readonly Dictionary<Type, Dictionary<string, BindPropertyInfo>> cache = new Dictionary<Type, Dictionary<string, BindPropertyInfo>>();
 

@@ -7,9 +7,9 @@ using Quarovan.Standard.Units;
 namespace Quarovan.Standard.Validation
 {
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public class MinimumAttribute : ValidationAttribute, IRepairer
+    public partial class MinimumAttribute : ValidationAttribute, IRepairer
     {
-        private readonly bool isInclusiveBound;
+        private bool isInclusiveBound;
         /// <summary>
         /// When set, the bound is read from this property of the validated object on each call
         /// instead of the constructor value.
@@ -18,7 +18,7 @@ namespace Quarovan.Standard.Validation
         /// <summary>
         /// Amount added on repair for an exclusive bound; NaN turns off the repair offer.
         /// </summary>
-        private readonly double repairCorrectionExclusiveBound;
+        private double repairCorrectionExclusiveBound;
         private BindPropertyInfo comparePropertyInfo;
 
         public ValidationResultType ValidationResultType { get; } = ValidationResultType.Error;

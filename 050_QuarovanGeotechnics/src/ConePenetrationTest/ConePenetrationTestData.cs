@@ -241,7 +241,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
 
         [Label("Pre-excavation")]
         [ReadOnly(true)]
-        [Unit(UnitType.Position)]
+        [Unit(UnitType.Length)]
         public double PreExcavation
         {
             get
@@ -449,7 +449,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         [Label("X")]
         [Format("F3")]
         [PropertyOrder(1, 1)]
-        [Unit(UnitType.Position)]
+        [Unit(UnitType.Length)]
         public double X
         {
             // A coordinate set on this object overrides the definition's world coordinate; the
@@ -461,7 +461,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         [Label("Y")]
         [Format("F3")]
         [PropertyOrder(1, 2)]
-        [Unit(UnitType.Position)]
+        [Unit(UnitType.Length)]
         public double Y
         {
             get { return y ?? definition.YWorld; }

@@ -18,13 +18,13 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         public ConePenetrationTestData ConePenetrationTestData
         {
             get => conePenetrationTestData;
-            set => this.SetAndNotify2(ref conePenetrationTestData, value, cl => cl.ConePenetrationTestData);
+            set => this.SetAndNotify2(out conePenetrationTestData, value, cl => cl.ConePenetrationTestData);
         }
 
         public SoilProfile1D SoilProfile1D
         {
             get => soilProfile1D;
-            set => this.SetAndNotify2(ref soilProfile1D, value, cl => cl.SoilProfile1D);
+            set => this.SetAndNotify2(out soilProfile1D, value, cl => cl.SoilProfile1D);
         }
 
         /// <summary>

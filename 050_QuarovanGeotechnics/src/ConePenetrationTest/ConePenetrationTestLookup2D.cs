@@ -21,7 +21,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         public ConePenetrationTestData ConePenetrationTestData
         {
             get => conePenetrationTestData;
-            set => this.SetAndNotify2(ref conePenetrationTestData, value, cl => cl.ConePenetrationTestData);
+            set => this.SetAndNotify2(out conePenetrationTestData, value, cl => cl.ConePenetrationTestData);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         public SoilProfile2D SoilProfile2D
         {
             get => soilProfile2D;
-            set => this.SetAndNotify2(ref soilProfile2D, value, cl => cl.SoilProfile2D);
+            set => this.SetAndNotify2(out soilProfile2D, value, cl => cl.SoilProfile2D);
         }
 
         public string SoilProfileName => soilProfile2D?.Name;
@@ -40,13 +40,13 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         public double Xlocal
         {
             get => xlocal;
-            set => this.SetAndNotify2(ref xlocal, value, cl => cl.Xlocal);
+            set => this.SetAndNotify2(out xlocal, value, cl => cl.Xlocal);
         }
 
         public double Zlocal
         {
             get => zlocal;
-            set => this.SetAndNotify2(ref zlocal, value, cl => cl.Zlocal);
+            set => this.SetAndNotify2(out zlocal, value, cl => cl.Zlocal);
         }
 
         public string Name => conePenetrationTestData == null ? "" : conePenetrationTestData.Name;

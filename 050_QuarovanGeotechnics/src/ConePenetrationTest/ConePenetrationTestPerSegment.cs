@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Extensions.Clone;
 using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Geotechnics.ConePenetrationTest
@@ -36,7 +35,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         public ConePenetrationTestData ConePenetrationTestData
         {
             get => conePenetrationTestData;
-            set => this.SetAndNotify2(ref conePenetrationTestData, value, cps => cps.ConePenetrationTestData);
+            set => this.SetAndNotify2(out conePenetrationTestData, value, cps => cps.ConePenetrationTestData);
         }
         /// <summary>
         /// Setting Xlocal raises change events but skips the validation that would rebuild the

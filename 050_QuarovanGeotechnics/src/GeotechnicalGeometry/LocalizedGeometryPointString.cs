@@ -88,7 +88,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
         /// Gets or sets the latitude-angle (degrees). Latitude angle is defined with 
         /// Z = 90 (- latitude-angle) in the Google earth space.
         /// </summary>
-        [Label("Latitude angle"), Unit(UnitType.Degree), Format("F2")]
+        [Label("Latitude angle"), Unit(UnitType.Angle), Format("F2")]
         public virtual double LatitudeAngle
         {
             get
@@ -115,7 +115,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
         /// Gets or sets the Longitude-angle (degrees). Longitude-angle is defined with 
         /// Z = 90 (+ Longitude-angle) in the Google earth space.
         /// </summary>
-        [Label("Longitude angle"), Unit(UnitType.Degree), Format("F2")]
+        [Label("Longitude angle"), Unit(UnitType.Angle), Format("F2")]
         [XmlIgnore]
         [Browsable(false)]
         public double LongitudeAngle

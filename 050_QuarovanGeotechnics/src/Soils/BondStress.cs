@@ -31,7 +31,7 @@ namespace Quarovan.Geotechnics.Soils
         /// Limited to between 0 and 1000 stress units with a tolerance of 1e-6, and shown with
         /// three decimals.
         /// </summary>
-        [UnitAttribute(UnitType.Stress)]
+        [UnitAttribute(UnitType.Pressure)]
         [Minimum(0.0, true, 1e-6)]
         [Maximum(1000.0, true, 1e-6)]
         [PropertyOrder(1)]
@@ -50,7 +50,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [UnitAttribute(UnitType.Stress)]
+        [UnitAttribute(UnitType.Pressure)]
         [Minimum(0.0, true, 1e-6)]
         [Maximum(1000.0, true, 1e-6)]
         [PropertyOrder(2)]

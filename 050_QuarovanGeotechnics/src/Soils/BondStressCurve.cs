@@ -13,7 +13,7 @@ namespace Quarovan.Geotechnics.Soils
     /// </summary>
     [Serializable]
     [TrackChanges]
-    [Impact(Standard.Impact.Major)]
+    [Impact(Standard.Impact.Computation)]
     [XmlOldName("Quarovan.Geotechnics.BondStressCurve")]
     public class BondStressCurve : IName, IAreEqual
     {

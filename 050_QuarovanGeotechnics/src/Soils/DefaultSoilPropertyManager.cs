@@ -1,4 +1,3 @@
-using Quarovan.Geotechnics.Configuration;
 using Quarovan.Standard.Attributes;
 using Quarovan.Probabilistic;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 
@@ -32,7 +31,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <summary>
         /// Limit value.
         /// </summary>
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(10, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(1)]
@@ -57,7 +56,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <value>
         /// The standard deviation.
         /// </value>
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(10, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(2)]
@@ -80,7 +79,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <value>
         /// The reference.
         /// </value>
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(50, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(3)]
@@ -103,7 +102,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <value>
         /// The sectional length (m).
         /// </value>
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(10000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(4)]
@@ -124,7 +123,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <summary>
         /// Lateral stress ratio (K0).
         /// </summary>
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(5)]
@@ -147,7 +146,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <value>
         /// The variance of edge contribution.
         /// </value>
-        [Unit(UnitType.Dimensionless)]
+        [Unit(UnitType.None)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(6)]

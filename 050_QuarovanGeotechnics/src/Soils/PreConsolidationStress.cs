@@ -4,12 +4,11 @@ using Quarovan.Geometry;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Functions;
-using Quarovan.Standard.Grid;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Stochast = Quarovan.Probabilistic.Stochast;
 
 namespace Quarovan.Geotechnics.Soils
@@ -63,7 +62,7 @@ namespace Quarovan.Geotechnics.Soils
         [Translation("XCoordYieldStress")]
         [XmlOldName("XCoord")]
         [Format("F3")]
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         public override double X { get { return base.X; } set { base.X = value; } }
 
         /// <summary>
@@ -76,13 +75,13 @@ namespace Quarovan.Geotechnics.Soils
         [Translation("ZCoordYieldStress")]
         [XmlOldName("ZCoord")]
         [Format("F3")]
-        [Unit(UnitType.ZCoord)]
+        [Unit(UnitType.Length)]
         public override double Z { get { return base.Z; } set { base.Z = value; } }
 
         /// <summary>
         /// Gets or sets the stress value.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [PropertyOrder(1, 4)]
         [Format("G5")]
         [XmlIgnore]
@@ -113,7 +112,7 @@ namespace Quarovan.Geotechnics.Soils
         /// <summary>
         /// Gets or sets the stress stochast.
         /// </summary>
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [PropertyOrder(1, 5)]
         [Format("G5")]
         [Stochast(AssociatedProperty = "StressValue")]

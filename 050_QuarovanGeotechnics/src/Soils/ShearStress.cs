@@ -1,5 +1,4 @@
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
@@ -40,7 +39,7 @@ namespace Quarovan.Geotechnics.Soils
         /// Distance is in metres and allowed from 0 to 1000; the range is declared by attributes
         /// and not enforced in the setter.
         /// </summary>
-        [Unit(UnitType.M)]
+        [Unit(UnitType.Length)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(1)]
@@ -58,7 +57,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(2)]

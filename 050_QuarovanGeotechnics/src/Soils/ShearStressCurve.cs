@@ -9,7 +9,7 @@ namespace Quarovan.Geotechnics.Soils
     /// The ShearStress curve
     /// </summary>
     [Serializable]
-    [Impact(Standard.Impact.Major)]
+    [Impact(Standard.Impact.Computation)]
     [XmlOldName("Quarovan.Geotechnics.ShearStressCurve")]
     public class ShearStressCurve
     {

@@ -1,7 +1,6 @@
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Extensions;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 
@@ -22,7 +21,7 @@ namespace Quarovan.Geotechnics.Soils
         private double suCharacteristic;
         private double suMean;
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(1)]
@@ -40,7 +39,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(2)]
@@ -56,7 +55,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(3)]
@@ -72,7 +71,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(4)]

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.Validation;
 
 namespace Quarovan.Geotechnics.Soils
@@ -14,7 +13,7 @@ namespace Quarovan.Geotechnics.Soils
     /// </summary>
     [Serializable]
     [TrackChanges]
-    [Impact(Standard.Impact.Major)]
+    [Impact(Standard.Impact.Computation)]
     public class SigmaSuCurve : IName, IAreEqual
     {
         /// <summary>

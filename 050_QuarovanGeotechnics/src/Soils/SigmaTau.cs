@@ -1,7 +1,6 @@
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Extensions;
-using Quarovan.Standard.Functions;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 
@@ -23,7 +22,7 @@ namespace Quarovan.Geotechnics.Soils
         double tauCharacteristic;
         double tauMean;
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(1)]
@@ -41,7 +40,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(2)]
@@ -57,7 +56,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(3)]
@@ -73,7 +72,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.Stress)]
+        [Unit(UnitType.Pressure)]
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
         [Maximum(1000, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(4)]

@@ -100,7 +100,7 @@ namespace Quarovan.Geotechnics.Soils
         [Browsable(false)]
         public bool HasPhreaticLevel { get; set; }
 
-        [Unit(UnitType.LengthCoordinate)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [Label("Bottom level")]
         [PropertyOrder(1, 4)]
@@ -130,7 +130,7 @@ namespace Quarovan.Geotechnics.Soils
             }
         }
 
-        [Unit(UnitType.LengthCoordinate)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [Label("Top level")]
         [PropertyOrder(1, 5)]

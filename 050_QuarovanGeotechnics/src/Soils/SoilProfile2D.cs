@@ -14,6 +14,7 @@ using Quarovan.Standard.Validation;
 using Quarovan.Standard.Units;
 using Quarovan.Geographic;
 using Quarovan.Mathematics;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 
 namespace Quarovan.Geotechnics.Soils
 {
@@ -62,7 +63,7 @@ namespace Quarovan.Geotechnics.Soils
         [PropertyOrder(1, 1)]
         [Label("X Start")]
         [Format("F3")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Clearable]
         public double XBegin
         {
@@ -92,7 +93,7 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         [PropertyOrder(1, 2)]
         [Label("Y Start")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [Clearable]
         public double YBegin
@@ -121,7 +122,7 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         [PropertyOrder(1, 3)]
         [Label("X End")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [Clearable]
         public double XEnd
@@ -148,7 +149,7 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         [PropertyOrder(1, 4)]
         [Label("Y End")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Format("F3")]
         [Clearable]
         public double YEnd
@@ -174,7 +175,7 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         [PropertyOrder(1, 5)]
         [Format("F3")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         public double Length
         {
             get
@@ -256,7 +257,7 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         [PropertyOrder(1, 6)]
         [Format("F3")]
-        [Unit(UnitType.Meter)]
+        [Unit(UnitType.Length)]
         [Clearable]
         public double CenterCrestLocation
         {

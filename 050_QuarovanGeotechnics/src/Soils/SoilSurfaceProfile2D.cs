@@ -231,7 +231,7 @@ namespace Quarovan.Geotechnics.Soils
                                                                    // list change.
                                                                    if (geometryValidationResults.Any())
                                                                    {
-                                                                       throw new Exception($"{nameof(UpdateLayers)}: {geometryValidationResults[0].Text}");
+                                                                       throw new System.Exception($"{nameof(UpdateLayers)}: {geometryValidationResults[0].Text}");
                                                                    }
                                                                });
             }
@@ -440,7 +440,7 @@ namespace Quarovan.Geotechnics.Soils
 
                     Point2D eLineHead = new Point2D(verticalIntersectionLineCurve.HeadPoint.X, verticalIntersectionLineCurve.HeadPoint.Z);
                     Point2D eLineEnd = new Point2D(verticalIntersectionLineCurve.EndPoint.X, verticalIntersectionLineCurve.EndPoint.Z);
-                    if (curveHead.DetermineIf2DLinesIntersectStrickly(curveEnd, eLineHead, eLineEnd, ref intersectionPoint) == LineIntersection.Intersect)
+                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(curveHead, curveEnd, eLineHead, eLineEnd, ref intersectionPoint) == LineIntersection.Intersects)
                     {
                         GeometryPoint splitPoint = new GeometryPoint(intersectionPoint.X, 0, intersectionPoint.Y);
                         SplitCurveAtPoint(geometry, curve, splitPoint);
@@ -526,7 +526,7 @@ namespace Quarovan.Geotechnics.Soils
 
                     Point2D eLineHead = new Point2D(verticalIntersectionLineCurve.HeadPoint.X, verticalIntersectionLineCurve.HeadPoint.Z);
                     Point2D eLineEnd = new Point2D(verticalIntersectionLineCurve.EndPoint.X, verticalIntersectionLineCurve.EndPoint.Z);
-                    if (curveHead.DetermineIf2DLinesIntersectStrickly(curveEnd, eLineHead, eLineEnd, ref intersectionPoint) == LineIntersection.Intersect)
+                    if (Routines2D.DetermineIf2DLinesIntersectStrickly(curveHead, curveEnd, eLineHead, eLineEnd, ref intersectionPoint) == LineIntersection.Intersects)
                     {
                         GeometryPoint splitPoint = new GeometryPoint(intersectionPoint.X, 0, intersectionPoint.Y);
                         SplitCurveAtPoint(geometry, curve, splitPoint);
@@ -694,7 +694,7 @@ namespace Quarovan.Geotechnics.Soils
                 // A surface is removed only when the whole outer loop is judged to be above the
                 // line.
                 var positionCentroid = cloneSurfaceline.GetPosition(aGeometrySurface.OuterLoop);
-                if (positionCentroid == RelativeXzPosition.Above)
+                if (positionCentroid == RelativeXzPosition.AboveGeometricLine)
                 {
                     geometry.Surfaces.Remove(aGeometrySurface);
 

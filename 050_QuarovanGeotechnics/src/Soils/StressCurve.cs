@@ -13,7 +13,7 @@ namespace Quarovan.Geotechnics.Soils
     /// </summary>
     [Serializable]
     [TrackChanges]
-    [Impact(Impact.OutputDetail)]
+    [Impact(Impact.Descriptive)]
     [XmlOldName("Quarovan.Geotechnics.StressCurve")]
     public class StressCurve : IName, IAreEqual
     {

@@ -9,6 +9,7 @@ using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Reflection;
+using System.Collections.ObjectModel;
 
 namespace Quarovan.Geotechnics.SurfaceLines
 {

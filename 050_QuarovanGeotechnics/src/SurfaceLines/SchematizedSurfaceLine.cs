@@ -9,7 +9,6 @@ using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;
 using Quarovan.Geometry;
-using Quarovan.Geotechnics.Calculation;
 using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Geotechnics.Mechanisms;
 using Quarovan.Standard;
@@ -271,7 +270,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
             // Equal neighbouring X values also count as not ascending.
             if (!ArePointsXCoordinatesAscending())
             {
-                results.Add(new ValidationResult(ValidationResultType.Implausible,
+                results.Add(new ValidationResult(ValidationResultType.Warning,
                     LocalizationManager.GetTranslatedText(typeof(SchematizedSurfaceLine), "SurfacePointsNotAscending"),
                     this, "Points", surfacePointsAscendingId, this));
             }
@@ -286,7 +285,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
 
             if (!AreCharacteristicPointsXCoordinatesAscending())
             {
-                results.Add(new ValidationResult(ValidationResultType.Implausible,
+                results.Add(new ValidationResult(ValidationResultType.Warning,
                     LocalizationManager.GetTranslatedText(typeof(SchematizedSurfaceLine), "ChartPointsNotAscending"),
                     this, "CharacteristicPointsList", charPointsAscendingId, this));
             }

@@ -7,7 +7,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
     /// Exception which should be thrown in methods for <see cref="SurfaceLine2"/>.
     /// </summary>
     [XmlOldName("Quarovan.Geotechnics.SurfaceLineException")]
-    public class SurfaceLineException : Exception
+    public class SurfaceLineException : System.Exception
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SurfaceLineException"/> class.

@@ -33,7 +33,7 @@ namespace Quarovan.Geotechnics.Xsd {
         }
         
         [PropertyOrderAttribute(1,0)]
-        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.MeterNAP)]
+        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.Length)]
         [FormatAttribute("F3")]
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public double Level {
@@ -48,7 +48,7 @@ namespace Quarovan.Geotechnics.Xsd {
         }
         
         [PropertyOrderAttribute(1,1)]
-        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.MPascal)]
+        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.LargePressure)]
         [FormatAttribute("F3")]
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public double qc {
@@ -63,7 +63,7 @@ namespace Quarovan.Geotechnics.Xsd {
         }
         
         [PropertyOrderAttribute(1,2)]
-        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.MPascal)]
+        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.LargePressure)]
         [FormatAttribute("F3")]
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public double friction {
@@ -90,7 +90,7 @@ namespace Quarovan.Geotechnics.Xsd {
         }
         
         [PropertyOrderAttribute(1, 3)]
-        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.MPascal)]
+        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.LargePressure)]
         [FormatAttribute("F3")]
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public double WaterPressure {
@@ -117,7 +117,7 @@ namespace Quarovan.Geotechnics.Xsd {
         }
         
         [PropertyOrderAttribute(1, 4)]
-        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.Factor)]
+        [Quarovan.Standard.Units.UnitAttribute(Quarovan.Standard.Units.UnitType.None)]
         [FormatAttribute("F3")]
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public double FrictionNumber {

@@ -1,0 +1,23 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace Quarovan.Standard.Reflection
+{
+    /// <summary>
+    /// Attribute look-ups on types and members, inherited attributes included.
+    /// </summary>
+    public static class AttributeExtensions
+    {
+        public static bool TryGetFirstAttribute<T>(this MemberInfo memberInfo, out T attribute) where T : Attribute
+        {
+            attribute = memberInfo.GetCustomAttributes(typeof(T), true).OfType<T>().FirstOrDefault();
+            return attribute != null;
+        }
+
+        public static bool HasAttribute<T>(this MemberInfo memberInfo) where T : Attribute
+        {
+            return memberInfo.IsDefined(typeof(T), true);
+        }
+    }
+}

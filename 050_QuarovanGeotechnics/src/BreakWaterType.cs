@@ -1,0 +1,9 @@
+namespace Quarovan.Geotechnics
+{
+    public enum BreakWaterType
+    {
+        RubbleMound,
+        Caisson,
+        Wall
+    }
+}
