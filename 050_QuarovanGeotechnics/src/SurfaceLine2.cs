@@ -28,7 +28,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
         {
             geometry = new LocalizedGeometryPointString();
             // A new line requires every characteristic point to be a point of its geometry.
-            characteristicPoints = new CharacteristicPointSet {GeometryMustContainPoint = true};
+            characteristicPoints = new CharacteristicPointSet {Geometry = geometry, GeometryMustContainPoint = true};
             LandwardDirection = LandwardDirection.PositiveX;
             name = "";
         }

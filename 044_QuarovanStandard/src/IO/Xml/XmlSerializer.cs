@@ -188,8 +188,9 @@ namespace Quarovan.Standard.IO.Xml
         {
             if (!property.CanRead || property.GetIndexParameters().Length > 0 ||
                 property.IsDefined(typeof(System.Xml.Serialization.XmlIgnoreAttribute), true) ||
-                property.GetGetMethod() == null)
+                property.GetGetMethod() == null || typeof(Delegate).IsAssignableFrom(property.PropertyType))
             {
+                // Delegates (such as a list's add and delete handlers) are behaviour, not data.
                 return false;
             }
             if (property.CanWrite && property.GetSetMethod() != null)
@@ -197,7 +198,8 @@ namespace Quarovan.Standard.IO.Xml
                 return true;
             }
             // A list without setter is filled in place when read.
-            return typeof(IList).IsAssignableFrom(property.PropertyType) && !property.PropertyType.IsArray;
+            var type = property.PropertyType;
+            return (typeof(IList).IsAssignableFrom(type) || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IList<>)) && !type.IsArray;
         }
     }
 }
