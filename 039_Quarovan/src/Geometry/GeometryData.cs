@@ -370,11 +370,14 @@ namespace Quarovan.Geometry
         }
 
         /// <summary>
-        /// Removes curves that bound no surface.
+        /// Removes curves that bound no surface (by their sides, or, as after reading from XML where
+        /// the sides are not stored, by the loops of the surfaces).
         /// </summary>
         public void DeleteLooseCurves()
         {
-            foreach (var curve in Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null).ToArray())
+            var loopCurves = new HashSet<GeometryCurve>(Surfaces.SelectMany(s => s.InnerLoops.Concat(new[] { s.OuterLoop }))
+                                                                .Where(l => l != null).SelectMany(l => l.CurveList));
+            foreach (var curve in Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null && !loopCurves.Contains(c)).ToArray())
             {
                 DeleteCurve(curve, false);
             }
