@@ -11,6 +11,12 @@ namespace Quarovan.Geotechnics.SurfaceLines
     public enum CharacteristicPointType
     {
         /// <summary>
+        /// A point whose type could not be determined (no mechanism, no label); the drawing
+        /// of characteristic points tells it apart.
+        /// </summary>
+        Unknown = -1,
+
+        /// <summary>
         /// Zero is the enum's default, so an unset point reads as None, whose label is empty.
         /// </summary>
         [Label("")]

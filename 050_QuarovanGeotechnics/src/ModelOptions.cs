@@ -27,6 +27,34 @@ namespace Quarovan.Geotechnics
         BishopProbabilityRandomField,
 
         [Label("Horizontal balance")]
-        HorizontalBalance
+        HorizontalBalance,
+
+        // Models that the stability part names.
+        [Label("Bishop / Fellenius")]
+        BishopFellenius,
+
+        [Label("Bishop random field")]
+        BishopRandomField,
+
+        [Label("Fellenius / Spencer")]
+        FellenniusSpencer,
+
+        [Label("Uplift")]
+        Uplift,
+
+        [Label("Uplift Van norm")]
+        UpliftVanNorm,
+
+        [Label("Uplift Van (Plaxis type)")]
+        UpliftVanPlaxisType,
+
+        [Label("Waternet creator")]
+        WaternetCreator,
+
+        [Label("D-Stability")]
+        DStability,
+
+        [Label("Other")]
+        Other
     }
 }

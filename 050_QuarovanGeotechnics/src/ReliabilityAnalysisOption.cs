@@ -6,6 +6,7 @@ namespace Quarovan.Geotechnics
     public enum ReliabilityAnalysisOption
     {
         Mean,
-        Design
+        Design,
+        Deterministic
     }
 }

@@ -27,6 +27,25 @@ namespace Quarovan.Geotechnics
         CuCalculated,
 
         [Label("Su gradient")]
-        CuGradient
+        CuGradient,
+
+        // Models that other parts name.
+        [Label("Su table")]
+        SuTable,
+
+        [Label("SHANSEP")]
+        SHANSEP,
+
+        [Label("C phi 1D stochast")]
+        CPhi1DStochast,
+
+        [Label("Ja Bb")]
+        JaBb,
+
+        [Label("Table based C POP")]
+        TableBasedCPOP,
+
+        [Label("Anisotropic")]
+        Anisotropic
     }
 }

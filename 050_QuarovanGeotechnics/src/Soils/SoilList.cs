@@ -25,5 +25,13 @@ namespace Quarovan.Geotechnics.Soils
         {
             return Soils.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
         }
+
+        /// <summary>
+        /// Whether no soil of the list has the same deterministic values as soil.
+        /// </summary>
+        public bool IsSoilUniqueForItsDeterministicValues(Soil soil)
+        {
+            return !Soils.Any(s => s.HasTheSameDeterministicValues(soil));
+        }
     }
 }
