@@ -83,17 +83,6 @@ namespace Quarovan.Probabilistic
         /// </summary>
         BandWidth = 2,
 
-        // Names the calculation part uses for the same outputs.
-        Output = Model,
-        Value = Model,
-        Reliability = DesignPoint,
-        ReliabilityIndex = DesignPoint,
-        SafetyIndex = DesignPoint,
-        StandardCalculation = DesignPoint,
-        Statistics = BandWidth,
-        Bandwidth = BandWidth,
-        ConvergenceCalculation = BandWidth,
-
         /// <summary>
         /// Values are given for all parameters.
         /// </summary>
@@ -102,8 +91,7 @@ namespace Quarovan.Probabilistic
         /// <summary>
         /// Values are given for the varying parameters only.
         /// </summary>
-        Varying = 4,
-        DetailedOutput = Varying
+        Varying = 4
     }
 
     /// <summary>

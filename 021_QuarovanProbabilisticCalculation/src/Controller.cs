@@ -251,7 +251,7 @@ namespace Quarovan.Probabilistic.Calculation
             // A scenario runner is needed for reliability and statistics output, and for bisection
             // search even with plain output. Plain output on a single or table definition runs all
             // scenarios as one batch in RunModel.
-            if (ProbabilisticProject.ProbabilisticOutputType != ProbabilisticOutputType.Output ||
+            if (ProbabilisticProject.ProbabilisticOutputType != ProbabilisticOutputType.Model ||
                 ProbabilisticProject.ScenarioDefinition.ScenarioType == ScenarioType.Search)
             {
                 scenarioRunner = GetScenarioRunner();
@@ -323,7 +323,7 @@ namespace Quarovan.Probabilistic.Calculation
         {
             switch (ProbabilisticProject.ProbabilisticOutputType)
             {
-                case ProbabilisticOutputType.Output:
+                case ProbabilisticOutputType.Model:
                     //set ModelTask
                     ModelTask task = RunModelTask(scenario, model);
                     if (task != null)
@@ -331,7 +331,7 @@ namespace Quarovan.Probabilistic.Calculation
                         return task.Result.GetValue(probabilisticProject.ScenarioDefinition.ResponseParameter);
                     }
                     break;
-                case ProbabilisticOutputType.Reliability:
+                case ProbabilisticOutputType.DesignPoint:
                     //don't set the ModelTask
                     //run the probabilistic model
                     Realization designpoint = RunProbabilistic(model);
@@ -347,7 +347,7 @@ namespace Quarovan.Probabilistic.Calculation
                         return designpoint.Beta;
                     }
                     break;
-                case ProbabilisticOutputType.Statistics:
+                case ProbabilisticOutputType.BandWidth:
                     //run bandwidth calculation 
                     BandWidth bandwidth = RunBandWidth(model);
                     if (bandwidth != null)

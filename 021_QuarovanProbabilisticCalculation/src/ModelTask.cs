@@ -147,7 +147,7 @@ namespace Quarovan.Probabilistic.Calculation
                     }
                     // Detailed output labels X by the varying parameters only; otherwise all
                     // project parameters are used.
-                    if (Project.ProbabilisticOutputType == ProbabilisticOutputType.DetailedOutput)
+                    if (Project.ProbabilisticOutputType == ProbabilisticOutputType.Varying)
                     {
                         return Project.VaryingParameters;
                     }

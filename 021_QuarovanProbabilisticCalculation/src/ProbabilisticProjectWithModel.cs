@@ -27,7 +27,7 @@ namespace Quarovan.Probabilistic.Calculation
         [XmlOrder(21)]
         public ProbabilisticSettings DesignPointProbabilisticInfo { get; set; } = new ProbabilisticSettings(ProbabilisticOutputType.DesignPoint);
         [XmlOrder(22)] public ProbabilisticSettings BandWidthProbabilisticInfo { get; set; } =
-            new ProbabilisticSettings (ProbabilisticOutputType.Bandwidth);
+            new ProbabilisticSettings (ProbabilisticOutputType.BandWidth);
         [XmlOrder(28)] public ProxyDefinition ProxyDefinition { get; set;  } =
             new ProxyDefinition ();
 
@@ -48,7 +48,7 @@ namespace Quarovan.Probabilistic.Calculation
 
         private readonly System.Collections.Generic.List<Stochast> existingParameters = new System.Collections.Generic.List<Stochast>();
 
-        private ScenarioDefinition bandWidthScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.Bandwidth);
+        private ScenarioDefinition bandWidthScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.BandWidth);
         private CorrelationMatrix correlationMatrix = new CorrelationMatrix();
         private CorrelationMatrix varyingCorrelationMatrix = new CorrelationMatrix();
         private ScenarioDefinition designPointScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.DesignPoint);

@@ -83,10 +83,10 @@ namespace Quarovan.Probabilistic.Calculation
             // constructing. Any other output type leaves method at its enum default.
             switch (outputType)
             {
-                case ProbabilisticOutputType.StandardCalculation:
+                case ProbabilisticOutputType.DesignPoint:
                     method = ProbabilisticMethod.FORM;
                     break;
-                case ProbabilisticOutputType.ConvergenceCalculation:
+                case ProbabilisticOutputType.BandWidth:
                     method = ProbabilisticMethod.MonteCarlo;
                     break;
             }
@@ -149,7 +149,7 @@ namespace Quarovan.Probabilistic.Calculation
         public int DpOption { get; set; } = 1;
         [XmlAttribute]
         public double[] BandWidthPercentages { get; set; } = {5.0, 50.0, 95.0};
-        public ProbabilisticOutputType OutputType { get; set; } = ProbabilisticOutputType.StandardCalculation;
+        public ProbabilisticOutputType OutputType { get; set; } = ProbabilisticOutputType.DesignPoint;
         [XmlAttribute]
         public double ThresholdRelaxationFactor { get; set; } = 1.0 / 1.5;
         #endregion // Common settings

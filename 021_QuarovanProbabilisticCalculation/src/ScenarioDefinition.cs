@@ -457,9 +457,9 @@ namespace Quarovan.Probabilistic.Calculation
                 case "Target":
                     switch (ProbabilisticOutputType)
                     {
-                        case ProbabilisticOutputType.Value:
+                        case ProbabilisticOutputType.Model:
                             return LocalizationManager.GetTranslatedText(GetType(), "Value");
-                        case ProbabilisticOutputType.ReliabilityIndex:
+                        case ProbabilisticOutputType.DesignPoint:
                             return LocalizationManager.GetTranslatedText(GetType(), "ReliabilityIndex");
                         case ProbabilisticOutputType.BandWidth:
                             return LocalizationManager.GetTranslatedText(GetType(), "BandWidth");
@@ -609,7 +609,7 @@ namespace Quarovan.Probabilistic.Calculation
                 case "ResponseParameter":
                     // A reliability index target needs no response parameter, so the field is
                     // hidden for that output type.
-                    return this.ScenarioType == ScenarioType.Search && ProbabilisticOutputType != ProbabilisticOutputType.ReliabilityIndex;
+                    return this.ScenarioType == ScenarioType.Search && ProbabilisticOutputType != ProbabilisticOutputType.DesignPoint;
                 case "Probability":
                     return this.ScenarioType == ScenarioType.Search && ProbabilisticOutputType == ProbabilisticOutputType.BandWidth;
                 case "FindValueMethod":

@@ -78,7 +78,7 @@ namespace Quarovan.Probabilistic.Calculation {
 					if (evaluation.Succeeded) {
 						// Failure colouring applies only for safety-index output; otherwise
 						// succeeded points stay plain realizations.
-						if (Project.ProbabilisticOutputType == ProbabilisticOutputType.SafetyIndex) {
+						if (Project.ProbabilisticOutputType == ProbabilisticOutputType.DesignPoint) {
 							xyValueType = evaluation.Z < 0 ? XYValueType.FailureRealization : XYValueType.NonFailureRealization;
 						}
 					}
