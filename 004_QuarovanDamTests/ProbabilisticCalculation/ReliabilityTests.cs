@@ -4,7 +4,7 @@ using Quarovan.Probabilistic;
 using Quarovan.Probabilistic.Calculation;
 using Quarovan.Probabilistic.Calculation.Techniques;
 
-namespace Quarovan.Dam.Tests.Probabilistic
+namespace Quarovan.Dam.Tests.ProbabilisticCalculation
 {
     /// <summary>
     /// Reliability index of the linear limit state Z = R - S with R ~ N(10, 2) and S ~ N(5, 1.5),

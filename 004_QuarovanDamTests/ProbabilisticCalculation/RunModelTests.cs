@@ -2,7 +2,7 @@ using System;
 using NUnit.Framework;
 using Quarovan.Probabilistic.Calculation.RunModels;
 
-namespace Quarovan.Dam.Tests.Probabilistic
+namespace Quarovan.Dam.Tests.ProbabilisticCalculation
 {
     /// <summary>
     /// A C# run model compiled at run time from the user's code (the compiler is given
