@@ -454,7 +454,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             commands.Add("portOffset = int(sys.argv[1])");
             commands.Add("s = socket.socket()         # Create a socket object");
-            commands.Add("host = ''                   # Any address of this machine, whichever the client resolves");
+            commands.Add("host = socket.gethostname() # Get local machine name");
             commands.Add("port = portOffset           # Reserve a port for your service.");
             commands.Add("s.bind((host, port))        # Bind to the port");
             commands.Add("s.listen(5)                 # Now wait for client connection.");

@@ -541,7 +541,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             // The port comes from the first command-line argument, passed by StartServer.
             result.Add("portOffset = int(sys.argv[1])");
             result.Add("s = socket.socket()         # Create a socket object");
-            result.Add("host = ''                   # Any address of this machine, whichever the client resolves");
+            result.Add("host = socket.gethostname() # Get local machine name");
             result.Add("port = portOffset           # Reserve a port for your service.");
             result.Add("s.bind((host, port))        # Bind to the port");
 
