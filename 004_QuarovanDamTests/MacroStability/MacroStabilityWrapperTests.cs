@@ -15,7 +15,7 @@ namespace Quarovan.Dam.Tests.MacroStability
     /// bottom z = -10, one soil with unit weight 18 kN/m³, c' = 5 kPa, phi' = 25°, no water.
     /// </summary>
     [TestFixture]
-    public partial class MacroStabilityWrapperTests
+    public class MacroStabilityWrapperTests
     {
         private const double UnitWeight = 18.0;
         private const double Cohesion = 5.0;
@@ -26,12 +26,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         {
             // One centre (5, 14) and one tangent line z = -1: radius 15, the circle enters the crest at
             // x = 5 - sqrt(15² - 4²) = -9.457 and leaves the level ground at x = 5 + sqrt(15² - 14²) = 10.385.
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
 
             MacroStabilityOutput output = new Calculator(input).Calculate();
 
@@ -40,9 +35,27 @@ namespace Quarovan.Dam.Tests.MacroStability
             Assert.That(slipPlane.Center.X, Is.EqualTo(5.0).Within(1e-6));
             Assert.That(slipPlane.Center.Z, Is.EqualTo(14.0).Within(1e-6));
             Assert.That(slipPlane.Radius, Is.EqualTo(15.0).Within(1e-6));
-            double expected = BishopByHand(5, 14, 15);
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle);
             Assert.That(output.StabilityOutput.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
             Assert.That(slipPlane.SafetyFactor, Is.EqualTo(output.StabilityOutput.SafetyFactor).Within(1e-9));
+        }
+
+        [Test]
+        public void Bishop_NoDilatancy_ReducesCohesionAndFriction()
+        {
+            // With dilatancy psi = 0 instead of phi the kernel reduces the strength for non-associated flow:
+            // c* = c cos(psi) cos(phi) / (1 - sin(psi) sin(phi)) = c cos(phi) = 5 cos 25° = 4.532 kPa and
+            // tan(phi*) = cos(psi) sin(phi) / (1 - sin(psi) sin(phi)) = sin 25° = 0.4226, phi* = 22.91°.
+            // The hand calculation with these values gives F = 1.352 (against 1.491 unreduced).
+            MacroStabilityInput input = CreateSingleCircleInput();
+            input.StabilityModel.Soils.Single().Dilatancy = 0;
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            double phi = FrictionAngle * Math.PI / 180;
+            double expected = BishopByHand(5, 14, 15, Cohesion * Math.Cos(phi), Math.Atan(Math.Sin(phi)) * 180 / Math.PI);
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+            Assert.That(output.SafetyFactor, Is.LessThan(BishopByHand(5, 14, 15, Cohesion, FrictionAngle)));
         }
 
         [Test]
@@ -64,7 +77,7 @@ namespace Quarovan.Dam.Tests.MacroStability
             Assert.That(planes.Count, Is.GreaterThan(1));
             Assert.That(output.SafetyFactor, Is.EqualTo(planes.Min(p => p.SafetyFactor)).Within(1e-9));
             double lowestByHand = new[] { 3.0, 5.0, 7.0 }.SelectMany(x => new[] { 12.0, 14.0, 16.0 }.SelectMany(z =>
-                new[] { -1.0, 2.0 }.Select(tangent => BishopByHand(x, z, z - tangent)))).Min();
+                new[] { -1.0, 2.0 }.Select(tangent => BishopByHand(x, z, z - tangent, Cohesion, FrictionAngle)))).Min();
             Assert.That(output.SafetyFactor, Is.EqualTo(lowestByHand).Within(0.01 * lowestByHand));
         }
 
@@ -97,12 +110,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         [Test]
         public void Validate_ValidInput_HasNoErrors()
         {
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
 
             ValidationOutput validation = new Validator(input).Validate();
 
@@ -115,12 +123,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         {
             // A negative cohesion, a negative friction angle and a negative minimum effective stress: each is
             // below its lower bound of 0.
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
             Soil soil = input.StabilityModel.Soils.Single();
             soil.Cohesion = -5;
             soil.FrictionAngle = -10;
@@ -144,11 +147,11 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// F = 1. For the circle (5, 14), R = 15 (entry x = -9.457 on the crest, exit x = 10.385) this gives
         /// F = 1.491; the kernel must agree within 1 %.
         /// </summary>
-        private static double BishopByHand(double xc, double zc, double radius)
+        private static double BishopByHand(double xc, double zc, double radius, double cohesion, double frictionAngle)
         {
             const int n = 40000;
             double width = 2 * radius / n;
-            double tanPhi = Math.Tan(FrictionAngle * Math.PI / 180);
+            double tanPhi = Math.Tan(frictionAngle * Math.PI / 180);
             double f = 1.0;
             for (int iteration = 0; iteration < 100; iteration++)
             {
@@ -163,7 +166,7 @@ namespace Quarovan.Dam.Tests.MacroStability
                     }
                     double weight = UnitWeight * width * (Surface(x) - bottom);
                     double alpha = Math.Asin((xc - x) / radius);
-                    resisting += (Cohesion * width + weight * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
+                    resisting += (cohesion * width + weight * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
                     driving += weight * Math.Sin(alpha);
                 }
                 double next = resisting / driving;
@@ -174,6 +177,20 @@ namespace Quarovan.Dam.Tests.MacroStability
                 f = next;
             }
             return f;
+        }
+
+        /// <summary>
+        /// The Bishop input of the fixture with the single circle centred at (5, 14) touching z = -1.
+        /// </summary>
+        private static MacroStabilityInput CreateSingleCircleInput()
+        {
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+            return input;
         }
 
         private static double Surface(double x) => x <= 0 ? 10 : x >= 10 ? 0 : 10 - x;

@@ -8,6 +8,10 @@ namespace Quarovan.MacroStability.CSharpWrapper
         MohrCoulomb,
         Shansep,
         SuTable,
-        SigmaTauTable
+        SigmaTauTable,
+        /// <summary>
+        /// Same as <see cref="SigmaTauTable"/>, under the name the stix file writer uses.
+        /// </summary>
+        SigmaTau = SigmaTauTable
     }
 }
