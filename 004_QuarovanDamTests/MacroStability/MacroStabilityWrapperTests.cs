@@ -20,6 +20,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         private const double UnitWeight = 18.0;
         private const double Cohesion = 5.0;
         private const double FrictionAngle = 25.0;
+        private const double UnitWeightWater = 9.81;
 
         [Test]
         public void Bishop_SingleCircle_GivesSafetyFactorOfHandCalculation()
@@ -56,6 +57,41 @@ namespace Quarovan.Dam.Tests.MacroStability
             double expected = BishopByHand(5, 14, 15, Cohesion * Math.Cos(phi), Math.Atan(Math.Sin(phi)) * 180 / Math.PI);
             Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
             Assert.That(output.SafetyFactor, Is.LessThan(BishopByHand(5, 14, 15, Cohesion, FrictionAngle)));
+        }
+
+        [Test]
+        public void Bishop_PhreaticLine_ReducesFrictionByPorePressure()
+        {
+            // Phreatic line (-10, 6) - (5, 3) - (10, -0.5) - (30, -0.5), below the surface everywhere: the pore
+            // pressure u = 9.81 (phreatic level - z) on the circle bottom lowers the friction term to (W - u b) tan(phi);
+            // the driving moment is the same. The hand calculation gives F = 1.146 (1.491 dry).
+            MacroStabilityInput input = CreateSingleCircleInput();
+            var phreaticLine = new List<Point2D> { new Point2D(-10, 6), new Point2D(5, 3), new Point2D(10, -0.5), new Point2D(30, -0.5) };
+            input.StabilityModel.ConstructionStages.Single().Waternet.PhreaticLine.Points = phreaticLine;
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle, x => Interpolate(phreaticLine, x));
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+        }
+
+        [Test]
+        public void Bishop_MirroredSlope_GivesSameSafetyFactor()
+        {
+            // The same slope and circle mirrored in x = 10 (centre (15, 14)): the soil now slides towards smaller x,
+            // the driving moment changes sign, and the factor must stay that of the hand calculation.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop, true);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 15, GridXRight = 15, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            Assert.That(output.Succeeded, Is.True);
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle);
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
         }
 
         [Test]
@@ -142,12 +178,14 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// of equal width over the width of the circle (slices where the circle lies above the surface count for
         /// nothing):
         ///   F = sum[(c b + W tan(phi)) / m] / sum[W sin(alpha)],  m = cos(alpha) + sin(alpha) tan(phi) / F,
-        /// with W = gamma b (surface - circle) at the slice centre and alpha = asin((xc - x) / R), the angle of the
+        /// with W = gamma b (surface - circle) at the slice centre (less u b for the friction, u = gamma_w (phreatic
+        /// level - circle) where the phreatic line is above the circle) and alpha = asin((xc - x) / R), the angle of the
         /// circle bottom, positive where it rises towards the crest (the slip moves towards larger x). Iterated from
         /// F = 1. For the circle (5, 14), R = 15 (entry x = -9.457 on the crest, exit x = 10.385) this gives
         /// F = 1.491; the kernel must agree within 1 %.
         /// </summary>
-        private static double BishopByHand(double xc, double zc, double radius, double cohesion, double frictionAngle)
+        private static double BishopByHand(double xc, double zc, double radius, double cohesion, double frictionAngle,
+                                           Func<double, double> phreaticLevel = null)
         {
             const int n = 40000;
             double width = 2 * radius / n;
@@ -165,8 +203,9 @@ namespace Quarovan.Dam.Tests.MacroStability
                         continue;
                     }
                     double weight = UnitWeight * width * (Surface(x) - bottom);
+                    double porePressure = phreaticLevel == null ? 0 : UnitWeightWater * Math.Max(phreaticLevel(x) - bottom, 0);
                     double alpha = Math.Asin((xc - x) / radius);
-                    resisting += (cohesion * width + weight * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
+                    resisting += (cohesion * width + Math.Max(weight - porePressure * width, 0) * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
                     driving += weight * Math.Sin(alpha);
                 }
                 double next = resisting / driving;
@@ -193,6 +232,18 @@ namespace Quarovan.Dam.Tests.MacroStability
             return input;
         }
 
+        private static double Interpolate(List<Point2D> line, double x)
+        {
+            for (int i = 1; i < line.Count; i++)
+            {
+                if (x <= line[i].X)
+                {
+                    return line[i - 1].Z + (x - line[i - 1].X) / (line[i].X - line[i - 1].X) * (line[i].Z - line[i - 1].Z);
+                }
+            }
+            return line[line.Count - 1].Z;
+        }
+
         private static double Surface(double x) => x <= 0 ? 10 : x >= 10 ? 0 : 10 - x;
 
         private static string Describe(MacroStabilityOutput output)
@@ -203,7 +254,10 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// <summary>
         /// The slope of the fixture as one soil layer, without water, for the given model.
         /// </summary>
-        private static MacroStabilityInput CreateInput(StabilityModelOptionType model)
+        /// <param name="model">The stability model.</param>
+        /// <param name="mirrored">True to mirror the slope in x = 10 (x becomes 20 - x): crest on the right, level
+        /// ground on the left, so the soil slides towards smaller x.</param>
+        private static MacroStabilityInput CreateInput(StabilityModelOptionType model, bool mirrored = false)
         {
             var soil = new Soil
             {
@@ -218,10 +272,10 @@ namespace Quarovan.Dam.Tests.MacroStability
                 // non-associated flow).
                 Dilatancy = FrictionAngle
             };
-            var points = new[]
+            Point2D[] points = new[]
             {
                 new Point2D(-10, -10), new Point2D(30, -10), new Point2D(30, 0), new Point2D(10, 0), new Point2D(0, 10), new Point2D(-10, 10)
-            };
+            }.Select(p => mirrored ? new Point2D(20 - p.X, p.Z) : p).ToArray();
             List<Curve> curves = points.Select((p, i) => new Curve { HeadPoint = p, EndPoint = points[(i + 1) % points.Length] }).ToList();
             var loop = new Loop { Curves = curves };
             var surface = new Surface { OuterLoop = loop };
@@ -237,7 +291,7 @@ namespace Quarovan.Dam.Tests.MacroStability
                 Waternet = new Waternet { Name = "Dry", PhreaticLine = new HeadLine { Name = "Phreatic line", Points = new List<Point2D> { new Point2D(-10, -20), new Point2D(30, -20) } } }
             };
             var surfaceLine = new SurfaceLine();
-            foreach (Point2D point in new[] { points[5], points[4], points[3], points[2] })
+            foreach (Point2D point in new[] { points[5], points[4], points[3], points[2] }.OrderBy(p => p.X))
             {
                 surfaceLine.CharacteristicPoints.Add(new SurfaceLineCharacteristicPoint { GeometryPoint = point, CharacteristicPointType = CharacteristicPointType.None });
             }
