@@ -28,6 +28,44 @@ namespace Quarovan.DamEngine.Io.XmlInput
         /// <remarks/>
         [XmlAttribute]
         public string SegmentName { get; set; }
+
+        /// <remarks/>
+        [XmlArrayItem("DesignScenario", IsNullable = false)]
+        public LocationDesignScenario[] DesignScenarios { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double PolderLevel { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double DampingFactorPl3 { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public string DikeEmbankmentMaterial { get; set; }
+    }
+
+    /// <remarks/>
+    [Serializable]
+    [XmlType(AnonymousType = true)]
+    public partial class LocationDesignScenario
+    {
+        /// <remarks/>
+        [XmlAttribute]
+        public string Id { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double RiverLevel { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double RiverLevelLow { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool RiverLevelLowSpecified { get; set; }
     }
 
     /// <remarks/>
@@ -72,6 +110,50 @@ namespace Quarovan.DamEngine.Io.XmlInput
         /// <remarks/>
         [XmlAttribute]
         public SoilDilatancyType DilatancyType { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double AbovePhreaticLevel { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double BelowPhreaticLevel { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double Cohesion { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double FrictionAngle { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double PermeabKx { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double DiameterD50 { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double DiameterD70 { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double WhitesConstant { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool WhitesConstantSpecified { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double BeddingAngle { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool BeddingAngleSpecified { get; set; }
     }
 
     /// <remarks/>

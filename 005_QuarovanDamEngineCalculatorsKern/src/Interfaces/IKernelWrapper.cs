@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
+using Quarovan.DamEngine.Data.General;
+using Quarovan.DamEngine.Data.General.Results;
+using Quarovan.DamEngine.Data.Standard.Logging;
+
+namespace Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces
+{
+    /// <summary>
+    /// Runs one kernel for one DamKernelInput: Prepare converts the input, Validate checks it
+    /// (returns the number of errors), Execute calculates and PostProcess makes the design results.
+    /// </summary>
+    public interface IKernelWrapper
+    {
+        PrepareResult Prepare(DamKernelInput damKernelInput, int iterationIndex, out IKernelDataInput kernelDataInput,
+                              out IKernelDataOutput kernelDataOutput);
+
+        int Validate(IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput, out List<LogMessage> messages);
+
+        void Execute(IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput, out List<LogMessage> messages);
+
+        void PostProcess(DamKernelInput damKernelInput, IKernelDataOutput kernelDataOutput, DesignScenario designScenario,
+                         string resultMessage, out List<DesignResult> designResults);
+    }
+}

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using Quarovan.DamEngine.Data.Geotechnics;
+
+namespace Quarovan.DamEngine.Data.General
+{
+    /// <summary>
+    /// Required safety factors and uplift criteria of a location.
+    /// </summary>
+    public class ModelFactors
+    {
+        public double RequiredSafetyFactorPiping { get; set; } = 1.0;
+
+        public double RequiredSafetyFactorStabilityInnerSlope { get; set; } = 1.0;
+
+        public double UpliftCriterionPiping { get; set; } = 1.0;
+
+        public double UpliftCriterionStability { get; set; } = 1.0;
+    }
+
+    /// <summary>
+    /// A water level situation of a location to be calculated.
+    /// </summary>
+    public class DesignScenario
+    {
+        public string LocationScenarioID { get; set; }
+
+        public double RiverLevel { get; set; }
+
+        public double? RiverLevelLow { get; set; }
+
+        public override string ToString()
+        {
+            return LocationScenarioID;
+        }
+    }
+
+    /// <summary>
+    /// A cross section of the dike: its surface line, subsoil scenarios (by segment), water levels
+    /// and factors.
+    /// </summary>
+    public class Location
+    {
+        public string Name { get; set; }
+
+        public SurfaceLine2 SurfaceLine { get; set; }
+
+        public Segment Segment { get; set; }
+
+        public List<DesignScenario> DesignScenarios { get; } = new List<DesignScenario>();
+
+        public ModelFactors ModelFactors { get; set; } = new ModelFactors();
+
+        public double PolderLevel { get; set; }
+
+        /// <summary>
+        /// Part of the head difference (river minus polder) that is lost in the aquifer between
+        /// the dike toe at the river and the dike toe at the polder: 0 leaves the river level at the
+        /// inner toe, 1 the polder level.
+        /// </summary>
+        public double DampingFactorPl3 { get; set; }
+
+        public string DikeEmbankmentMaterial { get; set; }
+
+        public Soil DikeEmbankmentSoil { get; set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>
+    /// A soil profile of a segment with its probability of occurrence.
+    /// </summary>
+    public class SoilGeometryProbability
+    {
+        public SoilProfile1D SoilProfile1D { get; set; }
+
+        public SoilProfileType SoilProfileType { get; set; }
+
+        public double Probability { get; set; }
+
+        public override string ToString()
+        {
+            return SoilProfile1D?.Name;
+        }
+    }
+
+    public class Segment
+    {
+        public string Name { get; set; }
+
+        public List<SoilGeometryProbability> SoilProfileProbabilities { get; } = new List<SoilGeometryProbability>();
+    }
+}

@@ -1,0 +1,23 @@
+namespace Quarovan.DamEngine.Data.Geotechnics
+{
+    /// <summary>
+    /// Kind of a point of a surface line. The values are the codes of the input and output
+    /// (the same codes as the program's own point types).
+    /// </summary>
+    public enum CharacteristicPointType
+    {
+        None = 0,
+        SurfaceLevelOutside = 1,
+        DikeToeAtRiver = 5,
+        DikeTopAtRiver = 8,
+        DikeTopAtPolder = 12,
+        ShoulderBaseInside = 13,
+        ShoulderTopInside = 14,
+        DikeToeAtPolder = 15,
+        DitchDikeSide = 16,
+        BottomDitchDikeSide = 17,
+        BottomDitchPolderSide = 18,
+        DitchPolderSide = 19,
+        SurfaceLevelInside = 25
+    }
+}

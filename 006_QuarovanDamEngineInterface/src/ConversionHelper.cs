@@ -1,0 +1,156 @@
+using System;
+using Quarovan.DamEngine.Data.General;
+using Quarovan.DamEngine.Data.Geotechnics;
+using Quarovan.DamEngine.Data.Standard.Calculation;
+using Quarovan.DamEngine.Data.Standard.Logging;
+using Quarovan.DamEngine.Io.XmlInput;
+using Quarovan.DamEngine.Io.XmlOutput;
+
+namespace Quarovan.DamEngine.Interface
+{
+    /// <summary>
+    /// Converts the enumerations of the XML input and output to those of the engine and back.
+    /// </summary>
+    public static class ConversionHelper
+    {
+        public static DamProjectType ConvertToDamProjectType(InputDamProjectType damProjectType)
+        {
+            return damProjectType == InputDamProjectType.Operational ? DamProjectType.Operational : DamProjectType.Design;
+        }
+
+        public static AnalysisType ConvertToAnalysisType(InputAnalysisType analysisType)
+        {
+            return analysisType == InputAnalysisType.AdaptGeometry ? AnalysisType.AdaptGeometry : AnalysisType.NoAdaption;
+        }
+
+        public static FailureMechanismSystemType ConvertToFailureMechanismSystemType(InputFailureMechanismSystemType type)
+        {
+            switch (type)
+            {
+                case InputFailureMechanismSystemType.StabilityInside:
+                    return FailureMechanismSystemType.StabilityInside;
+                case InputFailureMechanismSystemType.StabilityOutside:
+                    return FailureMechanismSystemType.StabilityOutside;
+                default:
+                    return FailureMechanismSystemType.Piping;
+            }
+        }
+
+        public static PipingModelType ConvertToPipingModelType(InputPipingModelType type)
+        {
+            switch (type)
+            {
+                case InputPipingModelType.Bligh:
+                    return PipingModelType.Bligh;
+                case InputPipingModelType.SellmeijerVnk:
+                    return PipingModelType.SellmeijerVnk;
+                default:
+                    return PipingModelType.Wti2017;
+            }
+        }
+
+        public static StabilityModelType ConvertToStabilityModelType(InputStabilityModelType type)
+        {
+            switch (type)
+            {
+                case InputStabilityModelType.Bishop:
+                    return StabilityModelType.Bishop;
+                case InputStabilityModelType.UpliftVan:
+                    return StabilityModelType.UpliftVan;
+                default:
+                    return StabilityModelType.BishopUpliftVan;
+            }
+        }
+
+        /// <summary>
+        /// The input's point codes are those of CharacteristicPointType; an unknown code is a plain
+        /// point (None).
+        /// </summary>
+        public static CharacteristicPointType ConvertToPointType(int pointType)
+        {
+            return Enum.IsDefined(typeof(CharacteristicPointType), pointType) ? (CharacteristicPointType) pointType : CharacteristicPointType.None;
+        }
+
+        public static int ConvertToInputPointType(CharacteristicPointType pointType)
+        {
+            return (int) pointType;
+        }
+
+        public static MessageMessageType ConvertToInputMessageType(LogMessageType messageType)
+        {
+            switch (messageType)
+            {
+                case LogMessageType.Info:
+                case LogMessageType.InformationMessage:
+                    return MessageMessageType.Info;
+                case LogMessageType.Warning:
+                case LogMessageType.WarningMessage:
+                    return MessageMessageType.Warning;
+                default:
+                    return MessageMessageType.Error;
+            }
+        }
+
+        /// <summary>
+        /// To the program's result codes: -1 no run, 0 succeeded, 1 no input, 5 invalid input, 6 run
+        /// failed, 7 unexpected error.
+        /// </summary>
+        public static int ConvertToOutputCalculationResult(CalculationResult calculationResult)
+        {
+            switch (calculationResult)
+            {
+                case CalculationResult.Succeeded:
+                case CalculationResult.Ok:
+                case CalculationResult.Converged:
+                    return 0;
+                case CalculationResult.NoInput:
+                    return 1;
+                case CalculationResult.InvalidInputData:
+                case CalculationResult.InputIncorrect:
+                    return 5;
+                case CalculationResult.RunFailed:
+                case CalculationResult.NoResultsAvailable:
+                case CalculationResult.ExceptionDuringCalculation:
+                case CalculationResult.MaximumIterationsReached:
+                    return 6;
+                case CalculationResult.UnexpectedError:
+                    return 7;
+                default:
+                    return -1;
+            }
+        }
+
+        public static DesignResultStabilityDesignResultsStabilityModelType ConvertToOutputStabilityModelType(StabilityModelType type)
+        {
+            switch (type)
+            {
+                case StabilityModelType.Bishop:
+                    return DesignResultStabilityDesignResultsStabilityModelType.Bishop;
+                case StabilityModelType.UpliftVan:
+                    return DesignResultStabilityDesignResultsStabilityModelType.UpliftVan;
+                default:
+                    return DesignResultStabilityDesignResultsStabilityModelType.BishopUpliftVan;
+            }
+        }
+
+        public static OperationalStaticDataFailureMechanismSystemType ConvertToOutputOperationalFailureMechanismSystemType(FailureMechanismSystemType type)
+        {
+            return type == FailureMechanismSystemType.StabilityOutside
+                ? OperationalStaticDataFailureMechanismSystemType.StabilityOutside
+                : OperationalStaticDataFailureMechanismSystemType.StabilityInside;
+        }
+
+        public static OperationalStaticDataStabilityModel ConvertToOutputOperationalStabilityModel(StabilityModelType type)
+        {
+            switch (type)
+            {
+                case StabilityModelType.Bishop:
+                    return OperationalStaticDataStabilityModel.Bishop;
+                case StabilityModelType.UpliftVan:
+                    return OperationalStaticDataStabilityModel.UpliftVan;
+                default:
+                    return OperationalStaticDataStabilityModel.BishopUpliftVan;
+            }
+        }
+    }
+}
