@@ -9,6 +9,8 @@ using Quarovan.MacroStability.CSharpWrapper.Water;
 
 namespace Quarovan.Dam.Tests.MacroStability
 {
+    using Geometry = Quarovan.MacroStability.CSharpWrapper.Input.Geometry;
+
     /// <summary>
     /// Runs the macro stability kernel through its wrapper on a dry, homogeneous slope:
     /// crest z = 10 for x &lt;= 0, slope 1:1 down to the toe at (10, 0), level ground z = 0 for x &gt;= 10,

@@ -1,0 +1,159 @@
+using System.Linq;
+using NUnit.Framework;
+using Quarovan.DamEngine.Interface;
+using Quarovan.DamEngine.Io;
+using Quarovan.DamEngine.Io.XmlInput;
+using Quarovan.DamEngine.Io.XmlOutput;
+using DesignResult = Quarovan.DamEngine.Io.XmlOutput.DesignResult;
+using SurfaceLine = Quarovan.DamEngine.Io.XmlInput.SurfaceLine;
+using SurfaceLinePoint = Quarovan.DamEngine.Io.XmlInput.SurfaceLinePoint;
+
+namespace Quarovan.Dam.Tests.Engine
+{
+    [TestFixture]
+    public class EngineInterfaceTests
+    {
+        /// <summary>
+        /// One location: a dike from X 10 (outer toe, level 0) over a crest at level 4 (X 16 to 20)
+        /// to the inner toe at X 26, polder surface at level 0 up to X 60. Soil profile: clay down to
+        /// -3, sand (aquifer) from -3 to -13. River level 3, polder level 0, no damping, so the head
+        /// in the sand is 3 everywhere and the phreatic line is at the surface behind the dike.
+        /// </summary>
+        private static Input CreateInput(InputFailureMechanismSystemType mechanism, InputPipingModelType pipingModel)
+        {
+            return new Input
+            {
+                DamProjectType = InputDamProjectType.Design,
+                FailureMechanismSystemType = mechanism,
+                PipingModelType = pipingModel,
+                PipingModelTypeSpecified = true,
+                StabilityModelType = InputStabilityModelType.Bishop,
+                StabilityModelTypeSpecified = true,
+                ProjectPath = System.IO.Path.GetTempPath(),
+                CalculationMap = "EngineTests",
+                Soils = new[]
+                {
+                    new Soil { Name = "Clay", AbovePhreaticLevel = 17, BelowPhreaticLevel = 17, Cohesion = 5, FrictionAngle = 25 },
+                    new Soil
+                    {
+                        Name = "Sand", AbovePhreaticLevel = 18, BelowPhreaticLevel = 20, FrictionAngle = 30, PermeabKx = 1e-4,
+                        DiameterD50 = 0.0002, DiameterD70 = 0.0003
+                    }
+                },
+                SoilProfiles1D = new[]
+                {
+                    new SoilProfile1D
+                    {
+                        Name = "Profile1", BottomLevel = -13,
+                        Layers1D = new[]
+                        {
+                            new SoilProfile1DLayer1D { Name = "L1", SoilName = "Clay", TopLevel = 5 },
+                            new SoilProfile1DLayer1D { Name = "L2", SoilName = "Sand", TopLevel = -3, IsAquifer = true }
+                        }
+                    }
+                },
+                Segments = new[]
+                {
+                    new Segment
+                    {
+                        Name = "Segment1",
+                        SoilGeometryProbabilities = new[] { new SegmentSoilGeometryProbability { SoilProfileName = "Profile1", Probability = 100 } }
+                    }
+                },
+                SurfaceLines = new[]
+                {
+                    new SurfaceLine
+                    {
+                        Name = "Line1",
+                        Points = new[]
+                        {
+                            new SurfaceLinePoint { X = 0, Z = 0, PointType = 1 },
+                            new SurfaceLinePoint { X = 10, Z = 0, PointType = 5 },
+                            new SurfaceLinePoint { X = 16, Z = 4, PointType = 8 },
+                            new SurfaceLinePoint { X = 20, Z = 4, PointType = 12 },
+                            new SurfaceLinePoint { X = 26, Z = 0, PointType = 15 },
+                            new SurfaceLinePoint { X = 60, Z = 0, PointType = 25 }
+                        }
+                    }
+                },
+                Locations = new[]
+                {
+                    new Location
+                    {
+                        Name = "Loc1", SurfaceLineName = "Line1", SegmentName = "Segment1", PolderLevel = 0, DikeEmbankmentMaterial = "Clay",
+                        DesignScenarios = new[] { new LocationDesignScenario { Id = "1", RiverLevel = 3 } }
+                    }
+                }
+            };
+        }
+
+        private static DesignResult RunSingleResult(Input input)
+        {
+            var engine = new EngineInterface(input);
+            Assert.AreEqual("", engine.Validate());
+            var output = DamXmlSerialization.LoadOutputFromXmlString(engine.Run());
+            Assert.AreEqual(1, output.Results.CalculationResults.Length);
+            var result = output.Results.CalculationResults[0];
+            Assert.AreEqual("Loc1", result.LocationName);
+            Assert.AreEqual("1", result.ScenarioName);
+            Assert.AreEqual(0, result.CalculationResult);
+            return result;
+        }
+
+        [Test]
+        public void PipingByBlighGivesFactorAtExitPointOfLowestUplift()
+        {
+            var result = RunSingleResult(CreateInput(InputFailureMechanismSystemType.Piping, InputPipingModelType.Bligh));
+
+            // Behind the dike: 3 m clay under water, weight 3·17 = 51 kPa; upward pressure
+            // 9.81·(3 - -3) = 58.86 kPa; uplift factor 51/58.86 = 0.8665 < 1, the same everywhere,
+            // so the exit point is the first point, the inner toe at X 26.
+            // Bligh: seepage length 26 - 10 = 16; D50 200 µm gives creep factor 15, so
+            // Hc = 16/15 = 1.0667; reduced fall 3 - 0 - 0.3·3 = 2.1; factor 1.0667/2.1 = 0.5079;
+            // critical river level 1.0667 + 0 + 0.9 = 1.9667.
+            var piping = result.PipingDesignResults;
+            Assert.AreEqual(26, piping.ExitPointX, 1e-9);
+            Assert.AreEqual(51 / 58.86, piping.UpliftFactor, 1e-6);
+            Assert.IsTrue(piping.UpliftSituation.IsUplift);
+            Assert.AreEqual(16.0 / 15 / 2.1, piping.BlighFactor, 1e-6);
+            Assert.AreEqual(16.0 / 15 + 0.9, piping.BlighHcritical, 1e-6);
+        }
+
+        [Test]
+        public void PipingByWti2017GivesSellmeijerUpliftAndHeave()
+        {
+            var result = RunSingleResult(CreateInput(InputFailureMechanismSystemType.Piping, InputPipingModelType.Wti2017));
+
+            // Exit point X 26 as for Bligh, cover 3 m, PhiExit 3, HExit 0.
+            // Uplift: effective stress 51 - 9.81·3 = 21.57 kPa, DeltaPhiCu = 21.57/9.81 = 2.1988,
+            // factor 2.1988/3 = 0.7329. Heave: gradient 3/3 = 1, factor 0.3/1 = 0.3.
+            // Sellmeijer 2011 (L 16, D 10, k 1e-4, D70 300 µm, defaults): FRes 0.31686,
+            // FScale 0.40079, FGeom 1.06900, Hc = 16·FRes·FScale·FGeom = 2.1721, factor 2.1721/2.1 =
+            // 1.0343, critical river level 2.1721 + 0.9 = 3.0721.
+            // Overall: the largest factor, 1.0343, and the largest critical level, 3.0721.
+            var piping = result.PipingDesignResults;
+            Assert.AreEqual(21.57, piping.Wti2017EffectiveStress, 1e-6);
+            Assert.AreEqual(21.57 / 9.81 / 3, piping.Wti2017UpliftFactor, 1e-6);
+            Assert.AreEqual(1.0, piping.Wti2017Gradient, 1e-9);
+            Assert.AreEqual(0.3, piping.Wti2017HeaveFactor, 1e-9);
+            Assert.AreEqual(2.17213, piping.Wti2017BackwardErosionDeltaPhiC, 1e-4);
+            Assert.AreEqual(1.03435, piping.Wti2017BackwardErosionFactor, 1e-4);
+            Assert.AreEqual(1.03435, piping.Wti2017FactorOverall, 1e-4);
+            Assert.AreEqual(3.07213, piping.Wti2017HcriticalOverall, 1e-4);
+        }
+
+        [Test]
+        public void LocationWithoutSurfaceLineGivesValidationMessage()
+        {
+            var input = CreateInput(InputFailureMechanismSystemType.Piping, InputPipingModelType.Bligh);
+            input.Locations[0].SurfaceLineName = "Unknown";
+
+            var validation = new EngineInterface(input).Validate();
+
+            var output = DamXmlSerialization.LoadOutputFromXmlString(validation);
+            var message = output.ValidationResults.Single();
+            Assert.AreEqual(MessageMessageType.Error, message.MessageType);
+            Assert.AreEqual("Loc1: No surface lines defined.", message.Message1);
+        }
+    }
+}
