@@ -143,6 +143,30 @@ namespace Quarovan.Dam.Tests.Engine
         }
 
         [Test]
+        public void MacroStabilityByBishopGivesSafetyFactorAndCircleOfTheGrid()
+        {
+            var result = RunSingleResult(CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh));
+
+            // The kernel's Bishop factor itself is checked against a hand calculation in the kernel's
+            // tests; here the engine must pass on the critical circle of its search grid: centres
+            // over the inner slope, X 20 to 26 and Z 4 + 1 = 5 to 5 + 4 = 9 in steps of 1.5 and 1,
+            // tangent lines from 0 - 0.5 = -0.5 down to the aquifer top -3 in steps of 0.625, so the
+            // radius is the centre level minus one of those levels.
+            var stability = result.StabilityDesignResults;
+            Assert.AreEqual(DesignResultStabilityDesignResultsStabilityModelType.Bishop, stability.StabilityModelType);
+            Assert.IsTrue(stability.SafetyFactorSpecified);
+            Assert.That(stability.SafetyFactor, Is.GreaterThan(0.3).And.LessThan(5.0));
+            var circle = (SlidingCircleMinimumSafetyCurveType) stability.SlipCircleDefinition;
+            Assert.That(new[] { 20, 21.5, 23, 24.5, 26 }, Has.Some.EqualTo(circle.Center.X).Within(1e-6));
+            Assert.That(new[] { 5.0, 6, 7, 8, 9 }, Has.Some.EqualTo(circle.Center.Z).Within(1e-6));
+            Assert.That(new[] { -0.5, -1.125, -1.75, -2.375, -3 }, Has.Some.EqualTo(circle.Center.Z - circle.Radius).Within(1e-6));
+            Assert.That(circle.Slices.Length, Is.GreaterThan(0));
+            // The uplift factor behind the dike is 0.8665 (see the Bligh test), below the default
+            // criterion 1.
+            Assert.IsTrue(stability.UpliftSituation.IsUplift);
+        }
+
+        [Test]
         public void LocationWithoutSurfaceLineGivesValidationMessage()
         {
             var input = CreateInput(InputFailureMechanismSystemType.Piping, InputPipingModelType.Bligh);

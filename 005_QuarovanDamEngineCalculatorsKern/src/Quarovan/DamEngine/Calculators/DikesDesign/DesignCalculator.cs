@@ -5,6 +5,7 @@ using System.Linq;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.DamPipingBligh;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
+using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards;
 using Quarovan.DamEngine.Calculators.KernelWrappers.WtiPipingSellmeijerRevised;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.Results;
@@ -36,6 +37,8 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                             return new WtiPipingSellmeijerRevisedKernelWrapper();
                     }
                     break;
+                case FailureMechanismSystemType.StabilityInside:
+                    return new MacroStabilityInwardsKernelWrapper();
             }
             return null;
         }

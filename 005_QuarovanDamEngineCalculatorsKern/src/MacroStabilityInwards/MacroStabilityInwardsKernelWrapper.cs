@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
+using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
+using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon;
+using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.MacroStabilityIo;
+using Quarovan.DamEngine.Calculators.Uplift;
+using Quarovan.DamEngine.Data.General;
+using Quarovan.DamEngine.Data.General.Results;
+using Quarovan.DamEngine.Data.Geometry;
+using Quarovan.DamEngine.Data.Geotechnics;
+using Quarovan.DamEngine.Data.Standard.Calculation;
+using Quarovan.DamEngine.Data.Standard.Logging;
+using Quarovan.MacroStability.CSharpWrapper;
+using Quarovan.MacroStability.CSharpWrapper.Input;
+using Quarovan.MacroStability.CSharpWrapper.Output;
+using MessageType = Quarovan.MacroStability.CSharpWrapper.Output.MessageType;
+using CharacteristicPointType = Quarovan.DamEngine.Data.Geotechnics.CharacteristicPointType;
+using Point2D = Quarovan.DamEngine.Data.Geometry.Point2D;
+
+namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
+{
+    public class MacroStabilityKernelDataInput : IKernelDataInput
+    {
+        public MacroStabilityInput Input { get; set; }
+
+        public BishopCalculationGrid BishopCalculationGrid { get; set; }
+    }
+
+    public class MacroStabilityOutput : IKernelDataOutput
+    {
+        public CalculationResult CalculationResult { get; set; }
+
+        public UpliftSituation UpliftSituation { get; set; }
+
+        public List<MacroStabilityOutputItem> StabilityOutputItems { get; set; } = new List<MacroStabilityOutputItem>();
+    }
+
+    /// <summary>
+    /// Macro stability of the inner slope by Bishop, calculated in process by the macro stability
+    /// kernel through its C# wrapper. The search grid of circle centres lies over the inner slope
+    /// (from the inner crest point to the inner dike toe, from 1 m above the crest up by the height
+    /// of the slope, 5 x 5 centres); the tangent lines run from 0.5 m below the inner dike toe down
+    /// to the top of the aquifer (or to 1 m above the profile bottom), 5 levels.
+    /// </summary>
+    public class MacroStabilityInwardsKernelWrapper : IKernelWrapper
+    {
+        private const int GridCount = 5;
+
+        public PrepareResult Prepare(DamKernelInput damKernelInput, int iterationIndex, out IKernelDataInput kernelDataInput,
+                                     out IKernelDataOutput kernelDataOutput)
+        {
+            var output = new MacroStabilityOutput { CalculationResult = CalculationResult.NoRun };
+            kernelDataOutput = output;
+            kernelDataInput = null;
+            if (damKernelInput.DamFailureMechanismeCalculationSpecification.StabilityModelType != StabilityModelType.Bishop)
+            {
+                return PrepareResult.NotRelevant;
+            }
+            var profile = damKernelInput.SubSoilScenario.SoilProfile1D;
+            var lowest = UpliftLocationDeterminator.GetLocationWithLowestUpliftFactor(damKernelInput.Location.SurfaceLine, profile, damKernelInput.PlLines);
+            output.UpliftSituation = UpliftLocationDeterminator.DetermineUpliftSituation(lowest, damKernelInput.Location.ModelFactors.UpliftCriterionStability);
+
+            var grid = DetermineBishopCalculationGrid(damKernelInput);
+            kernelDataInput = new MacroStabilityKernelDataInput
+            {
+                BishopCalculationGrid = grid,
+                Input = FillMacroStabilityWrapperInputFromEngine.CreateMacroStabilityInput(damKernelInput, grid)
+            };
+            return PrepareResult.Successful;
+        }
+
+        public static BishopCalculationGrid DetermineBishopCalculationGrid(DamKernelInput damKernelInput)
+        {
+            var points = damKernelInput.Location.SurfaceLine.CharacteristicPoints;
+            var crest = points.GetPoint2D(CharacteristicPointType.DikeTopAtPolder);
+            var toe = points.GetPoint2D(CharacteristicPointType.DikeToeAtPolder);
+            var profile = damKernelInput.SubSoilScenario.SoilProfile1D;
+            var aquifer = profile.GetUpperAquiferLayers();
+            var height = Math.Max(crest.Z - toe.Z, 1.0);
+            var tangentTop = toe.Z - 0.5;
+            var tangentBottom = Math.Min(aquifer.Count > 0 ? aquifer[0].TopLevel : profile.BottomLevel + 1.0, tangentTop);
+            var grid = new BishopCalculationGrid
+            {
+                GridXLeft = crest.X,
+                GridXRight = toe.X,
+                GridXCount = GridCount,
+                GridZBottom = crest.Z + 1.0,
+                GridZTop = crest.Z + 1.0 + height,
+                GridZCount = GridCount,
+                TangentLineZTop = tangentTop,
+                TangentLineZBottom = tangentBottom,
+                TangentLineCount = GridCount
+            };
+            for (var i = 0; i < GridCount; i++)
+            {
+                grid.TangentLineLevels.Add(tangentTop - i * (tangentTop - tangentBottom) / (GridCount - 1));
+            }
+            return grid;
+        }
+
+        public int Validate(IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput, out List<LogMessage> messages)
+        {
+            var input = (MacroStabilityKernelDataInput) kernelDataInput;
+            var validation = new Validator(input.Input).Validate();
+            messages = ConvertMessages(validation.Messages);
+            var errorCount = messages.Count(m => m.MessageType == LogMessageType.ErrorMessage);
+            if (errorCount > 0)
+            {
+                ((MacroStabilityOutput) kernelDataOutput).CalculationResult = CalculationResult.InvalidInputData;
+            }
+            return errorCount;
+        }
+
+        public void Execute(IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput, out List<LogMessage> messages)
+        {
+            var input = (MacroStabilityKernelDataInput) kernelDataInput;
+            var output = (MacroStabilityOutput) kernelDataOutput;
+            messages = new List<LogMessage>();
+            try
+            {
+                var kernelOutput = new Calculator(input.Input).Calculate();
+                var stabilityOutput = kernelOutput.StabilityOutput;
+                messages.AddRange(ConvertMessages(stabilityOutput?.Messages));
+                if (stabilityOutput == null || !stabilityOutput.Succeeded)
+                {
+                    output.CalculationResult = CalculationResult.RunFailed;
+                    return;
+                }
+                var item = new MacroStabilityOutputItem
+                {
+                    CalculationResult = CalculationResult.Succeeded,
+                    StabilityModelType = StabilityModelType.Bishop,
+                    SafetyFactor = stabilityOutput.SafetyFactor,
+                    InputBishopCalculationGrid = input.BishopCalculationGrid
+                };
+                if (stabilityOutput.MinimumSafetyCurve is SlidingCircleMinimumSafetyCurve circle)
+                {
+                    item.ActiveCenterPoint = new Point2D(circle.Center.X, circle.Center.Z);
+                    item.ActiveCenterPointRadius = circle.Radius;
+                    item.CircleSurfacePointRightXCoordinate = circle.Slices?.Max(s => s.TopRightPoint.X) ?? double.NaN;
+                    item.ResultSlices = circle.Slices?.Select(s => new StabilityResultSlice
+                    {
+                        TopLeftPoint = new Point2D(s.TopLeftPoint.X, s.TopLeftPoint.Z),
+                        TopRightPoint = new Point2D(s.TopRightPoint.X, s.TopRightPoint.Z),
+                        BottomLeftPoint = new Point2D(s.BottomLeftPoint.X, s.BottomLeftPoint.Z),
+                        BottomRightPoint = new Point2D(s.BottomRightPoint.X, s.BottomRightPoint.Z)
+                    }).ToList();
+                }
+                output.StabilityOutputItems.Add(item);
+                output.CalculationResult = CalculationResult.Succeeded;
+            }
+            catch (Exception e)
+            {
+                output.CalculationResult = CalculationResult.ExceptionDuringCalculation;
+                messages.Add(new LogMessage(LogMessageType.ErrorMessage, null, e.Message));
+            }
+        }
+
+        public void PostProcess(DamKernelInput damKernelInput, IKernelDataOutput kernelDataOutput, DesignScenario designScenario,
+                                string resultMessage, out List<DesignResult> designResults)
+        {
+            var output = (MacroStabilityOutput) kernelDataOutput;
+            var designResult = new DesignResult(damKernelInput.DamFailureMechanismeCalculationSpecification, designScenario,
+                                                damKernelInput.SubSoilScenario.SoilProfile1D, damKernelInput.SubSoilScenario.ToString())
+            {
+                LocationName = damKernelInput.Location.Name,
+                BaseFileName = damKernelInput.FilenamePrefix,
+                CalculationSubDir = "Stability",
+                CalculationResult = output.CalculationResult,
+                StabilityDesignResults = new StabilityDesignResults
+                {
+                    StabilityModelType = StabilityModelType.Bishop,
+                    UpliftSituation = output.UpliftSituation,
+                    RedesignedSurfaceLine = damKernelInput.Location.SurfaceLine,
+                    ResultMessage = resultMessage
+                }
+            };
+            var item = output.StabilityOutputItems.FirstOrDefault();
+            if (item != null)
+            {
+                var results = designResult.StabilityDesignResults;
+                results.SafetyFactor = item.SafetyFactor;
+                results.NumberOfIterations = 0;
+                results.ActiveCenterPoint = item.ActiveCenterPoint;
+                results.ActiveCenterPointRadius = item.ActiveCenterPointRadius;
+                results.ResultSlices = item.ResultSlices;
+            }
+            designResults = new List<DesignResult> { designResult };
+        }
+
+        private static List<LogMessage> ConvertMessages(IEnumerable<Message> messages)
+        {
+            return (messages ?? Enumerable.Empty<Message>()).Select(m => new LogMessage(
+                m.MessageType == MessageType.Error ? LogMessageType.ErrorMessage :
+                m.MessageType == MessageType.Warning ? LogMessageType.WarningMessage : LogMessageType.InformationMessage,
+                null, m.Content)).ToList();
+        }
+    }
+}
