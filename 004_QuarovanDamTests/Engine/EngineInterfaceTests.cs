@@ -143,6 +143,29 @@ namespace Quarovan.Dam.Tests.Engine
         }
 
         [Test]
+        public void PipingDesignWidensShoulderUntilRequiredFactorIsMet()
+        {
+            var input = CreateInput(InputFailureMechanismSystemType.Piping, InputPipingModelType.Bligh);
+            input.AnalysisType = InputAnalysisType.AdaptGeometry;
+            input.AnalysisTypeSpecified = true;
+
+            var result = RunSingleResult(input);
+
+            // Required factor 1 (default): Bligh needs a seepage length of 15 · 1 · 2.1 = 31.5 m.
+            // The shoulder is half the dike height, 2 m, against the inner slope (1 : 1.5) from
+            // X 20 + 1.5 · 2 = 23; with width w its outer slope reaches the polder at 26 + w, the
+            // new exit point (the uplift factor there is again 0.8665). Widening by 2 m: w = 14
+            // gives 30 m (factor 0.952), w = 16 gives 32 m, factor 32/15/2.1 = 1.0159.
+            var piping = result.PipingDesignResults;
+            Assert.AreEqual(42, piping.ExitPointX, 1e-6);
+            Assert.AreEqual(32.0 / 15 / 2.1, piping.BlighFactor, 1e-6);
+            var points = piping.RedesignedSurfaceLine.Points;
+            Assert.That(points.Select(p => p.PointType), Is.EqualTo(new[] { 1, 5, 8, 12, 13, 14, 15, 25 }));
+            Assert.That(points.Select(p => p.X), Is.EqualTo(new[] { 0, 10, 16, 20, 23, 39, 42, 60 }).Within(1e-6));
+            Assert.That(points.Select(p => p.Z), Is.EqualTo(new[] { 0, 0, 4, 4, 2, 2, 0, 0 }).Within(1e-6));
+        }
+
+        [Test]
         public void MacroStabilityByBishopGivesSafetyFactorAndCircleOfTheGrid()
         {
             var result = RunSingleResult(CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh));
@@ -164,6 +187,24 @@ namespace Quarovan.Dam.Tests.Engine
             // The uplift factor behind the dike is 0.8665 (see the Bligh test), below the default
             // criterion 1.
             Assert.IsTrue(stability.UpliftSituation.IsUplift);
+        }
+
+        [Test]
+        public void MacroStabilityDesignAdaptsInnerSideUntilRequiredFactorIsMet()
+        {
+            var input = CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh);
+            input.AnalysisType = InputAnalysisType.AdaptGeometry;
+            input.AnalysisTypeSpecified = true;
+            input.Locations[0].ModelFactors = new LocationModelFactors { RequiredSafetyFactorStabilityInnerSlope = 1.3, RequiredSafetyFactorStabilityInnerSlopeSpecified = true };
+
+            var result = RunSingleResult(input);
+
+            // Without adaption the factor is below 1.3 (see the Bishop test); the design ends at the
+            // first geometry that reaches it, with a new inner toe further landwards than X 26.
+            var stability = result.StabilityDesignResults;
+            Assert.That(stability.SafetyFactor, Is.GreaterThanOrEqualTo(1.3));
+            Assert.That(stability.NumberOfIterations, Is.GreaterThan(0));
+            Assert.That(stability.RedesignedSurfaceLine.Points.Single(p => p.PointType == 15).X, Is.GreaterThan(26));
         }
 
         [Test]

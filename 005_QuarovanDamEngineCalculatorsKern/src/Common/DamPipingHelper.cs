@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.Uplift;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.PlLines;
@@ -96,6 +97,19 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Common
                 designResult.PipingDesignResults.ResultMessage = "No uplift behind the dike: piping does not occur.";
             }
             return designResult;
+        }
+
+        public static bool EvaluateDesign(double factor, double required, out DesignAdvise designAdvise, out string evaluationMessage)
+        {
+            evaluationMessage = FormatFactorAchievedVsFactorRequired(factor, required);
+            var designIsOk = factor >= required;
+            designAdvise = designIsOk ? DesignAdvise.None : DesignAdvise.ShoulderInwards;
+            return designIsOk;
+        }
+
+        public static string FormatFactorAchievedVsFactorRequired(double factor, double required)
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Safety factor achieved: {0:0.000}, required: {1:0.000}", factor, required);
         }
     }
 }

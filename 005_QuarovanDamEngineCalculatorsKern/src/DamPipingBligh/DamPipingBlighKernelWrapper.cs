@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
 using Quarovan.DamEngine.Data.General;
@@ -118,6 +119,19 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamPipingBligh
                 designResult.PipingDesignResults.ResultMessage = resultMessage;
             }
             designResults = new List<DesignResult> { designResult };
+        }
+
+        /// <summary>
+        /// The design is met when there is no uplift or the safety factor reaches the required
+        /// piping factor; otherwise a shoulder inwards is advised (it lengthens the seepage length).
+        /// </summary>
+        public bool EvaluateDesign(DamKernelInput damKernelInput, IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput,
+                                   out DesignAdvise designAdvise, out string evaluationMessage)
+        {
+            var output = (DamPipingBlighOutput) kernelDataOutput;
+            var required = damKernelInput.Location.ModelFactors.RequiredSafetyFactorPiping;
+            var factor = output.Schematisation.UpliftSituation.IsUplift ? output.FoSp : double.PositiveInfinity;
+            return DamPipingHelper.EvaluateDesign(factor, required, out designAdvise, out evaluationMessage);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.Results;
@@ -9,6 +10,8 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces
     /// <summary>
     /// Runs one kernel for one DamKernelInput: Prepare converts the input, Validate checks it
     /// (returns the number of errors), Execute calculates and PostProcess makes the design results.
+    /// For a design, EvaluateDesign tells whether the result meets the required safety factor and
+    /// else how the geometry should be adapted.
     /// </summary>
     public interface IKernelWrapper
     {
@@ -21,5 +24,8 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces
 
         void PostProcess(DamKernelInput damKernelInput, IKernelDataOutput kernelDataOutput, DesignScenario designScenario,
                          string resultMessage, out List<DesignResult> designResults);
+
+        bool EvaluateDesign(DamKernelInput damKernelInput, IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput,
+                            out DesignAdvise designAdvise, out string evaluationMessage);
     }
 }

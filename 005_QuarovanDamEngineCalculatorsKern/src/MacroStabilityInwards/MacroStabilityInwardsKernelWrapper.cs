@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
 using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon;
@@ -188,6 +189,35 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
                 results.ResultSlices = item.ResultSlices;
             }
             designResults = new List<DesignResult> { designResult };
+        }
+
+        /// <summary>
+        /// The design is met when the safety factor reaches the required factor of the inner slope.
+        /// Otherwise a shoulder is advised when the slip circle leaves the surface beyond the limit
+        /// point for a shoulder (the end of a shoulder, else the inner dike toe), else a flatter slope.
+        /// </summary>
+        public bool EvaluateDesign(DamKernelInput damKernelInput, IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput,
+                                   out DesignAdvise designAdvise, out string evaluationMessage)
+        {
+            var output = (MacroStabilityOutput) kernelDataOutput;
+            var required = damKernelInput.Location.ModelFactors.RequiredSafetyFactorStabilityInnerSlope;
+            var item = output.StabilityOutputItems.FirstOrDefault();
+            if (item == null)
+            {
+                designAdvise = DesignAdvise.None;
+                evaluationMessage = "No safety factor calculated.";
+                return false;
+            }
+            evaluationMessage = DamPipingHelper.FormatFactorAchievedVsFactorRequired(item.SafetyFactor, required);
+            var points = damKernelInput.Location.SurfaceLine.CharacteristicPoints;
+            var limitPoint = points.GetPoint2D(CharacteristicPointType.ShoulderTopInside) ?? points.GetPoint2D(CharacteristicPointType.DikeToeAtPolder);
+            designAdvise = item.CircleSurfacePointRightXCoordinate > limitPoint.X ? DesignAdvise.ShoulderInwards : DesignAdvise.SlopeInwards;
+            var designIsOk = item.SafetyFactor >= required;
+            if (designIsOk)
+            {
+                designAdvise = DesignAdvise.None;
+            }
+            return designIsOk;
         }
 
         private static List<LogMessage> ConvertMessages(IEnumerable<Message> messages)

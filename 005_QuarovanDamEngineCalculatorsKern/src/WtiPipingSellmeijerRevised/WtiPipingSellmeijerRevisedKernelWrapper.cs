@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
 using Quarovan.DamEngine.Calculators.Uplift;
@@ -166,6 +167,19 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.WtiPipingSellmeijerRevis
             results.Wti2017HcriticalOverall = Math.Max(sellmeijer.Hcp, Math.Max(hcu, heave.Hch));
             results.HeaveFactor = heave.FoSh;
             results.ResultMessage = resultMessage;
+        }
+
+        /// <summary>
+        /// The design is met when there is no uplift or the safety factor reaches the required
+        /// piping factor; otherwise a shoulder inwards is advised (it lengthens the seepage length).
+        /// </summary>
+        public bool EvaluateDesign(DamKernelInput damKernelInput, IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput,
+                                   out DesignAdvise designAdvise, out string evaluationMessage)
+        {
+            var output = (WtiPipingSellmeijerRevisedOutput) kernelDataOutput;
+            var required = damKernelInput.Location.ModelFactors.RequiredSafetyFactorPiping;
+            var factor = output.Schematisation.UpliftSituation.IsUplift ? Math.Max(output.Calculators.Sellmeijer.FoSp, Math.Max(output.Calculators.Uplift.FoSu, output.Calculators.Heave.FoSh)) : double.PositiveInfinity;
+            return DamPipingHelper.EvaluateDesign(factor, required, out designAdvise, out evaluationMessage);
         }
     }
 }

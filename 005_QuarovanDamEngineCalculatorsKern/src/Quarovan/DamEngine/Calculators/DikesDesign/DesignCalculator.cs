@@ -9,6 +9,7 @@ using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards;
 using Quarovan.DamEngine.Calculators.KernelWrappers.WtiPipingSellmeijerRevised;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.Results;
+using Quarovan.DamEngine.Data.Geotechnics;
 using Quarovan.DamEngine.Data.Standard.Calculation;
 using Quarovan.DamEngine.Data.Standard.Logging;
 
@@ -18,10 +19,15 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
     /// Runs the design calculations of a project: for each location, each of its design scenarios
     /// and each soil profile of its segment, the PL lines are made and the kernel of the current
     /// specification is run through its wrapper; the design results and messages go into the
-    /// project.
+    /// project. For the analysis AdaptGeometry the geometry is adapted until the required safety
+    /// factor is met (see Design).
     /// </summary>
     public class DesignCalculator
     {
+        public const int MaxDesignIterations = 25;
+        public const double ShoulderStep = 2.0;
+        public const double SlopeStep = 0.5;
+
         public ProgressDelegate ProgressDelegate { get; set; }
 
         public static IKernelWrapper CreateKernelWrapper(DamFailureMechanismeCalculationSpecification specification)
@@ -70,7 +76,7 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 var subject = $"{job.location.Name}, {job.scenario.LocationScenarioID}, {job.subSoilScenario}";
                 try
                 {
-                    results.AddRange(CalculateOne(damKernelInput, subject, messages));
+                    results.AddRange(CalculateOne(damKernelInput, damProjectData.AnalysisType, subject, messages));
                 }
                 catch (Exception e)
                 {
@@ -86,16 +92,86 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
             }
         }
 
-        private static List<DesignResult> CalculateOne(DamKernelInput damKernelInput, string subject, List<LogMessage> allMessages)
+        private static List<DesignResult> CalculateOne(DamKernelInput damKernelInput, AnalysisType analysisType, string subject, List<LogMessage> allMessages)
         {
             var kernelWrapper = CreateKernelWrapper(damKernelInput.DamFailureMechanismeCalculationSpecification);
             if (kernelWrapper == null)
             {
                 throw new NotSupportedException("This failure mechanism and model can not be calculated.");
             }
-            damKernelInput.PlLines = PlLinesCreator.PlLinesCreator.CreatePlLines(damKernelInput.Location, damKernelInput.RiverLevelHigh);
+            var kernelDataOutput = Calculate(kernelWrapper, damKernelInput, subject, allMessages, out var kernelDataInput);
+            var resultMessage = "";
+            int? iterations = null;
+            var designIsOk = true;
+            if (analysisType == AnalysisType.AdaptGeometry)
+            {
+                designIsOk = Design(kernelWrapper, damKernelInput, subject, allMessages, ref kernelDataInput, ref kernelDataOutput, out resultMessage, out var iterationCount);
+                iterations = iterationCount;
+            }
+            kernelWrapper.PostProcess(damKernelInput, kernelDataOutput, damKernelInput.DesignScenario, resultMessage, out var designResults);
+            foreach (var designResult in designResults)
+            {
+                designResult.LocationName = damKernelInput.Location.Name;
+                designResult.ScenarioName = damKernelInput.DesignScenario.LocationScenarioID;
+                if (designResult.StabilityDesignResults != null && iterations.HasValue)
+                {
+                    designResult.StabilityDesignResults.NumberOfIterations = iterations;
+                }
+                if (!designIsOk)
+                {
+                    designResult.CalculationResult = CalculationResult.MaximumIterationsReached;
+                }
+            }
+            return designResults;
+        }
 
-            var prepareResult = kernelWrapper.Prepare(damKernelInput, 0, out var kernelDataInput, out var kernelDataOutput);
+        /// <summary>
+        /// Adapts the inner side of the dike until the wrapper finds the required safety factor met:
+        /// where it advises a shoulder, the shoulder (half as high as the dike) widens by
+        /// ShoulderStep, where it advises a flatter slope, the slope tangent grows by SlopeStep; each
+        /// time the adapted surface line is made from the original one and calculated again, at most
+        /// MaxDesignIterations times. Returns whether the design is met.
+        /// </summary>
+        private static bool Design(IKernelWrapper kernelWrapper, DamKernelInput damKernelInput, string subject, List<LogMessage> allMessages,
+                                   ref IKernelDataInput kernelDataInput, ref IKernelDataOutput kernelDataOutput, out string resultMessage, out int iterations)
+        {
+            var original = damKernelInput.Location.SurfaceLine;
+            var crest = original.CharacteristicPoints.GetPoint2D(CharacteristicPointType.DikeTopAtPolder);
+            var toe = original.CharacteristicPoints.GetPoint2D(CharacteristicPointType.DikeToeAtPolder);
+            var slopeTangent = (toe.X - crest.X) / (crest.Z - toe.Z);
+            var originalSlopeTangent = slopeTangent;
+            var shoulderHeight = 0.5 * (crest.Z - toe.Z);
+            var shoulderWidth = 0.0;
+            iterations = 0;
+            var designIsOk = kernelWrapper.EvaluateDesign(damKernelInput, kernelDataInput, kernelDataOutput, out var designAdvise, out resultMessage);
+            while (!designIsOk && designAdvise != DesignAdvise.None && iterations < MaxDesignIterations)
+            {
+                iterations++;
+                if (designAdvise == DesignAdvise.SlopeInwards)
+                {
+                    slopeTangent += SlopeStep;
+                }
+                else
+                {
+                    shoulderWidth += ShoulderStep;
+                }
+                var surfaceLine = slopeTangent > originalSlopeTangent ? SurfaceLineAdapter.ConstructNewSurfaceLineBySlope(original, slopeTangent) : original;
+                if (shoulderWidth > 0)
+                {
+                    surfaceLine = SurfaceLineAdapter.ConstructNewSurfaceLineByShoulder(surfaceLine, shoulderHeight, shoulderWidth);
+                }
+                damKernelInput.Location = damKernelInput.Location.Copy(surfaceLine);
+                kernelDataOutput = Calculate(kernelWrapper, damKernelInput, subject, allMessages, out kernelDataInput);
+                designIsOk = kernelWrapper.EvaluateDesign(damKernelInput, kernelDataInput, kernelDataOutput, out designAdvise, out resultMessage);
+            }
+            return designIsOk;
+        }
+
+        private static IKernelDataOutput Calculate(IKernelWrapper kernelWrapper, DamKernelInput damKernelInput, string subject, List<LogMessage> allMessages,
+                                                   out IKernelDataInput kernelDataInput)
+        {
+            damKernelInput.PlLines = PlLinesCreator.PlLinesCreator.CreatePlLines(damKernelInput.Location, damKernelInput.RiverLevelHigh);
+            var prepareResult = kernelWrapper.Prepare(damKernelInput, 0, out kernelDataInput, out var kernelDataOutput);
             if (prepareResult != PrepareResult.Successful)
             {
                 throw new InvalidOperationException($"The kernel input could not be prepared ({prepareResult}).");
@@ -108,13 +184,7 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 kernelWrapper.Execute(kernelDataInput, kernelDataOutput, out messages);
                 AddMessages(allMessages, messages, subject);
             }
-            kernelWrapper.PostProcess(damKernelInput, kernelDataOutput, damKernelInput.DesignScenario, "", out var designResults);
-            foreach (var designResult in designResults)
-            {
-                designResult.LocationName = damKernelInput.Location.Name;
-                designResult.ScenarioName = damKernelInput.DesignScenario.LocationScenarioID;
-            }
-            return designResults;
+            return kernelDataOutput;
         }
 
         private static void AddMessages(List<LogMessage> allMessages, List<LogMessage> messages, string subject)

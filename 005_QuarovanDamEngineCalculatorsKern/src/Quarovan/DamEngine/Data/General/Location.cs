@@ -63,6 +63,16 @@ namespace Quarovan.DamEngine.Data.General
 
         public Soil DikeEmbankmentSoil { get; set; }
 
+        /// <summary>
+        /// A copy of this location with another surface line (for a design).
+        /// </summary>
+        public Location Copy(SurfaceLine2 surfaceLine)
+        {
+            var copy = (Location) MemberwiseClone();
+            copy.SurfaceLine = surfaceLine;
+            return copy;
+        }
+
         public override string ToString()
         {
             return Name;
