@@ -81,7 +81,17 @@ namespace Quarovan.Probabilistic
         /// <summary>
         /// Band width
         /// </summary>
-        BandWidth = 2
+        BandWidth = 2,
+
+        /// <summary>
+        /// Values are given for all parameters.
+        /// </summary>
+        All = 3,
+
+        /// <summary>
+        /// Values are given for the varying parameters only.
+        /// </summary>
+        Varying = 4
     }
 
     /// <summary>
