@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using NUnit.Framework;
 using Quarovan.DamEngine.Interface;
@@ -187,6 +188,38 @@ namespace Quarovan.Dam.Tests.Engine
             // The uplift factor behind the dike is 0.8665 (see the Bligh test), below the default
             // criterion 1.
             Assert.IsTrue(stability.UpliftSituation.IsUplift);
+        }
+
+        [Test]
+        public void MacroStabilityByUpliftVanAndByBothTakesLowestFactor()
+        {
+            var bishop = RunStability(InputStabilityModelType.Bishop);
+            var upliftVan = RunStability(InputStabilityModelType.UpliftVan);
+            var both = RunStability(InputStabilityModelType.BishopUpliftVan);
+
+            // Uplift-Van: active centres over the crest (X 16 to 20, Z 5 to 9), passive centres over
+            // the polder (X 26 to 34, Z 1 to 5); the tangent lines at -3, -2.25 and -1.5 (aquifer top up
+            // to halfway to the toe level 0); each radius reaches the same tangent line.
+            var dual = (DualSlidingCircleMinimumSafetyCurveType) upliftVan.SlipCircleDefinition;
+            Assert.That(dual.ActiveCircleCenter.X, Is.InRange(16.0, 20.0));
+            Assert.That(dual.PassiveCircleCenter.X, Is.InRange(26.0, 34.0));
+            var tangent = dual.ActiveCircleCenter.Z - dual.ActiveCircleRadius;
+            Assert.That(new[] { -3, -2.25, -1.5 }, Has.Some.EqualTo(tangent).Within(1e-6));
+            Assert.AreEqual(tangent, dual.PassiveCircleCenter.Z - dual.PassiveCircleRadius, 1e-6);
+
+            // Uplift occurs (factor 0.8665), so both models run and the lower factor governs, with
+            // the slip plane of its model.
+            Assert.AreEqual(Math.Min(bishop.SafetyFactor, upliftVan.SafetyFactor), both.SafetyFactor, 1e-9);
+            var governingIsUpliftVan = upliftVan.SafetyFactor < bishop.SafetyFactor;
+            Assert.AreEqual(governingIsUpliftVan, both.SlipCircleDefinition is DualSlidingCircleMinimumSafetyCurveType);
+            Assert.AreEqual(DesignResultStabilityDesignResultsStabilityModelType.BishopUpliftVan, both.StabilityModelType);
+        }
+
+        private static DesignResultStabilityDesignResults RunStability(InputStabilityModelType model)
+        {
+            var input = CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh);
+            input.StabilityModelType = model;
+            return RunSingleResult(input).StabilityDesignResults;
         }
 
         [Test]

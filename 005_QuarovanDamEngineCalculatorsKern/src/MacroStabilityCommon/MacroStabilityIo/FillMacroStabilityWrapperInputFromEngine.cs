@@ -29,7 +29,11 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
     /// </summary>
     public static class FillMacroStabilityWrapperInputFromEngine
     {
-        public static MacroStabilityInput CreateMacroStabilityInput(DamKernelInput damKernelInput, BishopCalculationGrid bishopCalculationGrid)
+        /// <summary>
+        /// The input for Bishop (with the Bishop grid) or for Uplift-Van (with the Uplift-Van grid).
+        /// </summary>
+        public static MacroStabilityInput CreateMacroStabilityInput(DamKernelInput damKernelInput, Data.General.StabilityModelType model,
+                                                                    BishopCalculationGrid bishopCalculationGrid, UpliftVanCalculationGrid upliftVanCalculationGrid)
         {
             var creator = new GeometryCreator(damKernelInput);
             var stage = new ConstructionStage
@@ -51,10 +55,11 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
             {
                 StabilityModel = new StabilityInput
                 {
-                    ModelOption = StabilityModelOptionType.Bishop,
+                    ModelOption = model == Data.General.StabilityModelType.UpliftVan ? StabilityModelOptionType.UpliftVan : StabilityModelOptionType.Bishop,
                     SearchAlgorithm = SearchAlgorithm.Grid,
                     Orientation = Orientation.Inwards,
-                    BishopCalculationCircle = CSharpWrapperConverters.CreateWrapperBishopCalculationCircle(bishopCalculationGrid),
+                    BishopCalculationCircle = CSharpWrapperConverters.CreateWrapperBishopCalculationCircle(bishopCalculationGrid) ?? new BishopCalculationCircle(),
+                    UpliftVanCalculationGrid = CSharpWrapperConverters.CreateWrapperUpliftVanCalculationGrid(upliftVanCalculationGrid) ?? new Quarovan.MacroStability.CSharpWrapper.UpliftVanCalculationGrid(),
                     Soils = creator.KernelSoils.Values.ToList(),
                     ConstructionStages = new List<ConstructionStage> { stage }
                 },
