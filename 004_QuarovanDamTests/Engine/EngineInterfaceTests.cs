@@ -253,5 +253,15 @@ namespace Quarovan.Dam.Tests.Engine
             Assert.AreEqual(MessageMessageType.Error, message.MessageType);
             Assert.AreEqual("Loc1: No surface lines defined.", message.Message1);
         }
+
+        [TestCase(InputFailureMechanismSystemType.Piping, InputPipingModelType.SellmeijerVnk, "The engine can not calculate Piping SellmeijerVnk.")]
+        [TestCase(InputFailureMechanismSystemType.StabilityOutside, InputPipingModelType.Bligh, "The engine can not calculate StabilityOutside.")]
+        public void MechanismWithoutKernelGivesValidationMessage(InputFailureMechanismSystemType mechanism, InputPipingModelType pipingModel, string expected)
+        {
+            var validation = new EngineInterface(CreateInput(mechanism, pipingModel)).Validate();
+
+            var message = DamXmlSerialization.LoadOutputFromXmlString(validation).ValidationResults.Single();
+            Assert.AreEqual(expected, message.Message1);
+        }
     }
 }

@@ -87,6 +87,12 @@ namespace Quarovan.DamEngine.Interface
             {
                 Error(messages, null, "Operational calculations are not supported by this engine.");
             }
+            var specification = DamProjectData.DamProjectCalculationSpecification.CurrentSpecification;
+            if (DesignCalculator.CreateKernelWrapper(specification) == null)
+            {
+                var model = specification.FailureMechanismSystemType == FailureMechanismSystemType.Piping ? " " + specification.PipingModelType : "";
+                Error(messages, null, $"The engine can not calculate {specification.FailureMechanismSystemType}{model}.");
+            }
             if (DamProjectData.Locations.Count == 0)
             {
                 Error(messages, null, Resources.NoLocationsDefined);
