@@ -80,10 +80,8 @@ namespace Quarovan.DamEngine.Interface
         {
             switch (messageType)
             {
-                case LogMessageType.Info:
                 case LogMessageType.InformationMessage:
                     return MessageMessageType.Info;
-                case LogMessageType.Warning:
                 case LogMessageType.WarningMessage:
                     return MessageMessageType.Warning;
                 default:
@@ -92,31 +90,18 @@ namespace Quarovan.DamEngine.Interface
         }
 
         /// <summary>
-        /// To the program's result codes: -1 no run, 0 succeeded, 1 no input, 5 invalid input, 6 run
-        /// failed, 7 unexpected error.
+        /// To the program's result codes: -1 no run, 0 succeeded, 5 invalid input, 6 run failed
+        /// (also for an exception and for a design that did not reach the required factor).
         /// </summary>
         public static int ConvertToOutputCalculationResult(CalculationResult calculationResult)
         {
             switch (calculationResult)
             {
-                case CalculationResult.Succeeded:
-                case CalculationResult.Ok:
-                case CalculationResult.Converged:
-                    return 0;
-                case CalculationResult.NoInput:
-                    return 1;
-                case CalculationResult.InvalidInputData:
-                case CalculationResult.InputIncorrect:
-                    return 5;
-                case CalculationResult.RunFailed:
-                case CalculationResult.NoResultsAvailable:
                 case CalculationResult.ExceptionDuringCalculation:
                 case CalculationResult.MaximumIterationsReached:
-                    return 6;
-                case CalculationResult.UnexpectedError:
-                    return 7;
+                    return (int) CalculationResult.RunFailed;
                 default:
-                    return -1;
+                    return (int) calculationResult;
             }
         }
 

@@ -91,9 +91,7 @@ namespace Quarovan.DamEngine.Interface
                     profiles.TryGetValue(probability.SoilProfileName ?? "", out var profile);
                     segment.SoilProfileProbabilities.Add(new SoilGeometryProbability
                     {
-                        SoilProfile1D = profile,
-                        SoilProfileType = SoilProfileType.SoilProfile1D,
-                        Probability = probability.Probability
+                        SoilProfile1D = profile
                     });
                 }
                 segments[segment.Name] = segment;
@@ -112,7 +110,6 @@ namespace Quarovan.DamEngine.Interface
                     Name = inputLocation.Name,
                     PolderLevel = inputLocation.PolderLevel,
                     DampingFactorPl3 = inputLocation.DampingFactorPl3,
-                    DikeEmbankmentMaterial = inputLocation.DikeEmbankmentMaterial
                 };
                 if (inputLocation.SurfaceLineName != null && surfaceLines.TryGetValue(inputLocation.SurfaceLineName, out var inputSurfaceLine))
                 {
@@ -152,8 +149,7 @@ namespace Quarovan.DamEngine.Interface
                     location.DesignScenarios.Add(new DesignScenario
                     {
                         LocationScenarioID = inputScenario.Id,
-                        RiverLevel = inputScenario.RiverLevel,
-                        RiverLevelLow = inputScenario.RiverLevelLowSpecified ? inputScenario.RiverLevelLow : (double?) null
+                        RiverLevel = inputScenario.RiverLevel
                     });
                 }
                 damProjectData.Locations.Add(location);

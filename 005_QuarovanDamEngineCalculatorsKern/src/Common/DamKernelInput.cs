@@ -39,8 +39,6 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Common
 
         public double RiverLevelHigh { get; set; }
 
-        public double? RiverLevelLow { get; set; }
-
         public DamFailureMechanismeCalculationSpecification DamFailureMechanismeCalculationSpecification { get; set; }
 
         public string ProjectDir { get; set; }

@@ -84,7 +84,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Common
                 CalculationSubDir = CalculationSubDir,
                 BaseFileName = damKernelInput.FilenamePrefix,
                 CalculationResult = CalculationResult.Succeeded,
-                PipingDesignResults = new PipingDesignResults(damKernelInput.DamFailureMechanismeCalculationSpecification.PipingModelType)
+                PipingDesignResults = new PipingDesignResults
                 {
                     UpliftSituation = schematisation.UpliftSituation,
                     LocalExitPointX = schematisation.ExitPoint?.X,

@@ -58,14 +58,6 @@ namespace Quarovan.DamEngine.Io.XmlInput
         /// <remarks/>
         [XmlAttribute]
         public double RiverLevel { get; set; }
-
-        /// <remarks/>
-        [XmlAttribute]
-        public double RiverLevelLow { get; set; }
-
-        /// <remarks/>
-        [XmlIgnore]
-        public bool RiverLevelLowSpecified { get; set; }
     }
 
     /// <remarks/>

@@ -67,7 +67,6 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                     DesignScenario = job.scenario,
                     SubSoilScenario = job.subSoilScenario,
                     RiverLevelHigh = job.scenario.RiverLevel,
-                    RiverLevelLow = job.scenario.RiverLevelLow,
                     DamFailureMechanismeCalculationSpecification = specification,
                     ProjectDir = damProjectData.ProjectPath,
                     CalculationDir = Path.Combine(damProjectData.ProjectPath ?? "", damProjectData.CalculationMap ?? ""),

@@ -26,8 +26,6 @@ namespace Quarovan.DamEngine.Data.General
 
         public double RiverLevel { get; set; }
 
-        public double? RiverLevelLow { get; set; }
-
         public override string ToString()
         {
             return LocationScenarioID;
@@ -59,8 +57,6 @@ namespace Quarovan.DamEngine.Data.General
         /// </summary>
         public double DampingFactorPl3 { get; set; }
 
-        public string DikeEmbankmentMaterial { get; set; }
-
         public Soil DikeEmbankmentSoil { get; set; }
 
         /// <summary>
@@ -85,10 +81,6 @@ namespace Quarovan.DamEngine.Data.General
     public class SoilGeometryProbability
     {
         public SoilProfile1D SoilProfile1D { get; set; }
-
-        public SoilProfileType SoilProfileType { get; set; }
-
-        public double Probability { get; set; }
 
         public override string ToString()
         {

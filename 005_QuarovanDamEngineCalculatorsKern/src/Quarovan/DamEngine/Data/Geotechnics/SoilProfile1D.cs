@@ -63,10 +63,4 @@ namespace Quarovan.DamEngine.Data.Geotechnics
             return Name;
         }
     }
-
-    public enum SoilProfileType
-    {
-        SoilProfile1D,
-        SoilProfile2D
-    }
 }

@@ -7,13 +7,6 @@ namespace Quarovan.DamEngine.Data.General.Results
     /// </summary>
     public class PipingDesignResults
     {
-        public PipingDesignResults(PipingModelType pipingModelType)
-        {
-            PipingModelType = pipingModelType;
-        }
-
-        public PipingModelType PipingModelType { get; }
-
         public string ResultMessage { get; set; }
 
         public SurfaceLine2 RedesignedSurfaceLine { get; set; }

@@ -2,23 +2,15 @@ namespace Quarovan.DamEngine.Data.Standard.Calculation
 {
     /// <summary>
     /// Outcome of a calculation. The first values carry the codes of the program's own result type
-    /// (as written to the output); the rest are the kernels' outcomes.
+    /// (as written to the output).
     /// </summary>
     public enum CalculationResult
     {
         NoRun = -1,
         Succeeded = 0,
-        NoInput = 1,
         InvalidInputData = 5,
         RunFailed = 6,
-        UnexpectedError = 7,
-        NotSet = 100,
-        Undefined,
-        Ok,
-        Converged,
-        NoResultsAvailable,
-        InputIncorrect,
-        ExceptionDuringCalculation,
+        ExceptionDuringCalculation = 100,
         MaximumIterationsReached
     }
 

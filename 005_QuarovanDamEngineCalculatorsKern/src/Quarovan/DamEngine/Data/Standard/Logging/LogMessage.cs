@@ -1,14 +1,10 @@
 namespace Quarovan.DamEngine.Data.Standard.Logging
 {
     /// <summary>
-    /// Kind of a message of the engine. The short names (Error, Warning, Info) and the long names
-    /// are both used by the kernel wrappers; ConversionHelper maps them to the output's three kinds.
+    /// Kind of a message of the engine; ConversionHelper maps them to the output's three kinds.
     /// </summary>
     public enum LogMessageType
     {
-        Info,
-        Warning,
-        Error,
         InformationMessage,
         WarningMessage,
         ErrorMessage,
