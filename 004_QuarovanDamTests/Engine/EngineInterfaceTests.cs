@@ -215,6 +215,39 @@ namespace Quarovan.Dam.Tests.Engine
             Assert.AreEqual(DesignResultStabilityDesignResultsStabilityModelType.BishopUpliftVan, both.StabilityModelType);
         }
 
+        [Test]
+        public void MacroStabilityOnProfileBelowDikeAndCutByDitch()
+        {
+            // The profile now starts at the polder level 0 (clay to -1, peat to -3): the dike body
+            // above it is of the embankment material, and a ditch (X 40 to 44, bottom -1.5) cuts
+            // through the clay, which so falls apart in two areas. The kernel accepts the geometry
+            // only when no point lies inside a curve of a neighbouring area.
+            var input = CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh);
+            input.Soils = input.Soils.Concat(new[]
+            {
+                new Soil { Name = "Dike", AbovePhreaticLevel = 18, BelowPhreaticLevel = 19, Cohesion = 3, FrictionAngle = 30 },
+                new Soil { Name = "Peat", AbovePhreaticLevel = 11, BelowPhreaticLevel = 11, Cohesion = 4, FrictionAngle = 18 }
+            }).ToArray();
+            input.Locations[0].DikeEmbankmentMaterial = "Dike";
+            var layers = input.SoilProfiles1D[0].Layers1D;
+            layers[0].TopLevel = 0;
+            input.SoilProfiles1D[0].Layers1D = new[] { layers[0], new SoilProfile1DLayer1D { Name = "L3", SoilName = "Peat", TopLevel = -1 }, layers[1] };
+            var points = input.SurfaceLines[0].Points.ToList();
+            points.InsertRange(5, new[]
+            {
+                new SurfaceLinePoint { X = 40, Z = 0, PointType = 16 }, new SurfaceLinePoint { X = 41, Z = -1.5, PointType = 17 },
+                new SurfaceLinePoint { X = 43, Z = -1.5, PointType = 18 }, new SurfaceLinePoint { X = 44, Z = 0, PointType = 19 }
+            });
+            input.SurfaceLines[0].Points = points.ToArray();
+
+            var engine = new EngineInterface(input);
+            var result = RunSingleResult(input);
+
+            Assert.IsTrue(result.StabilityDesignResults.SafetyFactorSpecified);
+            Assert.That(DamXmlSerialization.LoadOutputFromXmlString(engine.Run()).Results.CalculationMessages
+                                           .Where(m => m.MessageType == MessageMessageType.Error), Is.Empty);
+        }
+
         private static DesignResultStabilityDesignResults RunStability(InputStabilityModelType model)
         {
             var input = CreateInput(InputFailureMechanismSystemType.StabilityInside, InputPipingModelType.Bligh);

@@ -22,7 +22,8 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
     /// Geometry: each layer of the profile becomes the area between its bottom and the lower of its
     /// top and the surface line (one area for each stretch where the surface line lies above the
     /// layer bottom); where the surface line lies above the top of the profile, the dike embankment
-    /// material fills the space. Points at the same place are shared.
+    /// material fills the space. Points at the same place, and curves between the same points, are
+    /// shared.
     /// Water: PL1 is the phreatic line; where the profile has an aquifer, a reference line at its top
     /// carries the head PL3 (the kernel interpolates the head between the lines).
     /// Soils use Mohr-Coulomb with the dilatancy equal to the friction angle.
@@ -199,20 +200,21 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
 
             private void AddArea(SoilProfile soilProfile, Data.Geotechnics.Soil soil, double top, double bottom, bool isAquifer, int first, int last)
             {
-                var outline = new List<Tuple<double, double>> { Tuple.Create(xCandidates[first], bottom), Tuple.Create(xCandidates[last], bottom) };
+                // Bottom and top run through every X of the geometry, so an area shares whole curves
+                // with the areas above and below it (the kernel allows no point inside another curve).
+                var corners = new List<Point2D>();
+                for (var i = first; i <= last; i++)
+                {
+                    corners.Add(GetPoint(xCandidates[i], bottom));
+                }
                 for (var i = last; i >= first; i--)
                 {
-                    var x = xCandidates[i];
-                    var z = Math.Min(top, surfaceLine.GetZatX(x));
+                    var z = Math.Min(top, surfaceLine.GetZatX(xCandidates[i]));
                     if (z > bottom + 1e-9)
                     {
-                        outline.Add(Tuple.Create(x, z));
+                        corners.Add(GetPoint(xCandidates[i], z));
                     }
                 }
-                // Points in the middle of a horizontal stretch at the top of the layer are left out.
-                var corners = outline.Where((p, i) => i < 2 || i == outline.Count - 1 ||
-                                                      !(Math.Abs(p.Item2 - top) < 1e-9 && Math.Abs(outline[i - 1].Item2 - top) < 1e-9 && Math.Abs(outline[i + 1].Item2 - top) < 1e-9))
-                                     .Select(p => GetPoint(p.Item1, p.Item2)).ToList();
 
                 var loop = new Loop();
                 for (var i = 0; i < corners.Count; i++)
