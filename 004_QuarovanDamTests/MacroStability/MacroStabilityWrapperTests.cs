@@ -9,6 +9,8 @@ using Quarovan.MacroStability.CSharpWrapper.Water;
 
 namespace Quarovan.Dam.Tests.MacroStability
 {
+    using Geometry = Quarovan.MacroStability.CSharpWrapper.Input.Geometry;
+
     /// <summary>
     /// Runs the macro stability kernel through its wrapper on a dry, homogeneous slope:
     /// crest z = 10 for x &lt;= 0, slope 1:1 down to the toe at (10, 0), level ground z = 0 for x &gt;= 10,
@@ -283,7 +285,7 @@ namespace Quarovan.Dam.Tests.MacroStability
             {
                 SoilProfile = new SoilProfile
                 {
-                    Geometry = new Quarovan.MacroStability.CSharpWrapper.Input.Geometry { Left = -10, Right = 30, Bottom = -10, Points = points, Curves = curves, Loops = new List<Loop> { loop }, Surfaces = new List<Surface> { surface } },
+                    Geometry = new Geometry { Left = -10, Right = 30, Bottom = -10, Points = points, Curves = curves, Loops = new List<Loop> { loop }, Surfaces = new List<Surface> { surface } },
                     SoilSurfaces = new List<SoilProfileSurface> { new SoilProfileSurface { Name = "Clay", Soil = soil, Surface = surface } }
                 },
                 WaterDefinition = WaterDefinition.WaterNet,
