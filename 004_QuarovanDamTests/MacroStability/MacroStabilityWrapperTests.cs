@@ -9,7 +9,6 @@ using Quarovan.MacroStability.CSharpWrapper.Water;
 
 namespace Quarovan.Dam.Tests.MacroStability
 {
-    // Quarovan.Dam.Tests.Geometry (the geometry tests) would hide the wrapper's Geometry.
     using Geometry = Quarovan.MacroStability.CSharpWrapper.Input.Geometry;
 
     /// <summary>
@@ -18,23 +17,19 @@ namespace Quarovan.Dam.Tests.MacroStability
     /// bottom z = -10, one soil with unit weight 18 kN/m³, c' = 5 kPa, phi' = 25°, no water.
     /// </summary>
     [TestFixture]
-    public partial class MacroStabilityWrapperTests
+    public class MacroStabilityWrapperTests
     {
         private const double UnitWeight = 18.0;
         private const double Cohesion = 5.0;
         private const double FrictionAngle = 25.0;
+        private const double UnitWeightWater = 9.81;
 
         [Test]
         public void Bishop_SingleCircle_GivesSafetyFactorOfHandCalculation()
         {
             // One centre (5, 14) and one tangent line z = -1: radius 15, the circle enters the crest at
             // x = 5 - sqrt(15² - 4²) = -9.457 and leaves the level ground at x = 5 + sqrt(15² - 14²) = 10.385.
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
 
             MacroStabilityOutput output = new Calculator(input).Calculate();
 
@@ -43,9 +38,62 @@ namespace Quarovan.Dam.Tests.MacroStability
             Assert.That(slipPlane.Center.X, Is.EqualTo(5.0).Within(1e-6));
             Assert.That(slipPlane.Center.Z, Is.EqualTo(14.0).Within(1e-6));
             Assert.That(slipPlane.Radius, Is.EqualTo(15.0).Within(1e-6));
-            double expected = BishopByHand(5, 14, 15);
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle);
             Assert.That(output.StabilityOutput.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
             Assert.That(slipPlane.SafetyFactor, Is.EqualTo(output.StabilityOutput.SafetyFactor).Within(1e-9));
+        }
+
+        [Test]
+        public void Bishop_NoDilatancy_ReducesCohesionAndFriction()
+        {
+            // With dilatancy psi = 0 instead of phi the kernel reduces the strength for non-associated flow:
+            // c* = c cos(psi) cos(phi) / (1 - sin(psi) sin(phi)) = c cos(phi) = 5 cos 25° = 4.532 kPa and
+            // tan(phi*) = cos(psi) sin(phi) / (1 - sin(psi) sin(phi)) = sin 25° = 0.4226, phi* = 22.91°.
+            // The hand calculation with these values gives F = 1.352 (against 1.491 unreduced).
+            MacroStabilityInput input = CreateSingleCircleInput();
+            input.StabilityModel.Soils.Single().Dilatancy = 0;
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            double phi = FrictionAngle * Math.PI / 180;
+            double expected = BishopByHand(5, 14, 15, Cohesion * Math.Cos(phi), Math.Atan(Math.Sin(phi)) * 180 / Math.PI);
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+            Assert.That(output.SafetyFactor, Is.LessThan(BishopByHand(5, 14, 15, Cohesion, FrictionAngle)));
+        }
+
+        [Test]
+        public void Bishop_PhreaticLine_ReducesFrictionByPorePressure()
+        {
+            // Phreatic line (-10, 6) - (5, 3) - (10, -0.5) - (30, -0.5), below the surface everywhere: the pore
+            // pressure u = 9.81 (phreatic level - z) on the circle bottom lowers the friction term to (W - u b) tan(phi);
+            // the driving moment is the same. The hand calculation gives F = 1.146 (1.491 dry).
+            MacroStabilityInput input = CreateSingleCircleInput();
+            var phreaticLine = new List<Point2D> { new Point2D(-10, 6), new Point2D(5, 3), new Point2D(10, -0.5), new Point2D(30, -0.5) };
+            input.StabilityModel.ConstructionStages.Single().Waternet.PhreaticLine.Points = phreaticLine;
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle, x => Interpolate(phreaticLine, x));
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+        }
+
+        [Test]
+        public void Bishop_MirroredSlope_GivesSameSafetyFactor()
+        {
+            // The same slope and circle mirrored in x = 10 (centre (15, 14)): the soil now slides towards smaller x,
+            // the driving moment changes sign, and the factor must stay that of the hand calculation.
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop, true);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 15, GridXRight = 15, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            Assert.That(output.Succeeded, Is.True);
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle);
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
         }
 
         [Test]
@@ -67,7 +115,7 @@ namespace Quarovan.Dam.Tests.MacroStability
             Assert.That(planes.Count, Is.GreaterThan(1));
             Assert.That(output.SafetyFactor, Is.EqualTo(planes.Min(p => p.SafetyFactor)).Within(1e-9));
             double lowestByHand = new[] { 3.0, 5.0, 7.0 }.SelectMany(x => new[] { 12.0, 14.0, 16.0 }.SelectMany(z =>
-                new[] { -1.0, 2.0 }.Select(tangent => BishopByHand(x, z, z - tangent)))).Min();
+                new[] { -1.0, 2.0 }.Select(tangent => BishopByHand(x, z, z - tangent, Cohesion, FrictionAngle)))).Min();
             Assert.That(output.SafetyFactor, Is.EqualTo(lowestByHand).Within(0.01 * lowestByHand));
         }
 
@@ -100,12 +148,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         [Test]
         public void Validate_ValidInput_HasNoErrors()
         {
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
 
             ValidationOutput validation = new Validator(input).Validate();
 
@@ -118,12 +161,7 @@ namespace Quarovan.Dam.Tests.MacroStability
         {
             // A negative cohesion, a negative friction angle and a negative minimum effective stress: each is
             // below its lower bound of 0.
-            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
-            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
-            {
-                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
-                TangentLines = new List<double> { -1.0 }
-            };
+            MacroStabilityInput input = CreateSingleCircleInput();
             Soil soil = input.StabilityModel.Soils.Single();
             soil.Cohesion = -5;
             soil.FrictionAngle = -10;
@@ -142,16 +180,18 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// of equal width over the width of the circle (slices where the circle lies above the surface count for
         /// nothing):
         ///   F = sum[(c b + W tan(phi)) / m] / sum[W sin(alpha)],  m = cos(alpha) + sin(alpha) tan(phi) / F,
-        /// with W = gamma b (surface - circle) at the slice centre and alpha = asin((xc - x) / R), the angle of the
+        /// with W = gamma b (surface - circle) at the slice centre (less u b for the friction, u = gamma_w (phreatic
+        /// level - circle) where the phreatic line is above the circle) and alpha = asin((xc - x) / R), the angle of the
         /// circle bottom, positive where it rises towards the crest (the slip moves towards larger x). Iterated from
         /// F = 1. For the circle (5, 14), R = 15 (entry x = -9.457 on the crest, exit x = 10.385) this gives
         /// F = 1.491; the kernel must agree within 1 %.
         /// </summary>
-        private static double BishopByHand(double xc, double zc, double radius)
+        private static double BishopByHand(double xc, double zc, double radius, double cohesion, double frictionAngle,
+                                           Func<double, double> phreaticLevel = null)
         {
             const int n = 40000;
             double width = 2 * radius / n;
-            double tanPhi = Math.Tan(FrictionAngle * Math.PI / 180);
+            double tanPhi = Math.Tan(frictionAngle * Math.PI / 180);
             double f = 1.0;
             for (int iteration = 0; iteration < 100; iteration++)
             {
@@ -165,8 +205,9 @@ namespace Quarovan.Dam.Tests.MacroStability
                         continue;
                     }
                     double weight = UnitWeight * width * (Surface(x) - bottom);
+                    double porePressure = phreaticLevel == null ? 0 : UnitWeightWater * Math.Max(phreaticLevel(x) - bottom, 0);
                     double alpha = Math.Asin((xc - x) / radius);
-                    resisting += (Cohesion * width + weight * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
+                    resisting += (cohesion * width + Math.Max(weight - porePressure * width, 0) * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
                     driving += weight * Math.Sin(alpha);
                 }
                 double next = resisting / driving;
@@ -179,6 +220,32 @@ namespace Quarovan.Dam.Tests.MacroStability
             return f;
         }
 
+        /// <summary>
+        /// The Bishop input of the fixture with the single circle centred at (5, 14) touching z = -1.
+        /// </summary>
+        private static MacroStabilityInput CreateSingleCircleInput()
+        {
+            MacroStabilityInput input = CreateInput(StabilityModelOptionType.Bishop);
+            input.StabilityModel.BishopCalculationCircle = new BishopCalculationCircle
+            {
+                Grid = new CalculationGrid { GridXLeft = 5, GridXRight = 5, GridXNumber = 1, GridZTop = 14, GridZBottom = 14, GridZNumber = 1 },
+                TangentLines = new List<double> { -1.0 }
+            };
+            return input;
+        }
+
+        private static double Interpolate(List<Point2D> line, double x)
+        {
+            for (int i = 1; i < line.Count; i++)
+            {
+                if (x <= line[i].X)
+                {
+                    return line[i - 1].Z + (x - line[i - 1].X) / (line[i].X - line[i - 1].X) * (line[i].Z - line[i - 1].Z);
+                }
+            }
+            return line[line.Count - 1].Z;
+        }
+
         private static double Surface(double x) => x <= 0 ? 10 : x >= 10 ? 0 : 10 - x;
 
         private static string Describe(MacroStabilityOutput output)
@@ -189,7 +256,10 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// <summary>
         /// The slope of the fixture as one soil layer, without water, for the given model.
         /// </summary>
-        private static MacroStabilityInput CreateInput(StabilityModelOptionType model)
+        /// <param name="model">The stability model.</param>
+        /// <param name="mirrored">True to mirror the slope in x = 10 (x becomes 20 - x): crest on the right, level
+        /// ground on the left, so the soil slides towards smaller x.</param>
+        private static MacroStabilityInput CreateInput(StabilityModelOptionType model, bool mirrored = false)
         {
             var soil = new Soil
             {
@@ -204,10 +274,10 @@ namespace Quarovan.Dam.Tests.MacroStability
                 // non-associated flow).
                 Dilatancy = FrictionAngle
             };
-            var points = new[]
+            Point2D[] points = new[]
             {
                 new Point2D(-10, -10), new Point2D(30, -10), new Point2D(30, 0), new Point2D(10, 0), new Point2D(0, 10), new Point2D(-10, 10)
-            };
+            }.Select(p => mirrored ? new Point2D(20 - p.X, p.Z) : p).ToArray();
             List<Curve> curves = points.Select((p, i) => new Curve { HeadPoint = p, EndPoint = points[(i + 1) % points.Length] }).ToList();
             var loop = new Loop { Curves = curves };
             var surface = new Surface { OuterLoop = loop };
@@ -223,7 +293,7 @@ namespace Quarovan.Dam.Tests.MacroStability
                 Waternet = new Waternet { Name = "Dry", PhreaticLine = new HeadLine { Name = "Phreatic line", Points = new List<Point2D> { new Point2D(-10, -20), new Point2D(30, -20) } } }
             };
             var surfaceLine = new SurfaceLine();
-            foreach (Point2D point in new[] { points[5], points[4], points[3], points[2] })
+            foreach (Point2D point in new[] { points[5], points[4], points[3], points[2] }.OrderBy(p => p.X))
             {
                 surfaceLine.CharacteristicPoints.Add(new SurfaceLineCharacteristicPoint { GeometryPoint = point, CharacteristicPointType = CharacteristicPointType.None });
             }

@@ -27,7 +27,7 @@ namespace Quarovan.Probabilistic.Calculation
         [XmlOrder(21)]
         public ProbabilisticSettings DesignPointProbabilisticInfo { get; set; } = new ProbabilisticSettings(ProbabilisticOutputType.DesignPoint);
         [XmlOrder(22)] public ProbabilisticSettings BandWidthProbabilisticInfo { get; set; } =
-            new ProbabilisticSettings (ProbabilisticOutputType.Bandwidth);
+            new ProbabilisticSettings (ProbabilisticOutputType.BandWidth);
         [XmlOrder(28)] public ProxyDefinition ProxyDefinition { get; set;  } =
             new ProxyDefinition ();
 
@@ -48,7 +48,7 @@ namespace Quarovan.Probabilistic.Calculation
 
         private readonly System.Collections.Generic.List<Stochast> existingParameters = new System.Collections.Generic.List<Stochast>();
 
-        private ScenarioDefinition bandWidthScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.Bandwidth);
+        private ScenarioDefinition bandWidthScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.BandWidth);
         private CorrelationMatrix correlationMatrix = new CorrelationMatrix();
         private CorrelationMatrix varyingCorrelationMatrix = new CorrelationMatrix();
         private ScenarioDefinition designPointScenarioDefinition = new ScenarioDefinition(ProbabilisticOutputType.DesignPoint);
@@ -369,8 +369,8 @@ namespace Quarovan.Probabilistic.Calculation
         /// The valid range is strictly between 0.001 and 0.5, with a rounding tolerance of 1e-6 at
         /// each bound.
         /// </summary>
-        [Minimum(0.001, minimumExclusive: true, roundingTolerance: 0.000001)]
-        [Maximum(0.5, maximumExclusive: true, roundingTolerance: 0.000001)]
+        [Minimum(0.001, false, 0.000001)]
+        [Maximum(0.5, false, 0.000001)]
         [Format("F3")]
         [NotClear]
         public double BandWidthDefinition

@@ -17,7 +17,7 @@ namespace Quarovan.Geometry
     /// </summary>
     [Serializable]
     [XmlObjectType("GeometryData")]
-    public class GeometryData : GeometryObject, IHasGeometryPointString, IDisposable
+    public partial class GeometryData : GeometryObject, IHasGeometryPointString, IDisposable
     {
         private readonly GeometryRegenerator regenerator;
         private readonly GeometryPointString surfaceLine = new GeometryPointString();
@@ -370,11 +370,14 @@ namespace Quarovan.Geometry
         }
 
         /// <summary>
-        /// Removes curves that bound no surface.
+        /// Removes curves that bound no surface (by their sides, or, as after reading from XML where
+        /// the sides are not stored, by the loops of the surfaces).
         /// </summary>
         public void DeleteLooseCurves()
         {
-            foreach (var curve in Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null).ToArray())
+            var loopCurves = new HashSet<GeometryCurve>(Surfaces.SelectMany(s => s.InnerLoops.Concat(new[] { s.OuterLoop }))
+                                                                .Where(l => l != null).SelectMany(l => l.CurveList));
+            foreach (var curve in Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null && !loopCurves.Contains(c)).ToArray())
             {
                 DeleteCurve(curve, false);
             }

@@ -9,7 +9,9 @@ namespace Quarovan.MacroStability.CSharpWrapper
         Shansep,
         SuTable,
         SigmaTauTable,
-        // The name the stix file writer (028) uses for the same model.
+        /// <summary>
+        /// Same as <see cref="SigmaTauTable"/>, under the name the stix file writer uses.
+        /// </summary>
         SigmaTau = SigmaTauTable
     }
 }
