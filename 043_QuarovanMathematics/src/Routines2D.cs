@@ -249,13 +249,5 @@ namespace Quarovan.Mathematics
             var length = Math.Sqrt(dx * dx + dy * dy);
             return length < Epsilon ? 0 : ((point.X - lineStart.X) * dx + (point.Y - lineStart.Y) * dy) / length;
         }
-
-        /// <summary>
-        /// Whether two values differ by no more than the tolerance.
-        /// </summary>
-        public static bool AreEqual(double x1, double x2, double tolerance)
-        {
-            return Math.Abs(x1 - x2) <= tolerance;
-        }
     }
 }

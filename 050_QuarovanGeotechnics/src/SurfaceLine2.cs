@@ -10,13 +10,13 @@ using Quarovan.Standard.Validation;
 using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Geotechnics.Validation;
 
-namespace Quarovan.Geotechnics
+namespace Quarovan.Geotechnics.SurfaceLines
 {
     /// <summary>
     /// Class containing data for a <see cref="SurfaceLine2"/>.
     /// </summary>
     [TrackChanges]
-    public class SurfaceLine2 : GeometryObject, ICloneable, IDisposable
+    public partial class SurfaceLine2 : GeometryObject, ICloneable, IDisposable
     {
         private CharacteristicPointSet characteristicPoints;
         private LocalizedGeometryPointString geometry;
@@ -28,7 +28,7 @@ namespace Quarovan.Geotechnics
         {
             geometry = new LocalizedGeometryPointString();
             // A new line requires every characteristic point to be a point of its geometry.
-            characteristicPoints = new CharacteristicPointSet {GeometryMustContainPoint = true};
+            characteristicPoints = new CharacteristicPointSet {Geometry = geometry, GeometryMustContainPoint = true};
             LandwardDirection = LandwardDirection.PositiveX;
             name = "";
         }

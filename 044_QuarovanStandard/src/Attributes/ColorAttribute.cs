@@ -4,9 +4,9 @@ using System.Drawing;
 namespace Quarovan.Standard.Attributes
 {
     /// <summary>
-    /// The colour an enum member is drawn in (in charts and maps).
+    /// The display colour of an enum value, for example of a point type in charts.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class)]
     public class ColorAttribute : Attribute
     {
         public ColorAttribute(KnownColor color)

@@ -3,11 +3,8 @@ using System;
 namespace Quarovan.Standard.Attributes
 {
     /// <summary>
-    /// Marks a property as data of its object, shown and exported with it (e.g. as a column of a map
-    /// layer's attribute table).
+    /// Marks a property that is shown as data (a column) next to Name, for example in map tables.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class DataAttribute : Attribute
-    {
-    }
+    public class DataAttribute : Attribute {}
 }

@@ -3,10 +3,8 @@ using System;
 namespace Quarovan.Standard.Attributes
 {
     /// <summary>
-    /// Shows a yes/no property as a radio button instead of a check box.
+    /// Marks a boolean property of which one item in a list is true at a time (shown as a radio button).
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class RadioAttribute : Attribute
-    {
-    }
+    public class RadioAttribute : Attribute {}
 }

@@ -3,9 +3,9 @@ using System;
 namespace Quarovan.Standard.Attributes
 {
     /// <summary>
-    /// The column filters (chosen by the user above a table) under which this property's column is shown.
+    /// The user column filters under which a property shows as a grid column.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public class UserColumnFilterAttribute : Attribute
     {
         public UserColumnFilterAttribute(params UserColumnFilters[] filters)
