@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.PlLines;
@@ -38,6 +39,13 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.Common
         public DesignScenario DesignScenario { get; set; }
 
         public double RiverLevelHigh { get; set; }
+
+        public double? RiverLevelLow { get; set; }
+
+        /// <summary>
+        /// The time of the step of a time series being calculated (null outside a time series).
+        /// </summary>
+        public DateTime? TimeStepDateTime { get; set; }
 
         public DamFailureMechanismeCalculationSpecification DamFailureMechanismeCalculationSpecification { get; set; }
 

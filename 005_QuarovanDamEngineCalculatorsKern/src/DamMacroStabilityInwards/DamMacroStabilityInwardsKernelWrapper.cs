@@ -9,6 +9,7 @@ using Quarovan.DamEngine.Calculators.DikesDesign;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityCommon;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Interfaces;
+using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon;
 using Quarovan.DamEngine.Calculators.Properties;
 using Quarovan.DamEngine.Data;
 using Quarovan.DamEngine.Data.Design;
@@ -394,7 +395,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
                 var arguments = string.Format("/f \"{0}\"", stabilityXmlFile + ".xml");
                 // The converter is expected next to the calculator executable. The path is joined
                 // with a backslash separator.
-                var fileName = pathToXmlToStiConverter + @"\DDAMStiWriter.exe";
+                var fileName = Path.Combine(pathToXmlToStiConverter, "DDAMStiWriter.exe");
 
                 var error = new StringBuilder ();
                 var output = new StringBuilder();
@@ -598,7 +599,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
                     FillDesignResult(outputItemWithLowestSafetyFactor, designResult);
                     designResult.StabilityDesignResults.UpliftSituation =
                         damStabilityOutput.UpliftSituation;
-                    designResult.StabilityDesignResults.StabilityModelType =
+                    designResult.StabilityDesignResults.MStabModelType =
                         MStabModelType.StabilityInwardsWaternetFixedAndStabilityInwardsFixed;
 
                     designResults.Add(designResult);
@@ -787,7 +788,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
             DamMacroStabilityOutputItem damMacroStabilityOutputItem, DesignResult designResult)
         {
             designResult.CalculationResult = damMacroStabilityOutputItem.CalculationResult;
-            designResult.StabilityDesignResults.StabilityModelType =
+            designResult.StabilityDesignResults.MStabModelType =
                 damMacroStabilityOutputItem.StabilityModelType;
             // Safety factors and slip-circle points are copied only for converged items. For other
             // items these fields keep their defaults.

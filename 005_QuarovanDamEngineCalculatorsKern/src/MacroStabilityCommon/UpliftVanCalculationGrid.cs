@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Quarovan.DamEngine.Data.General;
 
 namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon
 {
@@ -8,6 +9,13 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon
     /// </summary>
     public class UpliftVanCalculationGrid
     {
+        /// <summary>
+        /// The kernel places both grids itself (the boundaries are then not used).
+        /// </summary>
+        public bool IsGridsAutomatic { get; set; }
+
+        public TangentLinesDefinition TangentLinesCreationMethod { get; set; }
+
         public double LeftGridXLeft { get; set; }
         public double LeftGridXRight { get; set; }
         public double LeftGridZTop { get; set; }

@@ -7,7 +7,12 @@ namespace Quarovan.MacroStability.Io.XmlInput
         MohrCoulomb,
         Shansep,
         SuTable,
-        SigmaTauTable
+        SigmaTauTable,
+        // Names of the engine's older XML interface (005's InputConversionHelper)
+        Cpphi,
+        Cpphic,
+        Tauphi,
+        Sutable
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -44,7 +49,25 @@ namespace Quarovan.MacroStability.Io.XmlInput
         BottomDitchDikeSide,
         BottomDitchPolderSide,
         DitchPolderSide,
-        SurfaceLevelInside
+        SurfaceLevelInside,
+        // Names of the engine's older XML interface (005's InputConversionHelper)
+        TrafficLoadCenter,
+        LoadTrafficOnPhreaticLevel,
+        WaterlineOnLandside,
+        GrondDryWetInterface,
+        CrestKout,
+        EdgeTrafficLoadOnLandside,
+        CrestKin,
+        CrestBinnen,
+        LandwardFootHeavePoint,
+        AfterHeavening,
+        SewerPipeWaterlineOnLandside,
+        TrafficLoadOnWaterLineWaterSide,
+        WaterlineOnWaterside,
+        NapBottom,
+        MaintenanceLevel,
+        TopNap,
+        EdgeTrafficLoadOnWaterside
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -62,7 +85,10 @@ namespace Quarovan.MacroStability.Io.XmlInput
     public enum OrientationType
     {
         Inwards,
-        Outwards
+        Outwards,
+        // Grid orientations of the engine's older XML interface (005's InputConversionHelper)
+        Horizontal,
+        Vertical
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -76,7 +102,11 @@ namespace Quarovan.MacroStability.Io.XmlInput
         LevenbergMarquardt,
         GridAndLevenbergMarquardt,
         GeneticAndLevenbergMarquardt,
-        BeeswarmAndLevenbergMarquardt
+        BeeswarmAndLevenbergMarquardt,
+        // Names of the engine's older XML interface (005's InputConversionHelper)
+        FullGridNonTangentCircles,
+        BishopBruteForce,
+        Fellenius
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -102,7 +132,10 @@ namespace Quarovan.MacroStability.Io.XmlInput
         Bishop,
         Spencer,
         UpliftVan,
-        Fellenius
+        Fellenius,
+        // Names of the engine's older XML interface (005's InputConversionHelper)
+        Uplift_VanSimplified,
+        UpliftVanModified
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -119,7 +152,10 @@ namespace Quarovan.MacroStability.Io.XmlInput
     public enum WaterPressureInterpolationModelType
     {
         Automatic,
-        Hydrostatic
+        Hydrostatic,
+        // Names of the engine's older XML interface (005's InputConversionHelper)
+        Phreatic,
+        Bilinear
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]

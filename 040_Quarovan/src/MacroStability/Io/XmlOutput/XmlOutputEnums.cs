@@ -7,7 +7,12 @@ namespace Quarovan.MacroStability.Io.XmlOutput
         MohrCoulomb,
         Shansep,
         SuTable,
-        SigmaTauTable
+        SigmaTauTable,
+        // Names of the engine's older XML interface (005's OutputConversionHelper)
+        Cpphi,
+        Cpphic,
+        Tauphi,
+        Sutable
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]
@@ -17,7 +22,10 @@ namespace Quarovan.MacroStability.Io.XmlOutput
         Bishop,
         Spencer,
         UpliftVan,
-        Fellenius
+        Fellenius,
+        // Names of the engine's older XML interface (005's OutputConversionHelper)
+        Uplift_VanSimplified,
+        UpliftVanModified
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.4084.0")]

@@ -16,6 +16,23 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
     }
 
     /// <summary>
+    /// How a design adapts the geometry, or that it cannot.
+    /// </summary>
+    public enum DesignStrategy
+    {
+        NoDesignPossible,
+        OptimizedSlopeAndShoulderAdaption,
+        SlopeAdaptionBeforeShoulderAdaption
+    }
+
+    /// <summary>
+    /// A shoulder designed at a point (no wrapper calculates one yet).
+    /// </summary>
+    public class ShoulderDesign
+    {
+    }
+
+    /// <summary>
     /// Adapts the inner side of a dike: a flatter inner slope, or a shoulder (berm) against it. The
     /// new part runs from the inner crest point down until it meets the old surface; the points it
     /// covers are left out. The surface line given is not changed.

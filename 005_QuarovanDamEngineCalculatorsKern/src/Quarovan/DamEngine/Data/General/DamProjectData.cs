@@ -16,6 +16,11 @@ namespace Quarovan.DamEngine.Data.General
         public PipingModelType PipingModelType { get; set; }
 
         public StabilityModelType StabilityModelType { get; set; }
+
+        /// <summary>
+        /// Settings of the external stability program (DGeoStability).
+        /// </summary>
+        public FailureMechanismParametersMStab FailureMechanismParametersMStab { get; set; } = new FailureMechanismParametersMStab();
     }
 
     public class DamProjectCalculationSpecification

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Quarovan.DamEngine.Data.Geotechnics;
+using Quarovan.DamEngine.Data.Standard.Calculation;
 
 namespace Quarovan.DamEngine.Data.General
 {
@@ -25,6 +26,22 @@ namespace Quarovan.DamEngine.Data.General
         public string LocationScenarioID { get; set; }
 
         public double RiverLevel { get; set; }
+
+        /// <summary>
+        /// The outcome of a design for this scenario (MaximumIterationsReached when it found none).
+        /// </summary>
+        public CalculationResult CalculationResult { get; set; }
+
+        /// <summary>
+        /// The message for a soil profile (1D, or 2D by its geometry file) of this scenario.
+        /// </summary>
+        public string GetResultMessage(SoilProfile1D soilProfile, string soilGeometry2DName)
+        {
+            var profileName = soilProfile?.Name ?? soilGeometry2DName;
+            return CalculationResult == CalculationResult.MaximumIterationsReached
+                ? $"No design found for profile '{profileName}' in scenario '{LocationScenarioID}': maximum number of iterations reached."
+                : $"Profile '{profileName}' in scenario '{LocationScenarioID}': {CalculationResult}.";
+        }
 
         public override string ToString()
         {
@@ -60,6 +77,17 @@ namespace Quarovan.DamEngine.Data.General
         public Soil DikeEmbankmentSoil { get; set; }
 
         /// <summary>
+        /// Names of the soils of the dike body and of a shoulder (for the external stability program).
+        /// </summary>
+        public string DikeEmbankmentMaterial { get; set; }
+
+        public string ShoulderEmbankmentMaterial { get; set; }
+
+        public StabilityOptions StabilityOptions { get; set; } = new StabilityOptions();
+
+        public StabilityDesignMethod StabilityDesignMethod { get; set; }
+
+        /// <summary>
         /// A copy of this location with another surface line (for a design).
         /// </summary>
         public Location Copy(SurfaceLine2 surfaceLine)
@@ -82,10 +110,33 @@ namespace Quarovan.DamEngine.Data.General
     {
         public SoilProfile1D SoilProfile1D { get; set; }
 
+        public SoilProfileType SoilProfileType { get; set; }
+
+        public SegmentFailureMechanismType? SegmentFailureMechanismType { get; set; }
+
+        /// <summary>
+        /// The geometry file of a 2D profile, relative to the location's 2D geometry folder, and its
+        /// full path.
+        /// </summary>
+        public string StiFileName { get; set; }
+
+        public string FullStiFileName { get; set; }
+
         public override string ToString()
         {
             return SoilProfile1D?.Name;
         }
+    }
+
+    /// <summary>
+    /// Stability options of a location.
+    /// </summary>
+    public class StabilityOptions
+    {
+        /// <summary>
+        /// Folder of the 2D geometry files, relative to the project folder.
+        /// </summary>
+        public string SoilGeometries2DPath { get; set; }
     }
 
     public class Segment

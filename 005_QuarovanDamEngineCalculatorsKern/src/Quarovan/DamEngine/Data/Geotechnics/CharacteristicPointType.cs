@@ -18,6 +18,32 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         BottomDitchDikeSide = 17,
         BottomDitchPolderSide = 18,
         DitchPolderSide = 19,
-        SurfaceLevelInside = 25
+        SurfaceLevelInside = 25,
+
+        // Points of the stability models (their codes lie apart from the input's codes).
+        PointA = 100,
+        RiverUpliftPoint,
+        OuterToePhreaticLine,
+        WaterLineAt0,
+        BermLandSideTopOrDikeCrestLandSide,
+        BermLandSideBottomOrBottomDitchLandSide,
+        TrafficLoadStress,
+        HeadLineTrafficLoad,
+        HFLS,
+        DryWetInterface,
+        CrestOuterwardOutside,
+        TrafficLoadEdgeLand,
+        CrestInnerwardOutside,
+        CrestInnerwardInside,
+        HRDStress,
+        HRD,
+        PLLStress,
+        HeadLineHFLSewerPipe,
+        HFLBSStress,
+        HeadLineHFLBS,
+        BottomNAP,
+        MaintenanceLevel,
+        TopNAP,
+        TrafficLoadEdgeWaterSide
     }
 }

@@ -1,5 +1,63 @@
+using System.Collections.Generic;
+
 namespace Quarovan.DamEngine.Data.Geotechnics
 {
+    public enum ShearStrengthModel
+    {
+        Cpphi,
+        CpphiC,
+        SigmaTauTable,
+        SuTable
+    }
+
+    public enum WaterpressureInterpolationModel
+    {
+        DIjkmaGemiddeld,
+        Bilineair
+    }
+
+    /// <summary>
+    /// A point of a shear stress (tau) against normal effective stress (sigma) curve, in kPa.
+    /// </summary>
+    public class SigmaTauPoint
+    {
+        public SigmaTauPoint(double sigma, double tau)
+        {
+            Sigma = sigma;
+            Tau = tau;
+        }
+
+        public double Sigma { get; set; }
+
+        public double Tau { get; set; }
+    }
+
+    public class SigmaTauCurve
+    {
+        public List<SigmaTauPoint> Points { get; } = new List<SigmaTauPoint>();
+    }
+
+    /// <summary>
+    /// A point of an undrained shear strength (Su) against effective stress (sigma) table, in kPa.
+    /// </summary>
+    public class SigmaSuPoint
+    {
+        public SigmaSuPoint(double sigma, double su)
+        {
+            Sigma = sigma;
+            Su = su;
+        }
+
+        public double Sigma { get; set; }
+
+        public double Su { get; set; }
+    }
+
+    public class SuTableCurve
+    {
+        public List<SigmaSuPoint> Points { get; } = new List<SigmaSuPoint>();
+    }
+
     /// <summary>
     /// A soil with the parameters the kernels use. Unit weights in kN/m3, cohesion in kPa, angles in
     /// degrees, permeability in m/s, grain diameters in m.
@@ -25,6 +83,22 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         public double WhitesConstant { get; set; } = 0.25;
 
         public double BeddingAngle { get; set; } = 37.0;
+
+        /// <summary>
+        /// Undrained shear strength ratio (Su / effective stress at normal consolidation).
+        /// </summary>
+        public double RatioCuPc { get; set; }
+
+        public double StrengthIncreaseExponent { get; set; } = double.NaN;
+
+        /// <summary>
+        /// The shear strength model of the kernel's XML interface; null when not set.
+        /// </summary>
+        public ShearStrengthModel? ShearStrengthModel { get; set; }
+
+        public SigmaTauCurve SigmaTauCurve { get; set; } = new SigmaTauCurve();
+
+        public SuTableCurve SuTableCurve { get; set; } = new SuTableCurve();
 
         public override string ToString()
         {

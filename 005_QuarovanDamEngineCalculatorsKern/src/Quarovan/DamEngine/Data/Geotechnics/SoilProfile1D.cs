@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Quarovan.DamEngine.Data.Geotechnics
@@ -15,6 +16,49 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         public double TopLevel { get; set; }
 
         public bool IsAquifer { get; set; }
+
+        /// <summary>
+        /// The profile that holds this layer.
+        /// </summary>
+        public SoilProfile1D SoilProfile { get; internal set; }
+
+        public double BottomLevel
+        {
+            get { return SoilProfile.GetLayerBottomLevel(this); }
+        }
+    }
+
+    /// <summary>
+    /// The layers of a profile; a layer added to it knows its profile.
+    /// </summary>
+    public class SoilLayer1DCollection : Collection<SoilLayer1D>
+    {
+        private readonly SoilProfile1D owner;
+
+        public SoilLayer1DCollection(SoilProfile1D owner)
+        {
+            this.owner = owner;
+        }
+
+        public void AddRange(IEnumerable<SoilLayer1D> layers)
+        {
+            foreach (var layer in layers)
+            {
+                Add(layer);
+            }
+        }
+
+        protected override void InsertItem(int index, SoilLayer1D item)
+        {
+            item.SoilProfile = owner;
+            base.InsertItem(index, item);
+        }
+
+        protected override void SetItem(int index, SoilLayer1D item)
+        {
+            item.SoilProfile = owner;
+            base.SetItem(index, item);
+        }
     }
 
     /// <summary>
@@ -26,7 +70,17 @@ namespace Quarovan.DamEngine.Data.Geotechnics
 
         public double BottomLevel { get; set; }
 
-        public List<SoilLayer1D> Layers { get; } = new List<SoilLayer1D>();
+        public SoilProfile1D()
+        {
+            Layers = new SoilLayer1DCollection(this);
+        }
+
+        public SoilLayer1DCollection Layers { get; }
+
+        public int LayerCount
+        {
+            get { return Layers.Count; }
+        }
 
         public double TopLevel
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quarovan.DamEngine.Data.Geometry;
@@ -27,6 +26,14 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         {
             return this.FirstOrDefault(p => p.CharacteristicPointType == type)?.Point;
         }
+
+        /// <summary>
+        /// The points as a polyline.
+        /// </summary>
+        public GeometryPointString Geometry
+        {
+            get { return new GeometryPointString(this.Select(p => p.Point).Distinct()); }
+        }
     }
 
     /// <summary>
@@ -50,25 +57,30 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         }
 
         /// <summary>
+        /// The surface as a polyline.
+        /// </summary>
+        public GeometryPointString Geometry
+        {
+            get { return CharacteristicPoints.Geometry; }
+        }
+
+        /// <summary>
         /// Level of the surface at x, linearly interpolated; beyond the ends the end level.
         /// </summary>
         public double GetZatX(double x)
         {
-            var points = Points;
-            if (x <= points[0].X)
-            {
-                return points[0].Z;
-            }
-            for (var i = 1; i < points.Count; i++)
-            {
-                if (x <= points[i].X)
-                {
-                    var p1 = points[i - 1];
-                    var p2 = points[i];
-                    return Math.Abs(p2.X - p1.X) < 1e-9 ? p2.Z : p1.Z + (x - p1.X) * (p2.Z - p1.Z) / (p2.X - p1.X);
-                }
-            }
-            return points[points.Count - 1].Z;
+            return Geometry.GetZatX(x);
+        }
+
+        /// <summary>
+        /// The limit point for a shoulder design: the top of the inner shoulder, else the inner dike
+        /// toe; null when the line has neither.
+        /// </summary>
+        public GeometryPoint GetLimitPointForShoulderDesign()
+        {
+            var point = CharacteristicPoints.GetPoint2D(CharacteristicPointType.ShoulderTopInside) ??
+                        CharacteristicPoints.GetPoint2D(CharacteristicPointType.DikeToeAtPolder);
+            return point == null ? null : new GeometryPoint(point.X, point.Z);
         }
 
         public override string ToString()

@@ -32,6 +32,27 @@ namespace Quarovan.DamEngine.Data.General.Results
 
         public StabilityModelType? StabilityModelType { get; set; }
 
+        /// <summary>
+        /// The model of the external stability program, for its results (which give no slip circle).
+        /// </summary>
+        public MStabModelType? MStabModelType { get; set; }
+
+        /// <summary>
+        /// Safety factor and entry and exit x of the slip plane in zone 1 (and zone 2) of the external
+        /// stability program.
+        /// </summary>
+        public double? Zone1SafetyFactor { get; set; }
+
+        public double? LocalZone1EntryPointX { get; set; }
+
+        public double? LocalZone1ExitPointX { get; set; }
+
+        public double? Zone2SafetyFactor { get; set; }
+
+        public double? LocalZone2EntryPointX { get; set; }
+
+        public double? LocalZone2ExitPointX { get; set; }
+
         public double? SafetyFactor { get; set; }
 
         public int? NumberOfIterations { get; set; }

@@ -11,7 +11,10 @@ namespace Quarovan.DamEngine.Data.Standard.Calculation
         InvalidInputData = 5,
         RunFailed = 6,
         ExceptionDuringCalculation = 100,
-        MaximumIterationsReached
+        MaximumIterationsReached,
+        NotSet,
+        Converged,
+        NoResultsAvailable
     }
 
     /// <summary>

@@ -8,7 +8,8 @@ namespace Quarovan.DamEngine.Data.Standard.Logging
         InformationMessage,
         WarningMessage,
         ErrorMessage,
-        ExceptionMessage
+        ExceptionMessage,
+        Error = ErrorMessage
     }
 
     /// <summary>
