@@ -13,8 +13,9 @@ namespace Quarovan.DamEngine.Data.Standard.Calculation
         ExceptionDuringCalculation = 100,
         MaximumIterationsReached,
         NotSet,
-        Converged,
-        NoResultsAvailable
+        NoResultsAvailable,
+        // A run of the external stability program that gave results.
+        Converged = Succeeded
     }
 
     /// <summary>
