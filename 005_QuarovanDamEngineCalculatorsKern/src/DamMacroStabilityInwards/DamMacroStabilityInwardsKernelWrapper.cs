@@ -394,7 +394,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
                 var pathToXmlToStiConverter = Path.GetDirectoryName(exePath);
                 var arguments = string.Format("/f \"{0}\"", stabilityXmlFile + ".xml");
                 // The converter is expected next to the calculator executable. The path is joined
-                // with a backslash separator.
+                // with the platform's separator.
                 var fileName = Path.Combine(pathToXmlToStiConverter, "DDAMStiWriter.exe");
 
                 var error = new StringBuilder ();
