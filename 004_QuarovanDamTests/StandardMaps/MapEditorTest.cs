@@ -99,7 +99,7 @@ namespace Quarovan.Dam.Tests.StandardMaps
         [Test]
         public void ShowBackgroundMap_ShapeFile_BackgroundLayerOfItsPolygons()
         {
-            // A 1000 by 500 rectangle with a name, as a background shapefile.
+            // A triangle 1000 wide and 500 high with a description, as a background shapefile.
             string fileName = Path.Combine(directory, "polder.shp");
             var ring = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(new[]
             {
