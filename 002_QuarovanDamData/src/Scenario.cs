@@ -6,7 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
-using Quarovan.DamEngine.Data.Standard;
+using Quarovan.Mathematics;
 using Quarovan.Dam.Data;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;

@@ -3,7 +3,7 @@ namespace Quarovan.Standard
 	/// <summary>
 	/// The calculation result if a calculation has been performed.
 	/// </summary>
-	enum CalculationResult
+	public enum CalculationResult
 	{
 		/// <summary>
 		/// Calculation has not ran (yet), or has not completed.

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Quarovan.Dam.Data
+{
+    /// <summary>
+    /// A job made of sub jobs. Setting Run sets it on every sub job; Run reads the common value of
+    /// the sub jobs, or null when they differ.
+    /// </summary>
+    public class CompositeJob : DamJob
+    {
+        public CompositeJob()
+        {
+        }
+
+        public CompositeJob(object subject) : base(subject)
+        {
+        }
+
+        public List<DamJob> Jobs { get; } = new List<DamJob>();
+
+        [XmlIgnore]
+        public override bool? Run
+        {
+            get
+            {
+                if (Jobs.Count == 0)
+                {
+                    return base.Run;
+                }
+                var first = Jobs[0].Run;
+                return Jobs.All(j => j.Run == first) ? first : null;
+            }
+            set
+            {
+                base.Run = value;
+                if (value.HasValue)
+                {
+                    foreach (var job in Jobs)
+                    {
+                        job.Run = value;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Quarovan.Geotechnics.Soils;
+using Quarovan.Geotechnics.SurfaceLines;
+
+namespace Quarovan.Dam.Data
+{
+    /// <summary>
+    /// A dike (dike ring) with its locations, surface lines, 1D soil profiles and soils.
+    /// </summary>
+    public class Dike : IDisposable
+    {
+        public Dike()
+        {
+            Name = "Dike";
+            Description = "";
+        }
+
+        public string Name { get; set; }
+        public string Description { get; set; }
+
+        public List<Location> Locations { get; } = new List<Location>();
+        public List<SurfaceLine2> SurfaceLines2 { get; } = new List<SurfaceLine2>();
+        public List<SoilProfile1D> SoilProfiles { get; } = new List<SoilProfile1D>();
+        public List<NonWaterRetainingObject> NonWaterRetainingObjects { get; } = new List<NonWaterRetainingObject>();
+
+        /// <summary>
+        /// The soils of the dike, as shown in the materials table.
+        /// </summary>
+        public List<DamSoil> DamSoils { get; } = new List<DamSoil>();
+
+        /// <summary>
+        /// The folder (relative to the project) of the 2D soil geometry files.
+        /// </summary>
+        public string MapForSoilGeometries2D { get; set; }
+
+        /// <summary>
+        /// A soil list of the dike's soils, for the locations' material look-ups.
+        /// </summary>
+        public SoilList SoilList
+        {
+            get
+            {
+                var list = new SoilList();
+                foreach (var soil in DamSoils.Select(s => s.Soil).Where(s => s != null))
+                {
+                    list.Add(soil);
+                }
+                return list;
+            }
+        }
+
+        /// <summary>
+        /// Gives the location the dike's soils and soil geometry folder.
+        /// </summary>
+        public void UpdateLocation(Location location)
+        {
+            location.SoilList = SoilList;
+            location.MapForSoilGeometries2D = MapForSoilGeometries2D;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        public void Dispose()
+        {
+            foreach (var location in Locations)
+            {
+                location.Dispose();
+            }
+            foreach (var surfaceLine in SurfaceLines2)
+            {
+                surfaceLine.Dispose();
+            }
+        }
+    }
+}

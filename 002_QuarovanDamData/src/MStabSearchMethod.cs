@@ -1,0 +1,12 @@
+namespace Quarovan.Dam.Data
+{
+    /// <summary>
+    /// The search method of the stability calculation.
+    /// </summary>
+    public enum MStabSearchMethod
+    {
+        Grid,
+        GeneticAlgorithm,
+        BeeSwarm,
+    }
+}
