@@ -10,6 +10,7 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Reflection;
 using System.Collections.ObjectModel;
+using System.Xml.Serialization;
 
 namespace Quarovan.Geotechnics.SurfaceLines
 {
@@ -46,6 +47,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
             DataEventPublisher.OnDataListModified += DataEventPublisherOnOnDataListModified;
         }
 
+        [XmlIgnore]
         public LocalizedGeometryPointString Geometry
         {
             get
@@ -61,6 +63,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
             }
         }
 
+        [XmlIgnore]
         public bool GeometryMustContainPoint
         {
             get
