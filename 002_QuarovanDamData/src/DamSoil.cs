@@ -1,36 +1,37 @@
-using System.ComponentModel;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Dam.Data
 {
     /// <summary>
-    /// A soil of the dike as the materials table and its property panel show it: the soil and the
-    /// parameters of it that DAM uses.
+    /// A soil of a dike as DAM uses it: the soil and how far it is consolidated under traffic
+    /// load.
     /// </summary>
-    public class DamSoil
+    public class DamSoil : Soil
     {
         public DamSoil()
         {
-            Soil = new Soil();
         }
 
-        public DamSoil(Soil soil)
+        public DamSoil(string name) : this()
         {
-            Soil = soil;
+            Name = name;
         }
 
-        [Browsable(false)]
-        public Soil Soil { get; set; }
+        /// <summary>
+        /// The degree of consolidation (percent) of the soil under the traffic load; not given
+        /// means fully consolidated.
+        /// </summary>
+        [Format("F2")]
+        public double? TrafficLoadDegreeOfConsolidation { get; set; }
 
-        public string Name
+        public override void Assign(Soil soil)
         {
-            get => Soil.Name;
-            set => Soil.Name = value;
-        }
-
-        public override string ToString()
-        {
-            return Name;
+            base.Assign(soil);
+            if (soil is DamSoil damSoil)
+            {
+                TrafficLoadDegreeOfConsolidation = damSoil.TrafficLoadDegreeOfConsolidation;
+            }
         }
     }
 }

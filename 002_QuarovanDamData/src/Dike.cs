@@ -43,7 +43,7 @@ namespace Quarovan.Dam.Data
             get
             {
                 var list = new SoilList();
-                foreach (var soil in DamSoils.Select(s => s.Soil).Where(s => s != null))
+                foreach (var soil in DamSoils)
                 {
                     list.Add(soil);
                 }

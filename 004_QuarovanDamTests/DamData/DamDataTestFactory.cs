@@ -41,10 +41,10 @@ namespace Quarovan.Dam.Tests.DamData
             var data = new DamProjectData();
             data.WaterBoard.Name = "Board";
             var dike = new Dike { Name = "Dike 1" };
-            var clay = new Soil { Name = "Clay" };
-            var sand = new Soil { Name = "Sand" };
-            dike.DamSoils.Add(new DamSoil(clay));
-            dike.DamSoils.Add(new DamSoil(sand));
+            var clay = new DamSoil("Clay") { TrafficLoadDegreeOfConsolidation = 40 };
+            var sand = new DamSoil("Sand");
+            dike.DamSoils.Add(clay);
+            dike.DamSoils.Add(sand);
             var profile = new SoilProfile1D { Name = "Profile 1", BottomLevel = -20 };
             profile.Layers.Add(new SoilLayer1D(clay, 5) { IsAquifer = false });
             profile.Layers.Add(new SoilLayer1D(sand, -3) { IsAquifer = true });

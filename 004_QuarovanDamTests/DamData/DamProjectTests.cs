@@ -69,7 +69,8 @@ namespace Quarovan.Dam.Tests.DamData
                 Assert.AreSame(dike.SoilProfiles[0], probability.SoilProfile);
                 Assert.AreEqual(80, location.Segment.GetSoilProfileProbability(probability.SoilProfile, FailureMechanismSystemType.StabilityInside));
                 Assert.AreEqual(new[] { "Clay", "Sand" }, probability.SoilProfile.Layers.Select(l => l.Soil.Name).ToArray());
-                Assert.AreSame(dike.DamSoils[1].Soil, probability.SoilProfile.Layers[1].Soil);
+                Assert.AreSame(dike.DamSoils[1], probability.SoilProfile.Layers[1].Soil);
+                Assert.AreEqual(40, dike.DamSoils[0].TrafficLoadDegreeOfConsolidation);
                 Assert.IsTrue(probability.SoilProfile.Layers[1].IsAquifer);
 
                 var scenario = location.Scenarios.Single();
