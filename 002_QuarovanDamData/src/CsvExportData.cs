@@ -129,9 +129,9 @@ namespace Quarovan.Dam.Data
 
         [Browsable(false)] public string CalculationSubDir { get; set; }
         [Browsable(false)] [XmlIgnore] public Scenario Scenario { get; set; }
-        [Browsable(false)] [XmlIgnore] public SoilProfile1D SoilProfile { get; set; }
+        [Browsable(false)] public SoilProfile1D SoilProfile { get; set; }
         [Browsable(false)] public string SoilGeometry2DName { get; set; }
-        [Browsable(false)] [XmlIgnore] public DamFailureMechanismeCalculationSpecification DamProjectCalculationSpecification { get; set; }
+        [Browsable(false)] public DamFailureMechanismeCalculationSpecification DamProjectCalculationSpecification { get; set; }
         [Browsable(false)] public AnalysisType AnalysisType { get; set; }
         [Browsable(false)] public ProbabilisticType ProbabilisticType { get; set; }
         [Browsable(false)] public int ScenarioIndex { get; set; }
@@ -182,7 +182,6 @@ namespace Quarovan.Dam.Data
         /// The redesigned surface line in local XZ coordinates; null when not redesigned.
         /// </summary>
         [Browsable(false)]
-        [XmlIgnore]
         public SurfaceLine2 RedesignedSurfaceLine2 { get; set; }
 
         /// <summary>

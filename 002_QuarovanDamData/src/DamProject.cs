@@ -85,7 +85,8 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// Reads a project file of this or an older version into the current model.
+        /// Reads a project file of this or an older version into the current model. The design
+        /// results are those kept with the scenarios.
         /// </summary>
         public static DamProjectData LoadData(string fileName)
         {
@@ -105,6 +106,11 @@ namespace Quarovan.Dam.Data
                     foreach (var scenario in location.Scenarios)
                     {
                         scenario.Location = location;
+                        foreach (var result in scenario.CalculationResults)
+                        {
+                            result.Scenario = scenario;
+                            data.DesignCalculations.Add(result);
+                        }
                     }
                 }
             }

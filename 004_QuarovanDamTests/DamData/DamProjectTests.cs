@@ -35,6 +35,15 @@ namespace Quarovan.Dam.Tests.DamData
             using (var project = new DamProject())
             {
                 saved.LocationJobs[0].Run = true;
+                var savedScenario = saved.Locations[0].Scenarios[0];
+                var savedResult = new CsvExportData("done", saved.Dike, saved.DamProjectCalculationSpecification.CurrentSpecification, savedScenario,
+                                                    saved.Dike.SoilProfiles[0], null, AnalysisType.NoAdaption, 0, ProbabilisticType.Deterministic)
+                {
+                    StabilitySafetyFactor = 1.05,
+                    CalculationResult = CalculationResult.Succeeded
+                };
+                savedScenario.CalculationResult = CalculationResult.Succeeded;
+                savedScenario.CalculationResults.Add(savedResult);
                 project.SaveXMLProject(fileName, saved);
 
                 var opened = project.OpenXMLProject(fileName);
@@ -84,6 +93,12 @@ namespace Quarovan.Dam.Tests.DamData
                 Assert.AreEqual(true, opened.LocationJobs[0].Run);
                 Assert.AreEqual(FailureMechanismSystemType.StabilityInside, opened.DamProjectCalculationSpecification.FailureMechanismSystemType);
                 Assert.AreEqual(MStabModelType.UpliftVan, opened.DamProjectCalculationSpecification.StabilityModelType);
+                // The design result comes back with its scenario: 1.05 is below the required 1.1.
+                var result = opened.DesignCalculations.Single();
+                Assert.AreSame(scenario, result.Scenario);
+                Assert.AreEqual(1.05, result.SafetyFactor);
+                Assert.AreEqual("Profile 1", result.ProfileName);
+                Assert.AreEqual(JobResult.Bad, opened.LocationJobs[0].Result);
                 // The location takes the dike's soils for its material look-ups.
                 Assert.AreEqual("Clay", location.GetDikeEmbankmentSoil().Name);
             }
