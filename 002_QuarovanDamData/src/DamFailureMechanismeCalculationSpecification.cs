@@ -11,7 +11,7 @@ namespace Quarovan.Dam.Data
     {
         public FailureMechanismSystemType FailureMechanismSystemType { get; set; } = FailureMechanismSystemType.StabilityInside;
         public MStabModelType StabilityModelType { get; set; } = MStabModelType.Bishop;
-        public PipingModelType PipingModelType { get; set; } = PipingModelType.Sellmeijer4Forces;
+        public PipingModelType PipingModelType { get; set; } = PipingModelType.Wti2017;
         public StabilityKernelType StabilityKernelType { get; set; } = StabilityKernelType.DamClassic;
         public StabilityParameters StabilityParameters { get; set; } = new StabilityParameters();
 

@@ -1,6 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using Quarovan.Dam.Data.UISupport;
 using Quarovan.Standard;
 
 namespace Quarovan.Dam.Data
@@ -10,7 +12,7 @@ namespace Quarovan.Dam.Data
     /// one (the first) is shown and edited through the pass-through properties. The analysis type
     /// is chosen for the whole program.
     /// </summary>
-    public class DamProjectCalculationSpecification : IVisibleEnabled
+    public class DamProjectCalculationSpecification : IVisibleEnabled, IDomain
     {
         public static AnalysisType SelectedAnalysisType { get; set; } = AnalysisType.NoAdaption;
         public ProbabilisticType SelectedProbabilisticType { get; set; } = ProbabilisticType.Deterministic;
@@ -80,6 +82,28 @@ namespace Quarovan.Dam.Data
         {
             get => CurrentSpecification.StabilityParameters;
             set => CurrentSpecification.StabilityParameters = value;
+        }
+
+        /// <summary>
+        /// The choices for the mechanism, its model and the kernel, as the configuration offers
+        /// them for the project type and probabilistic type; null for other properties.
+        /// </summary>
+        public ICollection GetDomain(string property)
+        {
+            var configuration = ConfigurationManager.Instance;
+            switch (property)
+            {
+                case nameof(FailureMechanismSystemType):
+                    return configuration.GetAvailableFailureMechanisms(StabilityKernelType, LocationJob.DamProjectType, SelectedProbabilisticType);
+                case nameof(CalculationModel):
+                    return configuration.GetAvailableMechanismModels(StabilityKernelType, LocationJob.DamProjectType, SelectedProbabilisticType, FailureMechanismSystemType);
+                case nameof(StabilityKernelType):
+                    return System.Enum.GetValues(typeof(StabilityKernelType)).Cast<StabilityKernelType>()
+                                 .Where(k => configuration.GetAvailableFailureMechanisms(k, LocationJob.DamProjectType, SelectedProbabilisticType).Count > 0)
+                                 .ToList();
+                default:
+                    return null;
+            }
         }
 
         public bool IsVisible(string property)

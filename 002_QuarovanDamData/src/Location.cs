@@ -267,6 +267,34 @@ namespace Quarovan.Dam.Data
 
         [Unit(UnitType.Length)] public double DikeTableHeight { get; set; }
 
+        // Zones of the stability calculation.
+        public double ForbiddenZoneFactor { get; set; } = 1.0;
+        [Unit(UnitType.Length)] public double ZoneAreaRestSlopeCrestWidth { get; set; } = 3.0;
+
+        // Design: how the dike may be adapted, and the new dimensions given for it.
+        public StabilityDesignMethod StabilityDesignMethod { get; set; }
+        public double SlopeAdaptionStartCotangent { get; set; } = 3.0;
+        public double SlopeAdaptionEndCotangent { get; set; } = 6.0;
+        public double SlopeAdaptionStepCotangent { get; set; } = 0.5;
+        public bool UseNewDikeTopWidth { get; set; }
+        [Unit(UnitType.Length)] public double NewDikeTopWidth { get; set; }
+        public bool UseNewDikeSlopeInside { get; set; }
+        public double NewDikeSlopeInside { get; set; }
+        public bool UseNewDikeSlopeOutside { get; set; }
+        public double NewDikeSlopeOutside { get; set; }
+        public bool UseNewShoulderTopSlope { get; set; }
+        public double NewShoulderTopSlope { get; set; }
+        public bool UseNewShoulderBaseSlope { get; set; }
+        public double NewShoulderBaseSlope { get; set; }
+        public bool UseNewMaxHeightShoulderAsFraction { get; set; }
+        public double NewMaxHeightShoulderAsFraction { get; set; }
+        public bool UseNewMinDistanceDikeToeStartDitch { get; set; }
+        [Unit(UnitType.Length)] public double NewMinDistanceDikeToeStartDitch { get; set; }
+        public bool UseNewDitchDefinition { get; set; }
+        [Unit(UnitType.Length)] public double NewWidthDitchBottom { get; set; }
+        [Unit(UnitType.Length)] public double NewDepthDitch { get; set; }
+        public double NewSlopeAngleDitch { get; set; }
+
         [Browsable(false)]
         public ModelFactors ModelFactors { get; set; }
 
