@@ -15,23 +15,23 @@ namespace Quarovan.Geotechnics.IO
 
         #region dll imports
 
-        [DllImport(dllFileName)]
-        private static extern int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure);
+        // The native library cannot be had: its managed stand-in (stubs/DGSGEF) takes these calls.
+        private static int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure)
+        {
+            int result = DGSGEF.DllGetVersion(out int buildNumber);
+            dllVersionInfoStructure = new DllVersionInfoStructure { DwBuildNumber = buildNumber };
+            return result;
+        }
 
-        [DllImport(dllFileName)]
-        private static extern int GetErrorMessage(StringBuilder message, ref int bufferSize);
+        private static int GetErrorMessage(StringBuilder message, ref int bufferSize) => DGSGEF.GetErrorMessage(message, ref bufferSize);
 
-        [DllImport(dllFileName)]
-        private static extern int ConvertCPTGefFileToXMLAsString(string fileName, StringBuilder outputXml, ref int bufferSize);
+        private static int ConvertCPTGefFileToXMLAsString(string fileName, StringBuilder outputXml, ref int bufferSize) => DGSGEF.ConvertCPTGefFileToXMLAsString(fileName, outputXml, ref bufferSize);
 
-        [DllImport(dllFileName)]
-        private static extern int ConvertCPTGefAsStringToXMLAsString(string input, StringBuilder outputXml, ref int bufferSize);
+        private static int ConvertCPTGefAsStringToXMLAsString(string input, StringBuilder outputXml, ref int bufferSize) => DGSGEF.ConvertCPTGefAsStringToXMLAsString(input, outputXml, ref bufferSize);
 
-        [DllImport(dllFileName)]
-        private static extern int ConvertBoringGefFileToXMLAsString(string fileName, StringBuilder outputXml, ref int bufferSize);
+        private static int ConvertBoringGefFileToXMLAsString(string fileName, StringBuilder outputXml, ref int bufferSize) => DGSGEF.ConvertBoringGefFileToXMLAsString(fileName, outputXml, ref bufferSize);
 
-        [DllImport(dllFileName)]
-        private static extern int ConvertBoringGefAsStringToXMLAsString(string input, StringBuilder outputXml, ref int bufferSize);
+        private static int ConvertBoringGefAsStringToXMLAsString(string input, StringBuilder outputXml, ref int bufferSize) => DGSGEF.ConvertBoringGefAsStringToXMLAsString(input, outputXml, ref bufferSize);
 
         #endregion
 

@@ -398,7 +398,7 @@ namespace Quarovan.Geotechnics.IO
                     WriteMechanisms();
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // With HandleExceptions set, a failure is only logged to ErrorMessages. The
                 // connection may then be half set up, and later calls will fail on it.
@@ -524,7 +524,7 @@ namespace Quarovan.Geotechnics.IO
                     dbVersionAtLeast1702 = DataBaseVersion.CompareTo(new Version(17, 2, 0, 0)) >= 0;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -564,7 +564,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                     t.Commit();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     t.Rollback();
                     if (!HandleExceptions)
@@ -883,7 +883,7 @@ namespace Quarovan.Geotechnics.IO
                 // every existing PN_ID.
                 parameterDictionary = GetIndex(parameterNames);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -956,7 +956,7 @@ namespace Quarovan.Geotechnics.IO
                         UpdateMaterialStressCurves(id, stressCurveId, bondStressCurveId);
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -1003,7 +1003,7 @@ namespace Quarovan.Geotechnics.IO
                     t.Commit();
                     return id;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     t.Rollback();
                     if (!HandleExceptions)
@@ -1193,7 +1193,7 @@ namespace Quarovan.Geotechnics.IO
                 }
                 return true;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return false;
             }
@@ -1535,7 +1535,7 @@ namespace Quarovan.Geotechnics.IO
                 }
                 return true;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return false;
             }
@@ -1684,7 +1684,7 @@ namespace Quarovan.Geotechnics.IO
                     ReadPreconsolidationStresses(entry.Key, entry.Value);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -1750,7 +1750,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2104,7 +2104,7 @@ namespace Quarovan.Geotechnics.IO
                     ReadPreconsolidationStresses(entry.Key, entry.Value);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -2154,7 +2154,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2215,7 +2215,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -2262,7 +2262,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -2301,7 +2301,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -2345,7 +2345,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -2584,7 +2584,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -2636,7 +2636,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2752,7 +2752,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -2787,7 +2787,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2836,7 +2836,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2884,7 +2884,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -2945,7 +2945,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3004,7 +3004,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3160,7 +3160,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3212,7 +3212,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3269,7 +3269,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3296,7 +3296,7 @@ namespace Quarovan.Geotechnics.IO
                         InsertCPT(cpt);
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -3334,7 +3334,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3374,7 +3374,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3484,7 +3484,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3510,7 +3510,7 @@ namespace Quarovan.Geotechnics.IO
                         InsertBoring(boring);
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -3565,7 +3565,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3622,7 +3622,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3658,7 +3658,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3698,7 +3698,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 if (!HandleExceptions)
                 {
@@ -3788,7 +3788,7 @@ namespace Quarovan.Geotechnics.IO
                         InsertSurfacelineRecord(surfaceLine);
                         t.Commit();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         t.Rollback();
                         if (!HandleExceptions)
@@ -3885,7 +3885,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -3976,7 +3976,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -4016,7 +4016,7 @@ namespace Quarovan.Geotechnics.IO
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     if (!HandleExceptions)
                     {
@@ -4046,7 +4046,7 @@ namespace Quarovan.Geotechnics.IO
                             InsertStressCurve(stressCurve);
                             t.Commit();
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             t.Rollback();
                             if (!HandleExceptions)
@@ -4079,7 +4079,7 @@ namespace Quarovan.Geotechnics.IO
                             InsertBondStressCurve(bondStressCurve);
                             t.Commit();
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             t.Rollback();
                             if (!HandleExceptions)
@@ -4270,7 +4270,7 @@ namespace Quarovan.Geotechnics.IO
         /// last line of the message is kept, so the user sees the constraint or column at fault
         /// rather than the SQL.
         /// </summary>
-        private void ReportError(Exception ex, object subject)
+        private void ReportError(System.Exception ex, object subject)
         {
             // When it's an SQLException we need to filter the error message
             // origninal SQL that causes the exception, but all the user needs

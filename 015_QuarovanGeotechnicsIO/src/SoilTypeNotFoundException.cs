@@ -5,7 +5,7 @@ namespace Quarovan.Geotechnics.IO
     /// <summary>
     /// Raised when a requested soil type cannot be found. It carries no message or inner exception.
     /// </summary>
-    public class SoilTypeNotFoundException : Exception
+    public class SoilTypeNotFoundException : System.Exception
     {
         /// <summary>
         /// Only a parameterless constructor exists, so the base Exception supplies the default

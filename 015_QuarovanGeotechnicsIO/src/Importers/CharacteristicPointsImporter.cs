@@ -158,21 +158,21 @@ namespace Quarovan.Geotechnics.IO.Importers
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.SlootbodemPolderzijde, csv,
-                                        CharacteristicPointType.DitchBottomPolderSide);
+                                        CharacteristicPointType.BottomDitchPolderSide);
                                 }
 
                                 if (success && indexes.SlootbodemDijkzijde.X > 0)
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.SlootbodemDijkzijde, csv,
-                                        CharacteristicPointType.DitchDikeSide);
+                                        CharacteristicPointType.BottomDitchDikeSide);
                                 }
 
                                 if (success && indexes.InsteekSlootDijkzijde.X > 0)
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.InsteekSlootDijkzijde, csv,
-                                        CharacteristicPointType.BottomDitchDikeSide);
+                                        CharacteristicPointType.DitchDikeSide);
                                 }
 
                                 if (success)
@@ -185,14 +185,14 @@ namespace Quarovan.Geotechnics.IO.Importers
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.KruinBinnenberm, csv,
-                                        CharacteristicPointType.ShoulderBase);
+                                        CharacteristicPointType.ShoulderTopInside);
                                 }
 
                                 if (success && indexes.InsteekBinnenberm.X > 0)
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.InsteekBinnenberm, csv,
-                                        CharacteristicPointType.ShoulderTop);
+                                        CharacteristicPointType.ShoulderBaseInside);
                                 }
 
                                 if (success)
@@ -205,7 +205,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.VerkeersbelastingKantBinnenwaarts, csv,
-                                        CharacteristicPointType.TrafficLineInside);
+                                        CharacteristicPointType.TrafficLoadInside);
                                 }
 
                                 if (success && indexes.VerkeersbelastingKantBuitenwaarts.X > 0)
@@ -225,14 +225,14 @@ namespace Quarovan.Geotechnics.IO.Importers
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.InsteekBuitenberm, csv,
-                                        CharacteristicPointType.RiverShoulderTop);
+                                        CharacteristicPointType.ShoulderBaseOutside);
                                 }
 
                                 if (success && indexes.KruinBuitenberm.X > 0)
                                 {
                                     success &= AddCharacteristicPointToSurfaceLine(
                                         surfaceLine, indexes.KruinBuitenberm, csv,
-                                        CharacteristicPointType.RiverShoulderBase);
+                                        CharacteristicPointType.ShoulderTopOutside);
                                 }
 
                                 if (success)

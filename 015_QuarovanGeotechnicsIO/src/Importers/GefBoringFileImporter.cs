@@ -8,7 +8,6 @@ using Quarovan.Standard.Language;
 using Quarovan.Standard.Logging;
 using Quarovan.Geometry;
 using Quarovan.Geotechnics.Soils;
-using Quarovan.Geotechnics.IO.Exporters;
 using Quarovan.Standard;
 
 namespace Quarovan.Geotechnics.IO.Importers
@@ -78,7 +77,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string errorMessages = dgsGefInterface.GetError();
                 string errorMessage = string.Format(LocalizationManager.GetTranslatedText(this, "GEFBoringDLLError"), fileName, ex.Message + " " + errorMessages);
@@ -126,7 +125,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string errorMessages = dgsGefInterface.GetError();
                 string errorMessage = string.Format(LocalizationManager.GetTranslatedText(this, "GEFBoringDLLError"), name, ex.Message + " " + errorMessages);

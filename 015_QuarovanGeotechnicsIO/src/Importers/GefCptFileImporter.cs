@@ -63,7 +63,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string errorMessages = dgsGefInterface.GetError();
                 string errorMessage = string.Format(LocalizationManager.GetTranslatedText(this, "GEFCPTDLLError"), fileName, ex.Message + " " + errorMessages);
@@ -109,7 +109,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 string errorMessages = dgsGefInterface.GetError();
                 string errorMessage = string.Format(LocalizationManager.GetTranslatedText(this, "GEFCPTDLLError"), name, ex.Message + " " + errorMessages);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Geometry;
+using Quarovan.Geotechnics.Soils;
 using Quarovan.Mathematics;
 using Quarovan.Standard;
 
@@ -460,7 +461,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return topGeometryCurve;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }

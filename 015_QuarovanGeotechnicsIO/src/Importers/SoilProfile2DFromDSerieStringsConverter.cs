@@ -429,7 +429,7 @@ namespace Quarovan.Geotechnics.IO.Importers
                     return curve;
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return null;
             }
