@@ -15,6 +15,7 @@ using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.IO;
 using FirebirdSql.Data.FirebirdClient;
+using DefaultClassFactory = Quarovan.Standard.DefaultClassFactory;
 using SoilProfileFromDSerieConverter = Quarovan.Geotechnics.IO.Importers.SoilProfile2DFromDSerieStringsConverter;
 
 namespace Quarovan.Soilbase

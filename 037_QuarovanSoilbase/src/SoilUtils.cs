@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.IO;
+using Quarovan.Geotechnics.Soils;
 using Quarovan.Probabilistic;
 
 namespace Quarovan.Soilbase
@@ -730,6 +731,23 @@ namespace Quarovan.Soilbase
             {
                 soil.EMod = Convert.ToDouble(parameterValue, format);
             }
+        }
+
+        /// <summary>
+        /// Database flags are numbers: a value that rounds to 0 is false, any other true.
+        /// </summary>
+        public static bool DoubleToBool(double value)
+        {
+            return (int) Math.Round(value) != 0;
+        }
+
+        /// <summary>
+        /// Sets the soil parameter of a database key (the keys of GetDatabaseParameterList) from its
+        /// numeric value, through the same branches as SetParameterFromNameValuePair.
+        /// </summary>
+        public static void SetSoilParameter(Soil soil, string parameterName, double value)
+        {
+            SetParameterFromNameValuePair(soil, parameterName, value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         #region NonDatabaseParameters

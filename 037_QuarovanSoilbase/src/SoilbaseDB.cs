@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System;
 using System.Data;
 using System.Data.OleDb;
+using Quarovan.Geotechnics;
+using Quarovan.Geotechnics.IO;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geometry;
 using Quarovan.Probabilistic;
