@@ -4,27 +4,12 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
 using Quarovan.Standard.Application;
-using Quarovan.Standard.Application.Enums;
-using Quarovan.Standard.Application.Events;
 using Quarovan.Standard.Calculate;
-using Quarovan.Standard.ControlDescription;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Exceptions;
-using Quarovan.Standard.Forms.DExpress.Enums;
-using Quarovan.Standard.Forms.DExpress.Events;
-using Quarovan.Standard.Forms.DExpress.Events.Interfaces;
 using Quarovan.Standard.Forms.DExpress.Interfaces;
-using Quarovan.Standard.Forms.Enums;
 using Quarovan.Standard.IO;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Properties.Extensions;
-using Quarovan.Standard.Spatial;
-using Quarovan.Standard.Spatial.Events;
-using Quarovan.Standard.Spatial.Geometry;
-using Quarovan.Standard.Spatial.Styles;
-using Quarovan.Standard.Threading;
 using Quarovan.Standard.Units;
-using Quarovan.Standard.Utils;
 using Quarovan.Standard.Validation;
 using System;
 using System.Collections.Generic;
@@ -267,7 +252,7 @@ namespace Quarovan.Standard.Forms.DExpress
 			OpenInitialProject();
 			// 2. Open the last saved project, if and only if
 			// the mode is set to LastSavedProject
-			if (ProgramSettings.ProjectStartMode != ProjectStartMode.LastSavedProject) return;
+			if (ProgramSettings.ProjectStartMode != ProjectStartMode.LastProject) return;
 
 			// If the Last saved project still exist then open it.
 
