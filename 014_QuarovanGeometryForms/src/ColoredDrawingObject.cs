@@ -47,10 +47,10 @@ public class ColoredDrawingObject : DrawingObject
     {
         // The return values are discarded; these calls are made only for their effect on the
         // current 3D drawing state.
-        _ = DrawingSupport.ColorMaterial3D(fillColor);
-        _ = DrawingSupport.Brush3D(fillColor);
+        DrawingSupport.ColorMaterial3D(fillColor);
+        DrawingSupport.Brush3D(fillColor);
         // Stroke width follows GetThickness, so a selected object is stroked at 3, a hovered one
         // at 2, otherwise 1.
-        _ = DrawingSupport.Pen3D(System.Drawing.Drawing2D.DashStyle.Solid, this.GetThickness(info), strokeColor);
+        DrawingSupport.Pen3D(System.Drawing.Drawing2D.DashStyle.Solid, this.GetThickness(info), strokeColor);
     }
 }

@@ -9,6 +9,14 @@ namespace Quarovan.Geometry.Forms
         All,
         Horizontal,
         Vertical,
-        FixedBoundaries
+        FixedBoundaries,
+        // Used by the water line drawings of Quarovan.Geotechnics.Forms: Line moves like All,
+        // CalculateHorizontal like Horizontal, Internal moves only the inner points, and NoDrag
+        // and Not stay in place like None.
+        Line,
+        CalculateHorizontal,
+        Internal,
+        NoDrag,
+        Not
     }
 }

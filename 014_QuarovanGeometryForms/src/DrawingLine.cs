@@ -116,11 +116,11 @@ public class DrawingLine : DrawingObject
         // A line missing either point is skipped and keeps its previously cached points.
         if (this.dataLine.HeadPoint != null && this.dataLine.EndPoint != null)
         {
-            _ = DrawingSupport.ColorMaterial3D(System.Drawing.Color.Black);
-            _ = DrawingSupport.Brush3D(System.Drawing.Color.Black);
+            DrawingSupport.ColorMaterial3D(System.Drawing.Color.Black);
+            DrawingSupport.Brush3D(System.Drawing.Color.Black);
             // LineWidth is added to the state thickness, so a selected line with LineWidth 2 is
             // drawn 5 pixels wide.
-            _ = DrawingSupport.Pen3D(System.Drawing.Drawing2D.DashStyle.Solid, this.LineWidth + this.GetThickness(info),
+            DrawingSupport.Pen3D(System.Drawing.Drawing2D.DashStyle.Solid, this.LineWidth + this.GetThickness(info),
                                      System.Drawing.Color.Black);
 
             var headPoint = new Point3D();
@@ -156,7 +156,7 @@ public class DrawingLine : DrawingObject
                                                    Convert.ToInt32((headPoint.Z + endPoint.Z) / 2));
 
         var name = ((GeometryObject)this.dataLine).Name;
-        _ = DrawingSupport.DrawLabelAtPoint(info, centerPoint, name, System.Drawing.Brushes.Black,
+        DrawingSupport.DrawLabelAtPoint(info, centerPoint, name, System.Drawing.Brushes.Black,
                                             System.Drawing.Brushes.White,
                                             System.Drawing.Brushes.Black);
     }

@@ -77,9 +77,10 @@ namespace Quarovan.Geometry.Forms
         public override void UpdateDataDragDrop(Point3D aBeginDragPoint, Vector3D vector)
         {
             var dragstyle = dragStyle;
-            // Interior points ignore dragStyle and may move in any direction; only the two end
-            // points keep the set style.
-            if (draggedPoint != null && points.Count > 0 && draggedPoint != points[0] && draggedPoint != points[points.Count - 1])
+            // Interior points ignore dragStyle and may move in any direction, unless the style
+            // forbids dragging; only the two end points keep the set style.
+            if (draggedPoint != null && points.Count > 0 && draggedPoint != points[0] && draggedPoint != points[points.Count - 1] &&
+                dragstyle != DragStyle.None && dragstyle != DragStyle.NoDrag && dragstyle != DragStyle.Not)
             {
                 // this is a point in the middle of the pointstring, allow all movement.
                 dragstyle = DragStyle.All;
@@ -92,6 +93,7 @@ namespace Quarovan.Geometry.Forms
                     switch (dragstyle)
                     {
                         case DragStyle.All:
+                        case DragStyle.Line:
                             // These lookups need BeginMove to have filled xEnabled and zEnabled
                             // for every point, or they throw.
                             if(xEnabled[p])
@@ -102,6 +104,7 @@ namespace Quarovan.Geometry.Forms
                             break;
 
                         case DragStyle.Horizontal:
+                        case DragStyle.CalculateHorizontal:
                             if(xEnabled[p])
                                 p.X += vector.X;
 

@@ -422,7 +422,7 @@ namespace Quarovan.Standard.Forms
 			graphics.DrawLine(pen, GetPoint(dX, dZ - 0.5 * dSize), GetPoint(dX, dZ + 0.5 * dSize));
 		}
 
-		public static void Font3D(string faceName, Int16 nCharSet, Int32 bBold, Int32 bItalic, Int32 bUnderline, Int32 bStrikeOut)
+		public static void Font3D(string faceName, Int16 nCharSet, Int32 bBold, Int32 bItalic = 0, Int32 bUnderline = 0, Int32 bStrikeOut = 0)
 		{
 			FontStyle fontStyle = 0;
 			if (bBold == 1)

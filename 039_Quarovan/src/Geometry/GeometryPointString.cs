@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
+using Quarovan.Mathematics;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 
@@ -322,6 +323,26 @@ namespace Quarovan.Geometry
                 return null;
             }
             return new GeometryBounds(GetMinX(), GetMaxX(), GetMinZ(), GetMaxZ());
+        }
+
+        /// <summary>
+        /// Whether the point (X/Z plane, Y ignored) lies within tolerance of one of the segments,
+        /// or of the only point.
+        /// </summary>
+        public override bool ContainsPoint(Point3D point, double tolerance)
+        {
+            if (Points.Count == 1)
+            {
+                return Routines2D.DetermineIfPointsCoincide(Points[0].GetPointXz(), point.GetPointXZ(), tolerance);
+            }
+            for (var i = 1; i < Points.Count; i++)
+            {
+                if (Routines2D.DoesPointExistInLine(Points[i - 1].GetPointXz(), Points[i].GetPointXz(), point.GetPointXZ(), tolerance))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static double GetZOnSegment(GeometryPoint p1, GeometryPoint p2, double x)
