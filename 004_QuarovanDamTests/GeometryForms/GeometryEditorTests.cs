@@ -90,8 +90,31 @@ namespace Quarovan.Dam.Tests.GeometryForms
             Assert.AreSame(curve, editor.ClickAt(100, 200).Single());
         }
 
+        /// <summary>
+        /// Dragging the end point from screen (200,200) over (210,200) to (220,200) moves it
+        /// 20 pixels = 2 world units to the right, once: (12, 0), and the curve's end with it.
+        /// </summary>
+        [Test]
+        public void DraggingAPointMovesItByTheMouseOffsetOnce()
+        {
+            editor.Drag(new Point(200, 200), new Point(210, 200), new Point(220, 200));
+            Assert.AreEqual(12.0, end.X, 1e-9);
+            Assert.AreEqual(0.0, end.Z, 1e-9);
+            Assert.AreSame(end, curve.EndPoint);
+        }
+
         private class TestEditor : SpatialEditor
         {
+            public void Drag(Point from, params Point[] to)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                foreach (var point in to)
+                {
+                    OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, point.X, point.Y, 0));
+                }
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.Last().X, to.Last().Y, 0));
+            }
+
             public void PaintOnce()
             {
                 using (var image = new Bitmap(Width, Height))

@@ -545,10 +545,12 @@ namespace Quarovan.Standard.Forms
             {
                 dragging = false;
                 var end = SnapToGrid(e.Location);
-                var total = new SizeF((float) (end.X - dragStart.X), (float) (end.Y - dragStart.Y));
+                // The moves reached dragLast already; the end hands on only the rest from there
+                // (shapes such as points move by it, and would move twice by the total).
+                var rest = new SizeF((float) (end.X - dragLast.X), (float) (end.Y - dragLast.Y));
                 foreach (var shape in SelectedShapes.ToList())
                 {
-                    shape.EndMove(CoordinateSystem, dragStart, total);
+                    shape.EndMove(CoordinateSystem, dragLast, rest);
                     RaiseShapeModified(shape, ShapeAction.DragDropEnd, end);
                 }
             }
