@@ -5,7 +5,7 @@ using System.Reflection;
 namespace Quarovan.Standard.Reflection
 {
     /// <summary>
-    /// Attribute look-ups on types and members, inherited attributes included.
+    /// Attribute look-ups on types and members, inherited attributes included (HasAttribute: AttributesExtensionHelper).
     /// </summary>
     public static class AttributeExtensions
     {
@@ -13,11 +13,6 @@ namespace Quarovan.Standard.Reflection
         {
             attribute = memberInfo.GetCustomAttributes(typeof(T), true).OfType<T>().FirstOrDefault();
             return attribute != null;
-        }
-
-        public static bool HasAttribute<T>(this MemberInfo memberInfo) where T : Attribute
-        {
-            return memberInfo.IsDefined(typeof(T), true);
         }
     }
 }
