@@ -13,7 +13,7 @@ namespace Quarovan.Dam.Data
     /// Standard XML serializer), upgrading files of older versions while opening, and clears
     /// results.
     /// </summary>
-    public class DamProject : IDisposable
+    public partial class DamProject : IDisposable
     {
         private DamProjectData damProjectData = new DamProjectData();
 
