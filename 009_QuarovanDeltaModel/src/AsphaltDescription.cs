@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Xml.Serialization;
 using Quarovan.Geotechnics;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;

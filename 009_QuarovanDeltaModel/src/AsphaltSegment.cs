@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using Quarovan.Geotechnics;
-using Quarovan.Geotechnics.RevetmentDescriptions;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Units;

@@ -6,7 +6,6 @@ namespace Quarovan.DeltaModel
     using System.Linq;
     using System.Xml.Serialization;
 
-    using Quarovan.DeltaModel.Properties;
     using Quarovan.Geographic;
     using Quarovan.Geometry;
     using Quarovan.Geotechnics;
@@ -254,7 +253,7 @@ namespace Quarovan.DeltaModel
         /// Gets or sets the beta dijk. This is a calculation result, and not for input
         /// </summary>
         [Format("F3")]
-        [Unit(UnitType.Angle, GeometryAngleUnit.Degree)]
+        [Unit(UnitType.Angle, GeometryAngleUnit.deg)]
         [Category("Properties")]
         [Clearable]
         [PropertyOrder(2, 2)]
@@ -274,7 +273,7 @@ namespace Quarovan.DeltaModel
         /// <summary>
         /// Gets or sets the tangent of the Angle of the bottom slope below the construction level
         /// </summary>
-        [Unit(UnitType.None, GeometryAngleUnit.Tangent)]
+        [Unit(UnitType.None, GeometryAngleUnit.tan)]
         [Clearable]
         [Category("Properties")]
         [Format("F3")]

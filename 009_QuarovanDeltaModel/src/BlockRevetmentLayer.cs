@@ -4,7 +4,6 @@ namespace Quarovan.DeltaModel
     using System.ComponentModel;
     using System.Xml.Serialization;
 
-    using Quarovan.DeltaModel.Properties;
     using Quarovan.Standard;
     using Quarovan.Standard.Attributes;
     using Quarovan.Standard.EventPublisher;

@@ -1,6 +1,5 @@
 namespace Quarovan.DeltaModel
 {
-    using Quarovan.DeltaModel.Properties;
     using Quarovan.Geotechnics;
     using Quarovan.Standard;
     using Quarovan.Standard.Attributes;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using Quarovan.Geotechnics;
 using Quarovan.Standard;
 using Quarovan.Standard.Data;
+using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;
 

@@ -120,7 +120,7 @@ namespace Quarovan.DeltaModel
         /// <summary>
         /// Shown in centimetres and limited to 0 to 1e9, with a 1e-6 tolerance on both bounds.
         /// </summary>
-        [Unit(UnitType.Length, GeometryLengthUnit.Centimeter)]
+        [Unit(UnitType.Length, GeometryLengthUnit.cm)]
         [Category("Sand")]
         [Minimum(0, true, 1e-6)]
         [Maximum(1e9, true, 1e-6)]

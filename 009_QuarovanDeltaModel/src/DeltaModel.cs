@@ -14,7 +14,6 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Validation;
-using Quarovan.Geotechnics.Foundation;
 using Quarovan.Standard.Language;
 
 namespace Quarovan.DeltaModel

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Linq.Expressions;
-using Quarovan.DeltaModel.Properties;
 using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Probabilistic;
 using Quarovan.Standard;

@@ -267,7 +267,7 @@ namespace Quarovan.DeltaModel
                 Point2D p4 = DikeLine.Points[i + 1].ToPoint2D();
                 Point2D interestionPoint;
                 var insection = Routines2D.DetermineIf2DLinesIntersectStrickly(beginPoint2D, endPoint2D, p3, p4, out interestionPoint, tolerance);
-                if (insection == LineIntersection.IntersectedOnSegs)
+                if (insection == LineIntersection.Intersects)
                 {
                     if (!exceptionThrown)
                     {

@@ -1,7 +1,6 @@
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;
-using Quarovan.Standard.Xml.Serialization.Bindings;
 
 namespace Quarovan.DeltaModel
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Quarovan.Geographic;
-using Quarovan.Geometry.Spatial;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Mechanisms;
 using Quarovan.Geotechnics.Soils;
@@ -16,8 +15,6 @@ using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 using System.Xml.Serialization;
-using GeometryPoint = Quarovan.Geometry.Spatial.Point;
-using Ring = Quarovan.Geometry.Spatial.Ring;
 
 
 namespace Quarovan.DeltaModel
@@ -500,7 +497,7 @@ namespace Quarovan.DeltaModel
         }
 
         [XmlIgnore]
-        public override GeotechnicalGeometry.LocalizedGeometryPointString SurfaceLine
+        public override Geotechnics.GeotechnicalGeometry.LocalizedGeometryPointString SurfaceLine
         {
             get
             {

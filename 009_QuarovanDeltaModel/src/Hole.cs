@@ -20,7 +20,7 @@ namespace Quarovan.DeltaModel
         private double kTopGat;
         private double kTopGatTo;
 
-        [Unit(UnitType.Area, AreaUnit.SquareMeter)]
+        [Unit(UnitType.Area, AreaUnit.m2)]
         [Format("F3")]
         [Label("GatGrootte")]
 

@@ -1,5 +1,4 @@
 using System;
-using Quarovan.DeltaModel.Properties;
 using Quarovan.Geotechnics;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;

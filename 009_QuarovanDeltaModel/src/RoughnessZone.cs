@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Quarovan.DeltaModel.Properties;
 using Quarovan.Geotechnics;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;

@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using System.Xml.Serialization;
 using Quarovan.Geographic;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
@@ -58,7 +59,7 @@ namespace Quarovan.DeltaModel
                                         {
                                             Owner = this,
                                             DistributionType = DistributionType.Normal,
-                                            DeviationType = StochastDeviationType.Standard,
+                                            DeviationType = StochastDeviationType.Absolute,
                                             Variation = 0.15,
                                             Minimum = 0.1,
                                             Maximum = 10.0
@@ -157,7 +158,7 @@ namespace Quarovan.DeltaModel
         [Format("F2")]
         [Validate]
         [Unit(UnitType.M)]
-        [Minimum(0.0, ValidationResultType.Invalid, false, 1e-6)]
+        [Minimum(0.0, ValidationResultType.Error, false, 1e-6)]
         public double GateWidth
         {
             get
@@ -186,7 +187,7 @@ namespace Quarovan.DeltaModel
         [Validate]
         [Unit(UnitType.M)]
         [PropertyOrder(1, 11)]
-        [Minimum(0.0, ValidationResultType.Invalid, false, 1e-6)]
+        [Minimum(0.0, ValidationResultType.Error, false, 1e-6)]
         public double GateThreshold
         {
             get

@@ -10,5 +10,14 @@ public enum Impact
     Descriptive,
 
     /// <summary>The change has impact on the computed results.</summary>
-    Computation
+    Computation,
+
+    /// <summary>The change has impact on probabilistic results.</summary>
+    Probabilistic,
+
+    /// <summary>The change has impact on the zoning.</summary>
+    Zoning,
+
+    /// <summary>The change has impact on a calculation.</summary>
+    Calculation
 }

@@ -14,7 +14,7 @@ namespace Quarovan.Geotechnics
     /// that may carry a Revetment (i.e. either Waves or Wind).
     /// </summary>
     /// <seealso cref="ICloneable{RevetmentZone}" />
-    public abstract class RevetmentZone : IGeographicPolygon, IObjectIsPolygon, ICloneable<RevetmentZone>
+    public abstract class RevetmentZone : IGeographicPolygon, IGeographicString, IObjectIsPolygon, ICloneable<RevetmentZone>
     {
         private List<IGeographicLoop> holes;
 

@@ -7,7 +7,7 @@ namespace Quarovan.Standard.EventPublisher
     /// <summary>
     /// Contains the DataEventPublisher helper functionality that can be used when modifying object properties
     /// </summary>
-    public static class DataEventPublisherHelper
+    public static partial class DataEventPublisherHelper
     {
         /// <summary>
         /// calls the DataEventPublisher.SetValueAndNotifyChange() method but provide method template
