@@ -1,10 +1,8 @@
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Validation.ValidationAttributes;
 
 namespace Quarovan.Stability
 {

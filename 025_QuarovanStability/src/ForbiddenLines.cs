@@ -3,11 +3,8 @@ using Quarovan.Mathematics;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Validation;
-using Quarovan.Standard.Validation.ValidationAttributes;
-using Quarovan.Standard.DataStructures;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;
-using Quarovan.Standard.Serialization;
 
 namespace Quarovan.Stability
 {

@@ -1,14 +1,10 @@
 using Quarovan.Geometry;
 using Quarovan.Mathematics;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Attributes.CategoryAttributes;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
-using Quarovan.Standard.Validation.ValidationAttributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.DataStructures;
 
 namespace Quarovan.Stability
 {

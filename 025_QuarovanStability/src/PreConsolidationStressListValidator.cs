@@ -3,8 +3,10 @@ using System.Linq;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Validation;
+using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Mathematics;
+using Quarovan.Stability.Properties;
 
 namespace Quarovan.Stability
 {

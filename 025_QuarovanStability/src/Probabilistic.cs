@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Quarovan.Geometry.Generic;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;

@@ -253,7 +253,7 @@ namespace Quarovan.Stability
                             break;
                     }
                 }
-                else if (model.SearchAlgorithm == SearchAlgorithm.GridSearch)
+                else if (model.SearchAlgorithm == SearchAlgorithm.Grid)
                 {
                     switch (model.ModelOption)
                     {

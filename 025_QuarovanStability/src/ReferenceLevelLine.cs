@@ -4,10 +4,8 @@ using Quarovan.Geometry;
 using Quarovan.Standard;
 using Quarovan.Mathematics;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.DataStructures;
 
 namespace Quarovan.Stability
 {

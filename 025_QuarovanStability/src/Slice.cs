@@ -189,7 +189,7 @@ namespace Quarovan.Stability
             get { return ((BottomLeft.Y + BottomRight.Y) / 2); }
         }
 
-        [PropertyOrder(1, 6), Format("F2"), Unit(UnitType.Angle, GeometryAngleUnit.Radian)]
+        [PropertyOrder(1, 6), Format("F2"), Unit(UnitType.Angle, GeometryAngleUnit.rad)]
         public double TopAngle
         {
             get
@@ -203,7 +203,7 @@ namespace Quarovan.Stability
             }
         }
 
-        [Format("F2"), Unit(UnitType.Angle, GeometryAngleUnit.Radian), PropertyOrder(1, 7)]
+        [Format("F2"), Unit(UnitType.Angle, GeometryAngleUnit.rad), PropertyOrder(1, 7)]
         public double BottomAngle
         {
             get

@@ -2,7 +2,6 @@ using Quarovan.Geometry;
 using Quarovan.Mathematics;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.Units;
 using System.ComponentModel;
 using System.Xml.Serialization;

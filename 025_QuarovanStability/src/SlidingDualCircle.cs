@@ -8,7 +8,6 @@ using Quarovan.Geotechnics;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Drawing.Design;
-using Quarovan.Stability.Support;
 
 namespace Quarovan.Stability {
     /// <summary>

@@ -1,11 +1,9 @@
 using Quarovan.Geometry;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Attributes.UserLevel;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Logging;
-using Quarovan.Standard.Serialization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;

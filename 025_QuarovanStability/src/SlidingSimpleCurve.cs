@@ -1,6 +1,5 @@
 using Quarovan.Geometry;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Attributes.CategoryAttributes;
 using System;
 using System.Collections.Generic;
 using Quarovan.Standard.Units;

@@ -6,14 +6,10 @@ using System.Drawing;
 using Quarovan.Geotechnics;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
-using Quarovan.Standard.Attributes.CategoryAttributes;
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Serialization;
 using Quarovan.Standard.Validation;
-using Quarovan.Standard.Validation.ValidationAttributes;
 using System.Xml.Serialization;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Attributes.UserLevel;
 using System.Linq.Expressions;
 using Quarovan.Geotechnics.Soils;
 

@@ -2,11 +2,8 @@ namespace Quarovan.Stability
 {
     using Quarovan.Geometry;
     using Quarovan.Standard.Attributes;
-    using Quarovan.Standard.Attributes.CategoryAttributes;
     using Quarovan.Standard.Language;
-    using Quarovan.Standard.Serialization;
     using Quarovan.Standard.Validation;
-    using Quarovan.Standard.Validation.ValidationAttributes;
     using System.ComponentModel;
     using System.Xml.Serialization;
 

@@ -5,12 +5,9 @@ namespace Quarovan.Stability
     using Quarovan.Geotechnics.Soils;
     using Quarovan.Standard;
     using Quarovan.Standard.Attributes;
-    using Quarovan.Standard.Attributes.CategoryAttributes;
     using Quarovan.Standard.EventPublisher;
     using Quarovan.Standard.Language;
-    using Quarovan.Standard.Serialization;
     using Quarovan.Standard.Validation;
-    using Quarovan.Standard.Validation.ValidationAttributes;
     using System;
     using System.ComponentModel;
     using System.Linq;

@@ -14,7 +14,9 @@ using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geotechnics.Validation;
 using Quarovan.Geotechnics.WaternetCreator;
 using Quarovan.Mathematics;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 using Quarovan.Probabilistic;
+using StochastAttribute = Quarovan.Probabilistic.StochastAttribute;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Data;
@@ -23,6 +25,7 @@ using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Project;
 using Quarovan.Standard.Units;
 using Quarovan.Standard.Validation;
+using ValidationIgnore = Quarovan.Standard.Validation.ValidationIgnore;
 
 namespace Quarovan.Stability
 {
@@ -622,7 +625,7 @@ namespace Quarovan.Stability
         /// </summary>
         public void GetGammaFromSurface(GeometrySurface aSurface, ref double AGammaDry, ref double AGammaWet)
         {
-            SoilLayer2D soilSurface = soilProfile.Surfaces.Find(x => x.GeometrySurface == aSurface);
+            SoilLayer2D soilSurface = soilProfile.Surfaces.FirstOrDefault(x => x.GeometrySurface == aSurface);
             AGammaDry = soilSurface.Soil.AbovePhreaticLevel;
             AGammaWet = soilSurface.Soil.BelowPhreaticLevel;
         }

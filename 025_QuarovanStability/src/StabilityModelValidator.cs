@@ -10,6 +10,7 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Validation;
+using Validator = Quarovan.Standard.Validation.Validator;
 using Quarovan.Standard.Extensions;
 using Quarovan.Standard.Units;
 
@@ -435,7 +436,7 @@ namespace Quarovan.Stability
                     string s = LocalizationManager.GetTranslatedText(typeof(StabilityModelValidator), "SlipPlaneOutsideProfile");
 
                     var slipPlane = failedSlipPlane;
-                    returnMessage.Add(new ValidationResult(ValidationResultType.Warn, s, "Slip planes", slipPlane));
+                    returnMessage.Add(new ValidationResult(ValidationResultType.Warning, s, "Slip planes", slipPlane));
                 }
 
                 foreach (SlipPlane slipPlane in model.SlipPlanes)
@@ -456,7 +457,7 @@ namespace Quarovan.Stability
                     // not.
                     if (Math.Round(model.GeometryData.GetSurfaceHeight(p.X), 2) != Math.Round(p.Z, 2))
                     {
-                        returnMessage.Add(new ValidationResult(ValidationResultType.Warn, translatedText, "Slip planes",
+                        returnMessage.Add(new ValidationResult(ValidationResultType.Warning, translatedText, "Slip planes",
                             local));
                     }
 
@@ -465,7 +466,7 @@ namespace Quarovan.Stability
                     p = slipPlane.Points[slipPlane.Points.Count - 1];
                     if (Math.Round(model.GeometryData.GetSurfaceHeight(p.X), 2) != Math.Round(p.Z, 2))
                     {
-                        returnMessage.Add(new ValidationResult(ValidationResultType.Warn, translatedText, "Slip planes",
+                        returnMessage.Add(new ValidationResult(ValidationResultType.Warning, translatedText, "Slip planes",
                             local));
                     }
                 }
@@ -1176,7 +1177,7 @@ namespace Quarovan.Stability
                 // the boundary is at distance 5, and 25 < 64 triggers the warning.
                 if (radius * radius > distanceX * distanceX + distanceZ * distanceZ)
                 {
-                    returnMessage.Add(new ValidationResult(ValidationResultType.Warn, LocalizationManager.GetTranslatedText(GetType(),
+                    returnMessage.Add(new ValidationResult(ValidationResultType.Warning, LocalizationManager.GetTranslatedText(GetType(),
                         "NoIntersectionForAllSlidingPlanes")));
                 }
 
@@ -1185,7 +1186,7 @@ namespace Quarovan.Stability
 
                 if (radius * radius > distanceX * distanceX + distanceZ * distanceZ)
                 {
-                    returnMessage.Add(new ValidationResult(ValidationResultType.Warn, LocalizationManager.GetTranslatedText(GetType(),
+                    returnMessage.Add(new ValidationResult(ValidationResultType.Warning, LocalizationManager.GetTranslatedText(GetType(),
                         "NoIntersectionForAllSlidingPlanes")));
                 }
             }
@@ -1202,7 +1203,7 @@ namespace Quarovan.Stability
 
                 if (radius * radius > distanceX * distanceX + distanceZ * distanceZ)
                 {
-                    returnMessage.Add(new ValidationResult(ValidationResultType.Warn, LocalizationManager.GetTranslatedText(GetType(),
+                    returnMessage.Add(new ValidationResult(ValidationResultType.Warning, LocalizationManager.GetTranslatedText(GetType(),
                         "NoIntersectionForAllSlidingPlanes")));
                 }
 
@@ -1211,7 +1212,7 @@ namespace Quarovan.Stability
 
                 if (radius * radius > distanceX * distanceX + distanceZ * distanceZ)
                 {
-                    returnMessage.Add(new ValidationResult(ValidationResultType.Warn, LocalizationManager.GetTranslatedText(GetType(),
+                    returnMessage.Add(new ValidationResult(ValidationResultType.Warning, LocalizationManager.GetTranslatedText(GetType(),
                         "NoIntersectionForAllSlidingPlanes")));
                 }
 
@@ -1286,7 +1287,7 @@ namespace Quarovan.Stability
                         // Produces text such as "GeometryPoint slipplane data is invalid : X is
                         // outside geometry limits (...)".
                         validResult.Text = string.Format("{0} {1} data is invalid : {2} {3}.", "GeometryPoint", className, property, outsideGeometryText);
-                        validResult.MessageType = ValidationResultType.Warn;
+                        validResult.MessageType = ValidationResultType.Warning;
                         validResult.Subject = ((GeometryPoint)inValidObject).Owner;
                     }
                     else if (inValidObject is IGeometryObject)

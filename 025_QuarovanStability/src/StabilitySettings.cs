@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Quarovan.Standard;
-using Quarovan.Standard.OnOffChecking;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Units;
@@ -34,7 +33,7 @@ namespace Quarovan.Stability
         /// Model uncertainty defaults to a normal distribution with mean 0.98 and a deviation of 2
         /// percent of the mean.
         /// </summary>
-        private Stochast modelUncertaintyParameterStochast = new Stochast("ModelUncertaintyParameter") { Mean = 0.98, Deviation = 0.02, DeviationType = StochastDeviationType.Percentage, DistributionType = DistributionType.Normal };
+        private Stochast modelUncertaintyParameterStochast = new Stochast("ModelUncertaintyParameter") { Mean = 0.98, Deviation = 0.02, DeviationType = StochastDeviationType.Relative, DistributionType = DistributionType.Normal };
         /// <summary>
         /// Default factor that design preconsolidation stress values are divided by.
         /// </summary>

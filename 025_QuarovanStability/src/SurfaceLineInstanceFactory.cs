@@ -1,4 +1,5 @@
 using System;
+using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard.IO;
 using System.Xml;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;

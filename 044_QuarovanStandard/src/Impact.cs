@@ -19,5 +19,14 @@ public enum Impact
     Zoning,
 
     /// <summary>The change has impact on a calculation.</summary>
-    Calculation
+    Calculation,
+
+    /// <summary>The change has impact on both the appearance and the computed results.</summary>
+    Both,
+
+    /// <summary>The change marks the object as changed.</summary>
+    Changed,
+
+    /// <summary>The change is of a preferred setting.</summary>
+    Preferred
 }

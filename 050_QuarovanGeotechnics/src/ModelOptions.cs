@@ -55,6 +55,8 @@ namespace Quarovan.Geotechnics
         DStability,
 
         [Label("Other")]
-        Other
+        Other,
+        [Label("Degree of consolidation")]
+        DegreeOfConsolidation
     }
 }

@@ -1947,5 +1947,29 @@ namespace Quarovan.Stability.Properties {
                 return ResourceManager.GetString("ZTopDescription", resourceCulture);
             }
         }
+        
+        internal static string Validation_NoPreconsolidationStress_LocationName_0_ {
+            get {
+                return ResourceManager.GetString("Validation_NoPreconsolidationStress_LocationName_0_", resourceCulture);
+            }
+        }
+        
+        internal static string Validation_NoValidationDueLackingData_LocationName_0_ {
+            get {
+                return ResourceManager.GetString("Validation_NoValidationDueLackingData_LocationName_0_", resourceCulture);
+            }
+        }
+        
+        internal static string Validation_PreconsolidationStressOnLayerBoundary_LocationName_0_ {
+            get {
+                return ResourceManager.GetString("Validation_PreconsolidationStressOnLayerBoundary_LocationName_0_", resourceCulture);
+            }
+        }
+        
+        internal static string Validation_PreconsolidationStressOutOfBounds_LocationName_0_ {
+            get {
+                return ResourceManager.GetString("Validation_PreconsolidationStressOutOfBounds_LocationName_0_", resourceCulture);
+            }
+        }
     }
 }

@@ -106,6 +106,14 @@ namespace Quarovan.Standard.Validation
         /// </summary>
         /// <param name="property">Name of property with invalid value</param>
         /// <param name="ID">Id number of repair option</param>
+        /// <summary>
+        /// Adds the property that the expression reads (e.g. m => m.SoilProfile) with its id.
+        /// </summary>
+        public void AddPropertyAndID<T>(T source, System.Linq.Expressions.Expression<Func<T, object>> property, string ID)
+        {
+            AddPropertyAndID(Reflection.StaticReflection.GetMemberName(source, property), ID);
+        }
+
         public void AddPropertyAndID(string property, string ID)
         {
             // Property and id are appended together to keep the two lists the same length; entry n
