@@ -17,25 +17,42 @@ namespace Quarovan.Dam.Tests.Stability
     [TestFixture]
     public class StabilityModelTests
     {
-        private static StabilityModel CreateModel(ShearStrengthModel clayStrength = ShearStrengthModel.CPhi)
+        /// <summary>
+        /// Clay (0 to -5) over sand (-5 to -20).
+        /// </summary>
+        private static SoilProfile1D CreateClayOnSand(ShearStrengthModel clayStrength)
         {
             var clay = new Soil { Name = "Clay", UseDefaultShearStrengthModel = false, ShearStrengthModel = clayStrength, UsePop = false };
-            var sand = new Soil { Name = "Sand" };
-            var peat = new Soil { Name = "Peat" };
             var profile1D = new SoilProfile1D { Name = "ClayOnSand" };
             profile1D.Layers.Add(new SoilLayer1D(clay, 0));
-            profile1D.Layers.Add(new SoilLayer1D(sand, -5) { IsAquifer = true });
+            profile1D.Layers.Add(new SoilLayer1D(new Soil { Name = "Sand" }, -5) { IsAquifer = true });
             profile1D.BottomLevel = -20;
+            return profile1D;
+        }
 
-            var line = new SurfaceLine2 { Name = "Flat" };
-            line.AddCharacteristicPoint(new GeometryPoint(0, 0, 2), CharacteristicPointType.SurfaceLevelOutside);
-            line.AddCharacteristicPoint(new GeometryPoint(40, 0, 2), CharacteristicPointType.SurfaceLevelInside);
-
-            var surfaceProfile = new SoilSurfaceProfile { SoilProfile = profile1D, SurfaceLine2 = line, DikeEmbankmentMaterial = peat, Name = "P2D" };
+        /// <summary>
+        /// The model of the 1D profile under the surface line, the strip between the profile's top
+        /// and the line filled with peat.
+        /// </summary>
+        private static StabilityModel CreateModel(SurfaceLine2 line, ShearStrengthModel clayStrength = ShearStrengthModel.CPhi)
+        {
+            var surfaceProfile = new SoilSurfaceProfile
+            {
+                SoilProfile = CreateClayOnSand(clayStrength), SurfaceLine2 = line,
+                DikeEmbankmentMaterial = new Soil { Name = "Peat" }, Name = "P2D"
+            };
             var model = new StabilityModel { ModelOption = ModelOptions.Bishop };
             model.SoilProfile = surfaceProfile.ConvertToSoilProfile2D();
             model.SurfaceLine2 = line;
             return model;
+        }
+
+        private static StabilityModel CreateModel(ShearStrengthModel clayStrength = ShearStrengthModel.CPhi)
+        {
+            var line = new SurfaceLine2 { Name = "Flat" };
+            line.AddCharacteristicPoint(new GeometryPoint(0, 0, 2), CharacteristicPointType.SurfaceLevelOutside);
+            line.AddCharacteristicPoint(new GeometryPoint(40, 0, 2), CharacteristicPointType.SurfaceLevelInside);
+            return CreateModel(line, clayStrength);
         }
 
         [Test]
@@ -169,6 +186,46 @@ namespace Quarovan.Dam.Tests.Stability
             Assert.AreEqual(1, results.Length);
             Assert.AreEqual(ValidationResultType.Error, results[0].MessageType);
             Assert.AreEqual(PreConsolidationStressListValidator.CannotValidateMissingDataId, ((ValidationResult)results[0]).ID.Single());
+        }
+
+        /// <summary>
+        /// The automatic definitions of the RTO model for a dike (toe at river (10, 0), crest from
+        /// (14, 4) to (18, 4), toe at polder (24, 0)) on clay (0 to -5) over sand (-5 to -20), inward:
+        /// the grid runs from the crest's polder side (x 18) to the polder toe (x 24), from 1 m above
+        /// the crest (z 5) up by the depth from the crest to the top of the sand at the middle of
+        /// the crest (4 - -5 = 9), to z 14; the tangent lines run from 2 m above the polder toe (2)
+        /// down to the top of the sand (-5). One interval per metre: 6 in x, 9 in z, 7 tangent lines.
+        /// The phreatic line runs from the river level (3) at x 0 to the polder level (-1) at x 40.
+        /// </summary>
+        [Test]
+        public void AutomaticGridAndWaternetOfTheRtoModel()
+        {
+            var line = new SurfaceLine2 { Name = "Dike" };
+            line.AddCharacteristicPoint(new GeometryPoint(0, 0, 0), CharacteristicPointType.SurfaceLevelOutside);
+            line.AddCharacteristicPoint(new GeometryPoint(10, 0, 0), CharacteristicPointType.DikeToeAtRiver);
+            line.AddCharacteristicPoint(new GeometryPoint(14, 0, 4), CharacteristicPointType.DikeTopAtRiver);
+            line.AddCharacteristicPoint(new GeometryPoint(18, 0, 4), CharacteristicPointType.DikeTopAtPolder);
+            line.AddCharacteristicPoint(new GeometryPoint(24, 0, 0), CharacteristicPointType.DikeToeAtPolder);
+            line.AddCharacteristicPoint(new GeometryPoint(40, 0, 0), CharacteristicPointType.SurfaceLevelInside);
+            var model = CreateModel(line);
+            model.CalculationModel = CalculationModel.RTO;
+            model.SlipCircle.Auto = true;
+            model.Location.WaterLevelRiver = 3;
+            model.Location.WaterLevelPolder = -1;
+
+            model.UpdateAutomaticDefinitions();
+
+            var grid = model.SlipCircle.SlipCircleGrid;
+            Assert.AreEqual(new[] { 18.0, 24.0, 5.0, 14.0 }, new[] { grid.GridXLeft, grid.GridXRight, grid.GridZBottom, grid.GridZTop });
+            Assert.AreEqual(6, grid.XIntervalNumber);
+            Assert.AreEqual(9, grid.ZIntervalNumber);
+            var tangentLine = model.SlipCircle.SlipCircleTangentLine;
+            Assert.AreEqual(new[] { 2.0, -5.0 }, new[] { tangentLine.TangentLineZTop, tangentLine.TangentLineZBottom });
+            Assert.AreEqual(7, tangentLine.TangentLineNumber);
+
+            var phreaticLine = model.GeotechnicsData.CurrentWaternet.PhreaticLine;
+            Assert.AreEqual(new[] { 0.0, 3.0, 40.0, -1.0 },
+                            phreaticLine.Points.SelectMany(p => new[] { p.X, p.Z }).ToArray());
         }
     }
 }
