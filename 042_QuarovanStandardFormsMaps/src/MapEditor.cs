@@ -44,6 +44,7 @@ using Quarovan.Standard.Maps;
 using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 using DotSpatialGeographicHelper = Quarovan.Standard.Maps.DotSpatialGeographicHelper;
+using FeatureSupport = Quarovan.Standard.Maps.FeatureSupport;
 using Point = System.Drawing.Point;
 
 namespace Quarovan.Standard.Forms.Maps
@@ -521,34 +522,34 @@ namespace Quarovan.Standard.Forms.Maps
                 DataEventPublisher.OnRequest -= ZoomToSelection;
             };
 
-            BindSupport.Bind(this, SelectionBarButton, x => x.Selection());
-            BindSupport.Bind(this, ZoomToButton, x => x.ZoomTo());
+            BindSupport.Bind<MapEditor>(this, SelectionBarButton, x => x.Selection());
+            BindSupport.Bind<MapEditor>(this, ZoomToButton, x => x.ZoomTo());
             ZoomToButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomSelection;
 
-            BindSupport.Bind(this, ZoomExtentsBarButton, x => x.ZoomExtents());
+            BindSupport.Bind<MapEditor>(this, ZoomExtentsBarButton, x => x.ZoomExtents());
             ZoomExtentsBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomExtents;
 
-            BindSupport.Bind(this, ZoomDataBarButton, x => x.ZoomData());
+            BindSupport.Bind<MapEditor>(this, ZoomDataBarButton, x => x.ZoomData());
             ZoomDataBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomAll;
 
-            BindSupport.Bind(this, ZoomRectangleBarButton, x => x.ZoomRectangle());
+            BindSupport.Bind<MapEditor>(this, ZoomRectangleBarButton, x => x.ZoomRectangle());
             ZoomRectangleBarButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.ZoomRectangle;
 
-            BindSupport.Bind(this, FileOpenButton, x => x.FileOpenLayer());
+            BindSupport.Bind<MapEditor>(this, FileOpenButton, x => x.FileOpenLayer());
             FileOpenButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.OpenImage;
 
-            BindSupport.Bind(this, ExportLayersButton, x => x.ExportLayers());
+            BindSupport.Bind<MapEditor>(this, ExportLayersButton, x => x.ExportLayers());
             ExportLayersButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.Export;
 
-            BindSupport.Bind(this, FileSaveImageButton, x => x.FileSaveImage());
+            BindSupport.Bind<MapEditor>(this, FileSaveImageButton, x => x.FileSaveImage());
             FileSaveImageButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.SaveImage;
 
-            BindSupport.Bind(this, LegendBarButton, x => x.ShowLegend());
+            BindSupport.Bind<MapEditor>(this, LegendBarButton, x => x.ShowLegend());
 
-            BindSupport.Bind(this, ShowWebLayerButton, x => x.ShowWebLayer);
+            BindSupport.Bind<MapEditor>(this, ShowWebLayerButton, x => x.ShowWebLayer);
             ShowWebLayerButton.Glyph = Quarovan.Standard.Forms.Properties.Resources.Web;
 
-            BindSupport.Bind(this, SelectWebLayer, x => x.WebLayerType);
+            BindSupport.Bind<MapEditor>(this, SelectWebLayer, x => x.WebLayerType);
 
             AddMapTools(selectFeatureMapTool);
             AddMapTools(rectangleZoomMapTool);
@@ -664,7 +665,7 @@ namespace Quarovan.Standard.Forms.Maps
                 }
                 catch (Exception e)
                 {
-                    LogManager.Add(new LogMessage(LogMessageType.Warn, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
+                    LogManager.Add(new LogMessage(LogMessageType.Warning, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
                     webLayerType = WebLayerTypes.NoWebLayer;
                     if (webLayer != null)
                     {
@@ -1566,7 +1567,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch (Exception e)
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, this, LocalizationManager.GetTranslatedText(this, "WebLayerError") + " : " + e.Message));
                 layer = null;
             }
 
@@ -1597,7 +1598,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + url));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + url));
             }
             return false;
         }
@@ -1648,7 +1649,7 @@ namespace Quarovan.Standard.Forms.Maps
             }
             catch
             {
-                LogManager.Add(new LogMessage(LogMessageType.Warn, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + domain));
+                LogManager.Add(new LogMessage(LogMessageType.Warning, typeof (MapEditor), LocalizationManager.GetTranslatedText(typeof(MapEditor), "WebLayerTimeOut") + " - " + domain));
             }
 
             return false;
@@ -1693,7 +1694,7 @@ namespace Quarovan.Standard.Forms.Maps
                 }
                 catch (Exception ex)
                 {
-                    LogManager.Add(new LogMessage(LogMessageType.Warn, this, ex.Message));
+                    LogManager.Add(new LogMessage(LogMessageType.Warning, this, ex.Message));
                 }
             }
         }
@@ -2072,7 +2073,7 @@ namespace Quarovan.Standard.Forms.Maps
             // The first event carries reaction None, which this control's own selection handler
             // ignores. The second asks the property editor to show this control.
             DataEventPublisher.SelectionChanged(null, PropertyEditorReactionType.None);
-            DataEventPublisher.SelectionChanged(this, PropertyEditorReactionType.Refresh);
+            DataEventPublisher.SelectionChanged(this, PropertyEditorReactionType.Update);
         }
 
         private void ExecuteClearSelectionCommand()
@@ -3078,13 +3079,13 @@ namespace Quarovan.Standard.Forms.Maps
 
             var toolStripLegend = new ToolStripMenuItem();
             ContextMenuStrip.Items.Add(toolStripLegend);
-            BindSupport.Bind(this, toolStripLegend, x => x.ShowLegend());
+            BindSupport.Bind<MapEditor>(this, toolStripLegend, x => x.ShowLegend());
 
             ContextMenuStrip.Items.Add(new ToolStripSeparator());
 
             var toolStripClearSelection = new ToolStripMenuItem();
             ContextMenuStrip.Items.Add(toolStripClearSelection);
-            BindSupport.Bind(this, toolStripClearSelection, x => x.ExecuteClearSelectionCommand());
+            BindSupport.Bind<MapEditor>(this, toolStripClearSelection, x => x.ExecuteClearSelectionCommand());
         }
 
         #endregion ContextMenu handling
@@ -3756,12 +3757,12 @@ namespace Quarovan.Standard.Forms.Maps
         /// </summary>
         public static Quarovan.Standard.Forms.DExpress.ExportFileTypes[] SupportedExportedFileTypes =
             {
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.PNG,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.BMP,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.GIF,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.JPEG,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.TIFF,
-                Quarovan.Standard.Forms.DExpress.ExportFileTypes.WMF,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.png,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.bmp,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.gif,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.jpeg,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.tiff,
+                Quarovan.Standard.Forms.DExpress.ExportFileTypes.wmf,
             };
 
         #endregion

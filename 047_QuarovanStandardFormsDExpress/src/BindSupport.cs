@@ -32,6 +32,7 @@ using DevExpress.XtraTreeList.Columns;
 
 using DelaySupport = Quarovan.Standard.Delayed;
 using Impact = Quarovan.Standard.Impact;
+using ToolTipVisibilityEventArgs = Quarovan.Standard.Forms.DExpress.ComponentWrappers.ToolTipVisibilityEventArgs;
 
 namespace Quarovan.Standard.Forms.DExpress
 {
@@ -212,7 +213,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 }
                 // Pending messages are processed before loading ends, so edit events raised by the
                 // refresh are still ignored.
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 Loading = false;
                 foreach (Type t in timings.Keys)
                 {
@@ -1436,6 +1437,16 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             return new[] {sourceComponentBinding};
+        }
+
+        /// <summary>
+        /// The binding of a bound control: its property and binding type (null when unbound).
+        /// </summary>
+        internal static BindingInfo GetBindingInfo(Component control)
+        {
+            return members.TryGetValue(control, out var propertyInfo) && propertyInfo != null
+                ? new BindingInfo { PropertyInfo = propertyInfo, BindingType = bindingTypes[control] }
+                : null;
         }
 
         private static IEnumerable<Component> GetBindableChildComponents(Component control)

@@ -12,6 +12,14 @@ public class DisplayItem(System.Enum value) : System.IComparable
         get { return value; }
     }
 
+    /// <summary>
+    /// Whether the granted licence allows the wrapped enum value (a null value is always allowed).
+    /// </summary>
+    public bool IsLicensed()
+    {
+        return value == null || LicenseManager.IsAllowed(LicenseManager.GetRequiredLicense(value));
+    }
+
     #region Overrides
 
     /// <summary>
@@ -93,7 +101,7 @@ public class DisplayItem(System.Enum value) : System.IComparable
             // In English, a LabelAttribute name that differs from the stored translation is
             // written back, so the next lookup matches it; the label returned now is still the old
             // one.
-            if (LocalizationManager.CurrentLanguage == LanguageType.EN)
+            if (LocalizationManager.CurrentLanguage == LanguageType.English)
             {
                 var englishLabel = staticLabel.Name;
                 if (!staticLabel.Name.Equals(translatedLabel))
