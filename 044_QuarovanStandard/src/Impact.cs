@@ -12,7 +12,18 @@ public enum Impact
     /// <summary>The change has impact on the computed results.</summary>
     Computation,
 
-<<<<<<< HEAD
+    /// <summary>The impact of a change is not known (treated as a change of the project).</summary>
+    Unknown,
+
+    /// <summary>The property can not be changed while editing is restricted.</summary>
+    ReadOnly,
+
+    /// <summary>A change of hydraulic input.</summary>
+    Hydraulic,
+
+    /// <summary>A change that affects all activities.</summary>
+    AllActivities,
+
     /// <summary>The change has impact on probabilistic results.</summary>
     Probabilistic,
 
@@ -30,17 +41,4 @@ public enum Impact
 
     /// <summary>The change is of a preferred setting.</summary>
     Preferred
-=======
-    /// <summary>The impact of a change is not known (treated as a change of the project).</summary>
-    Unknown,
-
-    /// <summary>The property can not be changed while editing is restricted.</summary>
-    ReadOnly,
-
-    /// <summary>A change of hydraulic input.</summary>
-    Hydraulic,
-
-    /// <summary>A change that affects all activities.</summary>
-    AllActivities
->>>>>>> main
 }
