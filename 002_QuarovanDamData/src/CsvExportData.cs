@@ -6,6 +6,7 @@ using Quarovan.Geometry;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -17,6 +18,7 @@ namespace Quarovan.Dam.Data
     public class CsvExportData
     {
         private string profileName;
+        private string exceptionMessage;
 
         public CsvExportData()
         {
@@ -126,6 +128,22 @@ namespace Quarovan.Dam.Data
 
         [CsvExportColumn("BaseFileName", 14)]
         public string BaseFileName { get; set; }
+
+        /// <summary>
+        /// An error met while working with this result; setting it is published, so the program
+        /// can show it.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public string ExceptionMessage
+        {
+            get => exceptionMessage;
+            set
+            {
+                exceptionMessage = value;
+                DataEventPublisher.AfterChange(this, nameof(ExceptionMessage));
+            }
+        }
 
         [Browsable(false)] public string CalculationSubDir { get; set; }
         [Browsable(false)] [XmlIgnore] public Scenario Scenario { get; set; }
