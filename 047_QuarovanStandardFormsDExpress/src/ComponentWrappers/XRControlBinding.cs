@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Quarovan.Standard.Language;
-using Quarovan.Standard.Forms.DExpress.Controls;
+using Quarovan.Standard.Reflection;
 
 using DevExpress.XtraReports.UI;
 
