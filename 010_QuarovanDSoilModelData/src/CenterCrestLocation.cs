@@ -2,8 +2,6 @@ using System.ComponentModel;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
-using Quarovan.Standard.Io;
-using Quarovan.Standard.Io.Xml.Fluent;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Units;
 

@@ -29,7 +29,7 @@ namespace Quarovan.Geotechnics
     /// and can be used in combination with a 1D or 2D spatial profile.
     /// </summary>
     [TrackChanges]
-    public class Boring : IGeographicPoint, ICloneable, IVisibleEnabled
+    public class Boring : IGeographicPoint, ICloneable, IVisibleEnabled, IName
     {
         /// <summary>
         /// Holds all persisted data except name, description and coordinates, which are kept in

@@ -31,16 +31,6 @@ namespace LumenWorks.Framework.IO.Csv
             return headers ?? new string[0];
         }
 
-        /// <summary>The number of fields of the first record.</summary>
-        public int FieldCount
-        {
-            get
-            {
-                ReadHeaders();
-                return headers != null ? headers.Length : fields?.Length ?? 0;
-            }
-        }
-
         /// <summary>Moves to the next record; false at the end of the data.</summary>
         public bool ReadNextRecord()
         {

@@ -34,6 +34,15 @@ namespace Quarovan.Standard.IO
         public FieldPropertyMap PropertyMaps { get; set; }
 
         /// <summary>
+        /// The field map under the name some importers' users set it: the same as PropertyMaps.
+        /// </summary>
+        public FieldPropertyMap FieldDefinition
+        {
+            get { return PropertyMaps; }
+            set { PropertyMaps = value; }
+        }
+
+        /// <summary>
         /// When set, references to other objects are resolved after all imports (see
         /// ImportRegistration); otherwise they are looked up at once.
         /// </summary>

@@ -9,7 +9,7 @@ namespace Quarovan.Geotechnics.Soils
     /// </summary>
     public class SoilList
     {
-        public List<Soil> Soils { get; } = new List<Soil>();
+        public List<Soil> Soils { get; set; } = new List<Soil>();
 
         public Dictionary<Soil, bool> AquiferDictionary { get; set; } = new Dictionary<Soil, bool>();
 
