@@ -14,10 +14,5 @@ namespace Quarovan.Standard.Reflection
             attribute = memberInfo.GetCustomAttributes(typeof(T), true).OfType<T>().FirstOrDefault();
             return attribute != null;
         }
-
-        public static bool HasAttribute<T>(this MemberInfo memberInfo) where T : Attribute
-        {
-            return memberInfo.IsDefined(typeof(T), true);
-        }
     }
 }
