@@ -12,7 +12,7 @@ namespace Quarovan.Standard.Forms
 	/// Most drawing methods use the shared static graphics, pen, brush and font, so SetIEPDraw3D
 	/// must run before them and calls from several threads or canvases interfere.
 	/// </summary>
-	public class DrawingSupport
+	public static class DrawingSupport
 	{
 		public static Color SelectorInsideColor = Color.Yellow;
 		public static Color SelectorOutsideColor = Color.Black;
@@ -22,7 +22,7 @@ namespace Quarovan.Standard.Forms
 		private static Graphics graphics = null;
 		private static Brush brush = null;
 
-		public static Color GetDarkerColor(Color color)
+		public static Color GetDarkerColor(this Color color)
 		{
 			// Scales each channel by 0.8 and keeps alpha, for example R 200 becomes 160.
 			return Color.FromArgb(color.A, Convert.ToInt32(color.R * 0.8), Convert.ToInt32(color.G * 0.8), Convert.ToInt32(color.B * 0.8));
@@ -33,7 +33,7 @@ namespace Quarovan.Standard.Forms
 		/// </summary>
 		/// <param name="color">The color.</param>
 		/// <returns></returns>
-		public static Color GetLighterColor(Color color)
+		public static Color GetLighterColor(this Color color)
 		{
 			// Moves each channel 20% of the way toward 255, for example R 100 becomes 255 - 124 =
 			// 131.
@@ -284,7 +284,7 @@ namespace Quarovan.Standard.Forms
 			return 8.0f;
 		}
 
-		public static void SetIEPDraw3D(object aDraw3D)
+		public static void SetIEPDraw3D(this Graphics aDraw3D)
 		{
 			//Cast the IDraw3D
 			graphics = (Graphics)aDraw3D;

@@ -8,5 +8,7 @@ namespace Quarovan.Mathematics
         InsidePolygon = 0,
         OnPolygonEdge,
         OutsidePolygon,
+        /// <summary>The name the drawing code uses for <see cref="OutsidePolygon"/>.</summary>
+        Outside = OutsidePolygon,
     }
 }

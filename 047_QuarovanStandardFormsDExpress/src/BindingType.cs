@@ -32,6 +32,22 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <summary>
         /// Direct assignment of a value from the data source
         /// </summary>
-        Assign
+        Assign,
+        // The names below are the ones some property controls use; they bind as the value or
+        // label they stand for.
+        /// <summary>A value shown in a combo box (as Value)</summary>
+        ComboBox = Value,
+        /// <summary>The standard value binding (as Value)</summary>
+        Standard = Value,
+        /// <summary>A check box holding a yes/no value (as Value)</summary>
+        Checked = Value,
+        /// <summary>A check edit holding a yes/no value (as Value)</summary>
+        CheckEditToBool = Value,
+        /// <summary>A check box with the member's label as its caption (as LabelAndValue)</summary>
+        NegatingCheckbox = LabelAndValue,
+        /// <summary>A check box that switches the member on and off, with its label (as LabelAndValue)</summary>
+        Enabled = LabelAndValue,
+        /// <summary>The member's label as text (as Label)</summary>
+        Text = Label
     }
 }

@@ -62,7 +62,11 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <summary>
         /// A report item that reports an item in an automated fashion
         /// </summary>
-        Auto
+        Auto,
+        /// <summary>
+        /// A table of properties that can be edited in place (reports print nothing for it)
+        /// </summary>
+        TableUpdateable
 
     }
 

@@ -106,7 +106,7 @@ namespace Quarovan.Geotechnics.Forms
         public override bool ContainsPoint(IProjection projection, Point point)
         {
             // Points on the boundary count as inside.
-            return Routines2D.CheckIfPointIsInPolygon(points, point.X, point.Y) != PointInPolygon.Outside;
+            return Routines2D.CheckIfPointIsInPolygon(points, point.X, point.Y) != Mathematics.PointInPolygon.Outside;
         }
 
         public override void Draw3D(GraphicsInfo info)

@@ -1,10 +1,8 @@
 using System;
 using System.Drawing;
 using Quarovan.Geometry;
-using Quarovan.Geometry.Data;
 using Quarovan.Geometry.Forms;
 using Quarovan.Standard.Forms;
-using Constants = Quarovan.Standard.Constants;
 
 namespace Quarovan.Geotechnics.Forms
 {

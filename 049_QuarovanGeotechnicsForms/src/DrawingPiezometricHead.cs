@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Quarovan.Geometry;
-using Quarovan.Geometry.Data;
 using Quarovan.Geometry.Forms;
 using Quarovan.Mathematics;
 using Quarovan.Standard.Forms;

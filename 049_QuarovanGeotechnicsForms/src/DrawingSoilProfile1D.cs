@@ -137,7 +137,7 @@ namespace Quarovan.Geotechnics.Forms
                 info.Graphics.DrawRectangle(new Pen(Color.Black), r);
 
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 LogManager.Add(new LogMessage(LogMessageType.Error, ex, ex.Message));
             }

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Quarovan.Geotechnics.Soils;
-using Quarovan.Standard.Components;
 using Quarovan.Standard.Forms;
 using DevExpress.XtraEditors;
 

@@ -35,7 +35,7 @@ namespace Quarovan.Geotechnics.Forms
             BindTextValueAndUnit(this, DesignDeviationLabel, DesignDeviationEdit, typeof(Stochast), "DesignDeviation");
             
             // This is called last so sizing runs after every binding has been applied.
-            AdjustSizeToContents(this);
+            this.AdjustSizeToContents();
         }
 
         

@@ -42,5 +42,8 @@ public enum PropertyEditorReactionType
     Open,
 
     /// <summary>The properties of the selected object are shown.</summary>
-    Properties
+    Properties,
+
+    /// <summary>A grid hands on its edits when it loses the focus.</summary>
+    LostFocus
 }
