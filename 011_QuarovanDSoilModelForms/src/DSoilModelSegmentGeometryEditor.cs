@@ -23,6 +23,7 @@ namespace Quarovan.DSoilModel.Forms
     using Quarovan.Standard.Forms.DExpress;
     using Quarovan.Standard.Language;
     using Quarovan.Standard.Reflection;
+    using DrawingGeometry = Quarovan.Geotechnics.Forms.DrawingGeometry;
     public partial class DSoilModelSegmentGeometryEditor : IVisibleEnabled, IDisposable
     {
         private readonly List<BoringLookup2D> boringLookup2Ds = new List<BoringLookup2D>();

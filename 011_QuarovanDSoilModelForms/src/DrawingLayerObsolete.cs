@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Mathematics;
 using Quarovan.Standard;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 using GeometryObject = Quarovan.Geometry.GeometryObject;

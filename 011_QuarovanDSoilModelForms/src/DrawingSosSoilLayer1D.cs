@@ -8,6 +8,7 @@ using Quarovan.Geometry.Forms;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Mathematics;
 using Quarovan.Standard;
+using PointInPolygon = Quarovan.Mathematics.PointInPolygon;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Quarovan.Geometry;
 using Quarovan.Geometry.Forms;
 using Quarovan.Geotechnics.Soils;
-using Quarovan.Standard.EventPublisher.DataEventPublisher;
+using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 using Quarovan.Standard.Forms.Maps;
 using DevExpress.XtraEditors;

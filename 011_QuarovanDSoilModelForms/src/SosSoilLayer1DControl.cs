@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Forms;
 using Quarovan.DSoilModel.Data;
 using Quarovan.Standard.Forms;

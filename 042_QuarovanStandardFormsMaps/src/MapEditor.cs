@@ -3776,7 +3776,15 @@ namespace Quarovan.Standard.Forms.Maps
             PdokAchtergrond = 1,
             PdokAchtergrondPastel = 2,
             PdokAchtergrondGrijs = 3,
+            /// <summary>
+            /// A web background no tile source is configured for here: it shows no background.
+            /// </summary>
+            Google = 4,
             NoWebLayer = 99,
+            /// <summary>
+            /// The name some callers give NoWebLayer.
+            /// </summary>
+            NoMapLayer = NoWebLayer,
         }
 
         public const string ZOOMTOWEBLAYERNAME = "weblayer_extentlayer";

@@ -776,6 +776,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Rows are not grouped here, so all rows are shown; shows them again.</summary>
         public void ExpandAllGroups() => RefreshData();
         private readonly Scrolling.ScrollInfo scrollInfo;
+        public int LocateByValue(int startRowHandle, GridColumn column, object value) { for (int r = Math.Max(0, startRowHandle); r < RowCount; r++) if (Equals(GetRowCellValue(r, column), value)) return r; return GridControl.InvalidRowHandle; }
         public int LocateByValue(string fieldName, object value) { for (int r = 0; r < RowCount; r++) if (Equals(GetRowCellValue(r, fieldName), value)) return r; return GridControl.InvalidRowHandle; }
         public bool GetMasterRowExpanded(int rowHandle) => false;
         public BaseView GetDetailView(int rowHandle, int relationIndex) => null;

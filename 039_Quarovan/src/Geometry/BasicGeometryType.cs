@@ -14,6 +14,13 @@ namespace Quarovan.Geometry
 
         GeometryCurve,
 
-        GeometrySurface
+        GeometrySurface,
+
+        /// <summary>
+        /// The names under which the editors of the soil model ask for a point or a curve to insert.
+        /// </summary>
+        Point = GeometryPoint,
+
+        Curve = GeometryCurve
     }
 }

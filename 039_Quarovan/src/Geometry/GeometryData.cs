@@ -375,12 +375,20 @@ namespace Quarovan.Geometry
         /// </summary>
         public void DeleteLooseCurves()
         {
-            var loopCurves = new HashSet<GeometryCurve>(Surfaces.SelectMany(s => s.InnerLoops.Concat(new[] { s.OuterLoop }))
-                                                                .Where(l => l != null).SelectMany(l => l.CurveList));
-            foreach (var curve in Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null && !loopCurves.Contains(c)).ToArray())
+            foreach (var curve in GetLooseCurves())
             {
                 DeleteCurve(curve, false);
             }
+        }
+
+        /// <summary>
+        /// The curves that bound no surface: no surface on either side and in no loop of a surface.
+        /// </summary>
+        public List<GeometryCurve> GetLooseCurves()
+        {
+            var loopCurves = new HashSet<GeometryCurve>(Surfaces.SelectMany(s => s.InnerLoops.Concat(new[] { s.OuterLoop }))
+                                                                .Where(l => l != null).SelectMany(l => l.CurveList));
+            return Curves.Where(c => c.SurfaceAtLeft == null && c.SurfaceAtRight == null && !loopCurves.Contains(c)).ToList();
         }
 
         /// <summary>

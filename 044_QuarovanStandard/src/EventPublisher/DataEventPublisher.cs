@@ -321,7 +321,7 @@ namespace Quarovan.Standard.EventPublisher
             Notify(selection, e ?? new SelectionEventArgs(), EventType.SelectionChanged);
         }
 
-        public static void DoRefreshView(object sender, PublishEventArgs e = null)
+        public static void DoRefreshView(object sender = null, PublishEventArgs e = null)
         {
             Notify(sender, e ?? new PublishEventArgs(), EventType.RefreshView);
         }

@@ -8,6 +8,7 @@ public enum ListModifyAction
     None,
     Delete,
     Add,
+    Added = Add,
     Update,
     Insert,
     Remove,

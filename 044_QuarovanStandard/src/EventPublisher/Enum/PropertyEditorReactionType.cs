@@ -45,5 +45,8 @@ public enum PropertyEditorReactionType
     Properties,
 
     /// <summary>A grid hands on its edits when it loses the focus.</summary>
-    LostFocus
+    LostFocus,
+
+    /// <summary>An edit asks the whole properties view to refresh, not only the grid.</summary>
+    PropertiesViewShouldRefresh
 }
