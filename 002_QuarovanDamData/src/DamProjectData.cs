@@ -12,7 +12,7 @@ namespace Quarovan.Dam.Data
     /// the calculation specification and the results. The dike shown is the first of the water
     /// board; the location jobs are the jobs of its locations.
     /// </summary>
-    public class DamProjectData : IDisposable
+    public partial class DamProjectData : IDisposable
     {
         private WaterBoard waterBoard;
         private WaterBoardJob waterBoardJob;

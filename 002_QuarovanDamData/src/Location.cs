@@ -19,7 +19,7 @@ namespace Quarovan.Dam.Data
     /// PL-line parameters, design parameters and scenarios. The surface line in local XZ
     /// coordinates (LocalXZSurfaceLine2) is a copy of the global one with X along the line.
     /// </summary>
-    public class Location : IDisposable, IVisibleEnabled
+    public partial class Location : IDisposable, IVisibleEnabled
     {
         public const double DefaultStabilityShoulderGrowSlope = 1.0 / 3.0;
         public const double DefaultStabilityShoulderGrowDeltaX = 2.0;

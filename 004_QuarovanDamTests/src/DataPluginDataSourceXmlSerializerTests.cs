@@ -3,6 +3,7 @@ using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Geotechnics.SurfaceLines;
 using NUnit.Framework;
+using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
 
 namespace Quarovan.Dam.Tests
 {

@@ -472,7 +472,7 @@ namespace Quarovan.Dam.Tests.Sensors
                 {
                     GeometryMustContainPoint = true
                 },
-                Geometry = new Geotechnics.GeotechnicalGeometry.LocalizedGeometryPointString()
+                Geometry = new Quarovan.Geotechnics.GeotechnicalGeometry.LocalizedGeometryPointString()
             })
 
             using (var location = new Location("testLocation")

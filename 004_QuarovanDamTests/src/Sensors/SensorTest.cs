@@ -1,7 +1,6 @@
 using System.Linq;
 using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.Sensors;
-using Quarovan.Standard.TestUtils;
 using NUnit.Framework;
 
 namespace Quarovan.Dam.Tests.Sensors
