@@ -253,7 +253,7 @@ namespace DevExpress.XtraEditors.Repository
 namespace DevExpress.XtraEditors
 {
     /// <summary>A single line text editor on a Windows Forms text box; typing changes EditValue.</summary>
-    public class TextEdit : BaseEdit
+    public partial class TextEdit : BaseEdit
     {
         protected readonly TextBox Box = new TextBoxMaskBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, Dock = DockStyle.Fill };
 
