@@ -99,3 +99,102 @@ namespace DevExpress.Data
     {
     }
 }
+
+// Designer code brackets its set-up of these with ISupportInitialize.BeginInit/EndInit. Controls
+// hold their layout meanwhile; the components here have nothing to defer.
+namespace DevExpress.XtraEditors
+{
+    public partial class SplitContainerControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+
+    public partial class ListBoxControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+
+    public partial class BaseEdit : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+}
+
+namespace DevExpress.XtraTab
+{
+    public partial class XtraTabControl : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() => SuspendLayout();
+        void System.ComponentModel.ISupportInitialize.EndInit() => ResumeLayout();
+    }
+}
+
+namespace DevExpress.XtraBars
+{
+    public partial class BarAndDockingController : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+
+    public partial class PopupMenu : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+    public partial class RepositoryItem : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public partial class BaseView : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    public partial class ImageCollection : System.ComponentModel.ISupportInitialize
+    {
+        void System.ComponentModel.ISupportInitialize.BeginInit() { }
+        void System.ComponentModel.ISupportInitialize.EndInit() { }
+    }
+}
+
+namespace DevExpress.XtraEditors
+{
+    public partial class TextEdit
+    {
+        private DevExpress.Utils.Menu.DXPopupMenu menu;
+
+        /// <summary>
+        /// The editor's context menu (not public, as in the library): created on first use and shown
+        /// when the text box is right-clicked.
+        /// </summary>
+        protected DevExpress.Utils.Menu.DXPopupMenu Menu
+        {
+            get
+            {
+                if (menu == null)
+                {
+                    menu = new DevExpress.Utils.Menu.DXPopupMenu();
+                    MaskBox.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right && menu.Items.Count > 0) menu.ShowPopup(MaskBox, e.Location); };
+                }
+                return menu;
+            }
+        }
+    }
+}
