@@ -21,12 +21,14 @@ namespace Quarovan.Dam.Tests.GeometryForms
     [TestFixture]
     public class GeometryEditorTests
     {
+        private GeometryPlugin plugin;
         private GeometryEditor geometryEditor;
         private SpatialEditor editor;
         private GeometryPoint head;
         private GeometryPoint end;
         private GeometryCurve curve;
         private GeometryPointString pointString;
+        private bool publishStopped;
 
         /// <summary>
         /// The main window cannot be built outside the program (it reads the program's own
@@ -39,7 +41,9 @@ namespace Quarovan.Dam.Tests.GeometryForms
             editor = geometryEditor.SpatialEditor;
             var mainForm = (MainForm) FormatterServices.GetUninitializedObject(typeof(MainForm));
             typeof(MainForm).GetField("geometryEditor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mainForm, geometryEditor);
-            new GeometryPlugin().Configure(mainForm);
+            // Held, as the main window holds its plug-ins: the publisher keeps its listeners weakly.
+            plugin = new GeometryPlugin();
+            plugin.Configure(mainForm);
         }
 
         [OneTimeTearDown]
@@ -55,6 +59,9 @@ namespace Quarovan.Dam.Tests.GeometryForms
         [SetUp]
         public void SetUp()
         {
+            // Other tests' calculations may have left publishing stopped.
+            publishStopped = DataEventPublisher.IsDataEventPublishStopped;
+            DataEventPublisher.IsDataEventPublishStopped = false;
             geometryEditor.Clear();
             head = new GeometryPoint(0, 0, 0);
             end = new GeometryPoint(10, 0, 0);
@@ -77,6 +84,12 @@ namespace Quarovan.Dam.Tests.GeometryForms
             {
                 Call("OnPaint", new PaintEventArgs(graphics, new Rectangle(0, 0, 300, 300)));
             }
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            DataEventPublisher.IsDataEventPublishStopped = publishStopped;
         }
 
         [Test]
