@@ -686,8 +686,8 @@ namespace Quarovan.Standard.Reflection
 
                 // Lists stay editable when the property has no setter, because items can still be
                 // added, inserted or deleted.
-                if ((typeof(IList).IsAssignableFrom(this.PropertyType)) || 
-                    (this.PropertyType.FullName.StartsWith("System.Collections.Generic.IList"))) // Wrappers only register "System.Collections.Generic.IList"
+                if ((typeof(IList).IsAssignableFrom(propertyInfo.PropertyType)) || 
+                    (propertyInfo.PropertyType.FullName.StartsWith("System.Collections.Generic.IList"))) // Wrappers only register "System.Collections.Generic.IList"
                 {
                     // overrule write-ability for collections, these can be added/inserted/deleted (SOBEK-61373)
                     enabled = !propertyInfo.IsReadOnly();
