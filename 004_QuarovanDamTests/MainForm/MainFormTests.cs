@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using DevExpress.XtraBars;
+using NUnit.Framework;
+using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
+using Quarovan.Standard.Forms;
+using Quarovan.Standard.Forms.DExpress;
+using Quarovan.Standard.Language;
+
+namespace Quarovan.Dam.Tests.MainForm
+{
+    [TestFixture]
+    public class MainFormTests
+    {
+        private string directory;
+        private string previousConfigHome;
+        private TestMainForm form;
+
+        [SetUp]
+        public void SetUp()
+        {
+            // Settings go to the user's application data folder, which Mono takes from
+            // XDG_CONFIG_HOME: a temporary folder keeps the tests off the real settings.
+            directory = Path.Combine(Path.GetTempPath(), "MainFormTests" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            previousConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", directory);
+            // The test runner has no entry assembly to take the product information from.
+            About.IgnoreAssemblyErrors = true;
+            form = new TestMainForm();
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            form?.Dispose();
+            LocalizationManager.CurrentLanguage = LanguageType.English;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousConfigHome);
+            Directory.Delete(directory, true);
+        }
+
+        [Test]
+        public void SettingsAreSavedAndReadBack()
+        {
+            var settings = form.ProgramSettings;
+            settings.ProjectStartMode = ProjectStartMode.LastProject;
+            settings.Language = LanguageType.Dutch;
+            settings.MaxCalculationCores = 3;
+            settings.MRUFilePathList.AddRange(new[] { "newest.prj", "older.prj" });
+            settings.UpdateSettingsFileOnClose();
+
+            var read = new ProgramSettings();
+            var recentFiles = read.GetSettingsOnLoad();
+            Assert.AreEqual(ProjectStartMode.LastProject, read.ProjectStartMode);
+            Assert.AreEqual(LanguageType.Dutch, read.Language);
+            Assert.AreEqual(3, read.MaxCalculationCores);
+            // Stored oldest first, so the last one is the project a "last project" start opens.
+            CollectionAssert.AreEqual(new[] { "older.prj", "newest.prj" }, recentFiles);
+            read.SetStartUpFilePath();
+            Assert.AreEqual("newest.prj", read.LastSavedProject);
+        }
+
+        [Test]
+        public void OnlyFilesOfARegisteredExtensionAreRemembered()
+        {
+            // Open handler extensions are compared lower-cased: "PRJ" takes "a.Prj" and "b.prj",
+            // and "c.txt" (no handler) and "d" (no extension) are left out.
+            form.RegisterOpenFileHandler("PRJ", "Projects (*.prj)|*.prj", fileName => new object());
+            foreach (var file in new[] { "a.Prj", "c.txt", "d", "b.prj" })
+            {
+                form.PopulateMRUList(file);
+            }
+            CollectionAssert.AreEqual(new[] { "b.prj", "a.Prj" }, form.ProgramSettings.MRUFilePathList);
+        }
+
+        [Test]
+        public void RecentFilesAreNewestFirstAtMostFourAndReopenedFilesMoveUp()
+        {
+            form.RegisterOpenFileHandler("prj", "Projects (*.prj)|*.prj", fileName => new object());
+            // 1..5 opened in turn: only the newest four stay, 5 first; opening 3 again moves it up.
+            foreach (var file in new[] { "1.prj", "2.prj", "3.prj", "4.prj", "5.prj", "3.prj" })
+            {
+                form.PopulateMRUList(file);
+            }
+            CollectionAssert.AreEqual(new[] { "3.prj", "5.prj", "4.prj", "2.prj" }, form.ProgramSettings.MRUFilePathList);
+        }
+
+        [Test]
+        public void RecentFileThatNoLongerExistsIsDropped()
+        {
+            var existing = Path.Combine(directory, "here.prj");
+            File.WriteAllText(existing, "");
+            var missing = Path.Combine(directory, "gone.prj");
+            form.ProgramSettings.MRUFilePathList.AddRange(new[] { existing, missing });
+
+            Assert.IsTrue(form.MRUFileOpen(existing));
+            Assert.IsFalse(form.MRUFileOpen(missing));
+            CollectionAssert.AreEqual(new[] { existing }, form.ProgramSettings.MRUFilePathList);
+        }
+
+        [Test]
+        public void LanguageSwitchTranslatesTheMenuCaptions()
+        {
+            // Captions are keys of the embedded translations: "File" is "Bestand", "Save As" is
+            // "Opslaan als" in Dutch; switching back gives the English texts again.
+            var file = new BarSubItem { Caption = "File" };
+            var saveAs = new BarButtonItem { Caption = "Save As" };
+            LocalizationSupport.RegisterAndTranslate(typeof(Quarovan.Standard.Forms.DExpress.MainForm), file, saveAs);
+
+            LocalizationManager.CurrentLanguage = LanguageType.Dutch;
+            Assert.AreEqual("Bestand", file.Caption);
+            Assert.AreEqual("Opslaan als", saveAs.Caption);
+
+            LocalizationManager.CurrentLanguage = LanguageType.English;
+            Assert.AreEqual("File", file.Caption);
+            Assert.AreEqual("Save As", saveAs.Caption);
+        }
+
+        [Test]
+        public void UndoAndRedoGoThroughTheUndoRedoManager()
+        {
+            var core = new MainFormCore();
+            var item = new Item { Value = 1 };
+            UndoRedoManager.Instance.Clear();
+            // One action changes Value from 1 to 2: undo gives 1, redo 2 again.
+            UndoRedoManager.Instance.BeginAction(true);
+            DataEventPublisher.BeforeChange(item, nameof(Item.Value));
+            item.Value = 2;
+            DataEventPublisher.AfterChange(item, nameof(Item.Value));
+            UndoRedoManager.Instance.EndAction();
+
+            core.ExecuteUndo();
+            Assert.AreEqual(1, item.Value);
+            Assert.IsTrue(UndoRedoManager.Instance.CanRedo());
+            core.ExecuteRedo();
+            Assert.AreEqual(2, item.Value);
+            UndoRedoManager.Instance.Clear();
+        }
+
+        public class Item
+        {
+            public int Value { get; set; }
+        }
+
+        private class TestMainForm : Quarovan.Standard.Forms.DExpress.MainForm
+        {
+            protected override bool ShowSplashScreen => false;
+        }
+    }
+}
