@@ -11,7 +11,7 @@ namespace Quarovan.Standard.Forms.DExpress
     /// </summary>
     public class AboutControl : UserControl, IPropertyControl
     {
-        private readonly LabelControl textLabel = new LabelControl { Location = new Point(12, 12), AutoSizeMode = LabelAutoSizeMode.Vertical, Width = 400 };
+        private readonly LabelControl textLabel = new LabelControl { Location = new Point(12, 12), AutoSizeMode = LabelAutoSizeMode.None, Size = new Size(400, 80) };
         private object selectedObject;
 
         public AboutControl()
