@@ -9,6 +9,8 @@ using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Reflection;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
 
 namespace Quarovan.Geotechnics.SurfaceLines
 {
@@ -45,6 +47,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
             DataEventPublisher.OnDataListModified += DataEventPublisherOnOnDataListModified;
         }
 
+        [XmlIgnore]
         public LocalizedGeometryPointString Geometry
         {
             get
@@ -60,6 +63,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
             }
         }
 
+        [XmlIgnore]
         public bool GeometryMustContainPoint
         {
             get

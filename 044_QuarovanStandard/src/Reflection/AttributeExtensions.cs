@@ -1,0 +1,18 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace Quarovan.Standard.Reflection
+{
+    /// <summary>
+    /// Attribute look-ups on types and members, inherited attributes included.
+    /// </summary>
+    public static class AttributeExtensions
+    {
+        public static bool TryGetFirstAttribute<T>(this MemberInfo memberInfo, out T attribute) where T : Attribute
+        {
+            attribute = memberInfo.GetCustomAttributes(typeof(T), true).OfType<T>().FirstOrDefault();
+            return attribute != null;
+        }
+    }
+}
