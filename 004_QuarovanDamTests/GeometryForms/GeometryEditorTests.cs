@@ -39,8 +39,9 @@ namespace Quarovan.Dam.Tests.GeometryForms
         {
             geometryEditor = new GeometryEditor();
             editor = geometryEditor.SpatialEditor;
-            var mainForm = (MainForm) FormatterServices.GetUninitializedObject(typeof(MainForm));
-            typeof(MainForm).GetField("geometryEditor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mainForm, geometryEditor);
+            var mainFormType = typeof(Quarovan.Standard.Forms.DExpress.MainForm);
+            var mainForm = (Quarovan.Standard.Forms.DExpress.MainForm) FormatterServices.GetUninitializedObject(mainFormType);
+            mainFormType.GetField("geometryEditor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mainForm, geometryEditor);
             // Held, as the main window holds its plug-ins: the publisher keeps its listeners weakly.
             plugin = new GeometryPlugin();
             plugin.Configure(mainForm);
