@@ -24,9 +24,10 @@ namespace Quarovan.Standard.Forms.DExpress
 
         public static void Register()
         {
+            // A second Register (after a dialog that threw before its Unregister) keeps the one hook.
             if (IsRegistered)
             {
-                throw new NotSupportedException("MessageBoxManager is registered already.");
+                return;
             }
             IsRegistered = true;
             if (Environment.OSVersion.Platform == PlatformID.Win32NT && Type.GetType("Mono.Runtime") == null)
