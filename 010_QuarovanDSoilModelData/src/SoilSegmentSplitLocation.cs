@@ -61,7 +61,8 @@ namespace Quarovan.DSoilModel.Data
         {
             if (SoilSegment != null && SoilSegment.Points.Count > 1)
             {
-                XCoordinate = GeographicHelper.Instance.GetOffsetOnGeographicLineString(new GeographicPoint(x, y), SoilSegment);
+                var nearest = GeographicHelper.Instance.GetNearestCoordinatesOnGeographicString(SoilSegment, x, y);
+                XCoordinate = GeographicHelper.Instance.GetOffsetOnGeographicLineString(nearest, SoilSegment);
             }
         }
     }

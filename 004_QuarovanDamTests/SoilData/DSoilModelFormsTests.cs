@@ -1,0 +1,37 @@
+using NUnit.Framework;
+using Quarovan.DSoilModel.Data;
+using Quarovan.DSoilModel.Forms;
+using Quarovan.Geotechnics.Soils;
+
+namespace Quarovan.Dam.Tests.SoilData
+{
+    [TestFixture]
+    public class DSoilModelFormsTests
+    {
+        /// <summary>
+        /// The parameter view decides what of a soil may be edited: in the deterministic view the values
+        /// (Cohesion) and not their stochasts (CohesionStochast), in the probabilistic view the other way
+        /// round, in both views the name; in the view of all, both.
+        /// </summary>
+        [Test]
+        public void ParameterViewDecidesWhetherValuesOrStochastsOfASoilAreEdited()
+        {
+            var soil = new Soil { Name = "Clay" };
+            var context = new DSoilModelContext();
+            var cases = new[]
+            {
+                // view, Cohesion, CohesionStochast, Name
+                new object[] { ParameterViewSettings.Deterministic, true, false, true },
+                new object[] { ParameterViewSettings.Probabilistic, false, true, true },
+                new object[] { ParameterViewSettings.All, true, true, true },
+            };
+            foreach (var c in cases)
+            {
+                context.ParameterView = (ParameterViewSettings) c[0];
+                Assert.AreEqual(c[1], context.IsEnabled(soil, nameof(Soil.Cohesion)), c[0] + " Cohesion");
+                Assert.AreEqual(c[2], context.IsEnabled(soil, nameof(Soil.CohesionStochast)), c[0] + " CohesionStochast");
+                Assert.AreEqual(c[3], context.IsEnabled(soil, nameof(Soil.Name)), c[0] + " Name");
+            }
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System.IO;
+using System.Linq;
+using NUnit.Framework;
+using Quarovan.DSoilModel.Data;
+using Quarovan.Geographic;
+using Quarovan.Geotechnics.Mechanisms;
+using Quarovan.Geotechnics.Soils;
+using Quarovan.Soilbase;
+using Quarovan.Standard;
+using Quarovan.Standard.Logging;
+
+namespace Quarovan.Dam.Tests.SoilData
+{
+    [TestFixture]
+    public class DSoilModelTests
+    {
+        /// <summary>
+        /// Segment 1 has Stability rows P1 80 and P2 20 (probabilities 0.8 and 0.2) and a Piping row naming
+        /// the unknown profile X: the Stability segment joins the project, the Piping one, not completely
+        /// filled, is refused with a warning.
+        /// </summary>
+        [Test]
+        public void CsvSegmentsJoinTheProjectOnlyWhenAllTheirProfilesAreKnown()
+        {
+            var file = Path.GetTempFileName();
+            var transformer = TransformerManager.Transformer;
+            try
+            {
+                File.WriteAllText(file, "segment_id;soilprofile_id;probability;calculation_type\n" +
+                                        "1;P1;80;Stability\n1;P2;20;Stability\n1;X;100;Piping\n");
+                LogManager.Clear();
+                using (var project = new DSoilModelProject())
+                {
+                    project.SoilProfiles1D.Add(new SoilProfile1D { Name = "P1" });
+                    project.SoilProfiles1D.Add(new SoilProfile1D { Name = "P2" });
+
+                    DSoilModelIO.ReadCsvSegmentsFromFileAndAddToProject(file, project);
+
+                    var segment = project.SoilSegments.Single();
+                    Assert.AreEqual("1", segment.Name);
+                    Assert.AreEqual(Mechanism.Stability, segment.Mechanism);
+                    var profiles = segment.StochasticSoilModel.StochasticSoilProfiles;
+                    Assert.AreEqual(new[] { "P1", "P2" }, profiles.Select(p => p.Profile.Name).ToArray());
+                    Assert.AreEqual(0.8, profiles[0].Probability, 1e-12);
+                    Assert.AreSame(project.SoilProfiles1D[1], profiles[1].Profile);
+                    Assert.IsTrue(LogManager.Messages.Any(m => m.MessageType == LogMessageType.Warning));
+                }
+            }
+            finally
+            {
+                TransformerManager.Transformer = transformer;
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// A segment (0,0)-(100,0)-(100,50) of length 150: the split location at offset 120 lies at (100,20);
+        /// moved to (40,3) it goes to the nearest place on the segment, offset 40.
+        /// </summary>
+        [Test]
+        public void SplitLocationLiesOnTheSegmentAtItsOffset()
+        {
+            // The program's map editor sets the helper; without it, it is the plain one.
+            GeographicHelper.Instance = GeographicHelper.Instance ?? new GeographicHelper();
+            var segment = new SoilSegment { Name = "S" };
+            segment.Points.Add(new GeographicPoint(0, 0));
+            segment.Points.Add(new GeographicPoint(100, 0));
+            segment.Points.Add(new GeographicPoint(100, 50));
+            var split = new SoilSegmentSplitLocation { SoilSegment = segment, XCoordinate = 120 };
+
+            Assert.AreEqual(100.0, split.X, 1e-9);
+            Assert.AreEqual(20.0, split.Y, 1e-9);
+
+            split.X = 40;
+            split.Y = 3;
+            Assert.AreEqual(40.0, split.XCoordinate, 1e-9);
+        }
+
+        /// <summary>
+        /// The database values of a soil (unit weights, cohesion, friction angle, soil type) set on a new
+        /// soil through SoilUtils' numeric setter give the same soil values.
+        /// </summary>
+        [Test]
+        public void SoilDatabaseValuesSetBackGiveTheSameSoil()
+        {
+            var soil = new Soil { Name = "Clay", AbovePhreaticLevel = 14.5, BelowPhreaticLevel = 15.5, Cohesion = 3.25, FrictionAngle = 21.0, SoilType = SoilType.Clay };
+            var copy = new Soil { Name = "Copy" };
+
+            foreach (var pair in SoilUtils.GetDatabaseParameterList(soil))
+            {
+                SoilUtils.SetSoilParameter(copy, pair.Key, pair.Value);
+            }
+
+            Assert.AreEqual(14.5, copy.AbovePhreaticLevel, 1e-12);
+            Assert.AreEqual(15.5, copy.BelowPhreaticLevel, 1e-12);
+            Assert.AreEqual(3.25, copy.Cohesion, 1e-12);
+            Assert.AreEqual(21.0, copy.FrictionAngle, 1e-12);
+            Assert.AreEqual(SoilType.Clay, copy.SoilType);
+        }
+    }
+}
