@@ -141,6 +141,37 @@ namespace Quarovan.Dam.Tests.SoilData
         }
 
         /// <summary>
+        /// A GEF boring with ground level 2.0 and layers 0-1.5 m (Klei) and 1.5-4 m (Zand) gives rows from 2.0 to
+        /// 0.5 and from 0.5 to -2.0; the unknown soil Klei joins the soil list, Zand is the one already there.
+        /// </summary>
+        [Test]
+        public void GefBoringFileIsImportedWithItsLayersAndSoils()
+        {
+            var file = Path.Combine(folder, "b01.gef");
+            File.WriteAllText(file, GefHeader.Replace("CPT-01", "B-01").Replace("1.5\n", "2.0\n") +
+                "#COLUMN= 2\n" +
+                "#COLUMNINFO= 1, m, upper depth, 1\n" +
+                "#COLUMNINFO= 2, m, lower depth, 2\n" +
+                "#EOH=\n" +
+                "0.00;1.50;'Klei'!\n" +
+                "1.50;4.00;'Zand'!\n");
+            var sand = new Soil { Name = "Zand" };
+            var soils = new SoilList();
+            soils.Add(sand);
+
+            var importer = new GefBoringFileImporter();
+            Assert.IsTrue(importer.FillFromGefFile(file, soils), string.Join("; ", importer.ErrorMessages.Select(m => m.Message)));
+
+            var rows = importer.Boring.BoringDatarows;
+            Assert.AreEqual("B-01", importer.Boring.Name);
+            Assert.AreEqual(new[] { 2.0, 0.5 }, rows.Select(r => r.TopLevel).ToArray());
+            Assert.AreEqual(new[] { 0.5, -2.0 }, rows.Select(r => r.BottomLevel).ToArray());
+            Assert.AreEqual(new[] { "Klei", "Zand" }, rows.Select(r => r.SoilName).ToArray());
+            Assert.AreEqual(new[] { "Klei", "Zand" }, soils.Soils.Select(s => s.Name).OrderBy(n => n).ToArray());
+            Assert.AreSame(sand, soils.Soils.Single(s => s.Name == "Zand"));
+        }
+
+        /// <summary>
         /// A soil profiles file lacking the top_level column is refused, naming that column; a complete
         /// file gives its profiles with the layers sorted from the top and a new soil for an unknown name.
         /// </summary>
