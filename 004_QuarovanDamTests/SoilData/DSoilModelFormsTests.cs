@@ -33,5 +33,27 @@ namespace Quarovan.Dam.Tests.SoilData
                 Assert.AreEqual(c[3], context.IsEnabled(soil, nameof(Soil.Name)), c[0] + " Name");
             }
         }
+
+        /// <summary>
+        /// The 1D profile control shows the profile of a selected layer (its provider), and empties for a
+        /// stochastic profile whose profile is 2D.
+        /// </summary>
+        [Test]
+        public void ProfileControlShowsTheProfileOfALayerAndEmptiesForA2DProfile()
+        {
+            var profile = new SoilProfile1D { Name = "P1", BottomLevel = -10 };
+            var layer = new SosSoilLayer1D(new Soil { Name = "Clay" }, 0.0);
+            profile.Layers.Add(layer);
+            using (var control = new SosSoilProfile1DControl())
+            {
+                control.SelectedObject = layer;
+                Assert.AreSame(profile, control.SelectedObject);
+                Assert.IsTrue(control.IsVisible);
+
+                control.SelectedObject = new StochasticSoilProfile { Profile = new SoilProfile2D { Name = "G" } };
+                Assert.IsNull(control.SelectedObject);
+                Assert.IsFalse(control.IsVisible);
+            }
+        }
     }
 }
