@@ -22,5 +22,23 @@ public enum Impact
     Hydraulic,
 
     /// <summary>A change that affects all activities.</summary>
-    AllActivities
+    AllActivities,
+
+    /// <summary>The change has impact on probabilistic results.</summary>
+    Probabilistic,
+
+    /// <summary>The change has impact on the zoning.</summary>
+    Zoning,
+
+    /// <summary>The change has impact on a calculation.</summary>
+    Calculation,
+
+    /// <summary>The change has impact on both the appearance and the computed results.</summary>
+    Both,
+
+    /// <summary>The change marks the object as changed.</summary>
+    Changed,
+
+    /// <summary>The change is of a preferred setting.</summary>
+    Preferred
 }

@@ -34,7 +34,7 @@ namespace Quarovan.Standard.IO
         public FieldPropertyMap PropertyMaps { get; set; }
 
         /// <summary>
-        /// The field map under the name some importers' users set it: the same as PropertyMaps.
+        /// The field definitions the importer maps (the same map as PropertyMaps).
         /// </summary>
         public FieldPropertyMap FieldDefinition
         {

@@ -11,7 +11,11 @@ namespace Quarovan.DamEngine.Data.Standard.Calculation
         InvalidInputData = 5,
         RunFailed = 6,
         ExceptionDuringCalculation = 100,
-        MaximumIterationsReached
+        MaximumIterationsReached,
+        NotSet,
+        NoResultsAvailable,
+        // A run of the external stability program that gave results.
+        Converged = Succeeded
     }
 
     /// <summary>
