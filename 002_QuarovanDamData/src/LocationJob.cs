@@ -7,7 +7,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// The job of a location. Its results are those of the location's scenarios.
     /// </summary>
-    public class LocationJob : DamJob
+    public partial class LocationJob : DamJob
     {
         /// <summary>
         /// The project type the jobs are shown for (one for the whole program).

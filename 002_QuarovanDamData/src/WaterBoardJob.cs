@@ -3,7 +3,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// The job of a water board: one dike job per dike.
     /// </summary>
-    public class WaterBoardJob : CompositeJob
+    public partial class WaterBoardJob : CompositeJob
     {
         public WaterBoardJob()
         {

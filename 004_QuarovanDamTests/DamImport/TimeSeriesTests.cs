@@ -6,7 +6,7 @@ using Quarovan.Dam.Data;
 namespace Quarovan.Dam.Tests.DamImport
 {
     [TestFixture]
-    public class TimeSerieFileTests
+    public class TimeSeriesTests
     {
         /// <summary>
         /// A water level series written to a time series file and read back: header, times and
@@ -40,6 +40,32 @@ namespace Quarovan.Dam.Tests.DamImport
             Assert.AreEqual(1.25, readSerie.Entries[0].Value);
             Assert.AreEqual(-99, readSerie.Entries[1].Value);
             Assert.AreEqual(2, readSerie.Entries[1].Flag);
+        }
+
+        /// <summary>
+        /// Water levels go to the location jobs by location name (without case).
+        /// </summary>
+        [Test]
+        public void WaterLevels_GoToTheJobsOfTheirLocations()
+        {
+            using (var data = new DamProjectData())
+            {
+                var dike = new Dike();
+                dike.Locations.Add(new Location("LOC1"));
+                dike.Locations.Add(new Location("LOC2"));
+                data.Dike = dike;
+                var collection = new TimeSerieCollection();
+                var serie = collection.AddNewSeries("loc1");
+
+                WaterBoardJobImporter.ImportWaterlevels(data.WaterBoardJob, collection);
+                Assert.AreSame(serie, data.LocationJobs[0].WaterLevelTimeSerie);
+                Assert.IsNull(data.LocationJobs[1].WaterLevelTimeSerie);
+                Assert.IsFalse(data.WaterBoardJob.AreAllDikeLocationsWaterLevelTimeSeriesAssigned());
+
+                collection.AddNewSeries("LOC2");
+                WaterBoardJobImporter.ImportWaterlevels(data.WaterBoardJob, collection);
+                Assert.IsTrue(data.WaterBoardJob.AreAllDikeLocationsWaterLevelTimeSeriesAssigned());
+            }
         }
     }
 }
