@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Quarovan.Geotechnics.IO.Importers;
+using Quarovan.Soilbase;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard.Logging;
@@ -49,6 +50,16 @@ namespace Quarovan.Dam.Data
         /// </summary>
         public static WaterBoard Construct(string folder, List<LogMessage> messages)
         {
+            return Construct(folder, null, messages);
+        }
+
+        /// <summary>
+        /// Imports the folder with the soils of the soil database (by default soilmaterials.mdb in
+        /// the folder, when there); soils the database lacks, or all when it cannot be read, are
+        /// made from their names in the profiles (with a warning).
+        /// </summary>
+        public static WaterBoard Construct(string folder, string soilDatabase, List<LogMessage> messages)
+        {
             var waterBoard = new WaterBoard();
             if (!Directory.Exists(folder))
             {
@@ -77,6 +88,19 @@ namespace Quarovan.Dam.Data
             }
 
             var soils = new SoilList();
+            if (soilDatabase != null && !File.Exists(soilDatabase))
+            {
+                messages.Add(new LogMessage(LogMessageType.Error, soilDatabase, string.Format("Soil database '{0}' does not exist", soilDatabase)));
+            }
+            soilDatabase = soilDatabase ?? Path.Combine(folder, SoilbaseDB.DefaultDatabaseName);
+            if (File.Exists(soilDatabase))
+            {
+                soils = Read(soilDatabase, messages, () => SoilbaseDB.Create(soilDatabase).GetSoils()) ?? soils;
+            }
+            else
+            {
+                soilDatabase = null;
+            }
             var soilProfiles = new List<SoilProfile1D>();
             file = Path.Combine(folder, SoilProfilesFile);
             if (File.Exists(file))
@@ -115,6 +139,7 @@ namespace Quarovan.Dam.Data
                 foreach (var location in dike.Locations)
                 {
                     location.DikeRingId = dike.Name;
+                    location.SoildatabaseName = soilDatabase;
                     dike.UpdateLocation(location);
                 }
                 waterBoard.Dikes.Add(dike);

@@ -190,12 +190,14 @@ namespace Quarovan.Dam.Tests.DamImport
             File.Delete(Path.Combine(folder, "csv", "segments.csv"));
             File.Delete(Path.Combine(folder, "shapes", "traffic.shp"));
             File.WriteAllLines(Path.Combine(folder, "csv", "scenarios.csv"), new[] { "location_id;location_scenario_id;water_height", "LOC1;1;high", "LOC9;1;2" });
+            File.WriteAllText(Path.Combine(folder, "csv", "soilmaterials.mdb"), "no database");
 
             using (var damProject = ImportAndSave())
             {
                 var messages = damProject.DamProjectData.CalculationMessages;
                 Assert.IsTrue(messages.Any(m => m.MessageType == LogMessageType.Error && m.Message.Contains("segments.csv")));
                 Assert.IsTrue(messages.Any(m => m.MessageType == LogMessageType.Error && m.Message.Contains("traffic.shp")));
+                Assert.IsTrue(messages.Any(m => m.MessageType == LogMessageType.Error && m.Message.Contains("soilmaterials.mdb")));
                 Assert.IsTrue(messages.Any(m => m.MessageType == LogMessageType.Warning && m.Message.Contains("location 'LOC1'")));
                 Assert.IsTrue(messages.Any(m => m.MessageType == LogMessageType.Warning && m.Message.Contains("LOC9")));
                 // Without segments the locations are there, without segment (warned about).

@@ -89,7 +89,8 @@ namespace Quarovan.Dam.Data.DataPlugins
                 waterBoard = new WaterBoard();
                 return;
             }
-            waterBoard = ImportDirector.Construct(folder, Messages);
+            var soilDatabase = DataSources.FirstOrDefault(s => s.DataSourceType == DataSourceType.MDBFile);
+            waterBoard = ImportDirector.Construct(folder, soilDatabase != null ? ResolvePath(soilDatabase.DataLocation) : null, Messages);
             progress?.Invoke(0.6);
             if (dikeRingIds != null)
             {
@@ -104,8 +105,7 @@ namespace Quarovan.Dam.Data.DataPlugins
             ImportLocationPoints(locations);
             progress?.Invoke(0.7);
             ImportAttributes(locations);
-            foreach (var source in DataSources.Where(s => s.DataSourceType == DataSourceType.MDBFile ||
-                                                          s.DataSourceType == DataSourceType.MGeoBase || s.DataSourceType == DataSourceType.IRIS))
+            foreach (var source in DataSources.Where(s => s.DataSourceType == DataSourceType.MGeoBase || s.DataSourceType == DataSourceType.IRIS))
             {
                 Messages.Add(new LogMessage(LogMessageType.Warning, this,
                     string.Format("Data source {0} ({1}) is not read: this kind of source is not supported", source.DataLocation, source.DataSourceType)));
