@@ -129,6 +129,8 @@ namespace DGeoStability
                 },
                 SubSoilScenario = new SoilGeometryProbability { SoilProfile1D = profile },
                 PlLines = plLines,
+                CalculationDir = Path.GetDirectoryName(Path.GetFullPath(inputFile)),
+                FilenamePrefix = Path.GetFileNameWithoutExtension(inputFile),
                 DamFailureMechanismeCalculationSpecification = new DamFailureMechanismeCalculationSpecification { StabilityModelType = model }
             };
 

@@ -22,10 +22,11 @@ using Quarovan.MacroStability.Interface;
 using Quarovan.MacroStability.Io;
 using Quarovan.MacroStability.Io.XmlOutput;
 using Quarovan.MacroStability.Io.XmlValidationOutput;
-using Quarovan.MacroStability.StabilityPreProcessing;
-using SlipPlaneUpliftVanModel = Quarovan.MacroStability.Data.SlipPlaneUpliftVanModel;
 using StabilityModel = Quarovan.MacroStability.Data.StabilityModel;
 using TrafficLoad = Quarovan.MacroStability.Data.TrafficLoad;
+using MessagesTypeMessage = Quarovan.MacroStability.Io.XmlValidationOutput.MessagesTypeMessage;
+using MessageType = Quarovan.MacroStability.Io.XmlValidationOutput.MessageType;
+using Point2D = Quarovan.DamEngine.Data.Geometry.Point2D;
 
 namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon
 {

@@ -15,8 +15,9 @@ using Quarovan.DamEngine.Data.Standard.Calculation;
 using Quarovan.DamEngine.Data.Standard.Logging;
 using Quarovan.MacroStability.CSharpWrapper;
 using Quarovan.MacroStability.CSharpWrapper.Input;
-using Quarovan.MacroStability.CSharpWrapper.Output;
-using MessageType = Quarovan.MacroStability.CSharpWrapper.Output.MessageType;
+using Quarovan.MacroStability.Interface;
+using Quarovan.MacroStability.Io;
+using Quarovan.MacroStability.Io.XmlInput;
 using CharacteristicPointType = Quarovan.DamEngine.Data.Geotechnics.CharacteristicPointType;
 using Point2D = Quarovan.DamEngine.Data.Geometry.Point2D;
 using UpliftVanCalculationGrid = Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.UpliftVanCalculationGrid;
@@ -24,19 +25,32 @@ using UpliftVanCalculationGrid = Quarovan.DamEngine.Calculators.KernelWrappers.M
 namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
 {
     /// <summary>
-    /// The kernel inputs to run: Bishop, Uplift-Van or both (each null when not run).
+    /// The kernel inputs to run: Bishop, Uplift-Van or both (each null when not run), with what the
+    /// calculation and its stix file need; Input is the input of the model being run.
     /// </summary>
     public class MacroStabilityKernelDataInput : IKernelDataInput
     {
-        public MacroStabilityInput BishopInput { get; set; }
+        public FullInputModelType BishopInput { get; set; }
 
         public BishopCalculationGrid BishopCalculationGrid { get; set; }
 
-        public MacroStabilityInput UpliftVanInput { get; set; }
+        public FullInputModelType UpliftVanInput { get; set; }
 
         public UpliftVanCalculationGrid UpliftVanCalculationGrid { get; set; }
 
-        public IEnumerable<Tuple<StabilityModelType, MacroStabilityInput>> Inputs
+        public FullInputModelType Input { get; set; }
+
+        public DamKernelInput DamKernelInput { get; set; }
+
+        public int IterationIndex { get; set; }
+
+        public MStabParameters MStabParameters { get; set; }
+
+        public Waternet WaterNet { get; set; }
+
+        public double XCoordinateLowestUpliftFactorPoint { get; set; }
+
+        public IEnumerable<Tuple<StabilityModelType, FullInputModelType>> Inputs
         {
             get
             {
@@ -61,30 +75,30 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
         public List<MacroStabilityOutputItem> StabilityOutputItems { get; set; } = new List<MacroStabilityOutputItem>();
 
         /// <summary>
-        /// The calculated item of lowest safety factor, or null.
+        /// The succeeded item of lowest safety factor, or null.
         /// </summary>
         public MacroStabilityOutputItem GoverningItem
         {
-            get { return StabilityOutputItems.OrderBy(i => i.SafetyFactor).FirstOrDefault(); }
+            get { return StabilityOutputItems.Where(i => i.CalculationResult == CalculationResult.Succeeded).OrderBy(i => i.SafetyFactor).FirstOrDefault(); }
         }
     }
 
     /// <summary>
     /// Macro stability of the inner slope, calculated in process by the macro stability kernel
-    /// through its C# wrapper, by Bishop, by Uplift-Van, or by both (BishopUpliftVan: Uplift-Van only
-    /// where uplift occurs), the lowest safety factor governing.
-    /// Bishop: the centres lie over the inner slope (from the inner crest point to the inner dike
-    /// toe, from 1 m above the crest up by the height of the slope, 5 x 5); the tangent lines run
-    /// from 0.5 m below the inner dike toe down to the top of the aquifer (or to 1 m above the
-    /// profile bottom), 5 levels.
-    /// Uplift-Van: the active (left) centres lie over the crest, from 1 m above it up by the height of
-    /// the dike, the passive (right) centres over the polder from the inner dike toe over twice the
-    /// dike height, from 1 m above the toe up by the height of the dike, 3 x 3 each; 3 tangent lines from the top of the aquifer up to halfway
-    /// to the inner dike toe (where the lifted cover layer slides).
+    /// through the common stability helper, by Bishop, by Uplift-Van, or by both (BishopUpliftVan:
+    /// Uplift-Van only where uplift occurs), the lowest safety factor governing. The 1D profile is
+    /// made 2D with the surface line; the waternet comes from the PL lines.
+    /// Bishop: the grid of BishopGridCreator.
+    /// Uplift-Van: with a specified grid size, the grids of UpliftVanGridCreator; else the active
+    /// (left) centres lie over the crest, from 1 m above it up by the height of the dike, the passive
+    /// (right) centres over the polder from the inner dike toe over twice the dike height, from 1 m
+    /// above the toe up by the height of the dike, 3 x 3 each; 3 tangent lines from the top of the
+    /// aquifer up to halfway to the inner dike toe (where the lifted cover layer slides).
+    /// Each model's kernel input, output and stix files go to the stability folder of the
+    /// calculation folder.
     /// </summary>
     public class MacroStabilityInwardsKernelWrapper : IKernelWrapper
     {
-        private const int GridCount = 5;
         private const int UpliftVanGridCount = 3;
 
         public PrepareResult Prepare(DamKernelInput damKernelInput, int iterationIndex, out IKernelDataInput kernelDataInput,
@@ -92,24 +106,46 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
         {
             var output = new MacroStabilityOutput { CalculationResult = CalculationResult.NoRun };
             kernelDataOutput = output;
+            var location = damKernelInput.Location;
             var profile = damKernelInput.SubSoilScenario.SoilProfile1D;
-            var lowest = UpliftLocationDeterminator.GetLocationWithLowestUpliftFactor(damKernelInput.Location.SurfaceLine, profile, damKernelInput.PlLines);
-            output.UpliftSituation = UpliftLocationDeterminator.DetermineUpliftSituation(lowest, damKernelInput.Location.ModelFactors.UpliftCriterionStability);
+            var lowest = UpliftLocationDeterminator.GetLocationWithLowestUpliftFactor(location.SurfaceLine, profile, damKernelInput.PlLines);
+            output.UpliftSituation = UpliftLocationDeterminator.DetermineUpliftSituation(lowest, location.ModelFactors.UpliftCriterionStability);
 
-            var model = damKernelInput.DamFailureMechanismeCalculationSpecification.StabilityModelType;
-            var input = new MacroStabilityKernelDataInput();
+            MacroStabilityCommonHelper.CombineSoilProfileWithSurfaceLine(damKernelInput.SubSoilScenario, location.SurfaceLine, location.GetDikeEmbankmentSoil());
+            var specification = damKernelInput.DamFailureMechanismeCalculationSpecification;
+            var model = specification.StabilityModelType;
+            var input = new MacroStabilityKernelDataInput
+            {
+                DamKernelInput = damKernelInput,
+                IterationIndex = iterationIndex,
+                MStabParameters = specification.FailureMechanismParametersMStab.MStabParameters,
+                WaterNet = MacroStabilityCommonHelper.CreateWaternet(damKernelInput, damKernelInput.PlLines),
+                XCoordinateLowestUpliftFactorPoint = lowest?.X ?? location.SurfaceLine.CharacteristicPoints.GetPoint2D(CharacteristicPointType.DikeToeAtPolder).X
+            };
             if (model != StabilityModelType.UpliftVan)
             {
-                input.BishopCalculationGrid = DetermineBishopCalculationGrid(damKernelInput);
-                input.BishopInput = FillMacroStabilityWrapperInputFromEngine.CreateMacroStabilityInput(damKernelInput, StabilityModelType.Bishop, input.BishopCalculationGrid, null);
+                input.BishopCalculationGrid = MacroStabilityCommonHelper.DetermineBishopCalculationGrid(damKernelInput);
+                input.BishopInput = CreateKernelInput(damKernelInput, StabilityModelType.Bishop, input.BishopCalculationGrid, null, input.WaterNet);
             }
             if (model == StabilityModelType.UpliftVan || model == StabilityModelType.BishopUpliftVan && output.UpliftSituation.IsUplift)
             {
-                input.UpliftVanCalculationGrid = DetermineUpliftVanCalculationGrid(damKernelInput);
-                input.UpliftVanInput = FillMacroStabilityWrapperInputFromEngine.CreateMacroStabilityInput(damKernelInput, StabilityModelType.UpliftVan, null, input.UpliftVanCalculationGrid);
+                input.UpliftVanCalculationGrid = input.MStabParameters.SlipCircleDefinition.UpliftVanGridSizeDetermination == GridSizeDetermination.Specified
+                    ? MacroStabilityCommonHelper.DetermineUpliftVanCalculationGrid(damKernelInput, input.XCoordinateLowestUpliftFactorPoint)
+                    : DetermineUpliftVanCalculationGrid(damKernelInput);
+                input.UpliftVanInput = CreateKernelInput(damKernelInput, StabilityModelType.UpliftVan, null, input.UpliftVanCalculationGrid, input.WaterNet);
             }
             kernelDataInput = input;
             return PrepareResult.Successful;
+        }
+
+        /// <summary>
+        /// The kernel's input, made by its C# wrapper from the engine's.
+        /// </summary>
+        private static FullInputModelType CreateKernelInput(DamKernelInput damKernelInput, StabilityModelType model, BishopCalculationGrid bishopCalculationGrid,
+                                                            UpliftVanCalculationGrid upliftVanCalculationGrid, Waternet waternet)
+        {
+            var input = FillMacroStabilityWrapperInputFromEngine.CreateMacroStabilityInput(damKernelInput, model, bishopCalculationGrid, upliftVanCalculationGrid, waternet);
+            return MacroStabilityXmlSerialization.LoadInputFromXmlString(new Calculator(input).KernelInputXml);
         }
 
         public static UpliftVanCalculationGrid DetermineUpliftVanCalculationGrid(DamKernelInput damKernelInput)
@@ -148,47 +184,16 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
             return grid;
         }
 
-        public static BishopCalculationGrid DetermineBishopCalculationGrid(DamKernelInput damKernelInput)
-        {
-            var points = damKernelInput.Location.SurfaceLine.CharacteristicPoints;
-            var crest = points.GetPoint2D(CharacteristicPointType.DikeTopAtPolder);
-            var toe = points.GetPoint2D(CharacteristicPointType.DikeToeAtPolder);
-            var profile = damKernelInput.SubSoilScenario.SoilProfile1D;
-            var aquifer = profile.GetUpperAquiferLayers();
-            var height = Math.Max(crest.Z - toe.Z, 1.0);
-            var tangentTop = toe.Z - 0.5;
-            var tangentBottom = Math.Min(aquifer.Count > 0 ? aquifer[0].TopLevel : profile.BottomLevel + 1.0, tangentTop);
-            var grid = new BishopCalculationGrid
-            {
-                GridXLeft = crest.X,
-                GridXRight = toe.X,
-                GridXCount = GridCount,
-                GridZBottom = crest.Z + 1.0,
-                GridZTop = crest.Z + 1.0 + height,
-                GridZCount = GridCount,
-                TangentLineZTop = tangentTop,
-                TangentLineZBottom = tangentBottom,
-                TangentLineCount = GridCount
-            };
-            for (var i = 0; i < GridCount; i++)
-            {
-                grid.TangentLineLevels.Add(tangentTop - i * (tangentTop - tangentBottom) / (GridCount - 1));
-            }
-            return grid;
-        }
-
         public int Validate(IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput, out List<LogMessage> messages)
         {
             var input = (MacroStabilityKernelDataInput) kernelDataInput;
             messages = new List<LogMessage>();
+            var errorCount = 0;
             foreach (var modelInput in input.Inputs)
             {
-                messages.AddRange(ConvertMessages(new Validator(modelInput.Item2).Validate().Messages));
-            }
-            var errorCount = messages.Count(m => m.MessageType == LogMessageType.ErrorMessage);
-            if (errorCount > 0)
-            {
-                ((MacroStabilityOutput) kernelDataOutput).CalculationResult = CalculationResult.InvalidInputData;
+                input.Input = modelInput.Item2;
+                errorCount += MacroStabilityCommonHelper.Validate(input, kernelDataOutput, out var modelMessages);
+                messages.AddRange(modelMessages);
             }
             return errorCount;
         }
@@ -198,94 +203,53 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
             var input = (MacroStabilityKernelDataInput) kernelDataInput;
             var output = (MacroStabilityOutput) kernelDataOutput;
             messages = new List<LogMessage>();
-            output.CalculationResult = CalculationResult.Succeeded;
+            var result = CalculationResult.Succeeded;
             foreach (var modelInput in input.Inputs)
             {
+                input.Input = modelInput.Item2;
                 try
                 {
-                    var stabilityOutput = new Calculator(modelInput.Item2).Calculate().StabilityOutput;
-                    messages.AddRange(ConvertMessages(stabilityOutput?.Messages));
-                    if (stabilityOutput == null || !stabilityOutput.Succeeded)
+                    var fileName = MacroStabilityCommonHelper.GetStabilityInputFileName(input.DamKernelInput, input.IterationIndex, modelInput.Item1);
+                    var calculator = new MacroStabilityInterface(input.Input);
+                    if (MacroStabilityCommonHelper.PrepareKernel(calculator, fileName) != PrepareResult.Successful)
                     {
-                        output.CalculationResult = CalculationResult.RunFailed;
+                        result = CalculationResult.RunFailed;
                         continue;
                     }
-                    output.StabilityOutputItems.Add(CreateOutputItem(modelInput.Item1, stabilityOutput, input));
+                    MacroStabilityXmlSerialization.SaveInputAsXmlFile(fileName, input.Input);
+                    MacroStabilityCommonHelper.PerformStabilityCalculation(input, output, fileName, calculator, out var errorMessages);
+                    messages.AddRange(errorMessages);
+                    if (output.CalculationResult != CalculationResult.Succeeded)
+                    {
+                        result = output.CalculationResult;
+                    }
                 }
                 catch (Exception e)
                 {
-                    output.CalculationResult = CalculationResult.ExceptionDuringCalculation;
+                    result = CalculationResult.ExceptionDuringCalculation;
                     messages.Add(new LogMessage(LogMessageType.ErrorMessage, null, e.Message));
                 }
             }
-        }
-
-        private static MacroStabilityOutputItem CreateOutputItem(StabilityModelType model, StabilityOutput stabilityOutput, MacroStabilityKernelDataInput input)
-        {
-            var item = new MacroStabilityOutputItem
-            {
-                CalculationResult = CalculationResult.Succeeded,
-                StabilityModelType = model,
-                SafetyFactor = stabilityOutput.SafetyFactor,
-                InputBishopCalculationGrid = input.BishopCalculationGrid,
-                InputUpliftVanCalculationGrid = input.UpliftVanCalculationGrid
-            };
-            var curve = stabilityOutput.MinimumSafetyCurve;
-            if (curve is SlidingCircleMinimumSafetyCurve circle)
-            {
-                item.ActiveCenterPoint = new Point2D(circle.Center.X, circle.Center.Z);
-                item.ActiveCenterPointRadius = circle.Radius;
-            }
-            if (curve is DualSlidingCircleMinimumSafetyCurve dualCircle)
-            {
-                item.ActiveCenterPoint = new Point2D(dualCircle.ActiveCircleCenter.X, dualCircle.ActiveCircleCenter.Z);
-                item.ActiveCenterPointRadius = dualCircle.ActiveCircleRadius;
-                item.PassiveCenterPoint = new Point2D(dualCircle.PassiveCircleCenter.X, dualCircle.PassiveCircleCenter.Z);
-                item.PassiveCenterPointRadius = dualCircle.PassiveCircleRadius;
-            }
-            var slices = curve?.Slices?.ToList() ?? new List<Slice>();
-            item.CircleSurfacePointRightXCoordinate = slices.Count > 0 ? slices.Max(s => s.TopRightPoint.X) : double.NaN;
-            item.ResultSlices = slices.Select(s => new StabilityResultSlice
-            {
-                TopLeftPoint = new Point2D(s.TopLeftPoint.X, s.TopLeftPoint.Z),
-                TopRightPoint = new Point2D(s.TopRightPoint.X, s.TopRightPoint.Z),
-                BottomLeftPoint = new Point2D(s.BottomLeftPoint.X, s.BottomLeftPoint.Z),
-                BottomRightPoint = new Point2D(s.BottomRightPoint.X, s.BottomRightPoint.Z)
-            }).ToList();
-            return item;
+            output.CalculationResult = result;
         }
 
         public void PostProcess(DamKernelInput damKernelInput, IKernelDataOutput kernelDataOutput, DesignScenario designScenario,
                                 string resultMessage, out List<DesignResult> designResults)
         {
             var output = (MacroStabilityOutput) kernelDataOutput;
-            var designResult = new DesignResult(damKernelInput.DamFailureMechanismeCalculationSpecification, designScenario,
-                                                damKernelInput.SubSoilScenario.SoilProfile1D, damKernelInput.SubSoilScenario.ToString())
-            {
-                LocationName = damKernelInput.Location.Name,
-                BaseFileName = damKernelInput.FilenamePrefix,
-                CalculationSubDir = "Stability",
-                CalculationResult = output.CalculationResult,
-                StabilityDesignResults = new StabilityDesignResults
-                {
-                    StabilityModelType = damKernelInput.DamFailureMechanismeCalculationSpecification.StabilityModelType,
-                    UpliftSituation = output.UpliftSituation,
-                    RedesignedSurfaceLine = damKernelInput.Location.SurfaceLine,
-                    ResultMessage = resultMessage
-                }
-            };
+            var designResult = MacroStabilityCommonHelper.NewDesignResult(damKernelInput, designScenario);
+            designResult.LocationName = damKernelInput.Location.Name;
+            designResult.BaseFileName = damKernelInput.FilenamePrefix;
+            designResult.CalculationResult = output.CalculationResult;
             var item = output.GoverningItem;
             if (item != null)
             {
-                var results = designResult.StabilityDesignResults;
-                results.SafetyFactor = item.SafetyFactor;
-                results.NumberOfIterations = 0;
-                results.ActiveCenterPoint = item.ActiveCenterPoint;
-                results.ActiveCenterPointRadius = item.ActiveCenterPointRadius;
-                results.PassiveCenterPoint = item.PassiveCenterPoint;
-                results.PassiveCenterPointRadius = item.PassiveCenterPointRadius;
-                results.ResultSlices = item.ResultSlices;
+                MacroStabilityCommonHelper.FillDesignResult(item, designResult);
             }
+            var results = designResult.StabilityDesignResults;
+            results.StabilityModelType = damKernelInput.DamFailureMechanismeCalculationSpecification.StabilityModelType;
+            results.UpliftSituation = output.UpliftSituation;
+            results.ResultMessage = resultMessage;
             designResults = new List<DesignResult> { designResult };
         }
 
@@ -316,14 +280,6 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
                 designAdvise = DesignAdvise.None;
             }
             return designIsOk;
-        }
-
-        private static List<LogMessage> ConvertMessages(IEnumerable<Message> messages)
-        {
-            return (messages ?? Enumerable.Empty<Message>()).Select(m => new LogMessage(
-                m.MessageType == MessageType.Error ? LogMessageType.ErrorMessage :
-                m.MessageType == MessageType.Warning ? LogMessageType.WarningMessage : LogMessageType.InformationMessage,
-                null, m.Content)).ToList();
         }
     }
 }

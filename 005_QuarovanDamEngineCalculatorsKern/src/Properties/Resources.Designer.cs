@@ -71,5 +71,29 @@ namespace Quarovan.DamEngine.Calculators.Properties {
                 return ResourceManager.GetString("FactorAchievedVsFactorRequired", resourceCulture);
             }
         }
+
+        internal static string MacroStabilityKernelWrapper_NoMacroStabilityInputObjectDefined {
+            get {
+                return ResourceManager.GetString("MacroStabilityKernelWrapper_NoMacroStabilityInputObjectDefined", resourceCulture);
+            }
+        }
+
+        internal static string MacroStabilityKernelWrapper_NoMacroStabilityOutputObjectDefined {
+            get {
+                return ResourceManager.GetString("MacroStabilityKernelWrapper_NoMacroStabilityOutputObjectDefined", resourceCulture);
+            }
+        }
+
+        internal static string MacroStabilityKernelWrapper_NoDamInputObjectDefinedForMacroStability {
+            get {
+                return ResourceManager.GetString("MacroStabilityKernelWrapper_NoDamInputObjectDefinedForMacroStability", resourceCulture);
+            }
+        }
+
+        internal static string MacroStabilityKernelWrapper_SoilProfile2DHasMissingLayers {
+            get {
+                return ResourceManager.GetString("MacroStabilityKernelWrapper_SoilProfile2DHasMissingLayers", resourceCulture);
+            }
+        }
     }
 }

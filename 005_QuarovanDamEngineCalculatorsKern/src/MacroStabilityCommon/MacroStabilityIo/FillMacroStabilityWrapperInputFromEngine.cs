@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
-using Quarovan.DamEngine.Data.General.PlLines;
 using Quarovan.DamEngine.Data.Geotechnics;
 using Quarovan.MacroStability.CSharpWrapper;
 using Quarovan.MacroStability.CSharpWrapper.Input;
@@ -17,16 +16,10 @@ using SurfaceLine = Quarovan.MacroStability.CSharpWrapper.Input.SurfaceLine;
 namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.MacroStabilityIo
 {
     /// <summary>
-    /// Builds the input of the macro stability kernel (through its C# wrapper) from a location, a
-    /// 1D soil profile and the PL lines.
-    /// Geometry: each layer of the profile becomes the area between its bottom and the lower of its
-    /// top and the surface line (one area for each stretch where the surface line lies above the
-    /// layer bottom); where the surface line lies above the top of the profile, the dike embankment
-    /// material fills the space. Points at the same place, and curves between the same points, are
-    /// shared.
-    /// Water: PL1 is the phreatic line; where the profile has an aquifer, a reference line at its top
-    /// carries the head PL3 (the kernel interpolates the head between the lines).
-    /// Soils use Mohr-Coulomb with the dilatancy equal to the friction angle.
+    /// Builds the input of the macro stability kernel (through its C# wrapper) from the 2D profile
+    /// of the scenario (a 1D profile made 2D with the surface line), the surface line, the waternet
+    /// and a traffic load. Points at the same place, and curves between the same points, are
+    /// shared. Soils use Mohr-Coulomb with the dilatancy equal to the friction angle.
     /// </summary>
     public static class FillMacroStabilityWrapperInputFromEngine
     {
@@ -34,15 +27,25 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
         /// The input for Bishop (with the Bishop grid) or for Uplift-Van (with the Uplift-Van grid).
         /// </summary>
         public static MacroStabilityInput CreateMacroStabilityInput(DamKernelInput damKernelInput, Data.General.StabilityModelType model,
-                                                                    BishopCalculationGrid bishopCalculationGrid, UpliftVanCalculationGrid upliftVanCalculationGrid)
+                                                                    BishopCalculationGrid bishopCalculationGrid, UpliftVanCalculationGrid upliftVanCalculationGrid,
+                                                                    Data.Geometry.Waternet waternet)
         {
-            var creator = new GeometryCreator(damKernelInput);
+            var creator = new GeometryCreator(damKernelInput.SubSoilScenario.SoilProfile2D);
             var stage = new ConstructionStage
             {
                 SoilProfile = creator.CreateSoilProfile(),
                 WaterDefinition = WaterDefinition.WaterNet,
-                Waternet = CreateWaternet(damKernelInput, creator.Left, creator.Right)
+                Waternet = CreateWaternet(waternet)
             };
+            var trafficLoad = MacroStabilityCommonHelper.FillTrafficLoad(damKernelInput);
+            if (trafficLoad != null)
+            {
+                stage.UniformLoads.Add(new UniformLoad
+                {
+                    Name = "Traffic load", Pressure = trafficLoad.Pressure, XStart = trafficLoad.XStart, XEnd = trafficLoad.XEnd,
+                    DistributionAngle = trafficLoad.DistributionAngle
+                });
+            }
             var surfaceLine = new SurfaceLine();
             foreach (var point in damKernelInput.Location.SurfaceLine.Points)
             {
@@ -71,33 +74,30 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
             };
         }
 
-        private static Waternet CreateWaternet(DamKernelInput damKernelInput, double left, double right)
+        private static Waternet CreateWaternet(Data.Geometry.Waternet waternet)
         {
-            var waternet = new Waternet
+            var kernelWaternet = new Waternet { Name = "Waternet", PhreaticLine = CreateHeadLine(waternet.PhreaticLine) };
+            var headLines = waternet.HeadLineList.ToDictionary(h => h, CreateHeadLine);
+            foreach (var headLine in headLines.Values)
             {
-                Name = "Waternet",
-                PhreaticLine = CreateHeadLine("PL 1", damKernelInput.PlLines.Lines[PlLineType.Pl1], left, right)
-            };
-            var aquifer = damKernelInput.SubSoilScenario.SoilProfile1D.GetUpperAquiferLayers();
-            if (aquifer.Count > 0 && damKernelInput.PlLines.Lines.ContainsKey(PlLineType.Pl3))
+                kernelWaternet.HeadLines.Add(headLine);
+            }
+            foreach (var line in waternet.WaternetLineList)
             {
-                var pl3 = CreateHeadLine("PL 3", damKernelInput.PlLines.Lines[PlLineType.Pl3], left, right);
-                waternet.HeadLines.Add(pl3);
-                var aquiferTop = aquifer[0].TopLevel;
-                waternet.ReferenceLines.Add(new ReferenceLine
+                kernelWaternet.ReferenceLines.Add(new ReferenceLine
                 {
-                    Name = "Top of aquifer",
-                    Points = new List<Point2D> { new Point2D(left, aquiferTop), new Point2D(right, aquiferTop) },
-                    AssociatedHeadLine = pl3
+                    Name = line.Name,
+                    Points = line.Points.Select(p => new Point2D(p.X, p.Z)).ToList(),
+                    AssociatedHeadLine = headLines[line.HeadLine]
                 });
             }
-            return waternet;
+            return kernelWaternet;
         }
 
-        private static HeadLine CreateHeadLine(string name, PlLine plLine, double left, double right)
+        private static HeadLine CreateHeadLine(Data.Geometry.HeadLine line)
         {
-            var headLine = new HeadLine { Name = name };
-            foreach (var point in plLine.Points)
+            var headLine = new HeadLine { Name = line.Name };
+            foreach (var point in line.Points)
             {
                 headLine.Points.Add(new Point2D(point.X, point.Z));
             }
@@ -106,38 +106,14 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
 
         private class GeometryCreator
         {
-            private readonly SurfaceLine2 surfaceLine;
-            private readonly SoilProfile1D profile;
-            private readonly Data.Geotechnics.Soil embankmentSoil;
+            private readonly SoilProfile2D profile;
             private readonly Dictionary<Tuple<long, long>, Point2D> points = new Dictionary<Tuple<long, long>, Point2D>();
             private readonly Dictionary<Tuple<Point2D, Point2D>, Curve> curves = new Dictionary<Tuple<Point2D, Point2D>, Curve>();
-            private readonly List<double> xCandidates;
 
-            public GeometryCreator(DamKernelInput damKernelInput)
+            public GeometryCreator(SoilProfile2D profile)
             {
-                surfaceLine = damKernelInput.Location.SurfaceLine;
-                profile = damKernelInput.SubSoilScenario.SoilProfile1D;
-                embankmentSoil = damKernelInput.Location.DikeEmbankmentSoil;
-                var surfacePoints = surfaceLine.Points;
-                Left = surfacePoints.First().X;
-                Right = surfacePoints.Last().X;
-                var levels = profile.Layers.Select(l => l.TopLevel).Concat(new[] { profile.BottomLevel }).ToList();
-                xCandidates = surfacePoints.Select(p => p.X).ToList();
-                for (var i = 1; i < surfacePoints.Count; i++)
-                {
-                    var p1 = surfacePoints[i - 1];
-                    var p2 = surfacePoints[i];
-                    foreach (var level in levels.Where(level => (p1.Z - level) * (p2.Z - level) < 0))
-                    {
-                        xCandidates.Add(p1.X + (level - p1.Z) * (p2.X - p1.X) / (p2.Z - p1.Z));
-                    }
-                }
-                xCandidates = xCandidates.Distinct().OrderBy(x => x).ToList();
+                this.profile = profile;
             }
-
-            public double Left { get; }
-
-            public double Right { get; }
 
             public Dictionary<Data.Geotechnics.Soil, Soil> KernelSoils { get; } = new Dictionary<Data.Geotechnics.Soil, Soil>();
 
@@ -156,75 +132,26 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon.Mac
             {
                 var soilProfile = new SoilProfile();
                 var geometry = soilProfile.Geometry;
-                geometry.Left = Left;
-                geometry.Right = Right;
-                geometry.Bottom = profile.BottomLevel;
-                if (surfaceLine.Points.Any(p => p.Z > profile.TopLevel + 1e-6))
+                profile.Geometry.Rebox();
+                geometry.Left = profile.Geometry.Left;
+                geometry.Right = profile.Geometry.Right;
+                geometry.Bottom = profile.Geometry.Bottom;
+                foreach (var area in profile.Surfaces)
                 {
-                    if (embankmentSoil == null)
+                    var corners = area.OuterLoop.Select(p => GetPoint(p.X, p.Z)).ToList();
+                    var loop = new Loop();
+                    for (var i = 0; i < corners.Count; i++)
                     {
-                        throw new MacroStabilityException($"The surface line lies above the top of soil profile '{profile.Name}' and the location has no dike embankment material.");
+                        loop.Curves.Add(GetCurve(corners[i], corners[(i + 1) % corners.Count]));
                     }
-                    AddAreas(soilProfile, embankmentSoil, double.MaxValue, profile.TopLevel, false);
-                }
-                foreach (var layer in profile.Layers)
-                {
-                    if (layer.Soil == null)
-                    {
-                        throw new MacroStabilityException($"Layer '{layer.Name}' of soil profile '{profile.Name}' has no soil.");
-                    }
-                    AddAreas(soilProfile, layer.Soil, layer.TopLevel, profile.GetLayerBottomLevel(layer), layer.IsAquifer);
+                    var surface = new Surface { OuterLoop = loop };
+                    geometry.Loops.Add(loop);
+                    geometry.Surfaces.Add(surface);
+                    soilProfile.SoilSurfaces.Add(new SoilProfileSurface { Name = area.Soil.Name, Soil = GetKernelSoil(area.Soil), Surface = surface, IsAquifer = area.IsAquifer });
                 }
                 geometry.Points = points.Values.ToList();
                 geometry.Curves = curves.Values.ToList();
                 return soilProfile;
-            }
-
-            private void AddAreas(SoilProfile soilProfile, Data.Geotechnics.Soil soil, double top, double bottom, bool isAquifer)
-            {
-                var start = -1;
-                for (var i = 0; i < xCandidates.Count - 1; i++)
-                {
-                    var above = surfaceLine.GetZatX(0.5 * (xCandidates[i] + xCandidates[i + 1])) > bottom + 1e-9 && top > bottom + 1e-9;
-                    if (above && start < 0)
-                    {
-                        start = i;
-                    }
-                    if (start >= 0 && (!above || i == xCandidates.Count - 2))
-                    {
-                        AddArea(soilProfile, soil, top, bottom, isAquifer, start, above ? i + 1 : i);
-                        start = -1;
-                    }
-                }
-            }
-
-            private void AddArea(SoilProfile soilProfile, Data.Geotechnics.Soil soil, double top, double bottom, bool isAquifer, int first, int last)
-            {
-                // Bottom and top run through every X of the geometry, so an area shares whole curves
-                // with the areas above and below it (the kernel allows no point inside another curve).
-                var corners = new List<Point2D>();
-                for (var i = first; i <= last; i++)
-                {
-                    corners.Add(GetPoint(xCandidates[i], bottom));
-                }
-                for (var i = last; i >= first; i--)
-                {
-                    var z = Math.Min(top, surfaceLine.GetZatX(xCandidates[i]));
-                    if (z > bottom + 1e-9)
-                    {
-                        corners.Add(GetPoint(xCandidates[i], z));
-                    }
-                }
-
-                var loop = new Loop();
-                for (var i = 0; i < corners.Count; i++)
-                {
-                    loop.Curves.Add(GetCurve(corners[i], corners[(i + 1) % corners.Count]));
-                }
-                var surface = new Surface { OuterLoop = loop };
-                soilProfile.Geometry.Loops.Add(loop);
-                soilProfile.Geometry.Surfaces.Add(surface);
-                soilProfile.SoilSurfaces.Add(new SoilProfileSurface { Name = soil.Name, Soil = GetKernelSoil(soil), Surface = surface, IsAquifer = isAquifer });
             }
 
             private Curve GetCurve(Point2D p1, Point2D p2)

@@ -10,7 +10,8 @@ namespace Quarovan.DamEngine.Data.General
     {
         StabilityInside,
         StabilityOutside,
-        Piping
+        Piping,
+        Stability_Outer_slope = StabilityOutside
     }
 
     public enum PipingModelType
@@ -25,7 +26,21 @@ namespace Quarovan.DamEngine.Data.General
         Bishop,
         UpliftVan,
         BishopUpliftVan,
-        Spencer
+        Spencer,
+        UpliftVanPlLineOffsetSearch,
+        UpliftVanModel = UpliftVan
+    }
+
+    /// <summary>
+    /// How the water pressure of the aquifer intrudes into the cover layer above it.
+    /// </summary>
+    public enum IntrusionVerticalWaterPressureType
+    {
+        Standard,
+        Linear,
+        FullHydroStatic,
+        HydroStatic,
+        SemiTimeDependent
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ namespace Quarovan.DamEngine.Data.General
         public MStabModelType Model { get; set; }
 
         public MStabGridPosition GridPosition { get; set; }
+
+        public SlipCircleDefinition SlipCircleDefinition { get; set; } = new SlipCircleDefinition();
     }
 
     /// <summary>

@@ -87,6 +87,15 @@ namespace Quarovan.DamEngine.Data.General
 
         public StabilityDesignMethod StabilityDesignMethod { get; set; }
 
+        public ModelParametersForPlLines ModelParametersForPlLines { get; set; } = new ModelParametersForPlLines();
+
+        public IntrusionVerticalWaterPressureType? IntrusionVerticalWaterPressure { get; set; }
+
+        public Soil GetDikeEmbankmentSoil()
+        {
+            return DikeEmbankmentSoil;
+        }
+
         /// <summary>
         /// A copy of this location with another surface line (for a design).
         /// </summary>
@@ -122,6 +131,30 @@ namespace Quarovan.DamEngine.Data.General
 
         public string FullStiFileName { get; set; }
 
+        /// <summary>
+        /// The 2D profile of the scenario (for a 1D profile: made with the surface line for the
+        /// stability kernel) and its name.
+        /// </summary>
+        public SoilProfile2D SoilProfile2D { get; set; }
+
+        public string SoilProfile2DName { get; set; }
+
+        /// <summary>
+        /// The soil column at x: from the 2D profile, else from the 1D profile combined with the
+        /// surface line (the scenario is not changed).
+        /// </summary>
+        public SoilProfile1D DetermineSoilProfile1DAtX(double x, SurfaceLine2 surfaceLine, Soil dikeEmbankmentSoil)
+        {
+            var soilProfile2D = SoilProfile2D ?? new SoilSurfaceProfile
+            {
+                SoilProfile = SoilProfile1D,
+                SurfaceLine2 = surfaceLine,
+                Name = SoilProfile1D?.Name,
+                DikeEmbankmentMaterial = dikeEmbankmentSoil
+            }.ConvertToSoilProfile2D();
+            return soilProfile2D.GetSoilProfile1D(x);
+        }
+
         public override string ToString()
         {
             return SoilProfile1D?.Name;
@@ -137,6 +170,23 @@ namespace Quarovan.DamEngine.Data.General
         /// Folder of the 2D geometry files, relative to the project folder.
         /// </summary>
         public string SoilGeometries2DPath { get; set; }
+
+        /// <summary>
+        /// Traffic load on the inner crest (kPa) and its spreading angle in the soil (degrees); null
+        /// when absent.
+        /// </summary>
+        public double? TrafficLoad { get; set; }
+
+        public double? TrafficLoadDistributionAngle { get; set; }
+    }
+
+    /// <summary>
+    /// Parameters of the PL lines: how far the head of the aquifer penetrates into the cover
+    /// layer (m).
+    /// </summary>
+    public class ModelParametersForPlLines
+    {
+        public double PenetrationLength { get; set; }
     }
 
     public class Segment

@@ -40,6 +40,11 @@ namespace Quarovan.DamEngine.Data.Geometry
 
         public List<Point2D> Points { get; }
 
+        public int Count
+        {
+            get { return Points.Count; }
+        }
+
         /// <summary>
         /// Level at x, linearly interpolated; beyond the ends the end level.
         /// </summary>

@@ -14,6 +14,9 @@ namespace Quarovan.DamEngine.Data.Standard.Calculation
         MaximumIterationsReached,
         NotSet,
         NoResultsAvailable,
+        Undefined,
+        Ok = Succeeded,
+        InputIncorrect = InvalidInputData,
         // A run of the external stability program that gave results.
         Converged = Succeeded
     }
