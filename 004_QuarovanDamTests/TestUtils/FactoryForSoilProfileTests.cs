@@ -1,0 +1,120 @@
+using Quarovan.Geotechnics.Soils;
+
+namespace Quarovan.Geotechnics.TestUtils
+{
+    /// <summary>
+    /// 1D soil profiles for the tests, listed top down (layer top levels); each ends at -20.
+    /// Clay weighs 15 above and 17 below the phreatic level, sand 18 and 20; the sands carry the
+    /// piping parameters (kx 0.0001 m/s, d70 0.0002 m, White's constant 0.25, bedding angle 37).
+    /// </summary>
+    public static class FactoryForSoilProfileTests
+    {
+        private const double BottomLevel = -20;
+
+        /// <summary>Clay from 10, sand (aquifer) from -5.</summary>
+        public static SoilProfile1D CreateSimpleProfile()
+        {
+            return CreateProfile("SimpleProfile", Clay(10), Sand(-5));
+        }
+
+        /// <summary>Clay from 10, sand (aquifer) from -5: from level 2 down, 7 m of clay cover the sand.</summary>
+        public static SoilProfile1D CreateClaySandProfile()
+        {
+            return CreateProfile("ClaySandProfile", Clay(10), Sand(-5));
+        }
+
+        /// <summary>Clay (unit weight 12 below the phreatic level) from 10, sand from 1, clay from -5, sand from -8.</summary>
+        public static SoilProfile1D CreateClaySandClaySandProfile()
+        {
+            var profile = CreateProfile("ClaySandClaySandProfile", Clay(10), Sand(1), Clay(-5), Sand(-8));
+            profile.Layers[0].Soil.AbovePhreaticLevel = 12;
+            profile.Layers[0].Soil.BelowPhreaticLevel = 12;
+            return profile;
+        }
+
+        /// <summary>Clay from 10, sand from 1, clay from -5, sand from -8, clay from -12, sand from -15.</summary>
+        public static SoilProfile1D CreateClaySandClaySandClaySandProfile()
+        {
+            return CreateProfile("ClaySandClaySandClaySandProfile", Clay(10), Sand(1), Clay(-5), Sand(-8), Clay(-12), Sand(-15));
+        }
+
+        /// <summary>Clay from 10, peat from 2, sand from 0, clay from -5, sand from -10.</summary>
+        public static SoilProfile1D CreateComplexProfile()
+        {
+            return CreateProfile("ComplexProfile", Clay(10), Peat(2), Sand(0), Clay(-5), Sand(-10));
+        }
+
+        /// <summary>Clay from 5, sand (aquifer) from -3.</summary>
+        public static SoilProfile1D CreateClaySandProfileForPipingBligh()
+        {
+            return CreateProfile("ClaySandProfileForPipingBligh", Clay(5), Sand(-3));
+        }
+
+        /// <summary>Clay from 5, sand from -3, clay from -8, sand from -10.</summary>
+        public static SoilProfile1D CreateClaySandClaySandProfileForPipingBligh()
+        {
+            return CreateProfile("ClaySandClaySandProfileForPipingBligh", Clay(5), Sand(-3), Clay(-8), Sand(-10));
+        }
+
+        /// <summary>Clay cover from 10 over one sand layer (aquifer) from -2.</summary>
+        public static SoilProfile1D CreatePipingSellmeijerProfileWithOneSandlayer()
+        {
+            return CreateProfile("PipingSellmeijerProfileWithOneSandlayer", Clay(10), Sand(-2));
+        }
+
+        /// <summary>Clay cover from 10 over sand (aquifer) from -4.</summary>
+        public static SoilProfile1D CreatePipingDesignSellmeijerDesign()
+        {
+            return CreateProfile("PipingDesignSellmeijerDesign", Clay(10), Sand(-4));
+        }
+
+        /// <summary>Heavy clay (18 above, 20 below the phreatic level) from 10, sand from -5.</summary>
+        public static SoilProfile1D CreateHeavyClaySandProfileForHydraulicShortcutEvaluator()
+        {
+            var heavyClay = Clay(10);
+            heavyClay.Soil.AbovePhreaticLevel = 18;
+            heavyClay.Soil.BelowPhreaticLevel = 20;
+            return CreateProfile("HeavyClaySandProfile", heavyClay, Sand(-5));
+        }
+
+        /// <summary>Clay from 10, peat from 5, clay from 2, sand (the only aquifer) from -3, clay from -10.</summary>
+        public static SoilProfile1D Create5LayerProfileWith1Aquifer()
+        {
+            return CreateProfile("5LayerProfileWith1Aquifer", Clay(10), Peat(5), Clay(2), Sand(-3), Clay(-10));
+        }
+
+        /// <summary>Clay from 10, sand from 5, clay from 2, sand from -1, clay from -4, sand from -8.</summary>
+        public static SoilProfile1D CreateMultiInfiltrationLayerProfile()
+        {
+            return CreateProfile("MultiInfiltrationLayerProfile", Clay(10), Sand(5), Clay(2), Sand(-1), Clay(-4), Sand(-8));
+        }
+
+        private static SoilProfile1D CreateProfile(string name, params SoilLayer1D[] layers)
+        {
+            var profile = new SoilProfile1D { Name = name, BottomLevel = BottomLevel };
+            foreach (var layer in layers)
+            {
+                profile.Layers.Add(layer);
+            }
+            return profile;
+        }
+
+        private static SoilLayer1D Clay(double topLevel)
+        {
+            var soil = new Soil("Clay", 17, 15) { SoilType = SoilType.Clay };
+            return new SoilLayer1D(soil, topLevel) { IsAquifer = false };
+        }
+
+        private static SoilLayer1D Peat(double topLevel)
+        {
+            var soil = new Soil("Peat", 11, 11) { SoilType = SoilType.Peat };
+            return new SoilLayer1D(soil, topLevel) { IsAquifer = false };
+        }
+
+        private static SoilLayer1D Sand(double topLevel)
+        {
+            var soil = new Soil("Sand", 20, 18, 0.0001, 0.0002, 0.25, 37) { SoilType = SoilType.Sand };
+            return new SoilLayer1D(soil, topLevel) { IsAquifer = true };
+        }
+    }
+}

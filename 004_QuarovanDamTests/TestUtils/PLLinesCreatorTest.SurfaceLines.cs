@@ -1,0 +1,98 @@
+using Quarovan.Geotechnics.SurfaceLines;
+using Quarovan.Geotechnics.TestUtils;
+
+namespace Quarovan.Dam.Tests
+{
+    /// <summary>
+    /// The surface lines of the first commit's PLLinesCreatorTest parts (src/PLLinesCreatorTest*.cs).
+    /// </summary>
+    public partial class PLLinesCreatorTest
+    {
+        /// <summary>
+        /// Outside (0, 2), toe at river (1, 2), crest (4, 5) to (7, 5), toe at polder (10, 1),
+        /// inside (12, 1): a river level of 4 meets the outer slope at X 3.
+        /// </summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDike()
+        {
+            var line = FactoryForSurfaceLineTests.CreateLine("SimpleDike");
+            FactoryForSurfaceLineTests.Add(line, 0, 2, CharacteristicPointType.SurfaceLevelOutside);
+            FactoryForSurfaceLineTests.Add(line, 1, 2, CharacteristicPointType.DikeToeAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 4, 5, CharacteristicPointType.DikeTopAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 7, 5, CharacteristicPointType.DikeTopAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 10, 1, CharacteristicPointType.DikeToeAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 12, 1, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
+        /// <summary>
+        /// Dike: outside (0, 0), toe (10, 0), crest (20, 5) to (25, 5), toe (30, 0); a ditch 1 m
+        /// deep from 35 to 39 (bottom 36 to 38), a non-water-retaining object 0.5 m deep from 45.5
+        /// to 48.5 (bottom 46 to 48), inside (100, 0). A low river level of 1 meets the slope at X 12.
+        /// </summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchLeftAtPolderSide()
+        {
+            var line = CreateDikeForNWO("SimpleDikeWithNWOAndDitchLeftAtPolderSide");
+            AddDitch(line, 35);
+            AddNWO(line, 45.5, 0, -0.5);
+            FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
+        /// <summary>The dike above with the object (35.5 to 38.5) before the ditch (45.5 to 49.5).</summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchRightAtPolderSide()
+        {
+            var line = CreateDikeForNWO("SimpleDikeWithNWOAndDitchRightAtPolderSide");
+            AddNWO(line, 35.5, 0, -0.5);
+            AddDitch(line, 45.5);
+            FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
+        /// <summary>
+        /// A non-water-retaining object in the foreland (from 3.5 at -0.2 down to -1.5 between 5
+        /// and 8.5, up to 9 at 0), then the dike: toe (10, 0), crest (20, 7.5) to (25, 7.5), toe
+        /// (30, 0), inside (100, 0).
+        /// </summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAtRiverSide()
+        {
+            var line = FactoryForSurfaceLineTests.CreateLine("SimpleDikeWithNWOAtRiverSide");
+            FactoryForSurfaceLineTests.Add(line, 0, -0.2, CharacteristicPointType.SurfaceLevelOutside);
+            AddNWO(line, 3.5, -0.2, -1.5);
+            FactoryForSurfaceLineTests.Add(line, 10, 0, CharacteristicPointType.DikeToeAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 20, 7.5, CharacteristicPointType.DikeTopAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 25, 7.5, CharacteristicPointType.DikeTopAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 30, 0, CharacteristicPointType.DikeToeAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
+        private static SurfaceLine2 CreateDikeForNWO(string name)
+        {
+            var line = FactoryForSurfaceLineTests.CreateLine(name);
+            FactoryForSurfaceLineTests.Add(line, 0, 0, CharacteristicPointType.SurfaceLevelOutside);
+            FactoryForSurfaceLineTests.Add(line, 10, 0, CharacteristicPointType.DikeToeAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 20, 5, CharacteristicPointType.DikeTopAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 25, 5, CharacteristicPointType.DikeTopAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 30, 0, CharacteristicPointType.DikeToeAtPolder);
+            return line;
+        }
+
+        /// <summary>A ditch 1 m deep and 4 m wide from x (bottom from x + 1 to x + 3).</summary>
+        private static void AddDitch(SurfaceLine2 line, double x)
+        {
+            FactoryForSurfaceLineTests.Add(line, x, 0, CharacteristicPointType.DitchDikeSide);
+            FactoryForSurfaceLineTests.Add(line, x + 1, -1, CharacteristicPointType.BottomDitchDikeSide);
+            FactoryForSurfaceLineTests.Add(line, x + 3, -1, CharacteristicPointType.BottomDitchPolderSide);
+            FactoryForSurfaceLineTests.Add(line, x + 4, 0, CharacteristicPointType.DitchPolderSide);
+        }
+
+        /// <summary>An object 3 m wide from x at level z (bottom at zBottom from x + 0.5 to x + 2.5).</summary>
+        private static void AddNWO(SurfaceLine2 line, double x, double z, double zBottom)
+        {
+            FactoryForSurfaceLineTests.Add(line, x, z, CharacteristicPointType.NonWaterRetainingObjectPoint1);
+            FactoryForSurfaceLineTests.Add(line, x + 0.5, zBottom, CharacteristicPointType.NonWaterRetainingObjectPoint2);
+            FactoryForSurfaceLineTests.Add(line, x + 2.5, zBottom, CharacteristicPointType.NonWaterRetainingObjectPoint3);
+            FactoryForSurfaceLineTests.Add(line, x + 3, z, CharacteristicPointType.NonWaterRetainingObjectPoint4);
+        }
+    }
+}
