@@ -5,7 +5,7 @@ using System.Reflection;
 namespace Quarovan.Standard.Reflection
 {
     /// <summary>
-    /// Attribute look-ups on types and members, inherited attributes included.
+    /// Attribute look-ups on types and members, inherited attributes included (HasAttribute: AttributesExtensionHelper).
     /// </summary>
     public static class AttributeExtensions
     {

@@ -42,5 +42,11 @@ public enum PropertyEditorReactionType
     Open,
 
     /// <summary>The properties of the selected object are shown.</summary>
-    Properties
+    Properties,
+
+    /// <summary>A grid hands on its edits when it loses the focus.</summary>
+    LostFocus,
+
+    /// <summary>An edit asks the whole properties view to refresh, not only the grid.</summary>
+    PropertiesViewShouldRefresh
 }
