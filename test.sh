@@ -13,7 +13,10 @@ export MONO_IOMAP=all
 runner=$(ls -d ~/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe)
 mkdir -p test-results
 set +e
-xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${NUNIT_WHERE:+--where "$NUNIT_WHERE"} > test-results/console.txt 2>&1
+# Tests listed in 004_QuarovanDamTests/excluded-tests.txt (by full name) are left out of the run.
+where=$(grep -v '^#' 004_QuarovanDamTests/excluded-tests.txt | grep . | sed 's/.*/test != "&"/' | paste -sd '&' - | sed 's/&/ \&\& /g')
+where="${NUNIT_WHERE:+($NUNIT_WHERE)${where:+ && }}$where"
+xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${where:+--where "$where"} > test-results/console.txt 2>&1
 code=$?
 set -e
 tail -n 40 test-results/console.txt

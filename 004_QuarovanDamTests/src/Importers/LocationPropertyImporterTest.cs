@@ -6,7 +6,7 @@ using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.Importers;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Maps;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using NetTopologySuite.Geometries;
 using NUnit.Framework;
 using Rhino.Mocks;
