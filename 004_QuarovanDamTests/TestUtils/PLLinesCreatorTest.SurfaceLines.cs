@@ -38,6 +38,24 @@ namespace Quarovan.Dam.Tests
             return line;
         }
 
+        /// <summary>The dike above with only the ditch (35 to 39).</summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDikeWithDitchAtPolderSide()
+        {
+            var line = CreateDikeForNWO("SimpleDikeWithDitchAtPolderSide");
+            AddDitch(line, 35);
+            FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
+        /// <summary>The dike above with only the object (35.5 to 38.5).</summary>
+        private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAtPolderSide()
+        {
+            var line = CreateDikeForNWO("SimpleDikeWithNWOAtPolderSide");
+            AddNWO(line, 35.5, 0, -0.5);
+            FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
+            return line;
+        }
+
         /// <summary>The dike above with the object (35.5 to 38.5) before the ditch (45.5 to 49.5).</summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchRightAtPolderSide()
         {
