@@ -4,6 +4,7 @@ using Quarovan.Dam.Data.DataPlugins.Configuration;
 using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
 using Quarovan.Geotechnics.SurfaceLines;
 using NUnit.Framework;
+using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
 
 namespace Quarovan.Dam.Tests
 {
