@@ -1,7 +1,6 @@
 using System.Linq;
 using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
-using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
 using Quarovan.Geotechnics.SurfaceLines;
 using NUnit.Framework;
 using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
