@@ -19,6 +19,7 @@ namespace Rhino.Mocks
         private static readonly ProxyGenerator generator = new ProxyGenerator();
         private readonly List<Expectation> expectations = new List<Expectation>();
         private bool replaying;
+        private bool constructing;
 
         [ThreadStatic] internal static Expectation LastRecorded;
 
@@ -29,7 +30,16 @@ namespace Rhino.Mocks
             {
                 return (T)generator.CreateInterfaceProxyWithoutTarget(typeof(T), interceptor);
             }
-            return (T)generator.CreateClassProxy(typeof(T), argumentsForConstructor, interceptor);
+            // Calls the constructor makes on the mock run as they are; they are no expectations.
+            constructing = true;
+            try
+            {
+                return (T)generator.CreateClassProxy(typeof(T), argumentsForConstructor, interceptor);
+            }
+            finally
+            {
+                constructing = false;
+            }
         }
 
         public void ReplayAll()
@@ -50,6 +60,11 @@ namespace Rhino.Mocks
         internal void Intercept(IInvocation invocation)
         {
             var method = invocation.Method;
+            if (constructing && !method.IsAbstract)
+            {
+                invocation.Proceed();
+                return;
+            }
             if (!replaying)
             {
                 var expectation = new Expectation(invocation.Proxy, method, invocation.Arguments);
