@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Quarovan.Dam.Data.CsvImporters;
 using Quarovan.Geotechnics.IO.Importers;
 using Quarovan.Soilbase;
 using Quarovan.Geotechnics.Soils;

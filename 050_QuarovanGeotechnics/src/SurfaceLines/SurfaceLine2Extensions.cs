@@ -707,6 +707,14 @@ namespace Quarovan.Geotechnics.SurfaceLines
         }
 
         /// <summary>
+        /// Ensures that a point (of no type) at (x, y, z) is present within the surfaceline.
+        /// </summary>
+        public static void EnsurePointOfType(this SurfaceLine2 line, double x, double y, double z)
+        {
+            EnsurePointOfType(line, x, y, z, null);
+        }
+
+        /// <summary>
         /// Ensures that a point of the given type is present within the surfaceline.
         /// </summary>
         /// <param name="line">The dike profile.</param>

@@ -3,22 +3,60 @@ using System.Linq;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard.Logging;
 
-namespace Quarovan.Dam.Data
+namespace Quarovan.Dam.Data.CsvImporters
 {
     /// <summary>
     /// Reads surfacelines.csv: per row the name of a surface line (first column) and its points as
     /// X;Y;Z triples from the column "X1" on (the sixth column when the header has no "X1").
+    /// An instance holds the rows as read (<see cref="ImportedItems"/>).
     /// </summary>
-    public static class CsvImporterSurfaceLines
+    public class CsvImporterSurfaceLines
     {
+        /// <summary>
+        /// Reads the rows of the file: the name and the coordinates of every point.
+        /// </summary>
+        /// <exception cref="System.FormatException">A coordinate is not a number.</exception>
+        public CsvImporterSurfaceLines(string fileName)
+        {
+            var table = new CsvImportTable(fileName);
+            var start = FirstPointColumn(table);
+            foreach (var row in table.Rows)
+            {
+                var record = new SurfaceLineRecord { SurfaceLineId = row[0] };
+                var values = row.Skip(start).Where(v => v.Length > 0).Select(table.ParseNumber).ToList();
+                for (int i = 0; i + 2 < values.Count; i += 3)
+                {
+                    record.Xcoors.Add(values[i]);
+                    record.Ycoors.Add(values[i + 1]);
+                    record.Zcoors.Add(values[i + 2]);
+                }
+                ImportedItems.Add(record);
+            }
+        }
+
+        public List<SurfaceLineRecord> ImportedItems { get; } = new List<SurfaceLineRecord>();
+
+        /// <summary>
+        /// One row: the name of the surface line and the X, Y and Z of its points in file order.
+        /// </summary>
+        public class SurfaceLineRecord
+        {
+            public string SurfaceLineId { get; set; }
+            public List<double> Xcoors { get; } = new List<double>();
+            public List<double> Ycoors { get; } = new List<double>();
+            public List<double> Zcoors { get; } = new List<double>();
+        }
+
+        private static int FirstPointColumn(CsvImportTable table)
+        {
+            var start = table.IndexOf("X1");
+            return start < 0 ? 5 : start;
+        }
+
         public static List<SurfaceLine2> Read(string fileName, List<LogMessage> messages)
         {
             var table = new CsvImportTable(fileName);
-            var start = table.IndexOf("X1");
-            if (start < 0)
-            {
-                start = 5;
-            }
+            var start = FirstPointColumn(table);
             var surfaceLines = new List<SurfaceLine2>();
             foreach (var row in table.Rows)
             {
