@@ -4,10 +4,14 @@ using System.Linq;
 using NUnit.Framework;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon;
+using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards;
+using Quarovan.DamEngine.Calculators.PlLinesCreator;
+using Quarovan.DamEngine.Calculators.Uplift;
 using Quarovan.DamEngine.Data.General;
 using Quarovan.DamEngine.Data.General.PlLines;
 using Quarovan.DamEngine.Data.Geometry;
 using Quarovan.DamEngine.Data.Geotechnics;
+using Quarovan.DamEngine.Data.Standard.Calculation;
 
 namespace Quarovan.Dam.Tests.Engine
 {
@@ -157,6 +161,68 @@ namespace Quarovan.Dam.Tests.Engine
                 Assert.IsTrue(Directory.Exists(Path.GetDirectoryName(fileName)));
                 StringAssert.StartsWith(input.CalculationDir, fileName);
                 Assert.AreEqual("Loc1_Pro(P_1).skx", Path.GetFileName(MacroStabilityCommonHelper.GetStabilityInputFileName(input, 0, StabilityModelType.Bishop)));
+            }
+            finally
+            {
+                Directory.Delete(input.CalculationDir, true);
+            }
+        }
+
+        [Test]
+        public void UpliftVanWithSpecifiedGridRunsThroughTheHelperGrids()
+        {
+            // Clay from 5 to -3 (cut to the surface line), sand (aquifer) to -13; PointA at X 13 on
+            // the outer slope (level 2), river uplift point at X 30; PL lines for river level 3.
+            var input = CreateInput(5);
+            var points = input.Location.SurfaceLine.CharacteristicPoints;
+            points.Add(new CharacteristicPoint { Point = new Point2D(13, 2), CharacteristicPointType = CharacteristicPointType.PointA });
+            points.Add(new CharacteristicPoint { Point = new Point2D(30, 0), CharacteristicPointType = CharacteristicPointType.RiverUpliftPoint });
+            points.Sort((p1, p2) => p1.Point.X.CompareTo(p2.Point.X));
+            input.PlLines = PlLinesCreator.CreatePlLines(input.Location, 3);
+            input.CalculationDir = Path.Combine(Path.GetTempPath(), "UpliftVanSpecified", Guid.NewGuid().ToString("N"));
+            var specification = input.DamFailureMechanismeCalculationSpecification;
+            specification.StabilityModelType = StabilityModelType.UpliftVan;
+            specification.FailureMechanismParametersMStab.MStabParameters.SlipCircleDefinition = new SlipCircleDefinition
+            {
+                UpliftVanGridSizeDetermination = GridSizeDetermination.Specified,
+                UpliftVanTangentLinesDefinition = TangentLinesDefinition.Specified,
+                UpliftVanTangentLinesDistance = 2.5,
+                UpliftVanLeftGridHorizontalPointCount = 5,
+                UpliftVanLeftGridHorizontalPointDistance = 1,
+                UpliftVanLeftGridVerticalPointCount = 3,
+                UpliftVanLeftGridVerticalPointDistance = 2,
+                UpliftVanRightGridHorizontalPointCount = 4,
+                UpliftVanRightGridHorizontalPointDistance = 2,
+                UpliftVanRightGridVerticalPointCount = 3,
+                UpliftVanRightGridVerticalPointDistance = 1
+            };
+            var lowestUplift = UpliftLocationDeterminator.GetLocationWithLowestUpliftFactor(input.Location.SurfaceLine, input.SubSoilScenario.SoilProfile1D, input.PlLines).X;
+            var wrapper = new MacroStabilityInwardsKernelWrapper();
+            try
+            {
+                wrapper.Prepare(input, 0, out var kernelDataInput, out var kernelDataOutput);
+                Assert.AreEqual(0, wrapper.Validate(kernelDataInput, kernelDataOutput, out _));
+                wrapper.Execute(kernelDataInput, kernelDataOutput, out _);
+
+                // Left grid midway between PointA (13) and the outer toe (10): X 11.5 to 15.5 (5 x 1
+                // m), Z from the surface there (1) to 5 (3 x 2 m). Right grid 6 m wide ending at the
+                // point of lowest uplift, not left of X 30; Z 0.2 to 2.2. Tangent lines every 2.5 m
+                // from the top of the lowest layer in the column under the middle of the left grid
+                // (X 13.5, sand at -3) minus 2.5 = -5.5 up to the first at or above its top (the
+                // surface, 3.5 / 6 * 4 = 2.33): -5.5, -3, -0.5, 2, 4.5, top first. The kernel's
+                // grid comes back so in the output.
+                var output = (MacroStabilityOutput) kernelDataOutput;
+                Assert.AreEqual(CalculationResult.Succeeded, output.CalculationResult);
+                var item = output.StabilityOutputItems.Single();
+                Assert.That(item.SafetyFactor, Is.GreaterThan(0));
+                var grid = item.InputUpliftVanCalculationGrid;
+                var rightXLeft = Math.Max(lowestUplift - 6, 30);
+                Assert.That(new[] { grid.LeftGridXLeft, grid.LeftGridXRight, grid.LeftGridZBottom, grid.LeftGridZTop }, Is.EqualTo(new[] { 11.5, 15.5, 1, 5 }).Within(1e-9));
+                Assert.That(new[] { grid.RightGridXLeft, grid.RightGridXRight, grid.RightGridZBottom, grid.RightGridZTop },
+                            Is.EqualTo(new[] { rightXLeft, Math.Min(rightXLeft + 6, 60), 0.2, 2.2 }).Within(1e-9));
+                Assert.That(new[] { grid.LeftGridXCount, grid.LeftGridZCount, grid.RightGridXCount, grid.RightGridZCount }, Is.EqualTo(new[] { 5, 3, 4, 3 }));
+                Assert.That(grid.TangentLineLevels, Is.EqualTo(new[] { 4.5, 2, -0.5, -3, -5.5 }).Within(1e-9));
+                Assert.That(item.PassiveCenterPoint.X, Is.InRange(rightXLeft, rightXLeft + 6));
             }
             finally
             {

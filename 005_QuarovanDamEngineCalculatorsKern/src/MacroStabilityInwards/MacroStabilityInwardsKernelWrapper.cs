@@ -111,6 +111,9 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityInwards
             var lowest = UpliftLocationDeterminator.GetLocationWithLowestUpliftFactor(location.SurfaceLine, profile, damKernelInput.PlLines);
             output.UpliftSituation = UpliftLocationDeterminator.DetermineUpliftSituation(lowest, location.ModelFactors.UpliftCriterionStability);
 
+            // The scenario of the segment stays as it is: this calculation (and a design's next
+            // ones) combine a copy with the surface line.
+            damKernelInput.SubSoilScenario = damKernelInput.SubSoilScenario.Copy();
             MacroStabilityCommonHelper.CombineSoilProfileWithSurfaceLine(damKernelInput.SubSoilScenario, location.SurfaceLine, location.GetDikeEmbankmentSoil());
             var specification = damKernelInput.DamFailureMechanismeCalculationSpecification;
             var model = specification.StabilityModelType;

@@ -140,6 +140,15 @@ namespace Quarovan.DamEngine.Data.General
         public string SoilProfile2DName { get; set; }
 
         /// <summary>
+        /// A copy for one calculation (its 2D profile is replaced, not changed, by a combination
+        /// with a surface line).
+        /// </summary>
+        public SoilGeometryProbability Copy()
+        {
+            return (SoilGeometryProbability) MemberwiseClone();
+        }
+
+        /// <summary>
         /// The soil column at x: from the 2D profile, else from the 1D profile combined with the
         /// surface line (the scenario is not changed).
         /// </summary>
