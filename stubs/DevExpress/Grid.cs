@@ -192,7 +192,7 @@ namespace DevExpress.XtraGrid.Columns
         public override string ToString() => Caption;
     }
 
-    public class GridColumnCollection : Collection<GridColumn>
+    public partial class GridColumnCollection : Collection<GridColumn>
     {
         private readonly ColumnView view;
         internal GridColumnCollection(ColumnView view) { this.view = view; }
@@ -321,7 +321,7 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     /// <summary>Base of the views: belongs to a grid control and reads its data source.</summary>
-    public abstract class BaseView : Component
+    public abstract partial class BaseView : Component
     {
         private GridControl grid;
         protected int UpdateCount;
@@ -991,7 +991,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     }
 
     /// <summary>Where the cells of a grid view lie.</summary>
-    public class GridViewInfo
+    public partial class GridViewInfo
     {
         private readonly GridView view;
         public GridViewInfo(GridView view) { this.view = view; }
