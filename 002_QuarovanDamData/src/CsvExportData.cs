@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Geometry;
@@ -172,8 +174,60 @@ namespace Quarovan.Dam.Data
         public double? PassiveCenterPointZ { get; set; }
         public double? PassiveCenterPointRadius { get; set; }
 
+        private MStabModelType? stabilityModel;
+
+        /// <summary>
+        /// The stability model of the result (as the engine reports it), else that of the
+        /// calculation specification.
+        /// </summary>
         [Browsable(false)]
-        public MStabModelType? StabilityModel => DamProjectCalculationSpecification?.StabilityModelType;
+        public MStabModelType? StabilityModel
+        {
+            get => stabilityModel ?? DamProjectCalculationSpecification?.StabilityModelType;
+            set => stabilityModel = value;
+        }
+
+        /// <summary>
+        /// The slices of the critical slip plane of a stability result.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public List<StabilityResultSlice> ResultSlices { get; set; }
+
+        /// <summary>
+        /// The file with the soil profile and surface line of a piping result.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public string PipingResultFile => GetDesignResultFile();
+
+        /// <summary>
+        /// The file of this result's soil profile and surface line: in the calculation folder of
+        /// the project, the sub folder of the calculation and the base name,
+        /// e.g. ...\DAM\Piping\Bligh\Loc(1)_Prof(P)_Scen(1).xml.
+        /// </summary>
+        public string GetDesignResultFile()
+        {
+            return Path.Combine(DamProject.ProjectWorkingPath, CalculationSubDir ?? "", BaseFileName + ".xml");
+        }
+
+        /// <summary>
+        /// Writes the soil profile and the surface line of this result (the redesigned one when
+        /// there is one, else the location's) to the file, creating its folder.
+        /// </summary>
+        public void CreateResultsFileForSurfaceLineAndProfile(string fileName)
+        {
+            var data = new CsvExportSoilProfileWithSurfaceLine
+            {
+                SoilProfile = SoilProfile,
+                SurfaceLine = RedesignedSurfaceLine2 ?? Scenario?.Location?.LocalXZSurfaceLine2
+            };
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
+            using (var serializer = new Quarovan.Standard.IO.Xml.XmlSerializer())
+            {
+                serializer.Serialize(data, fileName);
+            }
+        }
 
         [Browsable(false)]
         public PipingModelType? PipingModel => DamProjectCalculationSpecification?.PipingModelType;

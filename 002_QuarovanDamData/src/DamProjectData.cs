@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.Dam.Data.Sensors;
 using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.Logging;
@@ -131,7 +132,49 @@ namespace Quarovan.Dam.Data
         /// Whether the tables show the Run column (not for design projects with results).
         /// </summary>
         [XmlIgnore]
-        public bool RunColumnVisible => true;
+        public bool RunColumnVisible { get; set; } = true;
+
+        /// <summary>
+        /// The sensors of a project with sensors (none for other projects).
+        /// </summary>
+        [XmlIgnore]
+        public SensorData SensorData { get; set; }
+
+        /// <summary>
+        /// Gathers the sensors and sensor locations of the dike's locations (their groups) into
+        /// the project's sensor data.
+        /// </summary>
+        /// <summary>
+        /// The time series of the last operational calculation.
+        /// </summary>
+        [XmlIgnore]
+        public TimeSerieCollection OutputTimeSerieCollection { get; set; }
+
+        /// <summary>
+        /// Gives each location job the output series of its location.
+        /// </summary>
+        public void TransferOutputTimeSerieToLocationJobs()
+        {
+            foreach (var job in LocationJobs)
+            {
+                job.OutputTimeSeries = OutputTimeSerieCollection?.Series.FindAll(s => s.LocationId == job.Location?.Name) ?? new List<TimeSerie>();
+            }
+        }
+
+        public void FillOverallSensorData()
+        {
+            SensorData = SensorData ?? new SensorData();
+            foreach (var sensorLocation in SensorData.SensorLocations)
+            {
+                foreach (var sensor in sensorLocation.Group?.Sensors ?? new List<Sensor>())
+                {
+                    if (!SensorData.Sensors.Contains(sensor))
+                    {
+                        SensorData.Sensors.Add(sensor);
+                    }
+                }
+            }
+        }
 
         public bool HasResults()
         {

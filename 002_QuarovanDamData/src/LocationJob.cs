@@ -32,6 +32,12 @@ namespace Quarovan.Dam.Data
         [XmlIgnore]
         public Location Location => Subject as Location;
 
+        /// <summary>
+        /// The output time series of this job's location (operational calculations).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public System.Collections.Generic.List<TimeSerie> OutputTimeSeries { get; set; } = new System.Collections.Generic.List<TimeSerie>();
+
         [XmlIgnore]
         public bool HasScenarioResults =>
             Location != null && Location.Scenarios.Any(s => s.CalculationResult != CalculationResult.NoRun || s.CalculationResults.Count > 0);

@@ -16,7 +16,6 @@ using Quarovan.Dam.Data.DamEngineIo;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Dam.Data.License;
 using Quarovan.Dam.Data.Sensors;
-using Quarovan.Dam.Data.UISupport;
 using Quarovan.DamEngine.Data.Standard;
 using Quarovan.DamEngine.Interface;
 using Quarovan.DamEngine.Io;
@@ -34,14 +33,15 @@ using Quarovan.Standard.Forms;
 using Quarovan.Standard.Forms.Maps;
 using Quarovan.Standard.Language;
 using Quarovan.Standard.Logging;
-using Quarovan.Standard.Specifications;
 using BindingType = Quarovan.Standard.Forms.DExpress.BindingType;
 using ContextMenuStrip = System.Windows.Forms.ContextMenuStrip;
 using DataGridView = System.Windows.Forms.DataGridView;
 using Input = Quarovan.DamEngine.Io.XmlInput.Input;
+using Location = Quarovan.Dam.Data.Location;
+using ConversionHelper = Quarovan.Dam.Data.DamEngineIo.ConversionHelper;
+using Soil = Quarovan.Geotechnics.Soils.Soil;
 using ProgressDelegate = Quarovan.DamEngine.Data.Standard.Calculation.ProgressDelegate;
 using PropertyGrid = System.Windows.Forms.PropertyGrid;
-using PropertyTab = System.Windows.Forms.PropertyTab;
 using Timer = System.Threading.Timer;
 
 namespace Quarovan.Dam.Forms

@@ -22,5 +22,8 @@ public enum Impact
     Hydraulic,
 
     /// <summary>A change that affects all activities.</summary>
-    AllActivities
+    AllActivities,
+
+    /// <summary>The change only needs the project to be saved.</summary>
+    Save
 }

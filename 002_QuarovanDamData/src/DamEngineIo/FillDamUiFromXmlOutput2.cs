@@ -157,7 +157,7 @@ namespace Quarovan.Dam.Data.DamEngineIo
                     }
                     var desResult = new CsvExportData(designResult.LocationName, designResult.ScenarioName)
                     {
-                        DamProjectCalculationSpecification = damProjectData.DamProjectCalculationSpecification,
+                        DamProjectCalculationSpecification = damProjectData.DamProjectCalculationSpecification.CurrentSpecification,
                         AnalysisType = DamProjectCalculationSpecification.SelectedAnalysisType,
                         DikeName = damProjectData.Dike.Name,
                         CalculationResult = ConversionHelper.ConvertToCalculationResult(designResult.CalculationResult),
