@@ -31,6 +31,11 @@ namespace Quarovan.Dam.Data
         public List<DamSoil> DamSoils { get; } = new List<DamSoil>();
 
         /// <summary>
+        /// The background shapes of the dike's map (from the data set's background files).
+        /// </summary>
+        public List<BackgroundRepositoryFeature> BackgroundRepositoryFeatures { get; } = new List<BackgroundRepositoryFeature>();
+
+        /// <summary>
         /// The folder (relative to the project) of the 2D soil geometry files.
         /// </summary>
         public string MapForSoilGeometries2D { get; set; }

@@ -7,7 +7,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// The job of a location. Its results are those of the location's scenarios.
     /// </summary>
-    public class LocationJob : DamJob
+    public class LocationJob : DamJob, Quarovan.Geographic.IHasGeographic
     {
         /// <summary>
         /// The project type the jobs are shown for (one for the whole program).
@@ -31,6 +31,13 @@ namespace Quarovan.Dam.Data
 
         [XmlIgnore]
         public Location Location => Subject as Location;
+
+        /// <summary>
+        /// The place of the location on the map (its RD coordinates).
+        /// </summary>
+        [XmlIgnore]
+        [System.ComponentModel.Browsable(false)]
+        public Quarovan.Geographic.IGeographic Geographic => Location == null ? null : new Quarovan.Geographic.GeographicPoint(Location.XRd, Location.YRd);
 
         /// <summary>
         /// The output time series of this job's location (operational calculations).

@@ -498,6 +498,14 @@ namespace Quarovan.Dam.Forms
             };
         }
 
+        /// <summary>
+        /// Soil properties and characteristic points are those of the DAM mechanism.
+        /// </summary>
+        private void ConfigureSoilMechanisms()
+        {
+            Quarovan.Geotechnics.Mechanisms.MechanismSupport.Mechanisms = new[] { Quarovan.Geotechnics.Mechanisms.Mechanism.DAM };
+        }
+
         private void ConfigureMenu()
         {
             var clearResultsSubMenuItem = new BarButtonItem

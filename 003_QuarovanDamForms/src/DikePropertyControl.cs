@@ -15,6 +15,7 @@ using Quarovan.Standard.Language;
 
 
 using Math = System.Math;
+using ProgressDelegate = Quarovan.DamEngine.Data.Standard.Calculation.ProgressDelegate;
 
 namespace Quarovan.Dam.Forms
 {
@@ -33,7 +34,7 @@ namespace Quarovan.Dam.Forms
         /// as format items. With args, string.Format throws if the text refers to an index beyond
         /// args.
         /// </summary>
-        public static DialogResult Show(object targetObject, string translationId, MessageBoxButtons buttons, MessageBoxIcon icon, object[] args = null)
+        public static DialogResult Show(object targetObject, string translationId, MessageBoxButtons buttons, MessageBoxIcon icon, params object[] args)
         {
             var message = LocalizationManager.GetTranslatedText(targetObject, translationId);
             string finalMessage = message; 
@@ -51,7 +52,7 @@ namespace Quarovan.Dam.Forms
                 // the control as owner, and its result is passed back.
                 if (targetControl.InvokeRequired)
                 {
-                    return targetControl.Invoke(new Func<DialogResult>(() => MessageBox.Show(targetControl, finalMessage, title, buttons, icon)));
+                    return (DialogResult) targetControl.Invoke(new Func<DialogResult>(() => MessageBox.Show(targetControl, finalMessage, title, buttons, icon)));
                 }
                 else
                 {
@@ -69,7 +70,7 @@ namespace Quarovan.Dam.Forms
             return Show(mainForm, message, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
-        public static DialogResult ShowError(object targetObject, string translationId, object[] args = null)
+        public static DialogResult ShowError(object targetObject, string translationId, params object[] args)
         {
             return Show(targetObject, translationId, MessageBoxButtons.OK, MessageBoxIcon.Error, args);
         }

@@ -54,7 +54,7 @@ namespace Quarovan.Dam.Forms
 
         public bool HasItems { get; private set; }
 
-        public bool IsVisible => Location.DamProjectType == DamProjectType.Operational;
+        public bool IsVisible => LocationJob.DamProjectType == DamProjectType.Operational;
 
         /// <summary>
         /// Accepts a Location or a LocationJob; any other value keeps the previous location but

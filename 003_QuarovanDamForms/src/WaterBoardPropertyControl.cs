@@ -84,7 +84,7 @@ namespace Quarovan.Dam.Forms
             // visible.
             if (property == "BrowseTimeSeries")
             {
-                if (Quarovan.Dam.Data.Location.DamProjectType != DamProjectType.Dutch)
+                if (LocationJob.DamProjectType != DamProjectType.Dutch)
                 {
                     return false;
                 }

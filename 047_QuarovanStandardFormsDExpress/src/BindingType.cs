@@ -48,6 +48,12 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <summary>A check box that switches the member on and off, with its label (as LabelAndValue)</summary>
         Enabled = LabelAndValue,
         /// <summary>The member's label as text (as Label)</summary>
-        Text = Label
+        Text = Label,
+        // Names DamPlugin and its controls use: visibility and read-only follow the member, Edit
+        // edits the value, CategoryTag shows a filter item of a bar editor as its value.
+        Visible = Visibility,
+        ReadOnly = Visibility,
+        Edit = Value,
+        CategoryTag = Value
     }
 }

@@ -9,6 +9,10 @@ namespace Quarovan.Standard.Maps
         /// <summary>
         /// Fixed at 999 so it stays apart from the named projections numbered from zero.
         /// </summary>
-        Custom = 999
+        Custom = 999,
+        /// <summary>
+        /// The projection of the data as imported.
+        /// </summary>
+        Original = 1000
     }
 }

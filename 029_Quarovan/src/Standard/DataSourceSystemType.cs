@@ -38,6 +38,11 @@ namespace Quarovan.Standard
 		/// <summary>
 		/// User Interface
 		/// </summary>
-		User
+		User,
+
+		/// <summary>
+		/// Read from a project or data set file
+		/// </summary>
+		FromFile
 	}
 }

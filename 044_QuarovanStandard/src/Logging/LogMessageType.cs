@@ -35,5 +35,10 @@ public enum LogMessageType
     /// <summary>
     ///     An issue which should never occur during acceptance.
     /// </summary>
-    FatalError
+    FatalError,
+
+    /// <summary>
+    ///     The name some callers use for Info.
+    /// </summary>
+    Information = Info
 }

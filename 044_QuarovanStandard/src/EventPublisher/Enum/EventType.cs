@@ -24,5 +24,6 @@ public enum EventType
     SubSelectionChanged,
     ActionCompleted,
     Request,
-    RefreshReport
+    RefreshReport,
+    Data
 }

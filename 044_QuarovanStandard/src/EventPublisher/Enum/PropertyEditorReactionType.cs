@@ -45,5 +45,14 @@ public enum PropertyEditorReactionType
     Properties,
 
     /// <summary>A grid hands on its edits when it loses the focus.</summary>
-    LostFocus
+    LostFocus,
+
+    /// <summary>A control is bound again when objects of its type are selected.</summary>
+    BindToSameTypeAndSelectedObjects,
+
+    /// <summary>A selection of several objects.</summary>
+    MultipleSelectionReaction,
+
+    /// <summary>A selection of a whole object.</summary>
+    FullSelectionReaction
 }
