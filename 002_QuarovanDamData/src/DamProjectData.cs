@@ -176,6 +176,36 @@ namespace Quarovan.Dam.Data
             }
         }
 
+        /// <summary>
+        /// The bounds and step of the schematization factor and the required probability (percent)
+        /// of the profiles that the basic schematization covers, for RW scenarios projects.
+        /// </summary>
+        public SchematizationFactorData SchematizationFactorData { get; set; } = new SchematizationFactorData();
+
+        /// <summary>
+        /// Gathers the design results again from the scenarios of the dike's locations (location
+        /// and scenario order), after a calculation that put its results on the scenarios.
+        /// </summary>
+        public void UpdateCalculations()
+        {
+            DesignCalculations = Locations.SelectMany(l => l.Scenarios).SelectMany(s => s.CalculationResults).ToList();
+        }
+
+        /// <summary>
+        /// Drops the results and errors of the scenarios of the locations chosen to run (an aborted
+        /// calculation leaves them incomplete) and their rows in the design results.
+        /// </summary>
+        public void ResetCalculatedScenarios()
+        {
+            foreach (var scenario in SelectedLocationJobs.SelectMany(j => j.Location?.Scenarios ?? new List<Scenario>()))
+            {
+                DesignCalculations.RemoveAll(r => scenario.CalculationResults.Contains(r) || r.Scenario == scenario);
+                scenario.ClearResults();
+                scenario.ClearErrors();
+                scenario.ClearstabilityUpliftSituations();
+            }
+        }
+
         public bool HasResults()
         {
             return DesignCalculations.Count > 0 || LocationJobs.Any(j => j.HasScenarioResults);
