@@ -12,20 +12,31 @@ namespace Quarovan.Dam.Forms
     /// </summary>
     public class DamSurfaceLineControl : UserControl, IPropertyControl
     {
-        private readonly SurfaceLine2Control surfaceLineControl = new SurfaceLine2Control { Dock = DockStyle.Fill };
+        private SurfaceLine2Control surfaceLineControl;
 
         public DamSurfaceLineControl()
         {
             Name = "SurfaceLine";
-            Controls.Add(surfaceLineControl);
         }
 
+        /// <summary>
+        /// The surface line panel is made on first use, when the main form's controls are set up
+        /// (as the geotechnics plug-in makes its own).
+        /// </summary>
         public object SelectedObject
         {
-            get => surfaceLineControl.SelectedObject;
-            set => surfaceLineControl.SelectedObject = value is LocationJob job ? job.Location?.LocalXZSurfaceLine2 : value;
+            get => surfaceLineControl?.SelectedObject;
+            set
+            {
+                if (surfaceLineControl == null)
+                {
+                    surfaceLineControl = new SurfaceLine2Control { Dock = DockStyle.Fill };
+                    Controls.Add(surfaceLineControl);
+                }
+                surfaceLineControl.SelectedObject = value is LocationJob job ? job.Location?.LocalXZSurfaceLine2 : value;
+            }
         }
 
-        public bool IsVisible => surfaceLineControl.IsVisible;
+        public bool IsVisible => surfaceLineControl?.IsVisible ?? false;
     }
 }

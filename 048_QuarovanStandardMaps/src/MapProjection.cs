@@ -11,8 +11,8 @@ namespace Quarovan.Standard.Maps
         /// </summary>
         Custom = 999,
         /// <summary>
-        /// The projection of the data as imported.
+        /// The projection of the data as imported, which is kept as the custom projection.
         /// </summary>
-        Original = 1000
+        Original = Custom
     }
 }
