@@ -8,6 +8,7 @@ using Quarovan.Geometry;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -19,6 +20,7 @@ namespace Quarovan.Dam.Data
     public class CsvExportData
     {
         private string profileName;
+        private string exceptionMessage;
 
         public CsvExportData()
         {
@@ -129,11 +131,27 @@ namespace Quarovan.Dam.Data
         [CsvExportColumn("BaseFileName", 14)]
         public string BaseFileName { get; set; }
 
+        /// <summary>
+        /// An error met while working with this result; setting it is published, so the program
+        /// can show it.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public string ExceptionMessage
+        {
+            get => exceptionMessage;
+            set
+            {
+                exceptionMessage = value;
+                DataEventPublisher.AfterChange(this, nameof(ExceptionMessage));
+            }
+        }
+
         [Browsable(false)] public string CalculationSubDir { get; set; }
         [Browsable(false)] [XmlIgnore] public Scenario Scenario { get; set; }
-        [Browsable(false)] [XmlIgnore] public SoilProfile1D SoilProfile { get; set; }
+        [Browsable(false)] public SoilProfile1D SoilProfile { get; set; }
         [Browsable(false)] public string SoilGeometry2DName { get; set; }
-        [Browsable(false)] [XmlIgnore] public DamFailureMechanismeCalculationSpecification DamProjectCalculationSpecification { get; set; }
+        [Browsable(false)] public DamFailureMechanismeCalculationSpecification DamProjectCalculationSpecification { get; set; }
         [Browsable(false)] public AnalysisType AnalysisType { get; set; }
         [Browsable(false)] public ProbabilisticType ProbabilisticType { get; set; }
         [Browsable(false)] public int ScenarioIndex { get; set; }
@@ -242,7 +260,6 @@ namespace Quarovan.Dam.Data
         /// The redesigned surface line in local XZ coordinates; null when not redesigned.
         /// </summary>
         [Browsable(false)]
-        [XmlIgnore]
         public SurfaceLine2 RedesignedSurfaceLine2 { get; set; }
 
         /// <summary>
