@@ -34,6 +34,15 @@ namespace Quarovan.Standard.IO
         public FieldPropertyMap PropertyMaps { get; set; }
 
         /// <summary>
+        /// The field definitions the importer maps (the same map as PropertyMaps).
+        /// </summary>
+        public FieldPropertyMap FieldDefinition
+        {
+            get { return PropertyMaps; }
+            set { PropertyMaps = value; }
+        }
+
+        /// <summary>
         /// When set, references to other objects are resolved after all imports (see
         /// ImportRegistration); otherwise they are looked up at once.
         /// </summary>
@@ -54,6 +63,14 @@ namespace Quarovan.Standard.IO
         protected List<FieldDefinition> GetFieldDefinitions()
         {
             return PropertyMaps != null ? PropertyMaps.Definitions : new List<FieldDefinition>();
+        }
+
+        /// <summary>
+        /// The field marked as key, or null when there is none.
+        /// </summary>
+        protected FieldDefinition GetKeyDefinition()
+        {
+            return PropertyMaps != null ? PropertyMaps.GetKey() : null;
         }
 
         /// <summary>
