@@ -591,7 +591,8 @@ namespace Quarovan.Standard.Reflection
 
         public override object[] GetCustomAttributes(Type attributeType, bool inherit)
         {
-            return memberInfo.GetCustomAttributes(attributeType, inherit);
+            // As IsDefined below: a property's own GetCustomAttributes ignores inherit.
+            return System.Attribute.GetCustomAttributes(memberInfo, attributeType, inherit);
         }
 
         public override object[] GetCustomAttributes(bool inherit)
