@@ -195,12 +195,6 @@ namespace Quarovan.Dam.Data
         private MStabModelType? stabilityModel;
 
         /// <summary>
-        /// The message of an exception during this result's calculation (shown when it is set).
-        /// </summary>
-        [Browsable(false)]
-        public string ExceptionMessage { get; set; }
-
-        /// <summary>
         /// The stability model of the result (as the engine reports it), else that of the
         /// calculation specification.
         /// </summary>
