@@ -16,6 +16,22 @@ namespace Quarovan.Dam.Tests.DamCalc
     public class EngineExchangeTests
     {
         /// <summary>
+        /// The engine's and the results' files go to the temporary folder (the working path of the
+        /// location other than the documents folder), not the user's documents.
+        /// </summary>
+        [SetUp]
+        public void SetUp()
+        {
+            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.DocumentsFolder;
+        }
+
+        /// <summary>
         /// The test project (local X: river toe 10, crest 20 to 25 at level 5, inner toe 35,
         /// polder surface at level 0 up to 60; clay down to -3, sand below), river level 3, polder
         /// level 0, no damping, piping by Bligh with a required safety factor of 1.2.
