@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using Quarovan.Geotechnics.IO.Importers;
+using Quarovan.Geotechnics.IO;
 
 namespace Quarovan.Dam.Data
 {
@@ -16,21 +16,23 @@ namespace Quarovan.Dam.Data
 
         #region functions
 
-        [DllImport(DllFileName, EntryPoint = "DllGetVersion", CallingConvention = CallingConvention.StdCall)]
-        static extern int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure);
+        // The native library cannot be had: its managed stand-in (stubs/DGSDAMSlopeW) takes these calls.
+        static int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure)
+        {
+            int result = DGSDAMSlopeW.DllGetVersion(out int buildNumber);
+            dllVersionInfoStructure = new DllVersionInfoStructure { DwBuildNumber = buildNumber };
+            return result;
+        }
 
-        [DllImport(DllFileName, EntryPoint = "GetDescription", CallingConvention = CallingConvention.StdCall)]
-        static extern string GetDescription();
+        static string GetDescription() => DGSDAMSlopeW.GetDescription();
 
-        [DllImport(DllFileName, EntryPoint = "GetErrorMessage", CallingConvention = CallingConvention.StdCall)]
-        static extern string GetErrorMessage();
+        static string GetErrorMessage() => DGSDAMSlopeW.GetErrorMessage();
 
         /// <summary>
         /// The entry point name is not given, so it must match the method name exactly as the
         /// library exports it.
         /// </summary>
-        [DllImport(DllFileName, CallingConvention = CallingConvention.StdCall)]
-        static extern int CreateSlopeWProject(string inputXmlString);
+        static int CreateSlopeWProject(string inputXmlString) => DGSDAMSlopeW.CreateSlopeWProject(inputXmlString);
 
         #endregion
 

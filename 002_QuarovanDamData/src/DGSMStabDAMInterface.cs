@@ -1,7 +1,8 @@
 using System;
 using System.Text;
 using System.Runtime.InteropServices;
-using Quarovan.Geotechnics.IO.Importers;
+using System.Linq;
+using Quarovan.Geotechnics.IO;
 
 namespace Quarovan.Dam.Data
 {
@@ -18,38 +19,36 @@ namespace Quarovan.Dam.Data
         /// The constant file name above is not used by these attributes, so renaming the library
         /// means changing every literal here as well.
         /// </summary>
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall) ]
-        static extern int GetDamLicenseType(); 
+        // The native library cannot be had: its managed stand-in (stubs/DGSMStabDAM) takes these calls.
+        static int GetDamLicenseType() => DGSMStabDAM.GetDamLicenseType();
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern int GetDamLiveLicenseType();
+        static int GetDamLiveLicenseType() => DGSMStabDAM.GetDamLiveLicenseType();
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure);
+        static int DllGetVersion(out DllVersionInfoStructure dllVersionInfoStructure)
+        {
+            int result = DGSMStabDAM.DllGetVersion(out int buildNumber);
+            dllVersionInfoStructure = new DllVersionInfoStructure { DwBuildNumber = buildNumber };
+            return result;
+        }
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern string GetDescription(StringBuilder errorMessage, ref Int32 bufferSize);
+        static string GetDescription(StringBuilder errorMessage, ref Int32 bufferSize) => DGSMStabDAM.GetDescription();
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern Int32 GetErrorMessage(StringBuilder errorMessage, ref Int32 bufferSize);
+        static Int32 GetErrorMessage(StringBuilder errorMessage, ref Int32 bufferSize) => DGSMStabDAM.GetErrorMessage(errorMessage, ref bufferSize);
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern int CreateMStabProject(string inputXmlString);
+        static int CreateMStabProject(string inputXmlString) => DGSMStabDAM.CreateMStabProject(inputXmlString);
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern int ConvertGeometry2DTo1D(string inputXML, StringBuilder outputXML, 
-            ref Int32 bufferSize);
+        static int ConvertGeometry2DTo1D(string inputXML, StringBuilder outputXML, 
+            ref Int32 bufferSize) => DGSMStabDAM.ConvertGeometry2DTo1D(inputXML, outputXML, ref bufferSize);
 
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern int CreateGeometry2DData(string inputXML, StringBuilder outputXML, 
-            ref Int32 bufferSize);
+        static int CreateGeometry2DData(string inputXML, StringBuilder outputXML, 
+            ref Int32 bufferSize) => DGSMStabDAM.CreateGeometry2DData(inputXML, outputXML, ref bufferSize);
 
         /// <summary>
         /// The array is passed by reference, and the count must match its length, because the
         /// native side receives only the pointer and this count.
         /// </summary>
-        [DllImport("DGSMStabDAM.dll", CallingConvention = CallingConvention.StdCall)]
-        static extern double CalculatePipingLength(Int32 pointCount, ref LegacyCoordinate[] headLinePoints);
+        static double CalculatePipingLength(Int32 pointCount, ref LegacyCoordinate[] headLinePoints) =>
+            DGSMStabDAM.CalculatePipingLength(pointCount, headLinePoints.Select(p => p.x).ToArray(), headLinePoints.Select(p => p.z).ToArray());
 
         public int DamLicenseType()
         {
