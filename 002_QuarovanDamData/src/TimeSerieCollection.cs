@@ -8,6 +8,17 @@ using System.Xml.Linq;
 namespace Quarovan.Dam.Data
 {
     /// <summary>
+    /// Parameters of the operational output series besides the calculated value itself.
+    /// </summary>
+    public enum TimeSerieParameters
+    {
+        StabilityInsideFactor,
+        BishopCircleCentreX,
+        BishopCircleCentreZ,
+        BishopCircleRadius
+    }
+
+    /// <summary>
     /// Time series by location and parameter (ids compared without case), read from and written
     /// to a time series XML file: a "TimeSeries" element (version attribute, "timeZone" in hours)
     /// with a "series" element per series, holding a "header" (type, locationId, parameterId,

@@ -40,5 +40,10 @@ public enum LogMessageType
     /// <summary>
     ///     An unexpected exception.
     /// </summary>
-    Exception
+    Exception,
+
+    /// <summary>
+    ///     The name some callers use for Info.
+    /// </summary>
+    Information = Info
 }

@@ -48,5 +48,14 @@ public enum PropertyEditorReactionType
     LostFocus,
 
     /// <summary>An edit asks the whole properties view to refresh, not only the grid.</summary>
-    PropertiesViewShouldRefresh
+    PropertiesViewShouldRefresh,
+
+    /// <summary>A control is bound again when objects of its type are selected.</summary>
+    BindToSameTypeAndSelectedObjects,
+
+    /// <summary>A selection of several objects.</summary>
+    MultipleSelectionReaction,
+
+    /// <summary>A selection of a whole object.</summary>
+    FullSelectionReaction
 }
