@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.Dam.Data.Sensors;
 using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.Logging;
@@ -131,7 +132,54 @@ namespace Quarovan.Dam.Data
         /// Whether the tables show the Run column (not for design projects with results).
         /// </summary>
         [XmlIgnore]
-        public bool RunColumnVisible => true;
+        public bool RunColumnVisible { get; set; } = true;
+
+        /// <summary>
+        /// The time series of the last operational calculation.
+        /// </summary>
+        [XmlIgnore]
+        public TimeSerieCollection OutputTimeSerieCollection { get; set; }
+
+        /// <summary>
+        /// Gives each location job the output series of its location.
+        /// </summary>
+        public void TransferOutputTimeSerieToLocationJobs()
+        {
+            foreach (var job in LocationJobs)
+            {
+                job.OutputTimeSeries = OutputTimeSerieCollection?.Series.FindAll(s => s.LocationId == job.Location?.Name) ?? new List<TimeSerie>();
+            }
+        }
+
+        /// <summary>
+        /// The bounds and step of the schematization factor and the required probability (percent)
+        /// of the profiles that the basic schematization covers, for RW scenarios projects.
+        /// </summary>
+        public SchematizationFactorData SchematizationFactorData { get; set; } = new SchematizationFactorData();
+
+        /// <summary>
+        /// Gathers the design results again from the scenarios of the dike's locations (location
+        /// and scenario order), after a calculation that put its results on the scenarios.
+        /// </summary>
+        public void UpdateCalculations()
+        {
+            DesignCalculations = Locations.SelectMany(l => l.Scenarios).SelectMany(s => s.CalculationResults).ToList();
+        }
+
+        /// <summary>
+        /// Drops the results and errors of the scenarios of the locations chosen to run (an aborted
+        /// calculation leaves them incomplete) and their rows in the design results.
+        /// </summary>
+        public void ResetCalculatedScenarios()
+        {
+            foreach (var scenario in SelectedLocationJobs.SelectMany(j => j.Location?.Scenarios ?? new List<Scenario>()))
+            {
+                DesignCalculations.RemoveAll(r => scenario.CalculationResults.Contains(r) || r.Scenario == scenario);
+                scenario.ClearResults();
+                scenario.ClearErrors();
+                scenario.ClearstabilityUpliftSituations();
+            }
+        }
 
         public bool HasResults()
         {
