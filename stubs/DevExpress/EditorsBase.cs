@@ -253,6 +253,9 @@ namespace DevExpress.XtraEditors
     /// <summary>Base of the DevExpress controls: a Windows Forms control with a look and feel and a tool tip.</summary>
     public class BaseControl : Control, ISupportLookAndFeel
     {
+        // As in the library, an editor may take a transparent background (the binding sets it).
+        public BaseControl() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
+
         private SuperToolTip superTip;
         private string toolTip;
         private static readonly ToolTip Tips = new ToolTip();
