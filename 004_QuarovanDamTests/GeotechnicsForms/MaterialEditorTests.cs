@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -11,6 +12,7 @@ using Quarovan.Geotechnics.Mechanisms;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
+using Quarovan.Standard.Forms.DExpress;
 
 namespace Quarovan.Dam.Tests.GeotechnicsForms
 {
@@ -40,6 +42,11 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
         [TearDown]
         public void TearDown()
         {
+            // The bindings are static: unbound here, so later refreshes do not reach these panels.
+            foreach (var control in AllControls(form))
+            {
+                BindSupport.Unbind(control);
+            }
             form.Dispose();
             Soil.Mechanisms = mechanisms;
             DataEventPublisher.IsDataEventPublishStopped = publishStopped;
@@ -144,6 +151,18 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
             form.Controls.Add(control);
             form.Show();
             return control;
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                yield return control;
+                foreach (var child in AllControls(control))
+                {
+                    yield return child;
+                }
+            }
         }
 
         private static BaseEdit Edit(Control parent, string name)
