@@ -13,8 +13,6 @@ using Quarovan.Standard.Forms.DExpress;
 
 namespace Quarovan.Dam.Tests.GeometryForms
 {
-    using MainForm = Quarovan.Standard.Forms.DExpress.MainForm;
-
     /// <summary>
     /// The geometry view: the main window's geometry editor as the geometry plug-in configures it.
     /// Projection: factors 10 and -10, offsets (100, 200), so world (x, z) shows at screen

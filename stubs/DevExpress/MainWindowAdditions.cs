@@ -173,3 +173,28 @@ namespace DevExpress.Utils
         void System.ComponentModel.ISupportInitialize.EndInit() { }
     }
 }
+
+namespace DevExpress.XtraEditors
+{
+    public partial class TextEdit
+    {
+        private DevExpress.Utils.Menu.DXPopupMenu menu;
+
+        /// <summary>
+        /// The editor's context menu (not public, as in the library): created on first use and shown
+        /// when the text box is right-clicked.
+        /// </summary>
+        protected DevExpress.Utils.Menu.DXPopupMenu Menu
+        {
+            get
+            {
+                if (menu == null)
+                {
+                    menu = new DevExpress.Utils.Menu.DXPopupMenu();
+                    MaskBox.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right && menu.Items.Count > 0) menu.ShowPopup(MaskBox, e.Location); };
+                }
+                return menu;
+            }
+        }
+    }
+}
