@@ -5,7 +5,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// Helpers of the calculations: time stamps in the names and files they write.
     /// </summary>
-    public static class CalculationHelper
+    public static partial class CalculationHelper
     {
         /// <summary>
         /// The date as a sortable time stamp (yyyy-MM-ddTHH:mm:ss), whatever the culture.
