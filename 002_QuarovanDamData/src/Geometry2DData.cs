@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Quarovan.Dam.Data
 {
@@ -18,6 +19,30 @@ namespace Quarovan.Dam.Data
     public class Geometry2DBoundaryLine
     {
         public List<Geometry2DPoint> Points { get; } = new List<Geometry2DPoint>();
+
+        /// <summary>The level of the line at x, linear between its points; level with the end points beyond them.</summary>
+        public double ZFromX(double x)
+        {
+            if (x <= Points[0].X)
+            {
+                return Points[0].Z;
+            }
+            for (int i = 1; i < Points.Count; i++)
+            {
+                if (x <= Points[i].X)
+                {
+                    var left = Points[i - 1];
+                    var right = Points[i];
+                    return right.X > left.X ? left.Z + (x - left.X) * (right.Z - left.Z) / (right.X - left.X) : right.Z;
+                }
+            }
+            return Points[Points.Count - 1].Z;
+        }
+
+        public double MinZ()
+        {
+            return Points.Min(p => p.Z);
+        }
     }
 
     /// <summary>
@@ -27,6 +52,7 @@ namespace Quarovan.Dam.Data
     {
         public string soilName;
         public Geometry2DBoundaryLine boundaryLine;
+        public LayerType layerType;
     }
 
     /// <summary>
@@ -46,6 +72,11 @@ namespace Quarovan.Dam.Data
         public Geometry2DLayer GetLayer(int index)
         {
             return layers[index];
+        }
+
+        public void SetLayertype(int index, LayerType layerType)
+        {
+            layers[index].layerType = layerType;
         }
     }
 }

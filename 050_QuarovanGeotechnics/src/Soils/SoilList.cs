@@ -27,6 +27,14 @@ namespace Quarovan.Geotechnics.Soils
         }
 
         /// <summary>
+        /// The index of the soil with that name (ignoring case), or -1.
+        /// </summary>
+        public int GetSoilIndexByName(string name)
+        {
+            return Soils.FindIndex(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
         /// Whether no soil of the list has the same deterministic values as soil.
         /// </summary>
         public bool IsSoilUniqueForItsDeterministicValues(Soil soil)
