@@ -111,6 +111,7 @@ namespace Quarovan.Dam.Data
             {
                 return;
             }
+            waterLevelSerie = InputTimeSeriesCollection.FindSerie(WaterLevelInputParameterID, WaterLevelInputLocationID);
 
             // Every series except the outside water level counts as a monitoring point;
             // ToDictionary throws if two such series share a LocationId.

@@ -11,7 +11,8 @@ namespace Quarovan.Dam.Data
         ProjectFileNameNullOrEmpty,
         ProjectFileNotExist,
         MStabExecutableFileNameNotFound,
-        SlopeWExecutableFileNameNotFound
+        SlopeWExecutableFileNameNotFound,
+        WaterLevelInputFileNullOrEmpty
     }
 
     /// <summary>
@@ -29,6 +30,8 @@ namespace Quarovan.Dam.Data
                     return "The project file does not exist";
                 case StringResourceNames.MStabExecutableFileNameNotFound:
                     return "The stability program is not found";
+                case StringResourceNames.WaterLevelInputFileNullOrEmpty:
+                    return "No water level input file given";
                 default:
                     return "The SlopeW program is not found";
             }
@@ -42,6 +45,18 @@ namespace Quarovan.Dam.Data
             if (string.IsNullOrWhiteSpace(value))
             {
                 throw new ArgumentException(GetResourceString(name));
+            }
+        }
+
+        /// <summary>
+        /// A TException (with the message of the name) when the condition holds.
+        /// </summary>
+        public static void ThrowWhenConditionIsTrue<TException>(StringResourceNames name, Func<bool> condition)
+            where TException : Exception
+        {
+            if (condition())
+            {
+                throw (TException)Activator.CreateInstance(typeof(TException), GetResourceString(name));
             }
         }
 

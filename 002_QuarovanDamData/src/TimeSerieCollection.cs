@@ -25,7 +25,7 @@ namespace Quarovan.Dam.Data
     /// startDate, endDate and forecastDate with date and time attributes, missVal, units) and an
     /// "event" element per entry (date, time, value and flag attributes).
     /// </summary>
-    public class TimeSerieCollection
+    public partial class TimeSerieCollection
     {
         private const string DateFormat = "yyyy-MM-dd";
         private const string TimeFormat = "HH:mm:ss";

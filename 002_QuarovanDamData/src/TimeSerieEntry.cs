@@ -5,7 +5,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// A value of a time series at a time.
     /// </summary>
-    public class TimeSerieEntry
+    public partial class TimeSerieEntry
     {
         public DateTime DateTime { get; set; }
 

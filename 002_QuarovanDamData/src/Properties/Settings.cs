@@ -15,5 +15,8 @@ namespace Quarovan.Dam.Data.Properties
         public string MStabExePath { get; set; } = Path.Combine(ProgramFolder, "DGeoStability.exe");
 
         public string SlopeWExePath { get; set; } = Path.Combine(ProgramFolder, "Slope2.exe");
+
+        /// <summary>The parameter of the piping length prediction from the outside water level.</summary>
+        public double IJkdijkPipingLengthPredictionParameter { get; set; } = 0.66;
     }
 }

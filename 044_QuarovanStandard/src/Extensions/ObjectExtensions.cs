@@ -12,5 +12,13 @@ namespace Quarovan.Standard.Extensions
         {
             return value is IConvertible && !(value is string) && Convert.ToDouble(value).AlmostEquals(other, tolerance);
         }
+
+        /// <summary>
+        /// The value converted to T, culture invariant (a text "1.5" gives the double 1.5).
+        /// </summary>
+        public static T ToType<T>(this object value)
+        {
+            return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }
