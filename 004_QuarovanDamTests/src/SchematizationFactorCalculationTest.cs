@@ -178,7 +178,7 @@ namespace Quarovan.Dam.Tests
 
         private void SetScenarioResultsAsFailed()
         {
-            const CalculationResult status = CalculationResult.Failed;
+            const CalculationResult status = CalculationResult.RunFailed;
             SetScenarioResultsAs(status);
         }
 
@@ -213,7 +213,7 @@ namespace Quarovan.Dam.Tests
 
             var rwSchematizationFactorResult = schematizationFactorCalculation.CalculateSchematizationFactorResultForType(SchematizationType.SF_1DRepresentative);
             //Assert
-            Assert.AreEqual(CalculationResult.Failed, rwSchematizationFactorResult.CalculationResult);
+            Assert.AreEqual(CalculationResult.RunFailed, rwSchematizationFactorResult.CalculationResult);
             // Location name and schematization type are filled in even when the calculation fails.
             Assert.AreEqual("Test Location", rwSchematizationFactorResult.LocationName);
             Assert.AreEqual(SchematizationType.SF_1DRepresentative, rwSchematizationFactorResult.SchematizationType);
