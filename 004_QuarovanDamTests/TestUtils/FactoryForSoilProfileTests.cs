@@ -77,10 +77,10 @@ namespace Quarovan.Geotechnics.TestUtils
             return CreateProfile("HeavyClaySandProfile", heavyClay, Sand(-5));
         }
 
-        /// <summary>Clay from 10, peat from 5, clay from 2, sand (the only aquifer) from -3, clay from -10.</summary>
+        /// <summary>Clay from 10, peat from 5, clay from 2, sand (the only aquifer) from -2.5, clay from -10.</summary>
         public static SoilProfile1D Create5LayerProfileWith1Aquifer()
         {
-            return CreateProfile("5LayerProfileWith1Aquifer", Clay(10), Peat(5), Clay(2), Sand(-3), Clay(-10));
+            return CreateProfile("5LayerProfileWith1Aquifer", Clay(10), Peat(5), Clay(2), Sand(-2.5), Clay(-10));
         }
 
         /// <summary>Clay from 10, sand from 5, clay from 2, sand from -1, clay from -4, sand from -8.</summary>
