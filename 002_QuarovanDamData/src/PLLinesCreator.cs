@@ -49,6 +49,8 @@ namespace Quarovan.Dam.Data
         public SoilList SoilList { get; set; }
         public PhreaticAdaptionType? NWOPhreaticAdaption { get; set; }
         public bool IsAdjustPL3AndPL4SoNoUpliftWillOccurEnabled { get; set; }
+        /// <summary>Whether uplift above the phreatic level weighs with the dry unit weight (for the PL3/PL4 adjustment).</summary>
+        public bool IsUseOvenDryUnitWeight { get; set; }
 
         /// <summary>
         /// The heads of PL3 and PL4 at the dike toe at the polder side, where they are taken, of

@@ -84,7 +84,10 @@ namespace Quarovan.Geotechnics.TestUtils
             return line;
         }
 
-        /// <summary>A small dike for piping: outside (0, 0), toe (10, 0), crest (20, 5) to (25, 5), toe (35, 0), inside (60, 0).</summary>
+        /// <summary>
+        /// A small dike for piping: outside (0, 0), toe (10, 0), crest (20, 5) to (25, 5), toe (35, 0),
+        /// a ditch 1.5 m deep from 52 to 55 (bottom from 53 to 54), inside (60, 0).
+        /// </summary>
         public static SurfaceLine2 CreateSurfaceLineForPipingBligh()
         {
             var line = CreateLine("SurfaceLineForPipingBligh");
@@ -93,6 +96,10 @@ namespace Quarovan.Geotechnics.TestUtils
             Add(line, 20, 5, CharacteristicPointType.DikeTopAtRiver);
             Add(line, 25, 5, CharacteristicPointType.DikeTopAtPolder);
             Add(line, 35, 0, CharacteristicPointType.DikeToeAtPolder);
+            Add(line, 52, 0, CharacteristicPointType.DitchDikeSide);
+            Add(line, 53, -1.5, CharacteristicPointType.BottomDitchDikeSide);
+            Add(line, 54, -1.5, CharacteristicPointType.BottomDitchPolderSide);
+            Add(line, 55, 0, CharacteristicPointType.DitchPolderSide);
             Add(line, 60, 0, CharacteristicPointType.SurfaceLevelInside);
             return line;
         }

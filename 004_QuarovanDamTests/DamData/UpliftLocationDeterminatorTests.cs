@@ -1,0 +1,99 @@
+using NUnit.Framework;
+using Quarovan.Dam.Data;
+using Quarovan.Geometry;
+using Quarovan.Geotechnics.TestUtils;
+
+namespace Quarovan.Dam.Tests.DamData
+{
+    /// <summary>
+    /// Uplift on the tutorial dike (ditch bottom at -2 from 59.5 to 60.5, surface 0 elsewhere in
+    /// the polder) with PL-lines given by hand: PL1 at -0.5 from X 58.5, PL3 2.65 from the toe at
+    /// the polder side (50.5), PL4 at 4. Clay weighs 15 above and 17 below the phreatic level,
+    /// sand 20 below it; water 9.81.
+    /// </summary>
+    [TestFixture]
+    public class UpliftLocationDeterminatorTests
+    {
+        private static PLLines CreatePLLines()
+        {
+            var plLines = new PLLines();
+            plLines.Lines[PLLineType.PL1].Points.AddRange(new[] { new PLLinePoint(0, 4), new PLLinePoint(50.5, -0.1), new PLLinePoint(58.5, -0.5), new PLLinePoint(75, -0.5) });
+            plLines.Lines[PLLineType.PL3].Points.AddRange(new[] { new PLLinePoint(0, 4), new PLLinePoint(10, 4), new PLLinePoint(50.5, 2.65), new PLLinePoint(75, 2.65) });
+            plLines.Lines[PLLineType.PL4].Points.AddRange(new[] { new PLLinePoint(0, 4), new PLLinePoint(75, 4) });
+            return plLines;
+        }
+
+        /// <summary>
+        /// Clay from 10 on sand from -5. In the ditch: 1.5 m of water and 3 m of wet clay,
+        /// 1.5 * 9.81 + 3 * 17 = 65.715 against 9.81 * (2.65 + 5) = 75.0465: 0.875657; on the
+        /// surface at 0 (58.5): 0.5 * 15 + 4.5 * 17 = 84, 1.119306. Both ditch bottom points
+        /// weigh alike: the one nearest to the dike is taken; it is also the first point from the
+        /// dike below 1.
+        /// </summary>
+        [Test]
+        public void LowestAndNearestUpliftLieInTheDitch()
+        {
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
+            {
+                var determinator = new UpliftLocationDeterminator
+                {
+                    SurfaceLine = surfaceLine,
+                    SoilProfile = FactoryForSoilProfileTests.CreateClaySandProfile(),
+                    PLLines = CreatePLLines()
+                };
+
+                var lowest = determinator.GetLocationAtWithLowestUpliftFactor();
+                Assert.AreEqual(59.5, lowest.X, 1e-9);
+                Assert.AreEqual(-2, lowest.Z, 1e-9);
+                Assert.AreEqual(0.875657, lowest.UpliftFactor.Value, 1e-6);
+
+                var nearest = determinator.GetLocationAndResult(1.0);
+                Assert.AreEqual(59.5, nearest.X, 1e-9);
+                Assert.IsNull(determinator.GetLocationAndResult(0.8));
+
+                Assert.AreEqual(1.119306, determinator.GetUpliftFactorAtPoint(new GeometryPoint(58.5, 0, 0)).UpliftFactor.Value, 1e-6);
+            }
+        }
+
+        /// <summary>
+        /// At (75, 0) with the dry unit weight 14 above the phreatic level: 0.5 * 14 + 4.5 * 17 =
+        /// 83.5 against 75.0465: 1.112643.
+        /// </summary>
+        [Test]
+        public void OvenDryUnitWeightWeighsAboveThePhreaticLevel()
+        {
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
+            {
+                var profile = FactoryForSoilProfileTests.CreateClaySandProfile();
+                profile.Layers[0].Soil.DryUnitWeight = 14;
+                var determinator = new UpliftLocationDeterminator
+                {
+                    SurfaceLine = surfaceLine, SoilProfile = profile, PLLines = CreatePLLines(), IsUseOvenDryUnitWeight = true
+                };
+
+                Assert.AreEqual(1.112643, determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0)).UpliftFactor.Value, 1e-6);
+            }
+        }
+
+        /// <summary>
+        /// Clay from 5, sand from -3, clay from -8, sand from -10, at (75, 0). The upper sand with
+        /// PL4: 0.5 * 15 + 2.5 * 17 = 50 against 9.81 * 7: 0.728120; the lower with PL3: 50 +
+        /// 5 * 20 + 2 * 17 = 184 against 9.81 * 12.65: 1.482717. The upper sand's factor is taken.
+        /// </summary>
+        [Test]
+        public void UpliftOfTheInBetweenAquiferWithPl4()
+        {
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
+            {
+                var profile = FactoryForSoilProfileTests.CreateClaySandClaySandProfileForPipingBligh();
+                profile.EnsureUniqueLayerIds();
+                var determinator = new UpliftLocationDeterminator { SurfaceLine = surfaceLine, SoilProfile = profile, PLLines = CreatePLLines() };
+
+                var result = determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0));
+                Assert.AreEqual(0.728120, result.UpliftFactor.Value, 1e-6);
+                Assert.IsNotNull(result.LayerWhereUpliftOccuresId);
+                Assert.AreEqual(profile.Layers[1].Id, result.LayerWhereUpliftOccuresId);
+            }
+        }
+    }
+}
