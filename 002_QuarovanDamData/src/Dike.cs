@@ -29,6 +29,8 @@ namespace Quarovan.Dam.Data
         /// The soils of the dike, as shown in the materials table.
         /// </summary>
         public List<DamSoil> DamSoils { get; } = new List<DamSoil>();
+        public List<GaugePLLine> GaugePLLines { get; } = new List<GaugePLLine>();
+        public List<Gauge> Gauges { get; } = new List<Gauge>();
 
         /// <summary>
         /// The background shapes of the dike's map (from the data set's background files).

@@ -51,6 +51,11 @@ namespace Quarovan.Dam.Data
         public bool IsAdjustPL3AndPL4SoNoUpliftWillOccurEnabled { get; set; }
         /// <summary>Whether uplift above the phreatic level weighs with the dry unit weight (for the PL3/PL4 adjustment).</summary>
         public bool IsUseOvenDryUnitWeight { get; set; }
+        /// <summary>The gauges and the lines made from them (for the gauge creation methods).</summary>
+        public IList<GaugePLLine> GaugePLLines { get; set; }
+        public IList<Gauge> Gauges { get; set; }
+        /// <summary>Whether the cover layer is cut through (a hydraulic shortcut) at the location.</summary>
+        public bool IsHydraulicShortcut { get; set; }
 
         /// <summary>
         /// The heads of PL3 and PL4 at the dike toe at the polder side, where they are taken, of

@@ -1,3 +1,5 @@
+using Quarovan.Geotechnics.SurfaceLines;
+
 namespace Quarovan.Dam.Data
 {
     /// <summary>

@@ -11,7 +11,9 @@ namespace Quarovan.Dam.Data
         ProjectFileNameNullOrEmpty,
         ProjectFileNotExist,
         MStabExecutableFileNameNotFound,
-        SlopeWExecutableFileNameNotFound
+        SlopeWExecutableFileNameNotFound,
+        NoSoilProfileDefinedForLocation,
+        TwoSandlayersRequiredInSoilProfile
     }
 
     /// <summary>
@@ -29,6 +31,10 @@ namespace Quarovan.Dam.Data
                     return "The project file does not exist";
                 case StringResourceNames.MStabExecutableFileNameNotFound:
                     return "The stability program is not found";
+                case StringResourceNames.NoSoilProfileDefinedForLocation:
+                    return "No soil profile defined for location {0}";
+                case StringResourceNames.TwoSandlayersRequiredInSoilProfile:
+                    return "The soil profile needs a (bottom) sand layer";
                 default:
                     return "The SlopeW program is not found";
             }
@@ -58,6 +64,36 @@ namespace Quarovan.Dam.Data
             if (!Directory.Exists(directory))
             {
                 throw new DirectoryNotFoundException(GetResourceString(name) + ": " + directory);
+            }
+        }
+
+        /// <summary>
+        /// An exception of the given type with the message when the condition holds.
+        /// </summary>
+        public static void ThrowWhenConditionIsTrue<TException>(string message, Func<bool> condition) where TException : Exception
+        {
+            if (condition())
+            {
+                throw (TException)Activator.CreateInstance(typeof(TException), message);
+            }
+        }
+
+        /// <summary>
+        /// A ParameterMissingException when the parameter of the owner has no value.
+        /// </summary>
+        public static void ThrowWhenParameterIsMissing(object owner, string parameterName, object value)
+        {
+            if (value == null)
+            {
+                throw new ParameterMissingException(string.Format("Parameter '{0}' of {1} is missing", parameterName, owner?.GetType().Name));
+            }
+        }
+
+        public static void ThrowIfArgumentNull(object value, StringResourceNames name)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(name.ToString(), GetResourceString(name));
             }
         }
     }

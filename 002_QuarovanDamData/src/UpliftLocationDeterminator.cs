@@ -34,6 +34,12 @@ namespace Quarovan.Dam.Data
         public bool IsUseOvenDryUnitWeight { get; set; }
 
         /// <summary>
+        /// The X of the origin of a 2D soil geometry in the surface line's coordinates (a 1D
+        /// profile, as evaluated here, has none).
+        /// </summary>
+        public double XSoilGeometry2DOrigin { get; set; }
+
+        /// <summary>
         /// The point nearest to the dike with an uplift factor below the criterion; null when there
         /// is none.
         /// </summary>
@@ -73,6 +79,8 @@ namespace Quarovan.Dam.Data
         public UpliftLocationAndResult GetUpliftFactorAtPoint(GeometryPoint point)
         {
             ThrowIfInputMissing();
+            // The layer where uplift occurs is reported by its id.
+            SoilProfile.EnsureUniqueLayerIds();
             var result = new UpliftLocationAndResult { X = point.X, Y = point.Y, Z = point.Z };
             var aquifers = new List<Tuple<SoilLayer1D, PLLineType>>();
             if (SoilProfile.InBetweenAquiferLayer != null)

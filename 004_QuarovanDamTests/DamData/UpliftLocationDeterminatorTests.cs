@@ -78,7 +78,8 @@ namespace Quarovan.Dam.Tests.DamData
         /// <summary>
         /// Clay from 5, sand from -3, clay from -8, sand from -10, at (75, 0). The upper sand with
         /// PL4: 0.5 * 15 + 2.5 * 17 = 50 against 9.81 * 7: 0.728120; the lower with PL3: 50 +
-        /// 5 * 20 + 2 * 17 = 184 against 9.81 * 12.65: 1.482717. The upper sand's factor is taken.
+        /// 5 * 20 + 2 * 17 = 184 against 9.81 * 12.65: 1.482717. The upper sand's factor is taken, with
+        /// its id (the factory's layers have none: they get unique ones).
         /// </summary>
         [Test]
         public void UpliftOfTheInBetweenAquiferWithPl4()
@@ -86,7 +87,6 @@ namespace Quarovan.Dam.Tests.DamData
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             {
                 var profile = FactoryForSoilProfileTests.CreateClaySandClaySandProfileForPipingBligh();
-                profile.EnsureUniqueLayerIds();
                 var determinator = new UpliftLocationDeterminator { SurfaceLine = surfaceLine, SoilProfile = profile, PLLines = CreatePLLines() };
 
                 var result = determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0));

@@ -62,6 +62,19 @@ namespace Quarovan.Uplift
             return CalculateTotalStress() / pressure;
         }
 
+        /// <summary>
+        /// The height of soil to add on the surface (weighing with its unit weight above the
+        /// phreatic level) for the uplift factor of the head to reach the criterion; 0 when it
+        /// does. For example, a stress of 50 against 9.81 * 7 = 68.67 with criterion 1 and soil of
+        /// 15 needs (68.67 - 50) / 15 = 1.245.
+        /// </summary>
+        public double CalculateExtraHeight(double headOfPlLine, double upliftCriterion)
+        {
+            double requiredStress = upliftCriterion * VolumicWeightOfWater * (headOfPlLine - TopOfLayerToBeEvaluated);
+            Soil fill = UnitWeightSoilEmbankment ?? SoilProfile.Layers[0].Soil;
+            return Math.Max(0, (requiredStress - CalculateTotalStress()) / fill.AbovePhreaticLevel);
+        }
+
         private double GetWeight(Soil soil, double top, double bottom)
         {
             if (top <= bottom)
