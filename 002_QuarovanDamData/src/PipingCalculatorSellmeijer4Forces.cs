@@ -27,7 +27,7 @@ namespace Quarovan.Dam.Data
         /// <param name="requiredUpliftFactor">The uplift criterion.</param>
         public PipingCalculatorSellmeijer4Forces(ModelParametersForPLLines modelParametersForPLLines,
            double requiredSafetyFactor, IList<GaugePLLine> gaugePLLines, IList<Gauge> gauges, double requiredUpliftFactor)
-            : base(modelParametersForPLLines, requiredSafetyFactor, gaugePLLines, gauges, upliftCriterion: requiredUpliftFactor)
+            : base(modelParametersForPLLines, requiredSafetyFactor, gaugePLLines, gauges, null, requiredUpliftFactor)
         {
         }
 
@@ -213,7 +213,7 @@ namespace Quarovan.Dam.Data
                 if (pipingFactor < requiredSafetyFactor)
                 {
                     //Shoulder height calculation
-                    double heightOfUpliftOccurence = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DTICb).Z; //Distance from toe
+                    double heightOfUpliftOccurence = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z; //Distance from toe
                     // The total shoulder height is the uplift height above DTICb plus the extra
                     // height the base calculator adds.
                     design.ShoulderHeightFromToe = heightOfUpliftOccurence + CalculateExtraShoulderHeight();

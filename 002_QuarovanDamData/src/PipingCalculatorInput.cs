@@ -1,4 +1,6 @@
-namespace Quarovan.Piping.Data
+using Quarovan.Piping.Data;
+
+namespace Quarovan.Dam.Data
 {
     /// <summary>
     /// The input of a piping calculation over two aquifer layers (in-between and bottom): seepage
