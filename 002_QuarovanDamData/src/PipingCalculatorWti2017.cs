@@ -329,12 +329,22 @@ namespace Quarovan.Dam.Data
 
         private PipingProfile SoilProfile1D2PipingProfile(SoilProfile1D soilProfile1D)
         {
-            throw new Exception("Method 'SoilProfile1D2PipingProfile' not implemented yet");
+            var profile = new PipingProfile { Name = soilProfile1D.Name, BottomLevel = soilProfile1D.BottomLevel };
+            profile.Layers.AddRange(soilProfile1D.Layers.Select(layer => new PipingLayer
+            {
+                Name = layer.Name, TopLevel = layer.TopLevel, IsAquifer = layer.IsAquifer, AbovePhreaticLevel = layer.Soil.AbovePhreaticLevel,
+                BelowPhreaticLevel = layer.Soil.BelowPhreaticLevel, DryUnitWeight = layer.Soil.DryUnitWeight
+            }));
+            return profile;
         }
 
         private PipingSurfaceLine SurfaceLine2PipingSurfaceLine(SurfaceLineAdapter surfaceLineAdapter)
         {
-            throw new Exception("Method 'SurfaceLine2PipingSurfaceLine' not implemented yet");
+            // The piping point types carry the numbers of the same geotechnics types; others are none.
+            var line = new PipingSurfaceLine { Name = surfaceLineAdapter.Name };
+            line.Points.AddRange(surfaceLineAdapter.SurfaceLine.Points.Select(point => new PipingPoint(point.X, point.Y, point.Z,
+                Enum.IsDefined(typeof(PipingCharacteristicPointType), (int)surfaceLineAdapter[point]) ? (PipingCharacteristicPointType)(int)surfaceLineAdapter[point] : PipingCharacteristicPointType.None)));
+            return line;
         }
 
         private GeometryPoint PipingPoint2GeometryPoint(PipingPoint pipingPoint)

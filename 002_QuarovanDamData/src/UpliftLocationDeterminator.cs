@@ -20,8 +20,8 @@ namespace Quarovan.Dam.Data
     }
 
     /// <summary>
-    /// Finds the uplift locations in the polder, the points of the surface line beyond the dike
-    /// toe at the polder side. At a point each aquifer below the surface is evaluated: the
+    /// Finds the uplift locations in the polder, the points of the surface line from the dike toe
+    /// at the polder side on. At a point each aquifer below the surface is evaluated: the
     /// in-between aquifer with the head of PL4, the bottom aquifer with the head of PL3 (see
     /// UpliftCalculator); the lowest factor is the point's.
     /// </summary>
@@ -118,7 +118,7 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// The results at the points of the surface line beyond the dike toe at the polder side,
+        /// The results at the points of the surface line from the dike toe at the polder side on,
         /// from the dike polderwards.
         /// </summary>
         private IEnumerable<UpliftLocationAndResult> GetResultsInPolder()
@@ -128,7 +128,7 @@ namespace Quarovan.Dam.Data
             {
                 throw new UpliftLocationDeterminatorException(string.Format("The surface line '{0}' has no dike toe at the polder side", SurfaceLine.Name));
             }
-            return SurfaceLine.Geometry.Points.Where(p => p.X > toe.X).OrderBy(p => p.X).Select(GetUpliftFactorAtPoint).ToList();
+            return SurfaceLine.Geometry.Points.Where(p => p.X >= toe.X).OrderBy(p => p.X).Select(GetUpliftFactorAtPoint).ToList();
         }
 
         private void ThrowIfInputMissing()

@@ -26,9 +26,9 @@ namespace Quarovan.Dam.Tests.DamData
         /// <summary>
         /// Clay from 10 on sand from -5. In the ditch: 1.5 m of water and 3 m of wet clay,
         /// 1.5 * 9.81 + 3 * 17 = 65.715 against 9.81 * (2.65 + 5) = 75.0465: 0.875657; on the
-        /// surface at 0 (58.5): 0.5 * 15 + 4.5 * 17 = 84, 1.119306. Both ditch bottom points
-        /// weigh alike: the one nearest to the dike is taken; it is also the first point from the
-        /// dike below 1.
+        /// surface at 0 (58.5): 0.5 * 15 + 4.5 * 17 = 84, 1.119306; at the toe (50.5, PL1 -0.1)
+        /// 84.8, 1.13. Both ditch bottom points weigh alike: the one nearest to the dike is taken;
+        /// it is also the first point from the dike below 1.
         /// </summary>
         [Test]
         public void LowestAndNearestUpliftLieInTheDitch()

@@ -3,7 +3,7 @@ using Quarovan.Geotechnics.Soils;
 namespace Quarovan.Geotechnics.TestUtils
 {
     /// <summary>
-    /// 1D soil profiles for the tests, listed top down (layer top levels); each ends at -20.
+    /// 1D soil profiles for the tests, listed top down (layer top levels); each ends at -20 (the one-sand-layer Sellmeijer profile at -10).
     /// Clay weighs 15 above and 17 below the phreatic level, sand 18 and 20; the sands carry the
     /// piping parameters (kx 0.0001 m/s, d70 0.0002 m, White's constant 0.25, bedding angle 37).
     /// </summary>
@@ -56,10 +56,12 @@ namespace Quarovan.Geotechnics.TestUtils
             return CreateProfile("ClaySandClaySandProfileForPipingBligh", Clay(5), Sand(-3), Clay(-8), Sand(-10));
         }
 
-        /// <summary>Clay cover from 10 over one sand layer (aquifer) from -2.</summary>
+        /// <summary>Clay cover from 10 over one sand layer (aquifer) from -2 to the bottom at -10.</summary>
         public static SoilProfile1D CreatePipingSellmeijerProfileWithOneSandlayer()
         {
-            return CreateProfile("PipingSellmeijerProfileWithOneSandlayer", Clay(10), Sand(-2));
+            var profile = CreateProfile("PipingSellmeijerProfileWithOneSandlayer", Clay(10), Sand(-2));
+            profile.BottomLevel = -10;
+            return profile;
         }
 
         /// <summary>Clay cover from 10 over sand (aquifer) from -4.</summary>
@@ -96,6 +98,8 @@ namespace Quarovan.Geotechnics.TestUtils
             {
                 profile.Layers.Add(layer);
             }
+            // Unique layer ids (L0, L1, ...), as the profiles of a soil database have.
+            profile.EnsureUniqueLayerIds();
             return profile;
         }
 

@@ -34,7 +34,7 @@ namespace Quarovan.Dam.Tests
                         location.PolderLevel = -1; // PolderLevel not neccesarily -1 by definition, but this defines reference level
                         // Dropping both inside points to -0.5, above the -1 polder level, gives
                         // the no-uplift case this test checks.
-                        surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDikeInside).Z = -0.5;
+                        surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z = -0.5;
                         surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelInside).Z = -0.5;
                         var pipingFactor = pipingCalculator.CalculatePipingFactor(location, surfaceLine, soilProfile, 1.0);
 
