@@ -10,12 +10,15 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// Makes the PL-lines of a cross-section by expert knowledge, in the local XZ coordinates of
     /// the surface line.
-    /// PL1 (phreatic line): at the river level up to where that level meets the outer slope, then
-    /// the river level less the offset below the crest at the river side and at the polder side
-    /// (and below the crest middle when asked), the surface less its offset at the shoulder base
-    /// and at the dike toe at the polder side, from there descending with the given gradient to
-    /// the polder level. It never rises polderwards, never lies below the polder level and, on
-    /// the polder side of the crest, never above the surface.
+    /// PL1 (phreatic line): at the river level (the low one when asked) up to where that level
+    /// meets the outer slope, then the high river level less the offset below the crest at the
+    /// river side and at the polder side (and below the crest middle when asked), the surface
+    /// less its offset at the shoulder base and at the dike toe at the polder side. Beyond the toe
+    /// it follows the surface less the toe offset down to the polder level; with a ditch it runs
+    /// from the toe straight to where the surface meets the polder level and on at that level.
+    /// From the crest on it never rises polderwards; it never lies below the polder level and, on
+    /// the polder side of the crest, never above the surface. At a non-water-retaining object
+    /// beyond the toe it is adapted as NWOPhreaticAdaption asks.
     /// PL2: the given head over the penetration zone, when a penetration length and head are given.
     /// PL3 and PL4 (heads in the aquifers): the river level up to the dike toe at the river side,
     /// then linearly to the head at the dike toe at the polder side, level from there. That head
@@ -67,7 +70,7 @@ namespace Quarovan.Dam.Data
         private double RiverLevel => IsUseLowWaterLevel && WaterLevelRiverLow.HasValue ? WaterLevelRiverLow.Value : WaterLevelRiverHigh;
 
         /// <summary>
-        /// All four PL-lines for the location's dam type (PL1 slopes down 1:50 beyond the toe).
+        /// All four PL-lines for the location's dam type.
         /// </summary>
         public PLLines CreateAllPLLines(Location location)
         {
@@ -90,7 +93,7 @@ namespace Quarovan.Dam.Data
             switch (type)
             {
                 case PLLineType.PL1:
-                    return CreatePhreaticLine(slopeGradient);
+                    return CreatePhreaticLine();
                 case PLLineType.PL2:
                     return CreatePl2();
                 case PLLineType.PL3:
@@ -115,7 +118,7 @@ namespace Quarovan.Dam.Data
             return point;
         }
 
-        private PLLine CreatePhreaticLine(double slopeGradient)
+        private PLLine CreatePhreaticLine()
         {
             var points = SurfaceLine.Geometry.Points;
             var startX = points[0].X;
@@ -125,16 +128,17 @@ namespace Quarovan.Dam.Data
             var topAtPolder = GetRequiredPoint(CharacteristicPointType.DikeTopAtPolder);
             var toeAtPolder = GetRequiredPoint(CharacteristicPointType.DikeToeAtPolder);
 
-            // X, Z and whether the point may not lie above the surface.
+            // X, Z and whether the point may not lie above the surface. The dike body keeps the
+            // high river level, also when the line starts at the low one.
             var line = new List<Tuple<double, double, bool>>();
             line.Add(Tuple.Create(startX, level, false));
             line.Add(Tuple.Create(GetEntryX(level, topAtRiver.X), level, false));
-            line.Add(Tuple.Create(topAtRiver.X, level - PlLineOffsetBelowDikeTopAtRiver, false));
+            line.Add(Tuple.Create(topAtRiver.X, WaterLevelRiverHigh - PlLineOffsetBelowDikeTopAtRiver, false));
             if (UsePlLineOffsetBelowDikeCrestMiddle == true && PlLineOffsetBelowDikeCrestMiddle.HasValue)
             {
-                line.Add(Tuple.Create((topAtRiver.X + topAtPolder.X) / 2, level - PlLineOffsetBelowDikeCrestMiddle.Value, false));
+                line.Add(Tuple.Create((topAtRiver.X + topAtPolder.X) / 2, WaterLevelRiverHigh - PlLineOffsetBelowDikeCrestMiddle.Value, false));
             }
-            line.Add(Tuple.Create(topAtPolder.X, level - PlLineOffsetBelowDikeTopAtPolder, false));
+            line.Add(Tuple.Create(topAtPolder.X, WaterLevelRiverHigh - PlLineOffsetBelowDikeTopAtPolder, false));
             var shoulderBase = GetPoint(CharacteristicPointType.ShoulderBaseInside);
             if (shoulderBase != null && shoulderBase.X > topAtPolder.X && shoulderBase.X < toeAtPolder.X)
             {
@@ -144,8 +148,9 @@ namespace Quarovan.Dam.Data
 
             var result = new PLLine { Name = PLLineType.PL1.ToString() };
             double previousZ = double.MaxValue;
-            foreach (var point in line)
+            for (int i = 0; i < line.Count; i++)
             {
+                var point = line[i];
                 var z = Math.Min(point.Item2, previousZ);
                 if (point.Item3)
                 {
@@ -156,29 +161,112 @@ namespace Quarovan.Dam.Data
                 {
                     result.Points.Add(new PLLinePoint(point.Item1, z));
                 }
-                previousZ = z;
+                // From the crest at the river side on, the line never rises polderwards.
+                previousZ = i >= 2 ? z : previousZ;
             }
 
-            // Beyond the toe: down with the gradient to the polder level, then level to the end.
             var toe = result.Points.Last();
-            if (slopeGradient > 0 && toe.Z > WaterLevelPolder)
+            var reachX = GetDitch() ? GetPolderLevelCrossing(toe.X, endX, true) : null;
+            if (reachX.HasValue)
             {
-                var x = toe.X + (toe.Z - WaterLevelPolder) / slopeGradient;
-                if (x < endX - PLLine.PointTolerance)
+                // With a ditch: straight from the toe to where the surface first meets the polder
+                // level, at that level over the ditch (also where it leaves the ditch) to the end.
+                result.Points.Add(new PLLinePoint(reachX.Value, WaterLevelPolder));
+                var leaveX = GetPolderLevelCrossing(GetPoint(CharacteristicPointType.BottomDitchPolderSide).X,
+                    GetPoint(CharacteristicPointType.DitchPolderSide).X, false);
+                if (leaveX.HasValue && leaveX.Value > reachX.Value + PLLine.PointTolerance)
                 {
-                    result.Points.Add(new PLLinePoint(x, WaterLevelPolder));
-                    result.Points.Add(new PLLinePoint(endX, WaterLevelPolder));
-                }
-                else if (endX > toe.X + PLLine.PointTolerance)
-                {
-                    result.Points.Add(new PLLinePoint(endX, toe.Z - (endX - toe.X) * slopeGradient));
+                    result.Points.Add(new PLLinePoint(leaveX.Value, WaterLevelPolder));
                 }
             }
-            else if (endX > toe.X + PLLine.PointTolerance)
+            else
             {
-                result.Points.Add(new PLLinePoint(endX, toe.Z));
+                // Beyond the toe the line follows the surface less the toe offset, until that
+                // drops below the polder level: there it ends on the polder level.
+                foreach (var surfacePoint in points.Where(p => p.X > toe.X + PLLine.PointTolerance))
+                {
+                    var last = result.Points.Last();
+                    var z = Math.Min(surfacePoint.Z - PlLineOffsetBelowDikeToeAtPolder, last.Z);
+                    if (z < WaterLevelPolder)
+                    {
+                        var x = last.Z > WaterLevelPolder ? last.X + (last.Z - WaterLevelPolder) / (last.Z - z) * (surfacePoint.X - last.X) : last.X;
+                        if (x > last.X + PLLine.PointTolerance)
+                        {
+                            result.Points.Add(new PLLinePoint(x, WaterLevelPolder));
+                        }
+                        break;
+                    }
+                    result.Points.Add(new PLLinePoint(surfacePoint.X, z));
+                }
             }
+            if (endX > result.Points.Last().X + PLLine.PointTolerance)
+            {
+                result.Points.Add(new PLLinePoint(endX, result.Points.Last().Z));
+            }
+            AdaptAtNonWaterRetainingObject(result, toe.X);
             return result;
+        }
+
+        /// <summary>
+        /// Whether the surface line has a ditch (its four points).
+        /// </summary>
+        private bool GetDitch()
+        {
+            return GetPoint(CharacteristicPointType.DitchDikeSide) != null && GetPoint(CharacteristicPointType.BottomDitchDikeSide) != null &&
+                   GetPoint(CharacteristicPointType.BottomDitchPolderSide) != null && GetPoint(CharacteristicPointType.DitchPolderSide) != null;
+        }
+
+        /// <summary>
+        /// The first X between fromX and toX where the surface goes down to (downwards) or up
+        /// from (else) the polder level; null when it does not.
+        /// </summary>
+        private double? GetPolderLevelCrossing(double fromX, double toX, bool downwards)
+        {
+            var points = SurfaceLine.Geometry.Points;
+            var level = WaterLevelPolder;
+            for (int i = 1; i < points.Count; i++)
+            {
+                var a = points[i - 1];
+                var b = points[i];
+                if (a.X < fromX - PLLine.PointTolerance || b.X > toX + PLLine.PointTolerance)
+                {
+                    continue;
+                }
+                if (downwards ? a.Z > level && b.Z <= level : a.Z < level && b.Z >= level)
+                {
+                    return a.X + (level - a.Z) / (b.Z - a.Z) * (b.X - a.X);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// At a non-water-retaining object beyond the dike toe (its four points), with
+        /// XPointMovement: the line leaves the polder level 0.01 before the object, runs 0.01
+        /// below its surface where that lies below the line, and is back at the polder level
+        /// 0.01 after it.
+        /// </summary>
+        private void AdaptAtNonWaterRetainingObject(PLLine line, double toeX)
+        {
+            const double offset = 0.01;
+            var first = GetPoint(CharacteristicPointType.NonWaterRetainingObjectPoint1);
+            var last = GetPoint(CharacteristicPointType.NonWaterRetainingObjectPoint4);
+            if (NWOPhreaticAdaption != PhreaticAdaptionType.XPointMovement || first == null || last == null || first.X < toeX)
+            {
+                return;
+            }
+            var dip = new List<PLLinePoint> { new PLLinePoint(first.X - offset, WaterLevelPolder) };
+            foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X >= first.X && p.X <= last.X))
+            {
+                if (surfacePoint.Z - offset < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance)
+                {
+                    dip.Add(new PLLinePoint(surfacePoint.X, surfacePoint.Z - offset));
+                }
+            }
+            dip.Add(new PLLinePoint(last.X + offset, WaterLevelPolder));
+            line.Points.RemoveAll(p => p.X >= dip[0].X - PLLine.PointTolerance && p.X <= dip[dip.Count - 1].X + PLLine.PointTolerance);
+            line.Points.AddRange(dip);
+            line.Points.Sort((a, b) => a.X.CompareTo(b.X));
         }
 
         /// <summary>

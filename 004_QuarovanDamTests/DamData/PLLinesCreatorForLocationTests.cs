@@ -32,13 +32,13 @@ namespace Quarovan.Dam.Tests.DamData
         }
 
         /// <summary>
-        /// River level 4, polder level -1, default offsets 0.5/1.5/0.1, damping PL3 0.3, gradient
-        /// 1:50. By hand, PL1: (0, 4); the level meets the slope (10,0)-(20,5) at 10 + 4/5 * 10 =
-        /// 18; crest 4 - 0.5 = 3.5 at 20 and 4 - 1.5 = 2.5 at 25; toe 0 - 0.1 = -0.1 at 35; from
-        /// there -0.02 per m would reach -1 at 35 + 0.9 / 0.02 = 80, past the end 60, so the end
-        /// is at -0.1 - 25 * 0.02 = -0.6. PL3: 4 to the toe at the river (10), then the head at the
-        /// polder toe 4 - 0.3 * (4 - -1) = 2.5. The global line runs along (0.6, 0.8), so local X
-        /// is the distance along it. No penetration length: no PL2.
+        /// River level 4, polder level -1, default offsets 0.5/1.5/0.1, damping PL3 0.3. By hand,
+        /// PL1: (0, 4); the level meets the slope (10,0)-(20,5) at 10 + 4/5 * 10 = 18; crest
+        /// 4 - 0.5 = 3.5 at 20 and 4 - 1.5 = 2.5 at 25; toe 0 - 0.1 = -0.1 at 35; from there it
+        /// follows the surface (0) less the toe offset, -0.1 at the end 60. PL3: 4 to the toe at
+        /// the river (10), then the head at the polder toe 4 - 0.3 * (4 - -1) = 2.5. The global
+        /// line runs along (0.6, 0.8), so local X is the distance along it. No penetration length:
+        /// no PL2.
         /// </summary>
         [Test]
         public void CreatesPlLinesOfALocation()
@@ -50,7 +50,7 @@ namespace Quarovan.Dam.Tests.DamData
 
                 var lines = CreateCreator(location, 4).CreateAllPLLines(location);
 
-                var expectedPl1 = new[] { new[] { 0, 4.0 }, new[] { 18, 4.0 }, new[] { 20, 3.5 }, new[] { 25, 2.5 }, new[] { 35, -0.1 }, new[] { 60, -0.6 } };
+                var expectedPl1 = new[] { new[] { 0, 4.0 }, new[] { 18, 4.0 }, new[] { 20, 3.5 }, new[] { 25, 2.5 }, new[] { 35, -0.1 }, new[] { 60, -0.1 } };
                 var expectedPl3 = new[] { new[] { 0, 4.0 }, new[] { 10, 4.0 }, new[] { 35, 2.5 }, new[] { 60, 2.5 } };
                 Assert.That(ToArray(lines.Lines[PLLineType.PL1]), Is.EqualTo(expectedPl1).Within(1e-9));
                 Assert.That(ToArray(lines.Lines[PLLineType.PL3]), Is.EqualTo(expectedPl3).Within(1e-9));

@@ -26,14 +26,15 @@ namespace Quarovan.Dam.Tests
 
         /// <summary>
         /// Dike: outside (0, 0), toe (10, 0), crest (20, 5) to (25, 5), toe (30, 0); a ditch 1 m
-        /// deep from 35 to 39 (bottom 36 to 38), a non-water-retaining object 0.5 m deep from 45.5
-        /// to 48.5 (bottom 46 to 48), inside (100, 0). A low river level of 1 meets the slope at X 12.
+        /// deep from 35 to 39 (bottom 36 to 38; the level -0.5 meets its sides at 35.5 and 38.5),
+        /// a non-water-retaining object 1 m deep from 45.5 to 48.5 (bottom 46 to 48), inside
+        /// (100, 0). A low river level of 1 meets the slope at X 12.
         /// </summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchLeftAtPolderSide()
         {
             var line = CreateDikeForNWO("SimpleDikeWithNWOAndDitchLeftAtPolderSide");
             AddDitch(line, 35);
-            AddNWO(line, 45.5, 0, -0.5);
+            AddNWO(line, 45.5, 0, -1);
             FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
             return line;
         }
@@ -56,12 +57,16 @@ namespace Quarovan.Dam.Tests
             return line;
         }
 
-        /// <summary>The dike above with the object (35.5 to 38.5) before the ditch (45.5 to 49.5).</summary>
+        /// <summary>
+        /// The dike above with the object (35.5 to 38.5, bottom -1; the surface falls from the toe
+        /// to -0.5 at its start, so the level -0.5 meets the surface there) before the ditch (45
+        /// to 49, the level -0.5 leaves it at 48.5).
+        /// </summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchRightAtPolderSide()
         {
             var line = CreateDikeForNWO("SimpleDikeWithNWOAndDitchRightAtPolderSide");
-            AddNWO(line, 35.5, 0, -0.5);
-            AddDitch(line, 45.5);
+            AddNWO(line, 35.5, 0, -1, -0.5);
+            AddDitch(line, 45);
             FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
             return line;
         }
@@ -104,10 +109,13 @@ namespace Quarovan.Dam.Tests
             FactoryForSurfaceLineTests.Add(line, x + 4, 0, CharacteristicPointType.DitchPolderSide);
         }
 
-        /// <summary>An object 3 m wide from x at level z (bottom at zBottom from x + 0.5 to x + 2.5).</summary>
-        private static void AddNWO(SurfaceLine2 line, double x, double z, double zBottom)
+        /// <summary>
+        /// An object 3 m wide from x at level z (zStart at its start when given; bottom at zBottom
+        /// from x + 0.5 to x + 2.5).
+        /// </summary>
+        private static void AddNWO(SurfaceLine2 line, double x, double z, double zBottom, double? zStart = null)
         {
-            FactoryForSurfaceLineTests.Add(line, x, z, CharacteristicPointType.NonWaterRetainingObjectPoint1);
+            FactoryForSurfaceLineTests.Add(line, x, zStart ?? z, CharacteristicPointType.NonWaterRetainingObjectPoint1);
             FactoryForSurfaceLineTests.Add(line, x + 0.5, zBottom, CharacteristicPointType.NonWaterRetainingObjectPoint2);
             FactoryForSurfaceLineTests.Add(line, x + 2.5, zBottom, CharacteristicPointType.NonWaterRetainingObjectPoint3);
             FactoryForSurfaceLineTests.Add(line, x + 3, z, CharacteristicPointType.NonWaterRetainingObjectPoint4);
