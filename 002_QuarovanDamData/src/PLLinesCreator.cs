@@ -27,6 +27,11 @@ namespace Quarovan.Dam.Data
     /// </summary>
     public class PLLinesCreator
     {
+        /// <summary>
+        /// How far the line is kept below the surface of a non-water-retaining object.
+        /// </summary>
+        private const double NWOOffset = 0.01;
+
         public SurfaceLine2 SurfaceLine { get; set; }
         public SoilProfile1D SoilProfile { get; set; }
         public string SoilGeometry2DName { get; set; }
@@ -123,16 +128,24 @@ namespace Quarovan.Dam.Data
             var points = SurfaceLine.Geometry.Points;
             var startX = points[0].X;
             var endX = points[points.Count - 1].X;
-            var level = RiverLevel;
+            // A river level below the start of the surface starts at the surface.
+            var level = Math.Max(RiverLevel, points[0].Z);
             var topAtRiver = GetRequiredPoint(CharacteristicPointType.DikeTopAtRiver);
             var topAtPolder = GetRequiredPoint(CharacteristicPointType.DikeTopAtPolder);
             var toeAtPolder = GetRequiredPoint(CharacteristicPointType.DikeToeAtPolder);
+            var toeAtRiver = GetPoint(CharacteristicPointType.DikeToeAtRiver);
 
             // X, Z and whether the point may not lie above the surface. The dike body keeps the
-            // high river level, also when the line starts at the low one.
+            // high river level, also when the line starts at the low one. Below the dike toe at
+            // the river, the line enters the dike under that toe (less the toe offset).
             var line = new List<Tuple<double, double, bool>>();
             line.Add(Tuple.Create(startX, level, false));
             line.Add(Tuple.Create(GetEntryX(level, topAtRiver.X), level, false));
+            if (toeAtRiver != null && level < toeAtRiver.Z && toeAtRiver.X < topAtRiver.X)
+            {
+                line.Add(Tuple.Create(toeAtRiver.X, toeAtRiver.Z - PlLineOffsetBelowDikeToeAtPolder, false));
+            }
+            var firstInDike = line.Count;
             line.Add(Tuple.Create(topAtRiver.X, WaterLevelRiverHigh - PlLineOffsetBelowDikeTopAtRiver, false));
             if (UsePlLineOffsetBelowDikeCrestMiddle == true && PlLineOffsetBelowDikeCrestMiddle.HasValue)
             {
@@ -162,7 +175,7 @@ namespace Quarovan.Dam.Data
                     result.Points.Add(new PLLinePoint(point.Item1, z));
                 }
                 // From the crest at the river side on, the line never rises polderwards.
-                previousZ = i >= 2 ? z : previousZ;
+                previousZ = i >= firstInDike ? z : previousZ;
             }
 
             var toe = result.Points.Last();
@@ -241,32 +254,124 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// At a non-water-retaining object beyond the dike toe (its four points), with
-        /// XPointMovement: the line leaves the polder level 0.01 before the object, runs 0.01
-        /// below its surface where that lies below the line, and is back at the polder level
-        /// 0.01 after it.
+        /// Adapts the line at a non-water-retaining object (its four points) as
+        /// NWOPhreaticAdaption asks. XPointMovement, for an object beyond the dike toe: the line
+        /// leaves the polder level 0.01 before the object, runs 0.01 below its surface where that
+        /// lies below the line, and is back at the polder level 0.01 after it.
+        /// RaiseIfNWOIsOutsideDike, for an object before the dike toe at the river: where the line
+        /// runs through the object, the water in it stands at the level where the line meets its
+        /// slopes (the lower of the two), and the line runs at that level across it.
         /// </summary>
         private void AdaptAtNonWaterRetainingObject(PLLine line, double toeX)
         {
-            const double offset = 0.01;
             var first = GetPoint(CharacteristicPointType.NonWaterRetainingObjectPoint1);
             var last = GetPoint(CharacteristicPointType.NonWaterRetainingObjectPoint4);
-            if (NWOPhreaticAdaption != PhreaticAdaptionType.XPointMovement || first == null || last == null || first.X < toeX)
+            if (first == null || last == null)
             {
                 return;
             }
-            var dip = new List<PLLinePoint> { new PLLinePoint(first.X - offset, WaterLevelPolder) };
-            foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X >= first.X && p.X <= last.X))
+            List<PLLinePoint> adapted = null;
+            if (NWOPhreaticAdaption == PhreaticAdaptionType.XPointMovement && first.X >= toeX)
             {
-                if (surfacePoint.Z - offset < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance)
+                adapted = new List<PLLinePoint> { new PLLinePoint(first.X - NWOOffset, WaterLevelPolder) };
+                foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X >= first.X && p.X <= last.X))
                 {
-                    dip.Add(new PLLinePoint(surfacePoint.X, surfacePoint.Z - offset));
+                    if (surfacePoint.Z - NWOOffset < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance)
+                    {
+                        adapted.Add(new PLLinePoint(surfacePoint.X, surfacePoint.Z - NWOOffset));
+                    }
+                }
+                adapted.Add(new PLLinePoint(last.X + NWOOffset, WaterLevelPolder));
+            }
+            var toeAtRiver = GetPoint(CharacteristicPointType.DikeToeAtRiver);
+            if (NWOPhreaticAdaption == PhreaticAdaptionType.RaiseIfNWOIsOutsideDike && toeAtRiver != null && last.X <= toeAtRiver.X)
+            {
+                adapted = RaiseInObject(line, first.X, GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint2).X,
+                    GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint3).X, last.X);
+            }
+            if (adapted != null)
+            {
+                line.Points.RemoveAll(p => p.X >= adapted[0].X - PLLine.PointTolerance && p.X <= adapted[adapted.Count - 1].X + PLLine.PointTolerance);
+                line.Points.AddRange(adapted);
+                line.Points.Sort((a, b) => a.X.CompareTo(b.X));
+            }
+        }
+
+        /// <summary>
+        /// The level across an object outside the dike (slopes from x1 to x2 and from x3 to x4):
+        /// from where the line meets the river-side slope (else 0.01 inside that slope) to 0.01
+        /// inside the polder-side slope and on to where the line leaves the object (searched in
+        /// steps of 0.001 m), or to where the line meets the polder-side slope. Null when the line
+        /// does not meet the slopes.
+        /// </summary>
+        private List<PLLinePoint> RaiseInObject(PLLine line, double x1, double x2, double x3, double x4)
+        {
+            const double step = 0.001;
+            var entry = GetCrossing(line, x1, x2);
+            var exit = GetCrossing(line, x3, x4);
+            if (entry == null && exit == null)
+            {
+                return null;
+            }
+            var level = (entry ?? exit).Z;
+            if (entry == null)
+            {
+                return new List<PLLinePoint> { new PLLinePoint(GetSurfaceX(x1, x2, level + NWOOffset), level), exit };
+            }
+            var result = new List<PLLinePoint> { entry, new PLLinePoint(GetSurfaceX(x3, x4, level + NWOOffset), level) };
+            var exitX = result[1].X;
+            for (var k = (long)Math.Ceiling(exitX / step); k * step <= x4; k++)
+            {
+                if (line.ZFromX(k * step) <= SurfaceLine.Geometry.GetZAtX(k * step) - NWOOffset)
+                {
+                    break;
+                }
+                exitX = k * step;
+            }
+            if (exitX > result[1].X + PLLine.PointTolerance)
+            {
+                result.Add(new PLLinePoint(exitX, level));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The first point between fromX and toX where the line crosses the surface; null when
+        /// it does not.
+        /// </summary>
+        private PLLinePoint GetCrossing(PLLine line, double fromX, double toX)
+        {
+            var xs = line.Points.Select(p => p.X).Concat(SurfaceLine.Geometry.Points.Select(p => p.X))
+                         .Where(x => x > fromX && x < toX).Concat(new[] { fromX, toX }).OrderBy(x => x).ToList();
+            Func<double, double> above = x => line.ZFromX(x) - SurfaceLine.Geometry.GetZAtX(x);
+            for (int i = 1; i < xs.Count; i++)
+            {
+                double a = above(xs[i - 1]), b = above(xs[i]);
+                if ((a < 0) != (b < 0) && a != b)
+                {
+                    var x = xs[i - 1] + a / (a - b) * (xs[i] - xs[i - 1]);
+                    return new PLLinePoint(x, line.ZFromX(x));
                 }
             }
-            dip.Add(new PLLinePoint(last.X + offset, WaterLevelPolder));
-            line.Points.RemoveAll(p => p.X >= dip[0].X - PLLine.PointTolerance && p.X <= dip[dip.Count - 1].X + PLLine.PointTolerance);
-            line.Points.AddRange(dip);
-            line.Points.Sort((a, b) => a.X.CompareTo(b.X));
+            return null;
+        }
+
+        /// <summary>
+        /// The first X between fromX and toX where the surface is at z (fromX when it is not).
+        /// </summary>
+        private double GetSurfaceX(double fromX, double toX, double z)
+        {
+            var points = SurfaceLine.Geometry.Points;
+            for (int i = 1; i < points.Count; i++)
+            {
+                var a = points[i - 1];
+                var b = points[i];
+                if (a.X >= fromX - PLLine.PointTolerance && b.X <= toX + PLLine.PointTolerance && (a.Z - z) * (b.Z - z) <= 0 && a.Z != b.Z)
+                {
+                    return a.X + (z - a.Z) / (b.Z - a.Z) * (b.X - a.X);
+                }
+            }
+            return fromX;
         }
 
         /// <summary>

@@ -72,18 +72,21 @@ namespace Quarovan.Dam.Tests
         }
 
         /// <summary>
-        /// A non-water-retaining object in the foreland (from 3.5 at -0.2 down to -1.5 between 5
-        /// and 8.5, up to 9 at 0), then the dike: toe (10, 0), crest (20, 7.5) to (25, 7.5), toe
-        /// (30, 0), inside (100, 0).
+        /// A non-water-retaining object in the foreland, 1 m deep (from 5 at 0 down to -1 between
+        /// 6 and 8, up to 9 at 0), then the dike: toe (10, 0), crest (20, 5) to (25, 5), toe
+        /// (30, 0), inside (100, 0). A level of -0.5 meets the surface from (0, -3) at X 4.1667.
         /// </summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAtRiverSide()
         {
             var line = FactoryForSurfaceLineTests.CreateLine("SimpleDikeWithNWOAtRiverSide");
-            FactoryForSurfaceLineTests.Add(line, 0, -0.2, CharacteristicPointType.SurfaceLevelOutside);
-            AddNWO(line, 3.5, -0.2, -1.5);
+            FactoryForSurfaceLineTests.Add(line, 0, 0, CharacteristicPointType.SurfaceLevelOutside);
+            FactoryForSurfaceLineTests.Add(line, 5, 0, CharacteristicPointType.NonWaterRetainingObjectPoint1);
+            FactoryForSurfaceLineTests.Add(line, 6, -1, CharacteristicPointType.NonWaterRetainingObjectPoint2);
+            FactoryForSurfaceLineTests.Add(line, 8, -1, CharacteristicPointType.NonWaterRetainingObjectPoint3);
+            FactoryForSurfaceLineTests.Add(line, 9, 0, CharacteristicPointType.NonWaterRetainingObjectPoint4);
             FactoryForSurfaceLineTests.Add(line, 10, 0, CharacteristicPointType.DikeToeAtRiver);
-            FactoryForSurfaceLineTests.Add(line, 20, 7.5, CharacteristicPointType.DikeTopAtRiver);
-            FactoryForSurfaceLineTests.Add(line, 25, 7.5, CharacteristicPointType.DikeTopAtPolder);
+            FactoryForSurfaceLineTests.Add(line, 20, 5, CharacteristicPointType.DikeTopAtRiver);
+            FactoryForSurfaceLineTests.Add(line, 25, 5, CharacteristicPointType.DikeTopAtPolder);
             FactoryForSurfaceLineTests.Add(line, 30, 0, CharacteristicPointType.DikeToeAtPolder);
             FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
             return line;
