@@ -13,9 +13,11 @@ namespace Quarovan.Dam.Data
     /// PL1 (phreatic line): at the river level (the low one when asked) up to where that level
     /// meets the outer slope, then the high river level less the offset below the crest at the
     /// river side and at the polder side (and below the crest middle when asked), the surface
-    /// less its offset at the shoulder base and at the dike toe at the polder side. Beyond the toe
-    /// it follows the surface less the toe offset down to the polder level; with a ditch it runs
-    /// from the toe straight to where the surface meets the polder level and on at that level.
+    /// less its offset at the shoulder base and at the dike toe at the polder side; between crest
+    /// and toe it stays the toe offset below the surface's points. Beyond the toe it follows the
+    /// surface less the toe offset down to the polder level; with a ditch it runs from the toe
+    /// straight to where the surface meets the polder level and at that level on over the ditch.
+    /// A river level above the dike top at the river is refused (SurfaceLineException).
     /// From the crest on it never rises polderwards; it never lies below the polder level and, on
     /// the polder side of the crest, never above the surface. At a non-water-retaining object
     /// beyond the toe it is adapted as NWOPhreaticAdaption asks.
@@ -134,6 +136,11 @@ namespace Quarovan.Dam.Data
             var topAtPolder = GetRequiredPoint(CharacteristicPointType.DikeTopAtPolder);
             var toeAtPolder = GetRequiredPoint(CharacteristicPointType.DikeToeAtPolder);
             var toeAtRiver = GetPoint(CharacteristicPointType.DikeToeAtRiver);
+            if (level > topAtRiver.Z)
+            {
+                throw new SurfaceLineException(string.Format("The river level {0} lies above the dike top at the river ({1}) of surface line '{2}'.",
+                    level, topAtRiver.Z, SurfaceLine.Name));
+            }
 
             // X, Z and whether the point may not lie above the surface. The dike body keeps the
             // high river level, also when the line starts at the low one. Below the dike toe at
@@ -178,18 +185,25 @@ namespace Quarovan.Dam.Data
                 previousZ = i >= firstInDike ? z : previousZ;
             }
 
+            KeepBelowInnerSlope(result, topAtPolder.X);
+
             var toe = result.Points.Last();
-            var reachX = GetDitch() ? GetPolderLevelCrossing(toe.X, endX, true) : null;
+            double? reachX = null;
+            if (GetDitch())
+            {
+                var bottom = GetPoint(CharacteristicPointType.BottomDitchDikeSide);
+                reachX = GetPolderLevelCrossing(toe.X, endX, true) ?? (WaterLevelPolder < bottom.Z ? bottom.X : (double?)null);
+            }
             if (reachX.HasValue)
             {
                 // With a ditch: straight from the toe to where the surface first meets the polder
-                // level, at that level over the ditch (also where it leaves the ditch) to the end.
+                // level (at the ditch bottom when the level lies below it), at that level over
+                // the ditch to its polder side and on to the end.
                 result.Points.Add(new PLLinePoint(reachX.Value, WaterLevelPolder));
-                var leaveX = GetPolderLevelCrossing(GetPoint(CharacteristicPointType.BottomDitchPolderSide).X,
-                    GetPoint(CharacteristicPointType.DitchPolderSide).X, false);
-                if (leaveX.HasValue && leaveX.Value > reachX.Value + PLLine.PointTolerance)
+                var ditchPolderSide = GetPoint(CharacteristicPointType.DitchPolderSide);
+                if (ditchPolderSide.X > reachX.Value + PLLine.PointTolerance)
                 {
-                    result.Points.Add(new PLLinePoint(leaveX.Value, WaterLevelPolder));
+                    result.Points.Add(new PLLinePoint(ditchPolderSide.X, WaterLevelPolder));
                 }
             }
             else
@@ -218,6 +232,26 @@ namespace Quarovan.Dam.Data
             }
             AdaptAtNonWaterRetainingObject(result, toe.X);
             return result;
+        }
+
+        /// <summary>
+        /// Between the crest at the polder side and the toe, the line stays at least the toe
+        /// offset below the points of the surface (a point is added under each one it would pass
+        /// closer to).
+        /// </summary>
+        private void KeepBelowInnerSlope(PLLine line, double fromX)
+        {
+            var toeX = line.Points.Last().X;
+            foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X > fromX + PLLine.PointTolerance && p.X < toeX - PLLine.PointTolerance).ToList())
+            {
+                var z = surfacePoint.Z - PlLineOffsetBelowDikeToeAtPolder;
+                if (z < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance && z >= WaterLevelPolder)
+                {
+                    line.Points.RemoveAll(p => Math.Abs(p.X - surfacePoint.X) < PLLine.PointTolerance);
+                    line.Points.Add(new PLLinePoint(surfacePoint.X, z));
+                    line.Points.Sort((a, b) => a.X.CompareTo(b.X));
+                }
+            }
         }
 
         /// <summary>

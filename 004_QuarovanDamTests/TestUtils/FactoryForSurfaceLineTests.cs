@@ -67,8 +67,8 @@ namespace Quarovan.Geotechnics.TestUtils
 
         /// <summary>
         /// The tutorial dike with a steeper outer slope (toe at river (17, 0), a level of 4 meets
-        /// it at X 31) and an inner slope that bends below the straight phreatic line: (44.642,
-        /// 1.423) and (46, 0.25).
+        /// it at X 31), an inner slope that bends below the straight phreatic line: (44.642,
+        /// 1.423) and (46, 0.25), and a ditch whose polder side is at 61.375.
         /// </summary>
         public static SurfaceLine2 CreateSurfaceLineTutorial1PhreaticAboveSurface()
         {
@@ -80,7 +80,7 @@ namespace Quarovan.Geotechnics.TestUtils
             Add(line, 44.642, 1.423, null);
             Add(line, 46, 0.25, null);
             Add(line, 50.5, 0, CharacteristicPointType.DikeToeAtPolder);
-            AddDitchAndInside(line);
+            AddDitchAndInside(line, 61.375);
             return line;
         }
 
@@ -119,12 +119,12 @@ namespace Quarovan.Geotechnics.TestUtils
             AddDitchAndInside(line);
         }
 
-        private static void AddDitchAndInside(SurfaceLine2 line)
+        private static void AddDitchAndInside(SurfaceLine2 line, double ditchPolderSideX = 61.5)
         {
             Add(line, 58.5, 0, CharacteristicPointType.DitchDikeSide);
             Add(line, 59.5, -2, CharacteristicPointType.BottomDitchDikeSide);
             Add(line, 60.5, -2, CharacteristicPointType.BottomDitchPolderSide);
-            Add(line, 61.5, 0, CharacteristicPointType.DitchPolderSide);
+            Add(line, ditchPolderSideX, 0, CharacteristicPointType.DitchPolderSide);
             Add(line, 75, 0, CharacteristicPointType.SurfaceLevelInside);
         }
 

@@ -26,7 +26,7 @@ namespace Quarovan.Dam.Tests
 
         /// <summary>
         /// Dike: outside (0, 0), toe (10, 0), crest (20, 5) to (25, 5), toe (30, 0); a ditch 1 m
-        /// deep from 35 to 39 (bottom 36 to 38; the level -0.5 meets its sides at 35.5 and 38.5),
+        /// deep from 35 to 38.5 (bottom 36 to 38; the level -0.5 meets its dike side at 35.5),
         /// a non-water-retaining object 1 m deep from 45.5 to 48.5 (bottom 46 to 48), inside
         /// (100, 0). A low river level of 1 meets the slope at X 12.
         /// </summary>
@@ -39,7 +39,7 @@ namespace Quarovan.Dam.Tests
             return line;
         }
 
-        /// <summary>The dike above with only the ditch (35 to 39).</summary>
+        /// <summary>The dike above with only the ditch (35 to 38.5).</summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithDitchAtPolderSide()
         {
             var line = CreateDikeForNWO("SimpleDikeWithDitchAtPolderSide");
@@ -60,7 +60,7 @@ namespace Quarovan.Dam.Tests
         /// <summary>
         /// The dike above with the object (35.5 to 38.5, bottom -1; the surface falls from the toe
         /// to -0.5 at its start, so the level -0.5 meets the surface there) before the ditch (45
-        /// to 49, the level -0.5 leaves it at 48.5).
+        /// to 48.5).
         /// </summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAndDitchRightAtPolderSide()
         {
@@ -103,13 +103,16 @@ namespace Quarovan.Dam.Tests
             return line;
         }
 
-        /// <summary>A ditch 1 m deep and 4 m wide from x (bottom from x + 1 to x + 3).</summary>
+        /// <summary>
+        /// A ditch 1 m deep and 3.5 m wide from x (bottom from x + 1 to x + 3; the level -0.5 meets
+        /// its dike side at x + 0.5).
+        /// </summary>
         private static void AddDitch(SurfaceLine2 line, double x)
         {
             FactoryForSurfaceLineTests.Add(line, x, 0, CharacteristicPointType.DitchDikeSide);
             FactoryForSurfaceLineTests.Add(line, x + 1, -1, CharacteristicPointType.BottomDitchDikeSide);
             FactoryForSurfaceLineTests.Add(line, x + 3, -1, CharacteristicPointType.BottomDitchPolderSide);
-            FactoryForSurfaceLineTests.Add(line, x + 4, 0, CharacteristicPointType.DitchPolderSide);
+            FactoryForSurfaceLineTests.Add(line, x + 3.5, 0, CharacteristicPointType.DitchPolderSide);
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace Quarovan.Dam.Tests
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
                 // The last argument stays 0.02 in every test, so point coordinates can be compared
                 // across tests. Coordinates are checked with a tolerance of 0.1 in both X and Z.
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Assert.AreEqual(8, phreaticLine.Points.Count, "Incorrect number phreatic points");
                 // The river level of 4.0 runs horizontally from x=0 to x=29.59, where it meets the
                 // outer slope. From there the line drops through 3.5 and 2.5 inside the dike to
@@ -61,7 +61,7 @@ namespace Quarovan.Dam.Tests
         {
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             { var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelRiverLow = 1, IsUseLowWaterLevel = true, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Assert.AreEqual(8, phreaticLine.Points.Count, "Incorrect number phreatic points");
                 // Only the first two points follow the low level: z=1.0 from x=0 to x=14.9. From
                 // x=34.5 on, every point equals the high-water case in
@@ -100,7 +100,7 @@ namespace Quarovan.Dam.Tests
             // A missing surface line must raise PLLinesCreatorException rather than a null
             // reference failure.
             var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelPolder = -0.25, SurfaceLine = null};
-            linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+            linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
         }
 
         [Test]
@@ -113,7 +113,7 @@ namespace Quarovan.Dam.Tests
             using (SurfaceLine2 surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1MissingCharacteristicPointDikeTopAtRiver())
             {
                 var linesCreator = new PLLinesCreator { WaterLevelRiverHigh = 4, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine };
-                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Quarovan.Dam.Tests
             using (SurfaceLine2 surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1MissingCharacteristicPointDikeTopAtPolder())
             {
                 var linesCreator = new PLLinesCreator { WaterLevelRiverHigh = 4, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine };
-                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Quarovan.Dam.Tests
             using (SurfaceLine2 surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1MissingCharacteristicPointDikeToeAtPolder())
             {
                 var linesCreator = new PLLinesCreator { WaterLevelRiverHigh = 4, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine };
-                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
             }
         }
       
@@ -149,7 +149,7 @@ namespace Quarovan.Dam.Tests
                 // SurfaceLineException, not PLLinesCreatorException, so these two exception types
                 // are kept apart.
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 6, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
             }
         }
        
@@ -161,7 +161,7 @@ namespace Quarovan.Dam.Tests
                 // A river level of -0.5 lies below the dike toe at river. The second point is then
                 // placed exactly on that toe instead of at an intersection with the slope.
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = -0.5, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Assert.IsTrue(phreaticLine.Points[1].LocationEquals(linesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtRiver)));
             }
         }
@@ -174,7 +174,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1WithOutsideShoulder())
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 1.50, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Assert.IsTrue(phreaticLine.Points.Count > 0, "Surface does not intersect waterlevel at first line segment");
                 // A level of 1.50 meets the first shoulder segment at x=10.0. Point 1 is where the
                 // horizontal river level meets the surface.
@@ -188,7 +188,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1WithOutsideShoulder())
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 2.20, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Assert.IsTrue(phreaticLine.Points.Count > 0, "Surface does not intersect waterlevel at second line segment");
                 // A level of 2.20 meets the second shoulder segment at x=13.5.
                 Assert.AreEqual(true, Math.Abs(phreaticLine.Points[1].X - 13.500) < 0.1 && Math.Abs(phreaticLine.Points[1].Z - 2.20) < 0.1, "Surface does not intersect waterlevel at second line segment");
@@ -204,7 +204,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1PhreaticLowerPolderWaterLevel())
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = -0.50, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 Trace.Assert(phreaticLine.Points.Where(x => x.Z < linesCreator.WaterLevelPolder) != null, "Phreatic points below waterlevel polder is not allowed");
             }
            
@@ -216,7 +216,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelPolder = -3, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 // The polder level of -3 lies below the ditch, yet the last point still ends at
                 // the polder level within 0.1.
                 Assert.AreEqual(true, Math.Abs(phreaticLine.Points[phreaticLine.Points.Count - 1].Z - linesCreator.WaterLevelPolder) < 0.1, "Last phreaticline coordinate should have the same height as waterlevel polder");
@@ -230,7 +230,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelPolder = 2, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 // The polder level of 2 lies above the ditch, and the last point again ends at the
                 // polder level.
                 Assert.AreEqual(true, Math.Abs(phreaticLine.Points[phreaticLine.Points.Count - 1].Z - linesCreator.WaterLevelPolder) < 0.1, "Last phreaticline coordinate should have the same height as waterlevel polder");
@@ -244,7 +244,7 @@ namespace Quarovan.Dam.Tests
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1PhreaticAboveSurface())
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = 4.0, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
-                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.Standard, DamType.Dike, 0.02);
+                var phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
                 // This profile makes the straight line cross the polder-side slope, so it has 10
                 // points against 8 for the plain tutorial. The two extra points sit at (44.642,
                 // 1.323) and (46.0, 0.15), where the line is brought back under the surface. The
