@@ -15,8 +15,9 @@ namespace Quarovan.Dam.Data
     /// river side and at the polder side (and below the crest middle when asked), the surface
     /// less its offset at the shoulder base and at the dike toe at the polder side; between crest
     /// and toe it stays the toe offset below the surface's points. Beyond the toe it follows the
-    /// surface less the toe offset down to the polder level; with a ditch it runs from the toe
-    /// straight to where the surface meets the polder level and at that level on over the ditch.
+    /// surface less the toe offset down to the polder level; where the surface goes down to the
+    /// polder level (a ditch, an object) it runs from the toe straight to there and at that level
+    /// on over the ditch.
     /// A river level above the dike top at the river is refused (SurfaceLineException).
     /// From the crest on it never rises polderwards; it never lies below the polder level and, on
     /// the polder side of the crest, never above the surface. At a non-water-retaining object
@@ -188,20 +189,25 @@ namespace Quarovan.Dam.Data
             KeepBelowInnerSlope(result, topAtPolder.X);
 
             var toe = result.Points.Last();
-            double? reachX = null;
-            if (GetDitch())
+            var hasDitch = GetDitch();
+            if (hasDitch && GetPoint(CharacteristicPointType.DitchDikeSide).X <= toe.X + PLLine.PointTolerance)
             {
-                var bottom = GetPoint(CharacteristicPointType.BottomDitchDikeSide);
-                reachX = GetPolderLevelCrossing(toe.X, endX, true) ?? (WaterLevelPolder < bottom.Z ? bottom.X : (double?)null);
+                // A ditch from the toe on drains it: the line is at the polder level there.
+                toe.Z = WaterLevelPolder;
+            }
+            var reachX = GetPolderLevelCrossing(toe.X, endX, true);
+            if (!reachX.HasValue && hasDitch && WaterLevelPolder < GetPoint(CharacteristicPointType.BottomDitchDikeSide).Z)
+            {
+                reachX = GetPoint(CharacteristicPointType.BottomDitchDikeSide).X;
             }
             if (reachX.HasValue)
             {
-                // With a ditch: straight from the toe to where the surface first meets the polder
-                // level (at the ditch bottom when the level lies below it), at that level over
-                // the ditch to its polder side and on to the end.
+                // Where the surface goes down to the polder level (a ditch, an object; with a
+                // ditch, also at its bottom when the level lies below it): straight from the toe
+                // to there, and at that level over the ditch to its polder side and on.
                 result.Points.Add(new PLLinePoint(reachX.Value, WaterLevelPolder));
                 var ditchPolderSide = GetPoint(CharacteristicPointType.DitchPolderSide);
-                if (ditchPolderSide.X > reachX.Value + PLLine.PointTolerance)
+                if (hasDitch && ditchPolderSide.X > reachX.Value + PLLine.PointTolerance)
                 {
                     result.Points.Add(new PLLinePoint(ditchPolderSide.X, WaterLevelPolder));
                 }
@@ -289,7 +295,8 @@ namespace Quarovan.Dam.Data
 
         /// <summary>
         /// Adapts the line at a non-water-retaining object (its four points) as
-        /// NWOPhreaticAdaption asks. XPointMovement, for an object beyond the dike toe: the line
+        /// NWOPhreaticAdaption asks. XPointMovement (and ShortestUberlinePlusDrainageOnPhreatic),
+        /// for an object beyond the dike toe: the line
         /// leaves the polder level 0.01 before the object, runs 0.01 below its surface where that
         /// lies below the line, and is back at the polder level 0.01 after it.
         /// RaiseIfNWOIsOutsideDike, for an object before the dike toe at the river: where the line
@@ -305,7 +312,8 @@ namespace Quarovan.Dam.Data
                 return;
             }
             List<PLLinePoint> adapted = null;
-            if (NWOPhreaticAdaption == PhreaticAdaptionType.XPointMovement && first.X >= toeX)
+            if ((NWOPhreaticAdaption == PhreaticAdaptionType.XPointMovement || NWOPhreaticAdaption == PhreaticAdaptionType.ShortestUberlinePlusDrainageOnPhreatic) &&
+                first.X >= toeX)
             {
                 adapted = new List<PLLinePoint> { new PLLinePoint(first.X - NWOOffset, WaterLevelPolder) };
                 foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X >= first.X && p.X <= last.X))

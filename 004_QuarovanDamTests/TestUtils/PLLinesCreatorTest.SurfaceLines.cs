@@ -48,11 +48,14 @@ namespace Quarovan.Dam.Tests
             return line;
         }
 
-        /// <summary>The dike above with only the object (35.5 to 38.5).</summary>
+        /// <summary>
+        /// The dike above with only the object (35.5 to 38.5, bottom -2; the surface falls from
+        /// the toe to -1.5 at its start).
+        /// </summary>
         private static SurfaceLine2 CreateSurfacelineSimpleDikeWithNWOAtPolderSide()
         {
             var line = CreateDikeForNWO("SimpleDikeWithNWOAtPolderSide");
-            AddNWO(line, 35.5, 0, -0.5);
+            AddNWO(line, 35.5, 0, -2, -1.5);
             FactoryForSurfaceLineTests.Add(line, 100, 0, CharacteristicPointType.SurfaceLevelInside);
             return line;
         }

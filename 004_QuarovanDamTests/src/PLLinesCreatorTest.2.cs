@@ -4,7 +4,6 @@ using Quarovan.Dam.Data;
 using Quarovan.Geometry;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.GeotechnicalGeometry;
-using Quarovan.Geotechnics.SoilMechanics;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geotechnics.TestUtils;
 using NUnit.Framework;

@@ -50,7 +50,7 @@ namespace Quarovan.Dam.Tests
                 // The last argument is passed as 0.02; the 0.01 offsets asserted around the
                 // structure in the empty structure test (35.49, -1.51, 38.51) are not equal to it,
                 // so do not assume they scale with it.
-                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.Line1, DamType.Simple, 0.02);
+                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
 
                 Assert.AreEqual(8, plLine.Points.Count);
                 Assert.AreEqual(0.0,  plLine.Points[0].X, 0.0001);
@@ -106,7 +106,7 @@ namespace Quarovan.Dam.Tests
                 plLinesCreator.NWOPhreaticAdaption = PhreaticAdaptionType.ShortestUberlinePlusDrainageOnPhreatic;
                 plLinesCreator.WaterLevelPolder = plLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 0.5;
 
-                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.Line1, DamType.Simple, 0.02);
+                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
 
                 Assert.AreEqual(8, plLine.Points.Count);
                 Assert.AreEqual(0.0, plLine.Points[0].X, 0.0001);
@@ -156,7 +156,7 @@ namespace Quarovan.Dam.Tests
                 // structure edge, so the line has to dip into the structure.
                 plLinesCreator.WaterLevelPolder = plLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 1.5;
 
-                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.Line1, DamType.Simple, 0.02);
+                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
 
                 // Eleven points: the drainage adaptation inserts a dip that follows the empty
                 // structure, going down to Z -2.01 between X 36 and 38 and back to the polder
@@ -215,7 +215,7 @@ namespace Quarovan.Dam.Tests
                 plLinesCreator.NWOPhreaticAdaption = PhreaticAdaptionType.DitchWaterLevelOnPhreatic;
                 plLinesCreator.WaterLevelPolder = plLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 1.5;
 
-                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.Line1, DamType.Simple, 0.02);
+                var plLine = plLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
 
                 Assert.AreEqual(7, plLine.Points.Count);
                 Assert.AreEqual(0.0, plLine.Points[0].X, 0.0001);
