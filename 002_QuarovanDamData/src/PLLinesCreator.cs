@@ -10,23 +10,26 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// Makes the PL-lines of a cross-section by expert knowledge, in the local XZ coordinates of
     /// the surface line.
-    /// PL1 (phreatic line): at the river level (the low one when asked) up to where that level
-    /// meets the outer slope, then the high river level less the offset below the crest at the
-    /// river side and at the polder side (and below the crest middle when asked), the surface
-    /// less its offset at the shoulder base and at the dike toe at the polder side; between crest
-    /// and toe it stays the toe offset below the surface's points. Beyond the toe it follows the
-    /// surface less the toe offset down to the polder level; where the surface goes down to the
-    /// polder level (a ditch, an object) it runs from the toe straight to there and at that level
-    /// on over the ditch.
-    /// A river level above the dike top at the river is refused (SurfaceLineException).
-    /// From the crest on it never rises polderwards; it never lies below the polder level and, on
-    /// the polder side of the crest, never above the surface. At a non-water-retaining object
-    /// beyond the toe it is adapted as NWOPhreaticAdaption asks.
-    /// PL2: the given head over the penetration zone, when a penetration length and head are given.
-    /// PL3 and PL4 (heads in the aquifers): the river level up to the dike toe at the river side,
-    /// then linearly to the head at the dike toe at the polder side, level from there. That head
-    /// is the given one, else the river level damped towards the polder level by the damping
-    /// factor (0: not damped, 1: polder level).
+    /// PL1 (phreatic line): at the river level (the low one when asked; not below the start of the
+    /// surface, and refused above the dike top at the river) up to where that level meets the
+    /// outer slope (under the dike toe at the river when it lies below that toe), then the high
+    /// river level less the offset below the crest at the river side and at the polder side (and
+    /// below the crest middle when asked), the surface less its offset at the shoulder base and at
+    /// the dike toe at the polder side; between crest and toe it stays the toe offset below the
+    /// surface's points. Beyond the toe it follows the surface less the toe offset down to the
+    /// polder level; where the surface goes down to the polder level (a ditch, an object) it runs
+    /// from the toe straight to there and at that level on over the ditch. From the crest on it
+    /// never rises polderwards; it never lies below the polder level and, on the polder side of
+    /// the crest, never above the surface. At a non-water-retaining object it is adapted as
+    /// NWOPhreaticAdaption asks.
+    /// PL2: the given head over the penetration zone, when a penetration length and head are given
+    /// and it reaches from the bottom aquifer into the layers below the in-between aquifer; with
+    /// all lines made, a zone that reaches the in-between aquifer gets its head (PL4).
+    /// PL3 and PL4 (heads in the aquifers; PL3 refused without an aquifer, PL4 empty without an
+    /// in-between aquifer): the river level (for PL4 with DamType.Eind the polder level) up to the
+    /// dike toe at the river side, then linearly to the head at the dike toe at the polder side,
+    /// level from there. That head is the given one, else the river level damped towards the
+    /// polder level by the damping factor (0: not damped, 1: polder level).
     /// </summary>
     public class PLLinesCreator
     {
@@ -89,11 +92,22 @@ namespace Quarovan.Dam.Data
                 line.Name = type.ToString();
                 plLines.Lines[type] = line;
             }
+            // A penetration zone that reaches the in-between aquifer has its head (PL4).
+            if (ModelParametersForPLLines.PenetrationLength > 0 && !plLines.Lines[PLLineType.PL2].Exists() && plLines.Lines[PLLineType.PL4].Exists())
+            {
+                var pl2 = plLines.Lines[PLLineType.PL4].Clone();
+                pl2.Name = PLLineType.PL2.ToString();
+                plLines.Lines[PLLineType.PL2] = pl2;
+            }
             return plLines;
         }
 
         public PLLine CreatePLLineByExpertKnowledge(PLLineType type, DamType damType, double slopeGradient)
         {
+            if (type == PLLineType.PL2 && ModelParametersForPLLines.PenetrationLength < 0)
+            {
+                throw new PLLinesCreatorException("The penetration length may not be negative.");
+            }
             if (SurfaceLine == null || SurfaceLine.Geometry.Points.Count < 2)
             {
                 throw new PLLinesCreatorException("A surface line is needed to create PL-lines.");
@@ -105,9 +119,9 @@ namespace Quarovan.Dam.Data
                 case PLLineType.PL2:
                     return CreatePl2();
                 case PLLineType.PL3:
-                    return CreateAquiferLine(HeadInPLLine3, ModelParametersForPLLines.DampingFactorPL3, true);
+                    return CreateAquiferLine(HeadInPLLine3, ModelParametersForPLLines.DampingFactorPL3, true, damType);
                 default:
-                    return CreateAquiferLine(HeadInPLLine4, ModelParametersForPLLines.DampingFactorPL4, false);
+                    return CreateAquiferLine(HeadInPLLine4, ModelParametersForPLLines.DampingFactorPL4, false, damType);
             }
         }
 
@@ -438,7 +452,7 @@ namespace Quarovan.Dam.Data
         private PLLine CreatePl2()
         {
             var result = new PLLine { Name = PLLineType.PL2.ToString() };
-            if (ModelParametersForPLLines.PenetrationLength > 0 && HeadInPLLine2.HasValue)
+            if (ModelParametersForPLLines.PenetrationLength > 0 && HeadInPLLine2.HasValue && HasInfiltrationLayer())
             {
                 var points = SurfaceLine.Geometry.Points;
                 result.Points.Add(new PLLinePoint(points[0].X, HeadInPLLine2.Value));
@@ -447,10 +461,49 @@ namespace Quarovan.Dam.Data
             return result;
         }
 
-        private PLLine CreateAquiferLine(double? head, double dampingFactor, bool isPl3)
+        /// <summary>
+        /// Whether the penetration length reaches from the bottom aquifer into the layers below
+        /// the in-between aquifer (SoilProfile1D.DetermineInfiltrationLayer), without reaching that
+        /// aquifer; a layer cut by the penetration level is split there, so that the infiltration
+        /// layer starts at it. Without a soil profile the penetration length alone counts.
+        /// </summary>
+        private bool HasInfiltrationLayer()
         {
+            if (SoilProfile == null)
+            {
+                return true;
+            }
+            var penetrationLength = ModelParametersForPLLines.PenetrationLength;
+            SoilProfile.DetermineInfiltrationLayer(penetrationLength);
+            var layer = SoilProfile.InfiltrationLayer;
+            if (layer == null)
+            {
+                return false;
+            }
+            var level = SoilProfile.BottomAquiferLayer.TopLevel + penetrationLength;
+            if (layer.TopLevel > level + PLLine.PointTolerance && layer.BottomLevel < level - PLLine.PointTolerance)
+            {
+                SoilProfile.Layers.Insert(SoilProfile.Layers.IndexOf(layer) + 1, new SoilLayer1D(layer.Soil, level) { IsAquifer = layer.IsAquifer });
+                SoilProfile.DetermineInfiltrationLayer(penetrationLength);
+            }
+            return true;
+        }
+
+        private PLLine CreateAquiferLine(double? head, double dampingFactor, bool isPl3, DamType damType)
+        {
+            // PL3 needs an aquifer in the soil profile; PL4 the in-between aquifer, else it is empty.
+            if (SoilProfile != null && isPl3 && SoilProfile.GetAquiferLayers().Count == 0)
+            {
+                throw new PLLinesCreatorException(string.Format("The soil profile '{0}' has no aquifer layers.", SoilProfile.Name));
+            }
+            if (SoilProfile != null && !isPl3 && SoilProfile.InBetweenAquiferLayer == null)
+            {
+                return new PLLine { Name = PLLineType.PL4.ToString() };
+            }
+
             var points = SurfaceLine.Geometry.Points;
-            var level = RiverLevel;
+            // For DamType.Eind the in-between aquifer (PL4) starts at the polder level.
+            var level = !isPl3 && damType == DamType.Eind ? WaterLevelPolder : RiverLevel;
             var toeAtRiver = GetRequiredPoint(CharacteristicPointType.DikeToeAtRiver);
             var toeAtPolder = GetRequiredPoint(CharacteristicPointType.DikeToeAtPolder);
             var headAtToe = head ?? level - dampingFactor * (level - WaterLevelPolder);

@@ -11,10 +11,10 @@ namespace Quarovan.Geotechnics.TestUtils
     {
         private const double BottomLevel = -20;
 
-        /// <summary>Clay from 10, sand (aquifer) from -5.</summary>
+        /// <summary>Clay from 10, no aquifer.</summary>
         public static SoilProfile1D CreateSimpleProfile()
         {
-            return CreateProfile("SimpleProfile", Clay(10), Sand(-5));
+            return CreateProfile("SimpleProfile", Clay(10));
         }
 
         /// <summary>Clay from 10, sand (aquifer) from -5: from level 2 down, 7 m of clay cover the sand.</summary>
@@ -23,10 +23,13 @@ namespace Quarovan.Geotechnics.TestUtils
             return CreateProfile("ClaySandProfile", Clay(10), Sand(-5));
         }
 
-        /// <summary>Clay (unit weight 12 below the phreatic level) from 10, sand from 1, clay from -5, sand from -8.</summary>
+        /// <summary>
+        /// Clay (unit weight 12 below the phreatic level) from 10, sand (the in-between aquifer)
+        /// from 1, clay from -1.5, sand (the bottom aquifer) from -5.
+        /// </summary>
         public static SoilProfile1D CreateClaySandClaySandProfile()
         {
-            var profile = CreateProfile("ClaySandClaySandProfile", Clay(10), Sand(1), Clay(-5), Sand(-8));
+            var profile = CreateProfile("ClaySandClaySandProfile", Clay(10), Sand(1), Clay(-1.5), Sand(-5));
             profile.Layers[0].Soil.AbovePhreaticLevel = 12;
             profile.Layers[0].Soil.BelowPhreaticLevel = 12;
             return profile;
@@ -83,10 +86,13 @@ namespace Quarovan.Geotechnics.TestUtils
             return CreateProfile("5LayerProfileWith1Aquifer", Clay(10), Peat(5), Clay(2), Sand(-3), Clay(-10));
         }
 
-        /// <summary>Clay from 10, sand from 5, clay from 2, sand from -1, clay from -4, sand from -8.</summary>
+        /// <summary>
+        /// Clay from 10, sand (the in-between aquifer) from 1, clay from -1.5 and from -2.3 (two
+        /// layers the penetration can reach), sand (the bottom aquifer) from -5.
+        /// </summary>
         public static SoilProfile1D CreateMultiInfiltrationLayerProfile()
         {
-            return CreateProfile("MultiInfiltrationLayerProfile", Clay(10), Sand(5), Clay(2), Sand(-1), Clay(-4), Sand(-8));
+            return CreateProfile("MultiInfiltrationLayerProfile", Clay(10), Sand(1), Clay(-1.5), Clay(-2.3), Sand(-5));
         }
 
         private static SoilProfile1D CreateProfile(string name, params SoilLayer1D[] layers)
