@@ -40,5 +40,8 @@ public enum Impact
     Changed,
 
     /// <summary>The change is of a preferred setting.</summary>
-    Preferred
+    Preferred,
+
+    /// <summary>The change only needs the project to be saved.</summary>
+    Save
 }
