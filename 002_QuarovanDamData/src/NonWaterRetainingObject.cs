@@ -110,7 +110,7 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// Categories other than Tree and Main leave the dimensions unchanged.
+        /// Each category sets all dimensions (a bench: all 2, 10 wide in total).
         /// </summary>
         public void GetDefaultValuesPerCategoryAndType(NonWaterRetainingObjectCategory category, NonWaterRetainingObjectType type)
         {
@@ -121,6 +121,13 @@ namespace Quarovan.Dam.Data
                     break;
                 case NonWaterRetainingObjectCategory.Main:
                     GetDefaultValuesPerMainType(type);
+                    break;
+                case NonWaterRetainingObjectCategory.Bench:
+                    H1 = 2;
+                    H2 = 2;
+                    N1 = 2;
+                    N2 = 2;
+                    B = 2;
                     break;
             }
         }

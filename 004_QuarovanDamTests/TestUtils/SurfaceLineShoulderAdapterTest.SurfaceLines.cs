@@ -13,6 +13,12 @@ namespace Quarovan.Dam.Tests
     public partial class SurfaceLineShoulderAdapterTest
     {
         /// <summary>
+        /// The smallest coordinate difference the tests tell apart; as a base slope (tangent) it is
+        /// far too shallow for a shoulder to reach the ground within the line.
+        /// </summary>
+        private const double pointCoordinateTolerance = 0.001;
+
+        /// <summary>
         /// Outside (0, 0), toe at river (1, 0), crest (4, 2.8) to (7, 2.8), an inner slope of 0.9
         /// per metre, and a polder side that slopes down to inside (20, -1). The tests add the
         /// shoulder base (9, 1), shoulder top (11, 0.9) and the toe at polder (13, 0).

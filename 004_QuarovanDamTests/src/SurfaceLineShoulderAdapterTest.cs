@@ -233,15 +233,15 @@ namespace Quarovan.Dam.Tests
                     Z = 0
                 };
 
-                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelInside);
+                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelOutside);
                 surfaceLine.EnsurePointOfType(dikeTopAtRiverPoint.X, dikeTopAtRiverPoint.Z, CharacteristicPointType.DikeTopAtRiver);
                 surfaceLine.EnsurePointOfType(diskeTopAtPolderPoint.X, diskeTopAtPolderPoint.Z, CharacteristicPointType.DikeTopAtPolder);
                 surfaceLine.EnsurePointOfType(dikeToeAtPolderPoint.X, dikeToeAtPolderPoint.Z, CharacteristicPointType.DikeToeAtPolder);
-                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSideInside);
-                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.DitchBottomInside);
-                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.DitchPolderSideInside);
-                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.IntersectionOuter);
-                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.FarAwayPoint);
+                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.BottomDitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.BottomDitchPolderSide);
+                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.DitchPolderSide);
+                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.SurfaceLevelInside);
 
                 var adapter = new SurfaceLineShoulderAdapter(surfaceLine, location)
                 {
@@ -272,20 +272,20 @@ namespace Quarovan.Dam.Tests
 
                     // Ditch
                     GeometryPoint ditchDikeSide = GeometryPoint.CreateNewXZPoint(11.5, 0);
-                    GeometryPoint ditchDikeSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSideInside);
+                    GeometryPoint ditchDikeSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide);
                     Assert.IsTrue(ditchDikeSide.LocationEquals(ditchDikeSideResult));
 
                     GeometryPoint ditchBottom = GeometryPoint.CreateNewXZPoint(12.5, -2);
-                    GeometryPoint ditchBottomResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchBottomInside);
+                    GeometryPoint ditchBottomResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchDikeSide);
                     Assert.IsTrue(ditchBottom.LocationEquals(ditchBottomResult));
 
                     GeometryPoint ditchPolderSide = GeometryPoint.CreateNewXZPoint(13.5, -2);
-                    GeometryPoint ditchPolderSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSideInside);
+                    GeometryPoint ditchPolderSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchPolderSide);
                     Assert.IsTrue(ditchPolderSide.LocationEquals(ditchPolderSideResult));
 
                     // Intersection
                     GeometryPoint intersection = GeometryPoint.CreateNewXZPoint(14.5, 0);
-                    GeometryPoint intersectionResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.IntersectionOuter);
+                    GeometryPoint intersectionResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSide);
                     Assert.IsTrue(intersection.LocationEquals(intersectionResult));
 
                     // The 9 input points give 12 output points: three new ones for the shoulder
@@ -359,15 +359,15 @@ namespace Quarovan.Dam.Tests
                     Z = 0
                 };
 
-                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelInside);
+                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelOutside);
                 surfaceLine.EnsurePointOfType(dikeTopAtRiverPoint.X, dikeTopAtRiverPoint.Z, CharacteristicPointType.DikeTopAtRiver);
                 surfaceLine.EnsurePointOfType(diskeTopAtPolderPoint.X, diskeTopAtPolderPoint.Z, CharacteristicPointType.DikeTopAtPolder);
                 surfaceLine.EnsurePointOfType(dikeToeAtPolderPoint.X, dikeToeAtPolderPoint.Z, CharacteristicPointType.DikeToeAtPolder);
-                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSideInside);
-                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.DitchBottomInside);
-                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.DitchPolderSideInside);
-                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.IntersectionOuter);
-                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.FarAwayPoint);
+                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.BottomDitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.BottomDitchPolderSide);
+                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.DitchPolderSide);
+                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.SurfaceLevelInside);
 
                 var adapter = new SurfaceLineShoulderAdapter(surfaceLine, location)
                 {
@@ -395,22 +395,22 @@ namespace Quarovan.Dam.Tests
 
                     // Ditch
                     GeometryPoint ditchDikeSide = GeometryPoint.CreateNewXZPoint(11.5, 0);
-                    GeometryPoint ditchDikeSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSideInside);
+                    GeometryPoint ditchDikeSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide);
                     Assert.IsTrue(ditchDikeSide.LocationEquals(ditchDikeSideResult));
 
                     GeometryPoint ditchBottom = GeometryPoint.CreateNewXZPoint(12.5, -2);
-                    GeometryPoint ditchBottomResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchBottomInside);
+                    GeometryPoint ditchBottomResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchDikeSide);
                     Assert.IsTrue(ditchBottom.LocationEquals(ditchBottomResult));
 
                     // The polder side of the ditch is expected at -2, the same level as the ditch
                     // bottom, and not at its input level of -3.
                     GeometryPoint ditchPolderSide = GeometryPoint.CreateNewXZPoint(13.5, -2);
-                    GeometryPoint ditchPolderSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSideInside);
+                    GeometryPoint ditchPolderSideResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchPolderSide);
                     Assert.IsTrue(ditchPolderSide.LocationEquals(ditchPolderSideResult));
 
                     // Intersection
                     GeometryPoint intersection = GeometryPoint.CreateNewXZPoint(14.5, 0);
-                    GeometryPoint intersectionResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.IntersectionOuter);
+                    GeometryPoint intersectionResult = result.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSide);
                     Assert.IsTrue(intersection.LocationEquals(intersectionResult));
 
                     Assert.AreEqual(9, surfaceLine.Geometry.Points.Count());
@@ -496,18 +496,18 @@ namespace Quarovan.Dam.Tests
                     Z = -90
                 };
 
-                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelInside);
+                surfaceLine.EnsurePointOfType(levelPoint.X, levelPoint.Z, CharacteristicPointType.SurfaceLevelOutside);
                 surfaceLine.EnsurePointOfType(dikeTopAtRiverPoint.X, dikeTopAtRiverPoint.Z, CharacteristicPointType.DikeTopAtRiver);
                 surfaceLine.EnsurePointOfType(diskeTopAtPolderPoint.X, diskeTopAtPolderPoint.Z, CharacteristicPointType.DikeTopAtPolder);
                 surfaceLine.EnsurePointOfType(dikeToeAtPolderPoint.X, dikeToeAtPolderPoint.Z, CharacteristicPointType.DikeToeAtPolder);
-                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSideInside);
-                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.DitchBottomInside);
-                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.DitchPolderSideInside);
-                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.IntersectionOuter);
+                surfaceLine.EnsurePointOfType(ditchDikeSidePoint.X, ditchDikeSidePoint.Z, CharacteristicPointType.DitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchBottomPoint.X, ditchBottomPoint.Z, CharacteristicPointType.BottomDitchDikeSide);
+                surfaceLine.EnsurePointOfType(ditchPolderSidePoint.X, ditchPolderSidePoint.Z, CharacteristicPointType.BottomDitchPolderSide);
+                surfaceLine.EnsurePointOfType(intersectionPoint.X, intersectionPoint.Z, CharacteristicPointType.DitchPolderSide);
                 // EnsurePoint adds a plain geometry point with no characteristic type. The adapter
                 // is expected to drop it.
                 surfaceLine.EnsurePoint(inBetweenPoint.X, inBetweenPoint.Z);
-                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.FarAwayPoint);
+                surfaceLine.EnsurePointOfType(farAwayPoint.X, farAwayPoint.Z, CharacteristicPointType.SurfaceLevelInside);
 
                 var adapter = new SurfaceLineShoulderAdapter(surfaceLine, location)
                 {
