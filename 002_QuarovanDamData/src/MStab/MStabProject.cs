@@ -1,0 +1,19 @@
+using System;
+using Quarovan.Stability;
+
+namespace Quarovan.MStab
+{
+    /// <summary>
+    /// A stability project: the stability model it holds, which it disposes with itself.
+    /// </summary>
+    public class MStabProject : IDisposable
+    {
+        public StabilityModel Stability { get; set; }
+
+        public void Dispose()
+        {
+            Stability?.Dispose();
+            Stability = null;
+        }
+    }
+}
