@@ -203,13 +203,13 @@ namespace Quarovan.Dam.Data
             KeepBelowInnerSlope(result, topAtPolder.X);
 
             var toe = result.Points.Last();
-            var hasDitch = GetDitch();
+            var hasDitch = HasDitch();
             if (hasDitch && GetPoint(CharacteristicPointType.DitchDikeSide).X <= toe.X + PLLine.PointTolerance)
             {
                 // A ditch from the toe on drains it: the line is at the polder level there.
                 toe.Z = WaterLevelPolder;
             }
-            var reachX = GetPolderLevelCrossing(toe.X, endX, true);
+            var reachX = GetPolderLevelCrossing(toe.X, endX);
             if (!reachX.HasValue && hasDitch && WaterLevelPolder < GetPoint(CharacteristicPointType.BottomDitchDikeSide).Z)
             {
                 reachX = GetPoint(CharacteristicPointType.BottomDitchDikeSide).X;
@@ -257,7 +257,7 @@ namespace Quarovan.Dam.Data
         /// <summary>
         /// Between the crest at the polder side and the toe, the line stays at least the toe
         /// offset below the points of the surface (a point is added under each one it would pass
-        /// closer to).
+        /// closer to; its own points, such as the shoulder base, keep their offsets).
         /// </summary>
         private void KeepBelowInnerSlope(PLLine line, double fromX)
         {
@@ -265,9 +265,9 @@ namespace Quarovan.Dam.Data
             foreach (var surfacePoint in SurfaceLine.Geometry.Points.Where(p => p.X > fromX + PLLine.PointTolerance && p.X < toeX - PLLine.PointTolerance).ToList())
             {
                 var z = surfacePoint.Z - PlLineOffsetBelowDikeToeAtPolder;
-                if (z < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance && z >= WaterLevelPolder)
+                if (z < line.ZFromX(surfacePoint.X) - PLLine.PointTolerance && z >= WaterLevelPolder &&
+                    !line.Points.Any(p => Math.Abs(p.X - surfacePoint.X) < PLLine.PointTolerance))
                 {
-                    line.Points.RemoveAll(p => Math.Abs(p.X - surfacePoint.X) < PLLine.PointTolerance);
                     line.Points.Add(new PLLinePoint(surfacePoint.X, z));
                     line.Points.Sort((a, b) => a.X.CompareTo(b.X));
                 }
@@ -277,17 +277,17 @@ namespace Quarovan.Dam.Data
         /// <summary>
         /// Whether the surface line has a ditch (its four points).
         /// </summary>
-        private bool GetDitch()
+        private bool HasDitch()
         {
             return GetPoint(CharacteristicPointType.DitchDikeSide) != null && GetPoint(CharacteristicPointType.BottomDitchDikeSide) != null &&
                    GetPoint(CharacteristicPointType.BottomDitchPolderSide) != null && GetPoint(CharacteristicPointType.DitchPolderSide) != null;
         }
 
         /// <summary>
-        /// The first X between fromX and toX where the surface goes down to (downwards) or up
-        /// from (else) the polder level; null when it does not.
+        /// The first X between fromX and toX where the surface goes down to the polder level;
+        /// null when it does not.
         /// </summary>
-        private double? GetPolderLevelCrossing(double fromX, double toX, bool downwards)
+        private double? GetPolderLevelCrossing(double fromX, double toX)
         {
             var points = SurfaceLine.Geometry.Points;
             var level = WaterLevelPolder;
@@ -299,7 +299,7 @@ namespace Quarovan.Dam.Data
                 {
                     continue;
                 }
-                if (downwards ? a.Z > level && b.Z <= level : a.Z < level && b.Z >= level)
+                if (a.Z > level && b.Z <= level)
                 {
                     return a.X + (level - a.Z) / (b.Z - a.Z) * (b.X - a.X);
                 }
