@@ -10,7 +10,7 @@ namespace Quarovan.Authorization
 	/// Wraps the native license manager. Every constructor initializes it and throws with the
 	/// native last error message on failure. Dispose or the finalizer calls DAuth.cleanup.
 	/// </summary>
-	public class DAuthClient : IDisposable
+	public partial class DAuthClient : IDisposable
 	{
 
 		public unsafe DAuthClient([MarshalAs(UnmanagedType.U1)] bool dialogs, [MarshalAs(UnmanagedType.U1)] bool heartbeat, String path)

@@ -289,7 +289,7 @@ namespace Quarovan.Dam.Tests
 
             // FirstOrDefault gives null when no dike crest point exists, and the NotNull check
             // turns that into a clear failure.
-            var dikelPoint = actualLocation.SurfaceLine2.CharacteristicPoints.FirstOrDefault(p => p.CharacteristicPointType == CharacteristicPointType.Dikecrest);
+            var dikelPoint = actualLocation.SurfaceLine2.CharacteristicPoints.FirstOrDefault(p => p.CharacteristicPointType == CharacteristicPointType.DikeTopAtRiver);
             Assert.NotNull(dikelPoint);
             Assert.AreEqual(111222.28, dikelPoint.X, 0.001);
             Assert.AreEqual(507206.24, dikelPoint.Y, 0.001);
@@ -453,7 +453,7 @@ namespace Quarovan.Dam.Tests
                 // The local line is in X-Z coordinates along the profile, so every Y is 0 and the
                 // origin is (0, 0).
                 Assert.AreEqual(0, localSurfaceLine.Geometry.Offset);
-                Assert.AreEqual(GeotechnicalGeometry.DikeSideType.Left, localSurfaceLine.Geometry.LeftDikeSideType);
+                Assert.AreEqual(Quarovan.Geotechnics.GeotechnicalGeometry.DikeSideType.Left, localSurfaceLine.Geometry.LeftDikeSideType);
                 Assert.AreEqual(new System.DateTime(2000, 1, 1), localSurfaceLine.Geometry.FromTime);
                 Assert.AreEqual(new System.DateTime(2000, 1, 1), localSurfaceLine.Geometry.UntilTime);
                 Assert.AreEqual("TPL_Hempolder_0010", localSurfaceLine.Name);
@@ -461,28 +461,28 @@ namespace Quarovan.Dam.Tests
                 Assert.AreEqual(0, localSurfaceLine.Geometry.OriginalXy.Y);
 
                 //object check Characteristic Points
-                Assert.AreEqual(13, localSurfaceLine.CharacteristicPoints.Count(cp => CharacteristicPointType.Regular != cp.CharacteristicPointType));
+                Assert.AreEqual(13, localSurfaceLine.CharacteristicPoints.Count(cp => CharacteristicPointType.None != cp.CharacteristicPointType));
 
                 // The expected point indices below belong to this 129-point line; a change to the
                 // data file moves them.
                 Assert.AreEqual(129, localSurfaceLine.Geometry.Points.Count);
                 // AreSame requires that each characteristic point is the same object as a geometry
                 // point, not an equal copy.
-                Assert.AreSame(localSurfaceLine.Geometry.Points[0], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Outside));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[0], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelOutside));
                 // Index 16 holds both the dike crest and the ditch dike side, so one geometry
                 // point may carry two characteristic types.
-                Assert.AreSame(localSurfaceLine.Geometry.Points[16], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Dikecrest));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[16], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeTopAtRiver));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[16], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[25], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.ShoulderTopInside));
-                Assert.AreSame(localSurfaceLine.Geometry.Points[22], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine3OffsetPoint));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[22], localSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine3OffsetPoint")));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[28], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.ShoulderBaseInside));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[29], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchDikeSide));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[37], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchPolderSide));
-                Assert.AreSame(localSurfaceLine.Geometry.Points[40], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine1EndPoint));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[40], localSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine1EndPoint")));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[41], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSide));
-                Assert.AreSame(localSurfaceLine.Geometry.Points[42], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine2EndPoint));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[42], localSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine2EndPoint")));
                 Assert.AreSame(localSurfaceLine.Geometry.Points[43], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder));
-                Assert.AreSame(localSurfaceLine.Geometry.Points[128], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Inside));
+                Assert.AreSame(localSurfaceLine.Geometry.Points[128], localSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelInside));
 
                 //object check on geometry points
                 foreach (var geometryPoint in localSurfaceLine.Geometry.Points)
@@ -506,7 +506,7 @@ namespace Quarovan.Dam.Tests
                 //object check on properties
                 Assert.AreEqual(0, globalSurfaceLine.Geometry.LatitudeAngle);
                 Assert.AreEqual(0, globalSurfaceLine.Geometry.Offset);
-                Assert.AreEqual(GeotechnicalGeometry.DikeSideType.Left, globalSurfaceLine.Geometry.LeftDikeSideType);
+                Assert.AreEqual(Quarovan.Geotechnics.GeotechnicalGeometry.DikeSideType.Left, globalSurfaceLine.Geometry.LeftDikeSideType);
                 Assert.AreEqual(new System.DateTime(2000, 1, 1), globalSurfaceLine.Geometry.FromTime);
                 Assert.AreEqual(new System.DateTime(2000, 1, 1), globalSurfaceLine.Geometry.UntilTime);
                 Assert.AreEqual("TPL_Hempolder_0010", globalSurfaceLine.Name);
@@ -515,24 +515,24 @@ namespace Quarovan.Dam.Tests
 
 
                 //object check Characteristic Points
-                Assert.AreEqual(13, globalSurfaceLine.CharacteristicPoints.Count(cp => CharacteristicPointType.Regular != cp.CharacteristicPointType));
+                Assert.AreEqual(13, globalSurfaceLine.CharacteristicPoints.Count(cp => CharacteristicPointType.None != cp.CharacteristicPointType));
 
                 // The global line must keep the same 129 points and the same characteristic
                 // indices as the local line.
                 Assert.AreEqual(129, globalSurfaceLine.Geometry.Points.Count);
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[0], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Outside));
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[16], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Dikecrest));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[0], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelOutside));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[16], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeTopAtRiver));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[16], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[25], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.ShoulderTopInside));
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[22], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine3OffsetPoint));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[22], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine3OffsetPoint")));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[28], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.ShoulderBaseInside));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[29], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchDikeSide));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[37], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.BottomDitchPolderSide));
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[40], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine1EndPoint));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[40], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine1EndPoint")));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[41], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchPolderSide));
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[42], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.PlLine2EndPoint));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[42], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint((CharacteristicPointType) System.Enum.Parse(typeof(CharacteristicPointType), "PlLine2EndPoint")));
                 Assert.AreSame(globalSurfaceLine.Geometry.Points[43], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder));
-                Assert.AreSame(globalSurfaceLine.Geometry.Points[128], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.Inside));
+                Assert.AreSame(globalSurfaceLine.Geometry.Points[128], globalSurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelInside));
 
                 //object check on geometry points
                 foreach (var geometryPoint in globalSurfaceLine.Geometry.Points)

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 public static unsafe class DAuth
 {
-    private const string NoLicence = "No licence server is available: the licence is refused.";
+    private const string NoLicence = "No licence server is available: could not borrow license.";
 
     private static string lastError = "";
 
@@ -77,5 +77,24 @@ public static unsafe class DAuth
     public static void delete(sbyte* text, int isArray)
     {
         Marshal.FreeHGlobal(new IntPtr(text));
+    }
+
+    // What the licence server tells about a feature: nothing, as no licence is granted.
+    public static bool getVendor(sbyte* feature, sbyte** vendor) => Refuse();
+    public static bool getDistributor(sbyte* feature, sbyte** distributor) => Refuse();
+    public static bool getNotice(sbyte* feature, sbyte** notice) => Refuse();
+    public static bool getUsername(sbyte* feature, sbyte** username) => Refuse();
+    public static bool getCurrentUsers(sbyte* feature, sbyte** users) => Refuse();
+    public static bool getAvailableFeatures(sbyte** features) => Refuse();
+    public static bool getCount(sbyte* feature, int* count) => Refuse();
+    public static bool getAvailableLicenses(sbyte* feature, int* count) => Refuse();
+    public static bool getUsedLicenses(sbyte* feature, sbyte* user, int* count) => Refuse();
+    public static bool getExpiration(sbyte* feature, int* year, int* month, int* day) => Refuse();
+    public static bool isServer(sbyte* feature, int* isServer) => Refuse();
+
+    private static bool Refuse()
+    {
+        lastError = NoLicence;
+        return false;
     }
 }

@@ -37,7 +37,7 @@ namespace Quarovan.Dam.Tests.Memoryleaks
             };
             // GeometryMustContainPoint is set before this call, so the point goes into the
             // geometry as well as the characteristic point set.
-            surfaceLine.AddCharacteristicPoint(new Geometry.GeometryPoint(1.1,0,2.2), CharacteristicPointType.Unassigned);
+            surfaceLine.AddCharacteristicPoint(new Quarovan.Geometry.GeometryPoint(1.1,0,2.2), CharacteristicPointType.None);
             
             location.LocalXZSurfaceLine2 = surfaceLine;
 
@@ -67,7 +67,7 @@ namespace Quarovan.Dam.Tests.Memoryleaks
             };
             // One point carries both crest types, so the crest inside and the crest outside share
             // a position.
-            surfaceLine.AddCharacteristicPoint(new Geometry.GeometryPoint(1.1, 0, 2.2), CharacteristicPointType.DikecrestInside, CharacteristicPointType.DikecrestOutside);
+            surfaceLine.AddCharacteristicPoint(new Quarovan.Geometry.GeometryPoint(1.1, 0, 2.2), CharacteristicPointType.DikeTopAtPolder, CharacteristicPointType.DikeTopAtRiver);
             childrenToMonitor.Add(surfaceLine);
 
             dike.SurfaceLines2.Add(surfaceLine);
