@@ -14,7 +14,7 @@ namespace Quarovan.Dam.Forms
     /// DamProjectData.LocationJobs as modified, so list views over the location jobs refresh.
     /// </summary>
     [Impact(Impact.Save)]
-    public class LocationJobSymbol : Symbol, IVisibleEnabled
+    public partial class LocationJobSymbol : Symbol, IVisibleEnabled
     {
         private string currentProfileName;
         private string currentScenarioName;
@@ -26,6 +26,7 @@ namespace Quarovan.Dam.Forms
             // Listens to every after-change event so that changes to the attached project are
             // passed on as changes of this symbol.
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            RegisterSafetyFactorColors();
         }
 
 

@@ -126,10 +126,10 @@ namespace Quarovan.Dam.Tests.Sensors
                 location.AddNewSensorData();
                 // All four PL1 offsets are set to NieuwBerekenen, so every offset point is
                 // computed. That is where the extra 4 points in the expected count come from.
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Location;
 
                 // Profile used by several tests: flat polder from 0 to 50, rising to a crest at z
                 // 8 between 85 and 95, a shoulder at 108 and 116, the river-side toe at 121, and
@@ -324,10 +324,10 @@ namespace Quarovan.Dam.Tests.Sensors
                 // The offsets are again all computed, as in the dummy test. Only the location
                 // levels differ.
                 location.AddNewSensorData();
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Location;
 
                 surfaceLine.EnsurePointOfType(0, 0, CharacteristicPointType.SurfaceLevelInside);
                 surfaceLine.EnsurePointOfType(50, 0, CharacteristicPointType.DikeToeAtPolder);
@@ -434,13 +434,13 @@ namespace Quarovan.Dam.Tests.Sensors
             })
             {
                 location.AddNewSensorData();
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Location;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Location;
 
                 // Only the dike-toe offset is switched to LocationData. The other three offsets
                 // stay NieuwBerekenen.
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.LocationData;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Sensor;
 
                 surfaceLine.EnsurePointOfType(0, 0, CharacteristicPointType.SurfaceLevelInside);
                 surfaceLine.EnsurePointOfType(50, 0, CharacteristicPointType.DikeToeAtPolder);
@@ -585,13 +585,13 @@ namespace Quarovan.Dam.Tests.Sensors
                 // All offsets are set to DefaultWaarde, so no offset point is computed from
                 // sensors. The river and polder water levels stay NieuwBerekenen.
                 location.AddNewSensorData();
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.DefaultWaarde;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Ignore;
 
-                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.Location;
 
                 // This guards the test: a settings combination that fails validation would make
                 // the point-count assertions meaningless.
@@ -765,13 +765,13 @@ namespace Quarovan.Dam.Tests.Sensors
             {
                 // The ditch lies on the high-x side, between 148 and 158, after the toe at 140.
                 location.AddNewSensorData();
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.DefaultWaarde;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Ignore;
 
-                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.Location;
 
                 Assert.IsTrue(location.SensorData.IsValid());
 
@@ -898,15 +898,15 @@ namespace Quarovan.Dam.Tests.Sensors
             })
             {
                 location.AddNewSensorData();
-                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.DefaultWaarde;
-                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.DefaultWaarde;
+                location.SensorData.PL1PLLineOffsetBelowDikeToeAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtPolder = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowDikeTopAtRiver = DataSourceTypeSensors.Ignore;
+                location.SensorData.PL1PLLineOffsetBelowShoulderBaseInside = DataSourceTypeSensors.Ignore;
 
                 // Both PL1 water levels come from location data here, in contrast to the
                 // NieuwBerekenen tests.
-                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.LocationData;
-                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.LocationData;
+                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.Sensor;
+                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.Sensor;
 
                 Assert.IsTrue(location.SensorData.IsValid());
 
@@ -1048,9 +1048,9 @@ namespace Quarovan.Dam.Tests.Sensors
                 // NieuwBerekenen. The first PL3 segment is then expected to follow the location
                 // level of 1.
                 location.AddNewSensorData();
-                location.SensorData.PL3 = DataSourceTypeSensors.LocationData;
-                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.NieuwBerekenen;
-                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.NieuwBerekenen;
+                location.SensorData.PL3 = DataSourceTypeSensors.Sensor;
+                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.Location;
+                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.Location;
 
                 Assert.IsTrue(location.SensorData.IsValid());
 
@@ -1162,11 +1162,11 @@ namespace Quarovan.Dam.Tests.Sensors
             })
             {
                 location.AddNewSensorData();
-                location.SensorData.PL3 = DataSourceTypeSensors.LocationData;
+                location.SensorData.PL3 = DataSourceTypeSensors.Sensor;
                 // Here both PL1 water levels come from location data, yet the first PL3 segment is
                 // expected at sensor1's reading, not at the location level of 1.
-                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.LocationData;
-                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.LocationData;
+                location.SensorData.PL1WaterLevelAtRiver = DataSourceTypeSensors.Sensor;
+                location.SensorData.PL1WaterLevelAtPolder = DataSourceTypeSensors.Sensor;
 
                 Assert.IsTrue(location.SensorData.IsValid());
 
