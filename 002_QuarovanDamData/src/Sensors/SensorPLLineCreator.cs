@@ -30,7 +30,8 @@ namespace Quarovan.Dam.Data.Sensors
         }
 
         /// <exception cref="NotSupportedException">PL2, which sensors do not give.</exception>
-        /// <exception cref="PLLinesCreatorException">The surface line, a reading or a value is missing.</exception>
+        /// <exception cref="PLLinesCreatorException">The surface line or a head is missing.</exception>
+        /// <exception cref="SensorPLLineCreatorException">A reading, or the level a source names, is missing.</exception>
         public PLLine CreatePLLine(PLLineType plLineType)
         {
             switch (plLineType)
@@ -100,7 +101,7 @@ namespace Quarovan.Dam.Data.Sensors
                 double reading;
                 if (!SensorValues.TryGetValue(sensor, out reading))
                 {
-                    throw new PLLinesCreatorException("Sensor " + sensor.Name + " has no reading");
+                    throw new SensorPLLineCreatorException("Sensor " + sensor.Name + " has no reading");
                 }
                 yield return new PLLinePoint(sensor.RelativeLocation, reading) { Name = sensor.Name };
             }
@@ -119,7 +120,7 @@ namespace Quarovan.Dam.Data.Sensors
             var level = SensorLocation.GetValue(input, SensorValues, sensor);
             if (level == null)
             {
-                throw new PLLinesCreatorException("No " + sensorType + " for location " + SensorLocation);
+                throw new SensorPLLineCreatorException("No " + sensorType + " for location " + SensorLocation);
             }
             return level.Value;
         }
