@@ -9,20 +9,21 @@ namespace Quarovan.Authorization
 	/// </summary>
 	public unsafe partial class DAuthClient
 	{
-		private unsafe delegate bool TextQuery(sbyte* feature, sbyte** text);
-		private unsafe delegate bool NumberQuery(sbyte* feature, int* number);
+		private delegate bool FeatureCall(sbyte* feature);
+		private delegate bool TextQuery(sbyte* feature, sbyte** text);
+		private delegate bool NumberQuery(sbyte* feature, int* number);
 
-		public bool GetVendor(String feature, ref String vendor) => QueryText(feature, DAuth.getVendor, ref vendor);
+		public bool GetVendor(String feature, ref String vendor) => AskText(feature, DAuth.getVendor, ref vendor);
 
-		public bool GetDistributor(String feature, ref String distributor) => QueryText(feature, DAuth.getDistributor, ref distributor);
+		public bool GetDistributor(String feature, ref String distributor) => AskText(feature, DAuth.getDistributor, ref distributor);
 
-		public bool GetNotice(String feature, ref String notice) => QueryText(feature, DAuth.getNotice, ref notice);
+		public bool GetNotice(String feature, ref String notice) => AskText(feature, DAuth.getNotice, ref notice);
 
-		public bool GetUsername(String feature, ref String username) => QueryText(feature, DAuth.getUsername, ref username);
+		public bool GetUsername(String feature, ref String username) => AskText(feature, DAuth.getUsername, ref username);
 
-		public bool GetCount(String feature, ref int count) => QueryNumber(feature, DAuth.getCount, ref count);
+		public bool GetCount(String feature, ref int count) => AskNumber(feature, DAuth.getCount, ref count);
 
-		public bool GetAvailableLicenses(String feature, ref int licenses) => QueryNumber(feature, DAuth.getAvailableLicenses, ref licenses);
+		public bool GetAvailableLicenses(String feature, ref int licenses) => AskNumber(feature, DAuth.getAvailableLicenses, ref licenses);
 
 		/// <summary>
 		/// The users holding the feature (the server gives them one a line).
@@ -30,22 +31,22 @@ namespace Quarovan.Authorization
 		public bool GetCurrentUsers(String feature, ref String[] users)
 		{
 			String text = null;
-			if (!QueryText(feature, DAuth.getCurrentUsers, ref text))
+			if (!AskText(feature, DAuth.getCurrentUsers, ref text))
 			{
 				return false;
 			}
-			users = text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			users = Lines(text);
 			return true;
 		}
 
 		public bool GetAvailableFeatures(ref String[] features)
 		{
-			String text = null;
-			if (!QueryText("*", (f, t) => DAuth.getAvailableFeatures(t), ref text))
+			sbyte* text = null;
+			if (!DAuth.getAvailableFeatures(&text))
 			{
 				return false;
 			}
-			features = text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			features = Lines(TakeText(text));
 			return true;
 		}
 
@@ -54,7 +55,7 @@ namespace Quarovan.Authorization
 			IntPtr userText = Marshal.StringToHGlobalAnsi(user ?? "");
 			try
 			{
-				return QueryNumber(feature, (f, n) => DAuth.getUsedLicenses(f, (sbyte*)userText.ToPointer(), n), ref usedLicenses);
+				return AskNumber(feature, (f, n) => DAuth.getUsedLicenses(f, (sbyte*)userText.ToPointer(), n), ref usedLicenses);
 			}
 			finally
 			{
@@ -64,9 +65,8 @@ namespace Quarovan.Authorization
 
 		public bool GetExpiration(String feature, ref DateTime expiration)
 		{
-			int unused = 0;
 			int* date = stackalloc int[3];
-			if (!QueryNumber(feature, (f, n) => DAuth.getExpiration(f, date, date + 1, date + 2), ref unused))
+			if (!Ask(feature, f => DAuth.getExpiration(f, date, date + 1, date + 2)))
 			{
 				return false;
 			}
@@ -77,7 +77,7 @@ namespace Quarovan.Authorization
 		public bool IsServer(String feature, ref bool isServer)
 		{
 			int server = 0;
-			if (!QueryNumber(feature, DAuth.isServer, ref server))
+			if (!AskNumber(feature, DAuth.isServer, ref server))
 			{
 				return false;
 			}
@@ -85,7 +85,10 @@ namespace Quarovan.Authorization
 			return true;
 		}
 
-		private bool QueryText(String feature, TextQuery query, ref String result)
+		/// <summary>
+		/// Calls the library with the feature as an ANSI text, freed afterwards.
+		/// </summary>
+		private static bool Ask(String feature, FeatureCall call)
 		{
 			if (String.IsNullOrEmpty(feature))
 			{
@@ -94,14 +97,7 @@ namespace Quarovan.Authorization
 			IntPtr iptr = Marshal.StringToHGlobalAnsi(feature);
 			try
 			{
-				sbyte* text = null;
-				if (!query((sbyte*)iptr.ToPointer(), &text))
-				{
-					return false;
-				}
-				result = new String(text);
-				DAuth.delete(text, 1);
-				return true;
+				return call((sbyte*)iptr.ToPointer());
 			}
 			finally
 			{
@@ -109,27 +105,38 @@ namespace Quarovan.Authorization
 			}
 		}
 
-		private bool QueryNumber(String feature, NumberQuery query, ref int result)
+		private static bool AskText(String feature, TextQuery query, ref String result)
 		{
-			if (String.IsNullOrEmpty(feature))
+			sbyte** text = stackalloc sbyte*[1];
+			if (!Ask(feature, f => query(f, text)))
 			{
-				throw new System.ArgumentNullException("feature is empty");
+				return false;
 			}
-			IntPtr iptr = Marshal.StringToHGlobalAnsi(feature);
-			try
-			{
-				int number = 0;
-				if (!query((sbyte*)iptr.ToPointer(), &number))
-				{
-					return false;
-				}
-				result = number;
-				return true;
-			}
-			finally
-			{
-				Marshal.FreeHGlobal(iptr);
-			}
+			result = TakeText(*text);
+			return true;
 		}
+
+		private static bool AskNumber(String feature, NumberQuery query, ref int result)
+		{
+			int* number = stackalloc int[1];
+			if (!Ask(feature, f => query(f, number)))
+			{
+				return false;
+			}
+			result = *number;
+			return true;
+		}
+
+		/// <summary>
+		/// The text the library made, which it frees once copied.
+		/// </summary>
+		private static String TakeText(sbyte* text)
+		{
+			String result = new String(text);
+			DAuth.delete(text, 1);
+			return result;
+		}
+
+		private static String[] Lines(String text) => text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 	}
 }
