@@ -191,7 +191,7 @@ namespace Quarovan.Dam.Data
 
             ExitPointDeterminator exitPointDeterminator = new ExitPointDeterminator();
             exitPointDeterminator.SoilProfile = SoilProfile1D2PipingProfile(soilProfile);
-            exitPointDeterminator.SurfaceLine = SurfaceLine2PipingSurfaceLine(new SurfaceLineAdapter(surfaceLine));
+            exitPointDeterminator.SurfaceLine = SurfaceLine2PipingSurfaceLine(new Quarovan.Geotechnics.Adapters.SurfaceLineAdapter(surfaceLine));
             exitPointDeterminator.PhiPolder = phiPolder; //GP_Polder = peilpolder
             exitPointDeterminator.HRiver = phiRiver; //Intredehoogte (P1(x)) = waterstand rivier
 
@@ -338,7 +338,7 @@ namespace Quarovan.Dam.Data
             return profile;
         }
 
-        private PipingSurfaceLine SurfaceLine2PipingSurfaceLine(SurfaceLineAdapter surfaceLineAdapter)
+        private PipingSurfaceLine SurfaceLine2PipingSurfaceLine(Quarovan.Geotechnics.Adapters.SurfaceLineAdapter surfaceLineAdapter)
         {
             // The piping point types carry the numbers of the same geotechnics types; others are none.
             var line = new PipingSurfaceLine { Name = surfaceLineAdapter.Name };
