@@ -8,7 +8,7 @@ namespace Quarovan.Dam.Data
     /// A stretch of dike with one set of soil profiles and their probabilities, per failure
     /// mechanism.
     /// </summary>
-    public class Segment
+    public partial class Segment
     {
         public string Name { get; set; }
 

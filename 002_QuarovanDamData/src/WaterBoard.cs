@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Quarovan.Dam.Data
@@ -19,6 +20,12 @@ namespace Quarovan.Dam.Data
         /// The file with the water level time series (operational projects).
         /// </summary>
         public string WaterLevelTimeSeriesFileName { get; set; }
+
+        /// <summary>
+        /// The locations of all dikes.
+        /// </summary>
+        [XmlIgnore]
+        public List<Location> Locations => Dikes.SelectMany(d => d.Locations).ToList();
 
         [XmlIgnore]
         public int NumberOfDikes => Dikes.Count;

@@ -14,7 +14,7 @@ namespace Quarovan.Dam.Data.DataPlugins
     /// file the places of the locations, the other shape files the attributes of the locations.
     /// Problems are collected in <see cref="Messages"/>.
     /// </summary>
-    public class DataPluginImporter
+    public partial class DataPluginImporter
     {
         public const string LocationIdAttribute = "location_id";
 
@@ -82,6 +82,7 @@ namespace Quarovan.Dam.Data.DataPlugins
         {
             CheckDataSources();
             attributeValues.Clear();
+            ImportDetails();
             var folder = CsvFolder();
             if (folder == null)
             {
@@ -105,7 +106,7 @@ namespace Quarovan.Dam.Data.DataPlugins
             ImportLocationPoints(locations);
             progress?.Invoke(0.7);
             ImportAttributes(locations);
-            foreach (var source in DataSources.Where(s => s.DataSourceType == DataSourceType.MGeoBase || s.DataSourceType == DataSourceType.IRIS))
+            foreach (var source in DataSources.Where(s => s.DataSourceType == DataSourceType.IRIS))
             {
                 Messages.Add(new LogMessage(LogMessageType.Warning, this,
                     string.Format("Data source {0} ({1}) is not read: this kind of source is not supported", source.DataLocation, source.DataSourceType)));
