@@ -7,7 +7,7 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// The values of one parameter at one location in time (e.g. the water level at a location).
     /// </summary>
-    public class TimeSerie
+    public partial class TimeSerie
     {
         public string LocationId { get; set; }
 

@@ -152,7 +152,7 @@ namespace Quarovan.Dam.Tests
             Assert.AreEqual(1, LogManager.Messages.Count);
             // Expects exactly one message in the log, and that message must be the fatal one from
             // this import.
-            Assert.AreEqual(LogMessageType.Fatal, LogManager.Messages[0].MessageType);
+            Assert.AreEqual(LogMessageType.FatalError, LogManager.Messages[0].MessageType);
         }
 
         [Test]
@@ -238,7 +238,7 @@ namespace Quarovan.Dam.Tests
                 Assert.AreEqual(true, dike.Locations[0].IsUseOriginalPLLineAssignments, "dike.Locations[0].IsUseOriginalPLLineAssignments");
 
                 // check of alle karakteristieke punten mee zijn gegaan met de profielen
-                Assert.AreEqual(13, dike.SurfaceLines2[0].CharacteristicPoints.Count(cp => cp.CharacteristicPointType != CharacteristicPointType.Surface));
+                Assert.AreEqual(13, dike.SurfaceLines2[0].CharacteristicPoints.Count(cp => cp.CharacteristicPointType != CharacteristicPointType.None));
                 // No column in characteristicpoints.csv names a sheet pile crest. The Sheetpile
                 // columns in locations.csv are the only sheet pile input in these files.
                 Assert.IsNotNull(dike.SurfaceLines2[0].CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SheetPileCrest));

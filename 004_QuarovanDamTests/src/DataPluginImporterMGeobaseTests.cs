@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Standard;

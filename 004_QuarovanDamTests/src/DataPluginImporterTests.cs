@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Standard;
@@ -71,7 +72,7 @@ namespace Quarovan.Dam.Tests
 
             var info = dataPluginImporter.WaterBoardInfo;
             // The name is localised, so the expected value follows the current UI language.
-            if (LocalizationManager.CurrentLanguage == LanguageType.NL)
+            if (LocalizationManager.CurrentLanguage == LanguageType.Dutch)
             {
                 Assert.AreEqual(@"Waterschap", info.Name);
             }

@@ -178,5 +178,10 @@ namespace Quarovan.Geotechnics.SurfaceLines
         [Mechanism(Mechanism.Stability)]
         [Label("Dike traffic load water side")]
         DikeTrafficLoadWaterSide = 35,
+
+        // The crest of a sheet pile in the dike, at the sheet pile point of the location.
+        [Mechanism(Mechanism.DAM)]
+        [Label("Sheet pile crest")]
+        SheetPileCrest = 36,
     }
 }

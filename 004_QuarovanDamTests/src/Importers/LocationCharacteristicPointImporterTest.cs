@@ -57,10 +57,10 @@ namespace Quarovan.Dam.Tests.Importers
             characteresticLines = mocks.DynamicMock<IFeatureRepository>();
             // Profile line runs along the x-axis from (-1,0) to (1,0); together with the
             // characteristic line it crosses at exactly (0,0).
-            profileLine = Feature.Create(new NetTopologySuite.Geometries.LineString(new[] { new GeoAPI.Geometries.Coordinate(-1, 0), new GeoAPI.Geometries.Coordinate(1, 0) }));
+            profileLine = Feature.Create(new NetTopologySuite.Geometries.LineString(new[] { new NetTopologySuite.Geometries.Coordinate(-1, 0), new NetTopologySuite.Geometries.Coordinate(1, 0) }));
             // Characteristic line runs along the y-axis from (0,-1) to (0,1), so its only
             // intersection with the profile line is the origin.
-            characteristicLine = Feature.Create(new NetTopologySuite.Geometries.LineString(new[] { new GeoAPI.Geometries.Coordinate(0, -1), new GeoAPI.Geometries.Coordinate(0, 1) }));
+            characteristicLine = Feature.Create(new NetTopologySuite.Geometries.LineString(new[] { new NetTopologySuite.Geometries.Coordinate(0, -1), new NetTopologySuite.Geometries.Coordinate(0, 1) }));
         }
 
         /// <summary>

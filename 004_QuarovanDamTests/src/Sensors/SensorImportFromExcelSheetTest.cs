@@ -79,13 +79,13 @@ namespace Quarovan.Dam.Tests.Sensors
                     Assert.IsTrue(expectedSensorIds.Contains(dikeSensor.ID), string.Format("Sensor Id {0} not part of expected list", dikeSensor.ID));
                 }
 
-                Assert.AreEqual(DataSourceTypeSensors.Calculated, sensorData.PL1PLLineOffsetBelowDikeTopAtPolder);
-                Assert.AreEqual(DataSourceTypeSensors.Calculated, sensorData.PL1PLLineOffsetBelowDikeTopAtRiver);
-                Assert.AreEqual(DataSourceTypeSensors.Calculated, sensorData.PL1PLLineOffsetBelowShoulderBaseInside);
-                Assert.AreEqual(DataSourceTypeSensors.Defined, sensorData.PL1WaterLevelAtRiver);
-                Assert.AreEqual(DataSourceTypeSensors.Manual, sensorData.PL1WaterLevelAtPolder);
-                Assert.AreEqual(DataSourceTypeSensors.Calculated, sensorData.PL3);
-                Assert.AreEqual(DataSourceTypeSensors.Manual, sensorData.PL4);
+                Assert.AreEqual(DataSourceTypeSensors.Ignore, sensorData.PL1PLLineOffsetBelowDikeTopAtPolder);
+                Assert.AreEqual(DataSourceTypeSensors.Ignore, sensorData.PL1PLLineOffsetBelowDikeTopAtRiver);
+                Assert.AreEqual(DataSourceTypeSensors.Ignore, sensorData.PL1PLLineOffsetBelowShoulderBaseInside);
+                Assert.AreEqual(DataSourceTypeSensors.Sensor, sensorData.PL1WaterLevelAtRiver);
+                Assert.AreEqual(DataSourceTypeSensors.Location, sensorData.PL1WaterLevelAtPolder);
+                Assert.AreEqual(DataSourceTypeSensors.Ignore, sensorData.PL3);
+                Assert.AreEqual(DataSourceTypeSensors.Location, sensorData.PL4);
                 Assert.AreEqual(-1.33, sensorData.PolderLevel, 0.00001);
                 Assert.AreEqual(0.8, sensorData.HeadPl3, 0.00001);
                 Assert.AreEqual(0.8, sensorData.HeadPl4, 0.00001);
@@ -95,7 +95,7 @@ namespace Quarovan.Dam.Tests.Sensors
                 Assert.AreEqual("AS452", sensor.Name);
                 Assert.AreEqual(121.1, sensor.RelativeLocation, 0.00001);
                 Assert.AreEqual(-0.63, sensor.Depth, 0.00001);
-                Assert.AreEqual(SensorType.PL1Inside, sensor.Type);
+                Assert.AreEqual(SensorType.PlLine, sensor.Type);
             }
         }
     }
