@@ -12,13 +12,15 @@ namespace Rhino.Mocks
     /// Makes dynamic mocks. In record mode a call on a mock becomes an expectation (completed by
     /// <see cref="Expect.Call{T}"/>); after <see cref="ReplayAll"/> an expected call gives its value,
     /// any other call runs the class's own member (or gives the default value for an interface or
-    /// abstract member). <see cref="VerifyAll"/> fails when an expectation was never called.
+    /// abstract member). <see cref="VerifyAll"/> fails when an expectation was never called. A mock
+    /// made after <see cref="ReplayAll"/> records until the next <see cref="ReplayAll"/>.
     /// </summary>
     public class MockRepository
     {
         private static readonly ProxyGenerator generator = new ProxyGenerator();
         private readonly List<Expectation> expectations = new List<Expectation>();
-        private bool replaying;
+        private readonly List<object> mocks = new List<object>();
+        private readonly HashSet<object> replaying = new HashSet<object>();
         private bool constructing;
 
         [ThreadStatic] internal static Expectation LastRecorded;
@@ -28,13 +30,17 @@ namespace Rhino.Mocks
             var interceptor = new MockInterceptor(this);
             if (typeof(T).IsInterface)
             {
-                return (T)generator.CreateInterfaceProxyWithoutTarget(typeof(T), interceptor);
+                var mock = generator.CreateInterfaceProxyWithoutTarget(typeof(T), interceptor);
+                mocks.Add(mock);
+                return (T)mock;
             }
             // Calls the constructor makes on the mock run as they are; they are no expectations.
             constructing = true;
             try
             {
-                return (T)generator.CreateClassProxy(typeof(T), argumentsForConstructor, interceptor);
+                var mock = generator.CreateClassProxy(typeof(T), argumentsForConstructor, interceptor);
+                mocks.Add(mock);
+                return (T)mock;
             }
             finally
             {
@@ -44,7 +50,7 @@ namespace Rhino.Mocks
 
         public void ReplayAll()
         {
-            replaying = true;
+            replaying.UnionWith(mocks);
         }
 
         public void VerifyAll()
@@ -65,7 +71,7 @@ namespace Rhino.Mocks
                 invocation.Proceed();
                 return;
             }
-            if (!replaying)
+            if (!replaying.Contains(invocation.Proxy))
             {
                 var expectation = new Expectation(invocation.Proxy, method, invocation.Arguments);
                 expectations.Add(expectation);

@@ -214,7 +214,7 @@ namespace Quarovan.Dam.Tests.Importers
                                                       });
                 Expect.Call(characteresticLines.Features).Return(new[] { characteristicLine });
                 // Query arguments are ignored; the spatial query simply returns the crossing line.
-                Expect.Call(characteresticLines.Query(null)).IgnoreArguments().Return(new[] { characteristicLine });
+                Expect.Call(characteresticLines.Query((IFeature)null)).IgnoreArguments().Return(new[] { characteristicLine });
 
                 mocks.ReplayAll();
 

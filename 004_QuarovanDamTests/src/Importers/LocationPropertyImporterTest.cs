@@ -8,6 +8,7 @@ using Quarovan.Geotechnics.Soils;
 using Quarovan.Maps;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using NetTopologySuite.Geometries;
+using Location = Quarovan.Dam.Data.Location;
 using NUnit.Framework;
 using Rhino.Mocks;
 
@@ -155,7 +156,7 @@ namespace Quarovan.Dam.Tests.Importers
                 }
                 else if (attributeId.Equals("layer_height_distribution", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    feature.AddAttribute(attributeMap.Name, Probabilistic.DistributionType.LogNormal);
+                    feature.AddAttribute(attributeMap.Name, Quarovan.Probabilistic.DistributionType.LogNormal);
                 }
                 else if (attributeId.Equals("use_original_plline_assignments", StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -217,7 +218,7 @@ namespace Quarovan.Dam.Tests.Importers
                 HeadPL2 = 99.9,
                 HeadPl3 = 99.9,
                 HeadPl4 = 99.9,
-                LayerHeightDistribution = Probabilistic.DistributionType.Deterministic,
+                LayerHeightDistribution = Quarovan.Probabilistic.DistributionType.Deterministic,
                 LayerHeightDeviation = 99.9,
                 LevelReductionInside = 99.9,
                 LevelReductionOutside = 99.9,
@@ -330,7 +331,7 @@ namespace Quarovan.Dam.Tests.Importers
                 Assert.AreEqual(111.1, currentLocation.HeadPL2);
                 Assert.AreEqual(111.1, currentLocation.HeadPl3);
                 Assert.AreEqual(111.1, currentLocation.HeadPl4);
-                Assert.AreEqual(Probabilistic.DistributionType.LogNormal, currentLocation.LayerHeightDistribution);
+                Assert.AreEqual(Quarovan.Probabilistic.DistributionType.LogNormal, currentLocation.LayerHeightDistribution);
                 Assert.AreEqual(111.1, currentLocation.LayerHeightDeviation);
                 Assert.AreEqual(111.1, currentLocation.LevelReductionInside);
                 Assert.AreEqual(111.1, currentLocation.LevelReductionOutside);
@@ -449,7 +450,7 @@ namespace Quarovan.Dam.Tests.Importers
                 }
                 else if (attributeId.Equals("layer_height_distribution", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    importedFeature.AddAttribute(attributeMap.Name, Probabilistic.DistributionType.LogNormal);
+                    importedFeature.AddAttribute(attributeMap.Name, Quarovan.Probabilistic.DistributionType.LogNormal);
                 }
                 else if (attributeId.Equals("use_original_plline_assignments", StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -508,7 +509,7 @@ namespace Quarovan.Dam.Tests.Importers
                 HeadPL2 = 99.9,
                 HeadPl3 = 0.34,
                 HeadPl4 = 99.9,
-                LayerHeightDistribution = Probabilistic.DistributionType.Deterministic,
+                LayerHeightDistribution = Quarovan.Probabilistic.DistributionType.Deterministic,
                 LayerHeightDeviation = 99.9,
                 LevelReductionInside = 99.9,
                 LevelReductionOutside = 99.9,
@@ -616,7 +617,7 @@ namespace Quarovan.Dam.Tests.Importers
                 Assert.AreEqual(111.1, currentLocation.HeadPL2);
                 Assert.AreEqual(111.1, currentLocation.HeadPl3);
                 Assert.AreEqual(111.1, currentLocation.HeadPl4);
-                Assert.AreEqual(Probabilistic.DistributionType.LogNormal, currentLocation.LayerHeightDistribution);
+                Assert.AreEqual(Quarovan.Probabilistic.DistributionType.LogNormal, currentLocation.LayerHeightDistribution);
                 Assert.AreEqual(111.1, currentLocation.LayerHeightDeviation);
                 Assert.AreEqual(111.1, currentLocation.LevelReductionInside);
                 Assert.AreEqual(111.1, currentLocation.LevelReductionOutside);

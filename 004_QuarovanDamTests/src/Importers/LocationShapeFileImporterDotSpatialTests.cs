@@ -3,6 +3,7 @@ using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Dam.Data.Importers;
 using NUnit.Framework;
+using DataAttribute = Quarovan.Dam.Data.DataPlugins.Configuration.DataAttribute;
 
 namespace Quarovan.Dam.Tests.Importers
 {
