@@ -6,6 +6,8 @@ using System.Xml.Linq;
 using NUnit.Framework;
 using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.Assemblers;
+using Quarovan.Dam.Data.DataPlugins;
+using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Dam.Data.Importers;
 using Quarovan.Dam.Data.IO;
 using Quarovan.Maps;
@@ -58,6 +60,26 @@ namespace Quarovan.Dam.Tests.DamImporters
                 Assert.AreEqual(2, outside.TrafficLoad);
                 Assert.AreEqual(1, importer.ImportErrors.OfType<FeatureCoverageException>().Count());
             }
+        }
+
+        /// <summary>
+        /// A shape file source that names a file gives the map geometries: one per feature, with
+        /// its attributes.
+        /// </summary>
+        [Test]
+        public void DataPluginImporter_ShapeFileSource_GivesMapGeometries()
+        {
+            var repository = new FeatureRepository();
+            repository.Add(Feature.Create("POLYGON((0 0, 10 0, 10 10, 0 10, 0 0))", new Dictionary<string, object> { { "NAME", "A" } }));
+            new ShapeFileExporter("background", folder, repository).Export();
+            var importer = new DataPluginImporter();
+            importer.SetDataSources(folder, new[] { new DataSource { DataSourceType = DataSourceType.ShapeFile, DataLocation = "background.shp" } });
+
+            importer.ImportDataForDikeRings(null, DamType.Default, null);
+
+            var id = importer.MapGeometryIdList.Single();
+            Assert.AreEqual(100, importer.GetMapGeometry(id).Area, 1e-9);
+            Assert.AreEqual("A", importer.GetMapGeometryAttributes(id).Single(p => p.ParameterName == "NAME").ParameterValue);
         }
 
         /// <summary>
