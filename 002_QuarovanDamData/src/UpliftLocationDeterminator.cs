@@ -40,19 +40,23 @@ namespace Quarovan.Dam.Data
         public double XSoilGeometry2DOrigin { get; set; }
 
         /// <summary>
-        /// The point nearest to the dike with an uplift factor below the criterion; null when there
-        /// is none.
+        /// The point nearest to the dike, from the dike toe at the polder side on, with an uplift
+        /// factor below the criterion; null when there is none.
         /// </summary>
         public UpliftLocationAndResult GetLocationAndResult(double upliftCriterion)
         {
             ThrowIfInputMissing();
-            return GetLocationInPolderNearestDikeWithUpliftFactorLowerThanRequired(upliftCriterion);
+            return GetResultsInPolder().FirstOrDefault(r => r.UpliftFactor < upliftCriterion);
         }
 
+        /// <summary>
+        /// As GetLocationAndResult, but only in the polder: the points beyond the dike toe.
+        /// </summary>
         public UpliftLocationAndResult GetLocationInPolderNearestDikeWithUpliftFactorLowerThanRequired(double upliftCriterion)
         {
             ThrowIfInputMissing();
-            return GetResultsInPolder().FirstOrDefault(r => r.UpliftFactor < upliftCriterion);
+            var results = GetResultsInPolder().ToList();
+            return results.FirstOrDefault(r => r.X > results[0].X && r.UpliftFactor < upliftCriterion);
         }
 
         /// <summary>

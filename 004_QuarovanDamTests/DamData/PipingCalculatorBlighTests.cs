@@ -8,15 +8,14 @@ namespace Quarovan.Dam.Tests.DamData
     public class PipingCalculatorBlighTests
     {
         /// <summary>
-        /// Tutorial dike, clay from 5 on sand from -3 (D70 0.0002), river at 2, polder level 0,
-        /// no damping. At 58.5 (surface 0) 3 m of wet clay, 51 against 9.81 * (2 + 3) = 49.05:
-        /// 1.04, no uplift; in the ditch (59.5, surface -2) 1 m of clay and 2 m of water, 17 +
-        /// 19.62 = 36.62: 0.7466, uplift. Seepage length 59.5 - 10 = 49.5, D50 0.81 * 200 = 162
-        /// gives creep factor 15: critical head 3.3; the head 2 - max(0, -2) - 0.3 * 1 = 1.7:
-        /// factor 3.3 / 1.7 = 1.941176.
+        /// Tutorial dike, clay weighing 1 from 5 on fine sand from -5 (D70 0.00015), river at 3,
+        /// polder level 0, no damping. At the dike toe (50.5, surface 0, PL1 at the polder level 0)
+        /// 5 m of clay, 5 against 9.81 * (3 + 5) = 78.48: 0.063710, uplift. Seepage length
+        /// 50.5 - 10 = 40.5, D50 0.81 * 150 = 121.5 gives creep factor 18: critical head 2.25; the
+        /// head 3 - max(0, 0) - 0.3 * 5 = 1.5: factor 2.25 / 1.5 = 1.5.
         /// </summary>
         [Test]
-        public void PipingFactorAtTheFirstUpliftLocationBehindTheDike()
+        public void PipingFactorAtTheFirstUpliftLocationAtTheDikeToe()
         {
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             using (var dike = new Dike())
@@ -24,12 +23,12 @@ namespace Quarovan.Dam.Tests.DamData
             {
                 var calculator = new PipingCalculatorBligh(new ModelParametersForPLLines(), 1, dike.GaugePLLines, dike.Gauges, 1);
 
-                double? factor = calculator.CalculatePipingFactor(location, surfaceLine, FactoryForSoilProfileTests.CreateClaySandProfileForPipingBligh(), 2);
+                double? factor = calculator.CalculatePipingFactor(location, surfaceLine, FactoryForSoilProfileTests.CreateClaySandProfileForPipingBligh(), 3);
 
-                Assert.AreEqual(59.5, calculator.UpliftLocationAndResult.X, 1e-9);
-                Assert.AreEqual(0.746585, calculator.UpliftLocationAndResult.UpliftFactor.Value, 1e-6);
-                Assert.AreEqual(3.3, calculator.HCritical, 1e-9);
-                Assert.AreEqual(1.941176, factor.Value, 1e-6);
+                Assert.AreEqual(50.5, calculator.UpliftLocationAndResult.X, 1e-9);
+                Assert.AreEqual(0.063710, calculator.UpliftLocationAndResult.UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(2.25, calculator.HCritical, 1e-9);
+                Assert.AreEqual(1.5, factor.Value, 1e-9);
             }
         }
     }

@@ -8,8 +8,8 @@ namespace Quarovan.Dam.Tests.DamData
     /// <summary>
     /// Uplift on the tutorial dike (ditch bottom at -2 from 59.5 to 60.5, surface 0 elsewhere in
     /// the polder) with PL-lines given by hand: PL1 at -0.5 from X 58.5, PL3 2.65 from the toe at
-    /// the polder side (50.5), PL4 at 4. Clay weighs 15 above and 17 below the phreatic level,
-    /// sand 20 below it; water 9.81.
+    /// the polder side (50.5), PL4 at 4. Clay weighs 12 above and below the phreatic level, sand 20
+    /// below it; water 9.81.
     /// </summary>
     [TestFixture]
     public class UpliftLocationDeterminatorTests
@@ -24,14 +24,14 @@ namespace Quarovan.Dam.Tests.DamData
         }
 
         /// <summary>
-        /// Clay from 10 on sand from -5. In the ditch: 1.5 m of water and 3 m of wet clay,
-        /// 1.5 * 9.81 + 3 * 17 = 65.715 against 9.81 * (2.65 + 5) = 75.0465: 0.875657; on the
-        /// surface at 0 (58.5): 0.5 * 15 + 4.5 * 17 = 84, 1.119306; at the toe (50.5, PL1 -0.1)
-        /// 84.8, 1.13. Both ditch bottom points weigh alike: the one nearest to the dike is taken;
-        /// it is also the first point from the dike below 1.
+        /// Clay from 10 on sand from -5. In the ditch: 1.5 m of water and 3 m of clay,
+        /// 1.5 * 9.81 + 3 * 12 = 50.715 against 9.81 * (2.65 + 5) = 75.0465: 0.675781; on the
+        /// surface at 0 (the toe, 50.5, and 58.5): 5 * 12 = 60, 0.799504. Both ditch bottom points
+        /// weigh alike: the one nearest to the dike is the lowest. Below 1 the nearest is the toe,
+        /// in the polder (beyond the toe) 58.5; below 0.7 the ditch, below 0.6 none.
         /// </summary>
         [Test]
-        public void LowestAndNearestUpliftLieInTheDitch()
+        public void LowestUpliftInTheDitchNearestAtTheToe()
         {
             using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
             {
@@ -45,19 +45,20 @@ namespace Quarovan.Dam.Tests.DamData
                 var lowest = determinator.GetLocationAtWithLowestUpliftFactor();
                 Assert.AreEqual(59.5, lowest.X, 1e-9);
                 Assert.AreEqual(-2, lowest.Z, 1e-9);
-                Assert.AreEqual(0.875657, lowest.UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(0.675781, lowest.UpliftFactor.Value, 1e-6);
 
                 var nearest = determinator.GetLocationAndResult(1.0);
-                Assert.AreEqual(59.5, nearest.X, 1e-9);
-                Assert.IsNull(determinator.GetLocationAndResult(0.8));
-
-                Assert.AreEqual(1.119306, determinator.GetUpliftFactorAtPoint(new GeometryPoint(58.5, 0, 0)).UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(50.5, nearest.X, 1e-9);
+                Assert.AreEqual(0.799504, nearest.UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(58.5, determinator.GetLocationInPolderNearestDikeWithUpliftFactorLowerThanRequired(1.0).X, 1e-9);
+                Assert.AreEqual(59.5, determinator.GetLocationAndResult(0.7).X, 1e-9);
+                Assert.IsNull(determinator.GetLocationAndResult(0.6));
             }
         }
 
         /// <summary>
-        /// At (75, 0) with the dry unit weight 14 above the phreatic level: 0.5 * 14 + 4.5 * 17 =
-        /// 83.5 against 75.0465: 1.112643.
+        /// At (75, 0) with the dry unit weight 14 above the phreatic level: 0.5 * 14 + 4.5 * 12 =
+        /// 61 against 75.0465: 0.812829.
         /// </summary>
         [Test]
         public void OvenDryUnitWeightWeighsAboveThePhreaticLevel()
@@ -71,14 +72,14 @@ namespace Quarovan.Dam.Tests.DamData
                     SurfaceLine = surfaceLine, SoilProfile = profile, PLLines = CreatePLLines(), IsUseOvenDryUnitWeight = true
                 };
 
-                Assert.AreEqual(1.112643, determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0)).UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(0.812829, determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0)).UpliftFactor.Value, 1e-6);
             }
         }
 
         /// <summary>
         /// Clay from 5, sand from -3, clay from -8, sand from -10, at (75, 0). The upper sand with
-        /// PL4: 0.5 * 15 + 2.5 * 17 = 50 against 9.81 * 7: 0.728120; the lower with PL3: 50 +
-        /// 5 * 20 + 2 * 17 = 184 against 9.81 * 12.65: 1.482717. The upper sand's factor is taken, with
+        /// PL4: 3 * 12 = 36 against 9.81 * 7: 0.524246; the lower with PL3: 36 + 5 * 20 + 2 * 12 =
+        /// 160 against 9.81 * 12.65: 1.289319. The upper sand's factor is taken, with
         /// its id (the factory's layers have none: they get unique ones).
         /// </summary>
         [Test]
@@ -90,7 +91,7 @@ namespace Quarovan.Dam.Tests.DamData
                 var determinator = new UpliftLocationDeterminator { SurfaceLine = surfaceLine, SoilProfile = profile, PLLines = CreatePLLines() };
 
                 var result = determinator.GetUpliftFactorAtPoint(new GeometryPoint(75, 0, 0));
-                Assert.AreEqual(0.728120, result.UpliftFactor.Value, 1e-6);
+                Assert.AreEqual(0.524246, result.UpliftFactor.Value, 1e-6);
                 Assert.IsNotNull(result.LayerWhereUpliftOccuresId);
                 Assert.AreEqual(profile.Layers[1].Id, result.LayerWhereUpliftOccuresId);
             }

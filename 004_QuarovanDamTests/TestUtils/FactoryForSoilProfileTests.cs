@@ -4,8 +4,12 @@ namespace Quarovan.Geotechnics.TestUtils
 {
     /// <summary>
     /// 1D soil profiles for the tests, listed top down (layer top levels); each ends at -20 (the one-sand-layer Sellmeijer profile at -10).
-    /// Clay weighs 15 above and 17 below the phreatic level, sand 18 and 20; the sands carry the
-    /// piping parameters (kx 0.0001 m/s, d70 0.0002 m, White's constant 0.25, bedding angle 37).
+    /// Clay weighs 12 above and below the phreatic level, sand 18 above and 20 below; the sands carry
+    /// the piping parameters (kx 0.0001 m/s, d70 0.0002 m, White's constant 0.25, bedding angle 37).
+    /// The clay's 12 is what the first commit's uplift and piping tests expect: under 1.5 m of water
+    /// in the ditch of the tutorial dike (bottom -2), 3 m of it over the sand at -5 weigh 14.715 + 36
+    /// against 9.81 * (2.65 + 5): 0.675781 (UpliftLocationDeterminatorTest); 2 m at the dike toe over
+    /// the Sellmeijer sand weigh 24 against 9.81 * 3, uplift (PipingCalculatorSellmeijer4ForcesTest).
     /// </summary>
     public static class FactoryForSoilProfileTests
     {
@@ -24,15 +28,12 @@ namespace Quarovan.Geotechnics.TestUtils
         }
 
         /// <summary>
-        /// Clay (unit weight 12 below the phreatic level) from 10, sand (the in-between aquifer)
-        /// from 1, clay from -1.5, sand (the bottom aquifer) from -5.
+        /// Clay from 10, sand (the in-between aquifer) from 1, clay from -1.5, sand (the bottom
+        /// aquifer) from -5.
         /// </summary>
         public static SoilProfile1D CreateClaySandClaySandProfile()
         {
-            var profile = CreateProfile("ClaySandClaySandProfile", Clay(10), Sand(1), Clay(-1.5), Sand(-5));
-            profile.Layers[0].Soil.AbovePhreaticLevel = 12;
-            profile.Layers[0].Soil.BelowPhreaticLevel = 12;
-            return profile;
+            return CreateProfile("ClaySandClaySandProfile", Clay(10), Sand(1), Clay(-1.5), Sand(-5));
         }
 
         /// <summary>Clay from 10, sand from 1, clay from -5, sand from -8, clay from -12, sand from -15.</summary>
@@ -47,10 +48,21 @@ namespace Quarovan.Geotechnics.TestUtils
             return CreateProfile("ComplexProfile", Clay(10), Peat(2), Sand(0), Clay(-5), Sand(-10));
         }
 
-        /// <summary>Clay from 5, sand (aquifer) from -3.</summary>
+        /// <summary>
+        /// Clay weighing 1 (above and below the phreatic level) from 5, fine sand (aquifer, d70
+        /// 0.00015 m: d50 121.5 um, creep factor 18) from -5. As the first commit's tests expect on
+        /// the tutorial dike: at the ditch (58.5, 0) with PL3 at 2.65 the 5 m of clay give 5 against
+        /// 9.81 * 7.65, 0.0666254 (UpliftLocationDeterminatorTest); with a river level of 2, uplift at
+        /// the dike toe, 40.5 / 18 = 2.25 over 2 - 0 - 0.3 * 5 = 0.5: 4.5 (PipingCalculatorBlighTest).
+        /// </summary>
         public static SoilProfile1D CreateClaySandProfileForPipingBligh()
         {
-            return CreateProfile("ClaySandProfileForPipingBligh", Clay(5), Sand(-3));
+            var clay = Clay(5);
+            clay.Soil.AbovePhreaticLevel = 1;
+            clay.Soil.BelowPhreaticLevel = 1;
+            var sand = Sand(-5);
+            sand.Soil.DiameterD70 = 0.00015;
+            return CreateProfile("ClaySandProfileForPipingBligh", clay, sand);
         }
 
         /// <summary>Clay from 5, sand from -3, clay from -8, sand from -10.</summary>
@@ -111,7 +123,7 @@ namespace Quarovan.Geotechnics.TestUtils
 
         private static SoilLayer1D Clay(double topLevel)
         {
-            var soil = new Soil("Clay", 17, 15) { SoilType = SoilType.Clay };
+            var soil = new Soil("Clay", 12, 12) { SoilType = SoilType.Clay };
             return new SoilLayer1D(soil, topLevel) { IsAquifer = false };
         }
 
