@@ -102,7 +102,7 @@ namespace Quarovan.Dam.Forms
             base.Dispose(disposing);
         }
 
-        internal CategoryDisplayItem SelectedContextFilter { get; set; }
+        public CategoryDisplayItem SelectedContextFilter { get; set; }
 
         private void InitializeBinding()
         {

@@ -25,5 +25,9 @@ public enum EventType
     ActionCompleted,
     Request,
     RefreshReport,
-    Data
+
+    /// <summary>
+    /// The name some listeners use for data changes (Changed).
+    /// </summary>
+    Data = Changed
 }
