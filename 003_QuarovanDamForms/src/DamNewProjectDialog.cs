@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
+using Quarovan.Dam.Data.UISupport;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Language;

@@ -16,6 +16,7 @@ using Quarovan.Dam.Data.DamEngineIo;
 using Quarovan.Dam.Data.DataPlugins.Configuration;
 using Quarovan.Dam.Data.License;
 using Quarovan.Dam.Data.Sensors;
+using Quarovan.Dam.Data.UISupport;
 using Quarovan.DamEngine.Data.Standard;
 using Quarovan.DamEngine.Interface;
 using Quarovan.DamEngine.Io;

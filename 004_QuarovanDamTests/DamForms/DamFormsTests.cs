@@ -159,6 +159,7 @@ namespace Quarovan.Dam.Tests.DamForms
             timer.Start();
             typeof(DamPlugin).GetMethod("ExecuteCalculation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugin, null);
             timer.Dispose();
+            DisposeControls(plugin);
 
             StringAssert.Contains(LocalizationManager.GetTranslatedText(typeof(DamPlugin), "NoLicenseGranted"), shown);
             StringAssert.StartsWith("No licence", LocalizationManager.GetTranslatedText(typeof(DamPlugin), "NoLicenseGranted"));
@@ -184,6 +185,7 @@ namespace Quarovan.Dam.Tests.DamForms
             damProject.DamProjectData = data;
             damProject.ProjectFileName = Path.Combine(folder, "proj.damx");
             typeof(DamPlugin).GetMethod("ExportRedesignedSurfacelines", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugin, new object[] { folder });
+            DisposeControls(plugin);
 
             Assert.AreEqual(new[] { "proj_Piping_CharacteristicPoints.csv", "proj_Piping_Surfacelines.csv", "proj_Stability_CharacteristicPoints.csv", "proj_Stability_Surfacelines.csv" },
                             Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n).ToArray());
@@ -191,6 +193,17 @@ namespace Quarovan.Dam.Tests.DamForms
             Assert.AreEqual(2, lines.Length);
             StringAssert.StartsWith("Loc1;Profile1;1;Piping;Bligh;1000.0;2000.0;0.0;", lines[1]);
             StringAssert.Contains(";1025.2;2033.6;0.0;", lines[1]);
+        }
+
+        /// <summary>
+        /// The plug-in's controls listen to the program's data events until disposed.
+        /// </summary>
+        private static void DisposeControls(DamPlugin plugin)
+        {
+            foreach (var field in typeof(DamPlugin).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+            {
+                (field.GetValue(plugin) as IDisposable)?.Dispose();
+            }
         }
 
         private static DamProject GetDamProject(DamPlugin plugin)
