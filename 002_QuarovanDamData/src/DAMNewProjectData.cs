@@ -1,3 +1,5 @@
+using Quarovan.Standard.Attributes;
+
 namespace Quarovan.Dam.Data
 {
     /// <summary>
@@ -13,5 +15,23 @@ namespace Quarovan.Dam.Data
         public string DataSourceEsriProjection { get; set; }
         public string DataSourceProjectionName { get; set; }
         public bool DataSourceProjectionUserDefined { get; set; }
+
+        /// <summary>
+        /// The action of the dialog's projection button. The dialog's own handler shows the
+        /// projection picker and fills the projection in (a data object shows no dialog); the
+        /// binding's action then publishes the change, so the dialog shows the chosen projection.
+        /// </summary>
+        [Label("...")]
+        public void SelectProjection()
+        {
+        }
+
+        /// <summary>
+        /// The action of the dialog's sensor configuration button, as <see cref="SelectProjection"/>.
+        /// </summary>
+        [Label("...")]
+        public void SelectSensorConfigurationFile()
+        {
+        }
     }
 }
