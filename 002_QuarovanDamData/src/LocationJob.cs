@@ -60,6 +60,7 @@ namespace Quarovan.Dam.Data
         /// bad when a result's safety factor is below the required one of its scenario; else good.
         /// </summary>
         [XmlIgnore]
+        [Quarovan.Standard.Attributes.Data]
         public JobResult Result
         {
             get

@@ -595,9 +595,12 @@ namespace DevExpress.XtraTreeList
         private RepositoryItem GetDisplayItem(TreeListNode node, TreeListColumn column)
         {
             if (CustomNodeCellEdit == null) return column.ColumnEdit;
-            var args = new GetCustomNodeCellEditEventArgs(column, node, column.ColumnEdit);
+            // As the library does, the handler gets the cell's editor item also when the column
+            // has none of its own (a text editor); the cell keeps its plain text unless replaced.
+            var defaultItem = column.ColumnEdit ?? new RepositoryItemTextEdit();
+            var args = new GetCustomNodeCellEditEventArgs(column, node, defaultItem);
             CustomNodeCellEdit(this, args);
-            return args.RepositoryItem;
+            return args.RepositoryItem == defaultItem ? column.ColumnEdit : args.RepositoryItem;
         }
 
         public void BestFitColumn(TreeListColumn column)
