@@ -18,6 +18,10 @@ namespace Quarovan.Dam.Data
         {
         }
 
+        /// <summary>
+        /// The jobs of the parts, shown below this job in the navigator (each can be selected).
+        /// </summary>
+        [Quarovan.Standard.Attributes.Child(true, true)]
         public List<DamJob> Jobs { get; } = new List<DamJob>();
 
         [XmlIgnore]

@@ -825,6 +825,12 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             var bindPropertyInfo = (BindPropertyInfo) e.Column.Tag;
             var data = TreeViewControl.GetInnerDataObject(e.Node.Tag);
+            // Columns are built from the root type: a child node of another type looks the
+            // property up on its own type (as CustomDrawNodeCell does).
+            if (data != null && !bindPropertyInfo.DeclaringType.IsInstanceOfType(data))
+            {
+                bindPropertyInfo = PropertyInfoSupport.GetPropertyInfo(data.GetType(), bindPropertyInfo.Name);
+            }
 
             var allowEdit = e.Column.OptionsColumn.AllowEdit;
             if (data is IVisibleEnabled)
