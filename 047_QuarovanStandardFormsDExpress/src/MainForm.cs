@@ -576,9 +576,9 @@ namespace Quarovan.Standard.Forms.DExpress
                 link.Visible = false;
                 foreach (DevExpress.XtraTab.XtraTabPage page in tabControl.TabPages)
                 {
-                    // The Tag is compared with Equals, so an item without a Tag throws here, and a
-                    // page without controls throws on Controls[0].
-                    if ((link.Item.Tag).Equals(page.Controls[0]))
+                    // The Tag is compared with Equals, so an item without a Tag throws here; a page
+                    // without controls (yet) is no page of the item.
+                    if (page.Controls.Count > 0 && (link.Item.Tag).Equals(page.Controls[0]))
                     {
                         link.Visible = (page.PageVisible);
                         if (!page.PageVisible)

@@ -330,6 +330,15 @@ namespace DevExpress.XtraTab
             OnSelectedIndexChanged(EventArgs.Empty);
         }
 
+        /// <summary>
+        /// While the pages are laid anew, focus moving out of a removed page enters the tab
+        /// control, whose selected page (Mono's) may then lie beyond the pages left: not raised.
+        /// </summary>
+        protected override void OnEnter(EventArgs e)
+        {
+            if (!rebuilding) base.OnEnter(e);
+        }
+
         protected override void OnControlAdded(ControlEventArgs e)
         {
             base.OnControlAdded(e);
