@@ -13,7 +13,7 @@ namespace Quarovan.Dam.Data
     /// the calculation specification and the results. The dike shown is the first of the water
     /// board; the location jobs are the jobs of its locations.
     /// </summary>
-    public class DamProjectData : IDisposable
+    public partial class DamProjectData : IDisposable
     {
         private WaterBoard waterBoard;
         private WaterBoardJob waterBoardJob;
@@ -135,16 +135,6 @@ namespace Quarovan.Dam.Data
         public bool RunColumnVisible { get; set; } = true;
 
         /// <summary>
-        /// The sensors of a project with sensors (none for other projects).
-        /// </summary>
-        [XmlIgnore]
-        public SensorData SensorData { get; set; }
-
-        /// <summary>
-        /// Gathers the sensors and sensor locations of the dike's locations (their groups) into
-        /// the project's sensor data.
-        /// </summary>
-        /// <summary>
         /// The time series of the last operational calculation.
         /// </summary>
         [XmlIgnore]
@@ -161,18 +151,33 @@ namespace Quarovan.Dam.Data
             }
         }
 
-        public void FillOverallSensorData()
+        /// <summary>
+        /// The bounds and step of the schematization factor and the required probability (percent)
+        /// of the profiles that the basic schematization covers, for RW scenarios projects.
+        /// </summary>
+        public SchematizationFactorData SchematizationFactorData { get; set; } = new SchematizationFactorData();
+
+        /// <summary>
+        /// Gathers the design results again from the scenarios of the dike's locations (location
+        /// and scenario order), after a calculation that put its results on the scenarios.
+        /// </summary>
+        public void UpdateCalculations()
         {
-            SensorData = SensorData ?? new SensorData();
-            foreach (var sensorLocation in SensorData.SensorLocations)
+            DesignCalculations = Locations.SelectMany(l => l.Scenarios).SelectMany(s => s.CalculationResults).ToList();
+        }
+
+        /// <summary>
+        /// Drops the results and errors of the scenarios of the locations chosen to run (an aborted
+        /// calculation leaves them incomplete) and their rows in the design results.
+        /// </summary>
+        public void ResetCalculatedScenarios()
+        {
+            foreach (var scenario in SelectedLocationJobs.SelectMany(j => j.Location?.Scenarios ?? new List<Scenario>()))
             {
-                foreach (var sensor in sensorLocation.Group?.Sensors ?? new List<Sensor>())
-                {
-                    if (!SensorData.Sensors.Contains(sensor))
-                    {
-                        SensorData.Sensors.Add(sensor);
-                    }
-                }
+                DesignCalculations.RemoveAll(r => scenario.CalculationResults.Contains(r) || r.Scenario == scenario);
+                scenario.ClearResults();
+                scenario.ClearErrors();
+                scenario.ClearstabilityUpliftSituations();
             }
         }
 

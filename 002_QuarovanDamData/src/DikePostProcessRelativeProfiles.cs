@@ -5,27 +5,29 @@ using Quarovan.Geotechnics.SurfaceLines;
 namespace Quarovan.Dam.Data
 {
     /// <summary>
-    /// Soil profiles imported as relative profiles have their levels relative to a characteristic
-    /// point of the surface line; this makes them absolute per location.
+    /// Makes the 1D soil profiles of a dike absolute when the import gave their layer tops
+    /// relative to a characteristic point of the surface line (0 at that point, negative below).
     /// </summary>
     public static class DikePostProcessRelativeProfiles
     {
         /// <summary>
-        /// Each location gets its own copies of its segment's 1D profiles, raised by the level of
-        /// the reference point on its surface line (e.g. a layer top at -2 under a dike toe at
-        /// 1.5 becomes -0.5). Locations without that point keep their profiles.
+        /// Gives every location its own segment with absolute copies of the 1D profiles of its
+        /// segment: each layer top (and the bottom) raised by the height of the reference point on
+        /// the location's surface line. The copies are named "profile_location" and replace the
+        /// relative profiles in the dike; 2D geometries are kept as they are. A location without
+        /// surface line or reference point keeps its relative profiles.
         /// </summary>
-        public static void CreateAbsoluteProfiles(Dike dike, CharacteristicPointType reference)
+        public static void CreateAbsoluteProfiles(Dike dike, CharacteristicPointType soilProfileCharacteristicPointReference)
         {
-            foreach (var location in dike.Locations.Where(l => l.SurfaceLine2 != null && l.Segment != null))
+            var relativeProfiles = dike.SoilProfiles.ToList();
+            foreach (var location in dike.Locations.Where(l => l.Segment != null))
             {
-                var point = location.SurfaceLine2.CharacteristicPoints.GetGeometryPoint(reference);
-                if (point == null)
+                var referencePoint = location.SurfaceLine2?.CharacteristicPoints.GetGeometryPoint(soilProfileCharacteristicPointReference);
+                if (referencePoint == null)
                 {
                     continue;
                 }
-
-                var segment = new Segment { Name = location.Segment.Name };
+                var segment = new Segment { Name = location.Segment.Name + "_" + location.Name };
                 foreach (var probability in location.Segment.SoilProfileProbabilities)
                 {
                     if (probability.SoilProfile == null)
@@ -33,20 +35,26 @@ namespace Quarovan.Dam.Data
                         segment.AddSoilGeometry2DProbability(probability.SoilGeometry2DName, probability.Probability, probability.SegmentFailureMechanismType);
                         continue;
                     }
-
-                    var profile = (SoilProfile1D) probability.SoilProfile.Clone();
-                    profile.BottomLevel += point.Z;
-                    foreach (var layer in profile.Layers)
+                    var name = probability.SoilProfile.Name + "_" + location.Name;
+                    var profile = dike.SoilProfiles.FirstOrDefault(p => p.Name == name);
+                    if (profile == null)
                     {
-                        layer.TopLevel += point.Z;
+                        profile = (SoilProfile1D) probability.SoilProfile.Clone();
+                        profile.Name = name;
+                        var bottom = probability.SoilProfile.BottomLevel;
+                        foreach (var layer in profile.Layers)
+                        {
+                            layer.TopLevel += referencePoint.Z;
+                        }
+                        profile.BottomLevel = bottom + referencePoint.Z;
+                        dike.SoilProfiles.Add(profile);
                     }
-
-                    dike.SoilProfiles.Add(profile);
                     segment.AddSoilProfileProbability(profile, probability.Probability, probability.SegmentFailureMechanismType);
                 }
-
                 location.Segment = segment;
             }
+            dike.SoilProfiles.RemoveAll(p => relativeProfiles.Contains(p) &&
+                                             !dike.Locations.Any(l => l.Segment != null && l.Segment.SoilProfileProbabilities.Any(s => s.SoilProfile == p)));
         }
     }
 }

@@ -31,6 +31,7 @@ namespace LumenWorks.Framework.IO.Csv
             return headers ?? new string[0];
         }
 
+
         /// <summary>The number of fields of the first record.</summary>
         public int FieldCount
         {

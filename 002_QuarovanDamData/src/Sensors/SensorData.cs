@@ -4,15 +4,13 @@ using System.Linq;
 namespace Quarovan.Dam.Data.Sensors
 {
     /// <summary>
-    /// The sensors of a project, their groups and the locations that read them.
+    /// The sensor configuration of a project: all sensors, groups and sensor locations.
     /// </summary>
     public class SensorData
     {
-        public List<Sensor> Sensors { get; } = new List<Sensor>();
-        public List<Group> SensorGroups { get; } = new List<Group>();
-        public List<SensorLocation> SensorLocations { get; } = new List<SensorLocation>();
-
-        public int SensorCount => Sensors.Count;
+        public List<Sensor> Sensors { get; set; } = new List<Sensor>();
+        public List<Group> SensorGroups { get; set; } = new List<Group>();
+        public List<SensorLocation> SensorLocations { get; set; } = new List<SensorLocation>();
 
         public IEnumerable<Group> GetGroups()
         {
@@ -20,13 +18,13 @@ namespace Quarovan.Dam.Data.Sensors
         }
 
         /// <summary>
-        /// Every group may pick from the sensors it does not hold yet.
+        /// Lets every group choose from all sensors of the project.
         /// </summary>
         public void UpdatePickSensorsForGroups()
         {
             foreach (var group in SensorGroups)
             {
-                group.PickSensors = Sensors.Where(s => !group.Sensors.Contains(s)).ToList();
+                group.PickSensors = Sensors.ToList();
             }
         }
     }

@@ -38,6 +38,11 @@ public enum LogMessageType
     FatalError,
 
     /// <summary>
+    ///     An unexpected exception.
+    /// </summary>
+    Exception,
+
+    /// <summary>
     ///     The name some callers use for Info.
     /// </summary>
     Information = Info

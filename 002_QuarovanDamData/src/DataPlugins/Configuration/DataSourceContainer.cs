@@ -7,61 +7,34 @@ using Quarovan.Geotechnics.SurfaceLines;
 namespace Quarovan.Dam.Data.DataPlugins.Configuration
 {
     /// <summary>
-    /// Kind of source a data set definition points to.
+    /// The import definition of a new project (the .defx file): its data sources, the attributes
+    /// read from shape files, the folder of the 2D soil geometries, the sensor workbook and the
+    /// projection of the coordinates.
     /// </summary>
-    public enum DataSourceType
-    {
-        CSVFile,
-        MDBFile,
-        Location,
-        BackgroundShapeFiles,
-        ShapeFiles
-    }
-
-    /// <summary>
-    /// One source of a data set: its kind and where it lies, relative to the definition file.
-    /// </summary>
-    public class DataSource
-    {
-        public DataSourceType DataSourceType { get; set; }
-        public string DataLocation { get; set; }
-    }
-
-    /// <summary>
-    /// An attribute of the data set and the file (e.g. a shape file) it is read from.
-    /// </summary>
-    public class DataAttribute
-    {
-        public string AttributeId { get; set; }
-        public string AttributeName { get; set; }
-        public string DataSource { get; set; }
-    }
-
-    /// <summary>
-    /// The data set definition (.defx): the sources and attributes a new project is imported from.
-    /// </summary>
+    [XmlRoot("DataSourceContainer")]
     public class DataSourceContainer
     {
         public List<DataSource> DataSourceList { get; set; } = new List<DataSource>();
+
         public List<DataAttribute> DataAttributes { get; set; } = new List<DataAttribute>();
+
         public string MapSoilProfile2D { get; set; }
+
         public string SensorConfigurationFilename { get; set; }
+
         public string DataSourceEsriProjection { get; set; }
+
+        /// <summary>
+        /// Whether the layer tops of the 1D profiles are given relative to a characteristic point
+        /// of the surface line (see <see cref="SoilProfileCharacteristicPointReference"/>).
+        /// </summary>
         public bool IsImportAsRelativeProfiles { get; set; }
-        public CharacteristicPointType SoilProfileCharacteristicPointReference { get; set; }
+
+        public CharacteristicPointType SoilProfileCharacteristicPointReference { get; set; } = CharacteristicPointType.DikeToeAtPolder;
 
         public void Add(DataAttribute dataAttribute)
         {
             DataAttributes.Add(dataAttribute);
-        }
-
-        /// <summary>
-        /// Gives the attributes whose id is not among the supported ones.
-        /// </summary>
-        public static IEnumerable<DataAttribute> Validate(DataSourceContainer container, IEnumerable<string> supportedAttributes)
-        {
-            var supported = new HashSet<string>(supportedAttributes.Select(a => a.ToLowerInvariant()));
-            return container.DataAttributes.Where(a => !supported.Contains((a.AttributeId ?? a.AttributeName ?? "").ToLowerInvariant())).ToList();
         }
 
         public static void Serialize(DataSourceContainer container, string fileName)
@@ -78,6 +51,29 @@ namespace Quarovan.Dam.Data.DataPlugins.Configuration
             {
                 return (DataSourceContainer) new XmlSerializer(typeof(DataSourceContainer)).Deserialize(reader);
             }
+        }
+
+        /// <summary>
+        /// The problems of the definition: attributes that are not among the supported ones
+        /// (compared without case) and data sources without a location; empty when valid.
+        /// </summary>
+        public static IEnumerable<string> Validate(DataSourceContainer container, IEnumerable<string> supportedAttributes)
+        {
+            var supported = new HashSet<string>(supportedAttributes.Select(a => a.ToLowerInvariant()));
+            var errors = new List<string>();
+            foreach (var attribute in container.DataAttributes)
+            {
+                var id = attribute.AttributeId ?? attribute.AttributeName ?? "";
+                if (!supported.Contains(id.ToLowerInvariant()))
+                {
+                    errors.Add(string.Format("Attribute '{0}' is not supported", id));
+                }
+            }
+            foreach (var source in container.DataSourceList.Where(s => string.IsNullOrEmpty(s.DataLocation)))
+            {
+                errors.Add(string.Format("Data source of type {0} has no location", source.DataSourceType));
+            }
+            return errors;
         }
     }
 }

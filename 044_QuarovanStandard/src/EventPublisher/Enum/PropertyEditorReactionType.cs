@@ -47,6 +47,9 @@ public enum PropertyEditorReactionType
     /// <summary>A grid hands on its edits when it loses the focus.</summary>
     LostFocus,
 
+    /// <summary>An edit asks the whole properties view to refresh, not only the grid.</summary>
+    PropertiesViewShouldRefresh,
+
     /// <summary>A control is bound again when objects of its type are selected.</summary>
     BindToSameTypeAndSelectedObjects,
 
