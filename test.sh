@@ -16,8 +16,14 @@ set +e
 # Tests listed in 004_QuarovanDamTests/excluded-tests.txt (by full name) are left out of the run.
 where=$(grep -v '^#' 004_QuarovanDamTests/excluded-tests.txt | grep . | sed 's/.*/test != "&"/' | paste -sd '&' - | sed 's/&/ \&\& /g')
 where="${NUNIT_WHERE:+($NUNIT_WHERE)${where:+ && }}$where"
-xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${where:+--where "$where"} > test-results/console.txt 2>&1
-code=$?
+for try in 1 2; do
+  xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${where:+--where "$where"} > test-results/console.txt 2>&1
+  code=$?
+  # Mono's libgdiplus/pango now and then crashes natively under the UI tests, taking the test agent
+  # with it; such a run has no results, so it is run once more.
+  grep -q "Native Crash Reporting\|Agent Process was terminated" test-results/console.txt || break
+  echo "The test agent crashed in native code (try $try)."
+done
 set -e
 tail -n 40 test-results/console.txt
 python3 - <<'PY'
