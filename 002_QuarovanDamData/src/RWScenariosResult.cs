@@ -29,11 +29,10 @@ namespace Quarovan.Dam.Data
     /// <summary>
     /// The result of a regional scenario: its profile results; its safety factor is the lowest of them.
     /// </summary>
-    public class RWScenarioResult
+    public partial class RWScenarioResult
     {
         public ScenarioType ScenarioType { get; set; }
         public List<RWScenarioProfileResult> RWScenarioProfileResults { get; } = new List<RWScenarioProfileResult>();
-        public double SafetyFactor { get; set; }
         public CalculationResult CalculationResult { get; set; }
     }
 
