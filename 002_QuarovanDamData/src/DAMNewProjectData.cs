@@ -1,4 +1,5 @@
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -8,12 +9,20 @@ namespace Quarovan.Dam.Data
     /// </summary>
     public class DAMNewProjectData
     {
-        public DamProjectType DamProjectType { get; set; }
-        public string DamProjectFileName { get; set; }
-        public string DamDataSourceFileName { get; set; }
-        public string SensorConfigurationFileName { get; set; }
+        private DamProjectType damProjectType;
+        private string damProjectFileName;
+        private string damDataSourceFileName;
+        private string sensorConfigurationFileName;
+        private string dataSourceProjectionName;
+
+        // The dialog sets these from its own handlers (browse buttons, the derived names); each
+        // change is published, so the bound controls show it.
+        public DamProjectType DamProjectType { get => damProjectType; set { damProjectType = value; DataEventPublisher.AfterChange(this, nameof(DamProjectType)); } }
+        public string DamProjectFileName { get => damProjectFileName; set { damProjectFileName = value; DataEventPublisher.AfterChange(this, nameof(DamProjectFileName)); } }
+        public string DamDataSourceFileName { get => damDataSourceFileName; set { damDataSourceFileName = value; DataEventPublisher.AfterChange(this, nameof(DamDataSourceFileName)); } }
+        public string SensorConfigurationFileName { get => sensorConfigurationFileName; set { sensorConfigurationFileName = value; DataEventPublisher.AfterChange(this, nameof(SensorConfigurationFileName)); } }
         public string DataSourceEsriProjection { get; set; }
-        public string DataSourceProjectionName { get; set; }
+        public string DataSourceProjectionName { get => dataSourceProjectionName; set { dataSourceProjectionName = value; DataEventPublisher.AfterChange(this, nameof(DataSourceProjectionName)); } }
         public bool DataSourceProjectionUserDefined { get; set; }
 
         /// <summary>
@@ -21,7 +30,7 @@ namespace Quarovan.Dam.Data
         /// projection picker and fills the projection in (a data object shows no dialog); the
         /// binding's action then publishes the change, so the dialog shows the chosen projection.
         /// </summary>
-        [Label("...")]
+        [Label("Projection...")]
         public void SelectProjection()
         {
         }

@@ -566,7 +566,8 @@ namespace Quarovan.Standard.Forms.DExpress
             try
             {
                 var settings = parent as Control;
-                if (settings != null)
+                // A form is shown by Show or ShowDialog, not by assigning its data source.
+                if (settings != null && !(settings is Form))
                 {
                     // A parent without a data source is hidden; assigning one shows it again.
                     settings.Visible = dataSource != null;

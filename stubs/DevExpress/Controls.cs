@@ -83,7 +83,9 @@ namespace DevExpress.XtraEditors
 
     public class SimpleButton : BaseButton
     {
-        public SimpleButton() { Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; if (Appearance.Options.UseForeColor) ForeColor = Appearance.ForeColor; if (Appearance.Options.UseFont) Font = Appearance.Font; }; }
+        // Mono draws no caption on a button lower than about 22 pixels (as Mono's layout may make
+        // one anchored top and bottom); DevExpress shows it, so the button keeps the height for one line.
+        public SimpleButton() { MinimumSize = new Size(0, 23); Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; if (Appearance.Options.UseForeColor) ForeColor = Appearance.ForeColor; if (Appearance.Options.UseFont) Font = Appearance.Font; }; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public SuperToolTip SuperTip { get; set; }
