@@ -911,7 +911,11 @@ namespace Quarovan.Dam.Forms
                 if (lastDesignResult == null || locationOfLastSelectedDesignResult != location)
                 {
                     lastDesignResult = locationJob.GetFirstDesignResult();
-                    DataEventPublisher.SelectionChanged(lastDesignResult, PropertyEditorReactionType.None);
+                    // Without results nothing is selected, so the property panel keeps the location.
+                    if (lastDesignResult != null)
+                    {
+                        DataEventPublisher.SelectionChanged(lastDesignResult, PropertyEditorReactionType.None);
+                    }
                 }
             }
             DataEventPublisher.AfterChange(this);

@@ -131,6 +131,8 @@ namespace Quarovan.Dam.Forms
                 }
             }
             DataEventPublisher.AfterChange(this);
+            // The view is fitted to the location's line and profile.
+            spatialEditor.ZoomToExtents();
             spatialEditor.Invalidate();
         }
     }
