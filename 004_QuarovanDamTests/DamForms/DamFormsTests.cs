@@ -196,6 +196,29 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// File > New: the dialog stays hidden and usable until ShowDialog (assigning its data does
+        /// not show it), derives the project file from the data set (dike.defx gives dike.damx) and
+        /// shows a name set later by its browse buttons in the bound text box.
+        /// </summary>
+        [Test]
+        public void NewProjectDialog_DerivesTheProjectFileAndShowsChangedNames()
+        {
+            var defx = Path.Combine(folder, "dike.defx");
+            Quarovan.Dam.Data.DataPlugins.Configuration.DataSourceContainer.Serialize(new Quarovan.Dam.Data.DataPlugins.Configuration.DataSourceContainer(), defx);
+            var data = new DAMNewProjectData { DamProjectType = DamProjectType.DesignCalculation, DamDataSourceFileName = defx };
+            using (var dialog = new DamNewProjectDialog { DamNewProjectData = data })
+            {
+                Assert.IsFalse(dialog.Visible);
+                Assert.IsTrue(dialog.Enabled);
+                Assert.AreEqual(Path.Combine(folder, "dike.damx"), data.DamProjectFileName);
+
+                var other = Path.Combine(folder, "other.damx");
+                data.DamProjectFileName = other;
+                Assert.AreEqual(other, dialog.Controls.Find("DestinationProjectFilenameTextEdit", true).Single().Text);
+            }
+        }
+
+        /// <summary>
         /// The plug-in's controls listen to the program's data events until disposed.
         /// </summary>
         private static void DisposeControls(DamPlugin plugin)
