@@ -6,12 +6,12 @@ using DevExpress.XtraEditors;
 namespace Quarovan.Standard.Forms.DExpress
 {
     /// <summary>
-    /// The About page: product, version, copyright and company of the running program (see
+    /// The About page: product, version, copyright, company and licence type of the running program (see
     /// <see cref="About"/>).
     /// </summary>
     public class AboutControl : UserControl, IPropertyControl
     {
-        private readonly LabelControl textLabel = new LabelControl { Location = new Point(12, 12), AutoSizeMode = LabelAutoSizeMode.None, Size = new Size(400, 80) };
+        private readonly LabelControl textLabel = new LabelControl { Location = new Point(12, 12), AutoSizeMode = LabelAutoSizeMode.None, Size = new Size(400, 96) };
         private object selectedObject;
 
         public AboutControl()
@@ -36,7 +36,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
         private void ShowAbout()
         {
-            textLabel.Text = string.Join(Environment.NewLine, About.Product, "Version " + About.Version, About.Copyright, About.Company);
+            textLabel.Text = string.Join(Environment.NewLine, About.Product, "Version " + About.Version, About.Copyright, About.Company,
+                "License type: " + About.LicenseType);
         }
     }
 }
