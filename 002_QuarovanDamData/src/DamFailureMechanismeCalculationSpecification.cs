@@ -14,6 +14,7 @@ namespace Quarovan.Dam.Data
         public PipingModelType PipingModelType { get; set; } = PipingModelType.Wti2017;
         public StabilityKernelType StabilityKernelType { get; set; } = StabilityKernelType.DamClassic;
         public StabilityParameters StabilityParameters { get; set; } = new StabilityParameters();
+        public FailureMechanismeParamatersMStab FailureMechanismeParamatersMStab { get; set; } = new FailureMechanismeParamatersMStab();
 
         /// <summary>
         /// The model of the mechanism: the piping model for piping, else the stability model.
