@@ -17,7 +17,9 @@ set +e
 where=$(grep -v '^#' 004_QuarovanDamTests/excluded-tests.txt | grep . | sed 's/.*/test != "&"/' | paste -sd '&' - | sed 's/&/ \&\& /g')
 where="${NUNIT_WHERE:+($NUNIT_WHERE)${where:+ && }}$where"
 for try in 1 2; do
-  xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" bin/Release/Quarovan.Dam.Tests.dll --noheader --work=test-results ${where:+--where "$where"} > test-results/console.txt 2>&1
+  # The tests run in the output folder: the first commit's tests read their data files
+  # (TestData\..., copied there by the test project) relative to the working directory.
+  (cd bin/Release && xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" Quarovan.Dam.Tests.dll --noheader --work=../../test-results ${where:+--where "$where"}) > test-results/console.txt 2>&1
   code=$?
   # Mono's libgdiplus/pango now and then crashes natively under the UI tests, taking the test agent
   # with it; such a run has no results, so it is run once more.

@@ -45,5 +45,20 @@ namespace Quarovan.Dam.Data
         /// </value>
         public bool PipingSellmeijer { get; set; }
 
+        /// <summary>
+        /// Gets or sets the probabilistic piping sellmeijer.
+        /// </summary>
+        public bool PipingSellmeijerProbabilistic { get; set; }
+
+        /// <summary>
+        /// Gets or sets the piping IJkdijk.
+        /// </summary>
+        public bool PipingIJkdijk { get; set; }
+
+        /// <summary>
+        /// Gets or sets the overtopping.
+        /// </summary>
+        public bool Overtopping { get; set; }
+
     }
 }

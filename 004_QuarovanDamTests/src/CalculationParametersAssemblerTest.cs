@@ -62,7 +62,7 @@ namespace Quarovan.Dam.Tests
             Assert.IsNotNull(entity);
             Assert.IsNotNull(entity.CalculationModules);
             Assert.IsTrue(entity.CalculationModules.StabilityOutside, "CalculationModules.StabilityOutside");
-            Assert.IsTrue(entity.CalculationModules.Stability, "CalculationModules.Stability");
+            Assert.IsTrue(entity.CalculationModules.StabilityInside, "CalculationModules.Stability");
             Assert.IsTrue(entity.CalculationModules.PipingWti, "CalculationModules.PipingWti");
             Assert.IsTrue(entity.CalculationModules.PipingBligh, "CalculationModules.PipingBligh");
             Assert.IsTrue(entity.CalculationModules.PipingSellmeijer, "CalculationModules.PipingSellmeijer");
