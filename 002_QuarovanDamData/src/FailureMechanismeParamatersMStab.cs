@@ -1,12 +1,20 @@
+using Quarovan.Geotechnics.Soils;
+using Quarovan.Geotechnics.SurfaceLines;
+
 namespace Quarovan.Dam.Data
 {
     /// <summary>
     /// The stability parameters of a calculation, and whether stability is only checked where
-    /// uplift occurs.
+    /// uplift occurs; with the location, its surface line, soil profile and PL-lines that a
+    /// stability project is built from.
     /// </summary>
     public class FailureMechanismeParamatersMStab
     {
         public MStabParameters MStabParameters { get; set; } = new MStabParameters();
         public bool IsStabilityCheckOnUplift { get; set; }
+        public Location Location { get; set; }
+        public SurfaceLine2 SurfaceLine { get; set; }
+        public SoilProfile1D SoilProfile { get; set; }
+        public PLLines PLLines { get; set; }
     }
 }

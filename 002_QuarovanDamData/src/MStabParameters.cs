@@ -12,6 +12,11 @@ namespace Quarovan.Dam.Data
         public string MaterialForDike { get; set; }
         public string MaterialForShoulder { get; set; }
         public bool IsDrySituation { get; set; }
+
+        public MStabGeometryCreationOptions Clone()
+        {
+            return (MStabGeometryCreationOptions)MemberwiseClone();
+        }
     }
 
     /// <summary>
@@ -20,6 +25,11 @@ namespace Quarovan.Dam.Data
     public class MStabCalculationOptions
     {
         public MStabZonesType ZonesType { get; set; }
+
+        public MStabCalculationOptions Clone()
+        {
+            return (MStabCalculationOptions)MemberwiseClone();
+        }
     }
 
     /// <summary>
@@ -44,6 +54,15 @@ namespace Quarovan.Dam.Data
         {
             get => CalculationOptions.ZonesType;
             set => CalculationOptions.ZonesType = value;
+        }
+
+        /// <summary>A copy that shares no options object with this one.</summary>
+        public MStabParameters Clone()
+        {
+            var clone = (MStabParameters)MemberwiseClone();
+            clone.GeometryCreationOptions = GeometryCreationOptions.Clone();
+            clone.CalculationOptions = CalculationOptions.Clone();
+            return clone;
         }
     }
 }
