@@ -311,13 +311,6 @@ namespace Quarovan.Dam.Data
         [XmlIgnore]
         public SoilList SoilList { get; set; }
 
-        /// <summary>
-        /// The soil database of SoildatabaseName (read once per name, then shared).
-        /// </summary>
-        [Browsable(false)]
-        [XmlIgnore]
-        public Soilbase.SoilbaseDB SoilbaseDB => Soilbase.SoilbaseDB.Create(SoildatabaseName);
-
         [Browsable(false)]
         public string MapForSoilGeometries2D { get; set; }
 
