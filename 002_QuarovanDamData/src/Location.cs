@@ -8,6 +8,7 @@ using Quarovan.Geometry;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Probabilistic;
+using Quarovan.Soilbase;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Units;
@@ -306,6 +307,13 @@ namespace Quarovan.Dam.Data
 
         [Browsable(false)]
         public string SoildatabaseName { get; set; }
+
+        /// <summary>
+        /// The soil database named by SoildatabaseName (read once per name); null without a name.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public SoilbaseDB SoilbaseDB => string.IsNullOrEmpty(SoildatabaseName) ? null : SoilbaseDB.Create(SoildatabaseName);
 
         [Browsable(false)]
         [XmlIgnore]
