@@ -12,6 +12,8 @@ fi
 csharp -e 'var k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\WOW6432Node\Quarovan"); k.SetValue("Common Version", "26.1"); k.Close();
 k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\WOW6432Node\WL | Delft Hydraulics\DS_Flex"); k.SetValue("InstallerVersion", "7.9"); k.Close();'
 export MONO_IOMAP=all
+# Mono's file dialogs open in the Desktop folder and fail when it is missing.
+mkdir -p "$HOME/Desktop"
 if [ -n "$DISPLAY" ]; then
     exec mono bin/Release/DamUI.exe "$@"
 fi
