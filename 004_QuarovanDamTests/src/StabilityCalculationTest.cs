@@ -23,10 +23,10 @@ namespace Quarovan.Dam.Tests
         [Test]
         public void CanEvaluateToSoilGeometry1D()
         {
-            var soilgeometry2D = new SoilGeometry(new Geotechnics.Soils.SoilProfile1D(), null);
+            var soilgeometry2D = new SoilGeometry(new Quarovan.Geotechnics.Soils.SoilProfile1D(), null);
             Assert.AreEqual(SoilGeometryType.SoilGeometry1D, soilgeometry2D.SoilGeometryType);
             // When both a 1D profile and a 2D name are given, the 1D profile wins.
-            soilgeometry2D = new SoilGeometry(new Geotechnics.Soils.SoilProfile1D(), "Geometry2dName");
+            soilgeometry2D = new SoilGeometry(new Quarovan.Geotechnics.Soils.SoilProfile1D(), "Geometry2dName");
             Assert.AreEqual(SoilGeometryType.SoilGeometry1D, soilgeometry2D.SoilGeometryType);
         }
 
@@ -47,7 +47,7 @@ namespace Quarovan.Dam.Tests
 
         private Dike dike;
         private Location location;
-        private Geotechnics.Soils.SoilProfile1D soilProfile;
+        private Quarovan.Geotechnics.Soils.SoilProfile1D soilProfile;
 
         /// <summary>
         /// Each test gets a fresh dike, and the location's soil list is built from the test
