@@ -16,5 +16,13 @@ namespace Quarovan.Dam.Data
         public SurfaceLine2 SurfaceLine { get; set; }
         public SoilProfile1D SoilProfile { get; set; }
         public PLLines PLLines { get; set; }
+
+        /// <summary>A copy with its own MStab parameters; location, surface line, profile and PL-lines are shared.</summary>
+        public FailureMechanismeParamatersMStab Clone()
+        {
+            var clone = (FailureMechanismeParamatersMStab)MemberwiseClone();
+            clone.MStabParameters = MStabParameters.Clone();
+            return clone;
+        }
     }
 }

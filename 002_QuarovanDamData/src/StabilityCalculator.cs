@@ -167,7 +167,8 @@ namespace Quarovan.Dam.Data
             var location = scenario.Location;
             var profile1D = soilProfile as SoilProfile1D;
             var level = riverLevel ?? scenario.RiverLevel ?? location.RiverLevel;
-            var mStabParameters = failureMechanismeParamatersMStab.MStabParameters.Clone();
+            var parameters = failureMechanismeParamatersMStab.Clone();
+            var mStabParameters = parameters.MStabParameters;
             mStabParameters.ProjectFileName = mstabProjectFilename;
             var options = mStabParameters.GeometryCreationOptions;
             options.SoilGeometryType = profile1D != null ? SoilGeometryType.SoilGeometry1D : SoilGeometryType.SoilGeometry2D;
@@ -175,20 +176,11 @@ namespace Quarovan.Dam.Data
             options.XOffsetSoilGeometry2DOrigin = -location.XSoilGeometry2DOrigin;
             options.MaterialForDike = location.DikeEmbankmentMaterial ?? options.MaterialForDike;
             options.MaterialForShoulder = location.ShoulderEmbankmentMaterial ?? options.MaterialForShoulder;
-            if (profile1D == null && soilbaseDB == null)
-            {
-                mStabParameters.SoilDatabaseName = mStabParameters.SoilDatabaseName ?? location.SoildatabaseName;
-            }
-
-            var parameters = new FailureMechanismeParamatersMStab
-            {
-                MStabParameters = mStabParameters,
-                IsStabilityCheckOnUplift = failureMechanismeParamatersMStab.IsStabilityCheckOnUplift,
-                Location = location,
-                SurfaceLine = surfaceLine,
-                SoilProfile = profile1D,
-                PLLines = plLines ?? CreatePLLines(scenario, profile1D, soilGeometry2DName, level, surfaceLine)
-            };
+            mStabParameters.SoilDatabaseName = mStabParameters.SoilDatabaseName ?? location.SoildatabaseName;
+            parameters.Location = location;
+            parameters.SurfaceLine = surfaceLine;
+            parameters.SoilProfile = profile1D;
+            parameters.PLLines = plLines ?? CreatePLLines(scenario, profile1D, soilGeometry2DName, level, surfaceLine);
             var xDoc = new DamMStabAssembler().CreateDataTransferObject(parameters);
             var input = xDoc.Root.Element(xDoc.Root.Name.Namespace + DamMStabAssembler.XmlElementDamMStabInput);
             input.Add(new XAttribute("TrafficLoad", trafficLoad),
@@ -253,8 +245,7 @@ namespace Quarovan.Dam.Data
                 UsePlLineOffsetBelowDikeCrestMiddle = scenario.UsePlLineOffsetBelowDikeCrestMiddle,
                 UsePlLineOffsetFactorBelowShoulderCrest = scenario.UsePlLineOffsetFactorBelowShoulderCrest,
                 XSoilGeometry2DOrigin = location.XSoilGeometry2DOrigin,
-                SoilBaseDB = soilbaseDB,
-                SoilList = soilList ?? location.SoilList,
+                SoilList = soilList ?? soilbaseDB?.CreateSoilList() ?? location.SoilList,
                 DikeEmbankmentMaterial = location.GetDikeEmbankmentSoil(),
                 GaugePLLines = gaugePLLines,
                 Gauges = gauges

@@ -238,7 +238,7 @@ namespace Quarovan.Dam.Tests
 
             var stabilityCalculator = new StabilityCalculator(
                 damCalculationSpecification.FailureMechanismeParamatersMStab,
-                ProgramType.Mstab,
+                ProgramType.MStab,
                 modelParametersForPlLines,
                 10.0,
                 1.0,

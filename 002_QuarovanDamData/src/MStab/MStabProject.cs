@@ -1,4 +1,5 @@
 using System;
+using Quarovan.Geometry;
 using Quarovan.Stability;
 
 namespace Quarovan.MStab
@@ -9,6 +10,9 @@ namespace Quarovan.MStab
     public class MStabProject : IDisposable
     {
         public StabilityModel Stability { get; set; }
+
+        /// <summary>The geometry of the stability model.</summary>
+        public GeometryData Geometry => Stability?.Geometry;
 
         public void Dispose()
         {
