@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Quarovan.Dam.Data.Assemblers;
@@ -120,7 +121,16 @@ namespace Quarovan.Dam.Data
                 var projectFilename = Path.Combine(directory,
                     DetermineCalculationFilename(scenario.Location.Name, scenario.LocationScenarioID, geometryName, -1) + ".sti");
                 var surfaceLine = scenario.GetMostRecentSurfaceLine(soilProfile, geometryName);
+                // No results or errors of an earlier run are to be taken for this one's.
+                File.Delete(Path.ChangeExtension(projectFilename, ".std"));
+                File.Delete(Path.ChangeExtension(projectFilename, ".err"));
 
+                if (SelectedStabilityKernelType == StabilityKernelType.DotNetStabilityKernel && soilProfile != null)
+                {
+                    dotNetStabilityKernelResults?.Dispose();
+                    dotNetStabilityKernelResults = new StabilityProjectObjectCreator().CreateMacroStabilityProject(scenario, soilProfile,
+                        failureMechanismeParamatersMStab, scenario.RiverLevel, new StabilityProjectParameterValues { TrafficLoad = trafficLoad });
+                }
                 var xDoc = CreateMStabXmlDoc(projectFilename, scenario, soilProfile, soilGeometry2DName, scenario.RiverLevel, null, surfaceLine);
                 xDoc.Save(projectFilename + ".xml");
                 using (var agent = new StabilityServiceAgent())
@@ -189,6 +199,22 @@ namespace Quarovan.Dam.Data
                       new XAttribute("RiverLevel", level),
                       new XAttribute("PolderLevel", location.PolderLevel),
                       new XAttribute("ProbabilisticType", probabilisticType));
+
+            // The types of the surface line's points and the soils (of the profile and the dike), for
+            // a library that is given no soil database.
+            XNamespace ns = xDoc.Root.Name.Namespace;
+            if (surfaceLine != null)
+            {
+                xDoc.Root.Add(new XElement(ns + "CharacteristicPoints", surfaceLine.CharacteristicPoints
+                    .Where(p => p.CharacteristicPointType != CharacteristicPointType.None)
+                    .Select(p => new XElement(ns + "CharacteristicPoint", new XAttribute("XCoord", p.X), new XAttribute("YCoord", p.Z),
+                                              new XAttribute("Type", p.CharacteristicPointType)))));
+            }
+            var soils = (profile1D?.Layers.Select(l => l.Soil) ?? Enumerable.Empty<Soil>()).Concat(new[] { location.GetDikeEmbankmentSoil() });
+            xDoc.Root.Add(new XElement(ns + "Soils", soils.Where(soil => soil != null).Distinct().Select(soil => new XElement(ns + "Soil",
+                new XAttribute("Name", soil.Name), new XAttribute("AbovePhreaticLevel", soil.AbovePhreaticLevel),
+                new XAttribute("BelowPhreaticLevel", soil.BelowPhreaticLevel), new XAttribute("Cohesion", soil.Cohesion),
+                new XAttribute("FrictionAngle", soil.FrictionAngle)))));
             return xDoc;
         }
 
@@ -202,8 +228,9 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// The project of the last calculation with the .NET stability kernel; null when there was none
-        /// (the calculation path runs the stability program only).
+        /// The stability project made in .NET (StabilityProjectObjectCreator) by the last calculation of
+        /// a 1D profile with the .NET kernel selected; null when there was none. The results come from
+        /// the stability program: this path has no .NET kernel that calculates the project.
         /// </summary>
         public MStabProject GetDotNetStabilityKernelResults()
         {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using NUnit.Framework;
@@ -102,11 +103,43 @@ namespace Quarovan.Dam.Tests.DamCalc
             }
         }
 
-        private static StabilityCalculator CreateCalculator()
+        /// <summary>
+        /// A calculation that succeeds stores the program's results for the profile and leaves the
+        /// project file, named after location, scenario and profile, with its results file beside it.
+        /// </summary>
+        [Test]
+        public void CalculationStoresTheResultsForTheProfile()
+        {
+            var pathLocation = DamProject.ProjectWorkingPathLocation;
+            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
+            try
+            {
+                using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1())
+                using (var location = new Location("Location1"))
+                using (var calculator = CreateCalculator(Path.Combine(TestContext.CurrentContext.TestDirectory, "DGeoStability.exe")))
+                {
+                    var scenario = FactoryForStabilityTests.CreateScenarioForLocation(location, surfaceLine);
+                    var profile = FactoryForStabilityTests.CreateSoilProfile();
+
+                    calculator.Calculate(scenario, profile);
+
+                    CollectionAssert.IsEmpty(scenario.Errors);
+                    Assert.Greater(scenario.GetMStabResults(profile, null).Value.zone1.safetyFactor, 0);
+                    var projectFile = Path.Combine(StabilityCalculator.GetStabilityCalculationDirectory(), "Loc(Location1)_Sce(1)_Pro(Tutorial1Profile)");
+                    Assert.IsTrue(File.Exists(projectFile + ".sti") && File.Exists(projectFile + ".std"));
+                }
+            }
+            finally
+            {
+                DamProject.ProjectWorkingPathLocation = pathLocation;
+            }
+        }
+
+        private static StabilityCalculator CreateCalculator(string programPath = "NoSuchFolder/DGeoStability.exe")
         {
             var parameters = new FailureMechanismeParamatersMStab { MStabParameters = FactoryForStabilityTests.CreateMStabParameters() };
             return new StabilityCalculator(parameters, ProgramType.MStab, new ModelParametersForPLLines(), 10.0, 1.0, 1.1,
-                "NoSuchFolder/DGeoStability.exe", "NoSuchFolder/Slope2.exe", null, null, null, null);
+                programPath, "NoSuchFolder/Slope2.exe", null, null, null, null);
         }
 
         private static XElement Element(XDocument xDoc, string name)
