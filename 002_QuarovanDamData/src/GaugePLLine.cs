@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+
 namespace Quarovan.Dam.Data
 {
     /// <summary>
-    /// A PL-line of the given type to be made from gauge readings.
+    /// A PL-line of the given type to be made from gauge readings: its points name the gauges
+    /// that give their X and Z.
     /// </summary>
     public class GaugePLLine
     {
@@ -11,5 +14,7 @@ namespace Quarovan.Dam.Data
         }
 
         public PLLineType PLLineType { get; }
+
+        public List<GaugePLLinePoint> Points { get; } = new List<GaugePLLinePoint>();
     }
 }

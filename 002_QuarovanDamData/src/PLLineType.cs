@@ -9,5 +9,11 @@ namespace Quarovan.Dam.Data
         PL2,
         PL3,
         PL4,
+
+        /// <summary>
+        /// A line to check the made lines against (such as one read from gauges); the PL-lines
+        /// creator does not make it.
+        /// </summary>
+        Validation,
     }
 }

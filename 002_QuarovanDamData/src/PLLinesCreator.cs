@@ -95,6 +95,10 @@ namespace Quarovan.Dam.Data
             var plLines = new PLLines();
             foreach (PLLineType type in Enum.GetValues(typeof(PLLineType)))
             {
+                if (type == PLLineType.Validation)
+                {
+                    continue;
+                }
                 var line = CreatePLLineByExpertKnowledge(type, location?.DamType ?? DamType.Primary, 0.02);
                 line.Name = type.ToString();
                 plLines.Lines[type] = line;
@@ -127,8 +131,10 @@ namespace Quarovan.Dam.Data
                     return CreatePl2();
                 case PLLineType.PL3:
                     return CreateAquiferLine(HeadInPLLine3, ModelParametersForPLLines.DampingFactorPL3, true, damType);
-                default:
+                case PLLineType.PL4:
                     return CreateAquiferLine(HeadInPLLine4, ModelParametersForPLLines.DampingFactorPL4, false, damType);
+                default:
+                    throw new NotSupportedException("Expert knowledge gives no " + type);
             }
         }
 
@@ -323,6 +329,8 @@ namespace Quarovan.Dam.Data
         /// RaiseIfNWOIsOutsideDike, for an object before the dike toe at the river: where the line
         /// runs through the object, the water in it stands at the level where the line meets its
         /// slopes (the lower of the two), and the line runs at that level across it.
+        /// MakeEmpty: an object that the line enters through its first slope and leaves through its
+        /// last is kept empty (see EmptyObject).
         /// </summary>
         private void AdaptAtNonWaterRetainingObject(PLLine line, double toeX)
         {
@@ -352,12 +360,37 @@ namespace Quarovan.Dam.Data
                 adapted = RaiseInObject(line, first.X, GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint2).X,
                     GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint3).X, last.X);
             }
+            if (NWOPhreaticAdaption == PhreaticAdaptionType.MakeEmpty)
+            {
+                adapted = EmptyObject(line, first.X, GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint2).X,
+                    GetRequiredPoint(CharacteristicPointType.NonWaterRetainingObjectPoint3).X, last.X);
+            }
             if (adapted != null)
             {
                 line.Points.RemoveAll(p => p.X >= adapted[0].X - PLLine.PointTolerance && p.X <= adapted[adapted.Count - 1].X + PLLine.PointTolerance);
                 line.Points.AddRange(adapted);
                 line.Points.Sort((a, b) => a.X.CompareTo(b.X));
             }
+        }
+
+        /// <summary>
+        /// An emptied object (slopes from x1 to x2 and from x3 to x4) that the line enters through
+        /// its first slope and leaves through its last: the line runs 0.01 below the surface of the
+        /// object from 0.01 before where it enters to 0.01 after where it leaves. Null when the
+        /// line does not cross both slopes (it lies above the object, or does not reach into it
+        /// from the river side).
+        /// </summary>
+        private List<PLLinePoint> EmptyObject(PLLine line, double x1, double x2, double x3, double x4)
+        {
+            var entry = GetCrossing(line, x1, x2);
+            var exit = GetCrossing(line, x3, x4);
+            if (entry == null || exit == null)
+            {
+                return null;
+            }
+            var xs = new[] { entry.X - NWOOffset }.Concat(SurfaceLine.Geometry.Points.Select(p => p.X).Where(x => x > entry.X && x < exit.X))
+                                                   .Concat(new[] { exit.X + NWOOffset });
+            return xs.Select(x => new PLLinePoint(x, SurfaceLine.Geometry.GetZAtX(x) - NWOOffset)).ToList();
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Quarovan.Dam.Tests
         public void TestCreate()
         {
             // Only checks that the constructor returns an object for a given line type.
-            GaugePLLine gaugePLLine = new GaugePLLine(PLLineType.Intrusion);
+            GaugePLLine gaugePLLine = new GaugePLLine(PLLineType.PL2);
             Assert.IsNotNull(gaugePLLine);
         }
 

@@ -197,7 +197,7 @@ namespace Quarovan.Dam.Tests
             location.LocalXZSurfaceLine2 = location.SurfaceLine2;
             location.LocalXZSheetPilePoint =
                 location.LocalXZSurfaceLine2.CharacteristicPoints.GetGeometryPoint(
-                    CharacteristicPointType.SheetPilingPresent);
+                    CharacteristicPointType.SheetPileCrest);
 
             // A sheet pile length of 0 is the starting point; one test raises it to check its
             // effect.

@@ -43,7 +43,7 @@ namespace Quarovan.Dam.Tests
                 // The polder level is tied to the hinterland crest height, so it moves with the
                 // fixture geometry rather than being a fixed number.
                 simplePLLinesCreator.WaterLevelPolder =
-                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.HinterlandCrest).Z - 1.5;
+                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 1.5;
 
                 // The expected coordinates below depend on the fixture geometry from
                 // CreateSurfacelineSimpleDikeWithNWOAtRiverSide. Changing that geometry
@@ -96,7 +96,7 @@ namespace Quarovan.Dam.Tests
                 simplePLLinesCreator.NWOPhreaticAdaption = PhreaticAdaptionType.MakeEmpty;
                 simplePLLinesCreator.WaterLevelPolder =
                     simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(
-                                                    CharacteristicPointType.HinterlandCrest).Z - 5.5;
+                                                    CharacteristicPointType.DikeToeAtPolder).Z - 5.5;
 
                 PLLine pl1 = simplePLLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
                 Assert.AreEqual(6, pl1.Points.Count);
@@ -145,10 +145,10 @@ namespace Quarovan.Dam.Tests
                 // This polder level is overwritten a few lines below, so only the crest minus 1.5
                 // value reaches CreatePLLineByExpertKnowledge.
                 simplePLLinesCreator.WaterLevelPolder =
-                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.HinterlandCrest).Z - 0.5;
+                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 0.5;
                 simplePLLinesCreator.NWOPhreaticAdaption = PhreaticAdaptionType.MakeEmpty;
                 simplePLLinesCreator.WaterLevelPolder =
-                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.HinterlandCrest).Z - 1.5;
+                    simplePLLinesCreator.SurfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z - 1.5;
 
                 PLLine pl1 = simplePLLinesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
                 Assert.AreEqual(11, pl1.Points.Count);
@@ -208,7 +208,7 @@ namespace Quarovan.Dam.Tests
                 dikStabilityPLLinesInputModel.NWOPhreaticAdaption = PhreaticAdaptionType.None;
                 dikStabilityPLLinesInputModel.WaterLevelPolder =
                     dikStabilityPLLinesInputModel.SurfaceLine.CharacteristicPoints.GetGeometryPoint(
-                                                    CharacteristicPointType.HinterlandCrest).Z - 1.5;
+                                                    CharacteristicPointType.DikeToeAtPolder).Z - 1.5;
 
                 PLLine pl1 = dikStabilityPLLinesInputModel.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
                 Assert.AreEqual(6, pl1.Points.Count);
@@ -253,7 +253,7 @@ namespace Quarovan.Dam.Tests
                 dikStabilityPLLinesInputModel.NWOPhreaticAdaption = PhreaticAdaptionType.None;
                 dikStabilityPLLinesInputModel.WaterLevelPolder =
                     dikStabilityPLLinesInputModel.SurfaceLine.CharacteristicPoints.GetGeometryPoint(
-                                                    CharacteristicPointType.HinterlandCrest).Z - 5.5;
+                                                    CharacteristicPointType.DikeToeAtPolder).Z - 5.5;
 
                 PLLine pl1 = dikStabilityPLLinesInputModel.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Simple, 0.02);
                 Assert.AreEqual(6, pl1.Points.Count);
