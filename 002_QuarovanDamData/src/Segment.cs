@@ -55,8 +55,14 @@ namespace Quarovan.Dam.Data
         private static bool AppliesTo(SoilGeometryProbability probability, FailureMechanismSystemType? failureMechanismType)
         {
             return probability.SegmentFailureMechanismType == null || failureMechanismType == null ||
-                   probability.SegmentFailureMechanismType == failureMechanismType;
+                   Inner(probability.SegmentFailureMechanismType) == Inner(failureMechanismType);
         }
+
+        /// <summary>
+        /// A segment's "Stability" profiles (segments.csv) are those of the inner slope, as the engine takes them.
+        /// </summary>
+        private static FailureMechanismSystemType? Inner(FailureMechanismSystemType? type) =>
+            type == FailureMechanismSystemType.Stability ? FailureMechanismSystemType.StabilityInside : type;
 
         public override string ToString()
         {

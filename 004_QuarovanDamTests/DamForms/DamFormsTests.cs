@@ -219,6 +219,31 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// File > New: segments.csv names the profiles of stability "Stability"; the geometry view
+        /// shows the selected location's line and, for its default mechanism StabilityInside,
+        /// those profiles' layers: a column of a tenth of the line's length (60 / 10 = 6) beside
+        /// its inner end (X 60 + 6 = 66), one shape a layer (clay and sand).
+        /// </summary>
+        [Test]
+        public void GeometryViewShowsTheLayersOfTheSegmentsStabilityProfile()
+        {
+            var location = CreateProject(AnalysisType.NoAdaption).Dike.Locations[0];
+            location.Segment.SoilProfileProbabilities[0].SegmentFailureMechanismType = FailureMechanismSystemType.Stability;
+            var editor = new Quarovan.Standard.Forms.SpatialEditor();
+            editor.RegisterShapeType(typeof(SoilLayer1D), typeof(Quarovan.Geotechnics.Forms.DrawingLayer));
+            new DamSpatialEditorDecorator(editor);
+            var publishStopped = Quarovan.Standard.EventPublisher.DataEventPublisher.IsDataEventPublishStopped;
+            Quarovan.Standard.EventPublisher.DataEventPublisher.IsDataEventPublishStopped = false;
+            Quarovan.Standard.EventPublisher.DataEventPublisher.SelectionChanged(location);
+            Quarovan.Standard.EventPublisher.DataEventPublisher.IsDataEventPublishStopped = publishStopped;
+
+            var layers = editor.Shapes.OfType<Quarovan.Geotechnics.Forms.DrawingLayer>().ToList();
+            Assert.AreEqual(new[] { "L1", "L2" }, layers.Select(l => ((SoilLayer1D) l.DataObject).Name).ToArray());
+            Assert.AreEqual(6, layers[0].Width, 1e-9);
+            Assert.AreEqual(66, layers[0].InsertionPoint.X, 1e-9);
+        }
+
+        /// <summary>
         /// The plug-in's controls listen to the program's data events until disposed.
         /// </summary>
         private static void DisposeControls(DamPlugin plugin)
