@@ -159,6 +159,8 @@ namespace Quarovan.Dam.Data
         [Browsable(false)] public StabilityKernelType SelectedStabilityKernelType { get; set; }
         [Browsable(false)] public int? NumberOfIterations { get; set; }
         public double? StabilitySafetyFactor { get; set; }
+        /// <summary>The width of the dike's base (toe to toe) of the calculated surface line.</summary>
+        public double? DikeLength { get; set; }
         public string StabilityProfileName { get; set; }
         public double? BlighPipingFactor { get; set; }
         public double? BlighHCritical { get; set; }

@@ -7,9 +7,9 @@ using System.Runtime.CompilerServices;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
-using Quarovan.Geotechnics.Stability;
 
 using Quarovan.MStab;
+using Quarovan.Standard;
 
 using SoilGeometryProbability = Quarovan.Dam.Data.SoilGeometryProbability;
 
@@ -117,7 +117,7 @@ namespace Quarovan.Dam.Data
             // the same location, scenario and profile have to be paired up.
             PostprocessForStabilityUpliftVanBishop(ref results); // after everything is calulated (incl. advanced PL lines), search and adjust outcomes for BishopUpliftVan
 
-            this.damProjectData.UpdateDesignCalculations();
+            this.damProjectData.UpdateCalculations();
 
             return results;
         }
@@ -405,13 +405,13 @@ namespace Quarovan.Dam.Data
                                 // The position in NwoResults is passed to Build so each NWO result
                                 // row can be told apart.
                                 scenario.CalculationResults.Add(csvExportDataBuilder.Build(nwoRes.SoilProfileProbability, scenario.NwoResults.IndexOf(nwoResult)));
-                                scenario.CalculationResult = CalculationResult.None;
+                                scenario.CalculationResult = CalculationResult.NoRun;
                             }
                             foreach (var error in scenario.Errors)
                             {
                                 csvExportDataBuilder.Append(error);
                                 scenario.CalculationResults.Add(csvExportDataBuilder.Build(selectedSoilProfileProbability, StabilityKernelType.DamClassic));
-                                scenario.CalculationResult = CalculationResult.None;
+                                scenario.CalculationResult = CalculationResult.NoRun;
                             }
                             calculateAllResults = false;
                         }
@@ -425,7 +425,7 @@ namespace Quarovan.Dam.Data
                             }
                             // The result is reset after each profile so the NoRun check for the
                             // next profile does not read a leftover value.
-                            scenario.CalculationResult = CalculationResult.None;
+                            scenario.CalculationResult = CalculationResult.NoRun;
                         }
                         
                     }
@@ -436,7 +436,7 @@ namespace Quarovan.Dam.Data
                         scenario.CalculationResults.Add(csvExportDataBuilder.Build(selectedSoilProfileProbability,
                                                                                    damFailureMechanismeCalculationSpecification
                                                                                        .StabilityKernelType));
-                        scenario.CalculationResult = CalculationResult.None;
+                        scenario.CalculationResult = CalculationResult.NoRun;
                     }
                 }
             }
@@ -475,7 +475,7 @@ namespace Quarovan.Dam.Data
                     }                    
                     
                     scenario.CalculationResults.Add(csvExportDataBuilder.Build(selectedSoilProfileProbability, StabilityKernelType.DamClassic));
-                    scenario.CalculationResult = CalculationResult.WrongResult;
+                    scenario.CalculationResult = CalculationResult.RunFailed;
                 }
                 
                 // Rethrown after the error rows are added, so RunScenario also records the message
@@ -521,7 +521,7 @@ namespace Quarovan.Dam.Data
                     UpliftSituation upliftSituation;
 
                     var plLines = CreateAllPLLines(out upliftSituation,
-                                                   scenario.RiverLevel,
+                                                   scenario.RiverLevel ?? scenario.Location.RiverLevel,
                                                    scenario.RiverLevelLow,
                                                    scenario.Location,
                                                    soilProfileProbability, 
@@ -570,7 +570,7 @@ namespace Quarovan.Dam.Data
                                                                              SelectedProbabilisticType);
                     scenario.CalculationResults.Add(calculationResult);
                     scenario.Errors.Add(errorTest);
-                    scenario.CalculationResult = CalculationResult.WrongInput;
+                    scenario.CalculationResult = CalculationResult.InvalidInputData;
                     calculateAllResults = false;
                 }
             }
@@ -585,15 +585,15 @@ namespace Quarovan.Dam.Data
 
         private bool IsBishopResult(CsvExportData calculationResult)
         {
-            return calculationResult.DamFailureMechanismeCalculation.FailureMechanismSystemType == FailureMechanismSystemType.StabilityInside &&
-                   calculationResult.DamFailureMechanismeCalculation.FailureMechanismeParamatersMStab.MStabParameters.Model ==
+            return calculationResult.DamProjectCalculationSpecification.FailureMechanismSystemType == FailureMechanismSystemType.StabilityInside &&
+                   calculationResult.DamProjectCalculationSpecification.FailureMechanismeParamatersMStab.MStabParameters.Model ==
                    MStabModelType.Bishop;
         }
 
         private bool IsUpliftVanResult(CsvExportData calculationResult)
         {
-            return calculationResult.DamFailureMechanismeCalculation.FailureMechanismSystemType == FailureMechanismSystemType.StabilityInside &&
-                   calculationResult.DamFailureMechanismeCalculation.FailureMechanismeParamatersMStab.MStabParameters.Model ==
+            return calculationResult.DamProjectCalculationSpecification.FailureMechanismSystemType == FailureMechanismSystemType.StabilityInside &&
+                   calculationResult.DamProjectCalculationSpecification.FailureMechanismeParamatersMStab.MStabParameters.Model ==
                    MStabModelType.UpliftVan;
         }
 
@@ -632,7 +632,7 @@ namespace Quarovan.Dam.Data
             {
                 // One shared specification, cloned from the first Bishop row, is used as the label
                 // for all combined rows.
-                DamFailureMechanismeCalculationSpecification damCalculationSpecification = bishopCalculations[0].DamFailureMechanismeCalculation.Clone();
+                DamFailureMechanismeCalculationSpecification damCalculationSpecification = bishopCalculations[0].DamProjectCalculationSpecification.Clone();
                 damCalculationSpecification.FailureMechanismeParamatersMStab.MStabParameters.Model = MStabModelType.BishopUpliftVan;
                 foreach (var bishopCalculationRecord in bishopCalculations)
                 {
@@ -651,7 +651,7 @@ namespace Quarovan.Dam.Data
                     // The chosen row is cloned so the original Bishop or UpliftVan row keeps its
                     // own specification.
                     calculationResult = (CsvExportData)calculationResult.Clone();
-                    calculationResult.DamFailureMechanismeCalculation = damCalculationSpecification;
+                    calculationResult.DamProjectCalculationSpecification = damCalculationSpecification;
                     bishopUpliftVanResults.Add(calculationResult);
                     calculationResult.Scenario.CalculationResults.Add(calculationResult);
                 }
@@ -763,6 +763,7 @@ namespace Quarovan.Dam.Data
                                                 SoilGeometryProbability soilProfileProbability, 
                                                 SurfaceLine2 surfaceLine)
         {
+            upliftSituation = new UpliftSituation();
             switch (location.PLLineCreationMethod)
             {
                 case PLLineCreationMethod.ExpertKnowledgeRRD:
@@ -775,7 +776,7 @@ namespace Quarovan.Dam.Data
                     string geometryDirectory = DamProject.ProjectWorkingPath;
                     return CreateAllPLLinesDupuit(out upliftSituation, location, soilProfileProbability, surfaceLine, geometryDirectory, waterLevel); 
                 case PLLineCreationMethod.DupuitDynamic:
-                    throw new DamCalculationException("PL-Line creation with DupuitDynamic not yet implemented");
+                    throw new DamFailureMechanismeCalculatorException("PL-Line creation with DupuitDynamic not yet implemented");
                 default:
                     upliftSituation.Pl3HeadAdjusted = 0.0;
                     upliftSituation.Pl3LocationXMinUplift = 0.0;
@@ -794,10 +795,11 @@ namespace Quarovan.Dam.Data
         /// </summary>
         private PLLines CreateAllPLLinesDupuit(out UpliftSituation upliftSituation, Location location, SoilGeometryProbability soilProfileProbability, Quarovan.Geotechnics.SurfaceLines.SurfaceLine2 surfaceLine, string geometryDirectory, double waterLevel)
         {
-            var waterLevelTimeserie = new Quarovan.Geotechnics.TimeSerie();
+            upliftSituation = new UpliftSituation();
+            var waterLevelTimeserie = new TimeSerie();
             // The water-level series has a single entry holding the given level, stamped with the
             // current time.
-            waterLevelTimeserie.Entries.Add(new Quarovan.Geotechnics.TimeSerieEntry(DateTime.Now, waterLevel));
+            waterLevelTimeserie.Entries.Add(new TimeSerieEntry(DateTime.Now, waterLevel));
             PLLinesCreatorDupuit creator = new PLLinesCreatorDupuit
             {
                 Geometry2DData = Geometry2DDataCreator.CreateGeometry2DData(location, soilProfileProbability, surfaceLine, geometryDirectory),
@@ -829,6 +831,7 @@ namespace Quarovan.Dam.Data
                                                                  SoilGeometryProbability soilProfileProbability, 
                                                                  SurfaceLine2 surfaceLine)
         {
+            upliftSituation = new UpliftSituation();
             var plLinesCreator = new PLLinesCreator();
             SoilGeometryType soilGeometryType = soilProfileProbability.SoilGeometryType;
 

@@ -1,5 +1,6 @@
 using System.Text;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Geotechnics.SurfaceLines;
 
 namespace Quarovan.Dam.Data
 {
@@ -74,8 +75,55 @@ namespace Quarovan.Dam.Data
             // text even though the builder is reset afterwards.
             var csvExportData = new CsvExportData(Message.ToString(), Dike, FailureMechanismSystemType, Scenario, soilGeometryProbability.SoilProfile, soilGeometryProbability.SoilGeometry2DName, AnalysisType, index, ProbabilisticType);
             csvExportData.SelectedStabilityKernelType = kernelType;
+            FillResults(csvExportData, soilGeometryProbability);
             Message.Clear();
             return csvExportData;
+        }
+
+        /// <summary>
+        /// Copies the scenario's results for the profile (as the calculation left them) onto the
+        /// record: the stability safety factor, the piping results, the uplift situation and the
+        /// calculated surface line with its dike length.
+        /// </summary>
+        private void FillResults(CsvExportData csvExportData, SoilGeometryProbability soilGeometryProbability)
+        {
+            var soilProfile = soilGeometryProbability.SoilProfile;
+            var soilGeometry2DName = soilGeometryProbability.SoilGeometry2DName;
+            csvExportData.CalculationResult = Scenario.CalculationResult;
+            csvExportData.StabilitySafetyFactor = Scenario.GetMStabResults(soilProfile, soilGeometry2DName)?.zone1.safetyFactor;
+            csvExportData.StabilityProfileName = soilGeometryProbability.SoilGeometryName;
+            var piping = Scenario.GetPipingResults(soilProfile, soilGeometry2DName);
+            if (piping.HasValue)
+            {
+                csvExportData.BlighPipingFactor = piping.Value.BlighPipingFactor;
+                csvExportData.BlighHCritical = piping.Value.BlighHCritical;
+                csvExportData.SellmeijerPipingFactor = piping.Value.SellmeijerPipingFactor;
+                csvExportData.Sellmeijer4ForcesPipingFactor = piping.Value.Sellmeijer4ForcesPipingFactor;
+                csvExportData.Wti2017SafetyFactorOverall = piping.Value.Wti2017PipingFactor;
+                csvExportData.Wti2017HcriticalOverall = piping.Value.Wti2017HCritical;
+                csvExportData.UpliftFactor = piping.Value.UpliftFactor;
+                csvExportData.HeaveFactor = piping.Value.HeaveFactor;
+                csvExportData.LocalPipingExitPointX = piping.Value.PipingExitPointX;
+            }
+            var uplift = Scenario.GetStabilityUpliftSituation(soilProfile, soilGeometry2DName);
+            if (uplift.HasValue)
+            {
+                csvExportData.IsUplift = uplift.Value.IsUplift;
+                csvExportData.Pl3MinUplift = uplift.Value.Pl3MinUplift;
+                csvExportData.Pl3HeadAdjusted = uplift.Value.Pl3HeadAdjusted;
+                csvExportData.Pl3LocalLocationXMinUplift = uplift.Value.Pl3LocationXMinUplift;
+                csvExportData.Pl4MinUplift = uplift.Value.Pl4MinUplift;
+                csvExportData.Pl4HeadAdjusted = uplift.Value.Pl4HeadAdjusted;
+                csvExportData.Pl4LocalLocationXMinUplift = uplift.Value.Pl4LocationXMinUplift;
+            }
+            var surfaceLine = Scenario.GetMostRecentSurfaceLine(soilProfile, soilGeometry2DName);
+            csvExportData.RedesignedSurfaceLine2 = Scenario.GetRedesignedSurfaceLine(soilProfile, soilGeometry2DName);
+            var toeAtRiver = surfaceLine?.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtRiver);
+            var toeAtPolder = surfaceLine?.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
+            if (toeAtRiver != null && toeAtPolder != null)
+            {
+                csvExportData.DikeLength = toeAtPolder.X - toeAtRiver.X;
+            }
         }
 
         /// <summary>

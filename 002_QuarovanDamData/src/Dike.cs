@@ -59,12 +59,14 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// Gives the location the dike's soils and soil geometry folder.
+        /// Gives the location the dike's soils, soil geometry folder and gauges.
         /// </summary>
         public void UpdateLocation(Location location)
         {
             location.SoilList = SoilList;
             location.MapForSoilGeometries2D = MapForSoilGeometries2D;
+            location.GaugePLLines = GaugePLLines;
+            location.Gauges = Gauges;
         }
 
         public override string ToString()

@@ -323,6 +323,14 @@ namespace Quarovan.Dam.Data
         public string MapForSoilGeometries2D { get; set; }
 
         /// <summary>
+        /// The dike's gauges and the PL-lines defined by them (given by the dike), and the value
+        /// that marks a missing gauge reading.
+        /// </summary>
+        [Browsable(false)] [XmlIgnore] public IList<GaugePLLine> GaugePLLines { get; set; }
+        [Browsable(false)] [XmlIgnore] public IList<Gauge> Gauges { get; set; }
+        [Browsable(false)] [XmlIgnore] public double GaugeMissVal { get; set; }
+
+        /// <summary>
         /// The soil of the dike embankment, by its name in the soil list; null when not found.
         /// </summary>
         public Soil GetDikeEmbankmentSoil()

@@ -19,5 +19,6 @@ namespace Quarovan.Dam.Data
     {
         public MStabResultsSingleZone zone1;
         public MStabResultsSingleZone? zone2;
+        public string CalculationName { get; set; }
     }
 }

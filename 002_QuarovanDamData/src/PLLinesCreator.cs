@@ -68,6 +68,8 @@ namespace Quarovan.Dam.Data
         /// <summary>The gauges and the lines made from them (for the gauge creation methods).</summary>
         public IList<GaugePLLine> GaugePLLines { get; set; }
         public IList<Gauge> Gauges { get; set; }
+        public double GaugeMissVal { get; set; }
+        public Quarovan.Soilbase.SoilbaseDB SoilBaseDB { get; set; }
         /// <summary>Whether the cover layer is cut through (a hydraulic shortcut) at the location.</summary>
         public bool IsHydraulicShortcut { get; set; }
 

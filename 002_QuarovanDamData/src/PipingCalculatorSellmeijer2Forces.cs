@@ -22,7 +22,7 @@ namespace Quarovan.Dam.Data
         /// <param name="upliftCriterion">The uplift criterion.</param>
         public PipingCalculatorSellmeijer2Forces(ModelParametersForPLLines modelParametersForPLLines,
           double requiredSafetyFactor, IList<GaugePLLine> gaugePLLines, IList<Gauge> gauges, double upliftCriterion)
-            : base(modelParametersForPLLines, requiredSafetyFactor, gaugePLLines, gauges, upliftCriterion: upliftCriterion)
+            : base(modelParametersForPLLines, requiredSafetyFactor, gaugePLLines, gauges, null, upliftCriterion)
         {
         }
 
@@ -181,7 +181,7 @@ namespace Quarovan.Dam.Data
                 if (pipingFactor < requiredSafetyFactor)
                 {
                     //Shoulder height calculation
-                    double heightOfUpliftOccurence = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DTICb).Z; //Distance from toe
+                    double heightOfUpliftOccurence = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z; //Distance from toe
                     design.ShoulderHeightFromToe = heightOfUpliftOccurence + CalculateExtraShoulderHeight();
                     // This is the horizontal distance from the inward dike toe to the uplift
                     // point.

@@ -24,7 +24,7 @@ namespace Quarovan.Dam.Data
     /// soil profile, or by the 2D geometry name when no profile is given. The uplift criteria and
     /// required safety factors are not stored here; they read and write through ModelFactors.
     /// </summary>
-    public class Scenario : IVisibleEnabled, IRepairer
+    public partial class Scenario : IVisibleEnabled, IRepairer
     {
         /// <summary>
         /// Keys are either a SoilProfile1D instance or a geometry name string, chosen by

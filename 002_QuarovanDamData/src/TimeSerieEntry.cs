@@ -7,6 +7,16 @@ namespace Quarovan.Dam.Data
     /// </summary>
     public partial class TimeSerieEntry
     {
+        public TimeSerieEntry()
+        {
+        }
+
+        public TimeSerieEntry(DateTime dateTime, double value)
+        {
+            DateTime = dateTime;
+            Value = value;
+        }
+
         public DateTime DateTime { get; set; }
 
         public double Value { get; set; }

@@ -40,6 +40,14 @@ namespace Quarovan.Dam.Data
         public double XSoilGeometry2DOrigin { get; set; }
 
         /// <summary>
+        /// A 2D soil geometry file, used (as the 1D profile at each point) when SoilProfile is not
+        /// set; its soils are looked up in SoilList.
+        /// </summary>
+        public string SoilGeometry2DName { get; set; }
+        public Quarovan.Soilbase.SoilbaseDB SoilBaseDB { get; set; }
+        public SoilList SoilList { get; set; }
+
+        /// <summary>
         /// The point nearest to the dike, from the dike toe at the polder side on, with an uplift
         /// factor below the criterion; null when there is none.
         /// </summary>
@@ -84,22 +92,24 @@ namespace Quarovan.Dam.Data
         {
             ThrowIfInputMissing();
             // The layer where uplift occurs is reported by its id.
-            SoilProfile.EnsureUniqueLayerIds();
+            var soilProfile = SoilProfile ?? new Geometry2DTo1DConverter(SoilGeometry2DName, SurfaceLine, DikeEmbankmentMaterial,
+                SoilBaseDB, SoilList, -XSoilGeometry2DOrigin).Convert(point.X);
+            soilProfile.EnsureUniqueLayerIds();
             var result = new UpliftLocationAndResult { X = point.X, Y = point.Y, Z = point.Z };
             var aquifers = new List<Tuple<SoilLayer1D, PLLineType>>();
-            if (SoilProfile.InBetweenAquiferLayer != null)
+            if (soilProfile.InBetweenAquiferLayer != null)
             {
-                aquifers.Add(Tuple.Create(SoilProfile.InBetweenAquiferLayer, PLLineType.PL4));
+                aquifers.Add(Tuple.Create(soilProfile.InBetweenAquiferLayer, PLLineType.PL4));
             }
-            if (SoilProfile.BottomAquiferLayer != null)
+            if (soilProfile.BottomAquiferLayer != null)
             {
-                aquifers.Add(Tuple.Create(SoilProfile.BottomAquiferLayer, PLLineType.PL3));
+                aquifers.Add(Tuple.Create(soilProfile.BottomAquiferLayer, PLLineType.PL3));
             }
             foreach (var aquifer in aquifers.Where(a => a.Item1.TopLevel < point.Z))
             {
                 var calculator = new UpliftCalculator
                 {
-                    SoilProfile = SoilProfile,
+                    SoilProfile = soilProfile,
                     SurfaceLevel = point.Z,
                     PhreaticLevel = PLLines.Lines[PLLineType.PL1].ZFromX(point.X),
                     TopOfLayerToBeEvaluated = aquifer.Item1.TopLevel,
@@ -141,7 +151,7 @@ namespace Quarovan.Dam.Data
             {
                 throw new UpliftLocationDeterminatorException("Required surface line not found");
             }
-            if (SoilProfile == null)
+            if (SoilProfile == null && SoilGeometry2DName == null)
             {
                 throw new UpliftLocationDeterminatorException("Required soil profile not found");
             }
