@@ -558,6 +558,7 @@ namespace Quarovan.Dam.Data
             safetyFactorsPiping = new Dictionary<object, double?>();
             resultMessages = new Dictionary<object, string>();
             redesignedSurfaceLines = new Dictionary<object, SurfaceLine2>();
+            ClearStabilityResults();
             CalculationResults.Clear();
         }
 
