@@ -35,6 +35,7 @@ namespace Quarovan.Dam.Data
             this.probabilisticType = probabilisticType;
         }
 
+        /// <summary>The folder of the piping calculations' files (in its "Piping" folder); none written when empty.</summary>
         public string CalculationBaseDirectory { get; set; } = "";
 
         /// <summary>The object placed beside the dike in an AdaptNWO analysis.</summary>
@@ -145,7 +146,6 @@ namespace Quarovan.Dam.Data
                        location.TrafficLoad, location.MinimalCircleDepth, requiredSafetyFactor, mStabProgramPath, slopeWProgramPath,
                        location.GaugePLLines, location.Gauges, location.SoilbaseDB, location.SoilList, probabilisticType))
             {
-                calculator.CalculationBaseDirectory = CalculationBaseDirectory;
                 calculator.Calculate(scenario, soilProfileProbability.SoilProfile, GetSoilGeometry2DPath(soilProfileProbability));
             }
         }
@@ -182,6 +182,11 @@ namespace Quarovan.Dam.Data
                     break;
                 default:
                     throw new DamFailureMechanismeCalculatorException(string.Format("Piping model {0} is not available", pipingModel));
+            }
+            if (!string.IsNullOrEmpty(CalculationBaseDirectory))
+            {
+                calculator.FilenameCalculation = Path.Combine(Path.Combine(CalculationBaseDirectory, "Piping"),
+                    StabilityCalculator.DetermineCalculationFilename(location.Name, scenario.LocationScenarioID, soilProfile.Name, -1));
             }
             var surfaceLine = location.LocalXZSurfaceLine2;
             var waterLevel = scenario.RiverLevel ?? location.RiverLevel;

@@ -24,12 +24,21 @@ namespace Quarovan.Dam.Data
         public static ProjectPathLocation ProjectWorkingPathLocation { get; set; } = ProjectPathLocation.DocumentsFolder;
 
         /// <summary>
+        /// A working folder the user chose; when set, it is the folder for calculation files.
+        /// </summary>
+        public static string UserWorkingPath { get; set; }
+
+        /// <summary>
         /// The folder for calculation files of the project being worked on.
         /// </summary>
         public static string ProjectWorkingPath
         {
             get
             {
+                if (!string.IsNullOrEmpty(UserWorkingPath))
+                {
+                    return UserWorkingPath;
+                }
                 var root = ProjectWorkingPathLocation == ProjectPathLocation.DocumentsFolder
                     ? Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)
                     : Path.GetTempPath();
