@@ -31,6 +31,10 @@ namespace Quarovan.Dam.Data
                 else if (value is MStabModelType stability)
                 {
                     StabilityModelType = stability;
+                    if (FailureMechanismeParamatersMStab?.MStabParameters != null)
+                    {
+                        FailureMechanismeParamatersMStab.MStabParameters.Model = stability;
+                    }
                 }
             }
         }
@@ -45,6 +49,7 @@ namespace Quarovan.Dam.Data
             PipingModelType = source.PipingModelType;
             StabilityKernelType = source.StabilityKernelType;
             StabilityParameters = source.StabilityParameters?.Clone();
+            FailureMechanismeParamatersMStab = source.FailureMechanismeParamatersMStab?.Clone();
         }
 
         public DamFailureMechanismeCalculationSpecification Clone()

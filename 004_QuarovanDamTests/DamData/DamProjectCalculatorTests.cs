@@ -91,6 +91,27 @@ namespace Quarovan.Dam.Tests.DamData
             }
         }
 
+        /// <summary>
+        /// A BishopUpliftVan specification is run as a Bishop and an Uplift-Van copy: each copy has
+        /// its own MStab parameters with its model, the original keeps its own.
+        /// </summary>
+        [Test]
+        public void CopiesOfASpecificationHaveTheirOwnStabilityModel()
+        {
+            var original = new DamFailureMechanismeCalculationSpecification { CalculationModel = MStabModelType.BishopUpliftVan };
+            var bishop = new DamFailureMechanismeCalculationSpecification();
+            bishop.Assign(original);
+            bishop.CalculationModel = MStabModelType.Bishop;
+            var upliftVan = new DamFailureMechanismeCalculationSpecification();
+            upliftVan.Assign(original);
+            upliftVan.CalculationModel = MStabModelType.UpliftVan;
+
+            Assert.AreEqual(MStabModelType.BishopUpliftVan, original.FailureMechanismeParamatersMStab.MStabParameters.Model);
+            Assert.AreEqual(MStabModelType.Bishop, bishop.FailureMechanismeParamatersMStab.MStabParameters.Model);
+            Assert.AreEqual(MStabModelType.UpliftVan, upliftVan.FailureMechanismeParamatersMStab.MStabParameters.Model);
+            Assert.AreEqual(MStabModelType.UpliftVan, upliftVan.StabilityModelType);
+        }
+
         /// <summary>The calculator with the stability program (checked for every mechanism) beside the tests.</summary>
         private static DamProjectCalculator CreateCalculator(DamProjectData data)
         {
