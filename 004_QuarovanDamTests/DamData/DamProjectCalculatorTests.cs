@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using NUnit.Framework;
 using Quarovan.Dam.Data;
+using Quarovan.Dam.TestHelper;
 using Quarovan.Geotechnics.TestUtils;
 using Quarovan.Standard;
 
@@ -110,6 +111,37 @@ namespace Quarovan.Dam.Tests.DamData
             Assert.AreEqual(MStabModelType.Bishop, bishop.FailureMechanismeParamatersMStab.MStabParameters.Model);
             Assert.AreEqual(MStabModelType.UpliftVan, upliftVan.FailureMechanismeParamatersMStab.MStabParameters.Model);
             Assert.AreEqual(MStabModelType.UpliftVan, upliftVan.StabilityModelType);
+        }
+
+        /// <summary>
+        /// The Dupuit PL-lines: the input files are written (the polder level constant at each of
+        /// the 4 daily water levels, days 0 to 3) before the program is run; a missing program is
+        /// refused.
+        /// </summary>
+        [Test]
+        public void DupuitCreatorWritesThePolderLevelAtTheWaterLevelTimesAndNeedsTheProgram()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "PLLinesCreatorDupuitTest");
+            var creator = new PLLinesCreatorDupuit
+            {
+                Geometry2DData = FactoryForDupuitCalculatorTest.CreateExampleGeometry2D(),
+                SurfaceLine = FactoryForDupuitCalculatorTest.CreateExampleSurfaceLine(),
+                SoilList = FactoryForDupuitCalculatorTest.CreateSoilList(),
+                WaterLevelTimeserie = FactoryForDupuitCalculatorTest.CreateWaterLevelTimeSerie(),
+                PolderLevel = -0.7,
+                DupuitProgramPath = Path.Combine(folder, "NoDikeFlow.exe"),
+                ProjectFileNameBase = Path.Combine(folder, "Dupuit")
+            };
+
+            Assert.Throws<DupuitCalculatorException>(creator.CreateAllPlLines);
+
+            var polderLevels = File.ReadAllLines(Path.Combine(folder, "Dupuit" + DupuitCalculatorFileIO.polderLevelFilenameExt));
+            CollectionAssert.AreEqual(new[]
+            {
+                "polderwaterlevel", "4  2  1", "0.000000e+000  -7.000000e-001", "1.000000e+000  -7.000000e-001",
+                "2.000000e+000  -7.000000e-001", "3.000000e+000  -7.000000e-001"
+            }, polderLevels);
+            Assert.IsNull(creator.DupuitPlLinesTimeSerie);
         }
 
         /// <summary>The calculator with the stability program (checked for every mechanism) beside the tests.</summary>
