@@ -45,14 +45,13 @@ namespace Quarovan.Dam.Data
         public List<LogMessage> ErrorMessages { get; } = new List<LogMessage>();
 
         /// <summary>
-        /// The soil profiles that apply to the mechanism: those of that mechanism and those with no
-        /// mechanism set.
+        /// The soil profiles that apply to the mechanism: those of that mechanism (a segment's
+        /// "Stability" ones for the inner slope) and those with no mechanism set.
         /// </summary>
         public static IEnumerable<SoilGeometryProbability> SelectProbabilitiesForFailureMechanism(
             FailureMechanismSystemType failureMechanismSystemType, IEnumerable<SoilGeometryProbability> soilGeometryProbabilities)
         {
-            return soilGeometryProbabilities.Where(p => !p.SegmentFailureMechanismType.HasValue ||
-                                                        p.SegmentFailureMechanismType.Value == failureMechanismSystemType);
+            return soilGeometryProbabilities.Where(p => Segment.AppliesTo(p, failureMechanismSystemType));
         }
 
         /// <summary>

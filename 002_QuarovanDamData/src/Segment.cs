@@ -52,7 +52,7 @@ namespace Quarovan.Dam.Data
             return SoilProfileProbabilities.Where(p => AppliesTo(p, failureMechanismType)).ToList();
         }
 
-        private static bool AppliesTo(SoilGeometryProbability probability, FailureMechanismSystemType? failureMechanismType)
+        internal static bool AppliesTo(SoilGeometryProbability probability, FailureMechanismSystemType? failureMechanismType)
         {
             return probability.SegmentFailureMechanismType == null || failureMechanismType == null ||
                    Inner(probability.SegmentFailureMechanismType) == Inner(failureMechanismType);
