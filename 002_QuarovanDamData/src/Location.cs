@@ -8,6 +8,7 @@ using Quarovan.Geometry;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Probabilistic;
+using Quarovan.Soilbase;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.Units;
@@ -307,12 +308,27 @@ namespace Quarovan.Dam.Data
         [Browsable(false)]
         public string SoildatabaseName { get; set; }
 
+        /// <summary>
+        /// The soil database named by SoildatabaseName (read once per name); null without a name.
+        /// </summary>
+        [Browsable(false)]
+        [XmlIgnore]
+        public SoilbaseDB SoilbaseDB => string.IsNullOrEmpty(SoildatabaseName) ? null : SoilbaseDB.Create(SoildatabaseName);
+
         [Browsable(false)]
         [XmlIgnore]
         public SoilList SoilList { get; set; }
 
         [Browsable(false)]
         public string MapForSoilGeometries2D { get; set; }
+
+        /// <summary>
+        /// The dike's gauges and the PL-lines defined by them (given by the dike), and the value
+        /// that marks a missing gauge reading.
+        /// </summary>
+        [Browsable(false)] [XmlIgnore] public IList<GaugePLLine> GaugePLLines { get; set; }
+        [Browsable(false)] [XmlIgnore] public IList<Gauge> Gauges { get; set; }
+        [Browsable(false)] [XmlIgnore] public double GaugeMissVal { get; set; }
 
         /// <summary>
         /// The soil of the dike embankment, by its name in the soil list; null when not found.
