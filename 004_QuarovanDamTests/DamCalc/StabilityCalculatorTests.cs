@@ -13,10 +13,27 @@ namespace Quarovan.Dam.Tests.DamCalc
     [TestFixture]
     public class StabilityCalculatorTests
     {
+        private ProjectPathLocation pathLocation;
+
+        /// <summary>The calculations of a test write to a folder of their own in the temporary folder.</summary>
+        [SetUp]
+        public void SetUp()
+        {
+            pathLocation = DamProject.ProjectWorkingPathLocation;
+            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
+            StabilityCalculator.ModelSubDirectory = System.Guid.NewGuid().ToString();
+        }
+
         [TearDown]
         public void TearDown()
         {
             LogManager.Clear();
+            if (Directory.Exists(StabilityCalculator.GetStabilityCalculationDirectory()))
+            {
+                Directory.Delete(StabilityCalculator.GetStabilityCalculationDirectory(), true);
+            }
+            StabilityCalculator.ModelSubDirectory = "";
+            DamProject.ProjectWorkingPathLocation = pathLocation;
         }
 
         /// <summary>
@@ -77,29 +94,20 @@ namespace Quarovan.Dam.Tests.DamCalc
         [Test]
         public void FailedCalculationGivesItsMessageAndNoResults()
         {
-            var pathLocation = DamProject.ProjectWorkingPathLocation;
-            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
-            try
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1())
+            using (var location = new Location("Location1"))
+            using (var calculator = CreateCalculator())
             {
-                using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1())
-                using (var location = new Location("Location1"))
-                using (var calculator = CreateCalculator())
-                {
-                    var scenario = FactoryForStabilityTests.CreateScenarioForLocation(location, surfaceLine);
-                    var profile = FactoryForStabilityTests.CreateSoilProfile();
+                var scenario = FactoryForStabilityTests.CreateScenarioForLocation(location, surfaceLine);
+                var profile = FactoryForStabilityTests.CreateSoilProfile();
 
-                    calculator.Calculate(scenario, profile);
+                calculator.Calculate(scenario, profile);
 
-                    Assert.IsNull(scenario.GetMStabResults(profile, null));
-                    Assert.AreEqual(1, scenario.Errors.Count);
-                    StringAssert.StartsWith("Location1 (Tutorial1Profile): ", scenario.Errors[0]);
-                    Assert.IsNotEmpty(scenario.GetResultMessage(profile, null));
-                    Assert.AreEqual(1, LogManager.Messages.Count(m => m.MessageType == LogMessageType.Error));
-                }
-            }
-            finally
-            {
-                DamProject.ProjectWorkingPathLocation = pathLocation;
+                Assert.IsNull(scenario.GetMStabResults(profile, null));
+                Assert.AreEqual(1, scenario.Errors.Count);
+                StringAssert.StartsWith("Location1 (Tutorial1Profile): ", scenario.Errors[0]);
+                Assert.IsNotEmpty(scenario.GetResultMessage(profile, null));
+                Assert.AreEqual(1, LogManager.Messages.Count(m => m.MessageType == LogMessageType.Error));
             }
         }
 
@@ -110,28 +118,19 @@ namespace Quarovan.Dam.Tests.DamCalc
         [Test]
         public void CalculationStoresTheResultsForTheProfile()
         {
-            var pathLocation = DamProject.ProjectWorkingPathLocation;
-            DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
-            try
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1())
+            using (var location = new Location("Location1"))
+            using (var calculator = CreateCalculator(Path.Combine(TestContext.CurrentContext.TestDirectory, "DGeoStability.exe")))
             {
-                using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1())
-                using (var location = new Location("Location1"))
-                using (var calculator = CreateCalculator(Path.Combine(TestContext.CurrentContext.TestDirectory, "DGeoStability.exe")))
-                {
-                    var scenario = FactoryForStabilityTests.CreateScenarioForLocation(location, surfaceLine);
-                    var profile = FactoryForStabilityTests.CreateSoilProfile();
+                var scenario = FactoryForStabilityTests.CreateScenarioForLocation(location, surfaceLine);
+                var profile = FactoryForStabilityTests.CreateSoilProfile();
 
-                    calculator.Calculate(scenario, profile);
+                calculator.Calculate(scenario, profile);
 
-                    CollectionAssert.IsEmpty(scenario.Errors);
-                    Assert.Greater(scenario.GetMStabResults(profile, null).Value.zone1.safetyFactor, 0);
-                    var projectFile = Path.Combine(StabilityCalculator.GetStabilityCalculationDirectory(), "Loc(Location1)_Sce(1)_Pro(Tutorial1Profile)");
-                    Assert.IsTrue(File.Exists(projectFile + ".sti") && File.Exists(projectFile + ".std"));
-                }
-            }
-            finally
-            {
-                DamProject.ProjectWorkingPathLocation = pathLocation;
+                CollectionAssert.IsEmpty(scenario.Errors);
+                Assert.Greater(scenario.GetMStabResults(profile, null).Value.zone1.safetyFactor, 0);
+                var projectFile = Path.Combine(StabilityCalculator.GetStabilityCalculationDirectory(), "Loc(Location1)_Sce(1)_Pro(Tutorial1Profile)");
+                Assert.IsTrue(File.Exists(projectFile + ".sti") && File.Exists(projectFile + ".std"));
             }
         }
 
