@@ -16,15 +16,17 @@ set +e
 # Tests listed in 004_QuarovanDamTests/excluded-tests.txt (by full name) are left out of the run.
 where=$(grep -v '^#' 004_QuarovanDamTests/excluded-tests.txt | grep . | sed 's/.*/test != "&"/' | paste -sd '&' - | sed 's/&/ \&\& /g')
 where="${NUNIT_WHERE:+($NUNIT_WHERE)${where:+ && }}$where"
-for try in 1 2; do
+for try in 1 2 3; do
+  rm -f test-results/TestResult.xml
   # The tests run in the output folder: the first commit's tests read their data files
   # (TestData\..., copied there by the test project) relative to the working directory.
-  (cd bin/Release && xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" Quarovan.Dam.Tests.dll --noheader --work=../../test-results ${where:+--where "$where"}) > test-results/console.txt 2>&1
+  (cd bin/Release && timeout 1500 xvfb-run -a -n $((100 + RANDOM % 800)) mono "$runner" Quarovan.Dam.Tests.dll --noheader --work=../../test-results ${where:+--where "$where"}) > test-results/console.txt 2>&1
   code=$?
   # Mono's libgdiplus/pango now and then crashes natively under the UI tests, taking the test agent
-  # with it; such a run has no results, so it is run once more.
-  grep -q "Native Crash Reporting\|Agent Process was terminated" test-results/console.txt || break
-  echo "The test agent crashed in native code (try $try)."
+  # with it, or the agent's connection (or the agent hangs); such a run is run once more.
+  grep -q "Native Crash Reporting\|Agent Process was terminated\|Tcp transport error" test-results/console.txt ||
+    [ ! -f test-results/TestResult.xml ] || break
+  echo "The test run broke off (try $try)."
 done
 set -e
 tail -n 40 test-results/console.txt
