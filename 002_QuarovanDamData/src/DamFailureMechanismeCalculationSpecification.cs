@@ -10,11 +10,17 @@ namespace Quarovan.Dam.Data
         ICloneable<DamFailureMechanismeCalculationSpecification>
     {
         public FailureMechanismSystemType FailureMechanismSystemType { get; set; } = FailureMechanismSystemType.StabilityInside;
-        public MStabModelType StabilityModelType { get; set; } = MStabModelType.Bishop;
         public PipingModelType PipingModelType { get; set; } = PipingModelType.Wti2017;
         public StabilityKernelType StabilityKernelType { get; set; } = StabilityKernelType.DamClassic;
         public StabilityParameters StabilityParameters { get; set; } = new StabilityParameters();
         public FailureMechanismeParamatersMStab FailureMechanismeParamatersMStab { get; set; } = new FailureMechanismeParamatersMStab();
+
+        /// <summary>The stability model: the model of the MStab parameters.</summary>
+        public MStabModelType StabilityModelType
+        {
+            get => FailureMechanismeParamatersMStab.MStabParameters.Model;
+            set => FailureMechanismeParamatersMStab.MStabParameters.Model = value;
+        }
 
         /// <summary>
         /// The model of the mechanism: the piping model for piping, else the stability model.
@@ -31,10 +37,6 @@ namespace Quarovan.Dam.Data
                 else if (value is MStabModelType stability)
                 {
                     StabilityModelType = stability;
-                    if (FailureMechanismeParamatersMStab?.MStabParameters != null)
-                    {
-                        FailureMechanismeParamatersMStab.MStabParameters.Model = stability;
-                    }
                 }
             }
         }
@@ -45,7 +47,6 @@ namespace Quarovan.Dam.Data
         public void Assign(DamFailureMechanismeCalculationSpecification source)
         {
             FailureMechanismSystemType = source.FailureMechanismSystemType;
-            StabilityModelType = source.StabilityModelType;
             PipingModelType = source.PipingModelType;
             StabilityKernelType = source.StabilityKernelType;
             StabilityParameters = source.StabilityParameters?.Clone();
