@@ -1,9 +1,5 @@
 using System;
-using System.Reflection;
-using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Schema;
-using Quarovan.Standard.Extensions;
 using Quarovan.Standard.IO.DtoAssembler;
 
 namespace Quarovan.Dam.Data.Assemblers
@@ -65,15 +61,7 @@ namespace Quarovan.Dam.Data.Assemblers
         /// </summary>
         public bool ValidateSchema(XDocument document, out string message)
         {
-            var schemas = new XmlSchemaSet();
-            using (var reader = XmlReader.Create(Assembly.GetExecutingAssembly().GetEmbeddedFile(XsdEmbeddedResourcePath)))
-            {
-                schemas.Add(ElementNamespace, reader);
-            }
-            string error = null;
-            document.Validate(schemas, (sender, e) => error = error ?? e.Message);
-            message = error ?? "";
-            return error == null;
+            return SchemaValidation.Validate(document, ElementNamespace, XsdEmbeddedResourcePath, out message);
         }
 
         private T Read<T>(XElement element) where T : new()

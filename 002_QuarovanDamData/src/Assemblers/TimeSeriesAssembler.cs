@@ -2,11 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Schema;
-using Quarovan.Standard.Extensions;
 
 namespace Quarovan.Dam.Data.Assemblers
 {
@@ -126,15 +122,7 @@ namespace Quarovan.Dam.Data.Assemblers
         /// </summary>
         public bool ValidateSchema(XDocument document, out string message)
         {
-            var schemas = new XmlSchemaSet();
-            using (var reader = XmlReader.Create(Assembly.GetExecutingAssembly().GetEmbeddedFile(XsdEmbeddedResourcePath)))
-            {
-                schemas.Add(ElementNamespace, reader);
-            }
-            string error = null;
-            document.Validate(schemas, (sender, e) => error = error ?? e.Message);
-            message = error ?? "";
-            return error == null;
+            return SchemaValidation.Validate(document, ElementNamespace, XsdEmbeddedResourcePath, out message);
         }
 
         private static string Text(double value)
