@@ -97,5 +97,47 @@ namespace Quarovan.Dam.Tests.SoilData
             Assert.AreEqual(21.0, copy.FrictionAngle, 1e-12);
             Assert.AreEqual(SoilType.Clay, copy.SoilType);
         }
+
+        /// <summary>
+        /// A soil model database saved and opened again gives back its 1D profiles' layers with their
+        /// tops and soils; a top level range not given (NaN, written as NULL) is read as NaN.
+        /// </summary>
+        [Test]
+        public void SavedSoilDatabaseOpensWithTheLayersOfIts1DProfiles()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "roundtrip" + Path.GetRandomFileName() + ".soil");
+            try
+            {
+                var clay = new Soil { Name = "Clay" };
+                var sand = new Soil { Name = "Sand" };
+                using (var project = new DSoilModelProject())
+                {
+                    project.Soils.Soils.AddRange(new[] { clay, sand });
+                    foreach (var name in new[] { "P_A", "P_B" })
+                    {
+                        var profile = new SoilProfile1D { Name = name, BottomLevel = -20 };
+                        profile.Layers.Add(new SosSoilLayer1D(clay, 1.5));
+                        profile.Layers.Add(new SosSoilLayer1D(sand, -4.0));
+                        project.SoilProfiles1D.Add(profile);
+                    }
+                    DSoilModelIO.SaveSoilDatabase(file, project);
+                }
+
+                using (var opened = (DSoilModelProject) DSoilModelIO.OpenSoilDatabase(file))
+                {
+                    Assert.AreEqual(new[] { "P_A", "P_B" }, opened.SoilProfiles1D.Select(p => p.Name).ToArray());
+                    foreach (var profile in opened.SoilProfiles1D)
+                    {
+                        Assert.AreEqual(new[] { 1.5, -4.0 }, profile.Layers.Select(l => l.TopLevel).ToArray(), profile.Name);
+                        Assert.AreEqual(new[] { "Clay", "Sand" }, profile.Layers.Select(l => l.Soil.Name).ToArray(), profile.Name);
+                        Assert.IsTrue(double.IsNaN(((SosSoilLayer1D) profile.Layers[0]).MinimumTopLevel), profile.Name);
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -1916,11 +1916,15 @@ namespace Quarovan.Geotechnics.IO
                         if (propInfo != null)
                         {
                             // String properties read PV_Text. Others read PV_Value, used as is
-                            // when the type matches and converted otherwise. A NULL PV_Value then
-                            // makes Convert.ChangeType throw for value types.
+                            // when the type matches and converted otherwise. A NULL PV_Value is
+                            // NaN for a double (as DoubleToDb writes it).
                             if (propInfo.PropertyType == typeof(string))
                             {
                                 propInfo.SetValue(layer, (reader[1] is DBNull) ? null : (string)reader[1], null);
+                            }
+                            else if (propInfo.PropertyType == typeof(double))
+                            {
+                                propInfo.SetValue(layer, DbToDouble(reader[0]), null);
                             }
                             else if (propInfo.PropertyType.IsAssignableFrom(reader[0].GetType()))
                             {
