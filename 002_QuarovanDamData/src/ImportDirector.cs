@@ -94,12 +94,14 @@ namespace Quarovan.Dam.Data
                 messages.Add(new LogMessage(LogMessageType.Error, soilDatabase, string.Format("Soil database '{0}' does not exist", soilDatabase)));
             }
             soilDatabase = soilDatabase ?? Path.Combine(folder, SoilbaseDB.DefaultDatabaseName);
-            if (File.Exists(soilDatabase))
+            var databaseSoils = File.Exists(soilDatabase) ? Read(soilDatabase, messages, () => SoilbaseDB.Create(soilDatabase).GetSoils()) : null;
+            if (databaseSoils != null)
             {
-                soils = Read(soilDatabase, messages, () => SoilbaseDB.Create(soilDatabase).GetSoils()) ?? soils;
+                soils = databaseSoils;
             }
             else
             {
+                // No soil database, or one that cannot be read (reported): the locations name none.
                 soilDatabase = null;
             }
             var soilProfiles = new List<SoilProfile1D>();

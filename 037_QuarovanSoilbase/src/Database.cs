@@ -154,7 +154,9 @@ namespace Quarovan.Soilbase
         /// </summary>
         protected internal virtual void ExecuteCommand(Action<OleDbConnection> action)
         {
-            using (OleDbConnection connection = new OleDbConnection(ConnectionString))
+            // The builder fails first where OleDb is missing (Mono), before a connection exists
+            // whose finalizer would throw on the finalizer thread.
+            using (OleDbConnection connection = new OleDbConnection(new OleDbConnectionStringBuilder(ConnectionString).ConnectionString))
             {
                 connection.Open();
                 action(connection);

@@ -64,7 +64,9 @@ namespace Quarovan.Soilbase
             switch (DatabaseType)
             {
                 case GeoDatabaseType.Access:
-                    connection = new OleDbConnection(ConnectionString);
+                    // The builder fails first where OleDb is missing (Mono), before a connection
+                    // exists whose finalizer would throw on the finalizer thread.
+                    connection = new OleDbConnection(new OleDbConnectionStringBuilder(ConnectionString).ConnectionString);
                     break;
                 case GeoDatabaseType.Firebird:
                     connection = new FbConnection(ConnectionString);

@@ -38,7 +38,9 @@ namespace Quarovan.Soilbase
         public void OpenDatabase(string databaseName)
         {
             string connectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}", databaseName);
-            dbConnection = new OleDbConnection(connectionString);
+            // The builder fails first where OleDb is missing (Mono), before a connection exists
+            // whose finalizer would throw on the finalizer thread.
+            dbConnection = new OleDbConnection(new OleDbConnectionStringBuilder(connectionString).ConnectionString);
             dbConnection.Open();
             dbConnection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
         }
@@ -102,7 +104,9 @@ namespace Quarovan.Soilbase
         private void FillTables(string databaseName)
         {
             string connectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}", databaseName);
-            using (OleDbConnection dbConnection = new OleDbConnection(connectionString))
+            // The builder fails first where OleDb is missing (Mono), before a connection exists
+            // whose finalizer would throw on the finalizer thread.
+            using (OleDbConnection dbConnection = new OleDbConnection(new OleDbConnectionStringBuilder(connectionString).ConnectionString))
             {
                 OleDbDataAdapter da = new OleDbDataAdapter(new OleDbCommand("", dbConnection));
                 dbConnection.Open();

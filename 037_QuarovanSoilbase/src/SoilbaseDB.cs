@@ -204,8 +204,10 @@ namespace Quarovan.Soilbase
             // The set is cleared first so rows from an earlier Read are not kept alongside the new
             // ones.
             dataSet.Clear();
+            // The builder fails first where OleDb is missing (Mono), before a connection exists
+            // whose finalizer would throw on the finalizer thread.
             using (var connection =
-                new OleDbConnection(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}",databaseName)))
+                new OleDbConnection(new OleDbConnectionStringBuilder(string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}",databaseName)).ConnectionString))
             {
                 var adapter = new OleDbDataAdapter(new OleDbCommand("", connection));
                 connection.Open();
