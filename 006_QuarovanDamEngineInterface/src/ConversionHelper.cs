@@ -36,6 +36,22 @@ namespace Quarovan.DamEngine.Interface
             }
         }
 
+        /// <summary>
+        /// The mechanism a segment's soil profile is for.
+        /// </summary>
+        public static SegmentFailureMechanismType ConvertToSegmentFailureMechanismType(InputFailureMechanismSystemType type)
+        {
+            switch (type)
+            {
+                case InputFailureMechanismSystemType.StabilityInside:
+                    return SegmentFailureMechanismType.StabilityInner;
+                case InputFailureMechanismSystemType.StabilityOutside:
+                    return SegmentFailureMechanismType.StabilityOuter;
+                default:
+                    return SegmentFailureMechanismType.Piping;
+            }
+        }
+
         public static PipingModelType ConvertToPipingModelType(InputPipingModelType type)
         {
             switch (type)

@@ -91,7 +91,10 @@ namespace Quarovan.DamEngine.Interface
                     profiles.TryGetValue(probability.SoilProfileName ?? "", out var profile);
                     segment.SoilProfileProbabilities.Add(new SoilGeometryProbability
                     {
-                        SoilProfile1D = profile
+                        SoilProfile1D = profile,
+                        SegmentFailureMechanismType = probability.SegmentFailureMechanismTypeSpecified
+                            ? ConversionHelper.ConvertToSegmentFailureMechanismType(probability.SegmentFailureMechanismType)
+                            : (SegmentFailureMechanismType?) null
                     });
                 }
                 segments[segment.Name] = segment;
@@ -124,37 +127,65 @@ namespace Quarovan.DamEngine.Interface
                 {
                     location.DikeEmbankmentSoil = embankmentSoil;
                 }
-                var factors = inputLocation.ModelFactors;
-                if (factors != null)
+                location.ModelFactors = CreateModelFactors(location.ModelFactors, inputLocation.ModelFactors);
+                if (inputLocation.ModelParametersForPlLines != null)
                 {
-                    if (factors.RequiredSafetyFactorPipingSpecified)
-                    {
-                        location.ModelFactors.RequiredSafetyFactorPiping = factors.RequiredSafetyFactorPiping;
-                    }
-                    if (factors.RequiredSafetyFactorStabilityInnerSlopeSpecified)
-                    {
-                        location.ModelFactors.RequiredSafetyFactorStabilityInnerSlope = factors.RequiredSafetyFactorStabilityInnerSlope;
-                    }
-                    if (factors.UpliftCriterionPipingSpecified)
-                    {
-                        location.ModelFactors.UpliftCriterionPiping = factors.UpliftCriterionPiping;
-                    }
-                    if (factors.UpliftCriterionStabilitySpecified)
-                    {
-                        location.ModelFactors.UpliftCriterionStability = factors.UpliftCriterionStability;
-                    }
+                    location.ModelParametersForPlLines.PenetrationLength = inputLocation.ModelParametersForPlLines.PenetrationLength;
+                }
+                var stabilityOptions = inputLocation.StabilityOptions;
+                if (stabilityOptions != null)
+                {
+                    location.StabilityOptions.TrafficLoad = stabilityOptions.TrafficLoadSpecified ? stabilityOptions.TrafficLoad : (double?) null;
+                    location.StabilityOptions.TrafficLoadDistributionAngle =
+                        stabilityOptions.TrafficLoadDistributionAngleSpecified ? stabilityOptions.TrafficLoadDistributionAngle : (double?) null;
                 }
                 foreach (var inputScenario in inputLocation.DesignScenarios ?? new LocationDesignScenario[0])
                 {
                     location.DesignScenarios.Add(new DesignScenario
                     {
                         LocationScenarioID = inputScenario.Id,
-                        RiverLevel = inputScenario.RiverLevel
+                        RiverLevel = inputScenario.RiverLevel,
+                        HeadPl3 = inputScenario.HeadPl3Specified ? inputScenario.HeadPl3 : (double?) null,
+                        ModelFactors = CreateModelFactors(location.ModelFactors, inputScenario.ModelFactors)
                     });
                 }
                 damProjectData.Locations.Add(location);
             }
             return damProjectData;
+        }
+
+        /// <summary>
+        /// The factors given (those specified), the others as in the factors they refine.
+        /// </summary>
+        private static ModelFactors CreateModelFactors(ModelFactors refined, LocationModelFactors factors)
+        {
+            var modelFactors = new ModelFactors
+            {
+                RequiredSafetyFactorPiping = refined.RequiredSafetyFactorPiping,
+                RequiredSafetyFactorStabilityInnerSlope = refined.RequiredSafetyFactorStabilityInnerSlope,
+                UpliftCriterionPiping = refined.UpliftCriterionPiping,
+                UpliftCriterionStability = refined.UpliftCriterionStability
+            };
+            if (factors != null)
+            {
+                if (factors.RequiredSafetyFactorPipingSpecified)
+                {
+                    modelFactors.RequiredSafetyFactorPiping = factors.RequiredSafetyFactorPiping;
+                }
+                if (factors.RequiredSafetyFactorStabilityInnerSlopeSpecified)
+                {
+                    modelFactors.RequiredSafetyFactorStabilityInnerSlope = factors.RequiredSafetyFactorStabilityInnerSlope;
+                }
+                if (factors.UpliftCriterionPipingSpecified)
+                {
+                    modelFactors.UpliftCriterionPiping = factors.UpliftCriterionPiping;
+                }
+                if (factors.UpliftCriterionStabilitySpecified)
+                {
+                    modelFactors.UpliftCriterionStability = factors.UpliftCriterionStability;
+                }
+            }
+            return modelFactors;
         }
 
         private static SurfaceLine2 CreateSurfaceLine(Io.XmlInput.SurfaceLine inputSurfaceLine)

@@ -66,26 +66,57 @@ namespace Quarovan.Dam.Data.DamEngineIo
                 PolderLevel = location.PolderLevel,
                 DampingFactorPl3 = location.DampingFactorPL3,
                 DikeEmbankmentMaterial = location.DikeEmbankmentMaterial,
-                // A factor of 0 is not set: the engine takes its default.
-                ModelFactors = factors == null ? null : new LocationModelFactors
-                {
-                    RequiredSafetyFactorPiping = factors.RequiredSafetyFactorPiping,
-                    RequiredSafetyFactorPipingSpecified = factors.RequiredSafetyFactorPiping > 0,
-                    RequiredSafetyFactorStabilityInnerSlope = factors.RequiredSafetyFactorStabilityInnerSlope,
-                    RequiredSafetyFactorStabilityInnerSlopeSpecified = factors.RequiredSafetyFactorStabilityInnerSlope > 0,
-                    RequiredSafetyFactorStabilityOuterSlope = factors.RequiredSafetyFactorStabilityOuterSlope,
-                    RequiredSafetyFactorStabilityOuterSlopeSpecified = factors.RequiredSafetyFactorStabilityOuterSlope > 0,
-                    UpliftCriterionPiping = factors.UpliftCriterionPiping,
-                    UpliftCriterionPipingSpecified = factors.UpliftCriterionPiping > 0,
-                    UpliftCriterionStability = factors.UpliftCriterionStability,
-                    UpliftCriterionStabilitySpecified = factors.UpliftCriterionStability > 0
-                },
-                // A scenario without its own river level takes the location's.
+                ModelFactors = factors == null ? null : CreateModelFactors(factors),
+                ModelParametersForPlLines = new LocationModelParametersForPlLines { PenetrationLength = location.PenetrationLength },
+                StabilityOptions = CreateStabilityOptions(location),
+                // A scenario without its own river level or PL3 head takes the location's; its
+                // factors that are set count over the location's.
                 DesignScenarios = location.Scenarios.Select(s => new LocationDesignScenario
                 {
                     Id = s.LocationScenarioID,
-                    RiverLevel = s.RiverLevel ?? location.RiverLevel
+                    RiverLevel = s.RiverLevel ?? location.RiverLevel,
+                    HeadPl3 = s.HeadPl3 ?? location.HeadPl3 ?? 0,
+                    HeadPl3Specified = (s.HeadPl3 ?? location.HeadPl3).HasValue,
+                    ModelFactors = s.ModelFactors == null ? null : CreateModelFactors(s.ModelFactors)
                 }).ToArray()
+            };
+        }
+
+        /// <summary>
+        /// A factor of 0 is not set: the engine takes its default.
+        /// </summary>
+        private static LocationModelFactors CreateModelFactors(ModelFactors factors)
+        {
+            return new LocationModelFactors
+            {
+                RequiredSafetyFactorPiping = factors.RequiredSafetyFactorPiping,
+                RequiredSafetyFactorPipingSpecified = factors.RequiredSafetyFactorPiping > 0,
+                RequiredSafetyFactorStabilityInnerSlope = factors.RequiredSafetyFactorStabilityInnerSlope,
+                RequiredSafetyFactorStabilityInnerSlopeSpecified = factors.RequiredSafetyFactorStabilityInnerSlope > 0,
+                RequiredSafetyFactorStabilityOuterSlope = factors.RequiredSafetyFactorStabilityOuterSlope,
+                RequiredSafetyFactorStabilityOuterSlopeSpecified = factors.RequiredSafetyFactorStabilityOuterSlope > 0,
+                UpliftCriterionPiping = factors.UpliftCriterionPiping,
+                UpliftCriterionPipingSpecified = factors.UpliftCriterionPiping > 0,
+                UpliftCriterionStability = factors.UpliftCriterionStability,
+                UpliftCriterionStabilitySpecified = factors.UpliftCriterionStability > 0
+            };
+        }
+
+        /// <summary>
+        /// The traffic load lies between the surface line's traffic load points: without both it
+        /// is not applied (as in the program's own stability calculation), nor is a load of 0.
+        /// </summary>
+        private static LocationStabilityOptions CreateStabilityOptions(Location location)
+        {
+            var points = location.LocalXZSurfaceLine2?.CharacteristicPoints;
+            var hasLoadPoints = points != null && points.GetGeometryPoint(CharacteristicPointType.TrafficLoadOutside) != null &&
+                                points.GetGeometryPoint(CharacteristicPointType.TrafficLoadInside) != null;
+            return new LocationStabilityOptions
+            {
+                TrafficLoad = location.TrafficLoad,
+                TrafficLoadSpecified = hasLoadPoints && location.TrafficLoad > 0,
+                TrafficLoadDistributionAngle = location.TrafficLoadDistributionAngle ?? 0,
+                TrafficLoadDistributionAngleSpecified = location.TrafficLoadDistributionAngle.HasValue
             };
         }
 
@@ -122,7 +153,12 @@ namespace Quarovan.Dam.Data.DamEngineIo
                                                    .Select(p => new SegmentSoilGeometryProbability
                                                    {
                                                        SoilProfileName = p.SoilProfile.Name,
-                                                       Probability = p.Probability
+                                                       Probability = p.Probability,
+                                                       // Without a mechanism the profile counts for every one.
+                                                       SegmentFailureMechanismType = p.SegmentFailureMechanismType.HasValue
+                                                           ? ConversionHelper.ConvertToInputFailureMechanismSystemType(p.SegmentFailureMechanismType.Value)
+                                                           : default,
+                                                       SegmentFailureMechanismTypeSpecified = p.SegmentFailureMechanismType.HasValue
                                                    }).ToArray()
             };
         }

@@ -18,6 +18,12 @@ namespace Quarovan.DamEngine.Io.XmlInput
         public LocationAssesmentRegionalOptions AssesmentRegionalOptions { get; set; }
 
         /// <remarks/>
+        public LocationModelParametersForPlLines ModelParametersForPlLines { get; set; }
+
+        /// <remarks/>
+        public LocationStabilityOptions StabilityOptions { get; set; }
+
+        /// <remarks/>
         [XmlAttribute]
         public string Name { get; set; }
 
@@ -56,8 +62,51 @@ namespace Quarovan.DamEngine.Io.XmlInput
         public string Id { get; set; }
 
         /// <remarks/>
+        public LocationModelFactors ModelFactors { get; set; }
+
+        /// <remarks/>
         [XmlAttribute]
         public double RiverLevel { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double HeadPl3 { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool HeadPl3Specified { get; set; }
+    }
+
+    /// <remarks/>
+    [Serializable]
+    [XmlType(AnonymousType = true)]
+    public partial class LocationModelParametersForPlLines
+    {
+        /// <remarks/>
+        [XmlAttribute]
+        public double PenetrationLength { get; set; }
+    }
+
+    /// <remarks/>
+    [Serializable]
+    [XmlType(AnonymousType = true)]
+    public partial class LocationStabilityOptions
+    {
+        /// <remarks/>
+        [XmlAttribute]
+        public double TrafficLoad { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool TrafficLoadSpecified { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public double TrafficLoadDistributionAngle { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool TrafficLoadDistributionAngleSpecified { get; set; }
     }
 
     /// <remarks/>
@@ -173,6 +222,14 @@ namespace Quarovan.DamEngine.Io.XmlInput
         /// <remarks/>
         [XmlAttribute]
         public double Probability { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute]
+        public InputFailureMechanismSystemType SegmentFailureMechanismType { get; set; }
+
+        /// <remarks/>
+        [XmlIgnore]
+        public bool SegmentFailureMechanismTypeSpecified { get; set; }
     }
 
     /// <remarks/>

@@ -17,10 +17,10 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
 {
     /// <summary>
     /// Runs the design calculations of a project: for each location, each of its design scenarios
-    /// and each soil profile of its segment, the PL lines are made and the kernel of the current
-    /// specification is run through its wrapper; the design results and messages go into the
-    /// project. For the analysis AdaptGeometry the geometry is adapted until the required safety
-    /// factor is met (see Design).
+    /// (with the scenario's factors) and each soil profile of its segment for the mechanism of the
+    /// current specification, the PL lines are made and the kernel of that specification is run
+    /// through its wrapper; the design results and messages go into the project. For the analysis
+    /// AdaptGeometry the geometry is adapted until the required safety factor is met (see Design).
     /// </summary>
     public class DesignCalculator
     {
@@ -57,13 +57,14 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
             var jobs = (from location in damProjectData.Locations
                         from scenario in location.DesignScenarios
                         from subSoilScenario in location.Segment?.SoilProfileProbabilities ?? new List<SoilGeometryProbability>()
+                        where IsForMechanism(subSoilScenario, specification.FailureMechanismSystemType)
                         select new { location, scenario, subSoilScenario }).ToList();
             var done = 0;
             foreach (var job in jobs)
             {
                 var damKernelInput = new DamKernelInput
                 {
-                    Location = job.location,
+                    Location = GetLocationOfScenario(job.location, job.scenario),
                     DesignScenario = job.scenario,
                     SubSoilScenario = job.subSoilScenario,
                     RiverLevelHigh = job.scenario.RiverLevel,
@@ -89,6 +90,41 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 done++;
                 ProgressDelegate?.Invoke((double) done / jobs.Count);
             }
+        }
+
+        /// <summary>
+        /// A segment's soil profile counts for the mechanism it is for; one without a mechanism for
+        /// every mechanism.
+        /// </summary>
+        private static bool IsForMechanism(SoilGeometryProbability subSoilScenario, FailureMechanismSystemType failureMechanismSystemType)
+        {
+            switch (subSoilScenario.SegmentFailureMechanismType)
+            {
+                case null:
+                case SegmentFailureMechanismType.NotSpecified:
+                    return true;
+                case SegmentFailureMechanismType.StabilityInner:
+                    return failureMechanismSystemType == FailureMechanismSystemType.StabilityInside;
+                case SegmentFailureMechanismType.StabilityOuter:
+                    return failureMechanismSystemType == FailureMechanismSystemType.StabilityOutside;
+                default:
+                    return failureMechanismSystemType == FailureMechanismSystemType.Piping;
+            }
+        }
+
+        /// <summary>
+        /// The location as the scenario is calculated: with the scenario's required safety factors
+        /// and uplift criteria, where it has them.
+        /// </summary>
+        private static Location GetLocationOfScenario(Location location, DesignScenario scenario)
+        {
+            if (scenario.ModelFactors == null)
+            {
+                return location;
+            }
+            var copy = location.Copy(location.SurfaceLine);
+            copy.ModelFactors = scenario.ModelFactors;
+            return copy;
         }
 
         private static List<DesignResult> CalculateOne(DamKernelInput damKernelInput, AnalysisType analysisType, string subject, List<LogMessage> allMessages)
@@ -119,6 +155,15 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 if (!designIsOk)
                 {
                     designResult.CalculationResult = CalculationResult.MaximumIterationsReached;
+                    // The result tells why the design stopped.
+                    if (designResult.PipingDesignResults != null)
+                    {
+                        designResult.PipingDesignResults.ResultMessage = resultMessage;
+                    }
+                    if (designResult.StabilityDesignResults != null)
+                    {
+                        designResult.StabilityDesignResults.ResultMessage = resultMessage;
+                    }
                 }
             }
             return designResults;
@@ -129,7 +174,9 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
         /// where it advises a shoulder, the shoulder (half as high as the dike) widens by
         /// ShoulderStep, where it advises a flatter slope, the slope tangent grows by SlopeStep; each
         /// time the adapted surface line is made from the original one and calculated again, at most
-        /// MaxDesignIterations times. Returns whether the design is met.
+        /// MaxDesignIterations times. Returns whether the design is met; if not, the message tells
+        /// why: no design within the maximum of iterations, or an adaption that does not fit in the
+        /// surface line (the last geometry that fits is kept).
         /// </summary>
         private static bool Design(IKernelWrapper kernelWrapper, DamKernelInput damKernelInput, string subject, List<LogMessage> allMessages,
                                    ref IKernelDataInput kernelDataInput, ref IKernelDataOutput kernelDataOutput, out string resultMessage, out int iterations)
@@ -145,7 +192,6 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
             var designIsOk = kernelWrapper.EvaluateDesign(damKernelInput, kernelDataInput, kernelDataOutput, out var designAdvise, out resultMessage);
             while (!designIsOk && designAdvise != DesignAdvise.None && iterations < MaxDesignIterations)
             {
-                iterations++;
                 if (designAdvise == DesignAdvise.SlopeInwards)
                 {
                     slopeTangent += SlopeStep;
@@ -154,14 +200,30 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 {
                     shoulderWidth += ShoulderStep;
                 }
-                var surfaceLine = slopeTangent > originalSlopeTangent ? SurfaceLineAdapter.ConstructNewSurfaceLineBySlope(original, slopeTangent) : original;
-                if (shoulderWidth > 0)
+                SurfaceLine2 surfaceLine;
+                try
                 {
-                    surfaceLine = SurfaceLineAdapter.ConstructNewSurfaceLineByShoulder(surfaceLine, shoulderHeight, shoulderWidth);
+                    surfaceLine = slopeTangent > originalSlopeTangent ? SurfaceLineAdapter.ConstructNewSurfaceLineBySlope(original, slopeTangent) : original;
+                    if (shoulderWidth > 0)
+                    {
+                        surfaceLine = SurfaceLineAdapter.ConstructNewSurfaceLineByShoulder(surfaceLine, shoulderHeight, shoulderWidth);
+                    }
                 }
+                catch (SurfaceLineAdapterException e)
+                {
+                    resultMessage = e.Message + " The design stops at the last adaption that fits: " + resultMessage;
+                    return false;
+                }
+                iterations++;
                 damKernelInput.Location = damKernelInput.Location.Copy(surfaceLine);
                 kernelDataOutput = Calculate(kernelWrapper, damKernelInput, subject, allMessages, out kernelDataInput);
                 designIsOk = kernelWrapper.EvaluateDesign(damKernelInput, kernelDataInput, kernelDataOutput, out designAdvise, out resultMessage);
+            }
+            if (!designIsOk && iterations == MaxDesignIterations)
+            {
+                var scenario = damKernelInput.DesignScenario;
+                scenario.CalculationResult = CalculationResult.MaximumIterationsReached;
+                resultMessage = scenario.GetResultMessage(damKernelInput.SubSoilScenario.SoilProfile1D, damKernelInput.SubSoilScenario.StiFileName) + " " + resultMessage;
             }
             return designIsOk;
         }
@@ -169,7 +231,7 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
         private static IKernelDataOutput Calculate(IKernelWrapper kernelWrapper, DamKernelInput damKernelInput, string subject, List<LogMessage> allMessages,
                                                    out IKernelDataInput kernelDataInput)
         {
-            damKernelInput.PlLines = PlLinesCreator.PlLinesCreator.CreatePlLines(damKernelInput.Location, damKernelInput.RiverLevelHigh);
+            damKernelInput.PlLines = PlLinesCreator.PlLinesCreator.CreatePlLines(damKernelInput.Location, damKernelInput.RiverLevelHigh, damKernelInput.DesignScenario?.HeadPl3);
             var prepareResult = kernelWrapper.Prepare(damKernelInput, 0, out kernelDataInput, out var kernelDataOutput);
             if (prepareResult != PrepareResult.Successful)
             {

@@ -6,6 +6,14 @@ using Quarovan.DamEngine.Data.Geotechnics;
 namespace Quarovan.DamEngine.Calculators.DikesDesign
 {
     /// <summary>
+    /// An adaption that does not fit in the surface line.
+    /// </summary>
+    public class SurfaceLineAdapterException : Exception
+    {
+        public SurfaceLineAdapterException(string message) : base(message) { }
+    }
+
+    /// <summary>
     /// What a design evaluation advises to do with the geometry.
     /// </summary>
     public enum DesignAdvise
@@ -35,7 +43,8 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
     /// <summary>
     /// Adapts the inner side of a dike: a flatter inner slope, or a shoulder (berm) against it. The
     /// new part runs from the inner crest point down until it meets the old surface; the points it
-    /// covers are left out. The surface line given is not changed.
+    /// covers are left out. The surface line given is not changed. A new part that does not meet
+    /// the old surface before the end of the line is refused (SurfaceLineAdapterException).
     /// </summary>
     public static class SurfaceLineAdapter
     {
@@ -92,7 +101,7 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
         {
             var oldPoints = old.Points;
             Func<double, double> line = x => start.Z - (x - start.X) / slopeTangent;
-            var xToe = oldPoints.Last().X;
+            double? xToe = null;
             for (var i = 1; i < oldPoints.Count; i++)
             {
                 var p1 = oldPoints[i - 1];
@@ -108,7 +117,11 @@ namespace Quarovan.DamEngine.Calculators.DikesDesign
                 xToe = d1 - d2 > 1e-12 ? x1 + (p2.X - x1) * d1 / (d1 - d2) : p2.X;
                 break;
             }
-            Add(result, new Point2D(xToe, old.GetZatX(xToe)), CharacteristicPointType.DikeToeAtPolder);
+            if (xToe == null)
+            {
+                throw new SurfaceLineAdapterException($"The adapted inner side of surface line '{old.Name}' would pass the end of the line.");
+            }
+            Add(result, new Point2D(xToe.Value, old.GetZatX(xToe.Value)), CharacteristicPointType.DikeToeAtPolder);
             foreach (var point in old.CharacteristicPoints.Where(p => p.Point.X > xToe + 1e-9 && p.CharacteristicPointType != CharacteristicPointType.DikeToeAtPolder))
             {
                 Add(result, point.Point, point.CharacteristicPointType);

@@ -14,15 +14,15 @@ namespace Quarovan.DamEngine.Calculators.PlLinesCreator
     /// polder level from the inner dike toe on; never above the surface, never rising landwards and
     /// never below the polder level.
     /// PL3 (head in the aquifer): the river level up to the outer dike toe, from there linear to
-    /// the damped head at the inner dike toe (river level minus DampingFactorPl3 times the head
-    /// difference), and that head further landwards.
+    /// the head at the inner dike toe (the given head, else the damped head: river level minus
+    /// DampingFactorPl3 times the head difference), and that head further landwards.
     /// </summary>
     public class PlLinesCreator
     {
         public const double OffsetBelowDikeTopAtRiver = 0.5;
         public const double OffsetBelowDikeTopAtPolder = 1.5;
 
-        public static PlLines CreatePlLines(Location location, double riverLevel)
+        public static PlLines CreatePlLines(Location location, double riverLevel, double? headPl3 = null)
         {
             var surfaceLine = location.SurfaceLine;
             var toeRiver = GetRequiredPoint(surfaceLine, CharacteristicPointType.DikeToeAtRiver);
@@ -67,7 +67,7 @@ namespace Quarovan.DamEngine.Calculators.PlLinesCreator
                 pl1.Points.Add(new Point2D(xRight, polderLevel));
             }
 
-            var headInnerToe = riverLevel - location.DampingFactorPl3 * (riverLevel - polderLevel);
+            var headInnerToe = headPl3 ?? riverLevel - location.DampingFactorPl3 * (riverLevel - polderLevel);
             var pl3 = new PlLine();
             pl3.Points.Add(new Point2D(xLeft, riverLevel));
             if (toeRiver.X > xLeft)

@@ -101,7 +101,9 @@ namespace Quarovan.DamEngine.Data.General
     public enum SegmentFailureMechanismType
     {
         NotSpecified,
-        StabilityInner
+        StabilityInner,
+        StabilityOuter,
+        Piping
     }
 
     public enum SoilProfileType

@@ -28,6 +28,18 @@ namespace Quarovan.DamEngine.Data.General
         public double RiverLevel { get; set; }
 
         /// <summary>
+        /// The head in the aquifer (PL3) at the inner dike toe; null to damp the river level by the
+        /// location's DampingFactorPl3.
+        /// </summary>
+        public double? HeadPl3 { get; set; }
+
+        /// <summary>
+        /// The required safety factors and uplift criteria of this scenario (the location's where
+        /// the scenario sets none); null for the location's.
+        /// </summary>
+        public ModelFactors ModelFactors { get; set; }
+
+        /// <summary>
         /// The outcome of a design for this scenario (MaximumIterationsReached when it found none).
         /// </summary>
         public CalculationResult CalculationResult { get; set; }

@@ -10,6 +10,10 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         SurfaceLevelOutside = 1,
         DikeToeAtRiver = 5,
         DikeTopAtRiver = 8,
+        // Where the traffic load starts (outer end) and ends (inner end): the program's traffic
+        // load points outside (10) and inside (11).
+        BermLandSideBottomOrBottomDitchLandSide = 10,
+        BermLandSideTopOrDikeCrestLandSide = 11,
         DikeTopAtPolder = 12,
         ShoulderBaseInside = 13,
         ShoulderTopInside = 14,
@@ -25,8 +29,6 @@ namespace Quarovan.DamEngine.Data.Geotechnics
         RiverUpliftPoint,
         OuterToePhreaticLine,
         WaterLineAt0,
-        BermLandSideTopOrDikeCrestLandSide,
-        BermLandSideBottomOrBottomDitchLandSide,
         TrafficLoadStress,
         HeadLineTrafficLoad,
         HFLS,
