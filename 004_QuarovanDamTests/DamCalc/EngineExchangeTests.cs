@@ -34,7 +34,7 @@ namespace Quarovan.Dam.Tests.DamCalc
         /// <summary>
         /// The test project (local X: river toe 10, crest 20 to 25 at level 5, inner toe 35,
         /// polder surface at level 0 up to 60; clay down to -3, sand below), river level 3, polder
-        /// level 0, no damping, piping by Bligh with a required safety factor of 1.2.
+        /// level 0, no damping nor PL3 head, piping by Bligh with a required safety factor of 1.2.
         /// </summary>
         private static DamProjectData CreatePipingProject()
         {
@@ -52,6 +52,7 @@ namespace Quarovan.Dam.Tests.DamCalc
             var location = data.Locations[0];
             location.PolderLevel = 0;
             location.DampingFactorPL3 = 0;
+            location.HeadPl3 = null;
             location.Scenarios[0].RiverLevel = 3;
             location.Scenarios[0].RequiredSafetyFactorPiping = 1.2;
             location.Segment.SoilProfileProbabilities[0].SegmentFailureMechanismType = FailureMechanismSystemType.Piping;
