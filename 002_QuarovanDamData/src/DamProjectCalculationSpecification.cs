@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Dam.Data.UISupport;
 using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -46,14 +47,24 @@ namespace Quarovan.Dam.Data
         public FailureMechanismSystemType FailureMechanismSystemType
         {
             get => CurrentSpecification.FailureMechanismSystemType;
-            set => CurrentSpecification.FailureMechanismSystemType = value;
+            set
+            {
+                DataEventPublisher.BeforeChange(this, nameof(FailureMechanismSystemType));
+                CurrentSpecification.FailureMechanismSystemType = value;
+                DataEventPublisher.AfterChange(this, nameof(FailureMechanismSystemType));
+            }
         }
 
         [XmlIgnore]
         public object CalculationModel
         {
             get => CurrentSpecification.CalculationModel;
-            set => CurrentSpecification.CalculationModel = value;
+            set
+            {
+                DataEventPublisher.BeforeChange(this, nameof(CalculationModel));
+                CurrentSpecification.CalculationModel = value;
+                DataEventPublisher.AfterChange(this, nameof(CalculationModel));
+            }
         }
 
         [XmlIgnore]

@@ -1,5 +1,6 @@
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -9,6 +10,8 @@ namespace Quarovan.Dam.Data
     /// </summary>
     public class DamSoil : Soil
     {
+        private double? trafficLoadDegreeOfConsolidation;
+
         public DamSoil()
         {
         }
@@ -23,7 +26,7 @@ namespace Quarovan.Dam.Data
         /// means fully consolidated.
         /// </summary>
         [Format("F2")]
-        public double? TrafficLoadDegreeOfConsolidation { get; set; }
+        public double? TrafficLoadDegreeOfConsolidation { get => trafficLoadDegreeOfConsolidation; set { DataEventPublisher.BeforeChange(this, nameof(TrafficLoadDegreeOfConsolidation)); trafficLoadDegreeOfConsolidation = value; DataEventPublisher.AfterChange(this, nameof(TrafficLoadDegreeOfConsolidation)); } }
 
         public override void Assign(Soil soil)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -11,14 +12,17 @@ namespace Quarovan.Dam.Data
     /// </summary>
     public class Dike : IDisposable
     {
+        private string name;
+        private string description;
+
         public Dike()
         {
             Name = "Dike";
             Description = "";
         }
 
-        public string Name { get; set; }
-        public string Description { get; set; }
+        public string Name { get => name; set { DataEventPublisher.BeforeChange(this, nameof(Name)); name = value; DataEventPublisher.AfterChange(this, nameof(Name)); } }
+        public string Description { get => description; set { DataEventPublisher.BeforeChange(this, nameof(Description)); description = value; DataEventPublisher.AfterChange(this, nameof(Description)); } }
 
         public List<Location> Locations { get; } = new List<Location>();
         public List<SurfaceLine2> SurfaceLines2 { get; } = new List<SurfaceLine2>();

@@ -11,6 +11,7 @@ using Quarovan.Probabilistic;
 using Quarovan.Soilbase;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.Data
@@ -29,6 +30,87 @@ namespace Quarovan.Dam.Data
         private SurfaceLine2 surfaceLine2;
         private SurfaceLine2 localXzSurfaceLine2;
         private GeometryPoint sheetPilePoint = new GeometryPoint();
+        private string name;
+        private double xRd;
+        private double yRd;
+        private double sheetPileLength;
+        private double rwBankProtectionBottomLevel;
+        private double penetrationLength;
+        private double trafficLoad;
+        private double? trafficLoadDistributionAngle;
+        private PLLineCreationMethod plLineCreationMethod;
+        private double plLineOffsetBelowDikeTopAtRiver;
+        private double plLineOffsetBelowDikeTopAtPolder;
+        private double plLineOffsetBelowShoulderBaseInside;
+        private double plLineOffsetBelowDikeToeAtPolder;
+        private double plLineOffsetDryBelowDikeTopAtRiver;
+        private double plLineOffsetDryBelowDikeTopAtPolder;
+        private double plLineOffsetDryBelowShoulderBaseInside;
+        private double plLineOffsetDryBelowDikeToeAtPolder;
+        private bool? usePlLineOffsetBelowDikeCrestMiddle;
+        private double? plLineOffsetBelowDikeCrestMiddle;
+        private bool? usePlLineOffsetFactorBelowShoulderCrest;
+        private double? plLineOffsetFactorBelowShoulderCrest;
+        private bool? usePlLineOffsetDryBelowDikeCrestMiddle;
+        private double? plLineOffsetDryBelowDikeCrestMiddle;
+        private bool? usePlLineOffsetDryFactorBelowShoulderCrest;
+        private double? plLineOffsetDryFactorBelowShoulderCrest;
+        private IntrusionVerticalWaterPressureType intrusionVerticalWaterPressure;
+        private double stabilityShoulderGrowSlope;
+        private double stabilityShoulderGrowDeltaX;
+        private double stabilitySlopeAdaptionDeltaX;
+        private double polderLevel;
+        private double polderLevelLow;
+        private double riverLevel;
+        private double? headPL2;
+        private double? headPl3;
+        private double? headPl4;
+        private double dredgingDepth;
+        private double grassQuality;
+        private double direction;
+        private double xSoilGeometry2DOrigin;
+        private SoilType dikeMaterialType;
+        private string dikeEmbankmentMaterial;
+        private string shoulderEmbankmentMaterial;
+        private double dampingFactorPL3;
+        private double dampingFactorPL4;
+        private double slopeDampingPiezometricHeightPolderSide;
+        private double boezemLevelTp;
+        private double boezemLevelHbp;
+        private double boezemLevelLbp;
+        private double minimalCircleDepth;
+        private double levelReductionInside;
+        private double levelReductionOutside;
+        private DistributionType layerHeightDistribution;
+        private double layerHeightDeviation;
+        private double distanceToEntryPoint;
+        private double detrimentFactor;
+        private MStabZonesType stabilityZoneType;
+        private double dikeTableHeight;
+        private double forbiddenZoneFactor = 1.0;
+        private double zoneAreaRestSlopeCrestWidth = 3.0;
+        private StabilityDesignMethod stabilityDesignMethod;
+        private double slopeAdaptionStartCotangent = 3.0;
+        private double slopeAdaptionEndCotangent = 6.0;
+        private double slopeAdaptionStepCotangent = 0.5;
+        private bool useNewDikeTopWidth;
+        private double newDikeTopWidth;
+        private bool useNewDikeSlopeInside;
+        private double newDikeSlopeInside;
+        private bool useNewDikeSlopeOutside;
+        private double newDikeSlopeOutside;
+        private bool useNewShoulderTopSlope;
+        private double newShoulderTopSlope;
+        private bool useNewShoulderBaseSlope;
+        private double newShoulderBaseSlope;
+        private bool useNewMaxHeightShoulderAsFraction;
+        private double newMaxHeightShoulderAsFraction;
+        private bool useNewMinDistanceDikeToeStartDitch;
+        private double newMinDistanceDikeToeStartDitch;
+        private bool useNewDitchDefinition;
+        private double newWidthDitchBottom;
+        private double newDepthDitch;
+        private double newSlopeAngleDitch;
 
         public Location()
         {
@@ -59,7 +141,7 @@ namespace Quarovan.Dam.Data
 
         [PropertyOrder(0, 0)]
         [Label("Name")]
-        public string Name { get; set; }
+        public string Name { get => name; set { DataEventPublisher.BeforeChange(this, nameof(Name)); name = value; DataEventPublisher.AfterChange(this, nameof(Name)); } }
 
         [Browsable(false)]
         public string Description { get; set; }
@@ -73,12 +155,12 @@ namespace Quarovan.Dam.Data
         [Unit(UnitType.Length)]
         [Format("F3")]
         [Label("X")]
-        public double XRd { get; set; }
+        public double XRd { get => xRd; set { DataEventPublisher.BeforeChange(this, nameof(XRd)); xRd = value; DataEventPublisher.AfterChange(this, nameof(XRd)); } }
 
         [Unit(UnitType.Length)]
         [Format("F3")]
         [Label("Y")]
-        public double YRd { get; set; }
+        public double YRd { get => yRd; set { DataEventPublisher.BeforeChange(this, nameof(YRd)); yRd = value; DataEventPublisher.AfterChange(this, nameof(YRd)); } }
 
         [Browsable(false)]
         public DamType DamType { get; set; }
@@ -169,132 +251,132 @@ namespace Quarovan.Dam.Data
         public GeometryPoint LocalXZSheetPilePoint { get; set; }
 
         [Unit(UnitType.Length)]
-        public double SheetPileLength { get; set; }
+        public double SheetPileLength { get => sheetPileLength; set { DataEventPublisher.BeforeChange(this, nameof(SheetPileLength)); sheetPileLength = value; DataEventPublisher.AfterChange(this, nameof(SheetPileLength)); } }
 
         [Unit(UnitType.Length)]
-        public double RwBankProtectionBottomLevel { get; set; }
+        public double RwBankProtectionBottomLevel { get => rwBankProtectionBottomLevel; set { DataEventPublisher.BeforeChange(this, nameof(RwBankProtectionBottomLevel)); rwBankProtectionBottomLevel = value; DataEventPublisher.AfterChange(this, nameof(RwBankProtectionBottomLevel)); } }
 
         [Browsable(false)]
         public bool IsUseOriginalPLLineAssignments { get; set; }
 
         [Unit(UnitType.Length)]
-        public double PenetrationLength { get; set; }
+        public double PenetrationLength { get => penetrationLength; set { DataEventPublisher.BeforeChange(this, nameof(PenetrationLength)); penetrationLength = value; DataEventPublisher.AfterChange(this, nameof(PenetrationLength)); } }
 
         [Unit(UnitType.Pressure)]
         [Format("F2")]
         [Label("Traffic load")]
-        public double TrafficLoad { get; set; }
+        public double TrafficLoad { get => trafficLoad; set { DataEventPublisher.BeforeChange(this, nameof(TrafficLoad)); trafficLoad = value; DataEventPublisher.AfterChange(this, nameof(TrafficLoad)); } }
 
         [Unit(UnitType.Angle)]
         [Format("F2")]
         [Label("Traffic load distribution angle")]
-        public double? TrafficLoadDistributionAngle { get; set; }
+        public double? TrafficLoadDistributionAngle { get => trafficLoadDistributionAngle; set { DataEventPublisher.BeforeChange(this, nameof(TrafficLoadDistributionAngle)); trafficLoadDistributionAngle = value; DataEventPublisher.AfterChange(this, nameof(TrafficLoadDistributionAngle)); } }
 
         [Label("PL-line creation method")]
-        public PLLineCreationMethod PLLineCreationMethod { get; set; }
+        public PLLineCreationMethod PLLineCreationMethod { get => plLineCreationMethod; set { DataEventPublisher.BeforeChange(this, nameof(PLLineCreationMethod)); plLineCreationMethod = value; DataEventPublisher.AfterChange(this, nameof(PLLineCreationMethod)); } }
 
-        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeTopAtRiver { get; set; }
-        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeTopAtPolder { get; set; }
-        [Unit(UnitType.Length)] public double PlLineOffsetBelowShoulderBaseInside { get; set; }
-        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeToeAtPolder { get; set; }
-        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeTopAtRiver { get; set; }
-        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeTopAtPolder { get; set; }
-        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowShoulderBaseInside { get; set; }
-        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeToeAtPolder { get; set; }
-        public bool? UsePlLineOffsetBelowDikeCrestMiddle { get; set; }
-        [Unit(UnitType.Length)] public double? PlLineOffsetBelowDikeCrestMiddle { get; set; }
-        public bool? UsePlLineOffsetFactorBelowShoulderCrest { get; set; }
-        public double? PlLineOffsetFactorBelowShoulderCrest { get; set; }
-        public bool? UsePlLineOffsetDryBelowDikeCrestMiddle { get; set; }
-        [Unit(UnitType.Length)] public double? PlLineOffsetDryBelowDikeCrestMiddle { get; set; }
-        public bool? UsePlLineOffsetDryFactorBelowShoulderCrest { get; set; }
-        public double? PlLineOffsetDryFactorBelowShoulderCrest { get; set; }
+        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeTopAtRiver { get => plLineOffsetBelowDikeTopAtRiver; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetBelowDikeTopAtRiver)); plLineOffsetBelowDikeTopAtRiver = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetBelowDikeTopAtRiver)); } }
+        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeTopAtPolder { get => plLineOffsetBelowDikeTopAtPolder; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetBelowDikeTopAtPolder)); plLineOffsetBelowDikeTopAtPolder = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetBelowDikeTopAtPolder)); } }
+        [Unit(UnitType.Length)] public double PlLineOffsetBelowShoulderBaseInside { get => plLineOffsetBelowShoulderBaseInside; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetBelowShoulderBaseInside)); plLineOffsetBelowShoulderBaseInside = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetBelowShoulderBaseInside)); } }
+        [Unit(UnitType.Length)] public double PlLineOffsetBelowDikeToeAtPolder { get => plLineOffsetBelowDikeToeAtPolder; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetBelowDikeToeAtPolder)); plLineOffsetBelowDikeToeAtPolder = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetBelowDikeToeAtPolder)); } }
+        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeTopAtRiver { get => plLineOffsetDryBelowDikeTopAtRiver; set { DataEventPublisher.BeforeChange(this, nameof(PLLineOffsetDryBelowDikeTopAtRiver)); plLineOffsetDryBelowDikeTopAtRiver = value; DataEventPublisher.AfterChange(this, nameof(PLLineOffsetDryBelowDikeTopAtRiver)); } }
+        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeTopAtPolder { get => plLineOffsetDryBelowDikeTopAtPolder; set { DataEventPublisher.BeforeChange(this, nameof(PLLineOffsetDryBelowDikeTopAtPolder)); plLineOffsetDryBelowDikeTopAtPolder = value; DataEventPublisher.AfterChange(this, nameof(PLLineOffsetDryBelowDikeTopAtPolder)); } }
+        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowShoulderBaseInside { get => plLineOffsetDryBelowShoulderBaseInside; set { DataEventPublisher.BeforeChange(this, nameof(PLLineOffsetDryBelowShoulderBaseInside)); plLineOffsetDryBelowShoulderBaseInside = value; DataEventPublisher.AfterChange(this, nameof(PLLineOffsetDryBelowShoulderBaseInside)); } }
+        [Unit(UnitType.Length)] public double PLLineOffsetDryBelowDikeToeAtPolder { get => plLineOffsetDryBelowDikeToeAtPolder; set { DataEventPublisher.BeforeChange(this, nameof(PLLineOffsetDryBelowDikeToeAtPolder)); plLineOffsetDryBelowDikeToeAtPolder = value; DataEventPublisher.AfterChange(this, nameof(PLLineOffsetDryBelowDikeToeAtPolder)); } }
+        public bool? UsePlLineOffsetBelowDikeCrestMiddle { get => usePlLineOffsetBelowDikeCrestMiddle; set { DataEventPublisher.BeforeChange(this, nameof(UsePlLineOffsetBelowDikeCrestMiddle)); usePlLineOffsetBelowDikeCrestMiddle = value; DataEventPublisher.AfterChange(this, nameof(UsePlLineOffsetBelowDikeCrestMiddle)); } }
+        [Unit(UnitType.Length)] public double? PlLineOffsetBelowDikeCrestMiddle { get => plLineOffsetBelowDikeCrestMiddle; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetBelowDikeCrestMiddle)); plLineOffsetBelowDikeCrestMiddle = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetBelowDikeCrestMiddle)); } }
+        public bool? UsePlLineOffsetFactorBelowShoulderCrest { get => usePlLineOffsetFactorBelowShoulderCrest; set { DataEventPublisher.BeforeChange(this, nameof(UsePlLineOffsetFactorBelowShoulderCrest)); usePlLineOffsetFactorBelowShoulderCrest = value; DataEventPublisher.AfterChange(this, nameof(UsePlLineOffsetFactorBelowShoulderCrest)); } }
+        public double? PlLineOffsetFactorBelowShoulderCrest { get => plLineOffsetFactorBelowShoulderCrest; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetFactorBelowShoulderCrest)); plLineOffsetFactorBelowShoulderCrest = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetFactorBelowShoulderCrest)); } }
+        public bool? UsePlLineOffsetDryBelowDikeCrestMiddle { get => usePlLineOffsetDryBelowDikeCrestMiddle; set { DataEventPublisher.BeforeChange(this, nameof(UsePlLineOffsetDryBelowDikeCrestMiddle)); usePlLineOffsetDryBelowDikeCrestMiddle = value; DataEventPublisher.AfterChange(this, nameof(UsePlLineOffsetDryBelowDikeCrestMiddle)); } }
+        [Unit(UnitType.Length)] public double? PlLineOffsetDryBelowDikeCrestMiddle { get => plLineOffsetDryBelowDikeCrestMiddle; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetDryBelowDikeCrestMiddle)); plLineOffsetDryBelowDikeCrestMiddle = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetDryBelowDikeCrestMiddle)); } }
+        public bool? UsePlLineOffsetDryFactorBelowShoulderCrest { get => usePlLineOffsetDryFactorBelowShoulderCrest; set { DataEventPublisher.BeforeChange(this, nameof(UsePlLineOffsetDryFactorBelowShoulderCrest)); usePlLineOffsetDryFactorBelowShoulderCrest = value; DataEventPublisher.AfterChange(this, nameof(UsePlLineOffsetDryFactorBelowShoulderCrest)); } }
+        public double? PlLineOffsetDryFactorBelowShoulderCrest { get => plLineOffsetDryFactorBelowShoulderCrest; set { DataEventPublisher.BeforeChange(this, nameof(PlLineOffsetDryFactorBelowShoulderCrest)); plLineOffsetDryFactorBelowShoulderCrest = value; DataEventPublisher.AfterChange(this, nameof(PlLineOffsetDryFactorBelowShoulderCrest)); } }
 
-        public IntrusionVerticalWaterPressureType IntrusionVerticalWaterPressure { get; set; }
+        public IntrusionVerticalWaterPressureType IntrusionVerticalWaterPressure { get => intrusionVerticalWaterPressure; set { DataEventPublisher.BeforeChange(this, nameof(IntrusionVerticalWaterPressure)); intrusionVerticalWaterPressure = value; DataEventPublisher.AfterChange(this, nameof(IntrusionVerticalWaterPressure)); } }
 
         [Format("F3")]
         [Label("Shoulder grow slope")]
-        public double StabilityShoulderGrowSlope { get; set; }
+        public double StabilityShoulderGrowSlope { get => stabilityShoulderGrowSlope; set { DataEventPublisher.BeforeChange(this, nameof(StabilityShoulderGrowSlope)); stabilityShoulderGrowSlope = value; DataEventPublisher.AfterChange(this, nameof(StabilityShoulderGrowSlope)); } }
 
         [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Shoulder grow delta X")]
-        public double StabilityShoulderGrowDeltaX { get; set; }
+        public double StabilityShoulderGrowDeltaX { get => stabilityShoulderGrowDeltaX; set { DataEventPublisher.BeforeChange(this, nameof(StabilityShoulderGrowDeltaX)); stabilityShoulderGrowDeltaX = value; DataEventPublisher.AfterChange(this, nameof(StabilityShoulderGrowDeltaX)); } }
 
         [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Slope adaption delta X")]
-        public double StabilitySlopeAdaptionDeltaX { get; set; }
+        public double StabilitySlopeAdaptionDeltaX { get => stabilitySlopeAdaptionDeltaX; set { DataEventPublisher.BeforeChange(this, nameof(StabilitySlopeAdaptionDeltaX)); stabilitySlopeAdaptionDeltaX = value; DataEventPublisher.AfterChange(this, nameof(StabilitySlopeAdaptionDeltaX)); } }
 
-        [Unit(UnitType.Length)] public double PolderLevel { get; set; }
-        [Unit(UnitType.Length)] public double PolderLevelLow { get; set; }
-        [Unit(UnitType.Length)] public double RiverLevel { get; set; }
-        [Unit(UnitType.Length)] public double? HeadPL2 { get; set; }
-        [Unit(UnitType.Length)] public double? HeadPl3 { get; set; }
-        [Unit(UnitType.Length)] public double? HeadPl4 { get; set; }
-        [Unit(UnitType.Length)] public double DredgingDepth { get; set; }
-        public double GrassQuality { get; set; }
-        public double Direction { get; set; }
-        [Unit(UnitType.Length)] public double XSoilGeometry2DOrigin { get; set; }
-        public SoilType DikeMaterialType { get; set; }
+        [Unit(UnitType.Length)] public double PolderLevel { get => polderLevel; set { DataEventPublisher.BeforeChange(this, nameof(PolderLevel)); polderLevel = value; DataEventPublisher.AfterChange(this, nameof(PolderLevel)); } }
+        [Unit(UnitType.Length)] public double PolderLevelLow { get => polderLevelLow; set { DataEventPublisher.BeforeChange(this, nameof(PolderLevelLow)); polderLevelLow = value; DataEventPublisher.AfterChange(this, nameof(PolderLevelLow)); } }
+        [Unit(UnitType.Length)] public double RiverLevel { get => riverLevel; set { DataEventPublisher.BeforeChange(this, nameof(RiverLevel)); riverLevel = value; DataEventPublisher.AfterChange(this, nameof(RiverLevel)); } }
+        [Unit(UnitType.Length)] public double? HeadPL2 { get => headPL2; set { DataEventPublisher.BeforeChange(this, nameof(HeadPL2)); headPL2 = value; DataEventPublisher.AfterChange(this, nameof(HeadPL2)); } }
+        [Unit(UnitType.Length)] public double? HeadPl3 { get => headPl3; set { DataEventPublisher.BeforeChange(this, nameof(HeadPl3)); headPl3 = value; DataEventPublisher.AfterChange(this, nameof(HeadPl3)); } }
+        [Unit(UnitType.Length)] public double? HeadPl4 { get => headPl4; set { DataEventPublisher.BeforeChange(this, nameof(HeadPl4)); headPl4 = value; DataEventPublisher.AfterChange(this, nameof(HeadPl4)); } }
+        [Unit(UnitType.Length)] public double DredgingDepth { get => dredgingDepth; set { DataEventPublisher.BeforeChange(this, nameof(DredgingDepth)); dredgingDepth = value; DataEventPublisher.AfterChange(this, nameof(DredgingDepth)); } }
+        public double GrassQuality { get => grassQuality; set { DataEventPublisher.BeforeChange(this, nameof(GrassQuality)); grassQuality = value; DataEventPublisher.AfterChange(this, nameof(GrassQuality)); } }
+        public double Direction { get => direction; set { DataEventPublisher.BeforeChange(this, nameof(Direction)); direction = value; DataEventPublisher.AfterChange(this, nameof(Direction)); } }
+        [Unit(UnitType.Length)] public double XSoilGeometry2DOrigin { get => xSoilGeometry2DOrigin; set { DataEventPublisher.BeforeChange(this, nameof(XSoilGeometry2DOrigin)); xSoilGeometry2DOrigin = value; DataEventPublisher.AfterChange(this, nameof(XSoilGeometry2DOrigin)); } }
+        public SoilType DikeMaterialType { get => dikeMaterialType; set { DataEventPublisher.BeforeChange(this, nameof(DikeMaterialType)); dikeMaterialType = value; DataEventPublisher.AfterChange(this, nameof(DikeMaterialType)); } }
 
         [Label("Dike embankment material")]
-        public string DikeEmbankmentMaterial { get; set; }
+        public string DikeEmbankmentMaterial { get => dikeEmbankmentMaterial; set { DataEventPublisher.BeforeChange(this, nameof(DikeEmbankmentMaterial)); dikeEmbankmentMaterial = value; DataEventPublisher.AfterChange(this, nameof(DikeEmbankmentMaterial)); } }
 
         [Label("Shoulder embankment material")]
-        public string ShoulderEmbankmentMaterial { get; set; }
+        public string ShoulderEmbankmentMaterial { get => shoulderEmbankmentMaterial; set { DataEventPublisher.BeforeChange(this, nameof(ShoulderEmbankmentMaterial)); shoulderEmbankmentMaterial = value; DataEventPublisher.AfterChange(this, nameof(ShoulderEmbankmentMaterial)); } }
 
-        public double DampingFactorPL3 { get; set; }
-        public double DampingFactorPL4 { get; set; }
-        public double SlopeDampingPiezometricHeightPolderSide { get; set; }
-        [Unit(UnitType.Length)] public double BoezemLevelTp { get; set; }
-        [Unit(UnitType.Length)] public double BoezemLevelHbp { get; set; }
-        [Unit(UnitType.Length)] public double BoezemLevelLbp { get; set; }
+        public double DampingFactorPL3 { get => dampingFactorPL3; set { DataEventPublisher.BeforeChange(this, nameof(DampingFactorPL3)); dampingFactorPL3 = value; DataEventPublisher.AfterChange(this, nameof(DampingFactorPL3)); } }
+        public double DampingFactorPL4 { get => dampingFactorPL4; set { DataEventPublisher.BeforeChange(this, nameof(DampingFactorPL4)); dampingFactorPL4 = value; DataEventPublisher.AfterChange(this, nameof(DampingFactorPL4)); } }
+        public double SlopeDampingPiezometricHeightPolderSide { get => slopeDampingPiezometricHeightPolderSide; set { DataEventPublisher.BeforeChange(this, nameof(SlopeDampingPiezometricHeightPolderSide)); slopeDampingPiezometricHeightPolderSide = value; DataEventPublisher.AfterChange(this, nameof(SlopeDampingPiezometricHeightPolderSide)); } }
+        [Unit(UnitType.Length)] public double BoezemLevelTp { get => boezemLevelTp; set { DataEventPublisher.BeforeChange(this, nameof(BoezemLevelTp)); boezemLevelTp = value; DataEventPublisher.AfterChange(this, nameof(BoezemLevelTp)); } }
+        [Unit(UnitType.Length)] public double BoezemLevelHbp { get => boezemLevelHbp; set { DataEventPublisher.BeforeChange(this, nameof(BoezemLevelHbp)); boezemLevelHbp = value; DataEventPublisher.AfterChange(this, nameof(BoezemLevelHbp)); } }
+        [Unit(UnitType.Length)] public double BoezemLevelLbp { get => boezemLevelLbp; set { DataEventPublisher.BeforeChange(this, nameof(BoezemLevelLbp)); boezemLevelLbp = value; DataEventPublisher.AfterChange(this, nameof(BoezemLevelLbp)); } }
 
         [Unit(UnitType.Length)]
         [Format("F2")]
         [Label("Minimal circle depth")]
-        public double MinimalCircleDepth { get; set; }
+        public double MinimalCircleDepth { get => minimalCircleDepth; set { DataEventPublisher.BeforeChange(this, nameof(MinimalCircleDepth)); minimalCircleDepth = value; DataEventPublisher.AfterChange(this, nameof(MinimalCircleDepth)); } }
 
-        [Unit(UnitType.Length)] public double LevelReductionInside { get; set; }
-        [Unit(UnitType.Length)] public double LevelReductionOutside { get; set; }
-        public DistributionType LayerHeightDistribution { get; set; }
-        public double LayerHeightDeviation { get; set; }
-        [Unit(UnitType.Length)] public double DistanceToEntryPoint { get; set; }
-        public double DetrimentFactor { get; set; }
+        [Unit(UnitType.Length)] public double LevelReductionInside { get => levelReductionInside; set { DataEventPublisher.BeforeChange(this, nameof(LevelReductionInside)); levelReductionInside = value; DataEventPublisher.AfterChange(this, nameof(LevelReductionInside)); } }
+        [Unit(UnitType.Length)] public double LevelReductionOutside { get => levelReductionOutside; set { DataEventPublisher.BeforeChange(this, nameof(LevelReductionOutside)); levelReductionOutside = value; DataEventPublisher.AfterChange(this, nameof(LevelReductionOutside)); } }
+        public DistributionType LayerHeightDistribution { get => layerHeightDistribution; set { DataEventPublisher.BeforeChange(this, nameof(LayerHeightDistribution)); layerHeightDistribution = value; DataEventPublisher.AfterChange(this, nameof(LayerHeightDistribution)); } }
+        public double LayerHeightDeviation { get => layerHeightDeviation; set { DataEventPublisher.BeforeChange(this, nameof(LayerHeightDeviation)); layerHeightDeviation = value; DataEventPublisher.AfterChange(this, nameof(LayerHeightDeviation)); } }
+        [Unit(UnitType.Length)] public double DistanceToEntryPoint { get => distanceToEntryPoint; set { DataEventPublisher.BeforeChange(this, nameof(DistanceToEntryPoint)); distanceToEntryPoint = value; DataEventPublisher.AfterChange(this, nameof(DistanceToEntryPoint)); } }
+        public double DetrimentFactor { get => detrimentFactor; set { DataEventPublisher.BeforeChange(this, nameof(DetrimentFactor)); detrimentFactor = value; DataEventPublisher.AfterChange(this, nameof(DetrimentFactor)); } }
 
         [Label("Zone type")]
-        public MStabZonesType StabilityZoneType { get; set; }
+        public MStabZonesType StabilityZoneType { get => stabilityZoneType; set { DataEventPublisher.BeforeChange(this, nameof(StabilityZoneType)); stabilityZoneType = value; DataEventPublisher.AfterChange(this, nameof(StabilityZoneType)); } }
 
-        [Unit(UnitType.Length)] public double DikeTableHeight { get; set; }
+        [Unit(UnitType.Length)] public double DikeTableHeight { get => dikeTableHeight; set { DataEventPublisher.BeforeChange(this, nameof(DikeTableHeight)); dikeTableHeight = value; DataEventPublisher.AfterChange(this, nameof(DikeTableHeight)); } }
 
         // Zones of the stability calculation.
-        public double ForbiddenZoneFactor { get; set; } = 1.0;
-        [Unit(UnitType.Length)] public double ZoneAreaRestSlopeCrestWidth { get; set; } = 3.0;
+        public double ForbiddenZoneFactor { get => forbiddenZoneFactor; set { DataEventPublisher.BeforeChange(this, nameof(ForbiddenZoneFactor)); forbiddenZoneFactor = value; DataEventPublisher.AfterChange(this, nameof(ForbiddenZoneFactor)); } }
+        [Unit(UnitType.Length)] public double ZoneAreaRestSlopeCrestWidth { get => zoneAreaRestSlopeCrestWidth; set { DataEventPublisher.BeforeChange(this, nameof(ZoneAreaRestSlopeCrestWidth)); zoneAreaRestSlopeCrestWidth = value; DataEventPublisher.AfterChange(this, nameof(ZoneAreaRestSlopeCrestWidth)); } }
 
         // Design: how the dike may be adapted, and the new dimensions given for it.
-        public StabilityDesignMethod StabilityDesignMethod { get; set; }
-        public double SlopeAdaptionStartCotangent { get; set; } = 3.0;
-        public double SlopeAdaptionEndCotangent { get; set; } = 6.0;
-        public double SlopeAdaptionStepCotangent { get; set; } = 0.5;
-        public bool UseNewDikeTopWidth { get; set; }
-        [Unit(UnitType.Length)] public double NewDikeTopWidth { get; set; }
-        public bool UseNewDikeSlopeInside { get; set; }
-        public double NewDikeSlopeInside { get; set; }
-        public bool UseNewDikeSlopeOutside { get; set; }
-        public double NewDikeSlopeOutside { get; set; }
-        public bool UseNewShoulderTopSlope { get; set; }
-        public double NewShoulderTopSlope { get; set; }
-        public bool UseNewShoulderBaseSlope { get; set; }
-        public double NewShoulderBaseSlope { get; set; }
-        public bool UseNewMaxHeightShoulderAsFraction { get; set; }
-        public double NewMaxHeightShoulderAsFraction { get; set; }
-        public bool UseNewMinDistanceDikeToeStartDitch { get; set; }
-        [Unit(UnitType.Length)] public double NewMinDistanceDikeToeStartDitch { get; set; }
-        public bool UseNewDitchDefinition { get; set; }
-        [Unit(UnitType.Length)] public double NewWidthDitchBottom { get; set; }
-        [Unit(UnitType.Length)] public double NewDepthDitch { get; set; }
-        public double NewSlopeAngleDitch { get; set; }
+        public StabilityDesignMethod StabilityDesignMethod { get => stabilityDesignMethod; set { DataEventPublisher.BeforeChange(this, nameof(StabilityDesignMethod)); stabilityDesignMethod = value; DataEventPublisher.AfterChange(this, nameof(StabilityDesignMethod)); } }
+        public double SlopeAdaptionStartCotangent { get => slopeAdaptionStartCotangent; set { DataEventPublisher.BeforeChange(this, nameof(SlopeAdaptionStartCotangent)); slopeAdaptionStartCotangent = value; DataEventPublisher.AfterChange(this, nameof(SlopeAdaptionStartCotangent)); } }
+        public double SlopeAdaptionEndCotangent { get => slopeAdaptionEndCotangent; set { DataEventPublisher.BeforeChange(this, nameof(SlopeAdaptionEndCotangent)); slopeAdaptionEndCotangent = value; DataEventPublisher.AfterChange(this, nameof(SlopeAdaptionEndCotangent)); } }
+        public double SlopeAdaptionStepCotangent { get => slopeAdaptionStepCotangent; set { DataEventPublisher.BeforeChange(this, nameof(SlopeAdaptionStepCotangent)); slopeAdaptionStepCotangent = value; DataEventPublisher.AfterChange(this, nameof(SlopeAdaptionStepCotangent)); } }
+        public bool UseNewDikeTopWidth { get => useNewDikeTopWidth; set { DataEventPublisher.BeforeChange(this, nameof(UseNewDikeTopWidth)); useNewDikeTopWidth = value; DataEventPublisher.AfterChange(this, nameof(UseNewDikeTopWidth)); } }
+        [Unit(UnitType.Length)] public double NewDikeTopWidth { get => newDikeTopWidth; set { DataEventPublisher.BeforeChange(this, nameof(NewDikeTopWidth)); newDikeTopWidth = value; DataEventPublisher.AfterChange(this, nameof(NewDikeTopWidth)); } }
+        public bool UseNewDikeSlopeInside { get => useNewDikeSlopeInside; set { DataEventPublisher.BeforeChange(this, nameof(UseNewDikeSlopeInside)); useNewDikeSlopeInside = value; DataEventPublisher.AfterChange(this, nameof(UseNewDikeSlopeInside)); } }
+        public double NewDikeSlopeInside { get => newDikeSlopeInside; set { DataEventPublisher.BeforeChange(this, nameof(NewDikeSlopeInside)); newDikeSlopeInside = value; DataEventPublisher.AfterChange(this, nameof(NewDikeSlopeInside)); } }
+        public bool UseNewDikeSlopeOutside { get => useNewDikeSlopeOutside; set { DataEventPublisher.BeforeChange(this, nameof(UseNewDikeSlopeOutside)); useNewDikeSlopeOutside = value; DataEventPublisher.AfterChange(this, nameof(UseNewDikeSlopeOutside)); } }
+        public double NewDikeSlopeOutside { get => newDikeSlopeOutside; set { DataEventPublisher.BeforeChange(this, nameof(NewDikeSlopeOutside)); newDikeSlopeOutside = value; DataEventPublisher.AfterChange(this, nameof(NewDikeSlopeOutside)); } }
+        public bool UseNewShoulderTopSlope { get => useNewShoulderTopSlope; set { DataEventPublisher.BeforeChange(this, nameof(UseNewShoulderTopSlope)); useNewShoulderTopSlope = value; DataEventPublisher.AfterChange(this, nameof(UseNewShoulderTopSlope)); } }
+        public double NewShoulderTopSlope { get => newShoulderTopSlope; set { DataEventPublisher.BeforeChange(this, nameof(NewShoulderTopSlope)); newShoulderTopSlope = value; DataEventPublisher.AfterChange(this, nameof(NewShoulderTopSlope)); } }
+        public bool UseNewShoulderBaseSlope { get => useNewShoulderBaseSlope; set { DataEventPublisher.BeforeChange(this, nameof(UseNewShoulderBaseSlope)); useNewShoulderBaseSlope = value; DataEventPublisher.AfterChange(this, nameof(UseNewShoulderBaseSlope)); } }
+        public double NewShoulderBaseSlope { get => newShoulderBaseSlope; set { DataEventPublisher.BeforeChange(this, nameof(NewShoulderBaseSlope)); newShoulderBaseSlope = value; DataEventPublisher.AfterChange(this, nameof(NewShoulderBaseSlope)); } }
+        public bool UseNewMaxHeightShoulderAsFraction { get => useNewMaxHeightShoulderAsFraction; set { DataEventPublisher.BeforeChange(this, nameof(UseNewMaxHeightShoulderAsFraction)); useNewMaxHeightShoulderAsFraction = value; DataEventPublisher.AfterChange(this, nameof(UseNewMaxHeightShoulderAsFraction)); } }
+        public double NewMaxHeightShoulderAsFraction { get => newMaxHeightShoulderAsFraction; set { DataEventPublisher.BeforeChange(this, nameof(NewMaxHeightShoulderAsFraction)); newMaxHeightShoulderAsFraction = value; DataEventPublisher.AfterChange(this, nameof(NewMaxHeightShoulderAsFraction)); } }
+        public bool UseNewMinDistanceDikeToeStartDitch { get => useNewMinDistanceDikeToeStartDitch; set { DataEventPublisher.BeforeChange(this, nameof(UseNewMinDistanceDikeToeStartDitch)); useNewMinDistanceDikeToeStartDitch = value; DataEventPublisher.AfterChange(this, nameof(UseNewMinDistanceDikeToeStartDitch)); } }
+        [Unit(UnitType.Length)] public double NewMinDistanceDikeToeStartDitch { get => newMinDistanceDikeToeStartDitch; set { DataEventPublisher.BeforeChange(this, nameof(NewMinDistanceDikeToeStartDitch)); newMinDistanceDikeToeStartDitch = value; DataEventPublisher.AfterChange(this, nameof(NewMinDistanceDikeToeStartDitch)); } }
+        public bool UseNewDitchDefinition { get => useNewDitchDefinition; set { DataEventPublisher.BeforeChange(this, nameof(UseNewDitchDefinition)); useNewDitchDefinition = value; DataEventPublisher.AfterChange(this, nameof(UseNewDitchDefinition)); } }
+        [Unit(UnitType.Length)] public double NewWidthDitchBottom { get => newWidthDitchBottom; set { DataEventPublisher.BeforeChange(this, nameof(NewWidthDitchBottom)); newWidthDitchBottom = value; DataEventPublisher.AfterChange(this, nameof(NewWidthDitchBottom)); } }
+        [Unit(UnitType.Length)] public double NewDepthDitch { get => newDepthDitch; set { DataEventPublisher.BeforeChange(this, nameof(NewDepthDitch)); newDepthDitch = value; DataEventPublisher.AfterChange(this, nameof(NewDepthDitch)); } }
+        public double NewSlopeAngleDitch { get => newSlopeAngleDitch; set { DataEventPublisher.BeforeChange(this, nameof(NewSlopeAngleDitch)); newSlopeAngleDitch = value; DataEventPublisher.AfterChange(this, nameof(NewSlopeAngleDitch)); } }
 
         [Browsable(false)]
         public ModelFactors ModelFactors { get; set; }

@@ -1051,6 +1051,10 @@ namespace Quarovan.Dam.Forms
         /// </summary>
         private void Import()
         {
+            // All that the import changes is published on this thread's own publisher, from the
+            // first change on, so the main window's undo history (on the UI thread) records none
+            // of it.
+            DataEventPublisher.ThreadPublisher = new ThreadPublisher();
             LogManager.Clear();
             damProject.DamProjectData.Dike = new Dike();
             mainForm.Invoke(new TaskDelegate(DataEventPublisher.SelectionChanged), damProject.DamProjectData.Dike);
@@ -1068,7 +1072,6 @@ namespace Quarovan.Dam.Forms
                 // A projection set in the data source file takes precedence over the one entered
                 // in the dialog.
                 dataSourceContainer.DataSourceEsriProjection = dataSourceContainer.DataSourceEsriProjection ?? this.damNewProjectData.DataSourceEsriProjection;
-                DataEventPublisher.ThreadPublisher = new ThreadPublisher();
                 DataSourceManager.StartListening();
                 damProject.Import(path, dataSourceContainer, this.damNewProjectData.DamProjectType, progressDelegate);
                 // The project type is set again after Import, so the type chosen in the dialog is
