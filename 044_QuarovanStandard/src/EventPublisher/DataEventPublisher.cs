@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Reflection;
@@ -20,6 +21,13 @@ namespace Quarovan.Standard.EventPublisher
         private static IPublisher threadPublisher;
 
         private static bool isDataEventPublishStopped;
+
+        /// <summary>
+        /// The events held back on this thread by SuspendThenInvokeAndResumeDataPublishing (null
+        /// when none is running), published when it resumes.
+        /// </summary>
+        [ThreadStatic]
+        private static List<DataEvent> heldEvents;
 
         /// <summary>
         /// The publisher of the calling thread; null (when not set) means the default publisher.
@@ -183,6 +191,10 @@ namespace Quarovan.Standard.EventPublisher
             if (!isDataEventPublishStopped)
             {
                 ProjectPublisher.Notify(sender, args, eventType);
+            }
+            else if (heldEvents != null && eventType != EventType.BeforeChange)
+            {
+                heldEvents.Add(new DataEvent(sender, eventType, args));
             }
         }
 
@@ -405,7 +417,9 @@ namespace Quarovan.Standard.EventPublisher
         public static void InvokeWithoutPublishingEvents(Action action)
         {
             var wasStopped = isDataEventPublishStopped;
+            var held = heldEvents;
             isDataEventPublishStopped = true;
+            heldEvents = null;
             try
             {
                 action();
@@ -413,15 +427,59 @@ namespace Quarovan.Standard.EventPublisher
             finally
             {
                 isDataEventPublishStopped = wasStopped;
+                heldEvents = held;
             }
         }
 
         /// <summary>
-        /// Suspends publishing, runs the action and resumes publishing.
+        /// Suspends publishing, runs the action and resumes publishing: the events the action
+        /// raised (but BeforeChange, which comes too late after the change) are then published,
+        /// each once. Events raised inside InvokeWithoutPublishingEvents stay unpublished.
         /// </summary>
         public static void SuspendThenInvokeAndResumeDataPublishing(Action action)
         {
-            InvokeWithoutPublishingEvents(action);
+            var outer = heldEvents;
+            var held = new List<DataEvent>();
+            heldEvents = held;
+            try
+            {
+                var wasStopped = isDataEventPublishStopped;
+                isDataEventPublishStopped = true;
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    isDataEventPublishStopped = wasStopped;
+                }
+            }
+            finally
+            {
+                heldEvents = outer;
+            }
+            if (outer != null)
+            {
+                outer.AddRange(held);
+                return;
+            }
+            var published = new List<DataEvent>();
+            foreach (var dataEvent in held)
+            {
+                if (!published.Any(e => IsSameEvent(e, dataEvent)))
+                {
+                    published.Add(dataEvent);
+                    Notify(dataEvent.Sender, dataEvent.Arguments, dataEvent.EventType);
+                }
+            }
+        }
+
+        private static bool IsSameEvent(DataEvent first, DataEvent second)
+        {
+            return first.Sender == second.Sender && first.EventType == second.EventType &&
+                   first.Arguments.GetType() == second.Arguments.GetType() &&
+                   (first.Arguments.Properties ?? new string[0]).SequenceEqual(second.Arguments.Properties ?? new string[0]) &&
+                   (first.Arguments.Objects ?? new object[0]).SequenceEqual(second.Arguments.Objects ?? new object[0]);
         }
 
         /// <summary>
