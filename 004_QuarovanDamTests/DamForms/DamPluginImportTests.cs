@@ -1,0 +1,101 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using Quarovan.Dam.Data;
+using Quarovan.Dam.Data.DataPlugins.Configuration;
+using Quarovan.Dam.Forms;
+using Quarovan.Standard;
+using Quarovan.Standard.Calculate;
+using Quarovan.Standard.Forms.DExpress;
+using ProgressDelegate = Quarovan.DamEngine.Data.Standard.Calculation.ProgressDelegate;
+using Timer = System.Windows.Forms.Timer;
+
+namespace Quarovan.Dam.Tests.DamForms
+{
+    [TestFixture]
+    public class DamPluginImportTests
+    {
+        private string folder;
+        private string previousConfigHome;
+
+        [SetUp]
+        public void SetUp()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "DamPluginImportTests" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            // The main window's settings go to a temporary folder (Mono takes it from XDG_CONFIG_HOME).
+            previousConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            About.IgnoreAssemblyErrors = true;
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            UndoRedoManager.Instance.Clear();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousConfigHome);
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// File > New imports on the calculation manager's thread while the main window (the UI
+        /// thread) keeps its undo history, here with the action of an earlier edit still open: the
+        /// import records nothing in it (its first change, clearing the log, included).
+        /// </summary>
+        [Test]
+        public void NewProjectImportIsNotRecordedInTheUndoHistory()
+        {
+            var defx = Path.Combine(folder, "dike.defx");
+            var damx = Path.Combine(folder, "dike.damx");
+            DataSourceContainer.Serialize(new DataSourceContainer(), defx);
+            using (var form = new TestMainForm())
+            {
+                var plugin = new DamPlugin();
+                Assert.IsNotNull(form.Handle);
+                SetField(plugin, "mainForm", form);
+                SetField(plugin, "progressDelegate", new ProgressDelegate(progress => { }));
+                SetField(plugin, "damNewProjectData", new DAMNewProjectData { DamProjectType = DamProjectType.DesignCalculation, DamDataSourceFileName = defx, DamProjectFileName = damx });
+                var damProject = (DamProject) typeof(DamPlugin).GetField("damProject", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(plugin);
+                damProject.ProjectFileName = damx;
+                var import = typeof(DamPlugin).GetMethod("Import", BindingFlags.Instance | BindingFlags.NonPublic);
+                // The plug-in is not configured in a main window here, so showing the imported
+                // project ends in the import's error message, which is closed.
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
+                timer.Start();
+                UndoRedoManager.Instance.BeginAction(true);
+
+                CalculationManager.Instance.RunCalculation(() => import.Invoke(plugin, null));
+                var watch = Stopwatch.StartNew();
+                while (CalculationManager.Instance.IsRunning && watch.Elapsed < TimeSpan.FromMinutes(1))
+                {
+                    Application.DoEvents();
+                }
+                timer.Dispose();
+                // The plug-in's controls listen to the program's data events until disposed.
+                foreach (var field in typeof(DamPlugin).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Control).IsAssignableFrom(f.FieldType) && f.Name != "mainForm"))
+                {
+                    (field.GetValue(plugin) as IDisposable)?.Dispose();
+                }
+
+                Assert.IsFalse(CalculationManager.Instance.IsRunning);
+                Assert.IsTrue(File.Exists(damx));
+                Assert.IsFalse(UndoRedoManager.Instance.CanUndo());
+            }
+        }
+
+        private static void SetField(DamPlugin plugin, string name, object value)
+        {
+            typeof(DamPlugin).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(plugin, value);
+        }
+
+        private class TestMainForm : Quarovan.Standard.Forms.DExpress.MainForm
+        {
+            protected override bool ShowSplashScreen => false;
+        }
+    }
+}
