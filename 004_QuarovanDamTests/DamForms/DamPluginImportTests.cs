@@ -21,6 +21,7 @@ namespace Quarovan.Dam.Tests.DamForms
     {
         private string folder;
         private string previousConfigHome;
+        private IContext previousContext;
 
         [SetUp]
         public void SetUp()
@@ -31,12 +32,15 @@ namespace Quarovan.Dam.Tests.DamForms
             previousConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
             About.IgnoreAssemblyErrors = true;
+            // Showing a project sets the DAM context (of this thread); other tests run without it.
+            previousContext = Context.CurrentContext;
         }
 
         [TearDown]
         public void TearDown()
         {
             UndoRedoManager.Instance.Clear();
+            Context.CurrentContext = previousContext;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousConfigHome);
             Directory.Delete(folder, true);
         }
