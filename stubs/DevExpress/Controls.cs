@@ -295,6 +295,7 @@ namespace DevExpress.XtraTab
     /// <summary>A tab control whose pages can be hidden (PageVisible) without being removed.</summary>
     public partial class XtraTabControl : TabControl
     {
+        private static readonly System.Reflection.FieldInfo focusing = typeof(Control).GetField("is_focusing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         private bool rebuilding;
         public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
         public new XtraTabPageCollection TabPages { get; }
@@ -321,6 +322,10 @@ namespace DevExpress.XtraTab
         {
             if (updates > 0) return;
             rebuilding = true;
+            // Mono's tab control takes the focus whenever its selected page changes (the library's
+            // does not): marked as taking it already, it leaves a focused editor elsewhere alone.
+            var wasFocusing = focusing?.GetValue(this);
+            focusing?.SetValue(this, true);
             try
             {
                 var selected = SelectedTabPage;
@@ -328,7 +333,7 @@ namespace DevExpress.XtraTab
                 foreach (var p in TabPages) if (p.PageVisible) base.TabPages.Add(p);
                 if (selected != null && selected.PageVisible) SelectedTab = selected;
             }
-            finally { rebuilding = false; }
+            finally { focusing?.SetValue(this, wasFocusing); rebuilding = false; }
             OnSelectedIndexChanged(EventArgs.Empty);
         }
 

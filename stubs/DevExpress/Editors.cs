@@ -334,6 +334,8 @@ namespace DevExpress.XtraEditors
 
         protected internal override void UpdateReadOnly() => Box.ReadOnly = Properties.ReadOnly;
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); Box.Enabled = Enabled; }
+        // As in the library, the focus given to the editor goes on to its text box.
+        protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); if (!Box.Focused) Box.Focus(); }
         protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); UpdateDisplay(); }
     }
 
@@ -663,7 +665,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnBoxTextChanged()
         {
-            if (decimal.TryParse(Box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out var d)) { updatingDisplay = true; try { EditValue = d; } finally { updatingDisplay = false; } }
+            if (decimal.TryParse(Box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out var d)) { updatingDisplay = true; try { EditValue = d; } finally { updatingDisplay = false; } IsModified = true; }
         }
     }
 
