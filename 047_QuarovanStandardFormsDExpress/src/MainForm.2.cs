@@ -350,6 +350,8 @@ namespace Quarovan.Standard.Forms.DExpress
             if (settingsDialogTemplate.ShowDialog() == DialogResult.OK)
             {
                 UpdateUIFromData();
+                // Labels and column headers show the units chosen.
+                BindSupport.UpdateAll();
                 MainDockManager.Controller.PaintStyleName = TemplateBarManager.GetController().PaintStyleName;
                 AllowFormSkin = true;
             }

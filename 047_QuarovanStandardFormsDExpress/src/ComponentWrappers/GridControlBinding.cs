@@ -518,7 +518,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 		private  void InitializeGridColumn(Component gridColumnsComponent, GridColumn column, BindPropertyInfo propertyInfo)
 		{
 			var valueType = propertyInfo.PropertyType;
-			var bindingType = propertyInfo.HasAttribute<Units.UnitAttribute>() ? BindingType.Unit : BindingType.Value;
+			var bindingType = propertyInfo.HasAttribute<Units.UnitAttribute>() ? BindingType.LabelAndUnit : BindingType.Value;
 			BindSupport.Bind(gridColumnsComponent, column, propertyInfo, bindingType);
 
 			// Properties with a primary rank of 0 are pinned to the left so they stay visible
