@@ -627,6 +627,14 @@ namespace DotSpatial.Controls
                 layer.ZoomToLayerRequested -= OnZoomToLayerRequested;
                 layer.ZoomToLayerRequested += OnZoomToLayerRequested;
             }
+            // As the library does, the first layer of a map brings its extent into view, with a
+            // tenth of it around as margin.
+            if (layers.Count == 1 && e.Layer.Extent != null)
+            {
+                var extent = (Extent)e.Layer.Extent.Clone();
+                extent.ExpandBy(extent.Width / 10, extent.Height / 10);
+                ViewExtents = extent;
+            }
             LayerAdded?.Invoke(this, e);
         }
 
