@@ -474,6 +474,7 @@ namespace DotSpatial.Controls
     {
         private MapLayerCollection layers;
         private Extent viewExtents = new Extent(0, 0, 1000, 1000);
+        private bool extentsInitialized;
         private FunctionMode functionMode = FunctionMode.None;
         private ILegend legend;
 
@@ -556,6 +557,7 @@ namespace DotSpatial.Controls
             set
             {
                 if (value == null || value.IsEmpty()) return;
+                extentsInitialized = true;
                 viewExtents = (Extent)value.Clone();
                 if (viewExtents.Width <= 0) viewExtents.ExpandBy(0.5, 0);
                 if (viewExtents.Height <= 0) viewExtents.ExpandBy(0, 0.5);
@@ -627,9 +629,9 @@ namespace DotSpatial.Controls
                 layer.ZoomToLayerRequested -= OnZoomToLayerRequested;
                 layer.ZoomToLayerRequested += OnZoomToLayerRequested;
             }
-            // As the library does, the first layer of a map brings its extent into view, with a
-            // tenth of it around as margin.
-            if (layers.Count == 1 && e.Layer.Extent != null)
+            // As the library does, a layer added while the map's view is not set yet brings its
+            // extent into view, with a tenth of it around as margin.
+            if (!extentsInitialized && e.Layer.Extent != null)
             {
                 var extent = (Extent)e.Layer.Extent.Clone();
                 extent.ExpandBy(extent.Width / 10, extent.Height / 10);
