@@ -294,6 +294,8 @@ namespace DevExpress.XtraBars
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
             editor.GotFocus += (s, e) => ShownEditor?.Invoke(this, EventArgs.Empty);
             editor.LostFocus += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
+            // The editor holds a copy of Edit: choices added to Edit later reach it as they do in the library.
+            if (edit is RepositoryItemComboBox combo) combo.Items.CollectionChanged += (s, e) => editor.Properties.Assign(combo);
             return new ToolStripControlHost(editor) { AutoSize = false, Width = editor.Width };
         }
 
