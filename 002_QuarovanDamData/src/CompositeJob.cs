@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Data
 {
@@ -44,6 +45,8 @@ namespace Quarovan.Dam.Data
                     foreach (var job in Jobs)
                     {
                         job.Run = value;
+                        // Published, so the navigator shows the sub jobs' new value.
+                        DataEventPublisher.AfterChange(job, nameof(Run));
                     }
                 }
             }

@@ -730,10 +730,12 @@ namespace DevExpress.XtraTreeList
             if (e.Button == MouseButtons.Left && hit.InRowCell)
             {
                 var value = hit.Node.GetValue(hit.Column);
-                if (value is bool b && CanEdit(hit.Column) && (hit.Column.ColumnEdit == null || hit.Column.ColumnEdit is RepositoryItemCheckEdit))
+                // A grayed (null) check box becomes checked, as the library cycles it.
+                if ((value is bool || value == null && hit.Column.ColumnEdit is RepositoryItemCheckEdit) && CanEdit(hit.Column) && (hit.Column.ColumnEdit == null || hit.Column.ColumnEdit is RepositoryItemCheckEdit))
                 {
-                    hit.Node.SetValue(hit.Column, !b);
-                    CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(hit.Column, hit.Node, !b));
+                    bool check = !(value is bool b && b);
+                    hit.Node.SetValue(hit.Column, check);
+                    CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(hit.Column, hit.Node, check));
                 }
                 else if (wasFocused) ShowEditor();
             }
@@ -816,6 +818,11 @@ namespace DevExpress.XtraEditors
             if (value is bool check && (item == null || item is RepositoryItemCheckEdit))
             {
                 ControlPaint.DrawCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, check ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+                return;
+            }
+            if (value == null && item is RepositoryItemCheckEdit nullCheck && nullCheck.NullStyle == XtraEditors.Controls.StyleIndeterminate.Grayed)
+            {
+                ControlPaint.DrawMixedCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, ButtonState.Checked | ButtonState.Flat);
                 return;
             }
             if (value is Image image) { g.DrawImage(image, cell.X + 2, cell.Y + (cell.Height - Math.Min(image.Height, cell.Height)) / 2, Math.Min(image.Width, cell.Width - 4), Math.Min(image.Height, cell.Height)); return; }

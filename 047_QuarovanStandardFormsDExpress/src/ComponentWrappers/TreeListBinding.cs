@@ -595,6 +595,12 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
             var bindPropertyInfo = (BindPropertyInfo)e.Column.Tag;
             var data = TreeViewControl.GetInnerDataObject(e.Node.Tag);
+            // Columns are built from the root type: a child node of another type writes the
+            // property of its own type (as CustomNodeCellEdit does).
+            if (data != null && !bindPropertyInfo.DeclaringType.IsInstanceOfType(data))
+            {
+                bindPropertyInfo = PropertyInfoSupport.GetPropertyInfo(data.GetType(), bindPropertyInfo.Name);
+            }
 
             if (!bindPropertyInfo.CanWrite) return;
 
