@@ -314,7 +314,8 @@ namespace DevExpress.XtraTab
         public event TabPageChangingEventHandler SelectedPageChanging;
         private XtraTabPage previous;
 
-        public XtraTabPage SelectedTabPage { get => (XtraTabPage)SelectedTab; set { if (value != null && base.TabPages.Contains(value)) SelectedTab = value; } }
+        // Without a handle (a closed dialog's is dropped) Mono keeps only the page's index: the selected page is shown here.
+        public XtraTabPage SelectedTabPage { get => (XtraTabPage)SelectedTab; set { if (value != null && base.TabPages.Contains(value)) { SelectedTab = value; if (!IsHandleCreated) foreach (TabPage page in base.TabPages) ((Control)page).Visible = page == value; } } }
 
         /// <summary>Shows the visible pages in order; call after changing PageVisible.</summary>
         internal void Rebuild()
