@@ -20,9 +20,6 @@ public enum PropertyEditorReactionType
 
     NoReaction,
 
-    /// <summary>The property editor shows nothing for this selection.</summary>
-    DisplayNothing,
-
     /// <summary>The property editor is activated and the tree shows the selection.</summary>
     ActivateAndShowInTree,
 
@@ -57,5 +54,8 @@ public enum PropertyEditorReactionType
     MultipleSelectionReaction,
 
     /// <summary>A selection of a whole object.</summary>
-    FullSelectionReaction
+    FullSelectionReaction,
+
+    /// <summary>The property editor shows nothing for this selection: the same as None, only announced.</summary>
+    DisplayNothing = None
 }
