@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Quarovan.Dam.Data;
+using Quarovan.Standard.EventPublisher;
 using NUnit.Framework;
 
 namespace Quarovan.Dam.Tests
@@ -67,6 +70,35 @@ namespace Quarovan.Dam.Tests
             }
         }
 
+
+        /// <summary>
+        /// Setting Run on a parent job announces each child job, so views of the children (the
+        /// navigator's Run boxes) follow.
+        /// </summary>
+        [Test]
+        public void CompositeJobAnnouncesRunOfSubJobs()
+        {
+            using (var location = new Location() {Name = "Jan"})
+            using (var dike = new Dike())
+            {
+                var parentJob = new CompositeJob(dike);
+                var subJob = new DamJob(location);
+                parentJob.Jobs.Add(subJob);
+                var announced = new List<object>();
+                EventHandler<PublishEventArgs> after = (s, e) => announced.Add(s);
+                DataEventPublisher.OnAfterChange += after;
+                try
+                {
+                    parentJob.Run = true;
+                }
+                finally
+                {
+                    DataEventPublisher.OnAfterChange -= after;
+                }
+
+                CollectionAssert.Contains(announced, subJob);
+            }
+        }
 
         #endregion Dam calculation processor interface
      }
