@@ -663,7 +663,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnBoxTextChanged()
         {
-            if (decimal.TryParse(Box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out var d)) { updatingDisplay = true; try { EditValue = d; } finally { updatingDisplay = false; } }
+            if (decimal.TryParse(Box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out var d)) { updatingDisplay = true; try { EditValue = d; } finally { updatingDisplay = false; } IsModified = true; }
         }
     }
 

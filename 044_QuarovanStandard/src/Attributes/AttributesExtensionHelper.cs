@@ -72,11 +72,11 @@ namespace Quarovan.Standard
         }
 
         /// <summary>
-        /// [Category] of the member, or null without one.
+        /// [Category] of the member, or an empty string without one.
         /// </summary>
         public static string GetCategory(this MemberInfo member)
         {
-            return member.GetAttribute<CategoryAttribute>()?.Category;
+            return member.GetAttribute<CategoryAttribute>()?.Category ?? "";
         }
 
         public static bool IsBrowsable(this MemberInfo member)
