@@ -62,10 +62,12 @@ namespace Quarovan.Dam.Data
         public List<LocationJob> LocationJobs => damProjectData.LocationJobs;
 
         /// <summary>
-        /// Reads a project file; the read data becomes this project's data.
+        /// Reads a project file; the read data becomes this project's data. The log is cleared
+        /// first, so it holds only what the opening reports.
         /// </summary>
         public DamProjectData OpenXMLProject(string fileName)
         {
+            LogManager.Clear();
             var data = LoadData(fileName);
             ClearProject();
             damProjectData = data;

@@ -52,12 +52,20 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// The dike shown: the first of the water board. Setting it makes it the only dike.
+        /// The dike shown: the first of the water board, made when it has none (a new project's
+        /// map and tables show its dike). Setting it makes it the only dike.
         /// </summary>
         [XmlIgnore]
         public Dike Dike
         {
-            get => waterBoard?.Dikes.FirstOrDefault();
+            get
+            {
+                if (waterBoard != null && waterBoard.Dikes.Count == 0)
+                {
+                    waterBoard.Dikes.Add(new Dike());
+                }
+                return waterBoard?.Dikes.FirstOrDefault();
+            }
             set
             {
                 if (waterBoard == null)
