@@ -296,6 +296,8 @@ namespace DevExpress.XtraTab
     public partial class XtraTabControl : TabControl
     {
         private bool rebuilding;
+        /// <summary>Holds the hidden pages: the library's stay children of their tab control, so a page keeps a tab control as its parent.</summary>
+        private readonly TabControl hiddenPages = new TabControl();
         public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
         public new XtraTabPageCollection TabPages { get; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
@@ -325,7 +327,8 @@ namespace DevExpress.XtraTab
             {
                 var selected = SelectedTabPage;
                 base.TabPages.Clear();
-                foreach (var p in TabPages) if (p.PageVisible) base.TabPages.Add(p);
+                hiddenPages.TabPages.Clear();
+                foreach (var p in TabPages) if (p.PageVisible) base.TabPages.Add(p); else hiddenPages.TabPages.Add(p);
                 if (selected != null && selected.PageVisible) SelectedTab = selected;
             }
             finally { rebuilding = false; }
