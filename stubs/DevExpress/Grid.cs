@@ -61,6 +61,20 @@ namespace DevExpress.XtraGrid
         }
 
         public const int InvalidRowHandle = int.MinValue;
+
+        /// <summary>
+        /// As on .NET: a grid none of whose parents has a handle needs no Invoke (Mono's answer
+        /// follows the creating thread, and its Invoke then refuses a control without a handle).
+        /// </summary>
+        public new bool InvokeRequired
+        {
+            get
+            {
+                for (Control c = this; c != null; c = c.Parent) if (c.IsHandleCreated) return base.InvokeRequired;
+                return false;
+            }
+        }
+
         public ViewCollection Views { get; }
         public ControlNavigator EmbeddedNavigator { get; } = new ControlNavigator();
         public UserLookAndFeelHolder LookAndFeel { get; } = new UserLookAndFeelHolder();

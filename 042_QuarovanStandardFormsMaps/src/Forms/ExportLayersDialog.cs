@@ -62,8 +62,7 @@ namespace Quarovan.Standard.Forms.Maps.Forms
             {
                 components.Dispose();
             }
-            // The grid is disposed even when disposing is false, i.e. also from a finalizer path.
-            if (LayersGridViewControl != null)
+            if (disposing && LayersGridViewControl != null)
             {
                 LayersGridViewControl.Dispose();
             }
