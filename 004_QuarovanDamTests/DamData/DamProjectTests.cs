@@ -5,6 +5,7 @@ using NUnit.Framework;
 using Quarovan.Dam.Data;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard;
+using Quarovan.Standard.Logging;
 
 namespace Quarovan.Dam.Tests.DamData
 {
@@ -133,6 +134,25 @@ namespace Quarovan.Dam.Tests.DamData
                 Assert.AreEqual(1.25, scenario.HeadPl3);
                 Assert.AreEqual(-1, scenario.PolderLevel);
                 Assert.AreEqual(4, scenario.RiverLevel);
+            }
+        }
+
+        /// <summary>
+        /// File > Open reports "opened with warnings" when the log holds messages after opening:
+        /// messages left from before (an import) are no part of the opening.
+        /// </summary>
+        [Test]
+        public void OpeningAProjectLeavesOnlyItsOwnMessagesInTheLog()
+        {
+            using (var saved = DamDataTestFactory.CreateProject())
+            using (var project = new DamProject())
+            {
+                project.SaveXMLProject(fileName, saved);
+                LogManager.Add(new LogMessage(LogMessageType.Warning, saved, "left from an import"));
+
+                project.OpenXMLProject(fileName);
+
+                Assert.AreEqual(0, LogManager.Messages.Count);
             }
         }
 

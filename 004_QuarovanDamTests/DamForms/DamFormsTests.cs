@@ -244,6 +244,34 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// At start the plug-in is assigned a new, empty project: the map shows its dike's
+        /// background and location layers (none yet).
+        /// </summary>
+        [Test]
+        public void MapTakesANewProject()
+        {
+            using (var mapControl = new Quarovan.Standard.Forms.Maps.MapEditor())
+            {
+                var map = new DamMapEditor(mapControl, new LocationJobSymbol());
+
+                Assert.DoesNotThrow(() => map.Project = new DamProjectData());
+            }
+        }
+
+        /// <summary>
+        /// Tables > Materials: the soil's property panel, built on the first click, puts the
+        /// members without a category (TrafficLoadDegreeOfConsolidation) in a "General" box.
+        /// </summary>
+        [Test]
+        public void SoilPanelPutsMembersWithoutCategoryInTheGeneralBox()
+        {
+            using (var panel = Quarovan.Standard.Forms.DExpress.PropertyControlFactory<DamSoil>.GetPropertyControl())
+            {
+                Assert.AreEqual(1, panel.Controls.Find("General", true).Length);
+            }
+        }
+
+        /// <summary>
         /// The plug-in's controls listen to the program's data events until disposed.
         /// </summary>
         private static void DisposeControls(DamPlugin plugin)
