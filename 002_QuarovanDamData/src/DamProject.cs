@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Quarovan.Geotechnics;
+using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard;
 using Quarovan.Standard.IO.Xml;
 using Quarovan.Standard.Logging;
 
@@ -13,9 +17,19 @@ namespace Quarovan.Dam.Data
     /// Standard XML serializer), upgrading files of older versions while opening, and clears
     /// results.
     /// </summary>
-    public partial class DamProject : IDisposable
+    public partial class DamProject : IDisposable, IDomain
     {
         private DamProjectData damProjectData = new DamProjectData();
+
+        /// <summary>
+        /// The soil layers and soils take their soil lists from the latest project built, as the
+        /// soil model project hands its own.
+        /// </summary>
+        public DamProject()
+        {
+            Soil.DomainProvider = this;
+            SoilLayer.DomainProvider = this;
+        }
 
         /// <summary>
         /// Where calculation files are written: in the project's folder or under the user's
@@ -177,6 +191,14 @@ namespace Quarovan.Dam.Data
         public void Dispose()
         {
             damProjectData.Dispose();
+        }
+
+        /// <summary>
+        /// The soils of the project's dike for a layer's soil; null for other properties.
+        /// </summary>
+        public ICollection GetDomain(string property)
+        {
+            return property == "Soil" ? damProjectData.Dike?.DamSoils : null;
         }
     }
 }

@@ -223,6 +223,9 @@ namespace Quarovan.Dam.Forms
             damProjectData.Dike = dike;
             materialPanel.Assign(damProjectData.Dike);
             sensorPanel.Assign(damProjectData);
+            sensorControl.Assign(damProjectData.SensorData);
+            sensorGroupControl.Assign(damProjectData.SensorData);
+            sensorProfileControl.Assign(damProjectData.SensorData);
 
             calculationSpecificationPanel.Assign(damProjectData.DamProjectCalculationSpecification);
             locationJobPanel.Assign(currentLocationJob);
@@ -1096,7 +1099,7 @@ namespace Quarovan.Dam.Forms
                     var sensorDataFilename = Path.GetFullPath(damNewProjectData.SensorConfigurationFileName);
                     if (File.Exists(sensorDataFilename))
                     {
-                        SensorImportFromExcelSheet.ReadSensorDataFromExcel(sensorDataFilename, dike);
+                        SensorImportFromExcelSheet.ReadSensorDataFromExcel(sensorDataFilename, dike, damProject.DamProjectData.CalculationMessages);
                         damProject.DamProjectData.FillOverallSensorData();
                     }
                 }

@@ -20,8 +20,9 @@ namespace Quarovan.Dam.Data.Sensors
     /// PL1PLLineOffsetBelowDikeTopAtPolder, PL1PLLineOffsetBelowShoulderBaseInside,
     /// PL1PLLineOffsetBelowDikeToeAtPolder, PL3, PL4 (Location when empty).</item>
     /// </list>
-    /// What is wrong in it is reported in the log and skipped; a workbook that cannot be read is
-    /// reported and leaves the dike as it is.
+    /// What is wrong in it is reported in the log (and in the given messages, such as the project's
+    /// calculation messages) and skipped; a workbook that cannot be read is reported and leaves the
+    /// dike as it is.
     /// </summary>
     public static class SensorImportFromExcelSheet
     {
@@ -39,6 +40,11 @@ namespace Quarovan.Dam.Data.Sensors
 
         public static void ReadSensorDataFromExcel(string fileName, Dike dike)
         {
+            ReadSensorDataFromExcel(fileName, dike, new List<LogMessage>());
+        }
+
+        public static void ReadSensorDataFromExcel(string fileName, Dike dike, List<LogMessage> messages)
+        {
             List<Dictionary<string, string>> sensorRows, groupRows, locationRows;
             try
             {
@@ -52,7 +58,7 @@ namespace Quarovan.Dam.Data.Sensors
             }
             catch (Exception e)
             {
-                Log(LogMessageType.Error, fileName, "cannot be read: " + e.Message);
+                Log(messages, LogMessageType.Error, fileName, "cannot be read: " + e.Message);
                 return;
             }
 
@@ -80,7 +86,7 @@ namespace Quarovan.Dam.Data.Sensors
                 }
                 catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
                 {
-                    Log(LogMessageType.Warning, fileName, string.Format("sensor '{0}' is skipped: {1}", Get(row, "SensorName"), e.Message));
+                    Log(messages, LogMessageType.Warning, fileName, string.Format("sensor '{0}' is skipped: {1}", Get(row, "SensorName"), e.Message));
                 }
             }
 
@@ -90,7 +96,7 @@ namespace Quarovan.Dam.Data.Sensors
                 int id;
                 if (!int.TryParse(Get(row, "GroupID"), NumberStyles.Integer, CultureInfo.InvariantCulture, out id) || groups.ContainsKey(id))
                 {
-                    Log(LogMessageType.Warning, fileName, string.Format("group '{0}' is skipped: it needs an id of its own", Get(row, "GroupID")));
+                    Log(messages, LogMessageType.Warning, fileName, string.Format("group '{0}' is skipped: it needs an id of its own", Get(row, "GroupID")));
                     continue;
                 }
                 var group = new Group { ID = id };
@@ -103,7 +109,7 @@ namespace Quarovan.Dam.Data.Sensors
                     }
                     else
                     {
-                        Log(LogMessageType.Warning, fileName, string.Format("group {0} names unknown sensor '{1}'", id, sensorId));
+                        Log(messages, LogMessageType.Warning, fileName, string.Format("group {0} names unknown sensor '{1}'", id, sensorId));
                     }
                 }
                 groups.Add(id, group);
@@ -117,7 +123,7 @@ namespace Quarovan.Dam.Data.Sensors
                 if (location == null || !int.TryParse(Get(row, "GroupID"), NumberStyles.Integer, CultureInfo.InvariantCulture, out groupId) ||
                     !groups.ContainsKey(groupId))
                 {
-                    Log(LogMessageType.Warning, fileName, string.Format("sensor location '{0}' is skipped: unknown location or group ('{1}')", locationId, Get(row, "GroupID")));
+                    Log(messages, LogMessageType.Warning, fileName, string.Format("sensor location '{0}' is skipped: unknown location or group ('{1}')", locationId, Get(row, "GroupID")));
                     continue;
                 }
                 try
@@ -136,7 +142,7 @@ namespace Quarovan.Dam.Data.Sensors
                 }
                 catch (ArgumentException e)
                 {
-                    Log(LogMessageType.Warning, fileName, string.Format("sensor location '{0}' is skipped: {1}", locationId, e.Message));
+                    Log(messages, LogMessageType.Warning, fileName, string.Format("sensor location '{0}' is skipped: {1}", locationId, e.Message));
                 }
             }
         }
@@ -211,9 +217,11 @@ namespace Quarovan.Dam.Data.Sensors
             return list.Split(new[] { ';', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        private static void Log(LogMessageType type, string fileName, string text)
+        private static void Log(List<LogMessage> messages, LogMessageType type, string fileName, string text)
         {
-            LogManager.Add(new LogMessage(type, fileName, fileName + ": " + text));
+            var message = new LogMessage(type, fileName, fileName + ": " + text);
+            messages.Add(message);
+            LogManager.Add(message);
         }
     }
 }
