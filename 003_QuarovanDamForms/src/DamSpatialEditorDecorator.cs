@@ -3,6 +3,7 @@ using System.Linq;
 using Quarovan.Dam.Data;
 using Quarovan.Geotechnics.Forms;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 
@@ -23,6 +24,9 @@ namespace Quarovan.Dam.Forms
         public DamSpatialEditorDecorator(SpatialEditor spatialEditor)
         {
             this.spatialEditor = spatialEditor;
+            // The line is shown as a surface line, so selecting it selects the SurfaceLine2 (and
+            // its panel), not its geometry.
+            spatialEditor.RegisterShapeType(typeof(SurfaceLine2), typeof(DrawingSurfaceLine2));
             DataEventPublisher.OnSelectionChanged += (sender, e) =>
             {
                 var selected = sender is LocationJob job ? job.Location : sender as Location;
@@ -114,7 +118,7 @@ namespace Quarovan.Dam.Forms
             var surfaceLine = location?.LocalXZSurfaceLine2;
             if (surfaceLine != null && surfaceLine.Geometry.Points.Count > 0)
             {
-                spatialEditor.AddObject(surfaceLine.Geometry);
+                spatialEditor.AddObject(surfaceLine);
                 var profile = CurrentProbability?.SoilProfile;
                 if (profile != null)
                 {

@@ -194,6 +194,15 @@ namespace Quarovan.Geotechnics.SurfaceLines
             return null;
         }
 
+        /// <summary>
+        /// Whether the point lies on the line (within tolerance), as its geometry tells; so the
+        /// line can be selected in a view.
+        /// </summary>
+        public override bool ContainsPoint(Mathematics.Point3D point, double tolerance)
+        {
+            return Geometry.ContainsPoint(point, tolerance);
+        }
+
         #endregion
         
         public void Dispose()
