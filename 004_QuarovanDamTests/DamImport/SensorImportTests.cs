@@ -144,6 +144,35 @@ namespace Quarovan.Dam.Tests.DamImport
             }
         }
 
+        /// <summary>
+        /// File > New reads the workbook with the project's messages, which are saved beside the
+        /// project as its log: the skipped sensors and the unknown sensor of a group are in it, as
+        /// in the output.
+        /// </summary>
+        [Test]
+        public void SensorWorkbookWarnings_AreInTheProjectsLog()
+        {
+            using (var damProject = new DamProject())
+            {
+                var dike = new Dike();
+                dike.Locations.Add(new Location("LOC1"));
+                damProject.DamProjectData.Dike = dike;
+                var messages = damProject.DamProjectData.CalculationMessages;
+
+                SensorImportFromExcelSheet.ReadSensorDataFromExcel(fileName, dike, messages);
+                var projectFile = Path.ChangeExtension(fileName, ".damx");
+                damProject.SaveCalculationLogToTextFile(messages, projectFile);
+
+                var logFile = Path.ChangeExtension(projectFile, ".log.txt");
+                var log = File.ReadAllText(logFile);
+                File.Delete(logFile);
+                StringAssert.Contains("sensor 'AS452' is skipped", log);
+                StringAssert.Contains("sensor 'X1' is skipped", log);
+                StringAssert.Contains("group 2 names unknown sensor '99'", log);
+                CollectionAssert.AreEqual(messages, LogManager.Messages);
+            }
+        }
+
         [Test]
         public void SensorWorkbookThatIsNoWorkbook_IsReportedInTheLog()
         {
