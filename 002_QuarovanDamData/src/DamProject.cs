@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using Quarovan.Geotechnics;
-using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard;
 using Quarovan.Standard.IO.Xml;
 using Quarovan.Standard.Logging;
@@ -20,16 +18,6 @@ namespace Quarovan.Dam.Data
     public partial class DamProject : IDisposable, IDomain
     {
         private DamProjectData damProjectData = new DamProjectData();
-
-        /// <summary>
-        /// The soil layers and soils take their soil lists from the latest project built, as the
-        /// soil model project hands its own.
-        /// </summary>
-        public DamProject()
-        {
-            Soil.DomainProvider = this;
-            SoilLayer.DomainProvider = this;
-        }
 
         /// <summary>
         /// Where calculation files are written: in the project's folder or under the user's
@@ -194,7 +182,9 @@ namespace Quarovan.Dam.Data
         }
 
         /// <summary>
-        /// The soils of the project's dike for a layer's soil; null for other properties.
+        /// The soils of the project's dike for a layer's soil; null for other properties. The
+        /// program hands the project to the soil layers and soils as their domain provider, as the
+        /// soil model project hands its own.
         /// </summary>
         public ICollection GetDomain(string property)
         {

@@ -155,6 +155,10 @@ namespace Quarovan.Dam.Forms
             // this plugin's instance.
             DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
 
+            // The soil lists of the soil layers and soils shown are the project's soils.
+            Soil.DomainProvider = damProject;
+            SoilLayer.DomainProvider = damProject;
+
             RegisterFileHandlers();
 
             RegisterUsedControls();
