@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Quarovan.Standard;
 using Quarovan.Standard.IO.Xml;
 using Quarovan.Standard.Logging;
 
@@ -13,7 +15,7 @@ namespace Quarovan.Dam.Data
     /// Standard XML serializer), upgrading files of older versions while opening, and clears
     /// results.
     /// </summary>
-    public partial class DamProject : IDisposable
+    public partial class DamProject : IDisposable, IDomain
     {
         private DamProjectData damProjectData = new DamProjectData();
 
@@ -179,6 +181,16 @@ namespace Quarovan.Dam.Data
         public void Dispose()
         {
             damProjectData.Dispose();
+        }
+
+        /// <summary>
+        /// The soils of the project's dike for a layer's soil; null for other properties. The
+        /// program hands the project to the soil layers and soils as their domain provider, as the
+        /// soil model project hands its own.
+        /// </summary>
+        public ICollection GetDomain(string property)
+        {
+            return property == "Soil" ? damProjectData.Dike?.DamSoils : null;
         }
     }
 }

@@ -155,6 +155,10 @@ namespace Quarovan.Dam.Forms
             // this plugin's instance.
             DamProject.ProjectWorkingPathLocation = ProjectPathLocation.Sql;
 
+            // The soil lists of the soil layers and soils shown are the project's soils.
+            Soil.DomainProvider = damProject;
+            SoilLayer.DomainProvider = damProject;
+
             RegisterFileHandlers();
 
             RegisterUsedControls();
@@ -223,6 +227,9 @@ namespace Quarovan.Dam.Forms
             damProjectData.Dike = dike;
             materialPanel.Assign(damProjectData.Dike);
             sensorPanel.Assign(damProjectData);
+            sensorControl.Assign(damProjectData.SensorData);
+            sensorGroupControl.Assign(damProjectData.SensorData);
+            sensorProfileControl.Assign(damProjectData.SensorData);
 
             calculationSpecificationPanel.Assign(damProjectData.DamProjectCalculationSpecification);
             locationJobPanel.Assign(currentLocationJob);
@@ -1099,7 +1106,7 @@ namespace Quarovan.Dam.Forms
                     var sensorDataFilename = Path.GetFullPath(damNewProjectData.SensorConfigurationFileName);
                     if (File.Exists(sensorDataFilename))
                     {
-                        SensorImportFromExcelSheet.ReadSensorDataFromExcel(sensorDataFilename, dike);
+                        SensorImportFromExcelSheet.ReadSensorDataFromExcel(sensorDataFilename, dike, damProject.DamProjectData.CalculationMessages);
                         damProject.DamProjectData.FillOverallSensorData();
                     }
                 }
