@@ -16,12 +16,9 @@ namespace Quarovan.Standard.Forms.Maps.Forms
         public ExportLayersDialog()
         {
             InitializeComponent();
-            var selectLabelsText = LocalizationManager.GetTranslatedText(GetType(), "SelectLabelsLayer");
-            var directoryLabelText = LocalizationManager.GetTranslatedText(GetType(), "DirectoryLabel");
-
             Text = LocalizationManager.GetTranslatedText(GetType(), "ExportLayersDialog");
-            this.BindText(SelectLayersLabel, selectLabelsText);
-            this.BindText(DirectoryLabel, directoryLabelText);
+            this.BindText(SelectLayersLabel, "SelectLabelsLayer");
+            this.BindText(DirectoryLabel, "DirectoryLabel");
             this.Bind(LayersGridViewControl, x => x.SelectableLayerItems);
             this.Bind(DestinationDirectoryTextEdit, x => x.DestinationDirectory);
             this.RepairRightAnchoredControls();
