@@ -54,6 +54,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
 			DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
 			DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+			Quarovan.Standard.Language.LocalizationManager.CultureChanged += LocalizationManager_CultureChanged;
 			gridView.ShownEditor += GridView_OnShownEditor;
 			gridView.SelectionChanged += GridView_SelectionChanged;
 			timer.Interval = 200;
@@ -228,6 +229,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 		{
 			DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
 			DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+			Quarovan.Standard.Language.LocalizationManager.CultureChanged -= LocalizationManager_CultureChanged;
 
 			if (gridControl.Views.Count > 0)
 			{
@@ -1460,6 +1462,17 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 			}
 			column.Name = "Column" + index;
 			column.FieldName = "Column" + index;
+		}
+
+		private void LocalizationManager_CultureChanged(object sender, EventArgs e)
+		{
+			foreach (GridColumn column in gridView.Columns)
+			{
+				if (column.Tag is BindPropertyInfo propertyInfo && propertyInfo.MemberType == MemberTypes.Property)
+				{
+					column.Caption = GetColumnName(propertyInfo);
+				}
+			}
 		}
 
 		private void SetColumnCaptionAndName(GridColumn column, BindPropertyInfo memberInfo, int index)
