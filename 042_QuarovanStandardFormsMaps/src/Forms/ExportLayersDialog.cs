@@ -16,9 +16,12 @@ namespace Quarovan.Standard.Forms.Maps.Forms
         public ExportLayersDialog()
         {
             InitializeComponent();
-            Text = LocalizationManager.GetTranslatedText(GetType(), "ExportLayersDialog");
-            this.BindText(SelectLayersLabel, "SelectLabelsLayer");
-            this.BindText(DirectoryLabel, "DirectoryLabel");
+            // The dialog is made once, with the map editor; registered, its texts follow a later
+            // change of language.
+            Text = "ExportLayersDialog";
+            SelectLayersLabel.Text = "SelectLabelsLayer";
+            DirectoryLabel.Text = "DirectoryLabel";
+            LocalizationSupport.RegisterAndTranslate(GetType(), this, SelectLayersLabel, DirectoryLabel);
             this.Bind(LayersGridViewControl, x => x.SelectableLayerItems);
             this.Bind(DestinationDirectoryTextEdit, x => x.DestinationDirectory);
             this.RepairRightAnchoredControls();
