@@ -16,12 +16,12 @@ namespace Quarovan.Standard.Forms.Maps.Forms
         public ExportLayersDialog()
         {
             InitializeComponent();
-            var selectLabelsText = LocalizationManager.GetTranslatedText(GetType(), "SelectLabelsLayer");
-            var directoryLabelText = LocalizationManager.GetTranslatedText(GetType(), "DirectoryLabel");
-
-            Text = LocalizationManager.GetTranslatedText(GetType(), "ExportLayersDialog");
-            this.BindText(SelectLayersLabel, selectLabelsText);
-            this.BindText(DirectoryLabel, directoryLabelText);
+            // The dialog is made once, with the map editor; registered, its texts follow a later
+            // change of language.
+            Text = "ExportLayersDialog";
+            SelectLayersLabel.Text = "SelectLabelsLayer";
+            DirectoryLabel.Text = "DirectoryLabel";
+            LocalizationSupport.RegisterAndTranslate(GetType(), this, SelectLayersLabel, DirectoryLabel);
             this.Bind(LayersGridViewControl, x => x.SelectableLayerItems);
             this.Bind(DestinationDirectoryTextEdit, x => x.DestinationDirectory);
             this.RepairRightAnchoredControls();
