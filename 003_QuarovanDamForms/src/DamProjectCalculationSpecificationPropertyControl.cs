@@ -14,7 +14,7 @@ namespace Quarovan.Dam.Forms
 {
     /// <summary>
     /// Panel for choosing a project's failure mechanism and calculation model. It follows the
-    /// static selection and change events and shows only for Machine projects.
+    /// static selection and change events and shows only for DesignCalculation projects.
     /// </summary>
     public class DamProjectCalculationSpecificationPropertyControl : System.Windows.Forms.UserControl, IPropertyControl
     {
@@ -156,10 +156,10 @@ namespace Quarovan.Dam.Forms
 	    {
 		    get
 		    {
-                // Hidden until project data is set, and then shown only for Machine projects.
+                // Hidden until project data is set, and then shown only for DesignCalculation projects.
                 if (damProjectData != null)
                 {
-                    return damProjectData.DamProjectType == DamProjectType.Machine;
+                    return damProjectData.DamProjectType == DamProjectType.DesignCalculation;
                 }
                 return false;
 		    }

@@ -56,6 +56,14 @@ namespace DevExpress.XtraEditors
         public new BorderStyles BorderStyle { get => borderStyle; set { borderStyle = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
         public void BeginInit() => SuspendLayout();
         public void EndInit() => ResumeLayout();
+
+        // Mono scales only the location of a user control placed here (it scales itself from its own
+        // font); .NET scales its size with its parent too (Options: the calculation options covered the model box).
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            base.ScaleControl(factor, specified);
+            foreach (Control c in Controls) if (c is ContainerControl cc && cc.AutoScaleMode != AutoScaleMode.Inherit) c.Size = new Size((int)Math.Round(c.Width * factor.Width), (int)Math.Round(c.Height * factor.Height));
+        }
     }
 
     /// <summary>A panel with a caption bar.</summary>
