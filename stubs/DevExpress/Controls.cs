@@ -325,8 +325,11 @@ namespace DevExpress.XtraTab
         public event TabPageChangingEventHandler SelectedPageChanging;
         private XtraTabPage previous;
 
+        // A hidden page made the selected one is selected when it is shown (Calculation > Options selects its page before the dike job's pages are shown).
+        private XtraTabPage hiddenSelected;
+
         // Without a handle (a closed dialog's is dropped) Mono keeps only the page's index: the selected page is shown here.
-        public XtraTabPage SelectedTabPage { get => (XtraTabPage)SelectedTab; set { if (value != null && base.TabPages.Contains(value)) { SelectedTab = value; if (!IsHandleCreated) foreach (TabPage page in base.TabPages) ((Control)page).Visible = page == value; } } }
+        public XtraTabPage SelectedTabPage { get => (XtraTabPage)SelectedTab; set { hiddenSelected = value != null && !value.PageVisible ? value : null; if (value != null && base.TabPages.Contains(value)) { SelectedTab = value; if (!IsHandleCreated) foreach (TabPage page in base.TabPages) ((Control)page).Visible = page == value; } } }
 
         /// <summary>Shows the visible pages in order; call after changing PageVisible.</summary>
         internal void Rebuild()
@@ -339,7 +342,8 @@ namespace DevExpress.XtraTab
             focusing?.SetValue(this, true);
             try
             {
-                var selected = SelectedTabPage;
+                var selected = hiddenSelected != null && hiddenSelected.PageVisible ? hiddenSelected : SelectedTabPage;
+                hiddenSelected = null;
                 base.TabPages.Clear();
                 hiddenPages.TabPages.Clear();
                 foreach (var p in TabPages) if (p.PageVisible) base.TabPages.Add(p); else hiddenPages.TabPages.Add(p);
