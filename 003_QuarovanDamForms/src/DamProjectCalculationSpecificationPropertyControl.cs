@@ -84,9 +84,10 @@ namespace Quarovan.Dam.Forms
                 damProjectCalculationOptionsPropertyControl1.Assign(selection);
                 if (firstEdit)
                 {
-                    // The options control gets the specification as SelectedObject only while
-                    // firstEdit is still set. After that it is refreshed only through Assign.
-                    damProjectCalculationOptionsPropertyControl1.SelectedObject = selection;
+                    // The options control gets the specification's stability parameters as
+                    // SelectedObject only while firstEdit is still set. After that it is refreshed
+                    // only through Assign and its change events.
+                    damProjectCalculationOptionsPropertyControl1.SelectedObject = selection.StabilityParameters;
                 }
                 // Publisher events may arrive off the UI thread, so the panel update is marshalled
                 // with Invoke when needed.
