@@ -272,6 +272,23 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// Calculation > Options: the calculation panel hands its stability options panel the
+        /// stability parameters of the project's calculation specification, so they show at once.
+        /// </summary>
+        [Test]
+        public void CalculationPanelShowsTheStabilityOptionsOfTheSpecification()
+        {
+            var data = new DamProjectData { DamProjectType = DamProjectType.DesignCalculation };
+            using (var panel = new DamProjectCalculationSpecificationPropertyControl())
+            {
+                panel.SelectedObject = data;
+
+                var options = panel.Controls.Find("damProjectCalculationOptionsPropertyControl1", true).OfType<DamProjectCalculationOptionsPropertyControl>().Single();
+                Assert.AreSame(data.DamProjectCalculationSpecification.StabilityParameters, options.SelectedObject);
+            }
+        }
+
+        /// <summary>
         /// The plug-in's controls listen to the program's data events until disposed.
         /// </summary>
         private static void DisposeControls(DamPlugin plugin)
