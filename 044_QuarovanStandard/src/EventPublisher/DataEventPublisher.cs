@@ -20,6 +20,11 @@ namespace Quarovan.Standard.EventPublisher
         [ThreadStatic]
         private static IPublisher threadPublisher;
 
+        /// <summary>
+        /// Per thread, as the thread publisher: a thread that stops publishing (a background
+        /// validation, an import) neither silences nor, restoring its own state, stops the others.
+        /// </summary>
+        [ThreadStatic]
         private static bool isDataEventPublishStopped;
 
         /// <summary>
