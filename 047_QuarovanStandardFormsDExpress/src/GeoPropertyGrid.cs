@@ -364,6 +364,7 @@ namespace Quarovan.Standard.Forms.DExpress
         private void InitializePropertyGrid()
         {
             GotFocus += OnGotFocusGeoPropertyGrid;
+            CellValueChanging += OnCellValueChangingGeoPropertyGrid;
             CellValueChanged += OnCellValueChangedGeoPropertyGrid;
             ShowingEditor += OnGeoPropertyGridShowingEditor;
             this.ShowButtonMode = ShowButtonModeEnum.ShowAlways;
@@ -474,6 +475,14 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             // Gaining focus republishes the current selection as changed by this grid.
             DataEventPublisher.Changed(typeof(GeoPropertyGrid), SelectedObject);
+        }
+
+        private void OnCellValueChangingGeoPropertyGrid(object sender, CellValueChangedEventArgs e)
+        {
+            // A cell's new value is one undo step: the action opened here is closed when the
+            // value has changed.
+            iscelvalueChanging = true;
+            UndoRedoManager.Instance.BeginAction(BindSupport.ForceBeginAction);
         }
 
         private void OnCellValueChangedGeoPropertyGrid(object sender, CellValueChangedEventArgs e)
