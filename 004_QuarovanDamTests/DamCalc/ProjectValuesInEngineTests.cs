@@ -2,6 +2,7 @@ using System.Linq;
 using NUnit.Framework;
 using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DamEngineIo;
+using Quarovan.Dam.Tests.DamForms;
 using Quarovan.DamEngine.Calculators.KernelWrappers.Common;
 using Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon;
 using Quarovan.DamEngine.Interface;
@@ -83,13 +84,6 @@ namespace Quarovan.Dam.Tests.DamCalc
             return data;
         }
 
-        private static void Calculate(DamProjectData data)
-        {
-            var engine = new EngineInterface(FillXmlInputFromDamUi.CreateInput(data));
-            Assert.AreEqual("", engine.Validate());
-            FillDamUiFromXmlOutput.AddOutputToDamProjectData(data, DamXmlSerialization.LoadOutputFromXmlString(engine.Run()));
-        }
-
         /// <summary>
         /// The scenario requires 1.1 (the location sets no factor): with a shoulder from X 23 the
         /// seepage length must reach 1.1·15·2.1 = 34.65 m, so the shoulder widens by 2 m steps to
@@ -101,7 +95,7 @@ namespace Quarovan.Dam.Tests.DamCalc
         {
             var data = CreateProject(60, AnalysisType.AdaptGeometry);
             data.Locations[0].Scenarios[0].RequiredSafetyFactorPiping = 1.1;
-            Calculate(data);
+            DamFormsTests.Calculate(data);
 
             var result = data.DesignCalculations.Single();
             Assert.AreEqual(CalculationResult.Succeeded, result.CalculationResult);
@@ -127,7 +121,7 @@ namespace Quarovan.Dam.Tests.DamCalc
             segment.AddSoilProfileProbability(profile2, 70, FailureMechanismSystemType.Stability);
             segment.AddSoilProfileProbability(profile, 30, FailureMechanismSystemType.Stability);
             segment.AddSoilProfileProbability(profile, 100, FailureMechanismSystemType.Piping);
-            Calculate(data);
+            DamFormsTests.Calculate(data);
 
             Assert.AreEqual(new[] { "Profile1" }, data.DesignCalculations.Select(r => r.ProfileName).ToArray());
         }
@@ -146,7 +140,7 @@ namespace Quarovan.Dam.Tests.DamCalc
             location.HeadPl3 = 2;
             location.PenetrationLength = 0.5;
             location.TrafficLoad = 13;
-            Calculate(data);
+            DamFormsTests.Calculate(data);
             Assert.AreEqual(51 / 49.05, data.DesignCalculations.Single().UpliftFactor.Value, 1e-6);
 
             var engineLocation = new EngineInterface(FillXmlInputFromDamUi.CreateInput(data)).DamProjectData.Locations.Single();
@@ -166,7 +160,7 @@ namespace Quarovan.Dam.Tests.DamCalc
         public void ShoulderDesignStopsAtTheEndOfTheSurfaceLine()
         {
             var data = CreateProject(40, AnalysisType.AdaptGeometry);
-            Calculate(data);
+            DamFormsTests.Calculate(data);
 
             var result = data.DesignCalculations.Single();
             Assert.AreEqual(CalculationResult.RunFailed, result.CalculationResult);
@@ -184,7 +178,7 @@ namespace Quarovan.Dam.Tests.DamCalc
         {
             var data = CreateProject(200, AnalysisType.AdaptGeometry);
             data.Locations[0].Scenarios[0].RequiredSafetyFactorPiping = 5;
-            Calculate(data);
+            DamFormsTests.Calculate(data);
 
             var result = data.DesignCalculations.Single();
             Assert.AreEqual(CalculationResult.RunFailed, result.CalculationResult);

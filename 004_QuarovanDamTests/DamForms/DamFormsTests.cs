@@ -94,7 +94,7 @@ namespace Quarovan.Dam.Tests.DamForms
         /// <summary>
         /// The calculation as DamPlugin.ExecuteCalculation does it after the licence check.
         /// </summary>
-        private static void Calculate(DamProjectData data)
+        internal static void Calculate(DamProjectData data)
         {
             var engine = new EngineInterface(FillXmlInputFromDamUi.CreateInput(data));
             Assert.AreEqual("", engine.Validate());
