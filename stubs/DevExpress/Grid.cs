@@ -55,7 +55,7 @@ namespace DevExpress.XtraGrid
             Controls.Add(vScroll);
             Controls.Add(hScroll);
             vScroll.ValueChanged += (s, e) => { if (MainView is GridView g) g.TopRowIndex = vScroll.Value; };
-            hScroll.ValueChanged += (s, e) => { if (MainView is GridView g) g.LeftCoord = hScroll.Value; };
+            hScroll.ValueChanged += (s, e) => { if (MainView is GridView g) { g.LeftCoord = hScroll.Value; g.Invalidate(); } };
             Size = new Size(400, 200);
             BackColor = SystemColors.Window;
         }
