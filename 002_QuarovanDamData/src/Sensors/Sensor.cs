@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using System.Xml.Serialization;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Dam.Data.Sensors
 {
@@ -29,11 +32,19 @@ namespace Quarovan.Dam.Data.Sensors
 
         public SensorType Type { get; set; }
 
+        [Browsable(false)]
         public PLLineType[] PLLineMappings
         {
             get => plLineMappings.ToArray();
             set => plLineMappings = value?.Distinct().ToList() ?? new List<PLLineType>();
         }
+
+        /// <summary>
+        /// The PL-lines of the sensor as the table shows them, e.g. "PL1; PL3".
+        /// </summary>
+        [XmlIgnore]
+        [Translation("PLLineMappings")]
+        public string PLLines => string.Join("; ", plLineMappings);
 
         public void Add(PLLineType plLineType)
         {

@@ -1,9 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
 using Quarovan.Geotechnics.SurfaceLines;
+using Quarovan.Standard;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Dam.Data.Sensors
 {
@@ -12,7 +16,7 @@ namespace Quarovan.Dam.Data.Sensors
     /// where its value comes from. The water levels and the heads of PL3 and PL4 need a value
     /// (the location's or a sensor's); the PL1 offsets come from the location or are not used.
     /// </summary>
-    public class SensorLocation
+    public class SensorLocation : IDomain
     {
         private Group group;
         private int groupId = Sensor.TransientId;
@@ -20,6 +24,7 @@ namespace Quarovan.Dam.Data.Sensors
         /// <summary>
         /// The groups a sensor location can choose from (those of the project shown).
         /// </summary>
+        [Browsable(false)]
         public static Func<IEnumerable<Group>> GetGroups { get; set; } = () => new Group[0];
 
         [XmlIgnore]
@@ -27,9 +32,10 @@ namespace Quarovan.Dam.Data.Sensors
 
         /// <summary>
         /// The group of sensors; after reading a project it is found by its id among the groups
-        /// of <see cref="GetGroups"/>.
+        /// of <see cref="GetGroups"/>, from which it is chosen.
         /// </summary>
         [XmlIgnore]
+        [Domain]
         public Group Group
         {
             get => group ?? GetGroups?.Invoke()?.FirstOrDefault(g => g.ID == groupId);
@@ -43,6 +49,7 @@ namespace Quarovan.Dam.Data.Sensors
             }
         }
 
+        [Browsable(false)]
         public int GroupID
         {
             get => Group?.ID ?? groupId;
@@ -59,6 +66,7 @@ namespace Quarovan.Dam.Data.Sensors
         public DataSourceTypeSensors PL4 { get; set; }
 
         [XmlIgnore]
+        [Browsable(false)]
         public IEnumerable<Sensor> Sensors => Group?.Selection ?? Enumerable.Empty<Sensor>();
 
         [XmlIgnore]
@@ -145,6 +153,14 @@ namespace Quarovan.Dam.Data.Sensors
         {
             return Sensors.Where(s => s.PLLineMappings.Contains(plLineType)).OrderBy(s => s.RelativeLocation)
                           .Select(s => new KeyValuePair<double, Sensor>(s.RelativeLocation, s));
+        }
+
+        /// <summary>
+        /// The groups of <see cref="GetGroups"/> for the group; null for other properties.
+        /// </summary>
+        public ICollection GetDomain(string property)
+        {
+            return property == nameof(Group) ? GetGroups?.Invoke()?.ToList() : null;
         }
 
         public string Serialize()
