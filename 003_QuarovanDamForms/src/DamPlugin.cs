@@ -1079,6 +1079,7 @@ namespace Quarovan.Dam.Forms
                 // A projection set in the data source file takes precedence over the one entered
                 // in the dialog.
                 dataSourceContainer.DataSourceEsriProjection = dataSourceContainer.DataSourceEsriProjection ?? this.damNewProjectData.DataSourceEsriProjection;
+                DataSourceManager.DataSources = damProject.DamProjectData.DataSources;
                 DataSourceManager.StartListening();
                 damProject.Import(path, dataSourceContainer, this.damNewProjectData.DamProjectType, progressDelegate);
                 // The project type is set again after Import, so the type chosen in the dialog is
