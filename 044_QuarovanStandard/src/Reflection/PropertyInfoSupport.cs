@@ -101,7 +101,7 @@ namespace Quarovan.Standard.Reflection
 
         /// <summary>
         /// The named members (properties or methods) of the type in the order given, or all its
-        /// public properties when no names are given.
+        /// public browsable properties when no names are given.
         /// </summary>
         public static IEnumerable<BindPropertyInfo> GetProperties(Type type, string[] names)
         {
@@ -113,11 +113,11 @@ namespace Quarovan.Standard.Reflection
         }
 
         /// <summary>
-        /// The public properties of the type.
+        /// The public properties of the type that are not marked [Browsable(false)].
         /// </summary>
         public static IEnumerable<BindPropertyInfo> GetProperties(Type type)
         {
-            return type.GetProperties().Select(p => p.Name).Distinct().Select(n => GetPropertyInfo(type, n)).Where(p => p != null);
+            return type.GetProperties().Select(p => p.Name).Distinct().Select(n => GetPropertyInfo(type, n)).Where(p => p != null && p.IsBrowsable());
         }
     }
 }
