@@ -308,7 +308,7 @@ namespace Quarovan.Standard.Reflection
         /// <returns>The new value</returns>
         public object GetUserValue(object source)
         {
-            if (PropertyType == typeof(double) || PropertyType == typeof(float) || PropertyType == typeof(decimal))
+            if (PropertyType == typeof(double) || PropertyType == typeof(float) || PropertyType == typeof(decimal) || PropertyType == typeof(double?) && GetValue(source, null) != null)
             {
                 var unit = GetUnit(source);
                 var dataUnit = GetDataUnit(source);
@@ -338,7 +338,7 @@ namespace Quarovan.Standard.Reflection
         /// <param name="value">The new value to be written to the property</param>
         public void SetUserValue (object source, object value)
         {
-            if (PropertyType == typeof(double) || PropertyType == typeof(float) || PropertyType == typeof(decimal))
+            if (PropertyType == typeof(double) || PropertyType == typeof(float) || PropertyType == typeof(decimal) || PropertyType == typeof(double?) && value != null)
             {
                 double doublevalue = 0;
                 if (value is string)
