@@ -1,4 +1,6 @@
 using NUnit.Framework;
+using Quarovan.Dam.Data;
+using Quarovan.Standard.Reflection;
 using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.Tests.Standard
@@ -21,6 +23,31 @@ namespace Quarovan.Dam.Tests.Standard
                 UnitsManager.SetUserUnitIndex(UnitType.Length, GeometryLengthUnit.ft);
                 // 0.3048 m is exactly one foot.
                 Assert.AreEqual(1.0, UnitsManager.GetUserValue(UnitType.Length, 0.3048), 1e-12);
+            }
+            finally
+            {
+                UnitsManager.SetUserUnitIndex(UnitType.Length, former);
+            }
+        }
+
+        [Test]
+        public void OptionalLengthInATableIsShownInTheUserUnitAndStoredInMeters()
+        {
+            Assert.IsNotNull(KnownUnits.Units); // registers the known units
+            var former = UnitsManager.GetUserUnitIndex(UnitType.Length);
+            try
+            {
+                UnitsManager.SetUserUnitIndex(UnitType.Length, GeometryLengthUnit.cm);
+                var scenario = new Scenario { RiverLevel = 4.75 };
+                var riverLevel = PropertyInfoSupport.GetPropertyInfo(typeof(Scenario), nameof(Scenario.RiverLevel));
+                Assert.AreEqual(475.0, (double)riverLevel.GetUserValue(scenario), 1e-9);
+
+                riverLevel.SetUserValue(scenario, 500.0);
+                Assert.AreEqual(5.0, scenario.RiverLevel.Value, 1e-12);
+
+                // No value stays empty.
+                riverLevel.SetUserValue(scenario, null);
+                Assert.IsNull(riverLevel.GetUserValue(scenario));
             }
             finally
             {
