@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Quarovan.Geotechnics.SurfaceLines;
+using Quarovan.Standard.Language;
 using Quarovan.Standard.Logging;
 
 namespace Quarovan.Dam.Data
@@ -117,7 +118,7 @@ namespace Quarovan.Dam.Data
                 if (location.SurfaceLine2 == null)
                 {
                     messages.Add(new LogMessage(LogMessageType.Warning, fileName,
-                        string.Format("{0}: location '{1}' has no known surface line ('{2}')", fileName, name, surfaceLineId)));
+                        string.Format(LocalizationManager.GetTranslatedText(typeof(CsvImporterLocations), "LocationWithoutSurfaceLine"), fileName, name, surfaceLineId)));
                 }
                 var segmentId = table.Text(row, "segment_id");
                 location.SegmentId = segmentId;

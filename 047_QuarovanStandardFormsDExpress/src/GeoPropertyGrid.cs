@@ -660,6 +660,14 @@ namespace Quarovan.Standard.Forms.DExpress
                                 }
                             }
 
+                            // A row still captioned with its member name takes the member's text
+                            // from the declaring type's translations (string rows ask below).
+                            if (row.Properties.Caption == row.Properties.FieldName && !row.Properties.RowType.Equals(typeof(string)) &&
+                                LocalizationManager.HasTranslatedText(currentRowParenttype, row.Properties.FieldName))
+                            {
+                                row.Properties.Caption = LocalizationManager.GetTranslatedText(currentRowParenttype, row.Properties.FieldName);
+                            }
+
                             // Numeric rows get a GeoRepositoryTextEdit. An editor that already
                             // exists is reused, so its IsUnitsAlreadySet flag persists and the
                             // unit suffix is not appended again on reload.

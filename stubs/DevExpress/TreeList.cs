@@ -825,6 +825,12 @@ namespace DevExpress.XtraEditors
                 ControlPaint.DrawMixedCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, ButtonState.Checked | ButtonState.Flat);
                 return;
             }
+            // As in the library, a check cell shows a box whatever its value, never its display text.
+            if (item is RepositoryItemCheckEdit checkItem)
+            {
+                ControlPaint.DrawCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, Equals(value, checkItem.ValueChecked) ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+                return;
+            }
             if (value is Image image) { g.DrawImage(image, cell.X + 2, cell.Y + (cell.Height - Math.Min(image.Height, cell.Height)) / 2, Math.Min(image.Width, cell.Width - 4), Math.Min(image.Height, cell.Height)); return; }
             if (item is RepositoryItemProgressBar p && value != null)
             {

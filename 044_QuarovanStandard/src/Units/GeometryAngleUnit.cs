@@ -8,6 +8,7 @@ public enum GeometryAngleUnit
     /// Only deg has a label; the other members have none.
     /// </summary>
     [NGeoLabel("DegreesID")]
+    [Quarovan.Standard.Attributes.Translation("DegreesID")]
     deg,
     rad,
     grad,
