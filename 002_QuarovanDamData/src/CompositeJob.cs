@@ -25,6 +25,13 @@ namespace Quarovan.Dam.Data
         [Quarovan.Standard.Attributes.Child(true, true)]
         public List<DamJob> Jobs { get; } = new List<DamJob>();
 
+        /// <summary>
+        /// Declared before <see cref="Run"/>, as the navigator's columns follow the order of the
+        /// properties: its first column is the name, the second whether the job is run.
+        /// </summary>
+        [XmlIgnore]
+        public override string Name => base.Name;
+
         [XmlIgnore]
         public override bool? Run
         {
