@@ -675,10 +675,11 @@ namespace Quarovan.Standard.Forms.DExpress
         private void ExecuteExitCommand ()
         {
             // The validator is stopped before it is disposed, and both happen before the message
-            // loop ends.
+            // loop ends. Exit is posted: Mono disposes the forms within Exit, and the refresh that
+            // follows this command must still find them whole.
             RealTimeBackgroundValidator.Instance.Stop ();
             RealTimeBackgroundValidator.Instance.Dispose ();
-            System.Windows.Forms.Application.Exit ();
+            BeginInvoke ( new MethodInvoker ( System.Windows.Forms.Application.Exit ) );
         }
 
         private static UserControl CreateUnitsPropertyControl ()

@@ -269,7 +269,7 @@ namespace DevExpress.XtraBars
         public BarEditItem() { }
         public BarEditItem(BarManager manager) { manager?.Items.Add(this); }
         public BarEditItem(BarManager manager, RepositoryItem edit) : this(manager) { Edit = edit; }
-        public RepositoryItem Edit { get => edit; set { edit = value; foreach (var v in Views.OfType<ToolStripControlHost>().ToArray()) v.Owner?.Items.Remove(v); } }
+        public RepositoryItem Edit { get => edit; set { edit = value; foreach (var v in Views.OfType<ToolStripControlHost>().ToArray()) v.Dispose(); } }
         public event EventHandler EditValueChanged;
         public event EventHandler ShownEditor;
         public event EventHandler HiddenEditor;
@@ -386,7 +386,7 @@ namespace DevExpress.XtraBars
         /// <summary>Puts a tool strip item for every link into target (separators before groups).</summary>
         internal void Fill(ToolStripItemCollection target, bool inMenu)
         {
-            foreach (ToolStripItem old in target.Cast<ToolStripItem>().ToArray()) { target.Remove(old); if (!(old is ToolStripControlHost)) old.Dispose(); }
+            foreach (ToolStripItem old in target.Cast<ToolStripItem>().ToArray()) { target.Remove(old); old.Dispose(); }
             foreach (var link in links)
             {
                 if (link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
