@@ -815,20 +815,16 @@ namespace DevExpress.XtraEditors
         public static void Draw(Graphics g, Rectangle cell, AppearanceObject appearance, object value, string text, RepositoryItem item, Font font)
         {
             if (appearance.Options.UseBackColor) using (var b = new SolidBrush(appearance.BackColor)) g.FillRectangle(b, cell);
-            if (value is bool check && (item == null || item is RepositoryItemCheckEdit))
-            {
-                ControlPaint.DrawCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, check ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
-                return;
-            }
             if (value == null && item is RepositoryItemCheckEdit nullCheck && nullCheck.NullStyle == XtraEditors.Controls.StyleIndeterminate.Grayed)
             {
                 ControlPaint.DrawMixedCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, ButtonState.Checked | ButtonState.Flat);
                 return;
             }
             // As in the library, a check cell shows a box whatever its value, never its display text.
-            if (item is RepositoryItemCheckEdit checkItem)
+            if (item is RepositoryItemCheckEdit || item == null && value is bool)
             {
-                ControlPaint.DrawCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, Equals(value, checkItem.ValueChecked) ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+                var check = item is RepositoryItemCheckEdit checkItem ? Equals(value, checkItem.ValueChecked) : (bool)value;
+                ControlPaint.DrawCheckBox(g, cell.X + (cell.Width - 13) / 2, cell.Y + (cell.Height - 13) / 2, 13, 13, check ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
                 return;
             }
             if (value is Image image) { g.DrawImage(image, cell.X + 2, cell.Y + (cell.Height - Math.Min(image.Height, cell.Height)) / 2, Math.Min(image.Width, cell.Width - 4), Math.Min(image.Height, cell.Height)); return; }
