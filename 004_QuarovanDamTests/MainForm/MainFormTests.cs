@@ -8,6 +8,7 @@ using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Language;
+using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.Tests.MainForm
 {
@@ -60,6 +61,27 @@ namespace Quarovan.Dam.Tests.MainForm
             CollectionAssert.AreEqual(new[] { "older.prj", "newest.prj" }, recentFiles);
             read.SetStartUpFilePath();
             Assert.AreEqual("newest.prj", read.LastSavedProject);
+        }
+
+        [Test]
+        public void ChosenUnitIsSavedAndReadBack()
+        {
+            Assert.IsNotNull(KnownUnits.Units); // registers the known units
+            var former = UnitsManager.GetUserUnitIndex(UnitType.Angle);
+            try
+            {
+                // deg is labelled "DegreesID" and shown translated: its label is stored, so that
+                // loading finds it again.
+                UnitsManager.SetUserUnitIndex(UnitType.Angle, GeometryAngleUnit.deg);
+                ProgramSettings.SaveUserUnitValues();
+                UnitsManager.SetUserUnitIndex(UnitType.Angle, GeometryAngleUnit.rad);
+                ProgramSettings.LoadUserUnitValues();
+                Assert.AreEqual(GeometryAngleUnit.deg, UnitsManager.GetUserUnitIndex(UnitType.Angle));
+            }
+            finally
+            {
+                UnitsManager.SetUserUnitIndex(UnitType.Angle, former);
+            }
         }
 
         [Test]

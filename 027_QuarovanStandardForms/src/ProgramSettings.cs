@@ -103,7 +103,7 @@ namespace Quarovan.Standard.Forms
         public static void SaveUserUnitValues()
         {
             WriteFile(UnitsFile, new XElement("Units", UnitsManager.UnitTypeSet.Select(t =>
-                new XElement("Unit", new XAttribute("Type", t), new XAttribute("User", UnitsManager.GetUserUnitString(t))))));
+                new XElement("Unit", new XAttribute("Type", t), new XAttribute("User", UnitsDefinition.GetLabel(UnitsManager.GetUserUnitIndex(t)))))));
         }
 
         /// <summary>

@@ -462,6 +462,9 @@ namespace Quarovan.Standard.Forms.DExpress
 				// step. The final report at the end uses the counter without incrementing it.
 				FormLoaderWorker.ReportProgress(progress++);
 
+				// The known units are registered first (KnownUnits' first use does it; Mono does not
+				// run its initializer earlier), so that there are units to load.
+				var settings = KnownUnits.Units;
 				// Unit values are loaded without publishing data events, so listeners are not
 				// notified about half-applied settings during start-up.
 				action = () => DataEventPublisher.InvokeWithoutPublishingEvents(ProgramSettings.LoadUserUnitValues);
@@ -515,7 +518,6 @@ namespace Quarovan.Standard.Forms.DExpress
 
 				// Create the Settings object; this application it's childform.
 				// Create the childform.
-				var settings = KnownUnits.Units;
 				foreach (var del in pluginsSettings.Select(plugin => new Del(plugin.CreateSettings)))
 				{
 					Invoke(del);

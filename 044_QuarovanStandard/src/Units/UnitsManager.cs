@@ -33,6 +33,10 @@ namespace Quarovan.Standard.Units
             // list keeps both definitions.
             unitDefinitionsMap[definition.UnitType] = definition;
             UnitsDefinitionList.Add(definition);
+            if (!UnitTypeSet.Contains(definition.UnitType))
+            {
+                UnitTypeSet.Add(definition.UnitType);
+            }
         }
 
         /// <summary>
