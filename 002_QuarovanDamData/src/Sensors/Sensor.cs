@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.Data.Sensors
 {
@@ -21,13 +22,22 @@ namespace Quarovan.Dam.Data.Sensors
 
         public int ID { get; set; } = TransientId;
         public string Name { get; set; }
+
+        [Unit(UnitType.Length)]
+        [Format("F3")]
         public double XRd { get; set; }
+
+        [Unit(UnitType.Length)]
+        [Format("F3")]
         public double YRd { get; set; }
+
+        [Unit(UnitType.Length)]
         public double Depth { get; set; }
 
         /// <summary>
         /// The distance along the profile of the location, from its first point.
         /// </summary>
+        [Unit(UnitType.Length)]
         public double RelativeLocation { get; set; }
 
         public SensorType Type { get; set; }

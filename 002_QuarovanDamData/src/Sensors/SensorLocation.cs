@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
+using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.Data.Sensors
 {
@@ -76,12 +77,15 @@ namespace Quarovan.Dam.Data.Sensors
         public SurfaceLine2 SurfaceLine => Location?.SurfaceLine2;
 
         [XmlIgnore]
+        [Unit(UnitType.Length)]
         public double PolderLevel => Location?.PolderLevel ?? double.NaN;
 
         [XmlIgnore]
+        [Unit(UnitType.Length)]
         public double? HeadPl3 => Location?.HeadPl3;
 
         [XmlIgnore]
+        [Unit(UnitType.Length)]
         public double? HeadPl4 => Location?.HeadPl4;
 
         /// <summary>
