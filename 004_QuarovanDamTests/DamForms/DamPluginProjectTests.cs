@@ -166,6 +166,22 @@ namespace Quarovan.Dam.Tests.DamForms
             Assert.AreEqual("PB1", sensors[1].Name);
         }
 
+        /// <summary>
+        /// After a project with sensor data, a project without hides the three sensor tables (their
+        /// tabs) and makes them read-only; a project with sensor data shows them again, editable.
+        /// </summary>
+        [Test]
+        public void SensorTablesAreHiddenForAProjectWithoutSensorData()
+        {
+            var names = new[] { "sensorControl", "sensorGroupControl", "sensorProfileControl" };
+            plugin.Assign(new DamProjectData { Dike = new Dike(), SensorData = new SensorData() });
+            plugin.Assign(new DamProjectData { Dike = new Dike() });
+            Assert.IsFalse(names.Any(n => ((DevExpress.XtraTab.XtraTabPage) Grid(n).Parent).PageVisible || Grid(n).GridControl.EmbeddedNavigator.Enabled));
+
+            plugin.Assign(new DamProjectData { Dike = new Dike(), SensorData = new SensorData() });
+            Assert.IsTrue(names.All(n => ((DevExpress.XtraTab.XtraTabPage) Grid(n).Parent).PageVisible && Grid(n).GridControl.EmbeddedNavigator.Enabled));
+        }
+
         private GridViewControl Grid(string name)
         {
             return (GridViewControl) typeof(DamPlugin).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(plugin);

@@ -832,7 +832,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 return;
             }
 
-            bool isVisible = memberInfo.IsVisible(dataSource);
+            bool isVisible = memberInfo.IsVisible(dataSource) && (bindingTypes[control] != BindingType.Visible || HasValue(dataSource, memberInfo));
             // The real visibility is kept because the debug switch below only forces controls to
             // show, not to refresh.
             bool visibilityBefore = isVisible;
@@ -855,7 +855,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 SetEnabled(control, shouldBeEnabled);
                 // Visibility bindings only switch the control on and off, so their colours are
                 // left as they are.
-                if (bindingTypes[control] != BindingType.Visibility)
+                if (bindingTypes[control] != BindingType.Visibility && bindingTypes[control] != BindingType.Visible && bindingTypes[control] != BindingType.ReadOnly)
                 {
                     SetControlColors((ComponentBinding)control, dataSource, memberInfo);
                 }
@@ -1725,8 +1725,18 @@ namespace Quarovan.Standard.Forms.DExpress
             // when disabled all disable all is not enabled
 
             bool dataSourceDisabled = !enabledAll && memberInfo.GetImpact(dataSource) == Impact.ReadOnly;
-            bool result = propertyInfoIsEnabled && !dataSourceDisabled;
+            bool result = propertyInfoIsEnabled && !dataSourceDisabled && (bindingTypes[control] != BindingType.ReadOnly || HasValue(dataSource, memberInfo));
             return result;
+        }
+
+        /// <summary>
+        /// What Visible and ReadOnly bindings follow besides the member: a value that is null or
+        /// false hides the control or makes it read-only.
+        /// </summary>
+        private static bool HasValue(object dataSource, BindPropertyInfo memberInfo)
+        {
+            object value = memberInfo.GetValue(dataSource, null);
+            return value != null && !false.Equals(value);
         }
 
         /// <summary>
@@ -1754,7 +1764,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 type = BindingType.Label;
             }
 
-            if (type == BindingType.Visibility)
+            if (type == BindingType.Visibility || type == BindingType.Visible || type == BindingType.ReadOnly)
             {
                 return;
             }

@@ -33,6 +33,10 @@ namespace Quarovan.Standard.Forms.DExpress
         /// Direct assignment of a value from the data source
         /// </summary>
         Assign,
+        /// <summary>Visibility that also follows the member's value: hidden while it is null or false</summary>
+        Visible,
+        /// <summary>Read-only while the member's value is null or false</summary>
+        ReadOnly,
         // The names below are the ones some property controls use; they bind as the value or
         // label they stand for.
         /// <summary>A value shown in a combo box (as Value)</summary>
@@ -49,10 +53,8 @@ namespace Quarovan.Standard.Forms.DExpress
         Enabled = LabelAndValue,
         /// <summary>The member's label as text (as Label)</summary>
         Text = Label,
-        // Names DamPlugin and its controls use: visibility and read-only follow the member, Edit
-        // edits the value, CategoryTag shows a filter item of a bar editor as its value.
-        Visible = Visibility,
-        ReadOnly = Visibility,
+        // Names DamPlugin and its controls use: Edit edits the value, CategoryTag shows a filter
+        // item of a bar editor as its value.
         Edit = Value,
         CategoryTag = Value
     }
