@@ -606,7 +606,7 @@ namespace DevExpress.XtraTreeList
         public void BestFitColumn(TreeListColumn column)
         {
             int width = TextRenderer.MeasureText(column.Caption, Font).Width + 12;
-            foreach (var n in AllNodes()) width = Math.Max(width, TextRenderer.MeasureText(GetDisplayText(n, column), Font).Width + 10 + (column.VisibleIndex == 0 ? Indent(n) : 0));
+            foreach (var n in AllNodes()) width = Math.Max(width, (GetDisplayItem(n, column) is RepositoryItemCheckEdit ? 13 : TextRenderer.MeasureText(GetDisplayText(n, column), Font).Width) + 10 + (column.VisibleIndex == 0 ? Indent(n) : 0));
             column.Width = width;
         }
 
