@@ -855,7 +855,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 SetEnabled(control, shouldBeEnabled);
                 // Visibility bindings only switch the control on and off, so their colours are
                 // left as they are.
-                if (bindingTypes[control] != BindingType.Visibility && bindingTypes[control] != BindingType.Visible && bindingTypes[control] != BindingType.ReadOnly)
+                if (!SwitchesOnly(bindingTypes[control]))
                 {
                     SetControlColors((ComponentBinding)control, dataSource, memberInfo);
                 }
@@ -1740,6 +1740,15 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
+        /// Visibility, Visible and ReadOnly bindings only switch their control: they set no content
+        /// and no colours.
+        /// </summary>
+        private static bool SwitchesOnly(BindingType type)
+        {
+            return type == BindingType.Visibility || type == BindingType.Visible || type == BindingType.ReadOnly;
+        }
+
+        /// <summary>
         /// Fills one bound control from the data source according to its binding type: assign,
         /// label, unit, label with unit, or value.
         /// </summary>
@@ -1764,7 +1773,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 type = BindingType.Label;
             }
 
-            if (type == BindingType.Visibility || type == BindingType.Visible || type == BindingType.ReadOnly)
+            if (SwitchesOnly(type))
             {
                 return;
             }
