@@ -216,10 +216,11 @@ namespace Quarovan.Standard.Forms.DExpress
             get { return base.SelectedObject; }
             set
             {
-                // Null or a Type value clears the grid and its rows. Any other value goes through
-                // AddGridItems.
+                // Null or a Type value clears the grid and its rows. Any other value replaces the
+                // objects shown, through AddGridItems.
                 if (value != null && !(value is Type))
                 {
+                    base.SelectedObject = null;
                     AddGridItems(value);
                     Refresh();
                 }
