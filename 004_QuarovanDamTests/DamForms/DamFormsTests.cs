@@ -289,6 +289,50 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// Properties > Location: a location without traffic load distribution angle shows an empty
+        /// box; entering it and leaving it without typing leaves the angle empty, and 12 typed there
+        /// is the location's.
+        /// </summary>
+        [Test]
+        public void LocationPanelLeavesAnEmptyAngleEmptyUntilTyped()
+        {
+            var location = new Location("DK010");
+            using (var panel = new LocationPropertyControl())
+            {
+                try
+                {
+                    panel.SelectedObject = location;
+                    var angle = (DevExpress.XtraEditors.SpinEdit) panel.Controls.Find("TrafficLoadDistributionAngleEdit", true).Single();
+                    var focus = new Action<string>(name => typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(angle, new object[] { EventArgs.Empty }));
+
+                    focus("OnEnter");
+                    focus("OnLeave");
+                    Assert.IsNull(location.TrafficLoadDistributionAngle);
+
+                    focus("OnEnter");
+                    angle.MaskBox.Text = "12";
+                    focus("OnLeave");
+                    Assert.AreEqual(12.0, location.TrafficLoadDistributionAngle);
+                }
+                finally
+                {
+                    // The edits are in the undo history of the process, and the bindings are
+                    // static: both are cleared here, so later tests do not meet them.
+                    UndoRedoManager.Instance.Clear();
+                    void Unbind(Control parent)
+                    {
+                        foreach (Control control in parent.Controls)
+                        {
+                            Quarovan.Standard.Forms.DExpress.BindSupport.Unbind(control);
+                            Unbind(control);
+                        }
+                    }
+                    Unbind(panel);
+                }
+            }
+        }
+
+        /// <summary>
         /// The plug-in's controls listen to the program's data events until disposed.
         /// </summary>
         private static void DisposeControls(DamPlugin plugin)

@@ -171,11 +171,11 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
         }
 
         /// <summary>
-        /// As the user does: a new value in the editor, then the focus leaves it.
+        /// As the user does: a new value typed in the editor, then the focus leaves it.
         /// </summary>
         private static void Type(BaseEdit edit, object value)
         {
-            edit.EditValue = value;
+            ((TextEdit) edit).MaskBox.Text = Convert.ToString(value);
             typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(edit, new object[] { EventArgs.Empty });
         }
     }

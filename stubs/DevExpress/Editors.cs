@@ -483,7 +483,7 @@ namespace DevExpress.XtraEditors
             var closeUp = new CloseUpEventArgs(accepted ? acceptedValue : EditValue, accepted);
             CloseUp?.Invoke(this, closeUp);
             Properties.RaiseCloseUp(this, closeUp);
-            if (closeUp.AcceptValue) EditValue = closeUp.Value;
+            if (closeUp.AcceptValue) SetUserEditValue(closeUp.Value);
             var closed = new ClosedEventArgs(accepted ? PopupCloseMode.Normal : PopupCloseMode.Cancel);
             Closed?.Invoke(this, closed);
             Properties.RaiseClosed(this, closed);
@@ -624,7 +624,7 @@ namespace DevExpress.XtraEditors
             using (var dialog = new ColorDialog { Color = Color, FullOpen = true })
             {
                 dialog.CustomColors = Array.ConvertAll(Properties.CustomColors, c => c.IsEmpty ? 0xFFFFFF : c.R | c.G << 8 | c.B << 16);
-                if (dialog.ShowDialog(this) == DialogResult.OK) Color = dialog.Color;
+                if (dialog.ShowDialog(this) == DialogResult.OK) SetUserEditValue(dialog.Color);
             }
         }
 
@@ -656,7 +656,7 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        private void Spin(int direction) => Value = Value + direction * Properties.Increment;
+        private void Spin(int direction) => SetUserEditValue(Value + direction * Properties.Increment);
 
         protected override void OnButtonClick(EditorButton button)
         {
@@ -706,7 +706,7 @@ namespace DevExpress.XtraEditors
             box.CheckStateChanged += (s, e) =>
             {
                 if (updatingDisplay) return;
-                EditValue = box.CheckState == CheckState.Indeterminate ? Properties.ValueGrayed : box.Checked ? Properties.ValueChecked : Properties.ValueUnchecked;
+                SetUserEditValue(box.CheckState == CheckState.Indeterminate ? Properties.ValueGrayed : box.Checked ? Properties.ValueChecked : Properties.ValueUnchecked);
             };
             box.Click += (s, e) => OnClick(e);
             EditValue = Properties.ValueUnchecked;
@@ -772,7 +772,7 @@ namespace DevExpress.XtraEditors
             {
                 int index = i;
                 var radio = new RadioButton { Text = Properties.Items[i].Description, Enabled = Properties.Items[i].Enabled, AutoSize = true };
-                radio.CheckedChanged += (s, e) => { if (radio.Checked && !updatingDisplay && !Properties.ReadOnly) SelectedIndex = index; };
+                radio.CheckedChanged += (s, e) => { if (radio.Checked && !updatingDisplay && !Properties.ReadOnly) SetUserEditValue(Properties.Items[index].Value); };
                 panel.Controls.Add(radio);
             }
             UpdateDisplay();
@@ -800,7 +800,7 @@ namespace DevExpress.XtraEditors
         public TrackBarControl()
         {
             Controls.Add(bar);
-            bar.ValueChanged += (s, e) => { if (!updatingDisplay) EditValue = bar.Value; };
+            bar.ValueChanged += (s, e) => { if (!updatingDisplay) SetUserEditValue(bar.Value); };
             EditValue = 0;
             IsModified = false;
             Size = new Size(104, 45);

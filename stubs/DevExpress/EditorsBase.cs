@@ -270,6 +270,7 @@ namespace DevExpress.XtraEditors
     {
         private object editValue;
         private bool inChange;
+        private bool userEdit;
         protected bool updatingDisplay;
 
         public BaseEdit()
@@ -322,10 +323,14 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        /// <summary>Sets EditValue as the user's edit (a click, a spin, a pick from a popup), which marks the editor modified.</summary>
+        protected void SetUserEditValue(object value) { userEdit = true; try { EditValue = value; } finally { userEdit = false; } }
+
         protected virtual void OnEditValueChanged()
         {
             UpdateDisplay();
-            if (!updatingDisplay) { IsModified = true; Modified?.Invoke(this, EventArgs.Empty); }
+            // As in the library, only the user's edits mark the editor modified; a value set from code clears the mark.
+            if (!updatingDisplay) { IsModified = userEdit; if (userEdit) Modified?.Invoke(this, EventArgs.Empty); }
             EditValueChanged?.Invoke(this, EventArgs.Empty);
             Properties.RaiseEditValueChanged(this);
             base.OnTextChanged(EventArgs.Empty);
@@ -358,7 +363,8 @@ namespace DevExpress.XtraEditors
             return args.ExceptionMode == ExceptionMode.Ignore;
         }
 
-        public override string Text { get => GetDisplayText(EditValue); set => EditValue = value; }
+        // As in the library, text set from code goes in as if typed, so it marks the editor modified.
+        public override string Text { get => GetDisplayText(EditValue); set => SetUserEditValue(value); }
 
         protected internal virtual void UpdateDisplay() => Invalidate();
         protected internal virtual void UpdateReadOnly() { }
