@@ -16,10 +16,12 @@ public enum PermeabilityUnit
     m_per_min,
 
     [Label("m/HourUnitID")]
+    [Translation("m/hr")]
     [XmlOldName("mhr")]
     m_per_hr,
 
     [Label("m/DayUnitID")]
+    [Translation("m/day")]
     [XmlOldName("mday")]
     m_per_day,
 
