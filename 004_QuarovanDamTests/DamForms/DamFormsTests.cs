@@ -8,6 +8,7 @@ using Quarovan.Dam.Data;
 using Quarovan.Dam.Data.DamEngineIo;
 using Quarovan.Dam.Data.License;
 using Quarovan.Dam.Forms;
+using Quarovan.Dam.Tests.GeotechnicsForms;
 using Quarovan.DamEngine.Interface;
 using Quarovan.DamEngine.Io;
 using Quarovan.Geometry;
@@ -290,8 +291,8 @@ namespace Quarovan.Dam.Tests.DamForms
 
         /// <summary>
         /// Properties > Location: a location without traffic load distribution angle shows an empty
-        /// box; entering it and leaving it without typing leaves the angle empty, and 12 typed there
-        /// is the location's.
+        /// box; leaving it without typing leaves the angle empty, and 12 typed there is the
+        /// location's.
         /// </summary>
         [Test]
         public void LocationPanelLeavesAnEmptyAngleEmptyUntilTyped()
@@ -303,15 +304,11 @@ namespace Quarovan.Dam.Tests.DamForms
                 {
                     panel.SelectedObject = location;
                     var angle = (DevExpress.XtraEditors.SpinEdit) panel.Controls.Find("TrafficLoadDistributionAngleEdit", true).Single();
-                    var focus = new Action<string>(name => typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(angle, new object[] { EventArgs.Empty }));
 
-                    focus("OnEnter");
-                    focus("OnLeave");
+                    MaterialEditorTests.Leave(angle);
                     Assert.IsNull(location.TrafficLoadDistributionAngle);
 
-                    focus("OnEnter");
-                    angle.MaskBox.Text = "12";
-                    focus("OnLeave");
+                    MaterialEditorTests.Type(angle, "12");
                     Assert.AreEqual(12.0, location.TrafficLoadDistributionAngle);
                 }
                 finally
@@ -319,15 +316,10 @@ namespace Quarovan.Dam.Tests.DamForms
                     // The edits are in the undo history of the process, and the bindings are
                     // static: both are cleared here, so later tests do not meet them.
                     UndoRedoManager.Instance.Clear();
-                    void Unbind(Control parent)
+                    foreach (var control in MaterialEditorTests.AllControls(panel))
                     {
-                        foreach (Control control in parent.Controls)
-                        {
-                            Quarovan.Standard.Forms.DExpress.BindSupport.Unbind(control);
-                            Unbind(control);
-                        }
+                        Quarovan.Standard.Forms.DExpress.BindSupport.Unbind(control);
                     }
-                    Unbind(panel);
                 }
             }
         }

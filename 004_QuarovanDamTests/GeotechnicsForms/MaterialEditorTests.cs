@@ -153,7 +153,7 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
             return control;
         }
 
-        private static IEnumerable<Control> AllControls(Control parent)
+        internal static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control control in parent.Controls)
             {
@@ -173,9 +173,17 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
         /// <summary>
         /// As the user does: a new value typed in the editor, then the focus leaves it.
         /// </summary>
-        private static void Type(BaseEdit edit, object value)
+        internal static void Type(BaseEdit edit, object value)
         {
             ((TextEdit) edit).MaskBox.Text = Convert.ToString(value);
+            Leave(edit);
+        }
+
+        /// <summary>
+        /// The focus leaves the editor.
+        /// </summary>
+        internal static void Leave(Control edit)
+        {
             typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(edit, new object[] { EventArgs.Empty });
         }
     }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using DevExpress.XtraBars;
 using NUnit.Framework;
+using Quarovan.Dam.Tests.Standard;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
@@ -66,22 +67,15 @@ namespace Quarovan.Dam.Tests.MainForm
         [Test]
         public void ChosenUnitIsSavedAndReadBack()
         {
-            Assert.IsNotNull(KnownUnits.Units); // registers the known units
-            var former = UnitsManager.GetUserUnitIndex(UnitType.Angle);
-            try
+            // deg is labelled "DegreesID" and shown translated: its label is stored, so that
+            // loading finds it again.
+            UnitsTest.WithUserUnit(UnitType.Angle, GeometryAngleUnit.deg, () =>
             {
-                // deg is labelled "DegreesID" and shown translated: its label is stored, so that
-                // loading finds it again.
-                UnitsManager.SetUserUnitIndex(UnitType.Angle, GeometryAngleUnit.deg);
                 ProgramSettings.SaveUserUnitValues();
                 UnitsManager.SetUserUnitIndex(UnitType.Angle, GeometryAngleUnit.rad);
                 ProgramSettings.LoadUserUnitValues();
                 Assert.AreEqual(GeometryAngleUnit.deg, UnitsManager.GetUserUnitIndex(UnitType.Angle));
-            }
-            finally
-            {
-                UnitsManager.SetUserUnitIndex(UnitType.Angle, former);
-            }
+            });
         }
 
         [Test]
