@@ -153,8 +153,11 @@ namespace Quarovan.Dam.Data
             // The optional reversal must happen before the layer types are assigned and before any
             // geometry or material file is written. Both files index the adapted layers, not the
             // original geometry.
-            adaptedGeometry2DData = ReverseGeometry2DData(geometry2DData);
-            AssignLayerTypes(ref adaptedGeometry2DData);
+            adaptedGeometry2DData = geometry2DData != null ? ReverseGeometry2DData(geometry2DData) : null;
+            if (adaptedGeometry2DData != null)
+            {
+                AssignLayerTypes(ref adaptedGeometry2DData);
+            }
             WriteGeometry2DData(filenameBase);
             WriteWaterLevels(filenameBase);
             WritePolderLevels(filenameBase);
@@ -170,7 +173,7 @@ namespace Quarovan.Dam.Data
             // The field is swapped to the reversed series only while the piezometric files are
             // written, then put back. After this method the series is again in the caller's order.
             var reversedDupuitPLLinesTimeSerie = dupuitPLLinesTimeSerie;
-            dupuitPLLinesTimeSerie = ReverseDupuitPLLinesTimeSerie(reversedDupuitPLLinesTimeSerie);
+            dupuitPLLinesTimeSerie = reversedDupuitPLLinesTimeSerie != null ? ReverseDupuitPLLinesTimeSerie(reversedDupuitPLLinesTimeSerie) : null;
             WritePlLines(filenameBase);
             dupuitPLLinesTimeSerie = reversedDupuitPLLinesTimeSerie;
             WriteSafetyFactors(filenameBase);
@@ -455,8 +458,8 @@ namespace Quarovan.Dam.Data
                 stringBuilder.AppendLine(string.Format("x1          {0:e}", dupuitCalculationOptions.GridX1));
                 stringBuilder.AppendLine(string.Format("y0          {0:e}", dupuitCalculationOptions.GridY0));
                 stringBuilder.AppendLine(string.Format("y1          {0:e}", dupuitCalculationOptions.GridY1));
-                stringBuilder.AppendLine(string.Format("r0          {0:e}", dupuitCalculationOptions.GridTangentLineLevel1));
-                stringBuilder.AppendLine(string.Format("r1          {0:e}", dupuitCalculationOptions.GridTangentLineLevel0));
+                stringBuilder.AppendLine(string.Format("r0          {0:e}", dupuitCalculationOptions.GridTangentLineLevel0));
+                stringBuilder.AppendLine(string.Format("r1          {0:e}", dupuitCalculationOptions.GridTangentLineLevel1));
                 stringBuilder.AppendLine(string.Format("nxdupuit    {0}", dupuitCalculationOptions.DupuitCountX));
                 stringBuilder.AppendLine(string.Format("ntdupuit    {0}", dupuitCalculationOptions.DupuitCountT));
                 // The method is written as its integer enum value.
@@ -538,7 +541,7 @@ namespace Quarovan.Dam.Data
                         }
                     }
                     var content = stringBuilder.ToString();
-                    File.WriteAllText(Path.ChangeExtension(filenameBase, extension), content);
+                    File.WriteAllText(filenameBase + extension, content);
                 }
             }
         }
@@ -593,7 +596,7 @@ namespace Quarovan.Dam.Data
                     idLineIndex++;
                     itemValues = Regex.Split(contentLines[idLineIndex].Trim(), "[ ]+");
                     TimeSerieEntry entry = new TimeSerieEntry();
-                    entry.DateTime.AddDays(double.Parse(itemValues[0], CultureInfo.InvariantCulture));
+                    entry.DateTime = entry.DateTime.AddDays(double.Parse(itemValues[0], CultureInfo.InvariantCulture));
                     entry.Value = double.Parse(itemValues[1], CultureInfo.InvariantCulture);
                     SafetyFactorTimeserie.Entries.Add(entry);
                 }
