@@ -84,7 +84,7 @@ namespace Quarovan.Dam.Data
 
         /// <summary>
         /// Needs an exact DateTime match; a timestamp missing from the water-level series yields
-        /// that series' MissVal, which is then fed to the prediction formula unchanged.
+        /// that series' MissVal, for which no prediction is made.
         /// </summary>
         protected double GetWaterLevelOutside(DateTime dateTime)
         {
@@ -233,10 +233,11 @@ namespace Quarovan.Dam.Data
                 var serie = InputTimeSeriesCollection.FindSerie (WaterLevelInputParameterID, WaterLevelInputLocationID);
                 
                 // Indexes Results by every water-level timestamp; a timestamp never processed
-                // through a monitoring point raises KeyNotFoundException.
+                // through a monitoring point yields the missing value.
                 var measuredSerie = serie.Map(MeasuredPipingLengthParameterID, locationID,
                                     entry => entry.Map(
-                                        head => { var result = transects[transectID].Results[head.DateTime].MeasuredLength;
+                                        head => { PipingLengthResult cached;
+                                                    var result = transects[transectID].Results.TryGetValue(head.DateTime, out cached) ? cached.MeasuredLength : null;
                                                     return result ?? TransectPipingLengthMissingValue; }));
                 measuredSerie.MissVal = TransectPipingLengthMissingValue;
 
@@ -245,7 +246,8 @@ namespace Quarovan.Dam.Data
                 var estimatedSerie = serie.Map(EstimatedPipingLengthParameterID, locationID,
                                     entry => entry.Map(
                                             waterLevel => 
-                                            { var result =  transects[transectID].Results[waterLevel.DateTime].EstimatedLength;
+                                            { PipingLengthResult cached;
+                                              var result = transects[transectID].Results.TryGetValue(waterLevel.DateTime, out cached) ? cached.EstimatedLength : null;
                                                     return result ?? TransectPipingLengthMissingValue; }));
                 estimatedSerie.MissVal = TransectPipingLengthMissingValue;
 
@@ -300,7 +302,7 @@ namespace Quarovan.Dam.Data
                 // Reread from settings for every new timestamp, so a settings change takes effect
                 // without rebuilding the processor.
                 calculator.ijkdijkPipingLengthPredictionParameter = Settings.Default.IJkdijkPipingLengthPredictionParameter;
-                pipingLengthResult.EstimatedLength = calculator.CalculatePredictedPipingLength(waterLevelOutside);
+                pipingLengthResult.EstimatedLength = waterLevelOutside.AlmostEquals(waterLevelSerie.MissVal) ? (double?)null : calculator.CalculatePredictedPipingLength(waterLevelOutside);
             }
         }
 
