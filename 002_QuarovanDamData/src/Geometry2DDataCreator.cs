@@ -77,7 +77,7 @@ namespace Quarovan.Dam.Data
             PLLine pLLine = new PLLine();
             // This cast throws if the surface line geometry is not a GeometryPointString, and
             // First and Last throw if it has no points.
-            var points = ((Quarovan.Geometry.GeometryPointString)location.LocalXZSurfaceLine2.Geometry).Points;
+            var points = ((Quarovan.Geometry.GeometryPointString)surfaceLine.Geometry).Points;
             // A straight line from the first to the last surface point serves as every phreatic
             // line; building geometry needs the lines present, not realistic.
             pLLine.Points.Add(new PLLinePoint(points.First().X, points.First().Z));
@@ -103,7 +103,7 @@ namespace Quarovan.Dam.Data
             failureMechanismeParametersMStab.MStabParameters.SoilDatabaseName = location.SoildatabaseName;
             failureMechanismeParametersMStab.MStabParameters.Model = MStabModelType.Bishop;
             failureMechanismeParametersMStab.MStabParameters.ProjectFileName = geometryFilename;
-            failureMechanismeParametersMStab.SurfaceLine = location.LocalXZSurfaceLine2;
+            failureMechanismeParametersMStab.SurfaceLine = surfaceLine;
 
             DamMStabAssembler damMStabAssembler = new DamMStabAssembler();
             XDocument inputDoc = damMStabAssembler.CreateDataTransferObject(failureMechanismeParametersMStab);
