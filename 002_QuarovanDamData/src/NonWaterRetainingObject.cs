@@ -32,7 +32,7 @@ namespace Quarovan.Dam.Data
         public double Btotal()
         {
             // If |H2 - H1| > B the root is NaN; every comparison with NaN is false, so Validate
-            // does not reject it.
+            // rejects any width that is not greater than 0.
             double totalB = H1 * N1 + Math.Sqrt(B * B - Math.Pow((H2 - H1), 2)) + H2 * N2;
             return totalB;
         }
@@ -138,7 +138,7 @@ namespace Quarovan.Dam.Data
         /// </summary>
         public void Validate()
         {
-            if (Btotal() <= 0)
+            if (!(Btotal() > 0))
             {
                 throw new NonWaterRetainingObjectException("NonWaterReatiningObject is invalid. Its total width is smaller than or equal to 0.");
             }
