@@ -153,7 +153,7 @@ namespace Quarovan.Dam.Data
         private double? CalculateHeaveFactor(Location location, double surfaceLevel)
         {
             var heaveCalculator = new HeaveCalculator();
-            heaveCalculator.PhiExit = location.PolderLevel;
+            heaveCalculator.PhiExit = PLLines.Lines[PLLineType.PL3].ZFromX(UpliftLocationAndResult.X);
             // The damping is turned into a remaining fraction: a damping of 0.2 gives an RExit of
             // 0.8.
             heaveCalculator.RExit = 1.0 - location.SlopeDampingPiezometricHeightPolderSide;
@@ -161,7 +161,7 @@ namespace Quarovan.Dam.Data
             heaveCalculator.HExit = PLLines.Lines[PLLineType.PL1].ZFromX(UpliftLocationAndResult.X);
             heaveCalculator.Ich = 0.5;
             heaveCalculator.PhiPolder = location.PolderLevel;
-            // When the polder level is at or below PL1 at the exit point, the calculator is not
+            // When the exit head is at or below PL1 at the exit point, the calculator is not
             // run and the 90 cap is returned.
             if (heaveCalculator.PhiExit <= heaveCalculator.HExit)
             {
@@ -182,9 +182,9 @@ namespace Quarovan.Dam.Data
         /// <param name="waterLevel"></param>
         private void DetermineUpliftAtAllPoints(Location location, SurfaceLine2 surfaceLine, SoilProfile1D soilProfile, double waterLevel)
         {
-            // Both heads are read at the SurfaceLevelOutside point: PL3 gives the river-side head
+            // Both heads are read at the DikeToeAtPolder point: PL3 gives the river-side head
             // and PL1 the polder-side head.
-            GeometryPoint geometryPointSurfaceLevel = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelOutside);
+            GeometryPoint geometryPointSurfaceLevel = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
             double X = geometryPointSurfaceLevel.X; //X locatie binnenteen/kreukpunt teen
             double phiRiver = PLLines.Lines[PLLineType.PL3].ZFromX(X);
             double phiPolder = PLLines.Lines[PLLineType.PL1].ZFromX(X);
@@ -285,6 +285,7 @@ namespace Quarovan.Dam.Data
             SoilProfile = soilProfile;
             entryPoint = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtRiver);
             var design = new PipingDesign(0, 0);
+            PLLines = CreatePLLines(location, surfaceLine, soilProfile, waterLevel);
             DetermineUpliftAtAllPoints(location, surfaceLine, soilProfile, waterLevel);
             UpliftLocationAndResult upliftLocationAndResult = GetUpliftFactorAtPoint(point);
             if (upliftLocationAndResult != null)

@@ -33,14 +33,15 @@ namespace Quarovan.Dam.Tests
                         location.HeadPl3 = 1; // HeadPL3 == waterlevel == pl3 level
                         location.PolderLevel = -1; // PolderLevel not neccesarily -1 by definition, but this defines reference level
                         // Dropping both inside points to -0.5, above the -1 polder level, gives
-                        // the no-uplift case this test checks.
+                        // no uplift at the inner toe; the ditch, whose bottom reaches the sand,
+                        // is then the exit point.
                         surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z = -0.5;
                         surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelInside).Z = -0.5;
                         var pipingFactor = pipingCalculator.CalculatePipingFactor(location, surfaceLine, soilProfile, 1.0);
 
-                        // 90 also shows up as the heave factor in the next test.
-                        const double expectedPipingFactor = 90;
-                        Assert.AreEqual(expectedPipingFactor, pipingFactor);
+                        const double expectedPipingFactor = 5.0915519920713859;
+                        Assert.IsNotNull(pipingFactor);
+                        Assert.AreEqual(expectedPipingFactor, pipingFactor.Value, 0.000001);
                     }
                 }
             }
@@ -74,7 +75,9 @@ namespace Quarovan.Dam.Tests
                         // Uplift below 1 here, so the result comes from the piping calculation:
                         // the piping factor and HCritical agree at about 4.33.
                         Assert.AreEqual(0.44648318, pipingCalculator.UpliftLocationAndResult.UpliftFactor, 0.000001);
-                        Assert.AreEqual(90, pipingCalculator.HeaveFactor, 0.000001);
+                        // Heave: the exit head 1 (PL3) over PL1 at -0.5 through 2 m of cover is a
+                        // gradient of 0.75 against the critical 0.5.
+                        Assert.AreEqual(0.5 / 0.75, pipingCalculator.HeaveFactor, 0.000001);
                         Assert.IsNotNull(pipingFactor);
                         Assert.AreEqual(4.330878191715268, pipingFactor.Value, 0.000001);
                         Assert.AreEqual(4.330878191715268, pipingCalculator.HCritical, 0.000001);
