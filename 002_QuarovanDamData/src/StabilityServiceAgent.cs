@@ -330,8 +330,8 @@ namespace Quarovan.Dam.Data
 
         private string CreateMStabIniFile(string inputFileName)
         {
-           var tempiniFile = Path.GetTempFileName();
-           tempiniFile = Path.ChangeExtension(tempiniFile, "ini");
+           var tempFile = Path.GetTempFileName();
+           var tempiniFile = Path.ChangeExtension(tempFile, "ini");
             var folderPath = Path.GetDirectoryName(MStabExePath);
             var existingIniFile = Path.Combine(folderPath, "DGeoStability.ini");
 
@@ -360,6 +360,7 @@ namespace Quarovan.Dam.Data
             }
 
             File.WriteAllText(tempiniFile, iniFileContents);
+            File.Delete(tempFile);
 
             return tempiniFile;
         }
