@@ -304,7 +304,7 @@ namespace Quarovan.Dam.Forms
                 };
             }
 
-            return null;
+            return base.GetDomain(source, member);
         }
 
         public override string GetFormat(Type type, object source, string member)
