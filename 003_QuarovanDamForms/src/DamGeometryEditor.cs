@@ -52,6 +52,7 @@ namespace Quarovan.Dam.Forms
             geometryEditor.MainBar.AddItem(buttonNext);
             geometryEditor.MainBar.AddItem(staticItemProfileName);
             geometryEditor.MainBar.AddItem(staticItemProbability);
+            geometryEditor.MainBar.AddItem(buttonEditProfile);
 
             // The combo box follows the decorator's FailureMechanismType. GetDomain supplies the
             // choices for that property.

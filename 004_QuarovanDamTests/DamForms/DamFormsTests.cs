@@ -260,6 +260,37 @@ namespace Quarovan.Dam.Tests.DamForms
         }
 
         /// <summary>
+        /// The geometry view's bar holds the pencil button of the DAM plug-in, which switches the
+        /// editing of the shown profile on.
+        /// </summary>
+        [Test]
+        public void GeometryViewOffersTheButtonThatSwitchesProfileEditingOn()
+        {
+            using (var geometryEditor = new Quarovan.Standard.Forms.DExpress.GeometryEditor())
+            {
+                var itemsBefore = geometryEditor.MainBar.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Count();
+                geometryEditor.SpatialEditor.AllowEditing = false;
+                new DamGeometryEditor(geometryEditor);
+
+                var editButton = geometryEditor.MainBar.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Skip(itemsBefore)
+                    .Select(l => l.Item).OfType<DevExpress.XtraBars.BarButtonItem>()
+                    .Single(b => b.ButtonStyle == DevExpress.XtraBars.BarButtonStyle.Check);
+                var bypass = Quarovan.Standard.Forms.DExpress.BindSupport.BypassTimerForUnitTest;
+                Quarovan.Standard.Forms.DExpress.BindSupport.BypassTimerForUnitTest = true;
+                try
+                {
+                    editButton.PerformClick();
+                }
+                finally
+                {
+                    Quarovan.Standard.Forms.DExpress.BindSupport.BypassTimerForUnitTest = bypass;
+                }
+
+                Assert.IsTrue(geometryEditor.SpatialEditor.AllowEditing);
+            }
+        }
+
+        /// <summary>
         /// Tables > Materials: the soil's property panel, built on the first click, puts the
         /// members without a category (TrafficLoadDegreeOfConsolidation) in a "General" box.
         /// </summary>
