@@ -188,6 +188,13 @@ namespace Quarovan.Dam.Forms
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DataEventPublisher.OnSelectionChanged -= DataEventPublisher_OnSubSelectionChanged;
+                // OnAfterChange is subscribed in both the constructor and InitializeComponent.
+                DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+                DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
