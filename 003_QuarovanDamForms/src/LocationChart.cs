@@ -28,6 +28,11 @@ namespace Quarovan.Dam.Forms
             // program and filter by sender type.
             DataEventPublisher.OnSelectionChanged += DataEventPublisher_OnSelectionChanged;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            Disposed += (s, args) =>
+            {
+                DataEventPublisher.OnSelectionChanged -= DataEventPublisher_OnSelectionChanged;
+                DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            };
         }
 
         /// <summary>
@@ -115,7 +120,7 @@ namespace Quarovan.Dam.Forms
                 // Arguments are measured in minutes, matching the minute-precision label pattern
                 // below.
                 diagram.AxisX.DateTimeScaleOptions.MeasureUnit = DateTimeMeasureUnit.Minute;
-                diagram.AxisX.Label.TextPattern = "{A:dd/MM/yyyy hh:mm}";
+                diagram.AxisX.Label.TextPattern = "{A:dd/MM/yyyy HH:mm}";
                 diagram.AxisX.Label.Staggered = true;
             }
 
