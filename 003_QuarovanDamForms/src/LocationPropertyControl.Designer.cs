@@ -253,7 +253,7 @@ namespace Quarovan.Dam.Forms
             this.DesignGroupControl.Dock = System.Windows.Forms.DockStyle.Top;
             this.DesignGroupControl.Location = new System.Drawing.Point(0, 590);
             this.DesignGroupControl.Name = "DesignGroupControl";
-            this.DesignGroupControl.Size = new System.Drawing.Size(287, 124);
+            this.DesignGroupControl.Size = new System.Drawing.Size(287, 171);
             this.DesignGroupControl.TabIndex = 51;
             this.DesignGroupControl.Text = "Design";
             // 
