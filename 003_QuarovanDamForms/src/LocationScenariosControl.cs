@@ -164,9 +164,9 @@ namespace Quarovan.Dam.Forms
                         HasItems = true;
                     }
 
-                    // If the list is now shorter than the old index, the indexer throws; with no
-                    // earlier selection the current filter is left as it is.
-                    if (index > -1)
+                    // If the list is now shorter than the old index, or there was no earlier
+                    // selection, the current filter is left as it is.
+                    if (index > -1 && index < userContextFilterRepositoryItemComboBox.Items.Count)
                     {
                         SelectedContextFilter = (CategoryDisplayItem)userContextFilterRepositoryItemComboBox.Items[index];
                         // Pushes the restored selection back into the combo box through the
