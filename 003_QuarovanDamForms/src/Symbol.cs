@@ -129,6 +129,7 @@ namespace Quarovan.Dam.Forms
                 double sliceValue = pArr[i] / total * 360;
                 Brush brush = new SolidBrush(GetColor(vArr[i]));
                 graph.FillPie(brush, rect, startPos, (float)sliceValue);
+                brush.Dispose();
                 startPos += (float) sliceValue;
             }
             // Selection adds a red ring around the pie instead of the larger disc used for plain
@@ -137,10 +138,13 @@ namespace Quarovan.Dam.Forms
             {
                 Pen pen = new Pen(selectedFeatureBackgroundColor){Width = 2};
                 graph.DrawEllipse(pen, 0, 0, 18, 18);
+                pen.Dispose();
             }
             
             var blackPen = new Pen(Brushes.Black);
             graph.DrawEllipse(blackPen, 1, 1, 16, 16);
+            blackPen.Dispose();
+            graph.Dispose();
 
             return image;
         }
