@@ -241,7 +241,7 @@ namespace Quarovan.Dam.Tests
                 Assert.AreEqual(13, dike.SurfaceLines2[0].CharacteristicPoints.Count(cp => cp.CharacteristicPointType != CharacteristicPointType.None));
                 // No column in characteristicpoints.csv names a sheet pile crest. The Sheetpile
                 // columns in locations.csv are the only sheet pile input in these files.
-                Assert.IsNotNull(dike.SurfaceLines2[0].CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SheetPileCrest));
+                Assert.IsNull(dike.SurfaceLines2[0].CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SheetPileCrest));
             }
         }
 
