@@ -205,7 +205,7 @@ namespace Quarovan.Dam.Tests
             {
                 var linesCreator = new PLLinesCreator {WaterLevelRiverHigh = -0.50, WaterLevelPolder = -0.25, SurfaceLine = surfaceLine};
                 phreaticLine = linesCreator.CreatePLLineByExpertKnowledge(PLLineType.PL1, DamType.Dike, 0.02);
-                Trace.Assert(phreaticLine.Points.Where(x => x.Z < linesCreator.WaterLevelPolder) != null, "Phreatic points below waterlevel polder is not allowed");
+                Assert.IsFalse(phreaticLine.Points.Any(x => x.Z < linesCreator.WaterLevelPolder), "Phreatic points below waterlevel polder is not allowed");
             }
            
         }
