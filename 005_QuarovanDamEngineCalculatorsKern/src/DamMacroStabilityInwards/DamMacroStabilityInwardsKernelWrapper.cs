@@ -528,7 +528,8 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
                 }
             }
 
-            if (designScenario != null && designScenario.CalculationResult == CalculationResult.MaximumIterationsReached)
+            if (designScenario != null && designScenario.CalculationResult == CalculationResult.MaximumIterationsReached &&
+                designResults.Count > 0)
             {
                 //when maximum iterations is reached, this is the worst case scenario
                 //so no need to take the second model results: override them!
@@ -546,7 +547,7 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
             if (FailureMechanismParametersMStab.MStabParameters.Model == MStabModelType.StabilityInwardsWaternetFixedAndStabilityInwardsFixed)
             {
                 // Execute adds a second item in Fixed mode unless the first calculation returned
-                // null. The indexing further down assumes there are two design results.
+                // null. With fewer than two design results, the first output item is taken.
                 if (damStabilityOutput.StabilityOutputItems.Count > 1)
                 {
                     var damMacroStabilityOutputItem = damStabilityOutput.StabilityOutputItems[1];
@@ -563,7 +564,11 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
                 }
 
                 int indexOfOutputItemWithLowestSafetyFactor = 0;
-                if (designResults[0].CalculationResult ==
+                if (designResults.Count < 2)
+                {
+                    indexOfOutputItemWithLowestSafetyFactor = 0;
+                }
+                else if (designResults[0].CalculationResult ==
                     CalculationResult.Converged && designResults[1].CalculationResult ==
                                                    CalculationResult.Converged)
                 {
