@@ -28,6 +28,7 @@ public static class InputConversionHelper
         var searchMethodMap = new Dictionary<SearchAlgorithmType, StabilitySearchMethod>
         {
             { SearchAlgorithmType.FullGridNonTangentCircles, StabilitySearchMethod.BishopBruteForce },
+            { SearchAlgorithmType.BishopBruteForce, StabilitySearchMethod.BishopBruteForce },
             { SearchAlgorithmType.Fellenius, StabilitySearchMethod.Fellenius }
         };
 
