@@ -32,6 +32,7 @@ namespace Quarovan.DeltaModel
             BlockRevetmentRegions = RegisterList<BlockRevetmentRegion>();
             DikeLines = RegisterList<DikeLine>();
             CharacteristicLines = RegisterList<CharacteristicLine>();
+            CharacteristicPoints = RegisterList<CharacteristicPoint>();
             SoilProfiles1D = RegisterList<SoilProfile1D>();
             SoilProfiles2D = RegisterList<SoilProfile2D>();
             SoilSegments = RegisterList<SoilSegment>();
