@@ -108,13 +108,13 @@ namespace Quarovan.DeltaModel
 
                 if (typeof (IStringIdentifier).IsAssignableFrom(objectType))
                 {
-                    var id = objectList.Cast<IStringIdentifier>().FirstOrDefault(item => item.Id.ToString().Equals(key));
+                    var id = objectList.Cast<IStringIdentifier>().FirstOrDefault(item => key.Equals(item.Id));
                     return id;
                 }
 
                 if (typeof (IName).IsAssignableFrom(objectType))
                 {
-                    var named = objectList.Cast<IName>().FirstOrDefault(item => item.Name.Equals(key));
+                    var named = objectList.Cast<IName>().FirstOrDefault(item => key.Equals(item.Name));
                     return named;
                 }
 
