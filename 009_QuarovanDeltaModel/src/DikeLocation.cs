@@ -363,7 +363,7 @@ namespace Quarovan.DeltaModel
                 // The old schematized line is disposed before it is replaced, so this location
                 // owns the line it holds. A line passed in here must not be used elsewhere after
                 // it has been replaced again.
-                if (schematizedSurfaceLine != null)
+                if (schematizedSurfaceLine != null && schematizedSurfaceLine != value)
                 {
                     schematizedSurfaceLine.Dispose();
                 }
