@@ -205,7 +205,7 @@ namespace Quarovan.DeltaModel
                 }
                 // When the end lies before the begin, the section is treated as wrapping around a
                 // closed dike line. The midpoint then wraps modulo the line length.
-                return (BeginPoint.Offset + Length/2)%DikeLine.Length;
+                return (BeginPoint.Offset + (DikeLine.Length + Length)/2)%DikeLine.Length;
             }
         }
 
@@ -396,11 +396,12 @@ namespace Quarovan.DeltaModel
             }
             set
             {
-                DataEventPublisher.BeforeChange(this, ds => ds.BreakWater);
-                // Unlike the other setters, this one has no null guard, so it throws when no
-                // representative cross-section is set.
-                RepresentativeDikeCrossSection.BreakWater = value;
-                DataEventPublisher.AfterChange(this, ds => ds.BreakWater);
+                if (RepresentativeDikeCrossSection != null)
+                {
+                    DataEventPublisher.BeforeChange(this, ds => ds.BreakWater);
+                    RepresentativeDikeCrossSection.BreakWater = value;
+                    DataEventPublisher.AfterChange(this, ds => ds.BreakWater);
+                }
             }
         }
 
@@ -680,7 +681,7 @@ namespace Quarovan.DeltaModel
             {
                 return 0;
             }
-            if(x < OffsetBeginPoint)
+            if(OffsetBeginPoint - x <= x - OffsetEndPoint)
             {
                 return OffsetBeginPoint - x;
             }
