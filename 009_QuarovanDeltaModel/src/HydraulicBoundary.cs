@@ -35,10 +35,10 @@ namespace Quarovan.DeltaModel
         /// <summary>
         /// ctor with the given ID
         /// </summary>
-        public HydraulicBoundary(int id)
+        public HydraulicBoundary(int id) : this()
         {
-            // This constructor does not chain to the parameterless one, so AddMethod is never set
-            // here. Fetches added to a boundary made this way do not get their StartPoint set.
+            // This constructor chains to the parameterless one, so AddMethod is set there and
+            // fetches added to a boundary made this way get their StartPoint set.
             this.id = id;
         }
         #endregion
