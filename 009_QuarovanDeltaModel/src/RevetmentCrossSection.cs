@@ -180,7 +180,7 @@ namespace Quarovan.DeltaModel
                 T overlappedSegment = null;
                 foreach (T revetmentSegment in Segments)
                 {
-                    if (revetmentSegment.StartX > x.X + 0.001 || revetmentSegment.EndX < x.X - 0.001)
+                    if (revetmentSegment.StartX > x.X + 0.001 || revetmentSegment.EndX <= x.X + 0.001)
                     {
                         continue;
                     }
