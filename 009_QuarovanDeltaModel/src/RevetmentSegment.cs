@@ -36,10 +36,10 @@ namespace Quarovan.DeltaModel
         }
 
         /// <summary>
-        /// This constructor does not run the parameterless one, so firstPoint and lastPoint stay
-        /// unlinked here.
+        /// This constructor runs the parameterless one first, so firstPoint and lastPoint are
+        /// linked here too.
         /// </summary>
-        protected RevetmentSegment(ISegmentDescription segmentDescription)
+        protected RevetmentSegment(ISegmentDescription segmentDescription) : this()
         {
             SegmentDescription = segmentDescription;
         }
