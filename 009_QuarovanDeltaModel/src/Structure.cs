@@ -227,7 +227,6 @@ namespace Quarovan.DeltaModel
         /// in [m].
         /// </summary>
         [Unit(UnitType.M)]
-        [XmlOldName("GateWidth")]
         [Translation("GateThreshold")]
         [PropertyOrder(1, 11)]
         [Format("F2")]
