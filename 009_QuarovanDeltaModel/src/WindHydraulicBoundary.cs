@@ -143,6 +143,8 @@ namespace Quarovan.DeltaModel
                 // Assigning a new start point publishes no change events, unlike the other
                 // setters.
                 startPoint = value;
+                if (points != null)
+                    points[0] = value;
                 UpdateEndPoint();
             }
         }
@@ -162,7 +164,7 @@ namespace Quarovan.DeltaModel
                 {
                     endPoint = new GeographicPoint(StartPoint.X, StartPoint.Y);
                     // The list holds the current start point object itself, not a copy. If
-                    // StartPoint is replaced later, this list still holds the old object.
+                    // StartPoint is replaced later, its setter puts the new object in this list.
                     points = new List<IGeographicPoint>() { StartPoint, endPoint }; //StartPoint == startPoint
                     UpdateEndPoint();
                 }
