@@ -139,5 +139,39 @@ namespace Quarovan.Dam.Tests.SoilData
                 File.Delete(file);
             }
         }
+
+        /// <summary>
+        /// A DAM definition file with only a csv data source (no soil database) imports the 1D profile
+        /// P1 of its soilprofiles.csv (Clay from 0.5, bottom layer of Sand from -3.0).
+        /// </summary>
+        [Test]
+        public void DamDefinitionsWithoutSoilDatabaseImportTheirCsvProfiles()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "damdefinition" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "csv"));
+            try
+            {
+                var file = Path.Combine(folder, "definition.defx");
+                File.WriteAllText(file, "<DamDefinition><DataSourceList>" +
+                                        "<DataSource DataSourceType=\"CsvFiles\" DataLocation=\"csv\" />" +
+                                        "</DataSourceList></DamDefinition>");
+                File.WriteAllText(Path.Combine(folder, "csv", "soilprofiles.csv"),
+                                  "soilprofile_id;top_level;soil_name\nP1;0.5;Clay\nP1;-3.0;Sand\n");
+                using (var project = new DSoilModelProject())
+                {
+                    project.Soils.Soils.AddRange(new[] { new Soil { Name = "Clay" }, new Soil { Name = "Sand" } });
+
+                    DSoilModelIO.ReadDamDefinitionsFromFileAndAddToProject(file, project);
+
+                    var profile = project.SoilProfiles1D.Single();
+                    Assert.AreEqual("P1", profile.Name);
+                    Assert.AreEqual(new[] { 0.5, -3.0 }, profile.Layers.Select(l => l.TopLevel).ToArray());
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

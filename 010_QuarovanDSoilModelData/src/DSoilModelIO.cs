@@ -366,9 +366,9 @@ namespace Quarovan.DSoilModel.Data
                 var baseDir = Path.GetDirectoryName(fileName);
                 var projectDir = $"{baseDir}{Path.DirectorySeparatorChar}";
 
-                // dbSoilsFile is "" rather than null when the source node is missing, so this
-                // branch is then entered with the project directory itself as the database path.
-                if (dbSoilsFile != null)
+                // dbSoilsFile is "" rather than null when the source node is missing; both cases
+                // skip this branch.
+                if (!string.IsNullOrEmpty(dbSoilsFile))
                 {
                     LogManager.Add(new LogMessage(LogMessageType.Info, typeof(DSoilModelProject), "..." + projectDir + dbSoilsFile));
                     using (var genericDataBase = new GeoDatabase(projectDir + dbSoilsFile))
@@ -401,7 +401,7 @@ namespace Quarovan.DSoilModel.Data
                             {
                                 // Only unresolved references are looked at; their names are
                                 // treated as 2D geometry file names.
-                                if (stochasticSoilProfile.Profile.GetType() == typeof(SoilProfile))
+                                if (stochasticSoilProfile.Profile != null && stochasticSoilProfile.Profile.GetType() == typeof(SoilProfile))
                                 {
                                     string profileName = stochasticSoilProfile.Profile.Name;
                                     if (profileName.ToLower().EndsWith(".sti"))
@@ -457,9 +457,8 @@ namespace Quarovan.DSoilModel.Data
                     //Now remove all segments (carve paths and the like) with 1D profiles.
                     foreach (SoilSegment soilSegment in project.SoilSegments.ToArray())
                     {
-                        // This assumes every profile is non-null after the import; a null profile
-                        // throws and is caught by the outer handler.
-                        if (soilSegment.StochasticSoilModel.StochasticSoilProfiles.Any(p => p.Profile.GetType() == typeof(SoilProfile)))
+                        // A segment with a null profile is removed as well.
+                        if (soilSegment.StochasticSoilModel.StochasticSoilProfiles.Any(p => p.Profile == null || p.Profile.GetType() == typeof(SoilProfile)))
                         {
                             project.SoilSegments.Remove(soilSegment);
                             LogMessage(string.Format(LocalizationManager.GetTranslatedText(typeof(DSoilModelIO), "SoilSegmentRefused"), soilSegment.Name), project);
