@@ -32,7 +32,7 @@ namespace Quarovan.DSoilModel.Forms
             this.BindTextValueAndUnit(XcoordinateLabel, XcoordinateEdit, typeof(CenterCrestLocation), "Location");
             this.BindTextAndValue(SoilProfileLabel, SoilProfileEdit, typeof(CenterCrestLocation), "SoilProfile2D");
 
-            LocalizationSupport.RegisterAndTranslate(typeof(DataEventPublisherHelper),
+            LocalizationSupport.RegisterAndTranslate(typeof(CenterCrestLocation),
                 IdentificationCclGroupControl);
 
             FormsSupport.RepairRightAnchoredControls(this);
