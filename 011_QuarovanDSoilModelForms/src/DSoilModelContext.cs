@@ -368,7 +368,7 @@ namespace Quarovan.DSoilModel.Forms{
             // Cone tests and borings cannot be deleted from the geometry editor.
             if (source is GeometryEditor) {
                 if (member == "DeleteSelectedObjects") {
-                    var selectedShape = ((GeometryEditor)source).SpatialEditor.EmptySelection;
+                    var selectedShape = ((GeometryEditor)source).SpatialEditor.SelectedShapes.FirstOrDefault();
                     if (selectedShape != null ) {
                         if(selectedShape.DataObject is ConePenetrationTestData ||
                             selectedShape.DataObject is Boring)
