@@ -1,7 +1,11 @@
+using System.Collections.Generic;
+using System.Drawing;
 using NUnit.Framework;
 using Quarovan.DSoilModel.Data;
 using Quarovan.DSoilModel.Forms;
+using Quarovan.Geographic;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard.Forms.Maps;
 
 namespace Quarovan.Dam.Tests.SoilData
 {
@@ -53,6 +57,43 @@ namespace Quarovan.Dam.Tests.SoilData
                 control.SelectedObject = new StochasticSoilProfile { Profile = new SoilProfile2D { Name = "G" } };
                 Assert.IsNull(control.SelectedObject);
                 Assert.IsFalse(control.IsVisible);
+            }
+        }
+
+        /// <summary>
+        /// The split button of the map is a toggle: the first click places a split point on the selected
+        /// segment, the second splits the segment there, so the button stays enabled in between.
+        /// </summary>
+        [Test]
+        public void SplitButtonPlacesASplitPointAndThenSplitsTheSegment()
+        {
+            var segment = new SoilSegment { Name = "S1" };
+            segment.Points.Add(new GeographicPoint(155000, 463000));
+            segment.Points.Add(new GeographicPoint(155400, 463000));
+            var project = new DSoilModelProject();
+            project.SoilSegments.Add(segment);
+            // Without undo history: the split's undo action is not what is looked at here.
+            var useUndo = Quarovan.Standard.UndoRedoManager.UseManager;
+            Quarovan.Standard.UndoRedoManager.UseManager = false;
+            try
+            {
+                using (var mapEditor = new MapEditor { Size = new Size(400, 300) })
+                {
+                    var editor = new DSoilModelMapEditor(mapEditor) { Project = project };
+                    mapEditor.SelectedObjects = new List<object> { segment };
+                    var split = nameof(DSoilModelMapEditor.SplitSegmentLocation);
+
+                    editor.SplitSegmentLocation();
+                    Assert.IsTrue(editor.IsEnabled(split));
+
+                    editor.SplitSegmentLocation();
+                    Assert.AreEqual(2, project.SoilSegments.Count);
+                    editor.Dispose();
+                }
+            }
+            finally
+            {
+                Quarovan.Standard.UndoRedoManager.UseManager = useUndo;
             }
         }
     }

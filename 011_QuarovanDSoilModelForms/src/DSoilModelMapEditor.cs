@@ -49,6 +49,7 @@ namespace Quarovan.DSoilModel.Forms
         /// point snaps to, and it being non-empty is the test ClearSegmentSplitter uses.
         /// </summary>
         private readonly List<HighlightSoilSegment> splittingSegments = new List<HighlightSoilSegment>();
+        private bool splitActionOpen;
 
         public DSoilModelMapEditor(MapEditor mapEditor)
         {
@@ -124,6 +125,7 @@ namespace Quarovan.DSoilModel.Forms
                         // Opened here and closed only when the split is performed, so placing and
                         // moving the point and the split itself undo as one action.
                         UndoRedoManager.Instance.BeginAction();
+                        splitActionOpen = true;
                         splitLocation = AddSegmentSplitter(segment);
                         DataEventPublisher.SelectionChanged(splitLocation);
                     }
@@ -134,6 +136,8 @@ namespace Quarovan.DSoilModel.Forms
                     // holding this split location.
                     segment = splitLocation.SoilSegment;
                     var X = splitLocation.XCoordinate;
+                    // Cleared first, so the Clear event does not cancel the action before the split.
+                    splitActionOpen = false;
                     ClearSegmentSplitter();
                     project.SplitSoilSegment(segment, X);
                     UndoRedoManager.Instance.EndAction();
@@ -224,11 +228,12 @@ namespace Quarovan.DSoilModel.Forms
 
         public bool IsEnabled(string property)
         {
-            // Only the toolbar split button is restricted: it needs exactly one selected soil
-            // segment and no split point yet; every other item is always enabled.
+            // Only the toolbar split button is restricted: it needs a split point or exactly one
+            // selected soil segment; every other item is always enabled.
             return property != StaticReflection.GetMemberName<DSoilModelMapEditor>(this, x => x.SplitSegmentLocation()) ||
+                   segmentSplitters.Count > 0 ||
                    (mapEditor.SelectedObjects != null && mapEditor.SelectedObjects.Count == 1 &&
-                    mapEditor.SelectedObjects.FirstOrDefault() is SoilSegment && segmentSplitters.Count == 0);
+                    mapEditor.SelectedObjects.FirstOrDefault() is SoilSegment);
         }
 
         private void ConfigureContextMenu()
@@ -252,6 +257,7 @@ namespace Quarovan.DSoilModel.Forms
             {
                 SoilSegmentSplitLocation splitLocation = segmentSplitters[0];
                 double x = GeographicHelper.Instance.GetOffsetOnGeographicLineString(splitLocation, splitLocation.SoilSegment);
+                splitActionOpen = false;
                 ClearSegmentSplitter();
                 project.SplitSoilSegment(splitLocation.SoilSegment, x);
                 // Closes the undo action opened by SplitSegmentLocation when the point was placed.
@@ -288,14 +294,14 @@ namespace Quarovan.DSoilModel.Forms
                 // segment being split keeps it.
                 if (sender is SoilSegment segment && segmentSplitters.Any() && segmentSplitters.First().SoilSegment != segment)
                 {
-                    ClearSegmentSplitter();
+                    CancelSegmentSplitter();
                 }
             }
             if (sender == null)
             {
                 if (segmentSplitters.Any())
                 {
-                    ClearSegmentSplitter();
+                    CancelSegmentSplitter();
                 }
             }
         }
@@ -312,7 +318,7 @@ namespace Quarovan.DSoilModel.Forms
                 if (splittingSegments.Any() ||
                     segmentSplitters.Any())
                 {
-                    ClearSegmentSplitter();
+                    CancelSegmentSplitter();
                 }
             }
             if (sender == segmentSplitters)
@@ -321,7 +327,7 @@ namespace Quarovan.DSoilModel.Forms
                 // repeated call does nothing because the highlight list is already empty.
                 if (e is DataListModifiedArgs args && args.Action == ListModifyAction.Clear)
                 {
-                    ClearSegmentSplitter();
+                    CancelSegmentSplitter();
                 }
             }
         }
@@ -436,6 +442,16 @@ namespace Quarovan.DSoilModel.Forms
                 mapEditor.RemoveLayer(splittingSegments);
                 DataEventPublisher.DataListModified(segmentSplitters, ListModifyAction.Clear);
                 BindSupport.Update(panel);
+            }
+        }
+
+        private void CancelSegmentSplitter()
+        {
+            ClearSegmentSplitter();
+            if (splitActionOpen)
+            {
+                splitActionOpen = false;
+                UndoRedoManager.Instance.EndAction();
             }
         }
 
