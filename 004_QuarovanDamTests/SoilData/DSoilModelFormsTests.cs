@@ -4,6 +4,8 @@ using NUnit.Framework;
 using Quarovan.DSoilModel.Data;
 using Quarovan.DSoilModel.Forms;
 using Quarovan.Geographic;
+using Quarovan.Geotechnics.ConePenetrationTest;
+using Quarovan.Geotechnics.Xsd;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Standard.Forms.Maps;
 
@@ -57,6 +59,26 @@ namespace Quarovan.Dam.Tests.SoilData
                 control.SelectedObject = new StochasticSoilProfile { Profile = new SoilProfile2D { Name = "G" } };
                 Assert.IsNull(control.SelectedObject);
                 Assert.IsFalse(control.IsVisible);
+            }
+        }
+
+        /// <summary>
+        /// A cone penetration test with measured water pressures (50 and 60 kPa) is drawn with its water
+        /// pressure curve, up to 0.06 MPa, whether its cone is a piezo cone or an electric one.
+        /// </summary>
+        [Test]
+        public void CptDrawingShowsTheMeasuredWaterPressures()
+        {
+            foreach (var coneType in new[] { ConeType.PiezoCone, ConeType.Electric })
+            {
+                var cpt = new ConePenetrationTestData { ConeType = coneType };
+                cpt.CPTDatarows.Add(new CPTDatarow { Level = -1, qc = 2000, friction = 20, WaterPressure = 50, WaterPressureSpecified = true });
+                cpt.CPTDatarows.Add(new CPTDatarow { Level = -2, qc = 3000, friction = 30, WaterPressure = 60, WaterPressureSpecified = true });
+                var drawing = new DrawingCPT();
+
+                drawing.SetDataObject(cpt);
+
+                Assert.AreEqual(0.06, drawing.WaterPressureMax, 1e-9, coneType.ToString());
             }
         }
 

@@ -218,8 +218,9 @@ namespace Quarovan.DSoilModel.Forms
                         qcMax0 = Math.Max(qcMax0, row.qc*Kpa2Mpa);
                     }
 
-                    // Piezo cones never contribute friction or water pressure points, so those
-                    // curves stay empty and their maxima stay at zero unless set from outside.
+                    // Piezo cones never contribute friction points, so that curve stays empty and
+                    // its maximum stays at zero unless set from outside; water pressure points are
+                    // taken from any cone whose rows specify them.
                     if ((!double.IsNaN(row.friction)) && (row.friction != localFrictionMax) &&
                         (row.friction != localQcMax) && (conePenetrationTestData.ConeType != ConeType.PiezoCone))
                     {
@@ -228,8 +229,7 @@ namespace Quarovan.DSoilModel.Forms
                     }
 
                     if ((!double.IsNaN(row.WaterPressure)) && (row.WaterPressureSpecified) &&
-                        (row.WaterPressure != localWaterPressureMax) &&
-                        (conePenetrationTestData.ConeType != ConeType.PiezoCone))
+                        (row.WaterPressure != localWaterPressureMax))
                     {
                         waterPressurePoints.Add(new Point3D(row.WaterPressure*Kpa2Mpa, 0, row.Level));
                         waterPressureMax0 = Math.Max(waterPressureMax0, row.WaterPressure*Kpa2Mpa);
