@@ -109,6 +109,10 @@ namespace Quarovan.DSoilModel.Forms
         /// </summary>
         private void ClearThumbnails()
         {
+            foreach (Control control in thumbnailsPanel.Controls.Cast<Control>().ToList())
+            {
+                control.Dispose();
+            }
             thumbnailsPanel.Controls.Clear();
         }
 
