@@ -19,7 +19,7 @@ namespace Quarovan.Geo.Common.Geometry
         public FixedSoilStress()
         {
             // The default values get their back reference and position here. The other
-            // constructors do not run this, so those values keep the defaults of FixedStressValue.
+            // constructors chain to this one, so their values get the same setup.
             centerStressValue.FixedStressPosition = FixedStressPosition.Center;
             topStressValue.FixedStressPosition = FixedStressPosition.Top;
             bottomStressValue.FixedStressPosition = FixedStressPosition.Bottom;
@@ -32,7 +32,7 @@ namespace Quarovan.Geo.Common.Geometry
         /// <summary>
         /// Only the center value is filled; TopBottom stays false. Unknown stress types throw.
         /// </summary>
-        public FixedSoilStress(Soil soil, StressValueType type, double value)
+        public FixedSoilStress(Soil soil, StressValueType type, double value) : this()
         {
             Soil = soil;
             
@@ -61,7 +61,7 @@ namespace Quarovan.Geo.Common.Geometry
         /// <summary>
         /// Sets TopBottom, so the top and bottom values apply. The center value keeps its defaults.
         /// </summary>
-        public FixedSoilStress(Soil soil, StressValueType type, double topValue, double bottomValue)
+        public FixedSoilStress(Soil soil, StressValueType type, double topValue, double bottomValue) : this()
         {
             Soil = soil;
             TopBottom = true;
