@@ -153,9 +153,8 @@ namespace Quarovan.Geo.Common.Geometry
             var results = new List<ValidationResult>();
             if (waternet.PhreaticLine != null)
             {
-                // The error lists are always built from CurrentWaternet, not from the waternet
-                // argument, so checks for any other waternet report CurrentWaternet's points.
-                PopulateErrorList();
+                // The error lists are built from the waternet argument.
+                PopulateErrorList(waternet);
                 foreach (ValidationResult validationResult in PhreaticLineErrorList)
                 {
                     foreach (string invalidProp in validationResult.InvalidProperties)
@@ -192,7 +191,7 @@ namespace Quarovan.Geo.Common.Geometry
                 // head lines it is never rebuilt here.
                 foreach (HeadLine headLine in waternet.HeadLineList.ToArray())
                 {
-                    PopulateErrorList();
+                    PopulateErrorList(waternet);
                 }
 
                 foreach (ValidationResult validationResult in HeadLineErrorList)
@@ -236,7 +235,7 @@ namespace Quarovan.Geo.Common.Geometry
                 // earlier run are reported.
                 for (int i = 0; i < waternet.WaternetLineList.Count; i++)
                 {                   
-                    PopulateErrorList();
+                    PopulateErrorList(waternet);
                 }
 
                 foreach (ValidationResult waternetLineErrorList in WaternetLineErrorList)
@@ -262,37 +261,37 @@ namespace Quarovan.Geo.Common.Geometry
         /// All three lists are cleared first, so each call replaces earlier results and does not
         /// add to them.
         /// </summary>
-        private void PopulateErrorList()
+        private void PopulateErrorList(Waternet waternet)
         {
             HeadLineErrorList.Clear();
             WaternetLineErrorList.Clear();
             PhreaticLineErrorList.Clear();
             // PhreaticLine
-            if (CurrentWaternet.PhreaticLine != null)
+            if (waternet.PhreaticLine != null)
             {
                 // Iterates over a ToArray copy, so the point collections are not enumerated
                 // directly while the validation runs.
-                foreach (var point in CurrentWaternet.PhreaticLine.CalcPoints.ToArray())
+                foreach (var point in waternet.PhreaticLine.CalcPoints.ToArray())
                 {
-                    PhreaticLineErrorList.Add(GetInValidProperties(CurrentWaternet, point));
+                    PhreaticLineErrorList.Add(GetInValidProperties(waternet, point));
                 }
             }
 
             // HeadLines
-            foreach (HeadLine headLine in CurrentWaternet.HeadLineList.ToArray())
+            foreach (HeadLine headLine in waternet.HeadLineList.ToArray())
             {
                 foreach (var point in headLine.CalcPoints.ToArray())
                 {
-                    HeadLineErrorList.Add(GetInValidProperties(CurrentWaternet, point));
+                    HeadLineErrorList.Add(GetInValidProperties(waternet, point));
                 }
             }
 
             // WaterNet Line
-            foreach (WaternetLine waternetLine in CurrentWaternet.WaternetLineList.ToArray())
+            foreach (WaternetLine waternetLine in waternet.WaternetLineList.ToArray())
             {
                 foreach (var point in waternetLine.CalcPoints.ToArray())
                 {
-                    WaternetLineErrorList.Add(GetInValidProperties(CurrentWaternet, point));
+                    WaternetLineErrorList.Add(GetInValidProperties(waternet, point));
                 }
             }
         }
