@@ -158,8 +158,8 @@ namespace Quarovan.Geo.Common.Geometry
         }
 
         /// <summary>
-        /// Properties for the soil below the phreatic level. Unlike the dry version, it does not
-        /// set RheologicalCoefficient.
+        /// Properties for the soil below the phreatic level: it uses the below-level unit weight
+        /// and shear strength model.
         /// </summary>
         public object GetWetSoilProperties()
         {
@@ -174,6 +174,7 @@ namespace Quarovan.Geo.Common.Geometry
                     RatioCuPc = RatioCuPc,
                     StrengthIncreaseExponent = StrengthIncreaseExponent,
                     RRatio = RRatio,
+                    RheologicalCoefficient = RheologicalCoefficient,
                     BondStressCurve = BondStressCurve,
                     SuTableCurve = SuTableCurve,
                     SuMultiplier = SuMultiplier
