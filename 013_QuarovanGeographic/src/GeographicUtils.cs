@@ -97,7 +97,9 @@ namespace Quarovan.Geographic
                 double distance = GetMinimumDistanceToPointInGeoString(point.X, point.Y, curr);
                 while (nearestGeoStrings.Keys.Contains(distance))
                 {
-                    distance += 0.00000001;
+                    // Where 1e-8 is too small to change the value, step down to the next smaller double.
+                    var nudged = distance + 0.00000001;
+                    distance = nudged != distance ? nudged : BitConverter.Int64BitsToDouble(BitConverter.DoubleToInt64Bits(distance) - 1);
                 }
 
                 nearestGeoStrings.Add(distance, curr);
