@@ -145,7 +145,12 @@ public class DrawingLine : DrawingObject
 
     public override void DrawLabel(GraphicsInfo info)
     {
-        // Unlike Draw3D, this assumes both points are non-null.
+        // Like Draw3D, a line missing either point gets no label.
+        if (this.dataLine.HeadPoint == null || this.dataLine.EndPoint == null)
+        {
+            return;
+        }
+
         var headPoint = new Point3D();
         var endPoint = new Point3D();
         this.GetScaled3DPoint(info.Projection, dataLine.HeadPoint.GetPoint3D(), ref headPoint);
