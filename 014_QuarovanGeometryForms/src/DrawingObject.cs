@@ -120,9 +120,15 @@ public class DrawingObject : IDrawingObject, IShape
     /// </returns>
     public override string ToString()
     {
-        // Throws when GetDataObject returns null, which is the base behaviour.
-        var name = DataObject.ToString();
-        foreach (var attribute in DataObject.GetType().GetCustomAttributes(false))
+        // Falls back to the type name when GetDataObject returns null, which is the base behaviour.
+        var dataObject = DataObject;
+        if (dataObject == null)
+        {
+            return base.ToString();
+        }
+
+        var name = dataObject.ToString();
+        foreach (var attribute in dataObject.GetType().GetCustomAttributes(false))
         {
             if (attribute is DescriptionAttribute descriptionAttribute)
             {
