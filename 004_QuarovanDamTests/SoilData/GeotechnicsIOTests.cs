@@ -74,6 +74,41 @@ namespace Quarovan.Dam.Tests.SoilData
             }
         }
 
+        /// <summary>
+        /// Two soils that share one stress curve, written after the curve as a project is saved, both
+        /// come back from the reopened file with that curve and its sigma-tau point.
+        /// </summary>
+        [Test]
+        public void SoilsSharingAStressCurveKeepItInTheDatabase()
+        {
+            var curve = new StressCurve { Name = "Curve A" };
+            curve.SigmaTaus.Add(new SigmaTau { Sigma = 10.0, Tau = 5.0 });
+            var clay = new Soil { Name = "Clay", StressTable = curve };
+            var peat = new Soil { Name = "Peat", StressTable = curve };
+            var path = Path.Combine(folder, "curves.soil");
+
+            using (var database = new SoilModelDatabase())
+            {
+                database.New(path);
+                database.WriteStressCurves(new List<StressCurve> { curve });
+                database.WriteSoils(new List<Soil> { clay, peat });
+                database.Close();
+            }
+
+            using (var database = new SoilModelDatabase())
+            {
+                database.Open(path);
+                var soils = database.ReadSoils();
+                database.Close();
+
+                foreach (var soil in soils.Soils)
+                {
+                    Assert.AreEqual("Curve A", soil.StressTable.Name, soil.Name);
+                    Assert.AreEqual(new[] { 10.0 }, soil.StressTable.SigmaTaus.Select(st => st.Sigma).ToArray(), soil.Name);
+                }
+            }
+        }
+
         private const string GefHeader =
             "#GEFID= 1, 1, 0\n" +
             "#COLUMNSEPARATOR= ;\n" +

@@ -149,6 +149,12 @@ namespace Quarovan.Geotechnics.IO
                 var connectionstring = CorrectUncPath(path);
                 //clear temporary dictionaries
                 ClearDictionaries();
+                DataBaseVersion = new Version("17.2.0.0");
+                dbVersionAtLeast1330 = dbVersionAtLeast1500 = dbVersionAtLeast1504 = dbVersionAtLeast1505 = dbVersionAtLeast1506 = dbVersionAtLeast1702 = true;
+                includesLayerParameters = includesMechanismPointLocations = includesMechanisms = includesMetadata = true;
+                includesPreconsolidationStresses = includesPreconsolidationStressStochast = includesSegmentBorings = includesSegmentCpts = true;
+                includesBoringLookups = includesCptLookups = includesSoilProfile1DBottoms = includesSoilProfile1Dlookup2Ds = true;
+                includesStressCurves = includesSurfaceLines = includesSurfaceLines2 = true;
                 var connectionStringBuilder = new DbConnectionStringBuilder
                 {
                     {"Data Source", connectionstring},
@@ -656,11 +662,15 @@ namespace Quarovan.Geotechnics.IO
         }
         
         /// <summary>
-        /// The stress curve, boring and CPT dictionaries are not reset here. They are rebuilt only
-        /// when their own Read method runs again.
+        /// The stress curve, boring and CPT dictionaries are reset here as well, so a later file
+        /// does not reuse objects read from an earlier one.
         /// </summary>
         private void ClearDictionaries()
         {
+            stressCurveDictionary = null;
+            bondStressCurveDictionary = null;
+            boringDictionary = null;
+            cptDictionary = null;
             soilDictionary = null;
             profile1DDictionary = null;
             profile2DDictionary = null;
@@ -902,9 +912,9 @@ namespace Quarovan.Geotechnics.IO
         /// <param name="soils">Collection of Quarovan.Geotechnics.Gears.Soil instances</param>
         public void WriteSoils(List<Soil> soils)
         {
-            // names starts empty rather than from ParameterNames. A parameter name already in the
-            // file is inserted again and hits the UNIQUE constraint on PN_Name.
-            var names = new Dictionary<string, long>();
+            // names starts from ParameterNames, so a parameter name already in the file reuses
+            // its PN_ID.
+            var names = GetIndex(parameterNames);
             var stressCurveNameIndex = GetIndex("StressCurve");
             var bondStressCurveNameIndex = GetIndex("BondStressCurve");
 
@@ -941,6 +951,7 @@ namespace Quarovan.Geotechnics.IO
                                 stressCurveId = InsertStressCurve(soil.StressTable);
                                 stressCurveNameIndex.Add(soil.StressTable.Name, stressCurveId);
                             }
+                            stressCurveId = stressCurveNameIndex[soil.StressTable.Name];
                         }
 
                         // add bond stress curves
@@ -951,6 +962,7 @@ namespace Quarovan.Geotechnics.IO
                                 bondStressCurveId = InsertBondStressCurve(soil.BondStressTable);
                                 bondStressCurveNameIndex.Add(soil.BondStressTable.Name, bondStressCurveId);
                             }
+                            bondStressCurveId = bondStressCurveNameIndex[soil.BondStressTable.Name];
                         }
 
                         UpdateMaterialStressCurves(id, stressCurveId, bondStressCurveId);
@@ -968,7 +980,7 @@ namespace Quarovan.Geotechnics.IO
                     }
                 }
             }
-            // Replaces parameterDictionary with only the names this call inserted.
+            // Replaces parameterDictionary with the names known after this call.
             parameterDictionary = names;
         }
 
@@ -1612,6 +1624,7 @@ namespace Quarovan.Geotechnics.IO
                                     profile.ChangeLog = reader[4] is string ? (string) reader[4] : null;
                                 }
                             }
+                            profile.Layers.Clear();
                             profile1DDictionary.Add(key, profile);
                         }
                     }
@@ -2342,8 +2355,8 @@ namespace Quarovan.Geotechnics.IO
                                 var pointlocation = new SpecificMechanismPointLocation();
                                 pointlocation.SoilProfile2D = profile2DDictionary[(long) reader[0]];
                                 pointlocation.Mechanism = mechanismDictionary[(long) reader[1]];
-                                // A NULL X throws on this cast.
-                                pointlocation.XCoordinate = (double) reader[2];
+                                // A NULL X is read as NaN.
+                                pointlocation.XCoordinate = DbToDouble(reader[2]);
                                 list.Add(pointlocation);
                             }
                         }
@@ -2730,6 +2743,7 @@ namespace Quarovan.Geotechnics.IO
                             segment.StochasticSoilModel = stochasticSoilModelDictionary != null
                                                               ? stochasticSoilModelDictionary[(long) reader[2]]
                                                               : null;
+                            segment.Points.Clear();
                             segmentDictionary.Add(key, segment);
                         }
                     }
@@ -3150,7 +3164,7 @@ namespace Quarovan.Geotechnics.IO
                             var data = new ConePenetrationTestData(Encoding.UTF8.GetString(buffer))
                             {
                                 Name = (string) reader[1],
-                                Description = (string) reader[2],
+                                Description = reader[2] != DBNull.Value ? (string) reader[2] : null,
                                 X = (reader[5] is double) ? (double) reader[5] : double.NaN,
                                 Y = (reader[6] is double) ? (double) reader[6] : double.NaN,
                             };
