@@ -42,9 +42,8 @@ namespace Quarovan.MacroStability.Calculation
 
             var tempSolution = Routines2D.IntersectCircleline(xMid, zMid, radius, y1, y2, x1, x2);
             int numberOfTempSolutions = tempSolution.Count;
-            // numberOfSolutions is counted before duplicates are removed, while intersectX can
-            // shrink afterwards. If two near-identical hits collapse, the two-solution branch
-            // would index a list of one.
+            // numberOfSolutions is recounted after duplicates are removed, since intersectX can
+            // shrink. Two near-identical hits that collapse then count as one crossing.
             numberOfSolutions += numberOfTempSolutions;
 
 
@@ -81,6 +80,7 @@ namespace Quarovan.MacroStability.Calculation
             // currently the easiest solution to solve the issue)
             RemoveDoubleIntersectionPoints(intersectX,
                                            intersectY);
+            numberOfSolutions = intersectX.Count;
 
             if (numberOfSolutions == 1)
             {
