@@ -190,10 +190,10 @@ namespace Quarovan.MacroStability.Calculation
             double tauMax;
             double x, z;
 
-            // With a facing, the anchored length is always measured from the nail head at (X, Z).
+            // With a facing, the anchored length is always measured toward the nail end at (XEnd, ZEnd).
             if (Nail.UseFacing)
             {
-                distance = Routines2D.Compute2DDistance(intersection.X, intersection.Z, Nail.X, Nail.Z);
+                distance = Routines2D.Compute2DDistance(intersection.X, intersection.Z, Nail.XEnd, Nail.ZEnd);
                 x = (intersection.X + Nail.XEnd) * 0.5;
                 z = (intersection.Z + Nail.ZEnd) * 0.5;
                 tauMax = GetTauMax(x, z);
@@ -263,10 +263,10 @@ namespace Quarovan.MacroStability.Calculation
             AddXCoordinate(xvalues, crit2);
             AddXCoordinate(xvalues, crit2B);
 
-            crit2 = Criterium3(parameters.Crit2);
+            crit2 = Criterium3Invert(parameters.Crit2);
             AddXCoordinate(xvalues, crit2);
 
-            crit2B = Criterium4(parameters, parameters.Crit2);
+            crit2B = Criterium4Invert(parameters, parameters.Crit2);
             AddXCoordinate(xvalues, crit2B);
 
 
