@@ -248,7 +248,7 @@ namespace Quarovan.MacroStability.Calculation
 
         private void GetShearForces()
         {
-            for (int i = 0; i < slidingCurve.Slices.Count - 1; i++)
+            for (int i = 0; i < slidingCurve.Slices.Count; i++)
             {
                 Slice curSlice = slidingCurve.Slices[i];
                 // Slices with zero arc length are skipped to avoid dividing by zero when computing
