@@ -500,7 +500,7 @@ namespace Quarovan.MacroStability.Data
                 CheckAndAddPropertyWhenNeeded(resultList, model.GeneticAlgorithmOptions.MutationJumpFraction, 0, 1, "MutationJumpFraction");
                 CheckAndAddPropertyWhenNeeded(resultList, model.GeneticAlgorithmOptions.MutationRate, 0, 1, "MutationRate");
                 CheckAndAddPropertyWhenNeeded(resultList, model.GeneticAlgorithmOptions.PopulationCount, 2, int.MaxValue, "PopulationCount");
-                CheckAndAddPropertyWhenNeeded(resultList, model.GeneticAlgorithmOptions.Seed, 0, 1, "Seed");
+                CheckAndAddPropertyWhenNeeded(resultList, model.GeneticAlgorithmOptions.Seed, 0, int.MaxValue, "Seed");
                 
             }
             // The crossover fractions must sum to 1 within 1e-7, for example 0.3, 0.3 and 0.4.
@@ -960,9 +960,8 @@ namespace Quarovan.MacroStability.Data
 
                 // Get the distance from begin and end of the surface line to gridLeftX
                 GeometryPointString g1 = model.LastStage.GeometryData.SurfaceLine;
-                // This radius uses the Bishop slip circle's grid top, not an Uplift-Van grid, so
-                // the SlipCircle must exist even in Uplift-Van models.
-                double lengthToNotIntersectLeftToEnd = model.SlipCircle.SlipCircleGrid.GridZTop - model.SlipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom;
+                // This radius uses the top of the left Uplift-Van grid.
+                double lengthToNotIntersectLeftToEnd = model.SlipPlaneUpliftVan.SlipPlaneLeftGrid.GridZTop - model.SlipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom;
                 lengthToNotIntersectLeftToEnd = Math.Abs(lengthToNotIntersectLeftToEnd);
                 double xDiffLeftToend = model.SlipPlaneUpliftVan.SlipPlaneLeftGrid.GridXLeft - model.LastStage.GeometryData.Left;
                 double yDiffLeftToEnd = model.SlipPlaneUpliftVan.SlipPlaneLeftGrid.GridZTop - g1.GetZatX(model.LastStage.GeometryData.Left);
