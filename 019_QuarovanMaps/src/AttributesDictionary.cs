@@ -22,7 +22,7 @@ namespace Quarovan.Maps
         private readonly IAttributesTable attributes;
         /// <summary>
         /// Caches the result of each case-insensitive name lookup. A name not found is stored as an
-        /// empty string, so later lookups of that name skip the scan.
+        /// empty string, and later lookups of that name scan again.
         /// </summary>
         private readonly Dictionary<string, string> attributeNames = new Dictionary<string, string>();
 
@@ -62,7 +62,7 @@ namespace Quarovan.Maps
             }
 
             // The name is passed on as given, without the case-insensitive match. A cache entry
-            // made before this call may still hold an empty string for this name.
+            // made before this call may hold an empty string for this name; it is scanned again.
             attributes.Add(attributeName, value);
         }
 
@@ -104,8 +104,8 @@ namespace Quarovan.Maps
         {
             ThrowArgumentNullExceptionWhenAttributeIsNullOrEmpty(attributeName);
             string attribute = this.GetExistingName(attributeName);
-            // A name that resolves to an empty string counts as missing. The cache can make a name
-            // added later still look missing.
+            // A name that resolves to an empty string counts as missing. A name added later is
+            // found by a new scan.
             return !string.IsNullOrEmpty(attribute);
         }
 
@@ -156,7 +156,7 @@ namespace Quarovan.Maps
             {
                 ThrowArgumentNullExceptionWhenAttributeIsNullOrEmpty(attributeName);
                 var attribute = this.GetExistingName(attributeName);
-                attributes[attribute] = value;
+                attributes[string.IsNullOrEmpty(attribute) ? attributeName : attribute] = value;
             }
         }
 
@@ -172,12 +172,12 @@ namespace Quarovan.Maps
         }
 
         /// <summary>
-        /// The first lookup of a name scans every name in the table, and the result is then kept
+        /// The first lookup of a name scans every name in the table, and a name found is then kept
         /// for good. When several columns differ only in case, the last one scanned wins.
         /// </summary>
         private string GetExistingName(string name)
         {
-            if (!attributeNames.ContainsKey(name))
+            if (!attributeNames.ContainsKey(name) || attributeNames[name].Length == 0)
             {
                 attributeNames[name] = string.Empty;
                 foreach (var attribute in attributes.GetNames())
