@@ -166,10 +166,10 @@ namespace Quarovan.Maps
                 throw new ArgumentNullException(nameof(geom));
             }
 
-            // The match is by the same reference or by the hash of the WKT text, so two different
-            // shapes whose texts share a hash can also match. SingleOrDefault throws if more than
-            // one feature matches.
-            var feature = this.Features.SingleOrDefault(f => f.Geometry == geom || f.Geometry.AsText().GetHashCode() == geom.AsText().GetHashCode());
+            // The match is by the same reference first, then by an exactly equal shape. If several
+            // features share an equal shape, the first one is used.
+            var feature = this.Features.FirstOrDefault(f => ReferenceEquals(f.Geometry, geom))
+                ?? this.Features.FirstOrDefault(f => f.Geometry.EqualsExact(geom));
 
             if (feature != null)
             {
