@@ -5,7 +5,7 @@ namespace Quarovan.Probabilistic
 {
     /// <summary>
     /// Beta distribution on shapes Shape and ShapeB. It is treated as valid only when both shapes
-    /// lie in (0, 1].
+    /// are positive.
     /// </summary>
     public class BetaDistribution : Distribution
     {
@@ -65,8 +65,7 @@ namespace Quarovan.Probabilistic
 
         bool IsValidStochast(IStochastProperties stochast)
         {
-            if (stochast.Shape <= 0.0 || stochast.ShapeB <= 0.0 ||
-                stochast.Shape > 1.0 || stochast.ShapeB > 1.0)
+            if (stochast.Shape <= 0.0 || stochast.ShapeB <= 0.0)
             {
                 return false;
             }
