@@ -300,7 +300,7 @@ namespace Quarovan.Probabilistic
                 return;
             }
             //check for net added stochasts
-            if (stochasts.Count == StochastCorrelations.Count)
+            if (stochasts.Count == StochastCorrelations.Count && stochasts.All(p => StochastCorrelations.Any(q => q.Stochast == p)))
             {
                 return;
             }
