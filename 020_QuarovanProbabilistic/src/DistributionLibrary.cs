@@ -21,8 +21,8 @@ namespace Quarovan.Probabilistic
     public static class DistributionLibrary
     {
         /// <summary>
-        /// Filled only through LoadDistribtion; GetDistribution below builds new instances and
-        /// never reads it.
+        /// Filled only through LoadDistribtion; GetDistribution below returns a loaded
+        /// distribution before building a built-in instance.
         /// </summary>
         private static readonly Dictionary<DistributionType, Distribution> distributions = new Dictionary<DistributionType, Distribution>();
 
@@ -49,8 +49,14 @@ namespace Quarovan.Probabilistic
         /// <returns>Distribution that corresponds to the <paramref name="distributionType"/> given.</returns>
         public static Distribution GetDistribution(DistributionType distributionType)
         {
-            // A new instance on each call, so callers can change parameters without affecting
-            // others.
+            // A loaded distribution takes precedence over the built-in one.
+            if (distributions.TryGetValue(distributionType, out var loadedDistribution))
+            {
+                return loadedDistribution;
+            }
+
+            // Otherwise a new instance on each call, so callers can change parameters without
+            // affecting others.
             switch (distributionType)
             {
                 case DistributionType.Deterministic:
