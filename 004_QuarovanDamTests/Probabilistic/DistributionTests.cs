@@ -69,5 +69,17 @@ namespace Quarovan.Dam.Tests.Probabilistic
             Assert.IsNaN(stochast.GetXFromP(0.95));
             Assert.IsNaN(stochast.GetCDFFromX(12));
         }
+
+        [Test]
+        public void BetaWithShapesTwoAndFive()
+        {
+            // Shapes 2 and 5: CDF(x) = 1 - (1 - x)^6 - 6x(1 - x)^5, so CDF(0.2) = 1 - 0.262144 - 0.393216 = 0.34464;
+            // the density there is 30 * 0.2 * 0.8^4 = 2.4576.
+            var stochast = new Stochast(DistributionType.Beta) { Shape = 2, ShapeB = 5 };
+
+            Assert.AreEqual(0.34464, stochast.GetCDFFromX(0.2), 1e-9);
+            Assert.AreEqual(2.4576, stochast.GetPDFFromX(0.2), 1e-9);
+            Assert.AreEqual(0.2, stochast.GetXFromP(0.34464), 1e-4);
+        }
     }
 }

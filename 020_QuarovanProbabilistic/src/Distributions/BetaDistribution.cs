@@ -13,7 +13,7 @@ namespace Quarovan.Probabilistic.Distributions
         /// <inheritdoc/>
         public override double GetInverseCDF(double p, IStochastProperties stochast)
         {
-            // Invalid shapes give 0 rather than throwing. Only shapes in (0, 1] for both
+            // Invalid shapes give 0 rather than throwing. Only positive shapes for both
             // parameters count as valid.
             if (!IsValidStochast(stochast))
             {
@@ -69,14 +69,13 @@ namespace Quarovan.Probabilistic.Distributions
 
         private bool IsValidStochast(IStochastProperties stochast)
         {
-            // Non-positive shapes are rejected first. Shapes above 1 are treated as invalid as
-            // well, see the next line.
+            // Non-positive shapes are rejected. Any positive shapes are valid.
             if (stochast.Shape <= 0 || stochast.ShapeB <= 0)
             {
                 return false;
             }
 
-            return stochast.Shape <= 1 && stochast.ShapeB <= 1;
+            return true;
         }
     }
 }
