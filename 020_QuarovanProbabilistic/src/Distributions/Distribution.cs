@@ -252,9 +252,9 @@ namespace Quarovan.Probabilistic.Distributions
             var stochastRunner = new DistributionWithStochast(stochast, this, 0);
 
             var bisection = new BisectionCalculation();
-            // The search starts in the bracket 0.5 to 1, which matches the unit interval of the
+            // The search starts in the bracket 0 to 1, which matches the unit interval of the
             // beta case.
-            return (double)bisection.CalculateValue(0.5, 1, cdf, margin, stochastRunner.GetCDF);
+            return (double)bisection.CalculateValue(0, 1, cdf, margin, stochastRunner.GetCDF);
         }
 
         private class DistributionWithStochast

@@ -18,7 +18,7 @@ namespace Quarovan.Probabilistic.Distributions
                 return 0;
             }
 
-            // There is no closed-form inverse. The iteration starts in the bracket 0.5 to 1.
+            // There is no closed-form inverse. The iteration starts in the bracket 0 to 1.
             return GetInverseCDFByIteration(p, stochast);
         }
 
