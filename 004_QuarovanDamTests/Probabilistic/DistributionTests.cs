@@ -81,5 +81,15 @@ namespace Quarovan.Dam.Tests.Probabilistic
             Assert.AreEqual(2.4576, stochast.GetPDFFromX(0.2), 1e-9);
             Assert.AreEqual(0.2, stochast.GetXFromP(0.34464), 1e-4);
         }
+
+        [Test]
+        public void ExponentialCdfWithRateTwo()
+        {
+            // Rate 2, shift 0: CDF(0.5) = 1 - exp(-2 * 0.5) = 0.632121; the median is ln 2 / 2 = 0.346574.
+            var stochast = new Stochast(DistributionType.Exponential) { Rate = 2, Shift = 0 };
+
+            Assert.AreEqual(0.632121, stochast.GetCDFFromX(0.5), 1e-6);
+            Assert.AreEqual(0.346574, stochast.GetXFromP(0.5), 1e-6);
+        }
     }
 }

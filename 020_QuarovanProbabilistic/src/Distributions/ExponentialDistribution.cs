@@ -21,14 +21,19 @@ namespace Quarovan.Probabilistic.Distributions
         /// <inheritdoc/>
         public override double GetUFromX(double x, IStochastProperties stochast)
         {
-            // Exp((Shift - x) / Rate) is the exceedance probability only when Rate is 1, because
-            // the PDF multiplies by Rate instead.
-            return Reliability.GetUFromQ(Math.Exp((stochast.Shift - x) / stochast.Rate));
+            // Exp((Shift - x) * Rate) is the exceedance probability, consistent with the PDF,
+            // which also multiplies by Rate.
+            return Reliability.GetUFromQ(Math.Exp((stochast.Shift - x) * stochast.Rate));
         }
 
         /// <inheritdoc/>
         public override double GetPDF(double x, IStochastProperties stochast)
         {
+            if (x < stochast.Shift)
+            {
+                return 0;
+            }
+
             return stochast.Rate * Math.Exp(-stochast.Rate * (x - stochast.Shift));
         }
 
