@@ -70,7 +70,7 @@ namespace Quarovan.Probabilistic.Distributions
         /// <inheritdoc/>
         public override bool IsValid(IStochastProperties stochast)
         {
-            return stochast.Shape > 0;
+            return stochast.Shape > 0 && stochast.Scale > 0;
         }
 
         /// <inheritdoc/>
