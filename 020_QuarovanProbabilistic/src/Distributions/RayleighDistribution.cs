@@ -9,11 +9,21 @@ namespace Quarovan.Probabilistic.Distributions
         public override double GetPDF(double x, IStochastProperties stochast)
         {
             // The density is (x - Shift) / Scale² times the survival 1 - CDF, so it reuses GetCDF.
+            if (x < stochast.Shift)
+            {
+                return 0;
+            }
+
             return (x - stochast.Shift) / (stochast.Scale * stochast.Scale) * (1 - GetCDF(x, stochast));
         }
 
         public override double GetCDF(double x, IStochastProperties stochast)
         {
+            if (x < stochast.Shift)
+            {
+                return 0;
+            }
+
             return 1 - Math.Exp(-(x - stochast.Shift) * (x - stochast.Shift) / (2 * stochast.Scale * stochast.Scale));
         }
 
