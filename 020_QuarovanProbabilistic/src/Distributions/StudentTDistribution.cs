@@ -150,7 +150,7 @@ namespace Quarovan.Probabilistic.Distributions
 
         private static void LoadValues()
         {
-            values = new List<StudentTValue>();
+            var loadedValues = new List<StudentTValue>();
 
             var currentAssembly = typeof(StudentTDistribution).Assembly;
 
@@ -186,7 +186,7 @@ namespace Quarovan.Probabilistic.Distributions
                     value.P0_025 = Convert.ToDouble(valueNode.Attributes["P0_025"].Value);
                     value.P0_050 = Convert.ToDouble(valueNode.Attributes["P0_050"].Value);
                     value.P0_100 = Convert.ToDouble(valueNode.Attributes["P0_100"].Value);
-                    values.Add(value);
+                    loadedValues.Add(value);
                 }
 
                 xmlReader.Close();
@@ -194,6 +194,9 @@ namespace Quarovan.Probabilistic.Distributions
 
             // The caller's culture is restored once all rows are read.
             Thread.CurrentThread.CurrentCulture = cultureOfThread;
+
+            // The table is shared only once it is complete.
+            Interlocked.CompareExchange(ref values, loadedValues, null);
         }
     }
 }
