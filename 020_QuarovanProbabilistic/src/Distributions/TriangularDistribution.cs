@@ -15,6 +15,16 @@ namespace Quarovan.Probabilistic.Distributions
         /// </summary>
         public override double GetCDF(double x, IStochastProperties stochast)
         {
+            if (x < stochast.Minimum)
+            {
+                return 0;
+            }
+
+            if (x > stochast.Maximum)
+            {
+                return 1;
+            }
+
             if (x < stochast.Mean)
             {
                 return (x - stochast.Minimum) * (x - stochast.Minimum) /
