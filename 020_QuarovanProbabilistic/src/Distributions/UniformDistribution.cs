@@ -74,7 +74,7 @@ namespace Quarovan.Probabilistic.Distributions
         }
 
         public override double GetInverseCDF(double p, IStochastProperties stochast) => stochast.Minimum + p * (stochast.Maximum - stochast.Minimum);
-        public override double GetCDF(double x, IStochastProperties stochast) => 1.0 - (stochast.Maximum - x) / (stochast.Maximum - stochast.Minimum);
+        public override double GetCDF(double x, IStochastProperties stochast) => x >= stochast.Maximum ? 1.0 : x <= stochast.Minimum ? 0.0 : 1.0 - (stochast.Maximum - x) / (stochast.Maximum - stochast.Minimum);
 
         public override double GetPDF(double x, IStochastProperties stochast)
         {
