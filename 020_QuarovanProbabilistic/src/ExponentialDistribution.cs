@@ -30,12 +30,16 @@ namespace Quarovan.Probabilistic
         }
         
         /// <summary>
-        /// The formula is not cut off at Shift, so values of x below Shift get density above Rate
-        /// instead of zero.
+        /// The formula is cut off at Shift, so values of x below Shift get density zero.
         /// </summary>
         public override double GetPDF(double x, IStochastProperties stochast)
         {
             // Annex E (paragraaf E.3.1.1/Formule E.1)
+            if (x < stochast.Shift)
+            {
+                return 0d;
+            }
+
             return stochast.Rate * Math.Exp(-stochast.Rate * (x - stochast.Shift));
         }
 
