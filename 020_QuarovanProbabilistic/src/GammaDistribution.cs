@@ -26,6 +26,10 @@ namespace Quarovan.Probabilistic
             {
                 return x <= 0.0 ? 0 : 1;
             }
+            if (x < 0.0)
+            {
+                return 0;
+            }
             // The regularized lower incomplete gamma, P(Shape, x/Scale).
             return SpecialFunctions.GammaLowerIncomplete(stochast.Shape, x / stochast.Scale) / SpecialFunctions.Gamma(stochast.Shape);
         }
@@ -35,6 +39,10 @@ namespace Quarovan.Probabilistic
             if (stochast.Shape <= 0.0)
             {
                 return x == 0.0 ? 1 : 0;
+            }
+            if (x < 0.0)
+            {
+                return 0;
             }
             return Math.Pow(x, stochast.Shape - 1.0) * Math.Exp(-x / stochast.Scale) /
                    (Math.Pow(stochast.Scale, stochast.Shape) * SpecialFunctions.Gamma(stochast.Shape));
