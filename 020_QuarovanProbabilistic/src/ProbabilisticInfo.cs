@@ -574,8 +574,10 @@ namespace Quarovan.Probabilistic
             switch (property)
             {
                 case "Seed":
-                    // Seed is shown only for FORM, not for the sampling methods.
-                    return Method == ProbabilisticMethod.FORM;
+                    // Seed is shown only for the sampling methods.
+                    return Method == ProbabilisticMethod.MonteCarlo ||
+                           Method == ProbabilisticMethod.ImportanceSampling ||
+                           Method == ProbabilisticMethod.DirectionalSampling;
                 case "Umin":
                     return Method == ProbabilisticMethod.NumericalIntegration;
                 case "Umax":
