@@ -9,13 +9,15 @@ namespace Quarovan.Probabilistic
     {
         public override double GetPDF(double x, IStochastProperties stochast)
         {
-            // Uses exp(-d²/(2*Scale²)) as 1 - CDF. Below Shift this gives a negative density,
-            // because the CDF is not clamped to the support.
+            // Uses exp(-d²/(2*Scale²)) as 1 - CDF. Below Shift the density is zero,
+            // because that lies outside the support.
+            if (x < stochast.Shift) return 0.0;
             return ((x - stochast.Shift) / (stochast.Scale * stochast.Scale)) * (1.0 - GetCDF(x, stochast));
         }
 
         public override double GetCDF(double x, IStochastProperties stochast)
         {
+            if (x < stochast.Shift) return 0.0;
             return 1.0 - Math.Exp(-(x - stochast.Shift) * (x - stochast.Shift) / (2.0 * stochast.Scale * stochast.Scale));
         }
 
