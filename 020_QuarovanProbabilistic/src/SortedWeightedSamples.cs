@@ -148,8 +148,16 @@ namespace Quarovan.Probabilistic
                     {
                         // find range
                         int j = Search(sum);
-                        pos = this.wsum[j];
-                        ranges.Add(j);
+                        // Search returns the last member of a tie group; start after it instead.
+                        if (j > 0 && samples[j - 1].F == samples[j].F)
+                        {
+                            j++;
+                        }
+                        if (j < samples.Count)
+                        {
+                            pos = this.wsum[j];
+                            ranges.Add(j);
+                        }
                     }
                 }
                 ranges.Add(samples.Count);
