@@ -91,5 +91,19 @@ namespace Quarovan.Dam.Tests.Probabilistic
             Assert.AreEqual(0.632121, stochast.GetCDFFromX(0.5), 1e-6);
             Assert.AreEqual(0.346574, stochast.GetXFromP(0.5), 1e-6);
         }
+
+        [Test]
+        public void TruncatedNormalTextWithOpenMinimumIsReadBack()
+        {
+            // No minimum and a maximum of 15: the text of the stochast, read into another one, gives
+            // both bounds back.
+            var stochast = new Stochast(DistributionType.TruncatedNormal, 10, 2, double.NaN, 15);
+            var copy = new Stochast(DistributionType.TruncatedNormal, 10, 2, 0, 20);
+
+            copy.TryParse(stochast.ToString());
+
+            Assert.IsNaN(copy.Minimum);
+            Assert.AreEqual(15, copy.Maximum, 1e-9);
+        }
     }
 }

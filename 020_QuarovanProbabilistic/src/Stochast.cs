@@ -1567,7 +1567,7 @@ namespace Quarovan.Probabilistic
                 {
                     string message = string.Format(
                         LocalizationManager.GetTranslatedText(typeof(Stochast), "InvalidStochast"),
-                        LocalizationManager.GetTranslatedText(Owner.GetType(), associatedPropertyInfo.Name));
+                        LocalizationManager.GetTranslatedText(Owner.GetType(), associatedPropertyInfo?.Name ?? Name));
                     return new[]
                     {
                         new Quarovan.Standard.Validation.ValidationResult(ValidationResultType.Error, message,
@@ -1579,7 +1579,7 @@ namespace Quarovan.Probabilistic
                 {
                     string message = string.Format(
                         LocalizationManager.GetTranslatedText(typeof(Stochast), "NonVaryingStochast"),
-                        LocalizationManager.GetTranslatedText(Owner.GetType(), associatedPropertyInfo.Name));
+                        LocalizationManager.GetTranslatedText(Owner.GetType(), associatedPropertyInfo?.Name ?? Name));
                     return new[]
                     {
                         new Quarovan.Standard.Validation.ValidationResult(ValidationResultType.Warning, message,
@@ -2491,8 +2491,8 @@ namespace Quarovan.Probabilistic
 
             StringBuilder minMax = new StringBuilder();
             minMax.Append(" ");
-            // An open bound is written as "<" or ">". Example: minimum NaN with maximum 5 gives "
-            // < 5]" once "<;" is collapsed.
+            // An open bound is written as "<;" or ";>". Example: minimum NaN with maximum 5 gives "
+            // <; 5]".
             if (double.IsNaN(min) || double.IsNegativeInfinity(min) || double.IsInfinity(min))
             {
                 minMax.Append("<");
@@ -2511,9 +2511,6 @@ namespace Quarovan.Probabilistic
             {
                 minMax.Append(" " + GetUserValue(max).ToString(GetFormat(nameof(Maximum))) + "]");
             }
-
-            minMax = minMax.Replace("<;", "<");
-            minMax = minMax.Replace(";>", ">");
 
             return minMax.ToString();
         }
