@@ -272,7 +272,7 @@ namespace Quarovan.Probabilistic
                     }
                 }
 
-                ok = nrOfLoops > 100 || stochast.Ranges.Count >= Math.Min(nrofIntervals/ 2, 3);
+                ok = nrOfLoops > 100 || size <= smallestDiff || n > int.MaxValue / 2 || stochast.Ranges.Count >= Math.Min(nrofIntervals/ 2, 3);
                 if (!ok)
                 {
                     n *= 2;
