@@ -11,12 +11,21 @@ namespace Quarovan.Probabilistic
         #region Public Methods
 
         /// <summary>
-        /// There is no clamping: below Minimum the first branch still returns a positive value, and
-        /// above Maximum the result exceeds 1.
+        /// Values at or below Minimum return 0, and values at or above Maximum return 1.
         /// </summary>
         public override double GetCDF(double x, IStochastProperties stochast)
         {   
             // Annex E (paragraaf E.3.4.1/Table E1)
+            if (x <= stochast.Minimum)
+            {
+                return 0d;
+            }
+
+            if (x >= stochast.Maximum)
+            {
+                return 1d;
+            }
+
             if (x < stochast.Mean)
             {
                 // Example with Minimum 0, Mean 1, Maximum 4: x = 0.5 gives 0.25 / (1 * 4) =
