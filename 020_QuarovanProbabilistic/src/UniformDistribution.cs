@@ -79,7 +79,15 @@ namespace Quarovan.Probabilistic
 
         public override double GetCDF(double x, IStochastProperties stochast)
         {
-            // The result is not clamped to the range 0 to 1 outside [Minimum, Maximum].
+            // The result is clamped to the range 0 to 1 outside [Minimum, Maximum].
+            if (x < stochast.Minimum)
+            {
+                return 0.0;
+            }
+            if (x >= stochast.Maximum)
+            {
+                return 1.0;
+            }
             return 1.0 - ((stochast.Maximum - x)/(stochast.Maximum - stochast.Minimum));
         }
 
