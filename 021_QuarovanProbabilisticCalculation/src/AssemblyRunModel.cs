@@ -105,9 +105,9 @@ namespace Quarovan.Probabilistic.Calculation
 
         private void LoadAssembly()
         {
-            // On a load failure the type list is left unchanged and only the assembly reference is
-            // cleared.
-            if (File.Exists(assemblyFileInfo.FullName))
+            // On a load failure the error is logged and the assembly reference, type list and model
+            // are cleared.
+            if (assemblyFileInfo != null && File.Exists(assemblyFileInfo.FullName))
             {
                 try
                 {
@@ -122,9 +122,12 @@ namespace Quarovan.Probabilistic.Calculation
                     }
                     LoadModel();
                 }
-                catch
+                catch (Exception exception)
                 {
                     assembly = null;
+                    allowedTypes.Clear();
+                    model = null;
+                    LogManager.Add(new LogMessage(LogMessageType.Error, GetType(), "Could not load assembly: " + exception.Message));
                 }
             }
             else
