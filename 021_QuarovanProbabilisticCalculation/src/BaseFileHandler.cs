@@ -80,6 +80,7 @@ namespace Quarovan.Probabilistic.Calculation
 
             var currentNames = new string[templates.Count];
             var hits = new int[templates.Count];
+            var foundAnchors = new HashSet<Tuple<int, int>>();
 
             foreach (var t in templates)
             {
@@ -117,12 +118,13 @@ namespace Quarovan.Probabilistic.Calculation
                     {
                         // stop anchor found: reset all the previously hits and currentName w.r.t. the current template
                         hits[i] = 0;
+                        foundAnchors.RemoveWhere(k => k.Item1 == i);
                         currentNames[i] = null;
                     }
 
                     for (var j = 0; j < anchors.Length; j++)
                     {
-                        if (fileLine.Contains(anchors[j]))
+                        if (fileLine.Contains(anchors[j]) && foundAnchors.Add(Tuple.Create(i, j)))
                         {
                             hits[i]++;
                         }
