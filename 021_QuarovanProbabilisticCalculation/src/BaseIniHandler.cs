@@ -21,6 +21,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// existing file.
         /// </summary>
         private Dictionary<string, string> files = new Dictionary<string, string>();
+        private string filesSource;
         private RunModelData runModelData;
 
         /// <summary>
@@ -44,6 +45,7 @@ namespace Quarovan.Probabilistic.Calculation
             // The cache is rebuilt on every call, so it reflects only the most recently scanned
             // file.
             files.Clear();
+            filesSource = fileName;
             string directory = new FileInfo(fileName).DirectoryName;
             var ids = new List<string>();
             // Sections are ignored here: any key=value line whose value resolves to an existing
@@ -94,16 +96,22 @@ namespace Quarovan.Probabilistic.Calculation
                 return fileName;
             }
 
-            // Lazy fill: if the cache is empty the file is scanned now, but a cache filled from a
-            // different ini file is reused as is.
-            if (files.Count == 0)
+            // Lazy fill: if the cache is empty or was filled from a different ini file, the file
+            // is scanned now.
+            // Parallel runs share this handler, so the cache is rebuilt and read under one lock.
+            string val;
+            lock (files)
             {
-                GetReferencedFiles(fileName);
+                if (files.Count == 0 || filesSource != fileName)
+                {
+                    GetReferencedFiles(fileName);
+                }
+
+                files.TryGetValue(fileNameId, out val);
             }
 
-            if (files.ContainsKey(fileNameId))
+            if (val != null)
             {
-                var val = files[fileNameId];
                 if (!Path.IsPathRooted(val))
                 {
                     var directory = new FileInfo(fileName).DirectoryName;
@@ -135,15 +143,16 @@ namespace Quarovan.Probabilistic.Calculation
                 {
                     // is caption
                     string caption = line.Trim('[', ']', ' ');
-                    // A repeated caption does not switch currentCaption, so its keys are recorded
-                    // under the section read before it.
+                    // A repeated caption switches currentCaption back, so its keys are added to
+                    // the lists of that caption.
                     if (!captions.Contains(caption))
                     {
                         captions.Add(caption);
                         attributes[caption] = new List<string>();
                         names[caption] = new List<string>();
-                        currentCaption = caption;
                     }
+
+                    currentCaption = caption;
                 }
                 else if (line.Contains('=') && !String.IsNullOrWhiteSpace(currentCaption))
                 {
