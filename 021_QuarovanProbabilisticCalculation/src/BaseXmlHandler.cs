@@ -150,7 +150,12 @@ namespace Quarovan.Probabilistic.Calculation
         {
             var doc = LoadDocument(fileName);
             documents[fileName] = doc;
-            elements[fileName] = new List<XElement>();
+            // The element list of an earlier scan is kept, so attribute and name lookups still
+            // find it; scans clear it themselves.
+            if (!elements.ContainsKey(fileName))
+            {
+                elements[fileName] = new List<XElement>();
+            }
             return documents[fileName];
         }
 
