@@ -113,9 +113,9 @@ namespace Quarovan.Probabilistic.Calculation
             {
                 stringBuilder.Append(", ref ").Append(outputParameters[i]);
             }
-            // Substring(1) throws an exception when there are no inputs and no outputs, because
+            // Substring(1) is skipped when there are no inputs and no outputs, because
             // the builder is empty at that point.
-            body = body.Replace("%call1%", stringBuilder.ToString().Substring(1));
+            body = body.Replace("%call1%", (stringBuilder.Length > 0) ? stringBuilder.ToString().Substring(1) : stringBuilder.ToString());
 
             stringBuilder = new StringBuilder();
             stringBuilder.Append("x = new double[").Append(outputParameters.Count).Append("];").AppendLine();
@@ -135,7 +135,7 @@ namespace Quarovan.Probabilistic.Calculation
             {
                 stringBuilder.Append(", ref double ").Append(outputParameters[i]);
             }
-            body = body.Replace("%call2%", stringBuilder.ToString().Substring(1));
+            body = body.Replace("%call2%", (stringBuilder.Length > 0) ? stringBuilder.ToString().Substring(1) : stringBuilder.ToString());
 
             // The user source goes in last, so placeholder text inside it is not replaced.
             body = body.Replace("%body%", sourceCode);
