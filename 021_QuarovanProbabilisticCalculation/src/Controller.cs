@@ -490,6 +490,8 @@ namespace Quarovan.Probabilistic.Calculation
                         limitStateFunctions[i].DesignPoint.SetContribution(
                             this.ProbabilisticProject.VaryingParameters[j], designPoint.Alphas[j].Alpha, double.NaN, true);
                     }
+
+                    CorrelationMatrix.ApplyCorrelation(limitStateFunctions[i].DesignPoint.Alphas, transposedCholesky);
                 }
                 
                 // More than one function is combined into a system point, one function is used as
@@ -509,10 +511,6 @@ namespace Quarovan.Probabilistic.Calculation
                 {
                     this.ProbabilisticProject.DesignPoint = null;
                 }
-
-                CorrelationMatrix.ApplyCorrelation(
-                    limitStateFunctions[limitStateFunctions.Count - 1].DesignPoint.Alphas,
-                    transposedCholesky);
 
                 // Normalization applies only under the Normalize combine method and only when at
                 // least one function is marked Normalize. The project design point is then
@@ -535,7 +533,8 @@ namespace Quarovan.Probabilistic.Calculation
                         Realization normalizationDesignPoint = normalizationLimitStates[0];
                         if (normalizationLimitStates.Count > 1)
                         {
-                            normalizationDesignPoint = CombineDesignPoints("Normalizer", limitStateFunctions);
+                            normalizationDesignPoint = CombineDesignPoints("Normalizer",
+                                limitStateFunctions.Where(p => p.Normalize).ToList());
                         }
 
                         this.ProbabilisticProject.DesignPoint = NormalizeDesignPoint(this.ProbabilisticProject.DesignPoint,
