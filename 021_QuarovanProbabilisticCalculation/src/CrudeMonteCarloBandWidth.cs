@@ -26,7 +26,7 @@ namespace Quarovan.Probabilistic.Calculation
 
             LogManager.Add(new LogMessage(LogMessageType.Informational, null, "Start computation with Crude Monte Carlo for bandwidths"));
 
-            if (probdb.MaximumSamples < probdb.MinimumSamples)
+            if (probdb.MaximumSamples != -1 && probdb.MaximumSamples < probdb.MinimumSamples)
             {
                 LogManager.Add(new LogMessage(LogMessageType.Error, null, "Maximum number of samples should be greater or equal to the minimum number - current minimum used: " + probdb.MinimumSamples));
                 probdb.MaximumSamples = probdb.MinimumSamples;           
@@ -165,7 +165,7 @@ namespace Quarovan.Probabilistic.Calculation
             zValuesList.Sort();
             // After sorting, equal first and last values mean that all outcomes are equal, so a
             // constant distribution is fitted instead.
-            bool random = (zValuesList[0] != zValuesList[zValuesList.Count - 1]);
+            bool random = zValuesList.Count > 0 && (zValuesList[0] != zValuesList[zValuesList.Count - 1]);
             Stochast outStochast = new Stochast("Value", random ? DistributionType.NonParametricNonContinuous : DistributionType.Constant);
             outStochast.Fit(zValuesList.ToArray());
             return outStochast;
