@@ -195,7 +195,7 @@ namespace Quarovan.Probabilistic.Calculation
                 zvalue = GetZValueCorrected(u, invertZ);
                 zvalueIsNotNaN |= !double.IsNaN(zvalue);
                 // Only true sign changes count. Zero values neither start nor end a crossing.
-                if (Math.Sign(zvalue) != Math.Sign(previousZvalue) && Math.Sign(zvalue) != 0 && Math.Sign(previousZvalue) != 0)
+                if (!double.IsNaN(zvalue) && Math.Sign(zvalue) != Math.Sign(previousZvalue) && Math.Sign(zvalue) != 0 && Math.Sign(previousZvalue) != 0)
                 {
                     double ronder = (i - 1) * probdb.Dsdu;
                     // A crossing into negative Z enters failure, and a crossing back to positive
@@ -302,9 +302,9 @@ namespace Quarovan.Probabilistic.Calculation
                     {
                         return r;
                     }
-                    if (z1 < 0)
+                    if ((z1 < 0) != (zmin < 0))
                     {
-                        // Keep the failing side as the upper end so the root stays bracketed.
+                        // Replace the end whose Z has the same sign, so the root stays bracketed.
                         rboven = r;
                         zplus = z1;
                     }
@@ -345,7 +345,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// <returns>The design point.</returns>
         protected override Realization GetDesignPoint(ProbabilisticSettings probdb, int nstochasts)
         {
-            dynamic gdtot = null;
+            dynamic gdtot = double.NaN;
             double[] alfa = new double[nstochasts];
             double beta = 0.0;
             double gamtot = 0.0;
