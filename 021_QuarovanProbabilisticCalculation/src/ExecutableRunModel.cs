@@ -147,9 +147,9 @@ namespace Quarovan.Probabilistic.Calculation
         /// <returns>Returns <c>true</c> if the instance variables are valid; otherwise <c>false</c></returns>
         public override bool IsValid()
         {
-            // Only the first executable is checked. SecondExecutableFileInfo is not validated
-            // here, even when UseSecondExecutable is set.
-            return ExecutableFileInfo != null && File.Exists(ExecutableFileInfo.FullName);
+            // The second executable is checked only when UseSecondExecutable is set.
+            return ExecutableFileInfo != null && File.Exists(ExecutableFileInfo.FullName)
+                && (!UseSecondExecutable || (SecondExecutableFileInfo != null && File.Exists(SecondExecutableFileInfo.FullName)));
         }
 		
 		/// <summary>
