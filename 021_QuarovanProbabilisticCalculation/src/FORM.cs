@@ -228,11 +228,11 @@ namespace Quarovan.Probabilistic.Calculation
                     
                     abszmin = double.MaxValue;
                     u = new double[dirvec.Length];
-                    // Every pass uses the same radius factor 0.05 and the same direction, so
-                    // abszmin keeps later passes from replacing the first result.
-                    for (int itry = 0; itry < 20; itry++)
+                    // Each pass widens the radius factor by 0.05, from 0.1 up to 1.0, along the
+                    // same direction; abszmin keeps a pass from replacing a result with smaller |z|.
+                    for (int itry = 1; itry < 20; itry++)
                     {
-                        rfactor = 0.05;
+                        rfactor = 0.05 * (itry + 1);
                         ExamineSurfaceForFailure(1, rfactor, dirvec, ref u);
                     }
                     return u;
@@ -249,9 +249,9 @@ namespace Quarovan.Probabilistic.Calculation
         /// </summary>
         private bool ExamineSurfaceForFailure(int idx, double radiusfactor, double[] uray, ref double[] uopt)
         {
-            // ulocal has only idx+1 entries, so deeper levels work on a shortened vector and the
-            // leaf point may have fewer components than nstochasts.
-            var ulocal = new double[idx + 1];
+            // ulocal starts as a copy of uray, so deeper levels keep every component and the
+            // leaf point has nstochasts components.
+            var ulocal = uray.Select(p => p).ToArray();
             int nangles;
             int i;
             int idxstoch;
