@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Quarovan.Standard.Attributes;
@@ -59,6 +60,7 @@ namespace Quarovan.Probabilistic.Calculation
             }
 
             var toSet = new List<double>();
+            var keptNames = new List<string>();
             string name = string.Empty;
             // Indices into this list must line up with x, so x is expected to follow the same
             // template and name order.
@@ -84,6 +86,7 @@ namespace Quarovan.Probabilistic.Calculation
                 if (applyThisValue)
                 {
                     toSet.Add(x[i]);
+                    keptNames.Add(uncommentedInputParameters[i]);
                 }
 
                 if (!template.ValuePerRun)
@@ -99,9 +102,8 @@ namespace Quarovan.Probabilistic.Calculation
             var names = new Dictionary<string, List<string>>();
             for (int i = 0; i < x.Length; i++)
             {
-                // The i-th kept value is paired with the i-th name in the full list. This lines up
-                // only when no per-run entry was skipped before it.
-                var template = FindMatchingTemplate(RunModelData.InputTemplates, uncommentedInputParameters[i], ref name);
+                // The i-th kept value is paired with the i-th kept name.
+                var template = FindMatchingTemplate(RunModelData.InputTemplates, keptNames[i], ref name);
                 // Values are grouped by the template's file id, so each referenced file is
                 // rewritten once.
                 var relativeFileName = template.FileName;
@@ -112,7 +114,7 @@ namespace Quarovan.Probabilistic.Calculation
                 }
 
                 parameters[relativeFileName].Add(x[i]);
-                names[relativeFileName].Add(uncommentedInputParameters[i]);
+                names[relativeFileName].Add(keptNames[i]);
             }
 
             foreach (var fileName in parameters.Keys)
@@ -174,9 +176,9 @@ namespace Quarovan.Probabilistic.Calculation
                     var key = line.Split('=')[0].Trim();
                     if (template.Attribute == key)
                     {
-                        // A direct key=value is parsed with the current culture, unlike the
-                        // response reader, which uses invariant culture.
-                        return double.Parse(line.Split('=')[1].Trim());
+                        // A direct key=value is parsed with invariant culture, like the
+                        // response reader.
+                        return double.Parse(line.Split('=')[1].Trim(), CultureInfo.InvariantCulture);
                     }
 
                     // Each "quantity" line is the next column; the one equal to the attribute
@@ -199,7 +201,7 @@ namespace Quarovan.Probabilistic.Calculation
                         if (attributeIndex != -1 && words.Length > attributeIndex)
                         {
                             // The value is taken from the first table row that has enough columns.
-                            return double.Parse(words[attributeIndex]);
+                            return double.Parse(words[attributeIndex], CultureInfo.InvariantCulture);
                         }
                     }
                 }
