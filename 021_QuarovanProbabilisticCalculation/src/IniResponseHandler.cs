@@ -26,7 +26,7 @@ namespace Quarovan.Probabilistic.Calculation
             var names = new List<string>();
             foreach (var template in RunModelData.ResponseTemplates)
             {
-                var existingNames = GetNames(fileName, template.Caption, template.NameCaption, template.Attribute);
+                var existingNames = GetNames(GetReferencedFile(fileName, template.FileName), template.Caption, template.NameCaption, template.Attribute);
                 names.AddRange(template.GetNames(runs, existingNames));
             }
 
@@ -132,7 +132,7 @@ namespace Quarovan.Probabilistic.Calculation
                         {
                             // Only the first row of a table starts collection; later rows are
                             // skipped because the line above them is a table row.
-                            if (i <= 0 || !IsTableLine(lines[i - 1]))
+                            if (IsTableLine(line) && (i <= 0 || !IsTableLine(lines[i - 1])))
                             {
                                 // find all following lines
                                 var values = new List<double>();
