@@ -86,6 +86,8 @@ namespace Quarovan.Probabilistic.Calculation
             var results = new List<string>();
 
             var searchLineCounter = new int[RunModelData.InputTemplates.Count];
+            var countedLine = Enumerable.Repeat(-1, RunModelData.InputTemplates.Count).ToArray();
+            var foundAnchors = new HashSet<Tuple<int, int>>();
             var prevFileLine = string.Empty;
             var lineNumber = -1;
             foreach (var parameterFileLine in File.ReadAllLines(inputFileName))
@@ -117,19 +119,24 @@ namespace Quarovan.Probabilistic.Calculation
 
                         // The hit count is reset only when hits exist and the previous original
                         // line holds the stop text.
-                        if (searchLineCounter[inputTemplateIndex] > 0 &&
+                        if (countedLine[inputTemplateIndex] != lineNumber && searchLineCounter[inputTemplateIndex] > 0 &&
                             !string.IsNullOrWhiteSpace(foundTemplate.StopSearchingAfter) &&
                             prevFileLine.Contains(foundTemplate.StopSearchingAfter))
                         {
                             searchLineCounter[inputTemplateIndex] = 0;
+                            foundAnchors.RemoveWhere(k => k.Item1 == inputTemplateIndex);
                         }
 
                         // count hits
-                        for (int j = 0; j < anchors.Length; j++)
+                        if (countedLine[inputTemplateIndex] != lineNumber)
                         {
-                            if (parameterFileLine.Contains(anchors[j]))
+                            countedLine[inputTemplateIndex] = lineNumber;
+                            for (int j = 0; j < anchors.Length; j++)
                             {
-                                searchLineCounter[inputTemplateIndex]++;
+                                if (parameterFileLine.Contains(anchors[j]) && foundAnchors.Add(Tuple.Create(inputTemplateIndex, j)))
+                                {
+                                    searchLineCounter[inputTemplateIndex]++;
+                                }
                             }
                         }
 
