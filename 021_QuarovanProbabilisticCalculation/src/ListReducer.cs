@@ -133,7 +133,7 @@ namespace Quarovan.Probabilistic.Calculation
             // Keeps the indices that are a multiple of the step, plus both ends. For example, 5000
             // points with a maximum of 1000 gives a step of 5. The result can still be slightly
             // above maxPoints.
-            var removeStep = points.Count/maxPoints;
+            var removeStep = (points.Count + maxPoints - 1)/maxPoints;
             for (int i = points.Count - 2; i > 0; i--)
             {
                 // snij eruit
