@@ -458,14 +458,18 @@ namespace Quarovan.Probabilistic.Calculation
         {
             int hashCode = HashCodeSupport.GetHashCode(x);
 
-            if (evaluationTable.ContainsKey(hashCode))
+            // The table is changed under the lock on evaluations in GetZValue, so it is read under the same lock.
+            lock (evaluations ?? (object)evaluationTable)
             {
-                var evaluation = evaluationTable[hashCode];
-                // Equal hash codes do not prove equal vectors, so the stored X is compared before
-                // its solicitation is reused.
-                if (HashCodeSupport.XEqual(evaluation.X, x))
+                if (evaluationTable.ContainsKey(hashCode))
                 {
-                    return evaluation.Solicitation;
+                    var evaluation = evaluationTable[hashCode];
+                    // Equal hash codes do not prove equal vectors, so the stored X is compared before
+                    // its solicitation is reused.
+                    if (HashCodeSupport.XEqual(evaluation.X, x))
+                    {
+                        return evaluation.Solicitation;
+                    }
                 }
             }
 
