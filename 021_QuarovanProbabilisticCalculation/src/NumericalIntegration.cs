@@ -176,8 +176,11 @@ namespace Quarovan.Probabilistic.Calculation
                             {
                                 bool useJacobian = (model is IProxyModel);
                                 double[] z = modelRunner.GetXFromU(useJacobian, upari);
-                                // Only element i of xdp is written from this point.
-                                xdp[i] = z[i];
+                                // Every element of xdp is written from this point.
+                                for (int k = 0; k < nStochasts; k++)
+                                {
+                                    xdp[k] = z[k];
+                                }
                             }
                         }
                     }
