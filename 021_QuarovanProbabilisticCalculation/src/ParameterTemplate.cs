@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
@@ -498,23 +499,23 @@ namespace Quarovan.Probabilistic.Calculation
         /// <returns><c>True</c> if property is visible, <c>false</c> otherwise.</returns>
         public bool IsVisible(string property)
         {
-            // FileName and the provider-dependent cases below call the provider directly, so they
-            // need RunModelData set and a handler that implements IPossibleParametersProvider.
+            // FileName and the provider-dependent cases below are hidden unless RunModelData is
+            // set and a handler implements IPossibleParametersProvider.
             IPossibleParametersProvider provider = ParametersProvider;
             switch (property)
             {
                 case "FileName":
                     // The referenced-file choice is shown only when the main input file references
                     // other files, even for output templates.
-                    return provider.GetReferencedFiles(runModelData.InputFileInfo.FullName).Length > 0;
+                    return (provider != null) && provider.GetReferencedFiles(runModelData.InputFileInfo.FullName).Length > 0;
                 case "ColumnHeader":
-                    return provider.SupportsHeaders();
+                    return (provider != null) && provider.SupportsHeaders();
                 case "StartSearchingAfter":
-                    return provider.SupportsSearching();
+                    return (provider != null) && provider.SupportsSearching();
                 case "StopSearchingAfter":
-                    return provider.SupportsSearching();
+                    return (provider != null) && provider.SupportsSearching();
                 case "Attribute":
-                    return provider.SupportsAttributes();
+                    return (provider != null) && provider.SupportsAttributes();
                 case "VariationType":
                     return type == ParameterType.Input;
                 // Aggregation applies only to output values and variation only to input values,
@@ -642,7 +643,7 @@ namespace Quarovan.Probabilistic.Calculation
         {
             // A per-run prefix such as "Run2." is removed up to the first dot; the rest of the
             // name is then matched part by part in the same order GetName appends them.
-            if (parameter.StartsWith("Run"))
+            if (Regex.IsMatch(parameter, "^Run[0-9]+\\."))
             {
                 parameter = parameter.Substring(parameter.IndexOf('.') + 1);
             }
@@ -687,6 +688,10 @@ namespace Quarovan.Probabilistic.Calculation
                     // test above has just confirmed.
                     parameter = parameter.Substring(0, parameter.LastIndexOf("."));
                 }
+                else if (parameter == template.VariationType.ToString())
+                {
+                    parameter = string.Empty;
+                }
                 else
                 {
                     // doesn't match but might match another parameter
@@ -700,6 +705,10 @@ namespace Quarovan.Probabilistic.Calculation
                 if (parameter.EndsWith("." + template.AggregationType))
                 {
                     parameter = parameter.Substring(0, parameter.LastIndexOf("."));
+                }
+                else if (parameter == template.AggregationType.ToString())
+                {
+                    parameter = string.Empty;
                 }
                 else
                 {
