@@ -934,10 +934,12 @@ namespace Quarovan.Probabilistic.Calculation
                 // alter which parameters are parents. The other list is updated for just this
                 // stochast.
                 varyingParametersDirty = true;
+                validationCorrelationDirty = true;
                 UpdateVaryingAndFullyCorrelatedParameters((Stochast)sender);
             }
             else if (sender is StochastCorrelation)
             {
+                varyingParametersDirty = true;
                 validationCorrelationDirty = true;
             }
         }
@@ -1032,7 +1034,7 @@ namespace Quarovan.Probabilistic.Calculation
 
         private void UpdateVaryingAndFullyCorrelatedParameters(Stochast stochast)
         {
-            if (stochast.IsVarying() && !varyingAndFullyCorrelatedParameters.Contains(stochast))
+            if (stochast.IsVarying() && parameters.Contains(stochast) && !varyingAndFullyCorrelatedParameters.Contains(stochast))
             {
                 varyingAndFullyCorrelatedParameters.Add(stochast);
                 DataEventPublisher.DataListModified(varyingAndFullyCorrelatedParameters);
