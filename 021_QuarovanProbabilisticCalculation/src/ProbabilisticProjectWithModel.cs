@@ -456,10 +456,15 @@ namespace Quarovan.Probabilistic.Calculation
                         ModelTaskValue modelTaskValue = new ModelTaskValue(VaryingParameters[i].Name);
                         modelTaskValue.Medium = Tasks[0].Result.Values[responseIndex];
                         // Low and High come from the tasks that move only parameter i down or up.
-                        // A parameter without such a task leaves FindMatchingTask returning null,
-                        // which this line then dereferences.
-                        modelTaskValue.Low = FindMatchingTask(i, ProxyDirection.P10).Result.Values[responseIndex];
-                        modelTaskValue.High = FindMatchingTask(i, ProxyDirection.P90).Result.Values[responseIndex];
+                        // A parameter without such a task gets no entry.
+                        ModelTask lowTask = FindMatchingTask(i, ProxyDirection.P10);
+                        ModelTask highTask = FindMatchingTask(i, ProxyDirection.P90);
+                        if (lowTask == null || highTask == null)
+                        {
+                            continue;
+                        }
+                        modelTaskValue.Low = lowTask.Result.Values[responseIndex];
+                        modelTaskValue.High = highTask.Result.Values[responseIndex];
                         modelTaskValues.Add(modelTaskValue);
                     }
                 }
