@@ -92,7 +92,7 @@ namespace Quarovan.Probabilistic.Calculation
                 }
                 // The custom shift is stored as preferredMean in X space and converted back to U
                 // on read.
-                return stochast.GetUFromX(preferredMean);
+                return stochast.GetUFromX(PreferredMean);
             }
             set
             {
