@@ -38,17 +38,23 @@ namespace Quarovan.Probabilistic.Calculation
         public static ProbabilisticProjectWithModel OpenProject(string fileName)
         {
             // Publishing is stopped so that setters and list changes made while the project is
-            // rebuilt raise no change events. It is switched back on only after both side files
-            // are read.
+            // rebuilt raise no change events. It is switched back on after both side files are
+            // read, or when reading fails.
             DataEventPublisher.IsDataEventPublishStopped = true;
-            XmlDeserializer deserializer = new XmlDeserializer();
-            var project = (ProbabilisticProjectWithModel) deserializer.XmlDeserialize(fileName,
-                                                                      typeof(ProbabilisticProjectWithModel));
-            OpenLogFile(project, fileName);
+            try
+            {
+                XmlDeserializer deserializer = new XmlDeserializer();
+                var project = (ProbabilisticProjectWithModel) deserializer.XmlDeserialize(fileName,
+                                                                          typeof(ProbabilisticProjectWithModel));
+                OpenLogFile(project, fileName);
 
-            OpenEvaluationsFile(project, fileName);
-            DataEventPublisher.IsDataEventPublishStopped = false;
-            return project;
+                OpenEvaluationsFile(project, fileName);
+                return project;
+            }
+            finally
+            {
+                DataEventPublisher.IsDataEventPublishStopped = false;
+            }
         }
 
         private static void SaveLogFile(ProbabilisticProjectWithModel project, string fileName)
@@ -168,7 +174,7 @@ namespace Quarovan.Probabilistic.Calculation
                 builder.AppendLine();
                 foreach (ZEvaluation evaluation in project.Evaluations)
                 {
-                    builder.Append(evaluation.Index).Append(';').Append(evaluation.Succeeded).Append(';').Append(evaluation.Z);
+                    builder.Append(evaluation.Index).Append(';').Append(evaluation.Succeeded).Append(';').Append(evaluation.Z.ToString(CultureInfo.InvariantCulture));
                     for (int i = 0; i < project.Parameters.Count; i++)
                     {
                         // A row with fewer X values than parameters is padded with NaN, so every
@@ -182,7 +188,7 @@ namespace Quarovan.Probabilistic.Calculation
                         }
                         else
                         {
-                            builder.Append(';').Append(double.NaN);
+                            builder.Append(';').Append(double.NaN.ToString(CultureInfo.InvariantCulture));
                         }
                     }
 
@@ -195,7 +201,7 @@ namespace Quarovan.Probabilistic.Calculation
                         }
                         else
                         {
-                            builder.Append(';').Append(double.NaN);
+                            builder.Append(';').Append(double.NaN.ToString(CultureInfo.InvariantCulture));
                         }
                     }
 
@@ -257,7 +263,7 @@ namespace Quarovan.Probabilistic.Calculation
                             Headers = headers,
                             Index = int.Parse(arr[j++]),
                             Succeeded = bool.Parse(arr[j++]),
-                            Z = double.Parse(arr[j++])
+                            Z = double.Parse(arr[j++], CultureInfo.InvariantCulture)
                         };
                         var vector = new double[project.Parameters.Count];
                         for (int i = 0; i < vector.Length; i++)
