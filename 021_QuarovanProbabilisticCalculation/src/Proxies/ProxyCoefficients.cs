@@ -71,7 +71,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
         /// Gets the extra updates.
         /// </summary>
         /// <value>The extra updates.</value>
-        private readonly int _extraUpdates;
+        private int _extraUpdates;
 
         /// <summary>
         /// Gets a value indicating whether this <see cref="T:Quarovan.Probabilistic.Calculation.Proxies.ProxyCoefficients"/> maximum reached.
@@ -185,6 +185,7 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
             // Headers returned during a refit are thrown away, so GetHeaders still returns those
             // from SetCoefficient.
             string[] headers = null;
+            _extraUpdates++;
             if (_responseValues != null)
             {
                 // The response count comes from the first prepared row, so an empty list throws
