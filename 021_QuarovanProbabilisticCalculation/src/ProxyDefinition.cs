@@ -266,7 +266,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// The first order p90 proxy model.
         /// </value>
         public ProxyModel FirstOrderP90ProxyModel { get; set; } =
-            new FirstOrderProxyModel(ProxyDirection.P10);
+            new FirstOrderProxyModel(ProxyDirection.P90);
 
         /// <summary>
         /// Gets the proxy model used if order is first order and side is beta at P10 and beta at P90.
