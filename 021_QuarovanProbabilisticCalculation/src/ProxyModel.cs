@@ -843,10 +843,16 @@ namespace Quarovan.Probabilistic.Calculation
 
             for (int i = 0; i <  task.Result.Headers.Length; i++)
             {
+                int k = Array.IndexOf(fittedSolicitation.Headers, task.Result.Headers[i]);
+                if (k < 0 || k >= fittedSolicitation.Values.Length)
+                {
+                    continue;
+                }
+
                 IList<ProxyEvaluation> mra = this.GetResponseParameter(task.Result.Headers[i]).ProxyEvaluations;
                 // Each evaluation pairs the model value with the proxy value under the same
-                // response header, using the same index in both solicitations.
-                mra.Add(new ProxyEvaluation(task.Result.Values[i], fittedSolicitation.Values[i]));
+                // response header, matched by header name in the fitted solicitation.
+                mra.Add(new ProxyEvaluation(task.Result.Values[i], fittedSolicitation.Values[k]));
             }
 
         }
