@@ -358,6 +358,11 @@ namespace Quarovan.Probabilistic.Calculation
             //check for pids
             RegisterProcessStarted(process);
 
+            // Reading starts before any input is written, so a child that writes much output
+            // before reading all its input does not block.
+            process.BeginErrorReadLine();
+            process.BeginOutputReadLine();
+
             if (isInput)
             {
                 //assume that the arguments are in the form < file.txt
@@ -375,11 +380,6 @@ namespace Quarovan.Probabilistic.Calculation
                 // end would never exit and WaitForExit would block.
                 inputWriter.Close();
             }
-
-            // Reading starts only after all input is written, so a child that writes much output
-            // before reading all its input can block.
-            process.BeginErrorReadLine();
-            process.BeginOutputReadLine();
 
             try
             {
@@ -633,7 +633,10 @@ namespace Quarovan.Probabilistic.Calculation
             // the logging handlers.
             if (e.Data != null)
             {
-                results.Add(e.Data);
+                lock (results)
+                {
+                    results.Add(e.Data);
+                }
             }
         }
 
@@ -650,7 +653,10 @@ namespace Quarovan.Probabilistic.Calculation
         {
             if (e.Data != null)
             {
-                results.Add(e.Data);
+                lock (results)
+                {
+                    results.Add(e.Data);
+                }
             }
         }
     }
