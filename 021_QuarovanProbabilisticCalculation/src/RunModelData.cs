@@ -211,8 +211,8 @@ namespace Quarovan.Probabilistic.Calculation
         /// <param name="targetLocation">the target location where needs to be saved</param>
         public void Save(ZEvaluation zEvaluation, string targetLocation)
         {
-            // When saving as a directory, an existing location is copied whole. Without one, x is
-            // written into the original input files in place.
+            // When saving as a directory, an existing location is copied whole. Without one, the
+            // input folder is copied to the target and x is written into the copied files.
             switch (CopyInputType)
             {
                 case SystemInputType.File:
@@ -225,7 +225,8 @@ namespace Quarovan.Probabilistic.Calculation
                     }
                     else if (InputDirectoryInfo != null)
                     {
-                        string[] inputFiles = GetInputFiles(InputDirectoryInfo.FullName);
+                        CopyDirectory(InputDirectoryInfo.FullName, targetLocation);
+                        string[] inputFiles = GetInputFiles(targetLocation);
 
                         foreach (string inputFile in inputFiles)
                         {
@@ -719,10 +720,10 @@ namespace Quarovan.Probabilistic.Calculation
                 }
             }
 
-            // The second argument means "remove files after run". Passing initialized here means
-            // an existing location is deleted on exit and a fresh copy is kept. OpenInputFile
+            // The second argument means "remove files after run". Passing !initialized here means
+            // a fresh copy is deleted on exit and an existing location is kept. OpenInputFile
             // passes false so the original input is never removed.
-            OpenFile(location, initialized);
+            OpenFile(location, !initialized);
         }
 
         /// <summary>
@@ -1064,7 +1065,7 @@ namespace Quarovan.Probabilistic.Calculation
         private void ReleaseFile(string location)
         {
 
-            lock (this)
+            lock (reservedFilesLock)
             {
                 if (InputType == SystemInputType.File && CopyInputType == SystemInputType.File)
                 {
@@ -1105,7 +1106,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// </summary>
         private string GetFreeLocation()
         {
-            lock (this)
+            lock (reservedFilesLock)
             {
                 int index = 0;
                 if (InputType == SystemInputType.File && CopyInputType == SystemInputType.File)
@@ -1203,6 +1204,8 @@ namespace Quarovan.Probabilistic.Calculation
         }
 
         private static List<String> reservedFilesNames = new List<string>();
+
+        private static readonly object reservedFilesLock = new object();
 
         /// <summary>
         /// Deletes the tree depth-first, because Directory.Delete without recursion throws on a
@@ -1399,9 +1402,13 @@ namespace Quarovan.Probabilistic.Calculation
                     }
                     return null;
                 case "SelectedRunString" :
-                    // Needs inputFileInfo to be set when the handler is an
-                    // IPossibleParametersProvider.
-                    return InputHandler is IPossibleParametersProvider ? ((IPossibleParametersProvider)InputHandler).GetReferencedFiles(inputFileInfo.FullName) : null;
+                    // One-based run names, matching the SelectedRunString getter.
+                    List<string> runNames = new List<string>();
+                    for (int i = 1; i <= Runs; i++)
+                    {
+                        runNames.Add(string.Format("Run{0}", i));
+                    }
+                    return runNames;
             }
 
             return null;
