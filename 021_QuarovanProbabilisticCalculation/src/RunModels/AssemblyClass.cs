@@ -90,7 +90,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private void LoadAssembly()
         {
-            if (File.Exists(assemblyFileInfo.FullName))
+            if (assemblyFileInfo != null && File.Exists(assemblyFileInfo.FullName))
             {
                 try
                 {
@@ -109,6 +109,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 catch
                 {
                     assembly = null;
+                    Model = default(T);
                 }
             }
             else
@@ -119,6 +120,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
         private void LoadModel()
         {
+            Model = default(T);
             foreach (Type type in allowedTypes)
             {
                 // The class may be given by short or full name; the first match wins.
@@ -126,7 +128,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 {
                     try
                     {
-                        // Model keeps its previous value when no type matches or creation fails.
+                        // Model stays unset when no type matches or creation fails.
                         Model = (T)Activator.CreateInstance(type);
                         break;
                     }
