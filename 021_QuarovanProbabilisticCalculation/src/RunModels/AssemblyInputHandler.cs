@@ -16,9 +16,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
         public void ApplyInput(string inputFileName, string populatedFileName, double[] x, int run, int totalRuns)
         {
-            // The model always receives 1 as total runs, whatever totalRuns is passed in.
+            // The model receives the total runs as passed in.
             if (Model != null)
-                Model.ApplyInput(inputFileName, populatedFileName, x, run, 1);
+                Model.ApplyInput(inputFileName, populatedFileName, x, run, totalRuns);
         }
 
         public double GetBasecase(string fileName, string parameter)
