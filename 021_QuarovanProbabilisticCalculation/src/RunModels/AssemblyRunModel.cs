@@ -101,12 +101,12 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         }
 
         /// <summary>
-        /// Rebuilds the list of IModel types on each load; any failure leaves assembly null and
-        /// ClassName hidden.
+        /// Rebuilds the list of IModel types on each load; any failure is logged, leaves assembly
+        /// null and ClassName hidden, and clears the type list and model.
         /// </summary>
         private void LoadAssembly()
         {
-            if (File.Exists(assemblyFileInfo.FullName))
+            if (assemblyFileInfo != null && File.Exists(assemblyFileInfo.FullName))
             {
                 try
                 {
@@ -122,9 +122,12 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     }
                     LoadModel();
                 }
-                catch
+                catch (Exception exception)
                 {
                     assembly = null;
+                    allowedTypes.Clear();
+                    model = null;
+                    LogManager.Add(new LogMessage(LogMessageType.Error, GetType(), "Could not load assembly: " + exception.Message));
                 }
             }
             else
