@@ -26,6 +26,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// GetReferencedFile reads it as a cache.
         /// </summary>
         private readonly Dictionary<string, string> files = new Dictionary<string, string>();
+        /// <summary>
+        /// The file from which <see cref="files"/> was last filled.
+        /// </summary>
+        private string filesFileName;
 
         /// <summary>
         /// The associated run model data.
@@ -42,6 +46,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             // The cache is rebuilt from this file only, so a key seen in an earlier file no longer
             // resolves after this call.
             files.Clear();
+            filesFileName = fileName;
             var directory = new FileInfo(fileName).DirectoryName;
             var items = new List<string>();
             var lines = File.ReadAllLines(fileName);
@@ -90,16 +95,22 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 return fileName;
             }
 
-            // The cache is filled lazily. A cache already filled from another file is reused as it
-            // stands, so ids are resolved against whichever file filled it first.
-            if (files.Count == 0)
+            // The cache is filled lazily. A cache filled from another file is rebuilt from this
+            // file, so ids are resolved against the given file.
+            // Parallel runs share this handler, so the cache is rebuilt and read under one lock.
+            string file;
+            lock (files)
             {
-                GetReferencedFiles(fileName);
+                if (files.Count == 0 || filesFileName != fileName)
+                {
+                    GetReferencedFiles(fileName);
+                }
+
+                files.TryGetValue(fileNameId, out file);
             }
 
-            if (files.ContainsKey(fileNameId))
+            if (file != null)
             {
-                var file = files[fileNameId];
                 if (!Path.IsPathRooted(file))
                 {
                     // The stored value keeps its relative form, so it is combined here with the
@@ -133,15 +144,16 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 if (line.StartsWith("["))
                 {
                     var caption = line.Trim('[', ']', ' ');
-                    // A repeated section caption is skipped completely and section is not moved,
-                    // so its keys are added to the previous distinct section.
+                    // A repeated section caption is not added again, but section is moved to it,
+                    // so its keys are added to that section.
                     if (!items.Contains(caption))
                     {
                         items.Add(caption);
                         attributes[caption] = new List<string>();
                         names[caption] = new List<string>();
-                        section = caption;
                     }
+
+                    section = caption;
                 }
                 else if (line.Contains('=') && !string.IsNullOrWhiteSpace(section))
                 {
