@@ -65,9 +65,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             string[] possibleParameters = GetPossibleParameters(inputFileName);
             string[] lines = File.ReadAllLines(inputFileName);
-            // The separator is taken from the first line of the file only, and is used to join the
+            // The separator is taken from the header line of the file only, and is used to join the
             // cells again when rows are rewritten.
-            char separator = GetSeparator(lines[0]);
+            char separator = GetSeparator(lines[Math.Max(HeaderLine, 0)]);
             // iTemplate and iRuns walk x in step: a per-run template takes totalRuns consecutive
             // entries of x, any other template takes exactly one.
             int iTemplate = 0;
