@@ -167,9 +167,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         public override bool IsValid()
         {
-            // Only the first executable is checked here; the second one is not part of this
-            // validity check.
-            return ExecutableFileInfo != null && File.Exists(ExecutableFileInfo.FullName);
+            // The first executable is always checked; the second one is checked only while it is
+            // enabled.
+            return ExecutableFileInfo != null && File.Exists(ExecutableFileInfo.FullName)
+                && (!UseSecondExecutable || (SecondExecutableFileInfo != null && File.Exists(SecondExecutableFileInfo.FullName)));
         }
 
         /// <summary>
