@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using NUnit.Framework;
 using Quarovan.Probabilistic.Calculation.RunModels;
 
@@ -62,6 +63,32 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             Assert.IsNotEmpty(results);
             Assert.AreEqual(Quarovan.Standard.Validation.ValidationResultType.Error, results[0].MessageType);
             Assert.IsFalse(runModel.IsValid());
+        }
+
+        [Test]
+        public void IniInputOfSelectedRunIsWrittenToItsOwnParameters()
+        {
+            var modelData = new RunModelData { Runs = 2 };
+            modelData.InputTemplates.Add(new ParameterTemplate("Dike") { Attribute = "Height", ValuePerRun = true });
+            modelData.InputTemplates.Add(new ParameterTemplate("Soil") { Attribute = "Weight" });
+            var handler = new IniInputHandler { RunModelData = modelData };
+            var directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(directory);
+            try
+            {
+                var inputFile = Path.Combine(directory, "model.ini");
+                var populatedFile = Path.Combine(directory, "model.run.ini");
+                File.WriteAllLines(inputFile, new[] { "[Dike]", "Height = 1", "[Soil]", "Weight = 18" });
+
+                // x holds Run1.Dike.Height, Run2.Dike.Height and Soil.Weight; the second run is applied.
+                handler.ApplyInput(inputFile, populatedFile, new[] { 4.0, 5.0, 20.0 }, 1, 2);
+
+                CollectionAssert.AreEqual(new[] { "[Dike]", "Height = 5", "[Soil]", "Weight = 20" }, File.ReadAllLines(populatedFile));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
         }
     }
 }

@@ -168,6 +168,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             // skip all stochasts but the current run
             var newx = new List<double>();
+            var newParameters = new List<string>();
             var templateName = string.Empty;
             // x is expected in the same order as these parameters, which are generated for
             // totalRuns runs.
@@ -194,6 +195,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 if (add)
                 {
                     newx.Add(x[i]);
+                    newParameters.Add(parameters[i]);
                 }
 
                 if (!currentTemplate.ValuePerRun)
@@ -202,6 +204,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 }
             }
             x = newx.ToArray();
+            parameters = newParameters.ToArray();
 
             // cluster all per filenames
             var valueDict = new Dictionary<string, List<double>>();
