@@ -80,7 +80,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     else if (right & sectionContainsName)
                     {
                         // it now should be a table.
-                        if (i > 0 && IsTableLine(lines[i - 1]))
+                        if ((i > 0 && IsTableLine(lines[i - 1])) || !IsTableLine(line))
                         {
                             continue;
                         }
@@ -125,7 +125,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             var list = new List<string>();
             foreach (var template in RunModelData.ResponseTemplates)
             {
-                var names = GetNames(fileName, template.Caption, template.NameCaption, template.Attribute);
+                var names = GetNames(GetReferencedFile(fileName, template.FileName), template.Caption,
+                    template.NameCaption, template.Attribute);
                 // The template expands the collected names into parameter names, using the run
                 // count.
                 list.AddRange(template.GetNames(runs, names));
