@@ -98,6 +98,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             // One counter per template counts how many StartSearchingAfter markers have been seen,
             // mirroring GetDistinctParameterNames so the same occurrences are found.
             var searchCounters = new int[RunModelData.InputTemplates.Count];
+            var foundMarkers = new HashSet<Tuple<int, int>>();
             var previousLine = string.Empty;
 
             var lineNumber = -1;
@@ -105,6 +106,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             {
                 lineNumber++;
                 var newLine = line;
+                var countedTemplates = new bool[RunModelData.InputTemplates.Count];
                 for (var i = 0; i < x.Length; i++)
                 {
                     var templateIndex = -1;
@@ -132,20 +134,24 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     var found = string.IsNullOrWhiteSpace(parameterTemplate.StartSearchingAfter)
                         ? new string[0]
                         : parameterTemplate.StartSearchingAfter.Split(';');
+                    // Markers are counted once per line for each template, however many values it has.
+                    var countThisLine = !countedTemplates[templateIndex];
+                    countedTemplates[templateIndex] = true;
                     // The counter is reset on the line after the stop marker. Unlike the name
                     // scan, this happens only when the counter is already above zero.
-                    if (searchCounters[templateIndex] > 0 &&
+                    if (countThisLine && searchCounters[templateIndex] > 0 &&
                         !string.IsNullOrWhiteSpace(parameterTemplate.StopSearchingAfter)
                         && previousLine.Contains(parameterTemplate.StopSearchingAfter))
                     {
                         searchCounters[templateIndex] = 0;
+                        foundMarkers.RemoveWhere(k => k.Item1 == templateIndex);
                     }
 
                     for (var j = 0; j < found.Length; j++)
                     {
                         // The original line is tested, not newLine, so a replaced value cannot
                         // create or hide a marker.
-                        if (line.Contains(found[j]))
+                        if (countThisLine && line.Contains(found[j]) && foundMarkers.Add(Tuple.Create(templateIndex, j)))
                         {
                             searchCounters[templateIndex]++;
                         }
