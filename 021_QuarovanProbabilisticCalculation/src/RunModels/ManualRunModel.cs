@@ -177,9 +177,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         {
             DataEventPublisher.InvokeAndPublish(() => DataEventPublisher.DataListModified(Tasks));
             // Blocks the preparing thread until SetPerformed pulses once no task is left open.
-            if (Tasks.Any(p => !p.Performed))
+            lock (this)
             {
-                lock (this)
+                while (Tasks.Any(p => !p.Performed))
                 {
 #pragma warning disable DS2330
                     Monitor.Wait(this);
@@ -337,14 +337,17 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         public void WaitUntilPerformed()
         {
-            // The wait has no condition loop, so a task marked done before the wait begins gives
-            // no pulse and leaves the thread blocked.
+            // The wait loops on the performed flag, so a task marked done before the wait begins
+            // does not leave the thread blocked.
             lock (this)
             {
                 try
                 {
 #pragma warning disable DS2330
-                    Monitor.Wait(this);
+                    while (!performed)
+                    {
+                        Monitor.Wait(this);
+                    }
 #pragma warning restore DS2330
                 }
                 catch
