@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
@@ -507,10 +508,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// <param name="name">The name of the possible GetName-match.</param>
         public bool Matches(ParameterTemplate template, string parameter, ref string name)
         {
-            // Strips a leading run prefix such as "Run3." written by GetName. Any parameter that
-            // merely begins with "Run" is cut at its first dot as well, so a caption starting with
-            // "Run" loses its first segment here.
-            if (parameter.StartsWith("Run"))
+            // Strips a leading run prefix such as "Run3." written by GetName. Only "Run" followed
+            // by digits and a dot is treated as a prefix, so a caption merely starting with "Run"
+            // is kept.
+            if (Regex.IsMatch(parameter, "^Run[0-9]+\\."))
             {
                 parameter = parameter.Substring(parameter.IndexOf('.') + 1);
             }
@@ -552,6 +553,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 {
                     parameter = parameter.Substring(0, parameter.LastIndexOf("."));
                 }
+                else if (parameter == template.VariationType.ToString())
+                {
+                    parameter = string.Empty;
+                }
                 else
                 {
                     return false;
@@ -563,6 +568,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 if (parameter.EndsWith("." + template.AggregationType.ToString()))
                 {
                     parameter = parameter.Substring(0, parameter.LastIndexOf("."));
+                }
+                else if (parameter == template.AggregationType.ToString())
+                {
+                    parameter = string.Empty;
                 }
                 else
                 {
