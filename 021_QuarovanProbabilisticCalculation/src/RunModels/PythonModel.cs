@@ -162,7 +162,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             for (var i = 0; i < results.Length; i++)
             {
                 var val = results[i].Trim('\'', '"', ' ');
-                if (val.ToLower().Equals("nan"))
+                if (val.Length == 0 || val.ToLower().Equals("nan"))
                 {
                     doubles[i] = double.NaN;
                 }
@@ -327,7 +327,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
         private bool IsValid()
         {
-            return File.Exists(PythonFile.FullName);
+            return PythonFile != null && File.Exists(PythonFile.FullName);
         }
 
         private void SaveSourceToTempFile(string sourceCode)
