@@ -74,6 +74,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     // Clears cached response names so that GetResponseParameters asks the new
                     // script again.
                     responseParameters = new string[0];
+                    scriptParsed = false;
 
                     Compile();
 
@@ -178,6 +179,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 Properties.Settings.Default.Save();
 
                 python = new RunExternalExecutable(pythonFile.FullName, Directory.GetCurrentDirectory());
+
+                Compile();
 
                 DataEventPublisher.AfterChange(this, nameof(PythonFile));
             }
@@ -339,7 +342,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             {
                 // and remove quotes and whitespace around the output:
                 var outputPart = outputParts[i].Trim(new char[]{'\'', '"', ' '});
-                if (outputPart.ToLower().Equals("nan"))
+                if (outputPart.Length == 0 || outputPart.ToLower().Equals("nan"))
                 {
                     actualResponse[i] = double.NaN;
                 }
@@ -401,7 +404,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             if (ModelFile != null && File.Exists(ModelFile.FullName))
             {
                 // Set before reading, so a later change to the file is not seen until SourceCode
-                // changes and StopServer runs. Note that SourceCode does not reset this flag.
+                // changes, which resets this flag.
                 scriptParsed = true;
 
                 scriptParameters.Clear();
@@ -423,7 +426,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                             // double leave the parameter without one, so it later yields NaN.
                             var split = t.Split('=');
                             scriptParameters.Add(split[0].Trim());
-                            if (split.Length > 1 && double.TryParse(split[1].Trim(), out var defaultValue))
+                            if (split.Length > 1 && double.TryParse(split[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var defaultValue))
                             {
                                 defaultValues[split[0].Trim()] = defaultValue;
                             }
