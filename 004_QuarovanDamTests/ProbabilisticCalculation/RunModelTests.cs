@@ -90,5 +90,13 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
                 Directory.Delete(directory, true);
             }
         }
+
+        [Test]
+        public void SelectedRunChoicesAreTheRunNames()
+        {
+            var modelData = new RunModelData { Runs = 3 };
+
+            CollectionAssert.AreEqual(new[] { "Run1", "Run2", "Run3" }, modelData.GetDomain("SelectedRunString"));
+        }
     }
 }

@@ -28,6 +28,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private static readonly List<string> reservedFilesNames = new List<string>();
 
+        private static readonly object reservedFilesLock = new object();
+
         private readonly Dictionary<Process, string> processFiles = new Dictionary<Process, string>();
 
         [NotNull]
@@ -914,7 +916,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     {
                         if (InputDirectoryInfo != null)
                         {
-                            var inputFiles = GetInputFiles(InputDirectoryInfo.FullName);
+                            CopyDirectory(InputDirectoryInfo.FullName, targetLocation);
+                            var inputFiles = GetInputFiles(targetLocation);
 
                             foreach (var inputFile in inputFiles)
                             {
@@ -1102,7 +1105,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private void ReleaseFile(string location)
         {
-            lock (this)
+            lock (reservedFilesLock)
             {
                 if (InputType == SystemInputType.File && CopyInputType == SystemInputType.File)
                 {
@@ -1143,7 +1146,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// </summary>
         private string GetFreeLocation()
         {
-            lock (this)
+            lock (reservedFilesLock)
             {
                 int counter = 0;
 
@@ -1338,11 +1341,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                         return sources;
                     }
                     break;
-                    // Run choices come from the files the handler references; without such a
-                    // handler there is no domain.
+                    // Run choices are the one-based run labels, "Run1" up to the number of runs.
                     case "SelectedRunString":
-                    var pPParametersProvider = InputHandler as IPossibleParametersProvider;
-                    return pPParametersProvider?.GetReferencedFiles(inputFileInfo.FullName);
+                    return Enumerable.Range(1, Runs).Select(i => string.Format("Run{0}", i)).ToList();
             }
             return null;
         }
