@@ -394,7 +394,7 @@ namespace Quarovan.Probabilistic.Calculation
                     // Counts both ends when they fall on a step. For example min 0, max 10, step 3
                     // gives 1 + floor(3.33) = 4 values: 0, 3, 6, 9. If max is below min the count
                     // can drop to 0 or below; a step of 0 divides by zero.
-                    return 1 + Convert.ToInt32(Math.Floor((maxValue - minValue) / step));
+                    return 1 + Convert.ToInt32(Math.Floor(((decimal)maxValue - (decimal)minValue) / (decimal)step));
                 case ScenarioType.Search:
                     // Search uses two values, min and max, as the start bounds.
                     return 2;
