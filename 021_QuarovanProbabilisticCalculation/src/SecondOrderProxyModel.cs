@@ -216,8 +216,17 @@ namespace Quarovan.Probabilistic.Calculation
                 {
                     // u is the uncorrelated standard-normal value and is kept as it is; only
                     // xModel gets the correlation below.
-                    u[i] = GetUFromTable(table[run][i], stochasts[i]);
-                    xModel[i] = GetXFromTable(table[run][i], stochasts[i]);
+                    if (table[run][i] == QualitativeValue.Low || table[run][i] == QualitativeValue.High)
+                    {
+                        double p = GetModifiedValue(table[run][i] == QualitativeValue.Low ? stochasts[i].LowDefinition : stochasts[i].HighDefinition);
+                        u[i] = Reliability.GetUFromP(p);
+                        xModel[i] = stochasts[i].GetXFromP(p);
+                    }
+                    else
+                    {
+                        u[i] = GetUFromTable(table[run][i], stochasts[i]);
+                        xModel[i] = GetXFromTable(table[run][i], stochasts[i]);
+                    }
                     modelRunName += "-" + GetHeader(table[run][i], stochasts[i]);
                 }
 
