@@ -100,9 +100,9 @@ namespace Quarovan.Probabilistic.Calculation {
         public static string[] StringToColumns(string text) {
             string[] tmpNodes = text.Split('|', ':');
 
-            // With fewer than three parts the text has no header section, and no headers are
+            // Without a '|' the text has no header section, and no headers are
             // returned.
-            if (tmpNodes.Length >= 3) {
+            if (text.IndexOf('|') >= 0 && tmpNodes.Length >= 3) {
                 List<string> columnHeaders = new List<string>(tmpNodes[0].Split(';'));
 
                 for (int i = 0; i < columnHeaders.Count; i++) {
@@ -117,7 +117,7 @@ namespace Quarovan.Probabilistic.Calculation {
         public static string[] StringToRows(string text) {
             string[] tmpNodes = text.Split('|', ':');
 
-            if (tmpNodes.Length >= 3) {
+            if (text.IndexOf('|') >= 0 && tmpNodes.Length >= 3) {
                 List<string> rowHeaders = new List<string>(tmpNodes[1].Split(';'));
 
                 for (int i = 0; i < rowHeaders.Count; i++) {
