@@ -22,7 +22,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             LogManager.Add(new LogMessage(LogMessageType.Debug, null, "Start computation with Crude Monte Carlo for bandwidths"));
             // Invalid settings are corrected in place on probdb, so the caller sees the adjusted
             // values afterwards.
-            if (probdb.MaximumSamples < probdb.MinimumSamples)
+            if (probdb.MaximumSamples != -1 && probdb.MaximumSamples < probdb.MinimumSamples)
             {
                 LogManager.Add(new LogMessage(LogMessageType.Warning, null, "Maximum number of samples should be greater or equal to the minimum number - current minimum used: " + probdb.MinimumSamples));
                 probdb.MaximumSamples = probdb.MinimumSamples;
@@ -144,7 +144,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             dzvalist.Sort();
             // Identical smallest and largest samples mean no spread, so a constant is fitted
             // rather than a location distribution.
-            var hasVariation = dzvalist[0] != dzvalist[dzvalist.Count - 1];
+            var hasVariation = dzvalist.Count > 0 && dzvalist[0] != dzvalist[dzvalist.Count - 1];
 
             var bw = new Stochast("Value", hasVariation ? DistributionType.Table : DistributionType.Deterministic);
             bw.Fit(dzvalist.ToArray());
