@@ -24,6 +24,14 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] - x[1]);
         }
 
+        /// <summary>
+        /// Z = R - S, where the model gives no result (NaN) above R = 20, far on the safe side.
+        /// </summary>
+        private class BoundedLinearModel : LinearModel
+        {
+            public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] > 20 ? double.NaN : x[0] - x[1]);
+        }
+
         private static List<Stochast> GetStochasts() => new List<Stochast>
         {
             new Stochast("R", DistributionType.Normal, 10, 2),
@@ -68,6 +76,16 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
         public void DirectionalSamplingApproachesReliabilityIndex()
         {
             var designPoint = Calculate(new DirectionalSampling(), ProbabilisticMethod.DirectionalSampling, GetStochasts());
+
+            Assert.AreEqual(2.0, designPoint.Beta, 0.05);
+        }
+
+        [Test]
+        public void DirectionalSamplingOfVaryingModelSkipsMissingResults()
+        {
+            var settings = new ProbabilisticSettings { Method = ProbabilisticMethod.DirectionalSampling, Seed = 1, MaximumSamples = 200000, ModelVaryingType = ModelVaryingType.Varying };
+            var designPoint = new DirectionalSampling().CalculateDesignPoint(new BoundedLinearModel(), new LimitStateFunction("Z", FailureEnum.TooLow, 0),
+                settings, GetStochasts(), new List<ZEvaluation>(), null, null);
 
             Assert.AreEqual(2.0, designPoint.Beta, 0.05);
         }

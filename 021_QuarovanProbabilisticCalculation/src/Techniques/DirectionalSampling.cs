@@ -125,7 +125,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
         /// <param name="nstochasts">Number of stochasts.</param>
         protected override Realization GetDesignPoint(ProbabilisticSettings probdb, int nstochasts)
         {
-            dynamic p = null;
+            dynamic p = double.NaN;
 
             double[] locationU = new double[nstochasts];
             double[] alfa = null;
@@ -424,7 +424,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
 
                 // Every sign change along the ray is recorded, because a fluctuating model can
                 // cross the limit state more than once.
-                if (Math.Sign(z) != Math.Sign(zOld) && Math.Sign(z) != 0 && Math.Sign(zOld) != 0)
+                if (!double.IsNaN(z) && Math.Sign(z) != Math.Sign(zOld) && Math.Sign(z) != 0 && Math.Sign(zOld) != 0)
                 {
                     double right = betaTest;
                     double left = (i - 1) * probdb.Dsdu;
@@ -545,7 +545,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                     return i;
                 }
 
-                if (zValue < 0)
+                if ((zValue < 0) == (zHigh < 0))
                 {
                     rboven = i;
                     zHigh = zValue;
