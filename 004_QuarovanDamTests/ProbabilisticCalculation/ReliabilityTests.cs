@@ -32,6 +32,18 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] > 20 ? double.NaN : x[0] - x[1]);
         }
 
+        /// <summary>
+        /// Z = R - S - T, with T ~ N(0, 1) beside R and S: beta = 5 / sqrt(2^2 + 1.5^2 + 1^2) = 1.857.
+        /// </summary>
+        private class ThreeVariableModel : ZModel
+        {
+            public override string[] GetInputParameters() => new[] { "R", "S", "T" };
+
+            public override string[] GetResponseParameters() => new[] { "Z" };
+
+            public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] - x[1] - x[2]);
+        }
+
         private static List<Stochast> GetStochasts() => new List<Stochast>
         {
             new Stochast("R", DistributionType.Normal, 10, 2),
@@ -88,6 +100,19 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
                 settings, GetStochasts(), new List<ZEvaluation>(), null, null);
 
             Assert.AreEqual(2.0, designPoint.Beta, 0.05);
+        }
+
+        [Test]
+        public void FormWithSphereSearchStartGivesExactReliabilityIndex()
+        {
+            var stochasts = GetStochasts();
+            stochasts.Add(new Stochast("T", DistributionType.Normal, 0, 1));
+            var settings = new ProbabilisticSettings { Method = ProbabilisticMethod.FORM, StartMethod = StartMethodType.StartSphereSearch };
+            settings.StartVector = new List<double> { -1, 1, 1 };
+            var designPoint = new FORM().CalculateDesignPoint(new ThreeVariableModel(), new LimitStateFunction("Z", FailureEnum.TooLow, 0),
+                settings, stochasts, new List<ZEvaluation>(), null, null);
+
+            Assert.AreEqual(5 / System.Math.Sqrt(7.25), designPoint.Beta, 1e-3);
         }
     }
 }

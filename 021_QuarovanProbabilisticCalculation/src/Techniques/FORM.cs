@@ -169,11 +169,11 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                     idir = (from double p in idir select p * fac).ToArray();
                     this.abszmin = double.MaxValue;
                     uini = new double[uini.Length];
-                    // Each of the 20 passes uses the same radius factor of 0.05, so every pass
-                    // searches the same surface.
+                    // The radius factor grows by 0.05 per pass, from 0.1 to 1.05, so each pass
+                    // searches a larger surface.
                     for (int i = 0; i < 20; i++)
                     {
-                        double radiusfactor = 0.05;
+                        double radiusfactor = 0.05 * (i + 2);
                         ExamineSurfaceForFailure(1, radiusfactor, idir, ref uini);
                     }
                     return uini;
@@ -190,7 +190,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
         /// <returns> TRUE if the absolute z-value is smaller than the minimal (already saved) </returns>
         private bool ExamineSurfaceForFailure(int idx, double radiusfactor, double[] uray, ref double[] uopt)
         {
-            double[] dummy = new double[idx + 1];
+            double[] dummy = (double[])uray.Clone();
             int j = 0, i = 0;
             double z = 0.0;
             bool found = false;
