@@ -114,5 +114,17 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
 
             Assert.AreEqual(5 / System.Math.Sqrt(7.25), designPoint.Beta, 1e-3);
         }
+
+        [Test]
+        public void NumericalIntegrationDesignPointHoldsEveryValue()
+        {
+            var settings = new ProbabilisticSettings { Method = ProbabilisticMethod.NumericalIntegration, DpOption = RealizationType.Design };
+            var designPoint = new NumericalIntegration().CalculateDesignPoint(new LinearModel(), new LimitStateFunction("Z", FailureEnum.TooLow, 0),
+                settings, GetStochasts(), new List<ZEvaluation>(), null, null);
+
+            // The grid cell nearest to R* = S* = 6.8 on the failing side, with cells of 0.1 in u.
+            Assert.AreEqual(6.8, designPoint.Alphas[0].X, 0.2);
+            Assert.AreEqual(6.8, designPoint.Alphas[1].X, 0.2);
+        }
     }
 }

@@ -171,7 +171,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                             {
                                 bool isProxyModel = (model is IProxyModel);
                                 double[] xs = modelRunner.GetXFromU(isProxyModel, s1);
-                                xdp[i] = xs[i];
+                                Array.Copy(xs, xdp, xdp.Length);
                             }
                         }
                     }
