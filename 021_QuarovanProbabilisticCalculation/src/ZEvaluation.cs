@@ -225,13 +225,13 @@ namespace Quarovan.Probabilistic.Calculation
             int.TryParse(arr[0], out index);
             LimitStateFunction = arr[1];
             // The third field is read back into MinValue only.
-            double.TryParse(arr[2], out minValue);
+            double.TryParse(arr[2], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out minValue);
             Remark = arr[3];
-            double.TryParse(arr[4], out z);
+            double.TryParse(arr[4], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out z);
             var x = new double[Project.Parameters.Count];
             for (var i = 0; i < Project.Parameters.Count; i++)
             {
-                double.TryParse(arr[5 + i], out x[i]);
+                double.TryParse(arr[5 + i], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out x[i]);
             }
 
             // Assigned through X so HashCode is recomputed.
@@ -244,7 +244,7 @@ namespace Quarovan.Probabilistic.Calculation
             var values = new double[responseHeaders.Length];
             for (var i = 0; i < Solicitation.Headers.Length; i++)
             {
-                double.TryParse(arr[6 + Project.Parameters.Count + i], out values[i]);
+                double.TryParse(arr[6 + Project.Parameters.Count + i], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out values[i]);
             }
 
             Solicitation.Values = values;
