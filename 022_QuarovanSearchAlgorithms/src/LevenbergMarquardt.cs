@@ -180,7 +180,7 @@ namespace Quarovan.SearchAlgorithms
                             }
                         }
 
-                        prev = new ModelSample(solution.Vector);
+                        prev = new ModelSample(sample.Input);
                         for (int i = 0; i < ParameterCount; i++)
                         {
                             var min = GetBounds(i).Min;
