@@ -544,10 +544,9 @@ namespace Quarovan.SearchAlgorithms
                 {
                     Vector[r] = searchAlgorithmMatrix.Vector[rowIndexes[r]];
 
-                    // The column loop runs over the reduced width, but rowIndexes is indexed by
-                    // full-size position. So only the first reduced-width columns of the full
-                    // matrix are visited.
-                    for (int c = 0; c < searchAlgorithmMatrix.ColumnCount; c++)
+                    // The column loop runs over the full-size positions, matching how rowIndexes
+                    // is indexed, so every non-excluded column of the full matrix is visited.
+                    for (int c = 0; c < Vector.Length; c++)
                     {
                         if (rowIndexes[c] != -1)
                         {
