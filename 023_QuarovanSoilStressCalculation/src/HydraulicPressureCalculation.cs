@@ -126,7 +126,7 @@ namespace Quarovan.SoilStress.Calculation
                 // factor is 0 at the upper line and 1 at the lower one. For example, lines at Z 4
                 // and 0 with z at 3 give a factor of 0.25, so the head is 0.75 times the upper
                 // head plus 0.25 times the lower head.
-                double factor = (topWaterline.Z - z) / (topWaterline.Z - lowerWaterline.Z);
+                double factor = topWaterline.Z == lowerWaterline.Z ? 0.0 : (topWaterline.Z - z) / (topWaterline.Z - lowerWaterline.Z);
                 double headBovenWater = topWaterline.HeadLine.GetZatX(x);
                 double headBenedenWater = lowerWaterline.HeadLine.GetZatX(x);
 
