@@ -270,6 +270,8 @@ namespace Quarovan.SoilStress.Calculation
                 leftZCoordinates = getZCoordinates(adLeftX);
                 adRightX = helpRightX - attempt * 0.001;
                 rightZCoordinates = getZCoordinates(adRightX);
+                ReverseSortPoints(leftZCoordinates);
+                ReverseSortPoints(rightZCoordinates);
             }
         }
 
