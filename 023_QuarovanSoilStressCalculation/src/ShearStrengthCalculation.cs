@@ -107,7 +107,7 @@ namespace Quarovan.SoilStress.Calculation
             double result;
             double previousEffectiveStress = GetEffectiveStressFromPreviousStage(x, z);
 
-            if (double.IsNaN(previousEffectiveStress))
+            if (double.IsNaN(previousEffectiveStress) || previousEffectiveStress <= 0.0 || currentEffectiveStress >= previousEffectiveStress)
             {
                 result = GetSuDailyFromTable(suTableCurve, suMultiplier, currentEffectiveStress);
             }
