@@ -21,6 +21,7 @@ namespace Quarovan.SoilStress.Calculation
         private UpliftCalculation upliftCalculation;
         private Dictionary<double, double[]> verticalVertexes = new Dictionary<double, double[]>();
         private double[] horizontalVertexes;
+        private double horizontalVertexesLevel;
 
         /// <summary>
         /// The models are taken as stages in order, the last one being the current state; at least
@@ -287,12 +288,12 @@ namespace Quarovan.SoilStress.Calculation
         }
 
         /// <summary>
-        /// Only the first call builds the array; later calls return it whatever z they pass,
-        /// although the loads and shear strength parts depend on z.
+        /// The array is cached for the last exact z only, since the loads and shear strength parts
+        /// depend on z.
         /// </summary>
         public double[] GetHorizontalVertexes(double z)
         {
-            if (horizontalVertexes == null)
+            if (horizontalVertexes == null || horizontalVertexesLevel != z)
             {
                 var vertexes = new List<double>();
                 vertexes.AddRange(soilProfileCalculation.GetHorizontalVertexes());
@@ -303,6 +304,7 @@ namespace Quarovan.SoilStress.Calculation
                 vertexes.Sort();
                 vertexes = vertexes.Distinct().ToList();
                 horizontalVertexes = vertexes.ToArray();
+                horizontalVertexesLevel = z;
             }
 
             return horizontalVertexes;
