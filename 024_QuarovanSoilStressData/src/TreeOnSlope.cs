@@ -18,7 +18,7 @@ namespace Quarovan.SoilStress.Data
         private double windForce;
 
         /// <summary>
-        /// Null until first requested; after that, setting a surface line rebuilds it.
+        /// Null until first requested or after a load input changes; setting a surface line rebuilds it.
         /// </summary>
         private UniformLoad[] uniformLoads;
 
@@ -50,7 +50,7 @@ namespace Quarovan.SoilStress.Data
                 if (uniformLoads != null) 
                 {
                     // Already built loads keep a reference to the old surface line, so they are
-                    // rebuilt here. Other setters such as WindForce do not rebuild them.
+                    // rebuilt here. Other setters such as WindForce clear them so they are rebuilt on request.
                     CreateTreeLoad();
                 }
 
@@ -78,6 +78,7 @@ namespace Quarovan.SoilStress.Data
             set
             {
                 windForce = value;
+                uniformLoads = null;
             }
         }
         /// <summary>
@@ -94,6 +95,7 @@ namespace Quarovan.SoilStress.Data
             set
             {
                 widthOfRootZone = value;
+                uniformLoads = null;
             }
         }
         /// <summary>
@@ -110,6 +112,7 @@ namespace Quarovan.SoilStress.Data
             set
             {
                 angleOfDistribution = value;
+                uniformLoads = null;
             }
         }
         /// <summary>
@@ -126,6 +129,7 @@ namespace Quarovan.SoilStress.Data
             set
             {
                 treeOnSlopePoint.X = value;
+                uniformLoads = null;
             }
         }
 
@@ -143,6 +147,7 @@ namespace Quarovan.SoilStress.Data
             set
             {
                 treeOnSlopePoint.Z = value;
+                uniformLoads = null;
             }
         }
         /// <summary>
