@@ -28,7 +28,7 @@ namespace Quarovan.SoilStress.Data
         /// Gets or sets the pressure of this uniform load in kN/m² 
         /// </summary>
         /// <unit ref="kN/m²" />
-        [Unit(UnitType.SheetPileStiffness)]
+        [Unit(UnitType.Pressure)]
         public double Pressure
         {
             get
