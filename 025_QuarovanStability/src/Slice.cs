@@ -539,7 +539,7 @@ namespace Quarovan.Stability
             // length, drawn perpendicular to the bottom edge.
             endPoint = new Point2D(point1.X - (tmpValue * Math.Sin(BottomAngle)), point1.Y + (tmpValue * Math.Cos(BottomAngle)));
             vectors.Add(new[]{point1, endPoint});
-            descriptions.Add("Normal force on bottom [" + UnitsManager.GetUserUnitString(UnitType.ForceGravityPerArea) + "] = " + UnitsManager.GetUserValue(UnitType.ForceGravityPerArea, tmpValue).ToString("F3"));
+            descriptions.Add("Normal force on bottom [" + UnitsManager.GetUserUnitString(UnitType.Force) + "] = " + UnitsManager.GetUserValue(UnitType.Force, tmpValue).ToString("F3"));
 
             // 'Interslice' forces
             point1 = endPoint;
