@@ -66,6 +66,7 @@ namespace Quarovan.Stability
             {
                 DataEventPublisher.BeforeChange(this, "SlipCircleFixedPoint");
                 slipCircleFixedPoint = value;
+                slipCircleFixedPoint.Owner = this;
                 DataEventPublisher.AfterChange(this, "SlipCircleFixedPoint");
             }
         }
