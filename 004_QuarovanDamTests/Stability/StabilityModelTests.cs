@@ -103,6 +103,24 @@ namespace Quarovan.Dam.Tests.Stability
         }
 
         /// <summary>
+        /// The Uplift-Van tangent lines reach from the left edge of the grids to their right edge,
+        /// each widened by 7.5: a left grid from 10 to 14 and a right grid from 16 to 24 give 2.5
+        /// to 31.5.
+        /// </summary>
+        [Test]
+        public void UpliftVanTangentLinesSpanBothGridsWidened()
+        {
+            var model = CreateModel();
+            var upliftVan = model.SlipPlaneUpliftVan;
+            upliftVan.SlipPlaneLeftGrid.GridXLeft = 10;
+            upliftVan.SlipPlaneLeftGrid.GridXRight = 14;
+            upliftVan.SlipPlaneRightGrid.GridXLeft = 16;
+            upliftVan.SlipPlaneRightGrid.GridXRight = 24;
+            Assert.AreEqual(2.5, upliftVan.XLeft, 1e-9);
+            Assert.AreEqual(31.5, upliftVan.XRight, 1e-9);
+        }
+
+        /// <summary>
         /// The circles at the grid corners touch the tangent lines: with the grid top at 12 and
         /// the top tangent line at -1 the radius is 13; the circle around (10, 12) cuts the surface
         /// z = 2 at x = 10 -/+ sqrt(13^2 - 10^2) = 1.7 and 18.3, so the definition is valid. With

@@ -227,7 +227,7 @@ namespace Quarovan.Stability
             // Below the getter.
             get
             {
-                return Math.Min(StabilityModel.GeometryData.Right, Math.Max(this.SlipPlaneLeftGrid.GridXLeft, this.SlipPlaneRightGrid.GridXLeft) + 7.5D);
+                return Math.Min(StabilityModel.GeometryData.Right, Math.Max(this.SlipPlaneLeftGrid.GridXRight, this.SlipPlaneRightGrid.GridXRight) + 7.5D);
             }
         }
 
