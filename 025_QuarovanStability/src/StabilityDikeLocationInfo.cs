@@ -352,7 +352,8 @@ namespace Quarovan.Stability
 
         // Replaces and disposes the previous model. The current soil profile is then attached to
         // the new one, and the 2D profile wins when both exist because it is assigned last. The
-        // piezometric heads and traffic load are not reattached here.
+        // piezometric heads are not reattached here. The kept traffic load replaces the new
+        // model's first load.
         public void UpdateStabilityModel(StabilityModel aStabilityModel)
         {
             DataEventPublisher.BeforeChange(this, sdli => sdli.StabilityModel);
@@ -370,6 +371,19 @@ namespace Quarovan.Stability
             {
                 stabilityModel.SoilProfile = SoilSurfaceProfile2D;
             }
+            if (!stabilityModel.UniformLoads.Contains(uniformLoad))
+            {
+                if (stabilityModel.UniformLoads.Any())
+                {
+                    uniformLoad.Magnitude = stabilityModel.UniformLoads[0].Magnitude;
+                    stabilityModel.UniformLoads[0] = uniformLoad;
+                }
+                else
+                {
+                    stabilityModel.UniformLoads.Add(uniformLoad);
+                }
+            }
+            UpdateTrafficLoad();
 
             DataEventPublisher.AfterChange(this, sdli => sdli.StabilityModel);
         }
@@ -753,9 +767,10 @@ namespace Quarovan.Stability
                 warnings.Add(new ValidationResult(ValidationResultType.Error, "Het glijvlak kan niet worden gemaakt omdat sommige grondlagen geen grond-definitie bevatten."));
             }
 
-            // The level check is skipped when there are no characteristic points, because then the
-            // ditch point cannot be looked up.
-            if (line.CharacteristicPoints.Any() && DikeLocation.AssessmentLevel > line.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide).Z)
+            // The level check is skipped when there are no characteristic points or no dike-side
+            // ditch point, because then the ditch point cannot be looked up.
+            if (line.CharacteristicPoints.Any() && line.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide) != null &&
+                DikeLocation.AssessmentLevel > line.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DitchDikeSide).Z)
             {
                 var err = String.Format("Het freatisch water niveau moet ten minste éénmaal met de dijk snijden (freatische lijn hoger ({0:F2} m) dan profiellijn ({1:F2}))",
                                         DikeLocation.AssessmentLevel,
