@@ -176,6 +176,33 @@ namespace Quarovan.Dam.Tests.Stability
         }
 
         /// <summary>
+        /// Deleting the last point of one of two slip planes takes it out of that plane only: the
+        /// other plane keeps its three points.
+        /// </summary>
+        [Test]
+        public void DeletingAPointOfOneSlipPlaneLeavesTheOthers()
+        {
+            var model = CreateModel();
+            var first = new SlipPlane();
+            first.Points.Add(new GeometryPoint(1, 0, 1));
+            first.Points.Add(new GeometryPoint(2, 0, 0));
+            first.Points.Add(new GeometryPoint(3, 0, 1));
+            var second = new SlipPlane();
+            var point = new GeometryPoint(5, 0, 1);
+            second.Points.Add(new GeometryPoint(4, 0, 1));
+            second.Points.Add(new GeometryPoint(4.5, 0, 0));
+            second.Points.Add(point);
+            model.SlipPlanes.Add(first);
+            model.SlipPlanes.Add(second);
+
+            model.HandleDelete(new System.Collections.Generic.List<IGeometryObject> { point });
+
+            Assert.AreEqual(3, first.Points.Count);
+            Assert.AreEqual(2, second.Points.Count);
+            Assert.IsFalse(second.Points.Contains(point));
+        }
+
+        /// <summary>
         /// Clay whose undrained strength is calculated from the preconsolidation stress needs
         /// stresses: none gives a warning. A stress above the surface (z 3 over 2) is out of
         /// bounds, one at z = -5 lies on the clay-sand boundary; one at (20, -2) is right.

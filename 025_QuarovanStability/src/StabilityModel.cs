@@ -289,9 +289,9 @@ namespace Quarovan.Stability
         }
 
         /// <summary>
-        /// Clears every reference to the deleted objects. A deleted point removes that point index
-        /// from all slip planes and removes every forbidden line, reference-level point and
-        /// geotextile that uses it. The other object kinds are reset to their defaults rather than
+        /// Clears every reference to the deleted objects. A deleted point is removed from every slip
+        /// plane that holds it, and every forbidden line, reference-level point and geotextile that
+        /// uses it is removed. The other object kinds are reset to their defaults rather than
         /// removed. Always returns true.
         /// </summary>
         public Boolean HandleDelete(List<IGeometryObject> aList)
@@ -303,8 +303,8 @@ namespace Quarovan.Stability
 
                 if (p != null)
                 {
-                    // Only the index of the last slip plane that contains the point survives the
-                    // loop, and that index is then removed from every slip plane.
+                    // The loop only finds whether any slip plane contains the point; each slip
+                    // plane then removes the point at its own index.
                     int aToBeRemovedSlipPlanePointsIndex = -1;
                     foreach (SlipPlane lSlipPlane in SlipPlanes)
                     {
@@ -319,6 +319,12 @@ namespace Quarovan.Stability
                     {
                         for (int i = 0; i < SlipPlanes.Count; i++)
                         {
+                            aToBeRemovedSlipPlanePointsIndex = SlipPlanes[i].Points.IndexOf(p);
+                            if (aToBeRemovedSlipPlanePointsIndex < 0)
+                            {
+                                continue;
+                            }
+
                             DataEventPublisher.Delete(
                                 SlipPlanes[i].Points[aToBeRemovedSlipPlanePointsIndex]);
 
@@ -392,7 +398,7 @@ namespace Quarovan.Stability
                     // so they are all removed.
                     if (GeometryData.Surfaces.Count == 0)
                     {
-                        foreach (SlipPlane geoSlipPlane in slipPlaneList)
+                        foreach (SlipPlane geoSlipPlane in slipPlaneList.ToList())
                         {
                             Remove(geoSlipPlane, false);
                         }
@@ -585,7 +591,7 @@ namespace Quarovan.Stability
                 }
 
                 // Assigning the same instance back still goes through the setter, which raises the
-                // change events and disposes the current slip circle first.
+                // change events.
                 SlipCircle = slipCircle;
                 
                 DataEventPublisher.Changed(SlipCircle);
@@ -608,9 +614,8 @@ namespace Quarovan.Stability
             else
             {
                 UndoRedoManager.Instance.BeginAction();
-                // The existing instance is passed to Create again, which disposes the current
-                // field before storing the argument, so that same instance is disposed and then
-                // kept.
+                // The existing instance is passed to Create again, which renames its parts and
+                // stores it again.
                 Create(SlipPlaneUpliftVan);
                 SetDefaultValuesForUpliftVanSlipPlane(point, SlipPlaneUpliftVan);
                 SlipPlaneUpliftVan = slipPlaneUpliftVan;
@@ -2791,7 +2796,7 @@ namespace Quarovan.Stability
             set
             {
                 DataEventPublisher.BeforeChange(this, "SlipCircle");
-                if (slipCircle != null)
+                if (slipCircle != null && slipCircle != value)
                 {
                     slipCircle.Dispose();
                 }
@@ -3725,7 +3730,10 @@ namespace Quarovan.Stability
                 lSlipPlaneUpliftVan.SlipPlaneTangentLine.Name = "Calculation Tangent Lines";
                 lSlipPlaneUpliftVan.Name = "SlipPlane Uplift Van";
                 DataEventPublisher.Create(lSlipPlaneUpliftVan);
-                slipPlaneUpliftVan.Dispose();
+                if (slipPlaneUpliftVan != lSlipPlaneUpliftVan)
+                {
+                    slipPlaneUpliftVan.Dispose();
+                }
                 slipPlaneUpliftVan = lSlipPlaneUpliftVan;
                 slipPlaneUpliftVan.StabilityModel = this;
             }
