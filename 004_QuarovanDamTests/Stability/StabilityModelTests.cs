@@ -159,6 +159,22 @@ namespace Quarovan.Dam.Tests.Stability
         }
 
         /// <summary>
+        /// A fixed point at x = 45 lies right of the geometry (x 0 to 40); its repair moves it onto
+        /// the geometry's right edge, x = 40.
+        /// </summary>
+        [Test]
+        public void RepairMovesAFixedPointOutsideTheGeometryToItsEdge()
+        {
+            var model = CreateModel();
+            SetSlipCircle(model, -1, -3);
+            model.SlipCircle.SlipCircleFixedPoint.UseFixedPoint = true;
+            model.SlipCircle.SlipCircleFixedPoint.XFixed = 45;
+            var result = (ValidationResult)model.ValidateSlipCircle().Single();
+            result.Repair();
+            Assert.AreEqual(40.0, model.SlipCircle.SlipCircleFixedPoint.XFixed, 1e-9);
+        }
+
+        /// <summary>
         /// A uniform load must start and end within the geometry (x 0 to 40): one from -5 to 10
         /// starts outside; one from 5 to 10 is valid.
         /// </summary>

@@ -31,11 +31,11 @@ namespace Quarovan.Stability
         private const string LESS_THAN_MIN = "LessThanMin";
         /// <summary>
         /// NOTINCREASING is the ID written by the ordering checks in GetInvalidProperties.
-        /// NOT_INCREASING ("Not increasing") is the ID that Repair and GetRepairDescription compare
-        /// against.
+        /// NOT_INCREASING, with the same value, is the ID that Repair and GetRepairDescription
+        /// compare against.
         /// </summary>
         private const string NOTINCREASING = "NotIncreasing";
-        private const string NOT_INCREASING = "Not increasing";
+        private const string NOT_INCREASING = "NotIncreasing";
         private const string CANNOT_BE_ZERO = "CannotBeZero";
         /// <summary>
         /// This value is both the ID stored for a nail head off the surface and the ID Repair
@@ -208,9 +208,8 @@ namespace Quarovan.Stability
 
                     return forbiddenLineErrorList;
 
-                // A GeometryPoint on the reference level line returns that list. A point not on
-                // the line gets an empty list. The slip-plane lookup after the switch is reached
-                // only when there is no reference level line.
+                // A GeometryPoint on the reference level line returns that list. Any other point
+                // goes on to the slip-plane lookup after the switch.
                 case "Quarovan.Geometry.GeometryPoint":
                     if (model.ReferenceLevelLine == null)
                     {
@@ -222,7 +221,7 @@ namespace Quarovan.Stability
                         return referenceLevelLineErrorList;
                     }
 
-                    return returnList;
+                    break;
 
                 case "Quarovan.Stability.SlipCircle":
                     returnList.Add(ErrorInputSlipCircle);
@@ -393,10 +392,7 @@ namespace Quarovan.Stability
 
             if (model.ModelOption == ModelOptions.Spencer)
             {
-                if (slipPlaneErrorList == null)
-                {
-                    PopulateErrorList();
-                }
+                PopulateErrorList();
 
                 if (slipPlaneErrorList == null)
                 {
@@ -665,10 +661,9 @@ namespace Quarovan.Stability
                 {
                     var invalidPropName = ((invalidProperty == "StartX") || (invalidProperty == "EndX"));
 
-                    // This test looks for "Geometry Point" with a space, while
-                    // GetInvalidProperties records the same-point entry as "GeometryPoint". A
-                    // same-point entry therefore falls through to SetValidationResultText instead.
-                    if (invalidProperty == "Geometry Point")
+                    // The same-point entry that GetInvalidProperties records as "GeometryPoint"
+                    // is reported as its own error.
+                    if (invalidProperty == "GeometryPoint")
                     {
                         returnMessage.Add(new ValidationResult(ValidationResultType.Error, "Start point and End point values are same", temporaryErrorList.Subject, "Geometry Point",
                             SAME_START_AND_END_POINT, this));
@@ -711,7 +706,7 @@ namespace Quarovan.Stability
                         {
                             foreach (var invalidProperty in temporaryErrorList.InvalidProperties)
                             {
-                                if (invalidProperty == "Geometry Point")
+                                if (invalidProperty == "GeometryPoint")
                                 {
                                     hasSameStartAndEndPoint = false;
                                     break;
@@ -747,10 +742,9 @@ namespace Quarovan.Stability
                         {
                             var invalidPropName = ((invalidProperty == "StartX") || (invalidProperty == "EndX"));
 
-                            // This test looks for "Geometry Point" with a space, while
-                            // GetInvalidProperties records the entry as "GeometryPoint".
-                            // Same-point entries therefore reach SetValidationResultText instead.
-                            if (invalidProperty == "Geometry Point")
+                            // The same-point entry that GetInvalidProperties records as
+                            // "GeometryPoint" is reported as its own error.
+                            if (invalidProperty == "GeometryPoint")
                             {
                                 returnMessage.Add(new ValidationResult(ValidationResultType.Error, "Start point and End point values are same", temporaryErrorList.Subject, "Geometry Point",
                                     SAME_START_AND_END_POINT, this));
@@ -1987,7 +1981,7 @@ namespace Quarovan.Stability
                 // end-point results.
                 if ((id == "Outside geometry limits") || (id == LESS_THAN_MIN) || (id == GREATER_THAN_MAX))
                 {
-                    if (subject.GetType() == typeof(LineLoad))
+                    if (subject is LineLoad)
                     {
                         // A line load is fixed through its point's X only.
                         SetValueOfPoint(true, ((LineLoad)subject).LineLoadPoint);
@@ -2375,7 +2369,7 @@ namespace Quarovan.Stability
                         }
                         else if (property == "XFixed")
                         {
-                            ((SlipCircle)subject).SlipCircleFixedPoint.XFixed = ((SlipCircle)subject).SlipCircleFixedPoint.XFixed > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((SlipCircle)subject).SlipCircleFixedPoint.XFixed = ((SlipCircle)subject).SlipCircleFixedPoint.XFixed > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "ZFixed")
                         {
@@ -2386,11 +2380,11 @@ namespace Quarovan.Stability
                     {
                         if (property == "XLeft")
                         {
-                            ((HorizontalBalance)subject).XLeft = ((HorizontalBalance)subject).XLeft > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((HorizontalBalance)subject).XLeft = ((HorizontalBalance)subject).XLeft > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "XRight")
                         {
-                            ((HorizontalBalance)subject).XRight = ((HorizontalBalance)subject).XRight > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((HorizontalBalance)subject).XRight = ((HorizontalBalance)subject).XRight > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "ZBottom")
                         {
@@ -2405,11 +2399,11 @@ namespace Quarovan.Stability
                     {
                         if (property == "GridXLeft")
                         {
-                            ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXLeft = ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXLeft > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXLeft = ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXLeft > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "GridXRight")
                         {
-                            ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXRight = ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXRight > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXRight = ((SlipPlaneUpliftVan)subject).SlipPlaneLeftGrid.GridXRight > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "GridZBottom")
                         {
@@ -2432,11 +2426,11 @@ namespace Quarovan.Stability
                     {
                         if (property == "GridXLeft")
                         {
-                            ((SlipCircleGrid)subject).GridXLeft = ((SlipCircleGrid)subject).GridXLeft > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((SlipCircleGrid)subject).GridXLeft = ((SlipCircleGrid)subject).GridXLeft > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "GridXRight")
                         {
-                            ((SlipCircleGrid)subject).GridXRight = ((SlipCircleGrid)subject).GridXRight > model.GeometryData.MaxGeometryPointsZ ? model.GeometryData.MaxGeometryPointsZ : model.GeometryData.MinGeometryPointsZ;
+                            ((SlipCircleGrid)subject).GridXRight = ((SlipCircleGrid)subject).GridXRight > model.GeometryData.MaxGeometryPointsX ? model.GeometryData.MaxGeometryPointsX : model.GeometryData.MinGeometryPointsX;
                         }
                         else if (property == "GridZBottom")
                         {
