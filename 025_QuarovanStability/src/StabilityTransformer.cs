@@ -254,21 +254,21 @@ namespace Quarovan.Stability
         }
 
         /// <summary>
-        /// Inverts the normal formula with an absolute standard deviation: mean = (design - k * sd
-        /// / factor) * factor = design * factor - k * sd.
+        /// Inverts the normal formula with a variation coefficient: mean = design * factor / (1 + k
+        /// * V).
         /// </summary>
         private double GetNormalMeanFromDesign(double partialDesignFactor, double designValue, double designStdDev, double stdDev)
         {
             try
             {
                 double temp = 1 / partialDesignFactor;
-                return (designValue - temp * designStdDev * stdDev) / temp;
+                return designValue / temp / (1 + designStdDev * stdDev);
             }
             catch { return 0; }
         }
         /// <summary>
-        /// No closed form exists here, so the mean is refined through the variation coefficient
-        /// until two estimates differ by less than 0.1 percent of the design value.
+        /// The mean is refined through the variation coefficient until two estimates differ by
+        /// less than 0.1 percent of the design value.
         /// </summary>
         private double GetLogNormalMeanFromDesign(double partialDesignFactor, double designValue, double designStdDev, double stdDev)
         {
@@ -284,7 +284,7 @@ namespace Quarovan.Stability
                 bool stop = false;
                 do
                 {
-                    double COV = stdDev / Z;
+                    double COV = stdDev;
                     double stdLnY = Math.Sqrt(Math.Log(1 + COV * COV));
                     double muLnY = Math.Log(designValue / temp) - designStdDev * stdLnY;
                     // Converts the log-space mean back to a real-space mean using exp(mu + sigma^2
