@@ -72,13 +72,13 @@ namespace Quarovan.Stability.Calculation.Inner
         public static double NormalDistrInverse(double Argm)
         {
             double W = 0.0D;
-            // Probabilities at or outside 0 and 1 have no finite quantile, so both return the same
-            // large positive value, even for Argm <= 0.
+            // Probabilities at or outside 0 and 1 have no finite quantile, so a large negative
+            // value is returned for Argm <= 0 and a large positive one for Argm >= 1.
             if (Argm <= 0.0D || Argm >= 1.0D)
             {
                 if (Argm <= 0.0D)
                 {
-                    W = 1.7E308D;
+                    W = -1.7E308D;
                 }
                 if (Argm >= 1.0D)
                 {
@@ -1103,6 +1103,13 @@ namespace Quarovan.Stability.Calculation.Inner
                         {
                             AXCoor = Xk;
                             AZCoor = Zk;
+                            IsFound = true;
+                            break;
+                        }
+                        if (sameValue(Xk, AXCoor) && sameValue(Zk, AZCoor) && N - 1 > SurfaceLine.GetLowerBound(0))
+                        {
+                            AXCoor = SurfaceLine[N - 2].XCoor;
+                            AZCoor = SurfaceLine[N - 2].ZCoor;
                             IsFound = true;
                             break;
                         }
