@@ -18,7 +18,7 @@ namespace Quarovan.Stability.Calculation.Inner
         public const string CuStressTableName = "StressTable ";
         public const string CuGradientName = "Cu gradient";
         public const string CUCalcPassivename = "Cu calc. passive";
-        public const string CUCalcActivename = "Cu calc. passive";
+        public const string CUCalcActivename = "Cu calc. active";
         public const string CPopName = "Pop";
     }
 }
