@@ -102,8 +102,8 @@ namespace Quarovan.Stability.Calculation.Inner
         
         /// <summary>
         /// Copies stability, reliability and message from AHulpcircles into each circle that has
-        /// the same ZTangent, XLeft and XRight within 1E-3. Every circle here must have such a
-        /// match. The search has no end check, so a missing match runs past the array and throws.
+        /// the same ZTangent, XLeft and XRight within 1E-3. A circle without such a match keeps
+        /// an empty message, so it is skipped when the minimum is determined.
         /// </summary>
         public void AddCalculatedcircles(TSingleResultData[] AHulpcircles)
         {
@@ -116,7 +116,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 circles[i].CircleMessage = "";
 
                 j = 0;
-                while (!Success)
+                while (!Success && j < AHulpcircles.Length)
                 {
                     if ((Math.Abs(circles[i].ZTangent - AHulpcircles[j].ZTangent)) < 1E-3 &&
                         (Math.Abs(circles[i].XLeft - AHulpcircles[j].XLeft) < 1E-3) &&
