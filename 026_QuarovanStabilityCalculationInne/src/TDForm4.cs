@@ -258,13 +258,12 @@ namespace Quarovan.Stability.Calculation.Inner
 									this.Foutafhandeling(correlated, NM, IV, Sx, means, stdevs, ref Cov, NC, iteration, Izs, ref ierror);
 									failed = true;
 								}
-								if (!failed)
-								{
-									// FEIVAL holds the eigenvalue square roots, which are the
-									// stdevs along the principal axes. As written, the root is
-									// only taken inside the negative-eigenvalue branch.
-									this.FEIVAL[i - 1] = Math.Sqrt(Convert.ToDouble(this.FEIVAL[i - 1]));
-								}
+							}
+							if (!failed)
+							{
+								// FEIVAL holds the eigenvalue square roots, which are the
+								// stdevs along the principal axes.
+								this.FEIVAL[i - 1] = Math.Sqrt(Convert.ToDouble(this.FEIVAL[i - 1]));
 							}
 						}
 					}
@@ -618,13 +617,16 @@ namespace Quarovan.Stability.Calculation.Inner
 							}
 							previousRelativeZ = relativeZ;
 						}
-						while (iteration < Izs && (!(relativeZ <= 0.0001) || !(stepNorm <= 0.01)));
-						this.GG(NM, X, theta, ref ierror, ref zValue);
-						// After the loop, reaching the iteration limit is reported through
-						// Foutafhandeling as error 300000, even when Z itself converged.
-						if (ierror > 0 || iteration >= Izs)
+						while (!failed && iteration < Izs && (!(relativeZ <= 0.0001) || !(stepNorm <= 0.01)));
+						if (!failed)
 						{
-							this.Foutafhandeling(correlated, NM, IV, Sx, Ex, stdevs, ref Cov, NC, iteration, Izs, ref ierror);
+							this.GG(NM, X, theta, ref ierror, ref zValue);
+							// After the loop, reaching the iteration limit is reported through
+							// Foutafhandeling as error 300000, even when Z itself converged.
+							if (ierror > 0 || iteration >= Izs)
+							{
+								this.Foutafhandeling(correlated, NM, IV, Sx, Ex, stdevs, ref Cov, NC, iteration, Izs, ref ierror);
+							}
 						}
 						// zes gets the threshold, the linearised mean and its stdev at the final
 						// point.
@@ -2076,7 +2078,7 @@ namespace Quarovan.Stability.Calculation.Inner
 		protected double YNPOT(double RN, double Y)
 		{
 			double result;
-			int maxTerms = -2147483648;
+			int maxTerms = int.MaxValue;
 			int termCount = 0;
 			double term = 1.0;
 			double sum = RN * Y;
@@ -2208,7 +2210,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			case 10:
 				ratio = S / (E - VP[2][I - 1]);
 				ratio = 1.0 + ratio * ratio;
-				VP[0][I - 1] = (E - VP[3][I - 1]) / Math.Sqrt(ratio);
+				VP[0][I - 1] = (E - VP[2][I - 1]) / Math.Sqrt(ratio);
 				VP[1][I - 1] = Math.Sqrt(Math.Log(ratio));
 				break;
 			}
