@@ -230,7 +230,7 @@ namespace Quarovan.Stability.Calculation.Inner
             }
             // Totalintersections counts the raw hits before duplicates are removed; the branch
             // still relies on XArray holding at least two points.
-            if (Totalintersections == 2)
+            if ((Totalintersections == 2) && (XArray.Count >= 2))
             {
                 double Xtemp;
                 // The crossing taken as the entry point is the left one for a positive driving
