@@ -90,9 +90,9 @@ namespace Quarovan.Stability.Calculation.Inner
               }
               else
               {
-                  // Vertical component divided by the spread width, taken as 2 * distance *
-                  // tan(angle); a zero distance gives division by zero.
-                  double bergingsvermogen = FMagnitude * Math.Sin((90 - FDirectionAngle) * DegToRad) / (2.0 * MStabDatafunctions.Distance2D(AX, AZ, FX, FZ) * Math.Tan(FDistributionAngle * DegToRad));
+                  // Vertical component divided by the spread width, taken as 2 * vertical depth *
+                  // tan(angle); a zero depth gives division by zero.
+                  double bergingsvermogen = FMagnitude * Math.Sin((90 - FDirectionAngle) * DegToRad) / (2.0 * dz * Math.Tan(FDistributionAngle * DegToRad));
 
                   // Slice fully left or right of the spread zone gets no stress.
                   if ( xtoplinks >= xlamel2  ||  xtoprechts <= xlamel1 ) //lamel buiten belasting
