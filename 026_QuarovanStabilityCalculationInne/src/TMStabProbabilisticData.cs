@@ -405,7 +405,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				int first;
 				int second;
 
-				for (var i = 0; i <= CorrelArr[0].Length; i++)
+				for (var i = 0; i < CorrelArr[0].Length; i++)
 				{
 					// CorrelArr holds 1-based variable numbers, hence the − 1.
 					first = Convert.ToInt32(CorrelArr[0][i]) - 1;
@@ -587,15 +587,15 @@ namespace Quarovan.Stability.Calculation.Inner
 				}
 			}
 
-			double totalLimitValueTotalStdDev;
+			double totalLimitValueTotalStdDev = 0;
 			var item = FModelData.CalcType;
-			// Calc types other than Bishop take the Van standard deviation here. This must select
+			// Lift takes the Van standard deviation here. This must select
 			// the same variable that FillFormArrays appended, or count runs past X.
 			if (item == TCalculationTypeSet.csBishop)
 			{
 				totalLimitValueTotalStdDev = FProbabilisticDefaults.LimitValueBishopStdDev;
 			}
-			else
+			else if (item == TCalculationTypeSet.csLift)
 			{
 				totalLimitValueTotalStdDev = FProbabilisticDefaults.LimitValueVanStdDev;
 			}
@@ -700,7 +700,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			{
 				WithCorrelation = true;
 				NextCorrel = NextCorrel + 1;
-				CorrelArr = ArraySupport.CreateJaggedArray(3, 3);
+				CorrelArr = ExtendCorrelArr(CorrelArr, NextCorrel);
 				CorrelArr[0][NextCorrel - 1] = NStochastic;
 				CorrelArr[1][NextCorrel - 1] = NStochastic - 1;
 				CorrelArr[2][NextCorrel - 1] = ASoil.CorrelationCPhi;
@@ -857,8 +857,8 @@ namespace Quarovan.Stability.Calculation.Inner
 							if (innerStrengthtype == outerStrengthtype)
 							{
 								// find correlating parameters
-								for (var iVarNumber = VarArr.GetLowerBound(0) + 1;
-									iVarNumber <= VarArr.GetUpperBound(0);
+								for (var iVarNumber = VarArr[materialNumberOuter - 1].GetLowerBound(0) + 2;
+									iVarNumber <= VarArr[materialNumberOuter - 1].GetUpperBound(0);
 									iVarNumber++)
 								{
 									if (Convert.ToInt32(VarArr[materialNumberOuter - 1][iVarNumber]) == 1 && Convert.ToInt32(VarArr[materialNumberInner - 1][iVarNumber]) == 1)
@@ -870,7 +870,7 @@ namespace Quarovan.Stability.Calculation.Inner
 
 										correlCounter++;
 
-										FCorrelArr = ArraySupport.CreateJaggedArray(3, 3);
+										FCorrelArr = ExtendCorrelArr(FCorrelArr, correlCounter);
 										CorrelArr[0][correlCounter - 1] = STochasticNumber2;
 										CorrelArr[1][correlCounter - 1] = STochasticNumber1;
 										CorrelArr[2][correlCounter - 1] = correlationWithinGroups;
@@ -1253,7 +1253,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				materialCounter < AMatNumber;
 				materialCounter++)
 			{
-				for (var loopCounter = AVararr[materialCounter].GetLowerBound(0) + 1;
+				for (var loopCounter = AVararr[materialCounter].GetLowerBound(0) + 2;
 					loopCounter <= AVararr[materialCounter].GetUpperBound(0);
 					loopCounter++)
 				{
@@ -1271,6 +1271,19 @@ namespace Quarovan.Stability.Calculation.Inner
 				if (AVararr[AMatNumber][iCount] > 0.5)
 				{
 					result++;
+				}
+			}
+			return result;
+		}
+
+		private static double[][] ExtendCorrelArr(double[][] ACorrelArr, int AColumns)
+		{
+			var result = ArraySupport.CreateJaggedArray(3, AColumns);
+			if (ACorrelArr != null && ACorrelArr.Length == 3)
+			{
+				for (var row = 0; row < 3; row++)
+				{
+					Array.Copy(ACorrelArr[row], result[row], Math.Min(ACorrelArr[row].Length, AColumns));
 				}
 			}
 			return result;
