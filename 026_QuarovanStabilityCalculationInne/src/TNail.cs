@@ -999,10 +999,10 @@ namespace Quarovan.Stability.Calculation.Inner
             AddXCoor(fnArr, this.FCrit1);
             AddXCoor(fnArr, crit3_fn_wtak);
             AddXCoor(fnArr, crit4_fn_wtak);
-            crit3_fn_wtak = this.Criterium3(this.FCrit2);
+            crit3_fn_wtak = this.Criterium3Invert(this.FCrit2);
 
             AddXCoor(fnArr, crit3_fn_wtak);
-            crit4_fn_wtak = this.Criterium4(this.FCrit2);
+            crit4_fn_wtak = this.Criterium4Invert(this.FCrit2);
             AddXCoor(fnArr, crit4_fn_wtak);
 
             //determine intersection point
