@@ -159,10 +159,9 @@ namespace Quarovan.Stability.Calculation.Inner
 
             // Each sigma must exceed the previous one by more than 0.001; equal or falling
             // neighbours fail the check.
-            for (int i = 1; i <= (nPoints) - 1; i++)
+            for (int i = 1; i <= Math.Min(nPoints, sigma.Count) - 1; i++)
             {
-                // Indexes sigma directly up to nPoints - 1, so nPoints must not exceed sigma.Count
-                // here.
+                // Indexes sigma directly up to the smaller of nPoints and sigma.Count, minus one.
                 increasing = increasing && sigma[i] - sigma[i - 1] > 0.001;
             }
             if (!increasing)
