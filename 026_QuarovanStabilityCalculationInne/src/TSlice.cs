@@ -1300,7 +1300,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				// Moment balance about the base midpoint gives the force height. For example, when
 				// only the left force acts horizontally at the same height as the right force, the
 				// result equals LeftForceZ.
-				result = ZBottomMid + (FLeftForce * Math.Cos(FLeftForceAngle) * (FLeftForceZ - ZBottomMid) - FLeftForce * Math.Sin(FLeftForceAngle) * 0.5 * Width - FRightForce * Math.Sin(FRightForceAngle) * 0.5 * Width - FHorizontalQuakeforce * (FZwaartepunt - ZBottomMid) - num * Math.Sin(-TopAngle) * (ZTopMid - ZBottomMid)) / result;
+				result = ZBottomMid + (FLeftForce * Math.Cos(FLeftForceAngle) * (FLeftForceZ - ZBottomMid) - FLeftForce * Math.Sin(FLeftForceAngle) * 0.5 * Width - FRightForce * Math.Sin(FRightForceAngle) * 0.5 * Width + FHorizontalQuakeforce * (FZwaartepunt - ZBottomMid) - num * Math.Sin(-TopAngle) * (ZTopMid - ZBottomMid)) / result;
 			}
 			return result;
 		}
