@@ -127,14 +127,17 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         }
 
         /// <summary>
-        /// Always reparses the file and clears the element list for it, discarding any earlier
-        /// scan.
+        /// Always reparses the file; the element list of an earlier scan is kept, so attribute
+        /// and name lookups still find it, and scans clear it themselves.
         /// </summary>
         protected XDocument GetDocument(string fileName)
         {
             var document = XDocument.Load(fileName);
             documents[fileName] = document;
-            elements[fileName] = new List<XElement>();
+            if (!elements.ContainsKey(fileName))
+            {
+                elements[fileName] = new List<XElement>();
+            }
             return documents[fileName];
         }
 
