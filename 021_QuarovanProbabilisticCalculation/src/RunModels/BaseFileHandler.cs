@@ -119,6 +119,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             var mergedTemplates = new List<ParameterTemplate>();
             var parameterNames = new string[templates.Count];
             var searchCounters = new int[templates.Count];
+            var foundMarkers = new HashSet<Tuple<int, int>>();
             foreach (var template in templates)
             {
                 // Indices and line numbers are rebuilt on every call, and ApplyInput relies on
@@ -157,12 +158,13 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                         previousLine.Contains(template.StopSearchingAfter))
                     {
                         searchCounters[i] = 0;
+                        foundMarkers.RemoveWhere(k => k.Item1 == i);
                         parameterNames[i] = null;
                     }
 
                     for (var j = 0; j < found.Length; j++)
                     {
-                        if (line.Contains(found[j]))
+                        if (line.Contains(found[j]) && foundMarkers.Add(Tuple.Create(i, j)))
                         {
                             searchCounters[i]++;
                         }
