@@ -62,9 +62,8 @@ namespace Quarovan.Probabilistic.Calculation
             var possibleParameters = GetPossibleParameters(inputFileName);
 
             var lines = File.ReadAllLines(inputFileName);
-            // The separator is taken from the first line of the file, even when the header is on a
-            // later line.
-            var sep = GetSeparator(lines[0]);
+            // The separator is taken from the header line of the file.
+            var sep = GetSeparator(lines[Math.Max(HeaderLine, 0)]);
 
             var templateIndex = 0;
             var runIndex = 0;
