@@ -86,9 +86,8 @@ namespace Quarovan.Probabilistic.Calculation
         private void LoadAssembly()
         {
             // A missing file or any failure while loading or reflecting clears the assembly, which
-            // hides ClassName. The type list and model from an earlier assembly are left as they
-            // were.
-            if (File.Exists(assemblyFileInfo.FullName))
+            // hides ClassName. A failure also clears the model from an earlier assembly.
+            if (assemblyFileInfo != null && File.Exists(assemblyFileInfo.FullName))
             {
                 try
                 {
@@ -106,6 +105,7 @@ namespace Quarovan.Probabilistic.Calculation
                 catch
                 {
                     assembly = null;
+                    model = default(T);
                 }
             }
             else
@@ -120,6 +120,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// </summary>
         private void LoadModel()
         {
+            model = default(T);
             foreach (var type in allowedTypes)
             {
                 if (type.Name.Equals(className) || type.FullName.Equals(className))
