@@ -16,13 +16,13 @@ namespace Quarovan.Probabilistic.Calculation
         }
 
         /// <summary>
-        /// The model always gets 1 as the total run count, not totalRuns.
+        /// The model gets the total run count as passed in.
         /// </summary>
         public void ApplyInput(string inputFileName, string populatedFileName, double[] x, int run, int totalRuns)
         {
             if (Model != null)
             {
-                Model.ApplyInput(inputFileName, populatedFileName, x, run, 1);
+                Model.ApplyInput(inputFileName, populatedFileName, x, run, totalRuns);
             }
         }
 
