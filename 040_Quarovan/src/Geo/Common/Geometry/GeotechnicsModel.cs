@@ -108,7 +108,7 @@ namespace Quarovan.Geo.Common.Geometry
                 // from PhreaticLineErrorList below.
                 ValidatePhreaticLinePoints(waternet.PhreaticLine.Points, errorList);
                 //Populate PhreaticLineErrorList for per point validation on phreatic line
-                PopulateErrorList();
+                PopulateErrorList(waternet);
                 // One message is added per invalid property of a result, so a point with several
                 // flagged properties whose ID mentions AtSamePoint gives repeated messages.
                 foreach (ValidationResult errorResult in PhreaticLineErrorList)
@@ -169,7 +169,7 @@ namespace Quarovan.Geo.Common.Geometry
             if (waternet != null)
             {
                 //Populate HeadLineErrorList for per point validation on head lines
-                PopulateErrorList();
+                PopulateErrorList(waternet);
                 foreach (ValidationResult generalResult in HeadLineErrorList)
                 {
                     foreach (string invalidProperty in generalResult.InvalidProperties)
@@ -215,7 +215,7 @@ namespace Quarovan.Geo.Common.Geometry
             if (waternet != null)
             {
                 //Populate WaternetLineErrorList for per point validation on waternet lines
-                PopulateErrorList();
+                PopulateErrorList(waternet);
                 foreach (ValidationResult errorResult in WaternetLineErrorList)
                 {
                     foreach (string invalidProperty in errorResult.InvalidProperties)
@@ -235,36 +235,36 @@ namespace Quarovan.Geo.Common.Geometry
         }
 
         /// <summary>
-        /// All three lists are cleared first, so they only ever reflect the current waternet at the
+        /// All three lists are cleared first, so they only ever reflect the given waternet at the
         /// time of the last call.
         /// </summary>
-        private void PopulateErrorList()
+        private void PopulateErrorList(Waternet waternet)
         {
             HeadLineErrorList.Clear();
             WaternetLineErrorList.Clear();
             PhreaticLineErrorList.Clear();
-            if (CurrentWaternet.PhreaticLine != null)
+            if (waternet.PhreaticLine != null)
             {
-                foreach (GeometryPoint geometryPoint in CurrentWaternet.PhreaticLine.Points)
+                foreach (GeometryPoint geometryPoint in waternet.PhreaticLine.Points)
                 {
-                    PhreaticLineErrorList.Add(GetInValidProperties(CurrentWaternet, geometryPoint));
+                    PhreaticLineErrorList.Add(GetInValidProperties(waternet, geometryPoint));
                 }
             }
 
             // ToArray iterates over a snapshot, so the loop is not tied to the live list while
             // results are collected.
-            foreach (HeadLine headLineX in CurrentWaternet.HeadLineList.ToArray())
+            foreach (HeadLine headLineX in waternet.HeadLineList.ToArray())
             {
                 foreach (GeometryPoint geometryPointHeadLines in headLineX.Points)
                 {
-                    HeadLineErrorList.Add(GetInValidProperties(CurrentWaternet, geometryPointHeadLines));
+                    HeadLineErrorList.Add(GetInValidProperties(waternet, geometryPointHeadLines));
                 }
             }
-            foreach (WaternetLine waternetLineX in CurrentWaternet.WaternetLineList.ToArray())
+            foreach (WaternetLine waternetLineX in waternet.WaternetLineList.ToArray())
             {
                 foreach (GeometryPoint geometryPointWaternetLines in waternetLineX.Points)
                 {
-                    WaternetLineErrorList.Add(GetInValidProperties(CurrentWaternet, geometryPointWaternetLines));
+                    WaternetLineErrorList.Add(GetInValidProperties(waternet, geometryPointWaternetLines));
                 }
             }
         }
