@@ -263,8 +263,6 @@ namespace Quarovan.Geo.Common.Geometry
         /// <returns></returns>
         public object GetWetSoilProperties()
         {
-            // Unlike the dry set, RheologicalCoefficient is not copied, so it keeps
-            // SoilProperties' own default.
             return new SoilProperties
                 {
                     UnitWeight = BelowPhreaticLevel,
@@ -276,6 +274,7 @@ namespace Quarovan.Geo.Common.Geometry
                     RatioCuPc = RatioCuPc,
                     StrengthIncreaseExponent = StrengthIncreaseExponent,
                     RRatio = RRatio,
+                    RheologicalCoefficient = RheologicalCoefficient,
                     BondStressCurve = BondStressCurve,
                     SuTableCurve = SuTableCurve,
                     SigmaTauTable = SigmaTauTable,
