@@ -34,8 +34,8 @@ namespace Quarovan.MacroStability.Calculation
       var intersectPoints = Routines2D.IntersectCircleline(xMid, zMid, radius, xBeginTextile, xEndTextile, zBeginTextile, zEndTextile);
 
       var xc = intersectPoints.Count;
-      // numPoints counts raw intersections before duplicates are removed, so a tangent double
-      // point still takes the two-point branch.
+      // numPoints is recounted after duplicates are removed, so a tangent double point counts
+      // as one crossing.
       numPoints = numPoints + xc;
       if (xc > 0)
       {
@@ -66,6 +66,7 @@ namespace Quarovan.MacroStability.Calculation
       }
       //remove the double entries
       RemoveDoubleIntersectionPoints(xIntersect, yIntersect);
+      numPoints = xIntersect.Count;
 
       // there is one intersection point
       if (numPoints == 1)
