@@ -172,7 +172,7 @@ namespace Quarovan.MacroStability.Calculation
 
         /// <summary>
         /// Pull-out capacity = bond stress * pi * D * anchored length. With facing the length is
-        /// measured to the nail head; without, the shorter side of the crossing is used, sampling
+        /// measured to the nail end; without, the shorter side of the crossing is used, sampling
         /// bond stress at its midpoint.
         /// </summary>
         private double CalculateLateralMax(NailCircleParameters parameters, Point2D intersection)
@@ -183,7 +183,7 @@ namespace Quarovan.MacroStability.Calculation
 
             if (Nail.UseFacing)
             {
-                length = Routines2D.Compute2DDistance(intersection.X, intersection.Z, Nail.X, Nail.Z);
+                length = Routines2D.Compute2DDistance(intersection.X, intersection.Z, Nail.XEnd, Nail.ZEnd);
                 x = 0.5 * (intersection.X + Nail.XEnd);
                 var z = 0.5 * (intersection.Z + Nail.ZEnd);
                 tauMaximalLateral = GetTauMax(x, z);
