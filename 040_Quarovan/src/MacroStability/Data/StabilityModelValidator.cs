@@ -523,7 +523,7 @@ namespace Quarovan.MacroStability.Data
                 CheckAndAddPropertyWhenNeeded(validationResults, Model.GeneticAlgorithmOptions.MutationJumpFraction, 0, 1, nameof(Model.GeneticAlgorithmOptions.MutationJumpFraction));
                 CheckAndAddPropertyWhenNeeded(validationResults, Model.GeneticAlgorithmOptions.MutationRate, 0, 1, nameof(Model.GeneticAlgorithmOptions.MutationRate));
                 CheckAndAddPropertyWhenNeeded(validationResults, Model.GeneticAlgorithmOptions.PopulationCount, 2, int.MaxValue, nameof(Model.GeneticAlgorithmOptions.PopulationCount));
-                CheckAndAddPropertyWhenNeeded(validationResults, Model.GeneticAlgorithmOptions.Seed, 0, 1, nameof(Model.GeneticAlgorithmOptions.Seed));
+                CheckAndAddPropertyWhenNeeded(validationResults, Model.GeneticAlgorithmOptions.Seed, 0, int.MaxValue, nameof(Model.GeneticAlgorithmOptions.Seed));
             }
 
             // The three crossover fractions must sum to 1 within 1e-7. For example, 0.5, 0.3 and
