@@ -188,7 +188,7 @@ namespace Quarovan.SearchAlgorithms
                                 solution.Vector[i] = float.MaxValue;
                             }
                         }
-                        luSolution = new ModelSample(solution.Vector);
+                        luSolution = new ModelSample(sample.Input);
 
                         for (int i = 0; i < ParameterCount; i++)
                         {
