@@ -397,7 +397,7 @@ namespace Quarovan.SearchAlgorithms {
 				// equation system if we take the epsilons into account
 				if (projectedIndexes[i] != -1) {
 					Vector[i] = searchAlgorithmMatrix.Vector[projectedIndexes[i]];
-					for (int j = 0; j < searchAlgorithmMatrix.ColumnCount; j++) {
+					for (int j = 0; j < Vector.Length; j++) {
 						// we skip the rows which epsilon values are present in the matrix 
 						// because we want to keep the zero values there not to modify 
 						// the solution vector of the simultaneous equation system 
