@@ -212,7 +212,7 @@ namespace Quarovan.SoilStress.Calculation
                 // The factor is 0 at the upper line and 1 at the lower one. Example: lines at z 2
                 // and 0, point at 0.5, gives 0.75, so the head is 0.25 of the upper head plus 0.75
                 // of the lower head.
-                double interpolationFactor = (waterLineAbove.Z - z) / (waterLineAbove.Z - waterLineBelow.Z);
+                double interpolationFactor = waterLineAbove.Z == waterLineBelow.Z ? 0.0 : (waterLineAbove.Z - z) / (waterLineAbove.Z - waterLineBelow.Z);
                 double waterLevelAbove = waterLineAbove.HeadLine.GetZatX(x);
                 double waterLevelBelow = waterLineBelow.HeadLine.GetZatX(x);
                 waterLevel = (1.0 - interpolationFactor) * waterLevelAbove +
