@@ -372,12 +372,13 @@ namespace Quarovan.SoilStress.Calculation
             // cross.
             while (leftZCoordinates.Length != rightZCoordinates.Length && i < 5 && newLeftX < newRightX)
             {
-                // The re-fetched arrays are not sorted here, so their order is whatever the
-                // callback returns.
+                // The re-fetched arrays are sorted like the first samples.
                 newLeftX = helpLeftX + ((i + 1) * 1e-3);
                 leftZCoordinates = getZCoordinates(newLeftX);
                 newRightX = helpRightX - ((i + 1) * 1e-3);
                 rightZCoordinates = getZCoordinates(newRightX);
+                ReverseSortPoints(leftZCoordinates);
+                ReverseSortPoints(rightZCoordinates);
                 i++;
             }
             // If the counts still differ, the sorted originals are restored so the next repair
