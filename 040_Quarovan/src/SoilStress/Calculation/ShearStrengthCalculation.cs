@@ -278,11 +278,11 @@ namespace Quarovan.SoilStress.Calculation
             
             double suDaily;
 
-            // With no earlier stage stress (fewer than two stages) or a zero one, Su comes
-            // straight from the table at the current effective stress. Otherwise the table value
-            // at the earlier stress is scaled by (current/earlier)^(1-m); e.g. earlier 50, current
-            // 100, m 0.8 gives a factor of 2^0.2, about 1.15.
-            if (double.IsNaN(effectiveStress) || effectiveStress.AlmostEquals(0, 1e-9))
+            // With no earlier stage stress (fewer than two stages), a zero one or one not above the
+            // current stress, Su comes straight from the table at the current effective stress.
+            // Otherwise the table value at the earlier stress is scaled by (current/earlier)^(1-m);
+            // e.g. earlier 100, current 50, m 0.8 gives a factor of 0.5^0.2, about 0.87.
+            if (double.IsNaN(effectiveStress) || effectiveStress.AlmostEquals(0, 1e-9) || currentEffectiveStress >= effectiveStress)
             {
                 suDaily = GetSuDailyFromTable(suTableCurve, suMultiplier, currentEffectiveStress);
             }
