@@ -23,6 +23,9 @@ namespace Quarovan.SoilStress.Data
 
         private UniformLoad[] uniformLoads;
         private GeometryPointString surfaceLine = new GeometryPointString();
+        private double windForce;
+        private double widthOfRootZone;
+        private double angleOfDistribution;
 
         #endregion Fields
 
@@ -46,31 +49,42 @@ namespace Quarovan.SoilStress.Data
         public GeometryPoint TreeOnSlopePoint { get; }
 
         [Unit(UnitType.Force)]
-        public double WindForce { set; get; }
+        public double WindForce
+        {
+            get { return windForce; }
+            set { windForce = value; uniformLoads = null; }
+        }
 
         [Unit(UnitType.Length)]
-        public double WidthOfRootZone { set; get; }
+        public double WidthOfRootZone
+        {
+            get { return widthOfRootZone; }
+            set { widthOfRootZone = value; uniformLoads = null; }
+        }
 
         [Unit(UnitType.Angle)]
-        public double AngleOfDistribution { set; get; }
+        public double AngleOfDistribution
+        {
+            get { return angleOfDistribution; }
+            set { angleOfDistribution = value; uniformLoads = null; }
+        }
 
         [Unit(UnitType.Length)]
         public double X
         {
             get { return TreeOnSlopePoint.X; }
-            set { TreeOnSlopePoint.X = value; }
+            set { TreeOnSlopePoint.X = value; uniformLoads = null; }
         }
 
         [Unit(UnitType.Depth)]
         public double Z
         {
             get { return TreeOnSlopePoint.Z; }
-            set { TreeOnSlopePoint.Z = value; }
+            set { TreeOnSlopePoint.Z = value; uniformLoads = null; }
         }
 
         /// <summary>
-        /// Built on first access. Later changes to the wind, width, angle or position take effect
-        /// only after CreateTreeLoad or a new SurfaceLine.
+        /// Built on first access, and again after a change of the wind, width, angle or position.
         /// </summary>
         public UniformLoad[] UniformLoads
         {
