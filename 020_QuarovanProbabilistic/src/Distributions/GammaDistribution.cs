@@ -30,6 +30,11 @@ namespace Quarovan.Probabilistic.Distributions
                 return x > 0 ? 1 : 0;
             }
 
+            if (x < 0)
+            {
+                return 0;
+            }
+
             // The regularized lower incomplete gamma gives the CDF. x is divided by Scale, and no
             // shift applies.
             var gammaLowerIncomplete =
@@ -46,6 +51,11 @@ namespace Quarovan.Probabilistic.Distributions
             if (stochast.Shape <= 0)
             {
                 return x == 0 ? 1 : 0;
+            }
+
+            if (x < 0)
+            {
+                return 0;
             }
 
             return Math.Pow(x, (stochast.Shape - 1)) *
