@@ -286,7 +286,7 @@ namespace Quarovan.Probabilistic.Distributions
                     }
                 }
 
-                continueLooking = (numberOfLoops > 100) || (stochast.Ranges.Count >= Math.Min(maxNumberOfBins / 2, 3));
+                continueLooking = (numberOfLoops > 100) || (range <= minimumDifference) || (numberOfBins > int.MaxValue / 2) || (stochast.Ranges.Count >= Math.Min(maxNumberOfBins / 2, 3));
                 if (!continueLooking)
                 {
                     numberOfBins *= 2;
