@@ -195,7 +195,7 @@ namespace Quarovan.Probabilistic
         }
 
         /// <summary>
-        /// Solves GetCDF(value) = cdf by bisection starting from 0.5 and 1.0. The margin is the
+        /// Solves GetCDF(value) = cdf by bisection starting from 0 and 1.0. The margin is the
         /// smaller of one thousandth of the distance to 0 or 1 and 1e-5; for cdf = 0.999 it is
         /// 1e-6.
         /// </summary>
@@ -206,7 +206,7 @@ namespace Quarovan.Probabilistic
 
             var stochastRunner = new DistributionWithStochast(stochast, this, 0);
             Quarovan.Mathematics.BisectionCalculation bisection = new Quarovan.Mathematics.BisectionCalculation();
-            double value = bisection.CalculateValue(0.5, 1.0, cdf, m , stochastRunner.GetCDF);
+            double value = bisection.CalculateValue(0.0, 1.0, cdf, m , stochastRunner.GetCDF);
             return value;
         }
 

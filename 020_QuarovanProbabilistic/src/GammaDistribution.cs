@@ -16,7 +16,7 @@ namespace Quarovan.Probabilistic
                 return 0.0;
             }
 
-            // The bisection starts in [0.5, 1].
+            // The bisection starts in [0, 1].
             return GetInverseCDFByIteration(p, stochast);
         }
 
