@@ -58,7 +58,7 @@ namespace Quarovan.Probabilistic
 
         public override bool IsValid(IStochastProperties stochast)
         {
-            return stochast.Shape > 0.0;
+            return stochast.Shape > 0.0 && stochast.Scale > 0.0;
         }
 
         public override bool IsVisible(string property)
