@@ -16,8 +16,8 @@ namespace Quarovan.Probabilistic
     public class StudentTDistribution : Distribution
     {
         /// <summary>
-        /// Shared by all instances and loaded lazily on first use; nothing guards concurrent first
-        /// loads.
+        /// Shared by all instances and loaded lazily on first use; it is shared only once it is
+        /// complete.
         /// </summary>
         static List<StudentTValue> values;
 
@@ -150,7 +150,7 @@ namespace Quarovan.Probabilistic
 
         private static void LoadValues()
         {
-            values = new List<StudentTValue>();
+            var loadedValues = new List<StudentTValue>();
 
             var assembly = typeof(StudentTDistribution).Assembly;
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -189,12 +189,14 @@ namespace Quarovan.Probabilistic
                     value.P0_050 = Convert.ToDouble(node.Attributes["P0_050"].Value);
                     value.P0_100 = Convert.ToDouble(node.Attributes["P0_100"].Value);
 
-                    values.Add(value);
+                    loadedValues.Add(value);
                 }
 
                 reader.Close();
             }
             System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+
+            System.Threading.Interlocked.CompareExchange(ref values, loadedValues, null);
         }
     }
 
