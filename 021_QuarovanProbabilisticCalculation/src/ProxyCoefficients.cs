@@ -10,7 +10,7 @@ namespace Quarovan.Probabilistic.Calculation
     public class ProxyCoefficients
     {
         /// <summary>
-        /// Caps the refits reported by MaximumReached. The counter is only read in this class.
+        /// Caps the refits reported by MaximumReached.
         /// </summary>
         private const int MaxUpdates = 3;
 
@@ -107,6 +107,7 @@ namespace Quarovan.Probabilistic.Calculation
         public void Update(ProxyModel model)
         {
             string[] headers = null;
+            _extraUpdates++;
 
             if (_responseValues != null)
             {
