@@ -823,9 +823,15 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
             
             for (var i = 0; i < task.Result.Headers.Length; i++)
             {
-                // Real and proxy values are paired by position, so the proxy's solicitation must
-                // hold at least as many values as the task has headers.
-                GetResponseParameter(task.Result.Headers[i]).ProxyEvaluations.Add(new ProxyEvaluation(task.Result.Values[i], solicitation.Values[i]));
+                // Real and proxy values are paired by header name, as the proxy's values follow
+                // the first task's headers.
+                var k = Array.IndexOf(solicitation.Headers, task.Result.Headers[i]);
+                if (k < 0 || k >= solicitation.Values.Length)
+                {
+                    continue;
+                }
+
+                GetResponseParameter(task.Result.Headers[i]).ProxyEvaluations.Add(new ProxyEvaluation(task.Result.Values[i], solicitation.Values[k]));
             }
         }
     }
