@@ -248,7 +248,8 @@ namespace Quarovan.Probabilistic.Calculation.Proxies
                 for (int j = 0; j < stochasts.Length; j++)
                 {
                     u[j] = GetUFromTable(table[i][j], stochasts[j]);
-                    x[j] = GetXFromTable(table[i][j], stochasts[j]);
+                    // x is taken from this u, so both hold the same shifted probability.
+                    x[j] = stochasts[j].GetXFromU(u[j]);
                     headersString += "-" + GetHeader(table[i][j], stochasts[j]);
                 }
 
