@@ -142,6 +142,12 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                 LogManager.Add(new LogMessage(LogMessageType.Debug, null, "variation coefficient varNp:" + vnp));
             }
 
+            // A stop before the first sample leaves nothing to fit.
+            if (wsamples.WeightedCount == 0)
+            {
+                return new Stochast("Value", DistributionType.Deterministic, double.NaN);
+            }
+
             double[] z = wsamples.GetExtremes();
 
             // If the lowest and highest outcome are equal the result is deterministic at that
