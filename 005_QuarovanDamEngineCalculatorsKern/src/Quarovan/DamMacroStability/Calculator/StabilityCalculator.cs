@@ -51,8 +51,10 @@ namespace Quarovan.DamMacroStability.Calculator
                 File.Delete(Path.ChangeExtension(ProjectName, extension));
             }
 
-            var iniFileName = Path.ChangeExtension(Path.GetTempFileName(), "ini");
+            var tempFileName = Path.GetTempFileName();
+            var iniFileName = Path.ChangeExtension(tempFileName, "ini");
             File.WriteAllLines(iniFileName, new[] { "[D-Geo Stability batch processing]", "InputFileName=" + ProjectName });
+            File.Delete(tempFileName);
             try
             {
                 using (var process = Process.Start(new ProcessStartInfo
