@@ -803,7 +803,7 @@ namespace Quarovan.Dam.Data
             PLLinesCreatorDupuit creator = new PLLinesCreatorDupuit
             {
                 Geometry2DData = Geometry2DDataCreator.CreateGeometry2DData(location, soilProfileProbability, surfaceLine, geometryDirectory),
-                SurfaceLine = location.LocalXZSurfaceLine2,
+                SurfaceLine = surfaceLine,
                 WaterLevelTimeserie = waterLevelTimeserie,
                 SoilList = location.SoilList,
                 PolderLevel = location.PolderLevel,
