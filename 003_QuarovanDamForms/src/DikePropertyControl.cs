@@ -226,6 +226,10 @@ namespace Quarovan.Dam.Forms
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
