@@ -13,6 +13,10 @@ namespace Quarovan.Dam.Forms
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Quarovan.Standard.EventPublisher.DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
