@@ -93,7 +93,7 @@ namespace Quarovan.MacroStability.Data
             get
             {
                 // Calculate x right, take surface into account
-                return Math.Min(StabilityModel.LastStage.GeometryData.Right, Math.Max(SlipPlaneLeftGrid.GridXLeft, SlipPlaneRightGrid.GridXLeft) + SlipCircleTangentLine.TangentLineOffset);
+                return Math.Min(StabilityModel.LastStage.GeometryData.Right, Math.Max(SlipPlaneLeftGrid.GridXRight, SlipPlaneRightGrid.GridXRight) + SlipCircleTangentLine.TangentLineOffset);
             }
         }
 
