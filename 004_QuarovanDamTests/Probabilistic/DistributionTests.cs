@@ -69,5 +69,41 @@ namespace Quarovan.Dam.Tests.Probabilistic
             Assert.IsNaN(stochast.GetXFromP(0.95));
             Assert.IsNaN(stochast.GetCDFFromX(12));
         }
+
+        [Test]
+        public void BetaWithShapesTwoAndFive()
+        {
+            // Shapes 2 and 5: CDF(x) = 1 - (1 - x)^6 - 6x(1 - x)^5, so CDF(0.2) = 1 - 0.262144 - 0.393216 = 0.34464;
+            // the density there is 30 * 0.2 * 0.8^4 = 2.4576.
+            var stochast = new Stochast(DistributionType.Beta) { Shape = 2, ShapeB = 5 };
+
+            Assert.AreEqual(0.34464, stochast.GetCDFFromX(0.2), 1e-9);
+            Assert.AreEqual(2.4576, stochast.GetPDFFromX(0.2), 1e-9);
+            Assert.AreEqual(0.2, stochast.GetXFromP(0.34464), 1e-4);
+        }
+
+        [Test]
+        public void ExponentialCdfWithRateTwo()
+        {
+            // Rate 2, shift 0: CDF(0.5) = 1 - exp(-2 * 0.5) = 0.632121; the median is ln 2 / 2 = 0.346574.
+            var stochast = new Stochast(DistributionType.Exponential) { Rate = 2, Shift = 0 };
+
+            Assert.AreEqual(0.632121, stochast.GetCDFFromX(0.5), 1e-6);
+            Assert.AreEqual(0.346574, stochast.GetXFromP(0.5), 1e-6);
+        }
+
+        [Test]
+        public void TruncatedNormalTextWithOpenMinimumIsReadBack()
+        {
+            // No minimum and a maximum of 15: the text of the stochast, read into another one, gives
+            // both bounds back.
+            var stochast = new Stochast(DistributionType.TruncatedNormal, 10, 2, double.NaN, 15);
+            var copy = new Stochast(DistributionType.TruncatedNormal, 10, 2, 0, 20);
+
+            copy.TryParse(stochast.ToString());
+
+            Assert.IsNaN(copy.Minimum);
+            Assert.AreEqual(15, copy.Maximum, 1e-9);
+        }
     }
 }

@@ -1,7 +1,13 @@
+using System.Collections.Generic;
+using System.Drawing;
 using NUnit.Framework;
 using Quarovan.DSoilModel.Data;
 using Quarovan.DSoilModel.Forms;
+using Quarovan.Geographic;
+using Quarovan.Geotechnics.ConePenetrationTest;
+using Quarovan.Geotechnics.Xsd;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard.Forms.Maps;
 
 namespace Quarovan.Dam.Tests.SoilData
 {
@@ -53,6 +59,63 @@ namespace Quarovan.Dam.Tests.SoilData
                 control.SelectedObject = new StochasticSoilProfile { Profile = new SoilProfile2D { Name = "G" } };
                 Assert.IsNull(control.SelectedObject);
                 Assert.IsFalse(control.IsVisible);
+            }
+        }
+
+        /// <summary>
+        /// A cone penetration test with measured water pressures (50 and 60 kPa) is drawn with its water
+        /// pressure curve, up to 0.06 MPa, whether its cone is a piezo cone or an electric one.
+        /// </summary>
+        [Test]
+        public void CptDrawingShowsTheMeasuredWaterPressures()
+        {
+            foreach (var coneType in new[] { ConeType.PiezoCone, ConeType.Electric })
+            {
+                var cpt = new ConePenetrationTestData { ConeType = coneType };
+                cpt.CPTDatarows.Add(new CPTDatarow { Level = -1, qc = 2000, friction = 20, WaterPressure = 50, WaterPressureSpecified = true });
+                cpt.CPTDatarows.Add(new CPTDatarow { Level = -2, qc = 3000, friction = 30, WaterPressure = 60, WaterPressureSpecified = true });
+                var drawing = new DrawingCPT();
+
+                drawing.SetDataObject(cpt);
+
+                Assert.AreEqual(0.06, drawing.WaterPressureMax, 1e-9, coneType.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The split button of the map is a toggle: the first click places a split point on the selected
+        /// segment, the second splits the segment there, so the button stays enabled in between.
+        /// </summary>
+        [Test]
+        public void SplitButtonPlacesASplitPointAndThenSplitsTheSegment()
+        {
+            var segment = new SoilSegment { Name = "S1" };
+            segment.Points.Add(new GeographicPoint(155000, 463000));
+            segment.Points.Add(new GeographicPoint(155400, 463000));
+            var project = new DSoilModelProject();
+            project.SoilSegments.Add(segment);
+            // Without undo history: the split's undo action is not what is looked at here.
+            var useUndo = Quarovan.Standard.UndoRedoManager.UseManager;
+            Quarovan.Standard.UndoRedoManager.UseManager = false;
+            try
+            {
+                using (var mapEditor = new MapEditor { Size = new Size(400, 300) })
+                {
+                    var editor = new DSoilModelMapEditor(mapEditor) { Project = project };
+                    mapEditor.SelectedObjects = new List<object> { segment };
+                    var split = nameof(DSoilModelMapEditor.SplitSegmentLocation);
+
+                    editor.SplitSegmentLocation();
+                    Assert.IsTrue(editor.IsEnabled(split));
+
+                    editor.SplitSegmentLocation();
+                    Assert.AreEqual(2, project.SoilSegments.Count);
+                    editor.Dispose();
+                }
+            }
+            finally
+            {
+                Quarovan.Standard.UndoRedoManager.UseManager = useUndo;
             }
         }
     }

@@ -103,6 +103,24 @@ namespace Quarovan.Dam.Tests.Stability
         }
 
         /// <summary>
+        /// The Uplift-Van tangent lines reach from the left edge of the grids to their right edge,
+        /// each widened by 7.5: a left grid from 10 to 14 and a right grid from 16 to 24 give 2.5
+        /// to 31.5.
+        /// </summary>
+        [Test]
+        public void UpliftVanTangentLinesSpanBothGridsWidened()
+        {
+            var model = CreateModel();
+            var upliftVan = model.SlipPlaneUpliftVan;
+            upliftVan.SlipPlaneLeftGrid.GridXLeft = 10;
+            upliftVan.SlipPlaneLeftGrid.GridXRight = 14;
+            upliftVan.SlipPlaneRightGrid.GridXLeft = 16;
+            upliftVan.SlipPlaneRightGrid.GridXRight = 24;
+            Assert.AreEqual(2.5, upliftVan.XLeft, 1e-9);
+            Assert.AreEqual(31.5, upliftVan.XRight, 1e-9);
+        }
+
+        /// <summary>
         /// The circles at the grid corners touch the tangent lines: with the grid top at 12 and
         /// the top tangent line at -1 the radius is 13; the circle around (10, 12) cuts the surface
         /// z = 2 at x = 10 -/+ sqrt(13^2 - 10^2) = 1.7 and 18.3, so the definition is valid. With
@@ -141,6 +159,22 @@ namespace Quarovan.Dam.Tests.Stability
         }
 
         /// <summary>
+        /// A fixed point at x = 45 lies right of the geometry (x 0 to 40); its repair moves it onto
+        /// the geometry's right edge, x = 40.
+        /// </summary>
+        [Test]
+        public void RepairMovesAFixedPointOutsideTheGeometryToItsEdge()
+        {
+            var model = CreateModel();
+            SetSlipCircle(model, -1, -3);
+            model.SlipCircle.SlipCircleFixedPoint.UseFixedPoint = true;
+            model.SlipCircle.SlipCircleFixedPoint.XFixed = 45;
+            var result = (ValidationResult)model.ValidateSlipCircle().Single();
+            result.Repair();
+            Assert.AreEqual(40.0, model.SlipCircle.SlipCircleFixedPoint.XFixed, 1e-9);
+        }
+
+        /// <summary>
         /// A uniform load must start and end within the geometry (x 0 to 40): one from -5 to 10
         /// starts outside; one from 5 to 10 is valid.
         /// </summary>
@@ -155,6 +189,33 @@ namespace Quarovan.Dam.Tests.Stability
             load.XStart = -5;
             var results = model.ValidateUniformLoads();
             Assert.AreEqual(1, results.Length, string.Join(" | ", results.Select(r => r.Text)));
+        }
+
+        /// <summary>
+        /// Deleting the last point of one of two slip planes takes it out of that plane only: the
+        /// other plane keeps its three points.
+        /// </summary>
+        [Test]
+        public void DeletingAPointOfOneSlipPlaneLeavesTheOthers()
+        {
+            var model = CreateModel();
+            var first = new SlipPlane();
+            first.Points.Add(new GeometryPoint(1, 0, 1));
+            first.Points.Add(new GeometryPoint(2, 0, 0));
+            first.Points.Add(new GeometryPoint(3, 0, 1));
+            var second = new SlipPlane();
+            var point = new GeometryPoint(5, 0, 1);
+            second.Points.Add(new GeometryPoint(4, 0, 1));
+            second.Points.Add(new GeometryPoint(4.5, 0, 0));
+            second.Points.Add(point);
+            model.SlipPlanes.Add(first);
+            model.SlipPlanes.Add(second);
+
+            model.HandleDelete(new System.Collections.Generic.List<IGeometryObject> { point });
+
+            Assert.AreEqual(3, first.Points.Count);
+            Assert.AreEqual(2, second.Points.Count);
+            Assert.IsFalse(second.Points.Contains(point));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Quarovan.Probabilistic.Distributions
                 return 0;
             }
 
-            // There is no closed-form inverse. The iteration starts in the bracket 0.5 to 1.
+            // There is no closed-form inverse. The iteration starts in the bracket 0 to 1.
             return GetInverseCDFByIteration(p, stochast);
         }
 
@@ -28,6 +28,11 @@ namespace Quarovan.Probabilistic.Distributions
             if (stochast.Shape <= 0)
             {
                 return x > 0 ? 1 : 0;
+            }
+
+            if (x < 0)
+            {
+                return 0;
             }
 
             // The regularized lower incomplete gamma gives the CDF. x is divided by Scale, and no
@@ -46,6 +51,11 @@ namespace Quarovan.Probabilistic.Distributions
             if (stochast.Shape <= 0)
             {
                 return x == 0 ? 1 : 0;
+            }
+
+            if (x < 0)
+            {
+                return 0;
             }
 
             return Math.Pow(x, (stochast.Shape - 1)) *
