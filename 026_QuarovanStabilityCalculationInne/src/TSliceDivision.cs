@@ -671,9 +671,8 @@ namespace Quarovan.Stability.Calculation.Inner
                 case TCalculationTypeSet.csBishop:
                 case TCalculationTypeSet.csFellenius:
                 case TCalculationTypeSet.csBishopProb:
-                    // This passes _zMidActive - _ztangent as the radius, which differs from the
-                    // _Radius used elsewhere for circles.
-                    Bzi = MStabDatafunctions.ZAtXOnCircle(AXCoor, _xMidActive, _zMidActive, _zMidActive - _ztangent);
+                    // This passes _Radius as the radius, the same as used elsewhere for circles.
+                    Bzi = MStabDatafunctions.ZAtXOnCircle(AXCoor, _xMidActive, _zMidActive, _Radius);
                     break;
                 case TCalculationTypeSet.csLift:
                 case TCalculationTypeSet.csLiftSpencer:
@@ -1402,14 +1401,13 @@ namespace Quarovan.Stability.Calculation.Inner
             // all slice items are initialized so now do the calculations
             int Last = _nSlices;
             // Walks backwards so that RemoveASlice does not shift slices that are still to be
-            // visited. The loop stops at 1 and checks Slices[i - 1], so the slice at the highest
-            // index is never checked here.
-            for (i = Last - 1; i >= 1; i--)
+            // visited. The loop runs down to 0, so every slice is checked here.
+            for (i = Last - 1; i >= 0; i--)
             {
-                Slices[i - 1].addCalculatedProperties();
-                if (!IsSliceInSoil(Slices[i - 1]))
+                Slices[i].addCalculatedProperties();
+                if (!IsSliceInSoil(Slices[i]))
                 {
-                    RemoveASlice(i - 1);
+                    RemoveASlice(i);
                 }
             }
 
