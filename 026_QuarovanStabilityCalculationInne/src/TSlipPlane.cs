@@ -60,7 +60,7 @@ namespace Quarovan.Stability.Calculation.Inner
 
         protected TSliceDivision FSliceDivision;
 
-        protected Tslice[] FSlices;
+        protected Tslice[] FSlices = new Tslice[0];
 
         protected TMStabProbabilisticData FStabProbabilisticData;
 
