@@ -584,9 +584,9 @@ namespace Quarovan.Stability.Calculation.Inner
                 AMsg = AMsg + "First sigma value is not zero " + '\r';
             }
 
-            // The loop indexes the lists up to FNPoints - 1 before any check for equal dimensions,
-            // so lists that are too short throw here instead of giving a message.
-            for (int i = 1; i <= this.FNPoints - 1; i++)
+            // The loop indexes the lists up to FNPoints - 1, so it only runs when the dimensions
+            // are equal.
+            for (int i = 1; Valid && i <= this.FNPoints - 1; i++)
             {
                 // Tau may stay level within a tolerance of -0.001, but sigma has to rise by more
                 // than 0.001 between points.
