@@ -364,9 +364,9 @@ namespace Quarovan.Stability.Calculation.Inner
         /// <param name="AIsActive"></param>
         private void ResetGridPoints(double XRight, double XLeft, double ZTop, double ZBottom, bool AIsActive)
         {
-            // Unlike DetermineGridPoints, this writes the non-"Passive" fields whenever AIsActive
-            // is true, whichever side of the model is active.
-            if (AIsActive)
+            // Like DetermineGridPoints, this writes the non-"Passive" fields for the active grid
+            // when the left side is active and for the passive grid when the right side is active.
+            if (AIsActive == FInterfaceData.ModelData.LeftSideIsActive)
             {
                 FLocalSlipData.XLeftCenterPoint = XLeft;
                 FLocalSlipData.XRightCenterPoint = XRight;
@@ -755,6 +755,7 @@ namespace Quarovan.Stability.Calculation.Inner
                     if (XActiveGridOK)
                     {
                         adjustedActive = this.AdjustCentre(AMinResult[0].XActive, AMinResult[0].ZActive, true);
+                        adjusted = adjustedActive;
                         SearchForMinimum = adjustedActive;
                     }
                     if (XPassiveGridOK)
@@ -879,7 +880,7 @@ namespace Quarovan.Stability.Calculation.Inner
                               localStabilityFactor, passiveCenterPointX,
                               ref alfa, ref indexZone, ref indexZone4a_4b, passiveCenterPointZ,
                               ref horizontalZone1B);
-                            if (localStabilityFactor < AMinResult[indexZone].FStability)
+                            if ((localStabilityFactor > 0.0) && (localStabilityFactor < AMinResult[indexZone].FStability))
                             {
                                 AMinResult[indexZone].XActive = calculationSlidePlane.XActiveCentre;
                                 AMinResult[indexZone].ZActive = calculationSlidePlane.ZActiveCentre;
@@ -900,7 +901,7 @@ namespace Quarovan.Stability.Calculation.Inner
                                     DoSetValues("UpliftSpencer", v1);
                                 }
                             }
-                            if ((indexZone4a_4b > (int)TCalculatedZones.cz4Remolding) && (localStabilityFactor < AMinResult[indexZone4a_4b].FStability))
+                            if ((indexZone4a_4b > (int)TCalculatedZones.cz4Remolding) && (localStabilityFactor > 0.0) && (localStabilityFactor < AMinResult[indexZone4a_4b].FStability))
                             {
                                 AMinResult[indexZone4a_4b].XActive = calculationSlidePlane.XActiveCentre;
                                 AMinResult[indexZone4a_4b].ZActive = calculationSlidePlane.ZActiveCentre;
@@ -921,7 +922,7 @@ namespace Quarovan.Stability.Calculation.Inner
                         }
                         // The overall minimum records the zone of the plane. Without a zone plot,
                         // indexZone stays 0.
-                        if (localStabilityFactor < AMinResult[0].FStability)
+                        if ((localStabilityFactor > 0.0) && (localStabilityFactor < AMinResult[0].FStability))
                         {
                             AMinResult[0].XActive = calculationSlidePlane.XActiveCentre;
                             AMinResult[0].ZActive = calculationSlidePlane.ZActiveCentre;
@@ -1461,10 +1462,10 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         private void DetermineDeltas(ref TDeltaRecord deltas)
         {
-            deltas.DeltaX = 0.5 * Math.Abs(FLocalSlipData.XLeftCenterPoint - FLocalSlipData.XRightCenterPoint) / FLocalSlipData.XIntervalCount;
-            deltas.DeltaZ = 0.5 * Math.Abs(FLocalSlipData.ZTopCenterPoint - FLocalSlipData.ZBottomCenterPoint) / FLocalSlipData.ZIntervalCount;
-            deltas.DeltaXpassive = 0.5 * Math.Abs(FLocalSlipData.XLeftCenterPointPassive - FLocalSlipData.XRightCenterPointPassive) / FLocalSlipData.XIntervalCountPassive;
-            deltas.DeltaZpassive = 0.5 * Math.Abs(FLocalSlipData.ZTopCenterPointPassive - FLocalSlipData.ZBottomCenterPointPassive) / FLocalSlipData.ZIntervalCountPassive;
+            deltas.DeltaX = (FLocalSlipData.XIntervalCount <= 0) ? 0 : 0.5 * Math.Abs(FLocalSlipData.XLeftCenterPoint - FLocalSlipData.XRightCenterPoint) / FLocalSlipData.XIntervalCount;
+            deltas.DeltaZ = (FLocalSlipData.ZIntervalCount <= 0) ? 0 : 0.5 * Math.Abs(FLocalSlipData.ZTopCenterPoint - FLocalSlipData.ZBottomCenterPoint) / FLocalSlipData.ZIntervalCount;
+            deltas.DeltaXpassive = (FLocalSlipData.XIntervalCountPassive <= 0) ? 0 : 0.5 * Math.Abs(FLocalSlipData.XLeftCenterPointPassive - FLocalSlipData.XRightCenterPointPassive) / FLocalSlipData.XIntervalCountPassive;
+            deltas.DeltaZpassive = (FLocalSlipData.ZIntervalCountPassive <= 0) ? 0 : 0.5 * Math.Abs(FLocalSlipData.ZTopCenterPointPassive - FLocalSlipData.ZBottomCenterPointPassive) / FLocalSlipData.ZIntervalCountPassive;
         }
 
         /// <summary>
