@@ -855,7 +855,7 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 hlpT0 = hlpFreaticLev - hlpSoilLev;
                 hlpMoment = 0.5 * hlpT0 * hlpT0 * FInterfaceData.CurrentWaternet.GammaWater;
-                hlpDriveMoment = hlpDriveMoment - (hlpMoment * (AZCentre - hlpSoilLev + hlpT0 / 3));
+                hlpDriveMoment = hlpDriveMoment - (hlpMoment * (AZCentre - (hlpSoilLev + hlpT0 / 3)));
             }
 
             if (AIsLeft)
@@ -1416,7 +1416,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// <summary>
         /// Soil moments after rotation. The left sum stops at the first slice whose rotated mid
         /// reaches the left centre. The right sum walks from the last slice down and stops at the
-        /// first slice whose mid is at or beyond the right centre.
+        /// first slice whose rotated mid reaches the right centre.
         /// </summary>
         private void GetRotatedDrivingMoments(ref double RDriveMoment, ref double LDriveMom)
         {
@@ -1437,7 +1437,7 @@ namespace Quarovan.Stability.Calculation.Inner
             i = NSlices - 1;
             while ((!hlpDone) && (i >= 0))
             {
-                hlpDone = GetSlice(i).XMidRotated >= FXMidRight;
+                hlpDone = GetSlice(i).XMidRotated <= FXMidRight;
                 if (!hlpDone && GetSlice(i).IsActive)
                 {
                     RDriveMoment += GetSlice(i).Weight * (FXMidRight - GetSlice(i).XMidRotated);
@@ -1601,6 +1601,7 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 int hlpI = 0;
                 double hlpBetaMin = 9999.999;
+                FErrorNote = "";
                 PrepareCalculation();
                 if (IsSlipPlaneValid())
                 {
