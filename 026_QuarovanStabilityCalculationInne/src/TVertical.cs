@@ -137,7 +137,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// <summary>
         /// Effective stress is total stress minus the water pressure from the waternet and the
         /// excess pressure from unconsolidated layers. DetermineLayerNumber returns -1 when AZ is
-        /// in no layer, and that -1 is then used as an array index in the consolidation term.
+        /// in no layer, and the consolidation term is then 0.
         /// </summary>
         public double DetermineEffectiveStress(double Az)
         {
@@ -230,12 +230,12 @@ namespace Quarovan.Stability.Calculation.Inner
             if (FNLayers > 0)
             {
                 bool stop = true;
-                for (int ii = FNLayers - 1; stop && ii >= 0; ii--)
+                for (int ii = FNLayers - 1; ii >= 0; ii--)
                 {
                     double zTop = FSoilBuild[ii].Toplevel;
                     double zBot = FSoilBuild[ii].Bottomlevel;
-                    // The loop stops at the first layer whose bottom is at or below AY. That layer
-                    // is clipped to AY and is the last one added.
+                    // A layer whose bottom is at or below AY is clipped to AY, so only the part
+                    // above AY is added.
                     stop = zBot <= AY;
                     if (stop)
                     {
@@ -251,7 +251,7 @@ namespace Quarovan.Stability.Calculation.Inner
                              (1 - Math.Sin(SoilData[FSoilBuild[ii].Soilnumber].Phi * Math.PI  / 180));
                     }
                 }
-                if (stop) return returnValue;
+                if (FSoilBuild[FNLayers - 1].Bottomlevel <= AY) return returnValue;
             }
             return 0;
         }
@@ -377,8 +377,8 @@ namespace Quarovan.Stability.Calculation.Inner
             double consolStress = 0;
             index = AInLayer;
 
-            // This condition is always true, because index equals AInLayer.
-            if (index >= AInLayer)
+            // No excess pressure is added when AInLayer is -1 (no layer at AZ).
+            if (index >= 0)
             {
                 i = 0;
                 if (FNLayers > 0)
