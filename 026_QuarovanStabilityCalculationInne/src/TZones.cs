@@ -90,8 +90,8 @@ namespace Quarovan.Stability.Calculation.Inner
             // is copied from InterfaceData here.
             InitializeLocalZoneData();
 
-            // When the DOV profile fails, the standard profile is built as well, appending to the
-            // points the DOV attempt already added.
+            // When the DOV profile fails, its points are discarded and the standard profile is
+            // built instead.
             if (isDOVCalculation)
             {
                 if (CreateDOVRestprofile())
@@ -99,6 +99,7 @@ namespace Quarovan.Stability.Calculation.Inner
                     CreateSafeProfile();
                     return true;
                 }
+                FRestProfile.Clear();
             }
 
             bool Result;
@@ -257,7 +258,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 }
                 // Zone III is set when the safe profile lies above the rest-profile crossing.
                 // XCoorRest and ZCoorRest keep 0.0 when the circle misses the rest profile.
-                if (DetermineZSafeprofileAtX(XCoorRest, ref ZCoorSafe))
+                if (APlaneIntesectsRestProfile && DetermineZSafeprofileAtX(XCoorRest, ref ZCoorSafe))
                 {
                     //Zone III
                     if (ZCoorSafe > ZCoorRest)
