@@ -138,7 +138,11 @@ namespace Quarovan.Standard.Forms
         /// <param name="dataGridView"></param>
         public static void PasteSelectedCells(DataGridView dataGridView)
         {
-            string buffer = Clipboard.GetText();
+            string buffer = Clipboard.GetText().Replace("\r\n", "\n");
+            if (buffer.EndsWith("\n"))
+            {
+                buffer = buffer.Substring(0, buffer.Length - 1);
+            }
             // Pasting starts at the first cell in SelectedCells, which need not be the top-left
             // cell of the selection; with no selection it starts at 0,0.
             int startRow = dataGridView.SelectedCells.Count > 0 ? dataGridView.SelectedCells[0].RowIndex : 0;
