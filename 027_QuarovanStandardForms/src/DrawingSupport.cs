@@ -490,12 +490,15 @@ namespace Quarovan.Standard.Forms
 				brush = new SolidBrush(((SolidBrush)aBrush).Color);
 				return;
 			}
-			// A brush that is neither solid nor hatch leaves the disposed brush in place, and
-			// later fills will fail.
+			// A brush that is neither solid nor hatch is copied with Clone.
 			if (aBrush is System.Drawing.Drawing2D.HatchBrush)
 			{
 				System.Drawing.Drawing2D.HatchBrush hatchBrush = (System.Drawing.Drawing2D.HatchBrush)aBrush;
 				brush = new System.Drawing.Drawing2D.HatchBrush(hatchBrush.HatchStyle, hatchBrush.ForegroundColor, hatchBrush.BackgroundColor);
+			}
+			else if (aBrush != null)
+			{
+				brush = (Brush)aBrush.Clone();
 			}
 		}
 
