@@ -80,8 +80,8 @@ namespace Quarovan.Standard.Forms
                     for (int j = FirstRow; j < source.GetLength(1); j++)
                     {
                         dataGridView[i - FirstColumn, j - FirstRow].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
-                        dataGridView[i - FirstColumn, j - FirstRow].Value = source[i, j].ToString();
-                        dataGridView[i - FirstColumn, j - FirstRow].Style.BackColor = GetColor(source[i,j].ToString());
+                        dataGridView[i - FirstColumn, j - FirstRow].Value = Convert.ToString(source[i, j]);
+                        dataGridView[i - FirstColumn, j - FirstRow].Style.BackColor = GetColor(Convert.ToString(source[i, j]));
                     }
                 }
             }
