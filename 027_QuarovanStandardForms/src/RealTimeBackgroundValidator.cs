@@ -84,7 +84,7 @@ namespace Quarovan.Standard.Forms
 
         private void StartValidation()
         {
-            if (IsValidating)
+            if (validationThread != null && validationThread.IsAlive)
                 CancelRunningValidationThread();
 
             // The context is captured on the calling thread and assigned on the worker, because
@@ -149,8 +149,8 @@ namespace Quarovan.Standard.Forms
                         ValidationResults.AddRange(Validator.Validate(item));
                     }
 
-                    // If Validate throws, IsValidating stays true, and the next StartValidation
-                    // will try to cancel a finished thread.
+                    // If Validate throws, IsValidating stays true, and Start then starts no new
+                    // validation.
                     IsValidating = false;
                 }
                 finally
