@@ -67,7 +67,11 @@ namespace Quarovan.Standard.Forms
                 throw new ArgumentException(@"sender is not of type ToolStripMenuItem");
             }
 
-            spatialEditor.Select(Array.Empty<IShape>());
+            // A shape that is already selected keeps the selection, so the toggle removes it.
+            if (!(item.Tag is IShape taggedShape && spatialEditor.SelectedShapes.Contains(taggedShape)))
+            {
+                spatialEditor.Select(Array.Empty<IShape>());
+            }
             // A IShape item has been selected
             if (item.Tag is IShape foundShape)
             {
