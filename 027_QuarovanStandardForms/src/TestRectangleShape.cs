@@ -166,21 +166,21 @@ namespace Quarovan.Standard.Forms
 
         public override void Move(IProjection projection, Point2D startPosition, SizeF worldSize)
         {
-            // Hit testing uses the shape's CoordinateSystem and the last drawn path, so Move needs
-            // a Draw first or path is null.
+            // Hit testing uses the shape's CoordinateSystem and the last drawn path; without a drawn
+            // path the whole line is moved.
             var true2DPoint = CoordinateSystem.ConvertToScreen(startPosition);
 
             // A vertex is kept only while the cursor stays within 5 pixels of it; otherwise the
             // search runs again.
-            if (movedPointIndex != -1 && movedPointIndex < path.PathPoints.Length && !AtSameLocation(path.PathPoints[movedPointIndex], true2DPoint))
+            if (movedPointIndex != -1 && (path == null || movedPointIndex < path.PathPoints.Length && !AtSameLocation(path.PathPoints[movedPointIndex], true2DPoint)))
                 movedPointIndex = -1;
 
-            if (movedPointIndex == -1)
+            if (movedPointIndex == -1 && path != null)
                 for (int i = 0; i < path.PathPoints.Length; i++) 
                     if (AtSameLocation(path.PathPoints[i], true2DPoint))
                         movedPointIndex = i;
 
-            if (movedPointIndex != -1 && movedPointIndex < path.PathPoints.Length)
+            if (movedPointIndex != -1 && path != null && movedPointIndex < path.PathPoints.Length)
             {
                 points[movedPointIndex] = new Point2D(points[movedPointIndex].X + worldSize.Width, 
                                                       points[movedPointIndex].Y + worldSize.Height);
