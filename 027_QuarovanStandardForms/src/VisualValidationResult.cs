@@ -59,7 +59,7 @@ namespace Quarovan.Standard.Forms
         /// Severity level of result
         /// </summary>
         [Browsable(false)]
-        public ValidationResultType MessageType { get; }
+        public ValidationResultType MessageType => validationResult.MessageType;
 
         /// <summary>
         /// List of locations in the model that triggered this message.
