@@ -107,7 +107,10 @@ namespace Quarovan.Standard.Forms
         {
             // The current image is disposed before the new file is loaded.
             if (picture.Image != null)
+            {
                 picture.Image.Dispose();
+                picture.Image = null;
+            }
             picture.Load(fileName);
             AutoFit = true;
         }
