@@ -52,7 +52,7 @@ namespace Quarovan.Dam.Tests.StixFileWriter
 
             // Ids are handed out in the order of StixModelData: soils 1 and 2, settings 3, geometry 4
             // with layers 5 and 6, soil layers 7, waternet 8 with phreatic line 9, head line 10 and
-            // reference line 11, loads 12, state point 13, state 14, scenario 15, stage 16, calculation 17.
+            // reference line 11, loads 12, state 13, scenario 14, stage 15, calculation 16.
             List<PersistableSoil> soils = model.Soils.Soils.ToList();
             Assert.That(soils.Select(s => s.Code), Is.EqualTo(new[] { "Clay-1", "Peat-2" }));
             Assert.That(soils[0].ShearStrengthModelTypeAbovePhreaticLevel, Is.EqualTo(PersistableShearStrengthModelType.MohrCoulombAdvanced));
@@ -79,17 +79,15 @@ namespace Quarovan.Dam.Tests.StixFileWriter
             Assert.That(new[] { load.Start, load.End, load.Magnitude }, Is.EqualTo(new[] { 2.0, 8.0, 13.0 }));
             Assert.That(load.Consolidations.Select(c => c.Degree), Is.EqualTo(new[] { 100.0, 60.0 }));
 
-            // The POP point lies at the centroid of the peat rectangle: (5, -7.5).
-            PersistableStatePoint statePoint = model.States.Single().StatePoints.Single();
-            Assert.That(new[] { statePoint.Point.X, statePoint.Point.Z, statePoint.Stress.Pop }, Is.EqualTo(new[] { 5.0, -7.5, 25.0 }));
-            Assert.That(statePoint.LayerId, Is.EqualTo("6"));
+            // The peat's POP gives no state point: its sigma-tau table does not use POP.
+            Assert.That(model.States.Single().StatePoints, Is.Empty);
 
             PersistableCalculationSettings settings = model.CalculationSettings.Single();
             Assert.That(settings.Bishop.Circle.Radius, Is.EqualTo(9));
             PersistableScenario scenario = model.Scenarios.Single();
             PersistableStage stage = scenario.Stages.Single();
             Assert.That(new[] { stage.GeometryId, stage.SoilLayersId, stage.WaternetId, stage.LoadsId, stage.StateId },
-                Is.EqualTo(new[] { "4", "7", "8", "12", "14" }));
+                Is.EqualTo(new[] { "4", "7", "8", "12", "13" }));
             Assert.That(scenario.Calculations.Single().CalculationSettingsId, Is.EqualTo("3"));
         }
 

@@ -20,7 +20,7 @@ internal static class PersistableStateFactory
     }
 
     /// <summary>
-    /// A state point is only created for a layer whose soil uses SigmaTau both above and below the
+    /// No state point is created for a layer whose soil uses SigmaTau both above and below the
     /// phreatic level. Each matching fixed soil stress adds its own point, so several entries for
     /// one soil give several points in the same layer.
     /// </summary>
@@ -30,8 +30,8 @@ internal static class PersistableStateFactory
         var statePointCount = 0;
         foreach (var layer in soilProfile.SoilSurfaces)
         {
-            if (layer.Soil.ShearStrengthAbovePhreaticLevelModel != ShearStrengthModelType.SigmaTau ||
-                layer.Soil.ShearStrengthBelowPhreaticLevelModel != ShearStrengthModelType.SigmaTau)
+            if (layer.Soil.ShearStrengthAbovePhreaticLevelModel == ShearStrengthModelType.SigmaTau &&
+                layer.Soil.ShearStrengthBelowPhreaticLevelModel == ShearStrengthModelType.SigmaTau)
             {
                 continue;
             }
