@@ -36,8 +36,8 @@ namespace Quarovan.StixFileWriter
                     new Point2D(polygon[i + 2].X, polygon[i + 2].Z)
                 };
                 centroid = ComputeCentroid(triangle);
-                // The candidate is tested against the triangle, not against the whole polygon.
-                if (IsPointInsidePolygon(centroid, triangle))
+                // The candidate is tested against the whole polygon.
+                if (IsPointInsidePolygon(centroid, polygon))
                 {
                     return centroid;
                 }
