@@ -88,9 +88,10 @@ namespace Quarovan.Mathematics
                 return false;
             }
             bool pdef = true;
+            var factor = new double[matrix.GetLength(0), matrix.GetLength(0)];
 
-            // Each pivot of a Cholesky-style elimination is computed in place, using the input's
-            // lower triangle instead of a factor. The matrix counts as positive definite only if
+            // Each pivot of a Cholesky elimination is computed from the input's lower triangle
+            // and the factor built so far. The matrix counts as positive definite only if
             // every pivot is greater than zero.
             for (int i = 0; i < matrix.GetLength(0); i++)
             {
@@ -100,16 +101,18 @@ namespace Quarovan.Mathematics
                     double temp = matrix[i, k];
                     for (int j = 0; j < k; j++)
                     {
-                        temp -= matrix[k, j]*matrix[i, j];
+                        temp -= factor[k, j]*factor[i, j];
                     }
-                    // Division by an earlier diagonal entry: a zero there gives infinity or NaN,
-                    // and the comparison with zero then decides the result.
-                    temp = temp/matrix[k, k];
+                    // Division by an earlier diagonal entry of the factor: a zero there gives
+                    // infinity or NaN, and the comparison with zero then decides the result.
+                    temp = temp/factor[k, k];
+                    factor[i, k] = temp;
                     sum += (temp*temp);
                 }
                 sum = matrix[i, i] - sum;
 
                 pdef = pdef && (sum > 0);
+                factor[i, i] = Math.Sqrt(sum);
             }
             return pdef;
         }
