@@ -17,8 +17,8 @@ namespace Quarovan.Standard.Extensions
         #region statics
 
         /// <summary>
-        /// Keyed by the runtime type only, so context-supplied ranges are read from the first
-        /// instance of a type that is validated and reused for every later instance of it.
+        /// Keyed by the runtime type only, so the entry is rebuilt on every call and
+        /// context-supplied ranges are read from the instance being validated.
         /// </summary>
         private static readonly Dictionary<Type, ValidationItem[]> validationItems = new Dictionary<Type, ValidationItem[]>();
         private static readonly Dictionary<Type, BindPropertyInfo[]> validationMethods = new Dictionary<Type, BindPropertyInfo[]>();
@@ -72,6 +72,7 @@ namespace Quarovan.Standard.Extensions
         public static ValidationItem[] GetValidationItems(this object source)
         {
             Type type = source.GetType();
+            validationItems.Remove(type);
             if (!validationItems.ContainsKey(type))
             {
                 NotClearAttribute classAttributeNotClear = null;
