@@ -40,7 +40,11 @@ namespace Quarovan.Standard.IO
                 var currentHeader = lines[0];
                 var currentHeaderSplitted = currentHeader.Split(';');
                 // Each missing header column gets a name made from its index. A 3-field header
-                // padded to 5 gains "A3;A4;".
+                // padded to 5 gains "A3;A4;", after a separator if it does not end with one.
+                if (currentHeaderSplitted.Count() < maxColumnCount && !currentHeader.EndsWith(";"))
+                {
+                    currentHeader += ";";
+                }
                 for (var i = currentHeaderSplitted.Count(); i < maxColumnCount; i++)
                 {
                     currentHeader += string.Format("A{0};", i);
