@@ -62,6 +62,8 @@ namespace Quarovan.Standard.IO
             {
                 transactionDataFactory.Start();
             }
+            try
+            {
             ErrorMessages.Clear();
 #pragma warning disable 168
             // Data events are suppressed during the loop, and the log list is announced once after
@@ -146,6 +148,16 @@ namespace Quarovan.Standard.IO
                 {
                     transactionDataFactory.Abort();
                 }
+            }
+
+            }
+            catch
+            {
+                if (transactionDataFactory != null)
+                {
+                    transactionDataFactory.Abort();
+                }
+                throw;
             }
 
             return !abortImport;
