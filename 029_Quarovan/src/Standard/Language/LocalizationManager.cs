@@ -236,6 +236,8 @@ namespace Quarovan.Standard.Language
                 {
                     ID = value
                 };
+                XmlAttribute englishAttribute = node.Attributes[LanguageTypeHelper.GetLanguageString(DefaultLanguage)];
+                string english = englishAttribute != null ? englishAttribute.Value : value;
                 foreach (LanguageType type in Enum.GetValues(typeof(LanguageType)))
                 {
                     XmlAttribute languageAttribute = node.Attributes[LanguageTypeHelper.GetLanguageString(type)];
@@ -244,10 +246,14 @@ namespace Quarovan.Standard.Language
                     {
                         translateInfo[type] = text;
                     }
+                    else
+                    {
+                        translateInfo[type] = type == DefaultLanguage ? english : LanguageTypeHelper.GetShortLanguageString(type) + "-" + english;
+                    }
                 }
                 dictionary[value] = translateInfo;
-                // Missing language attributes leave the language absent, and reading it later
-                // through the indexer throws KeyNotFoundException.
+                // Missing language attributes get the same placeholder texts that
+                // UpdateTranslation creates.
                 translationLists[assembly].Add(translateInfo);
             }
             reader.Close();
@@ -344,7 +350,7 @@ namespace Quarovan.Standard.Language
                 return;
             }
 
-            foreach (XmlElement stringElement in documentElement.ChildNodes)
+            foreach (XmlElement stringElement in documentElement.ChildNodes.OfType<XmlElement>())
             {
                 var translateInfo = new TranslateInfo();
                 foreach (XmlAttribute attribute in stringElement.Attributes)
