@@ -234,9 +234,9 @@ namespace Quarovan.Standard
                 IPropertyObject subObject = this[parts[0]] as IPropertyObject;
                 return subObject != null && subObject.HasProperty(parts[1]);
             }
-            // Parameterless and overloaded methods also count, so HasProperty is true for names
+            // Parameterless methods also count, so HasProperty is true for names
             // that Execute can run.
-            return GetType().GetProperty(property) != null || GetType().GetMethod(property) != null;
+            return GetType().GetProperty(property) != null || GetMethod(property) != null;
         }
 
         /// <summary>
