@@ -80,7 +80,9 @@ namespace Quarovan.Standard
             // The comparer casts to SubPropertyDescriptor, so this sort assumes the instance
             // branch was taken. PropertyInfoDescriptor entries from the base-type branch would not
             // fit that cast.
-            c.Sort(new PropertyDescriptorComparer());
+            if (instance != null) {
+                c.Sort(new PropertyDescriptorComparer());
+            }
             return c;
         }
 
