@@ -65,10 +65,10 @@ namespace Quarovan.Standard
                 // rounding.
                 stringValue = stringValue.Split(new char[] { '.', ',' })[0];
             }
-            // Convert.ChangeType uses the current culture here, not the one passed in. If parsing
+            // Convert.ChangeType uses the culture passed in here. If parsing
             // fails, the current value is kept.
             try {
-                result = Convert.ChangeType(stringValue, type);
+                result = Convert.ChangeType(stringValue, type, culture);
             }
             catch {}
             return GetAllowedValue(source, property, result);
@@ -85,10 +85,10 @@ namespace Quarovan.Standard
                 object[] values = source.GetChoices(property);
                 if (values.Length >= 2) {
                     if (((IComparable)Convert.ChangeType(values[0], propertyValue.GetType())).CompareTo(propertyValue) > 0) {
-                        return values[0];
+                        return Convert.ChangeType(values[0], propertyValue.GetType());
                     }
                     if (((IComparable)Convert.ChangeType(values[1], propertyValue.GetType())).CompareTo(propertyValue) < 0) {
-                        return values[1];
+                        return Convert.ChangeType(values[1], propertyValue.GetType());
                     }
                 }
             }
