@@ -146,15 +146,14 @@ namespace Quarovan.Standard.Reflection
                     }
                     try
                     {
-                        // This set is keyed by the PropertyInfo, not by the value. Each
-                        // non-collection property is therefore descended into at most once per
-                        // walk, even across different instances of the same type.
-                        if (visited.Contains(p))
+                        // This set is keyed by the property value, so each nested object is
+                        // descended into at most once per walk.
+                        var value = p.GetValue(obj, null);
+                        if (visited.Contains(value))
                         {
                             continue;
                         }
-                        visited.Add(p);
-                        var value = p.GetValue(obj, null);
+                        visited.Add(value);
                         // A null value returns straight away from the recursive call.
                         value.WalkObjectGraph(prefix + p.Name + ": ", onVisiting, visited);
                     }
