@@ -274,9 +274,15 @@ namespace Quarovan.Standard
             redoStates.Clear();
             object state = StateSupport.GetState(subject, properties);
             undoStates.Push(new StateData(subject, state, clusterID, properties));
-            // This requires BeginAction to have created the entry for clusterID; after an undo
-            // removes it, this lookup throws.
-            clusterData[clusterID].Add(subject);
+            // BeginAction normally creates the entry for clusterID; after an undo removes it, the
+            // entry is created again here.
+            HashSet<object> clusterSubjects;
+            if (!clusterData.TryGetValue(clusterID, out clusterSubjects))
+            {
+                clusterSubjects = new HashSet<object>();
+                clusterData[clusterID] = clusterSubjects;
+            }
+            clusterSubjects.Add(subject);
 
             if (OnUndoRedo != null)
                 OnUndoRedo.Invoke(undoStates.Count, redoStates.Count, false);
@@ -293,7 +299,8 @@ namespace Quarovan.Standard
         {
             // Cheap set check first; the scan of the undo stack below runs only for subjects
             // already seen in this cluster.
-            if (!clusterData[clusterID].Contains(subject))
+            HashSet<object> clusterSubjects;
+            if (!clusterData.TryGetValue(clusterID, out clusterSubjects) || !clusterSubjects.Contains(subject))
             {
                 return false;
             }
@@ -327,7 +334,7 @@ namespace Quarovan.Standard
                 }
             }
 
-            if (null == properties)
+            if (null == properties || !properties.Any())
             {
                 return false;
             }
