@@ -116,7 +116,7 @@ namespace Quarovan.Standard
 
             string index = trimmedName.Substring(openBracketPos, closedBracketPos - openBracketPos);
 
-            return int.TryParse(index, out indexer);
+            return int.TryParse(index, out indexer) && index == indexer.ToString();
         }
 
         /// <summary>
