@@ -146,9 +146,9 @@ namespace Quarovan.Standard
                     ValidationAttribute validationAttribute = validationItem.ValidationAttribute;
                     UnitType unitType = validationItem.UnitType;
 
-                    // Any generic property type takes this branch, and only values that implement
-                    // IList are checked, one result set per element.
-                    if (propertyInfo.PropertyType.IsGenericType) //List Of Objects such as List<something>
+                    // Any generic property type other than a nullable value takes this branch, and
+                    // only values that implement IList are checked, one result set per element.
+                    if (propertyInfo.PropertyType.IsGenericType && Nullable.GetUnderlyingType(propertyInfo.PropertyType) == null) //List Of Objects such as List<something>
                     {
                         var actualValue = propertyInfo.GetValue(source, null);
 
@@ -188,11 +188,11 @@ namespace Quarovan.Standard
                             // Sizes come from the upper bounds, so a 3x2 array gives x1 = 3 rows
                             // and x2 = 2 columns.
                             int x1 = actualArray.GetUpperBound(0) + 1;
-                            int x2 = actualArray.GetUpperBound(1) + 1;
+                            int x2 = actualArray.Rank > 1 ? actualArray.GetUpperBound(1) + 1 : 1;
 
-                            // The cast only succeeds for a two-dimensional double array; any other
-                            // array type throws here.
-                            double[,] arrayValues = (double[,])actualArray;
+                            // A two-dimensional double array is read through this typed view; a
+                            // one-dimensional array is read by index.
+                            double[,] arrayValues = actualArray as double[,];
 
                             // Columns form the outer loop, so results are reported column by
                             // column, each going down its rows.
@@ -209,17 +209,19 @@ namespace Quarovan.Standard
                                         columnInfo = "";
                                     }
 
+                                    object arrayValue = arrayValues != null ? (object)arrayValues[i, j] : actualArray.GetValue(i);
+
                                     if (label == null)
                                     {
                                         result.AddRange(validationAttribute.Validate(source,
-                                                                                     arrayValues[i, j],
+                                                                                     arrayValue,
                                                                                      propertyInfo.Name + " value in row " + (i + 1) + columnInfo,
                                                                                      unitType));
                                     }
                                     else
                                     {
                                         result.AddRange(validationAttribute.Validate(source,
-                                                                                     arrayValues[i, j],
+                                                                                     arrayValue,
                                                                                      label.Replace("\\n", " ") + " value in row " + (i + 1) + columnInfo,
                                                                                      unitType));
                                     }
