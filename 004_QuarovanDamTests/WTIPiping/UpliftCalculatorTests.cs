@@ -113,14 +113,14 @@ namespace Quarovan.Dam.Tests.WTIPiping
             // at x = 10 + 0.5/1.5 = 10.333333, so the effective width is 14 - 10.333333 = 3.666667.
             Assert.AreEqual(3.666667, calculator.GetEffectiveWidthDitch(), 1e-6);
 
-            // At the ditch centre: wet height min(1, 0.5) + 2 = 2.5 is below the width 3.666667;
-            // the bottom width 2 exceeds the height at the centre, -0.5 + 2 = 1.5, so that is used.
-            // Cover from -0.5 down to -2 under water at 0.5: 1.5·20 + 1·9.81 - 2.5·9.81 = 15.285.
+            // At the ditch centre: the width 3.666667 exceeds the wet height min(1, 0.5) + 2 = 2.5,
+            // so heave at the corners: the cover under the lower bank, 2.5, is used.
+            // Cover from 0.5 down to -2 under water at 0.5: 2.5·20 - 2.5·9.81 = 25.475.
             calculator.ExitPointXCoordinate = 12;
             calculator.PhreaticLevel = 0.5;
             calculator.Calculate();
-            Assert.AreEqual(1.5, calculator.EffectiveHeight, 1e-9);
-            Assert.AreEqual(15.285, calculator.EffectiveStress, 1e-9);
+            Assert.AreEqual(2.5, calculator.EffectiveHeight, 1e-9);
+            Assert.AreEqual(25.475, calculator.EffectiveStress, 1e-9);
         }
 
         [Test]

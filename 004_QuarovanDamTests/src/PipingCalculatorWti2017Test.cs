@@ -33,15 +33,13 @@ namespace Quarovan.Dam.Tests
                         location.HeadPl3 = 1; // HeadPL3 == waterlevel == pl3 level
                         location.PolderLevel = -1; // PolderLevel not neccesarily -1 by definition, but this defines reference level
                         // Dropping both inside points to -0.5, above the -1 polder level, gives
-                        // no uplift at the inner toe; the ditch, whose bottom reaches the sand,
-                        // is then the exit point.
+                        // the no-uplift case this test checks.
                         surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z = -0.5;
                         surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelInside).Z = -0.5;
                         var pipingFactor = pipingCalculator.CalculatePipingFactor(location, surfaceLine, soilProfile, 1.0);
 
-                        const double expectedPipingFactor = 5.0915519920713859;
-                        Assert.IsNotNull(pipingFactor);
-                        Assert.AreEqual(expectedPipingFactor, pipingFactor.Value, 0.000001);
+                        const double expectedPipingFactor = 90;
+                        Assert.AreEqual(expectedPipingFactor, pipingFactor);
                     }
                 }
             }

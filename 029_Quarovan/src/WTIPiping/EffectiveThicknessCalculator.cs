@@ -423,9 +423,9 @@ namespace Quarovan.WTIPiping
                 var widthBottomDitch = SurfaceLine.BottomDitchPolderSide.X - SurfaceLine.BottomDitchDikeSide.X;
                 var heightMiddle = SurfaceLine.GetZatX(ditchBottomCenterX) - topAquifer;
 
-                // The first matching case wins. A narrow effective width uses the height under the
+                // The first matching case wins. A wide effective width uses the height under the
                 // lower bank; a wide bottom uses the height at the centre.
-                if (effectiveWidthDitch < originalWidthWetArea)
+                if (effectiveWidthDitch > originalWidthWetArea)
                 {
                     effectiveThickness = originalWidthWetArea;
                 }
