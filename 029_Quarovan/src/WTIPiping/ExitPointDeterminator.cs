@@ -340,9 +340,10 @@ namespace Quarovan.WTIPiping
 
 		private IEnumerable<PipingPoint> DetermineRelevantSurfacePointList()
 		{
-			var startSurfacePoint = GetLocalDikeToe();
+			var startSurfacePoint = GetLocalDikeToe() ?? SurfaceLine.Points[0];
 
-			// Only points at or landward of the inward dike toe are used, sorted by X.
+			// Only points at or landward of the inward dike toe (or of the first surface line
+			// point when there is no inward dike toe) are used, sorted by X.
 			IEnumerable<PipingPoint> relevantPoints = SurfaceLine.Points.Cast<PipingPoint>().
 				Where(point => point.X >= startSurfacePoint.X).OrderBy(point => point.X);
 			relevantPoints = GetCheckedSurfaceLine(relevantPoints);
@@ -480,7 +481,7 @@ namespace Quarovan.WTIPiping
 		/// </summary>
 		private double DeterminePhiAtX(double x)
 		{
-			var xC = GetLocalDikeToe().X;
+			var xC = (GetLocalDikeToe() ?? SurfaceLine.Points[0]).X;
 
 			//no backward erosion, so head equals phiLand
 			if (leakageLength <= 0 || double.IsNaN(leakageLength))
