@@ -143,8 +143,11 @@ namespace DevExpress.XtraDashboard.Web.Rendering
                 // Math.Round's default rounding of midpoints to even. With range 1234 and 5
                 // labels: 246.8 / 100 = 2.468, rounded to 2.47, times 100 = 247.
                 tickInterval = Math.Round(tickInterval / 100, 2) * 100;
-                values["scale.majorTick.tickInterval"] = tickInterval;
-                values["scale.majorTick.useTicksAutoArrangement"] = false;
+                if (tickInterval > 0)
+                {
+                    values["scale.majorTick.tickInterval"] = tickInterval;
+                    values["scale.majorTick.useTicksAutoArrangement"] = false;
+                }
             }
 
             values["scale.label.format"] = JSClientNumericFormat.DefaultJSClientNumericFormat;
