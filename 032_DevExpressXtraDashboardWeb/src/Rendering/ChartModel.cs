@@ -179,6 +179,14 @@ namespace DevExpress.XtraDashboard.Web.Rendering {
 		/// Case-insensitive check. significantDigits is written only when the unit is "auto".
 		/// </summary>
 		bool IsUnitAuto { get { return !string.IsNullOrEmpty(Unit) && Unit.ToLower() == "auto"; } }
+		int GetSlot(int index) {
+			bool[] present = { true, true, !string.IsNullOrEmpty(Unit), IsUnitAuto, Plus, IncludeGroupSeparator, true };
+			for(int slot = 0; slot < present.Length; slot++) {
+				if(present[slot] && index-- == 0)
+					return slot;
+			}
+			return -1;
+		}
 		/// <summary>
 		/// format, precision and currencyCulture are always written. For example, Unit "auto" with
 		/// Plus and IncludeGroupSeparator false gives 3 + 1 + 0 + 0 + 1 = 5, which is format,
@@ -190,7 +198,7 @@ namespace DevExpress.XtraDashboard.Web.Rendering {
 		/// names that are emitted.
 		/// </summary>
 		public string GetPropertyName(int index) {
-			switch(index) {
+			switch(GetSlot(index)) {
 				case 0:
 					return "format";
 				case 1:
@@ -222,7 +230,7 @@ namespace DevExpress.XtraDashboard.Web.Rendering {
 		/// pairs with its name.
 		/// </summary>
 		public object GetPropertyValue(int index) {
-			switch(index) {
+			switch(GetSlot(index)) {
 				case 0:
 					return Format;
 				case 1:
