@@ -11,7 +11,7 @@ namespace Quarovan.MacroStability.Preprocessing
     {
         private PreprocessingModelValidator validator;
         /// <summary>
-        /// Filled on the first read of LastStage and kept after that.
+        /// Holds the final stage, refreshed on every read of LastStage.
         /// </summary>
         private PreprocessingConstructionStage lastStage;
         /// <summary>
@@ -101,8 +101,8 @@ namespace Quarovan.MacroStability.Preprocessing
         {
             get
             {
-                // The first result is kept, so stages added after the first read are not returned.
-                if (this.lastStage == null)
+                // Refreshed whenever the final stage in the list differs from the held one.
+                if (this.preProcessingConstructionStages.Count == 0 || this.lastStage != this.preProcessingConstructionStages[this.preProcessingConstructionStages.Count - 1])
                 {
                     if (this.preProcessingConstructionStages.Count == 0)
                     {
