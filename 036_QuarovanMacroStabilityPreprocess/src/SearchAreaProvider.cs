@@ -1115,7 +1115,7 @@ namespace Quarovan.MacroStability.Preprocessing
             {
                 //See formula Cx on the formula-sheet
                 //Distance between bottomDikeTransitionSurface and pleistoceen should be adhered to
-                deltaX = GetTopPleistoceen(pointEndPoint.X) - 1;
+                deltaX = GetTopPleistoceen(pointEndPoint.X) + 1;
             }
 
             Point2D intermediate = new Point2D();
