@@ -77,14 +77,15 @@ namespace Quarovan.Soilbase
 
             return attributes =>
                 {
-                    // OleDb binds these parameters by position, not by name, so attributes must be
-                    // enumerated in columnNames order. The check below tests only membership and
+                    // OleDb binds these parameters by position, not by name, so the parameters are
+                    // built in columnNames order. The check below tests only membership and
                     // count.
                     ThrowIfAtrributesDontMatch(columnNames, attributes);
                     ExecuteNonQuery(cmd =>
                         {
                             cmd.CommandText = commandText;
-                            cmd.Parameters.AddRange(CreateParameterArray(attributes));
+                            cmd.Parameters.AddRange(CreateParameterArray(
+                                columnNames.Select(name => attributes.First(attr => attr.Key == name))));
                         });
                 };
         }
@@ -112,7 +113,8 @@ namespace Quarovan.Soilbase
                     ExecuteOleDbCommand(cmd =>
                         {
                             cmd.CommandText = commandText;
-                            cmd.Parameters.AddRange(CreateParameterArray(attributes));
+                            cmd.Parameters.AddRange(CreateParameterArray(
+                                columnNames.Select(name => attributes.First(attr => attr.Key == name))));
                             cmd.ExecuteNonQuery();
                             // @@identity is kept per connection, so it must run on the same
                             // connection as the insert, which is why both steps share this
@@ -265,9 +267,9 @@ namespace Quarovan.Soilbase
         internal static string CreateInsertCommandText(string tableName, string[] columnNames)
         {
             string sqlFieldsPart = Database.CreateSqlColumnsPart(columnNames.Select(attr => EscapeIdentifier(attr)), "[{0}]");
-            // Placeholders use the raw column names. For example, ["Depth", "pH"] gives "VALUES
-            // (@Depth, @pH)", and the values still bind in parameter order.
-            string sqlValuesPart = Database.CreateSqlColumnsPart(columnNames.Select(attr => attr), "@{0}");
+            // Placeholders are positional. For example, ["Depth", "pH"] gives "VALUES
+            // (?, ?)", and the values bind in parameter order.
+            string sqlValuesPart = Database.CreateSqlColumnsPart(columnNames.Select(attr => attr), "?");
             return string.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", EscapeIdentifier(tableName), sqlFieldsPart, sqlValuesPart);
         }
 
