@@ -517,8 +517,8 @@ namespace Quarovan.Soilbase
 
                         // A soil originally named "Undetermined" that had to be renamed is not
                         // kept as a new material. Its material number maps to the "Undetermined"
-                        // soil already in soilList, while its aquifer flag is stored under the
-                        // renamed instance.
+                        // soil already in soilList, and its aquifer flag is stored under that
+                        // same soil.
                         if (!soilNameChanged || soilName != "Undetermined")
                         {
                             soilDictionary.Add(materialNumber, soil);
@@ -528,7 +528,7 @@ namespace Quarovan.Soilbase
                         {
                             var soilWithSameName = soilList.Find(x => x.Name == "Undetermined");
                             soilDictionary.Add(materialNumber, soilWithSameName);
-                            aquiferDictionary.Add(soil, isAquifer);
+                            aquiferDictionary[soilWithSameName] = isAquifer;
                         }
 
                         // Renamed soils other than "Undetermined" are recorded under their
