@@ -42,7 +42,6 @@ namespace Quarovan.Soilbase
             // whose finalizer would throw on the finalizer thread.
             dbConnection = new OleDbConnection(new OleDbConnectionStringBuilder(connectionString).ConnectionString);
             dbConnection.Open();
-            dbConnection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
         }
 
         public void CloseDatabase()
