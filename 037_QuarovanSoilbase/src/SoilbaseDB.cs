@@ -100,7 +100,7 @@ namespace Quarovan.Soilbase
         /// </summary>
         public static SoilbaseDB Create(string soilDatabasefileName)
         {
-            lock (soilDatabasefileName)
+            lock (soilbaseDBs)
             {
                 if (!soilbaseDBs.ContainsKey(soilDatabasefileName))
                 {
@@ -108,8 +108,8 @@ namespace Quarovan.Soilbase
                     soilBaseDB.Read(soilDatabasefileName);
                     soilbaseDBs[soilDatabasefileName] = soilBaseDB;
                 }
+                return soilbaseDBs[soilDatabasefileName];
             }
-            return soilbaseDBs[soilDatabasefileName];
         }
 
         /// <summary>
@@ -129,6 +129,10 @@ namespace Quarovan.Soilbase
             {
                 bool isAquifer;
                 var newSoil = GetSoil(name, out isAquifer);
+                if (newSoil == null)
+                {
+                    continue;
+                }
 
                 soilList.Add(newSoil);
                 aquiferDictionary[newSoil] = isAquifer;
