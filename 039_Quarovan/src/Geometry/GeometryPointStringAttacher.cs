@@ -20,7 +20,7 @@ namespace Quarovan.Geometry
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnAfterChange;
             // Each provider added through the list gets its heights set at once, unless event
-            // publishing is stopped.
+            // publishing is stopped or no surface line provider is set.
             pointsProviders.AddMethod = new SingleArgumentDelegate<IHasGeometryPointStringAttachedPoints>(AddPointProvider);
         }
 
@@ -39,7 +39,7 @@ namespace Quarovan.Geometry
 
         private void AddPointProvider(IHasGeometryPointStringAttachedPoints pointProvider)
         {
-            if (!DataEventPublisher.IsDataEventPublishStopped)
+            if (!DataEventPublisher.IsDataEventPublishStopped && (SurfaceLineProvider != null))
                 UpdatePointsProvider(pointProvider);
         }
 
@@ -57,7 +57,7 @@ namespace Quarovan.Geometry
             {
                 mustUpdate = true;
             }
-            else if ((sender is GeometryPoint) && (e.Properties.Length > 0) && (e.Properties[0] == "X"))
+            else if ((sender is GeometryPoint) && (SurfaceLineProvider != null) && (e.Properties.Length > 0) && (e.Properties[0] == "X"))
             {
                 // Iterates over a snapshot, because setting Z may raise events whose handlers
                 // change the list.
