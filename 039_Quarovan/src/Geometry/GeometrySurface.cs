@@ -96,16 +96,16 @@ namespace Quarovan.Geometry
         }
 
         /// <summary>
-        /// Adds an inner loop to the list of GeometryLoops, raising a before-change event, when the loop is not yet in the list.
+        /// Adds an inner loop to the list of GeometryLoops, raising before- and after-change events, when the loop is not yet in the list.
         /// </summary>
         public void AddInnerLoop(GeometryLoop aLoop)
         {
             if (!InnerLoops.Contains(aLoop))
             {
                 DataEventPublisher.BeforeChange(this, "InnerLoops");
-                // Only a before-change event is raised here; no after-change event follows the
-                // add.
+                // A before-change event precedes the add and an after-change event follows it.
                 InnerLoops.Add(aLoop);
+                DataEventPublisher.AfterChange(this, "InnerLoops");
             }
         }
 
