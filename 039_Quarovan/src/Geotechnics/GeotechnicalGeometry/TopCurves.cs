@@ -267,6 +267,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
                                 break;
                             }
                             geometryBuilder.GetLocalCoordinate(new Point3D(curve1.AssociatedCurve.EndPoint.X, curve1.AssociatedCurve.EndPoint.Y,curve1.AssociatedCurve.EndPoint.Z));
+                            curve1.UnCoveredPartList.Insert(i + 1, new UnCoveredPart(reducePoint, curve1RightPoint));
                             break;
                         }
                     }
@@ -322,10 +323,10 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
             {
                 foreach (var curvePart in curve.UnCoveredPartList)
                 {
-                    // A part is considered when it ends right of the left limit or starts left of
-                    // the right limit. Parts that fall wholly outside both limits after clipping
+                    // A part is considered when it ends right of the left limit and starts left of
+                    // the right limit. Parts without width after clipping
                     // are dropped by the width check further down.
-                    if (ComputeDoubles.IsLessThan(leftRangeValue,curvePart.EndPoint.X)||
+                    if (ComputeDoubles.IsLessThan(leftRangeValue,curvePart.EndPoint.X)&&
                         ComputeDoubles.IsGreaterThan(rightRangeValue,curvePart.StartPoint.X)) 
                     {
                         //Is this part in between the specified X value range
