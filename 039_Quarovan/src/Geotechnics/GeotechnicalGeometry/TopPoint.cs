@@ -342,7 +342,7 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
                     var globalHead = this.geometryManager.GetGlobalCoordinate(localHead);
                     topPoint = this.Get2DTopPoint(globalHead);
                 }
-                else if (Math.Abs(minimumX - localEnd.X) < 0.001)
+                else if (Math.Abs(minXOfAllSurfaces - localEnd.X) < 0.001)
                 {
                     var globalEnd = this.geometryManager.GetGlobalCoordinate(localEnd);
                     topPoint = this.Get2DTopPoint(globalEnd);
