@@ -14,8 +14,8 @@ namespace Quarovan.Geo.Common.Geometry
         // TopLevel is kept per layer; the bottom of a layer is derived from the layer below or the
         // profile, so only the cached bottomLevel needs a NaN sentinel.
         private double topLevel;
-        // NaN marks "not yet looked up"; the first read of BottomLevel fills it and later reads
-        // return that value even if the profile changes.
+        // NaN marks "not yet looked up"; every read of BottomLevel looks it up again and stores
+        // the result here.
         private double bottomLevel = double.NaN;
 
         #endregion
@@ -72,20 +72,15 @@ namespace Quarovan.Geo.Common.Geometry
         {
             get
             {
-                if (!double.IsNaN(bottomLevel))
-                {
-                    return bottomLevel;
-                }
-                // Without a parent profile the bottom is taken as 0.0, and that value is cached
-                // just like a real one.
+                // Without a parent profile the bottom is taken as 0.0.
                 bottomLevel = SoilProfile == null ? 0.0 : SoilProfile.GetBottomLevel(this);
                 return bottomLevel;
             }
 
             set
             {
-                // The comparison reads BottomLevel, which may fill the cache first; the cached
-                // bottomLevel field itself is never updated here.
+                // The comparison reads BottomLevel, which looks the bottom up again; the
+                // bottomLevel field itself is not set here.
                 if (Math.Abs(value - BottomLevel) > 0.001)
                 {
                     // The bottom of a layer is stored as the top of the next layer, so moving it
@@ -170,9 +165,9 @@ namespace Quarovan.Geo.Common.Geometry
 
         private SoilLayer1D LayerBelow()
         {
-            // Throws NullReferenceException when the layer has no parent profile; BottomLevel's
-            // setter calls this before checking SoilProfile.
-            return SoilProfile.GetLayerBelow(this);
+            // Returns null when the layer has no parent profile; BottomLevel's setter calls this
+            // before checking SoilProfile.
+            return SoilProfile == null ? null : SoilProfile.GetLayerBelow(this);
         }
 
         // Copies only the own data; SoilProfile is left unset, so a clone is not part of any
