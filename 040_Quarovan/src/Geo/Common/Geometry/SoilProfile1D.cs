@@ -21,7 +21,7 @@ namespace Quarovan.Geo.Common.Geometry
         private readonly DelegatedList<SoilLayer1D> layers = new DelegatedList<SoilLayer1D>();
         private SoilLayer1D bottomAquiferLayer;
         // aquiferlayers, bottomAquiferLayer, reversedLayers and topLevelOfHighestAquifer are
-        // computed once and never reset, so later layer changes are not reflected in them.
+        // recomputed on each request, so later layer changes are reflected in them.
         private List<SoilLayer1D> aquiferlayers;
         private double bottomLevel = double.NaN;
         private double topLevelOfHighestAquifer = double.NaN;
@@ -74,9 +74,8 @@ namespace Quarovan.Geo.Common.Geometry
                 if (double.IsNaN(bottomLevel) && layers.Count > 0)
                 {
                     // Example: last layer top at -8 gives a default bottom of -28; the default is
-                    // cached once computed.
-                    bottomLevel = Layers.Last().TopLevel;
-                    bottomLevel -= defaultBottomLayerHeight;
+                    // recomputed on each read until a bottom is set.
+                    return Layers.Last().TopLevel - defaultBottomLayerHeight;
                 }
                 return bottomLevel;
             }
@@ -140,18 +139,12 @@ namespace Quarovan.Geo.Common.Geometry
         {
             get
             {
-                if (bottomAquiferLayer != null)
-                {
-                    return bottomAquiferLayer;
-                }
+                bottomAquiferLayer = null;
 
                 int topAquiferIndex = -1;
 
-                if (reversedLayers == null)
-                {
-                    // Sorted bottom-up by top level, so the first aquifer found is the lowest one.
-                    reversedLayers = Layers.OrderBy(l => l.TopLevel).ToList();
-                }
+                // Sorted bottom-up by top level, so the first aquifer found is the lowest one.
+                reversedLayers = Layers.OrderBy(l => l.TopLevel).ToList();
 
                 for (int i = 0; i < reversedLayers.Count; i++)
                 {
@@ -285,11 +278,6 @@ namespace Quarovan.Geo.Common.Geometry
         /// <returns>An ordered list with <see cref="SoilLayer1D"/> that are defined as aquifer.</returns>
         public IList<SoilLayer1D> GetAquiferLayers()
         {
-            if (aquiferlayers != null)
-            {
-                return aquiferlayers;
-            }
-
             // Sorted bottom-up, so the lowest aquifer comes first.
             aquiferlayers = Layers.Where(IsAquiferLayer).OrderBy(l => l.TopLevel).ToList();
             return aquiferlayers;
@@ -328,17 +316,14 @@ namespace Quarovan.Geo.Common.Geometry
         /// <returns>The top level of the highest <see cref="SoilLayer1D"/> that is defined as an aquifer.</returns>
         public double GetTopLevelOfHighestAquifer()
         {
-            if (!double.IsNaN(topLevelOfHighestAquifer))
-            {
-                return topLevelOfHighestAquifer;
-            }
-
             // A non-null in-between aquifer sits above the bottom cluster, so its top is the
             // higher one.
             if (InBetweenAquiferLayer != null)
                 topLevelOfHighestAquifer = InBetweenAquiferLayer.TopLevel;
-            else
+            else if (BottomAquiferLayer != null)
                 topLevelOfHighestAquifer = BottomAquiferLayer.TopLevel;
+            else
+                topLevelOfHighestAquifer = double.NaN;
 
             return topLevelOfHighestAquifer;
         }
