@@ -12,12 +12,12 @@ namespace Quarovan.Geo.Common.Geometry
     {
         #region Fields
 
-        // Keyed by the exact x, so 1D profiles are reused only for bit-identical x values and
-        // never cleared when the geometry changes.
+        // Keyed by the exact x, so 1D profiles are reused only for bit-identical x values; cleared
+        // when the geometry is updated from the surfaces.
         private readonly Dictionary<double, SoilProfile1D> cachedSoilProfiles1D = new Dictionary<double, SoilProfile1D>();
         private readonly List<SoilLayer2D> surfaces = new List<SoilLayer2D>();
         // Remembers the layer found per (x, z), including null for points outside all layers; the
-        // cache is never cleared.
+        // cache is cleared when the geometry is updated from the surfaces.
         private readonly MultiDictionary<double, double, SoilLayer2D> surfacesDictionary = new MultiDictionary<double, double, SoilLayer2D>();
 
         #endregion
@@ -175,6 +175,8 @@ namespace Quarovan.Geo.Common.Geometry
             Geometry.Curves.Clear();
             Geometry.Loops.Clear();
             Geometry.Surfaces.Clear();
+            cachedSoilProfiles1D.Clear();
+            surfacesDictionary.Clear();
 
             // Rebuilds from outer loops only, so inner-loop curves and points are not added to
             // Geometry.
