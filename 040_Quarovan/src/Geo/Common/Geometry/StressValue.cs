@@ -91,7 +91,7 @@ namespace Quarovan.Geo.Common.Geometry
             if (effectiveStress > 0)
             {
                 // set OCR
-                OCR = valueUpdate / effectiveStress;
+                OCR = YieldStress / effectiveStress;
             }
             else
             {
