@@ -30,6 +30,7 @@ namespace Quarovan.Geo.Common.Geometry
                                        {
                                            GeometryMustContainPoint = false
                                        };
+            characteristicPoints.Geometry = geometry;
             Name = "DefaultNameSurfaceLine2";
         }
 
