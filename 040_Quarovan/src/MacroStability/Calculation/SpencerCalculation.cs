@@ -350,9 +350,10 @@ namespace Quarovan.MacroStability.Calculation
                     iterations++;
                     // Reaching 10 iterations without convergence, or a negative safety, is
                     // reported as the sentinel value 9999.999 rather than an error.
-                    if (iterations == 10 || safety < 0)
+                    if ((!converged && iterations == 10) || safety < 0)
                     {
                         safety = 9999.999;
+                        converged = false;
                         break;
                     }
                 }
