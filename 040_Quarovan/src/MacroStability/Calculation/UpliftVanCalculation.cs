@@ -713,7 +713,7 @@ namespace Quarovan.MacroStability.Calculation
 
                 LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
             }
-            else if (numberOfIterations >= 15)
+            else if (numberOfIterations > 15)
             {
                 foslift = 9999.999;
                 var message = string.Format(
