@@ -59,11 +59,11 @@ namespace Quarovan.MacroStability.Interface
                                                             Dictionary<int, object> keyDictionary)
         {
             // The StabilityModel constructor reads PreprocessingInput.SearchAreaConditions before
-            // the null check further down. A null PreprocessingInput therefore throws here, even
-            // though TransferPreprocessingModel guards against null.
+            // the null check further down. A missing PreprocessingInput or SearchAreaConditions
+            // gives no automatic search area here.
             var kernelModel = new KernelModel
             {
-                StabilityModel = new StabilityModel(fullInputModel.PreprocessingInput.SearchAreaConditions.AutoSearchArea)
+                StabilityModel = new StabilityModel(fullInputModel.PreprocessingInput?.SearchAreaConditions?.AutoSearchArea ?? false)
             };
             bool hasStabilityModel = fullInputModel.StabilityModel != null;
             // Without a stability model, the kernel model keeps only the stability model created
