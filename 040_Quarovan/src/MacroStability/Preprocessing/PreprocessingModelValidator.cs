@@ -85,6 +85,15 @@ namespace Quarovan.MacroStability.Preprocessing
             var result = new List<IValidationResult>();
             foreach (var constructionStage in automationModel.PreProcessingConstructionStages)
             {
+                if (constructionStage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder) && !constructionStage.SurfaceLine.IsDefined(CharacteristicPointType.DikeTopAtPolder))
+                {
+                    if (constructionStage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
+                    {
+                        string message = LocalizationManager.GetTranslatedText(this, "NoDikeTopAtPolderPhiForUpliftList");
+                        result.Add(new ValidationResult(ValidationResultType.Error, message, this));
+                    }
+                }
+
                 // Stages where SurfaceLevelInside is not required, that is no waternet and not the
                 // last stage with an automatic search area, are skipped.
                 if (constructionStage.NeedsCharacteristicPoint(CharacteristicPointType.SurfaceLevelInside))
@@ -93,15 +102,6 @@ namespace Quarovan.MacroStability.Preprocessing
                     // Every construction stage is compared with the geometry of the stability
                     // model's last stage.
                     GeometryData box = stabilityModel.LastStage.GeometryData;
-
-                    if (constructionStage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder) && !surfaceLine2.IsDefined(CharacteristicPointType.DikeTopAtPolder))
-                    {
-                        if (constructionStage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
-                        {
-                            string message = LocalizationManager.GetTranslatedText(this, "NoDikeTopAtPolderPhiForUpliftList");
-                            result.Add(new ValidationResult(ValidationResultType.Error, message, this));
-                        }
-                    }
 
                     // SurfaceLevelInside must lie at the right geometry edge within 1e-3 in X.
                     // With Right = 50.0, X = 50.0005 passes and X = 50.002 fails. An undefined
