@@ -45,7 +45,7 @@ namespace Quarovan.MacroStability.XmlConversion
         {
             KernelModel kernelModel = new KernelModel
             {
-                StabilityModel = new StabilityModel(fullInputModel.PreprocessingInput.SearchAreaConditions.AutoSearchArea)
+                StabilityModel = new StabilityModel(fullInputModel.PreprocessingInput?.SearchAreaConditions?.AutoSearchArea ?? false)
             };
             // Without a stability model, only the empty kernel model with its stability model
             // shell is returned, and preprocessing is also skipped.
