@@ -58,9 +58,14 @@ namespace Quarovan.SearchAlgorithms
                 }
                 if (lists.ContainsKey(key))
                 {
-                    // Appends without checking for an equal array already in the bucket, so
-                    // setting the same key twice here keeps both and the getter returns the first
-                    // one.
+                    // Replaces the entry of an equal array already in the bucket, or appends a new
+                    // one otherwise.
+                    int index = lists[key].FindIndex(t => NumericSupport.XEqual(t.Item1, array));
+                    if (index >= 0)
+                    {
+                        lists[key][index] = new Tuple<double[], T>(array, value);
+                        return;
+                    }
                     lists[key].Add(new Tuple<double[], T>(array, value));
                     return;
                 }
