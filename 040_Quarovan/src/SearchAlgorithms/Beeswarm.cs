@@ -61,8 +61,8 @@ namespace Quarovan.SearchAlgorithms
                 for (int i = 0; i < ndim; i++)
                 {
                     // Maps index i to a position in [0, 1]; for ndim = 3 this gives 0, 0.5, 1.
-                    // With a single dimension the divisor is zero and dval is NaN.
-                    double dval = i / Convert.ToDouble(ndim - 1);
+                    // With a single dimension the position is taken as 0.
+                    double dval = ndim > 1 ? i / Convert.ToDouble(ndim - 1) : 0;
                     double vval = refvalue * Math.Pow((dval - v), 2) + refpoint;
                     // vval is a relative value that can fall outside [0, 1]; GetAbsoluteValue
                     // converts it to the dimension's units.
@@ -135,10 +135,9 @@ namespace Quarovan.SearchAlgorithms
                         ModelSample[] team = new ModelSample[4];
                         for (int t = 0; t < 4; t++)
                         {
-                            // Random.Next excludes its upper bound, so the last elite member is
-                            // never picked; with EliteCount 1 the range is empty and index 0 is
-                            // always returned.
-                            team[t] = pareto[random.Next(0, pareto.Count - 1)];
+                            // Random.Next excludes its upper bound, so passing the count lets
+                            // every elite member be picked.
+                            team[t] = pareto[random.Next(0, pareto.Count)];
                         }
                         
                         for (int k = 0; k < ndim; k++)
