@@ -459,9 +459,8 @@ namespace Quarovan.SearchAlgorithms
 
             for (int i = 0; i < genomeCount; i++)
             {
-                // Relative position of gene i in [0, 1]; with one gene the divisor is zero and the
-                // result is NaN.
-                double xPrime = Convert.ToDouble(i) / Convert.ToDouble(genomeCount - 1);
+                // Relative position of gene i in [0, 1]; with one gene the position is 0.
+                double xPrime = genomeCount > 1 ? Convert.ToDouble(i) / Convert.ToDouble(genomeCount - 1) : 0.0;
                 double xPrimePrime = randomC * Math.Pow(xPrime - randomA, 2) + randomB;
                 aGenome.Input[i] = this.GetBounds(i).Min + xPrimePrime * this.GetBounds(i).Inc;
             }
