@@ -160,6 +160,11 @@ namespace Quarovan.SoilStress.Calculation
         private void CreateInterpolationColumns(double[] xCoordinates)
         {
             InterpolationColumns.Clear();
+            cachedColumnsX.Clear();
+            lastX.Clear();
+            lastZ.Clear();
+            lastValue.Clear();
+            lastUsedColumn = 0;
             // n sorted coordinates give n-1 columns. Fewer than two coordinates give none, and
             // every query then returns the default.
             for (var i = 0; i < xCoordinates.Length - 1; i++)
