@@ -211,7 +211,7 @@ namespace Quarovan.SoilStress.Calculation
             if (LineLoads.Count > 0) return false;
             if (UniformLoads.Any(p => p.DistributionAngle != 0)) return false;
 
-            if (TreeOnSlopes.Any(p => p.AngleOfDistribution != 0)) return false;
+            if (TreeOnSlopes.Any(p => p != null && p.AngleOfDistribution != 0)) return false;
 
             return true;
         }
