@@ -172,8 +172,8 @@ namespace Quarovan.SoilStress.Calculation
                 {
                     var isEven = IsEven(i);
                     interval.SoilSaturation = isEven
-                        ? SoilSaturationType.Saturated
-                        : SoilSaturationType.Unsaturated;
+                        ? SoilSaturationType.Unsaturated
+                        : SoilSaturationType.Saturated;
                 }
             }
         }
