@@ -230,6 +230,11 @@ namespace Quarovan.SoilStress.Calculation
 
             if (upper == null) return lower.Value;
 
+            // Two sides at the same depth give no vertical span to weight over, so both count
+            // equally.
+            if (ObjectExtensions.AlmostEquals(upper.Z, lower.Z, verticalTolerance))
+                return (upper.Value + lower.Value) / 2;
+
             // Linear weight along Z. Example: lower at Z=0 with 10, upper at Z=4 with 20, z=1
             // gives weight 0.75 and 0.25*20+0.75*10 = 12.5.
             double weight1 = (upper.Z - z) / (upper.Z - lower.Z);
