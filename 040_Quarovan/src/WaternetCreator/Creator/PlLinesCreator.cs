@@ -716,13 +716,11 @@ namespace Quarovan.WaternetCreator.Creator
 
                 var xRightHead = DetermineMaxHead(xRight, plLineType, waternetModelInput);
 
-                // When the head is still above the limit at the end of the zone, the two points
-                // added earlier right of the toe (toe + 20 m and the end of the geometry) are
-                // dropped, so the capped points take their place.
+                // When the head is still above the limit at the end of the zone, any points
+                // right of the toe are dropped, so the capped points take their place.
                 if (CalculateHeadPl3OrPl4AtX(waternetModelInput, plLineType, xRight) > xRightHead)
                 {
-                    plLine.CalcPoints.Remove(plLine.CalcPoints.Last());
-                    plLine.CalcPoints.Remove(plLine.CalcPoints.Last());
+                    plLine.CalcPoints.RemoveAll(p => p.X > xDikeToePolder + 0.0001);
                 }
 
                 double headAtLeft = CalculateHeadPl3OrPl4AtX(waternetModelInput, plLineType, x);
