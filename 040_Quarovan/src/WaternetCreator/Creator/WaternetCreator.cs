@@ -18,8 +18,7 @@ namespace Quarovan.WaternetCreator.Creator
         private Waternet waternet;
         private readonly PlLinesCreator plLinesCreator = new PlLinesCreator();
         /// <summary>
-        /// This flag is never reset in this class, so a value set by an earlier update carries over
-        /// to the next one on the same instance.
+        /// This flag is reset at the start of each update, so it only reflects the current update.
         /// </summary>
         private bool isPl4Created;
         #endregion
@@ -85,6 +84,7 @@ namespace Quarovan.WaternetCreator.Creator
                 waterNet.PhreaticLine.CalcPoints.Clear();
             }
             waternet = waterNet;
+            isPl4Created = false;
 
             waternet.IsGenerated = true;
             waternet.WaternetLineList.Clear();
@@ -302,7 +302,7 @@ namespace Quarovan.WaternetCreator.Creator
             // line to compare with.
             var alreadyExistingWaternetLine = isPl4Created
                 ? GetContourOfInBetweenClusterOfAquifers()
-                : GetAquiferGeometrySurface(true, GeometryTopBottom.Top);
+                : bottomAquiferLayer != null ? GetAquiferGeometrySurface(true, GeometryTopBottom.Top) : null;
 
             var listOfCreatedLines = CreateNewLinesForLayers(listOfLayersWherePhreaticLinePasses, alreadyExistingWaternetLine);
 
@@ -358,7 +358,7 @@ namespace Quarovan.WaternetCreator.Creator
 
                     // A bottom that already lies on an existing aquifer line would only duplicate
                     // that line, so it is skipped.
-                    if (!BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
+                    if (alreadyExistingWaternetLine == null || !BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
                     {
                         listOfCreatedLines.Add(bottomGeometry);
                     }
