@@ -81,6 +81,7 @@ namespace Quarovan.Standard.Forms.Maps
         private readonly IList<object> layerOrderBasedOnDataOrder = new List<object>();
         private readonly ExportLayersDialog exportLayersDialog = new ExportLayersDialog();
         private readonly List<string> generatedFiles = new List<string>();
+        private readonly Dictionary<IHasRaster, string> translatedRasters = new Dictionary<IHasRaster, string>();
         private readonly BrtWmtsLayerConfigurationFactory brtWmtsLayerConfigurationFactoryFactory;
         private readonly AerialWmtsLayerConfigurationFactory aerialWmtsLayerConfigurationFactoryFactory;
 
@@ -116,6 +117,19 @@ namespace Quarovan.Standard.Forms.Maps
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+                DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+                DataEventPublisher.OnSelectionChanged -= DataEventPublisher_OnSelectionChanged;
+                DataEventPublisher.OnActionCompleted -= DataEventPublisher_OnActionCompleted;
+
+                timer.Stop();
+                timer.Tick -= timer_Tick;
+                moveTimer.Stop();
+                moveTimer.Tick -= moveTimer_Tick;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -515,8 +529,7 @@ namespace Quarovan.Standard.Forms.Maps
             DataEventPublisher.OnRequest += ZoomToSelection;
 
             // This handler runs on every disposal path, because Component raises Disposed from
-            // Dispose(bool). It is the one unsubscription that does not depend on which Dispose is
-            // called.
+            // Dispose(bool). It does not depend on which Dispose is called.
             Disposed += (sender, args) =>
             {
                 DataEventPublisher.OnRequest -= ZoomToSelection;
@@ -1320,7 +1333,7 @@ namespace Quarovan.Standard.Forms.Maps
         /// This hides Component.Dispose instead of overriding it. It runs when called on a
         /// MapEditor reference or through the IDisposable listed on this class. Disposal through a
         /// Control or Component reference, as a parent container does, goes straight to
-        /// Dispose(bool) and skips these steps.
+        /// Dispose(bool), which only releases the publisher handlers and timers.
         /// </summary>
         public new void Dispose()
         {
@@ -2122,7 +2135,7 @@ namespace Quarovan.Standard.Forms.Maps
             // A comma separator is turned into a dot before parsing. A missing tag yields an empty
             // string, and TryParse then fails.
             string matchString = Regex.Match(raster, pattern).Groups[NumberGroup].Value.Replace(',', '.');
-            return double.TryParse(matchString, out value);
+            return double.TryParse(matchString, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         }
 
         private const string xllcornerTag = "xllcorner";
@@ -2156,8 +2169,7 @@ namespace Quarovan.Standard.Forms.Maps
             string yLLCornerLine = string.Format("{0} {1:" + quantizationFormat + "}", yllcornerTag, newYLLCorner);
 
             // Regex.Replace rewrites every match. The shift is applied to the stored Raster text
-            // itself, so it is not repeated only because AddRaster returns early for rasters it
-            // already holds.
+            // itself, so AddRaster skips it for raster text it has already shifted.
             rasterData.Raster = Regex.Replace(rasterData.Raster, xllcornerTag + WhiteSpacePattern + DigitPattern, xLLCornerLine);
             rasterData.Raster = Regex.Replace(rasterData.Raster, yllcornerTag + WhiteSpacePattern + DigitPattern, yLLCornerLine);
         }
@@ -2170,7 +2182,12 @@ namespace Quarovan.Standard.Forms.Maps
             }
 
             //// Move raster position data by half a cell size, to let idc begin to count at 1,1 instead of 0,0
-            TranslateRasterByHalfCellWidth(rasterData);
+            string translatedRaster;
+            if (!translatedRasters.TryGetValue(rasterData, out translatedRaster) || translatedRaster != rasterData.Raster)
+            {
+                TranslateRasterByHalfCellWidth(rasterData);
+                translatedRasters[rasterData] = rasterData.Raster;
+            }
 
             IRaster raster = Raster.Open(WriteFileIfNotExist(rasterData));
             
