@@ -161,7 +161,7 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
                 {
                     snappedGeographicPoint = ((IHasGeographicPoint)snapResult).GeographicPoint;
                 }
-                else
+                else if (snapResult != null)
                 {
                     throw new NotSupportedException(string.Format(
                         "This type is not valid for snapping yet.({0})",
