@@ -109,6 +109,11 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
                 UndoRedoManager.Instance.EndAction();
                 MapControl.Invalidate();
             }
+            else if (IsActive)
+            {
+                snapRule = null;
+                UndoRedoManager.Instance.EndAction();
+            }
 
             IsActive = false;
             IsMoving = false;
