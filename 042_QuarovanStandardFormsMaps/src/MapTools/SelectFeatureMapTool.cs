@@ -406,9 +406,10 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
                 }
                 else
                 {
-                    // A plain click clears the list without adding the clicked item, so the next
-                    // Shift or Ctrl click starts from an empty selection.
+                    // A plain click replaces the list with the clicked item, so the next
+                    // Shift or Ctrl click builds on it.
                     SelectedObjects.Clear();
+                    SelectedObjects.Add(selectedItem);
                 }
                 
                 // The multiple-selection arguments are sent only for two or more items; a single
