@@ -98,7 +98,7 @@ namespace Quarovan.Standard.Forms.Maps
 				{
 					// An empty value becomes DBNull for non-string columns. For string columns it
 					// is kept as an empty string.
-					if (splittedLines[j].Equals("") && featureSet.DataTable.Columns[j].DataType != typeof(string))
+					if (splittedLines[j].Equals("") && featureSet.DataTable.Columns[j + 1].DataType != typeof(string))
 					{
 						featureSet.Features[i - 1].DataRow[headers[j]] = DBNull.Value;
 						continue;
