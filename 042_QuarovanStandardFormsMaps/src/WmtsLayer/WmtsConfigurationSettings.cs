@@ -44,6 +44,7 @@ namespace Quarovan.Standard.Forms.Maps.WmtsLayer
             {
                 var translatedMessage = LocalizationManager.GetTranslatedText(this, "ConfigurationKeyNotFound");
                 LogManager.Add(new LogMessage(LogMessageType.Warning, this, string.Format(translatedMessage, key)));
+                return null;
             }
             return value;
         }
