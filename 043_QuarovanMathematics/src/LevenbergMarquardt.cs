@@ -142,9 +142,8 @@ namespace Quarovan.Mathematics
 			set
 			{
 				levenbergMarquardtOptions = value;
-				// This assigns the field directly, so a SetVariableCount override does not run and
-				// functionValues keeps its size.
-				variableCount = levenbergMarquardtOptions.VariableCount;
+				// This goes through SetVariableCount, so an override can resize functionValues.
+				SetVariableCount(levenbergMarquardtOptions.VariableCount);
 				FShift = levenbergMarquardtOptions.Shift;
 				DriftGrant = levenbergMarquardtOptions.DriftGrant;
 				IterationCount = levenbergMarquardtOptions.IterationCount;
@@ -192,6 +191,7 @@ namespace Quarovan.Mathematics
 
 			//backup the current parameters
 			Copy(Parameters, pars);
+			valid = true;
 
 			// The loop ends on invalid results, drift below DriftGrant, lambda at LambdaUpper, or
 			// the iteration limit. iters is at least 1 when compared, so an IterationCount of zero
@@ -258,7 +258,7 @@ namespace Quarovan.Mathematics
 						}
 					}
                     
-					Copy(solution.Vector, pars);
+					Copy(Parameters, pars);
 					//combining with prior solution, and following its bounds conditions
 					for (int k = 0; k < ParameterCount; k++)
 					{
