@@ -120,9 +120,10 @@ namespace Quarovan.Mathematics
             }
 
             // Each diagonal is reduced by the squared, scaled off-diagonal terms of its row and
-            // must stay positive. For [[4,2],[2,3]], row 1 gives 3 − (2/4)² = 2.75 > 0, so the
+            // must stay positive. For [[4,2],[2,3]], row 1 gives 3 − (2/2)² = 2 > 0, so the
             // result is true.
             bool result = true; // Assume it to be positive definite
+            double[,] factor = new double[matrix.GetLength(0), matrix.GetLength(0)];
             for (int i = 0; i < matrix.GetLength(0); i++)
             {
                 double sum = 0;
@@ -131,12 +132,14 @@ namespace Quarovan.Mathematics
                     double A = matrix[i, j];
                     for (int k = 0; k < j; k++)
                     {
-                        A = A - matrix[j, k] * matrix[i, k];
+                        A = A - factor[j, k] * factor[i, k];
                     }
-                    A = A / matrix[j, j];
+                    A = A / factor[j, j];
+                    factor[i, j] = A;
                     sum += A * A;
                 }
                 sum = matrix[i, i] - sum;
+                factor[i, i] = Math.Sqrt(sum);
 
                 // Later rows are still evaluated after a failure, but the result cannot turn back
                 // to true.
