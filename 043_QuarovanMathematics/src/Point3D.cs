@@ -386,7 +386,9 @@ namespace Quarovan.Mathematics
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equals uses a coordinate tolerance, so any hash derived from the coordinates could
+            // differ for points that compare equal; a constant hash keeps both consistent.
+            return 0;
         }
 
         /// <summary>
