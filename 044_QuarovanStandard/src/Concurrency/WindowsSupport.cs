@@ -55,9 +55,9 @@ namespace Quarovan.Standard.Concurrency
             var parentHandle = NativeMethods.GetParent(foregroundWindowHandle);
             if (parentHandle != IntPtr.Zero && !IsEnabled(parentHandle))
             {
-                // Matches the parent window handle against the process handle of each registered
-                // process.
-                var process = processes.FirstOrDefault(p => p.Handle.Equals(parentHandle));
+                // Matches the parent window handle against the main window handle of each registered
+                // process; an exited one is skipped, as asking it for its main window throws.
+                var process = processes.FirstOrDefault(p => !p.HasExited && p.MainWindowHandle.Equals(parentHandle));
                 if (process != null)
                 {
                     process.Kill();
