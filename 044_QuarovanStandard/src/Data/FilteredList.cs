@@ -25,9 +25,12 @@ namespace Quarovan.Standard.Data
                 if (!ReferenceEquals(sourceList,value))
                 {
                     sourceList = value;
-                    // A source list that is set to null throws here when its hooks are assigned.
-                    sourceList.AddMethod = AddSourceItem;
-                    sourceList.DeleteMethod = DeleteSourceItem;
+                    // The hooks are assigned only when a source list is set.
+                    if (sourceList != null)
+                    {
+                        sourceList.AddMethod = AddSourceItem;
+                        sourceList.DeleteMethod = DeleteSourceItem;
+                    }
                     if (!initialized)
                     {
                         AddMethod = AddFilteredItem;
@@ -76,16 +79,12 @@ namespace Quarovan.Standard.Data
         {
             if (!updating)
             {
-                // With no filter set, items added to the source are not added here until the items
-                // are rebuilt.
-                if (filterMethod != null)
+                // With no filter set, every item added to the source is added here as well.
+                if ((filterMethod == null) || filterMethod(item))
                 {
-                    if (filterMethod(item))
-                    {
-                        updating = true;
-                        Add(item);
-                        updating = false;
-                    }
+                    updating = true;
+                    Add(item);
+                    updating = false;
                 }
             }
         }
