@@ -92,17 +92,15 @@ namespace Quarovan.Standard.Data
         }
 
         /// <summary>
-        /// Every element of the target array is cast to U before copying, so all must be U or null.
+        /// Copies every item of the list into the target array, starting at arrayIndex.
         /// </summary>
         public override void CopyTo(T[] array, int arrayIndex)
         {
-            // The copy goes into a temporary array, so the caller's array is left unchanged.
-            U[] uArray = new U[array.Length];
-            for (int i = 0; i < uArray.Length; i++)
+            // Each item is written straight into the caller's array.
+            for (int i = 0; i < internalList.Count; i++)
             {
-                uArray[i] = (U)array[i];
+                array[arrayIndex + i] = internalList[i];
             }
-            internalList.CopyTo(uArray, arrayIndex);
         }
 
         public override bool IsReadOnly { get { return internalList.IsReadOnly; } }
