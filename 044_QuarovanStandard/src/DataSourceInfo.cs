@@ -88,6 +88,7 @@ namespace Quarovan.Standard
             values[property] = sourceType;
             // Invalidates the cached text so the getter rebuilds it with the new entry.
             modifications = "";
+            DataEventPublisher.AfterChange(this, "Modifications");
         }
 
         /// <summary>
