@@ -56,7 +56,7 @@ namespace Quarovan.Standard
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
                     // just check assemblies that directly reference the type's assembly
-                    if (assembly == type.Assembly || assembly.GetReferencedAssemblies().Any(p => p.Equals(type.Assembly.GetName())))
+                    if (assembly == type.Assembly || assembly.GetReferencedAssemblies().Any(p => AssemblyName.ReferenceMatchesDefinition(p, type.Assembly.GetName())))
                     {
                         // Only assemblies already loaded at registration time are scanned. Types
                         // in assemblies loaded later get no entry.
