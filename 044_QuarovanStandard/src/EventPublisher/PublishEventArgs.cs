@@ -123,7 +123,7 @@ namespace Quarovan.Standard.EventPublisher
 
         /// <summary>
         /// Per-type cache of impacts, built once per sender type and shared by all instances; it is
-        /// a plain Dictionary with no locking.
+        /// a plain Dictionary, accessed only while holding a lock on itself.
         /// </summary>
         private static readonly Dictionary<Type, Dictionary<string, Impact>> impactTable =
             new Dictionary<Type, Dictionary<string, Impact>>();
@@ -166,6 +166,8 @@ namespace Quarovan.Standard.EventPublisher
         {
             if (sender == null)
                 return Impact.None;
+            lock (impactTable)
+            {
             // The first call for a type fills its whole table, so later calls only look up.
             if (!impactTable.ContainsKey(sender.GetType()))
             {
@@ -200,6 +202,7 @@ namespace Quarovan.Standard.EventPublisher
             // A Property name that is not a public property of the sender throws
             // KeyNotFoundException.
             return impactTable[sender.GetType()][Property];
+            }
         }
         /// <summary>
         /// Gets a collection of all property names prefixed with a parent object's property name.
