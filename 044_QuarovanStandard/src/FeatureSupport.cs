@@ -48,7 +48,7 @@ namespace Quarovan.Standard
                 return false;
             }
 
-            string coordinatesText = splits[1].Trim();
+            string coordinatesText = string.Join("(", splits.Skip(1)).Trim();
             return GetCoordinates(coordinatesText).Count > 0;
         }
 
@@ -85,7 +85,7 @@ namespace Quarovan.Standard
             var splits = wkt.Split("(".ToCharArray());
             string type = string.Empty;
 
-            if (splits.Length == 2)
+            if (splits.Length >= 2)
             {
                 type = splits[0].Trim();
             }
