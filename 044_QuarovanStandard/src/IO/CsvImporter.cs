@@ -33,6 +33,8 @@ namespace Quarovan.Standard.IO
                 var separators = new[] {',', ';', '\t'};
 
                 var sr = new StreamReader(FileName);
+                try
+                {
 
                 var line = sr.ReadLine();
                 if (line == null)
@@ -86,7 +88,11 @@ namespace Quarovan.Standard.IO
                         SetField(field, item, value);
                     }
                 }
-                sr.Close();
+                }
+                finally
+                {
+                    sr.Close();
+                }
             });
             DataEventPublisher.InvokeWithoutPublishingEvents(action);
         }
