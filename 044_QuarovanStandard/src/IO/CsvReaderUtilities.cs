@@ -44,7 +44,11 @@ namespace Quarovan.Standard.IO
                 string header = allLines[0];
                 int headerColumnsCount = header.Split(';').Count();
                 // Each padding column gets a name that ends with ';'. For example, a 3-column
-                // header and a longest line of 5 columns gives "A3;A4;" appended to the header.
+                // header and a longest line of 5 columns gives "A3;A4;" appended after a separator.
+                if (headerColumnsCount < maxColumnCount && !header.EndsWith(";"))
+                {
+                    header += ";";
+                }
                 for (int c = headerColumnsCount; c < maxColumnCount; c++) // start counting at zero is corrrect
                 {
                     header += string.Format("A{0};", c);
