@@ -82,9 +82,10 @@ namespace Quarovan.Standard.IO
             }
             catch (Exception exc)
             {
-                // Errors are only printed to the console. The caller cannot tell that the file is
-                // incomplete.
+                // Errors are printed to the console and passed on to the caller, so an incomplete
+                // file is not taken for a complete one.
                 Console.WriteLine("Exception caught in process: {0}", exc);
+                throw;
             }
         }
 
