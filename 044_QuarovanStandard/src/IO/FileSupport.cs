@@ -20,9 +20,9 @@ namespace Quarovan.Standard.IO
                 return string.Empty;
 
             SHA512 sha = SHA512.Create();
-            // FileMode.Open with default sharing opens the file for read and write, so a read-only
-            // or locked file throws.
-            Stream fileStream = new FileStream(file, FileMode.Open);
+            // The file is opened for read only and shares reading, so a read-only file or one
+            // another process reads can be hashed.
+            Stream fileStream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
             byte[] hashBytes = sha.ComputeHash(fileStream);
             fileStream.Close();
 
