@@ -198,15 +198,15 @@ namespace Quarovan.Standard.IO.Xml {
                     if (!dirPath.StartsWith("[", StringComparison.OrdinalIgnoreCase)) {
                         // The trailing separator lets Parse tell a directory from a file when
                         // reading a FileSystemInfo.
-                        dirPath = FileSupport.GetRelativePath(directoryName, dirPath) + Path.DirectorySeparatorChar;
+                        dirPath = FileSupport.GetRelativePath(directoryName, dirPath);
                     }
-                    return dirPath;
+                    return dirPath + Path.DirectorySeparatorChar;
                 }
-                return ((DirectoryInfo)value).FullName;
+                return ((DirectoryInfo)value).FullName + Path.DirectorySeparatorChar;
             }
             if (value is string)
                 return (string)value; // To avoid removing newline
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
     }
