@@ -25,7 +25,10 @@ namespace Quarovan.Standard.Language
             // This dummy entry is not a TranslateInfo, so GetText casting it would throw if the ID
             // were ever requested.
             fTable["iets"] = "iets";
-            LoadLibrary(File.OpenRead(fileName));
+            using (var stream = File.OpenRead(fileName))
+            {
+                LoadLibrary(stream);
+            }
         }
 
         /// <summary>
@@ -80,8 +83,8 @@ namespace Quarovan.Standard.Language
         }
 
         /// <summary>
-        /// Tries the full culture name, such as "nl-NL", and then the two-letter name. The helper
-        /// only knows full names, so the second try finds nothing for "nl".
+        /// Tries the full culture name, such as "nl-NL", and then the specific culture of the
+        /// two-letter name. The helper only knows full names, so "nl" is tried as "nl-NL".
         /// </summary>
         private static bool TryGetLanguageType(CultureInfo culture, out LanguageType languageType)
         {
@@ -100,7 +103,14 @@ namespace Quarovan.Standard.Language
 
             if (!foundLanguage)
             {
-                cultureAsString = culture.TwoLetterISOLanguageName;
+                try
+                {
+                    cultureAsString = CultureInfo.CreateSpecificCulture(culture.TwoLetterISOLanguageName).ToString();
+                }
+                catch (Exception)
+                {
+                    cultureAsString = culture.TwoLetterISOLanguageName;
+                }
                 try
                 {
                     languageType = LanguageTypeHelper.GetLanguageType(cultureAsString);
