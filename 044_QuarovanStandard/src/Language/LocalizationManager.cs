@@ -171,7 +171,15 @@ namespace Quarovan.Standard.Language
                     }
                     else
                     {
-                        var previousTranslatedText = translateInfo[languageType];
+                        string previousTranslatedText;
+                        try
+                        {
+                            previousTranslatedText = translateInfo[languageType];
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                            previousTranslatedText = null;
+                        }
                         var shortLanguageString = LanguageTypeHelper.GetShortLanguageString(languageType) + "-";
                         var shortText = shortLanguageString + english;
                         if (string.IsNullOrEmpty(previousTranslatedText) || previousTranslatedText == shortText)
