@@ -25,8 +25,13 @@ namespace Quarovan.Standard.Language
             {
                 return;
             }
-            foreach (XmlElement child in root.ChildNodes)
+            foreach (XmlNode node in root.ChildNodes)
             {
+                var child = node as XmlElement;
+                if (child == null)
+                {
+                    continue;
+                }
                 var info = new TranslateInfo();
                 foreach (XmlAttribute attribute in child.Attributes)
                 {
