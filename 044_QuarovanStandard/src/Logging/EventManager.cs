@@ -75,8 +75,8 @@ namespace Quarovan.Standard.Logging
 
             FileSupport.CreateDirectory(directory);
 
-            // Overwrites the file, so the log keeps only the most recent exception.
-            File.WriteAllLines(fileName, lines.ToArray());
+            // Appends to the file, so the log keeps every exception of the current run.
+            File.AppendAllLines(fileName, lines.ToArray());
             // exception is always null after the loop, so this writes an empty line.
             Debug.WriteLine(exception?.Message);
         }
