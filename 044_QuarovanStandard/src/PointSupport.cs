@@ -246,8 +246,8 @@ namespace Quarovan.Standard
             var pointCount = 0.0;
             var comparison = PointInPolygon.OutsidePolygon;
 
-            // Closes the ring by appending the first point. This changes the caller's list, and
-            // repeated calls append again.
+            // Closes the ring by appending the first point to a copy of the caller's list.
+            polygon = new List<IPoint2D>(polygon);
             if (polygon.Count > 0)
                 polygon.Add(polygon[0]);
 
@@ -563,17 +563,19 @@ namespace Quarovan.Standard
             var area = GetArea(closedPolygon);
             if (area > 0)
             {
+                var crossSum = 0.0;
                 var sumX = 0.0;
                 var sumY = 0.0;
                 for (var i = 0; i < count; i++)
                 {
                     var c = PointSupport.CrossProduct(closedPolygon[i], closedPolygon[i + 1]);
+                    crossSum += c;
                     sumX += (closedPolygon[i].X + closedPolygon[i + 1].X)*c;
                     sumY += (closedPolygon[i].Y + closedPolygon[i + 1].Y)*c;
                 }
-                // Standard polygon centroid, sum((xi+xi+1)·cross)/(6A). The signed sum divided by
-                // the unsigned area gives the wrong sign for clockwise input.
-                return new XY(sumX/(6*area), sumY/(6*area));
+                // Standard polygon centroid, sum((xi+xi+1)·cross)/(6A), with A the signed area
+                // (half the cross sum), so the orientation of the input does not matter.
+                return new XY(sumX/(3*crossSum), sumY/(3*crossSum));
             }
             else
             {
@@ -652,9 +654,10 @@ namespace Quarovan.Standard
             temp.X = rotatePoint.X - rotateCenter.X;
             temp.Y = rotatePoint.Y - rotateCenter.Y;
             var rotatedPoint = new XY();
-            // theta is passed straight to Math.Cos and Math.Sin, which take radians.
-            rotatedPoint.X = Math.Cos(theta)*temp.X - Math.Sin(theta)*temp.Y + rotateCenter.X;
-            rotatedPoint.Y = Math.Sin(theta)*temp.X + Math.Cos(theta)*temp.Y + rotateCenter.Y;
+            // theta is converted to radians, which Math.Cos and Math.Sin take.
+            var radians = theta*Math.PI/180;
+            rotatedPoint.X = Math.Cos(radians)*temp.X - Math.Sin(radians)*temp.Y + rotateCenter.X;
+            rotatedPoint.Y = Math.Sin(radians)*temp.X + Math.Cos(radians)*temp.Y + rotateCenter.Y;
             return rotatedPoint;
         }
 
