@@ -87,6 +87,7 @@ namespace Quarovan.Standard
             // input instead of being passed on the command line; all arguments are then dropped
             // from the command line.
             bool provideInput = (arguments.Length > 0) && arguments[0].StartsWith("<", StringComparison.Ordinal);
+            string inputArgument = provideInput ? arguments[0] : null;
 
             if (FileSupport.IsProbabilisticToolkit(executable))
             {
@@ -169,7 +170,7 @@ namespace Quarovan.Standard
                 // Closing the writer signals end of input; without it a program reading to end of
                 // input would wait forever. It is closed even when the input file is missing.
                 StreamWriter writer = process.StandardInput;
-                var inputFile = arguments[0].Trim(new[] { ' ', '<' });
+                var inputFile = inputArgument.Trim(new[] { ' ', '<' });
                 if (File.Exists(inputFile))
                 {
                     foreach (string line in File.ReadAllLines(inputFile))
@@ -239,10 +240,13 @@ namespace Quarovan.Standard
                         LogManager.Add(new LogMessage(LogMessageType.Debug, null, "Activate Python environment " + file.DirectoryName));
                         // The batch file activates the environment, runs python with the original
                         // arguments, then deletes itself and exits.
-                        var lines = new List<string> {"call " + activationFile, dir + "\\python.exe " + startInfo.Arguments};
+                        var lines = new List<string> {"call " + StringSupport.SafeQuote(activationFile), StringSupport.SafeQuote(dir + "\\python.exe") + " " + startInfo.Arguments};
                         // The first unquoted argument is taken as the script; "run.py" becomes
                         // "run-ptk.bat" next to it.
-                        var exeName = StringSupport.SplitUnquoted(startInfo.Arguments, " ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[0];
+                        var argumentParts = StringSupport.SplitUnquoted(startInfo.Arguments, " ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                        var exeName = argumentParts.Any() && argumentParts.First().Contains(".py")
+                            ? argumentParts.First()
+                            : Path.Combine(Path.GetTempPath(), "python.py");
                         var batFile = exeName.Replace(".py", "-ptk.bat");
                         // The lock keeps two concurrent starts from choosing the same batch file
                         // name; names continue as "-ptk0.bat", "-ptk1.bat" while they exist.
