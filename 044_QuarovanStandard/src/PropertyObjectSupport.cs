@@ -80,7 +80,7 @@ namespace Quarovan.Standard
             {
                 // On a failed conversion the current property value stays, so bad input leaves the
                 // value unchanged, then clamped.
-                result = Convert.ChangeType(stringValue, type);
+                result = Convert.ChangeType(stringValue, type, culture);
             }
             catch { }
 
