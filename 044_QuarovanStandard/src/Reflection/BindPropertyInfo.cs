@@ -255,13 +255,11 @@ namespace Quarovan.Standard.Reflection
         /// <returns>True if it is enabled, otherwise it returns false</returns>
         public virtual bool IsEnabled(object source = null)
         {
-            // A context value overrides everything; it is also stored in the enabled field, so it
-            // changes later default answers for this shared info.
+            // A context value overrides everything.
             bool? nullableEnabled = Context.IsEnabled(source, memberInfo.Name);
             if (nullableEnabled != null)
             {
                 EnableCause = Enumerator.PropertyEnableCause.EnabledInContext;
-                enabled = nullableEnabled.Value;
                 return nullableEnabled.Value;
             }
 
@@ -359,7 +357,7 @@ namespace Quarovan.Standard.Reflection
                 doublevalue = UnitsManager.GetBaseValue(GetUnit(source), doublevalue);
                 if(GetDataUnit(source) != null)
                 doublevalue = UnitsManager.GetUserValue(GetUnit(source), GetDataUnit(source), doublevalue);
-                value = doublevalue;
+                value = Convert.ChangeType(doublevalue, Nullable.GetUnderlyingType(PropertyType) ?? PropertyType);
             }
 
             SetValue(source, value, null);
