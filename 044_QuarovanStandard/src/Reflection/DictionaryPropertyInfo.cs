@@ -55,8 +55,10 @@ namespace Quarovan.Standard.Reflection
             keyProperty != null ? keyProperty.PropertyType : dictionary.PropertyType
                     .IsArray 
                 ? dictionary.PropertyType.GetElementType() 
-                : dictionary.PropertyType.GetGenericArguments()[
-                    dictionary.PropertyType.GetGenericArguments().Length - 1];
+                : dictionary.PropertyType.GetGenericArguments().Length == 0
+                    ? ( dictionary.Name == "Item" ? dictionary.PropertyType : typeof(object) )
+                    : dictionary.PropertyType.GetGenericArguments()[
+                        dictionary.PropertyType.GetGenericArguments().Length - 1];
 
         public override string Name { get; }
 
@@ -134,7 +136,17 @@ namespace Quarovan.Standard.Reflection
             }
             else
             {
-                ((IDictionary)dictionary.GetValue(source, null))[Key] = value;
+                var dictionaryObject = (IDictionary)dictionary.GetValue(source, null);
+                if (keyProperty != null)
+                {
+                    var entry = dictionaryObject[Key];
+                    keyProperty.SetValue(entry, value, null);
+                    dictionaryObject[Key] = entry;
+                }
+                else
+                {
+                    dictionaryObject[Key] = value;
+                }
             }
             DataEventPublisher.AfterChange(source, Name);
         }
