@@ -133,6 +133,11 @@ namespace Quarovan.Standard
             }
             catch(Exception exception)
             {
+                if (socket != null)
+                {
+                    socket.Close();
+                    socket = null;
+                }
                 if (!message.Equals("exit"))
                 {
                     Logging.LogManager.Add(new Logging.LogMessage(this, exception));
