@@ -52,7 +52,7 @@ namespace Quarovan.Standard
                     }
                     Answer(socket, answer);
                     // Only a request flagged by HandleRequest ends the loop; other connections are
-                    // neither closed here nor shut down.
+                    // closed below and the loop continues.
                     if (shouldClose)
                     {
                         Close(socket);
@@ -60,6 +60,7 @@ namespace Quarovan.Standard
                         return;
                     }
                 }
+                Close(socket);
             }
         }
 
