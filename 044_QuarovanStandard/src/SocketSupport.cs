@@ -104,14 +104,14 @@ namespace Quarovan.Standard
         }
 
         /// <summary>
-        /// Up to 10 attempts, 100 ms apart, with one socket reused; returns null on failure.
+        /// Up to 10 attempts, 100 ms apart, with a new socket for each attempt; returns null on failure.
         /// </summary>
         public static Socket StartClient(this int port)
         {
             IPEndPoint ipep = port.GetLocalEndPoint();
-            Socket server = GetSocket();
             for (int i = 0; i < 10; i++)
             {
+                Socket server = GetSocket();
                 try
                 {
                     server.Connect(ipep);
@@ -119,6 +119,7 @@ namespace Quarovan.Standard
                 }
                 catch
                 {
+                    server.Close();
                     Thread.Sleep(100);
                 }
             }
