@@ -161,15 +161,17 @@ namespace Quarovan.Standard
                 {
                     newString = newString.Remove(i, oldText.Length).Insert(i, newText);
                     j = interval - 1;
+                    i += newText.Length;
                 }
                 else
                 {
                     j -= 1;
+                    i += oldText.Length;
                 }
 
                 // Searching resumes after the inserted text length so a replacement that itself
-                // contains the old text is not matched again.
-                i = newString.IndexOf(oldText, i + newText.Length, StringComparison.Ordinal);
+                // contains the old text is not matched again, or after a skipped occurrence.
+                i = newString.IndexOf(oldText, i, StringComparison.Ordinal);
             }
 
             return newString;
