@@ -50,8 +50,9 @@ namespace Quarovan.Standard
                 {
                     order = 0;
                     // Looks up the property by name on the instance's own type, so a nested "a_b"
-                    // name finds no PropertyInfo here and GetCustomAttributes fails on null.
-                    foreach (Attribute attribute in instance.GetType().GetProperty(property).GetCustomAttributes(true))
+                    // name finds no PropertyInfo here and keeps order 0.
+                    PropertyInfo info = instance.GetType().GetProperty(property);
+                    foreach (Attribute attribute in (info != null ? info.GetCustomAttributes(true) : new object[0]))
                     {
                         if (attribute is PropertyOrderAttribute)
                         {
