@@ -76,6 +76,7 @@ namespace Quarovan.Standard
                 {
                     File.Delete(fileName);
                 }
+                timeLogs.Clear();
             }
 
             logTime = false;
