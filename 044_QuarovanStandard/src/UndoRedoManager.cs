@@ -296,8 +296,13 @@ namespace Quarovan.Standard
             redoStates.Clear();
             object state = StateSupport.GetState(subject, properties);
             undoStates.Push(new StateData(subject, state, clusterID, properties));
-            // Needs clusterData to hold this clusterID; ShouldSave rejects clusterID 0, so
-            // BeginAction has always created the entry before this point.
+            // ShouldSave rejects clusterID 0; the entry may have been removed by an undo or redo,
+            // so it is created again when missing.
+            if (!clusterData.ContainsKey(clusterID))
+            {
+                clusterData[clusterID] = new HashSet<object>();
+            }
+
             clusterData[clusterID].Add(subject);
 
             if (OnUndoRedo != null)
@@ -314,7 +319,7 @@ namespace Quarovan.Standard
 
         private bool IsSubjectInCurrentCluster(object subject, string[] properties)
         {
-            if (!clusterData[clusterID].Contains(subject))
+            if (!clusterData.ContainsKey(clusterID) || !clusterData[clusterID].Contains(subject))
             {
                 return false;
             }
@@ -350,7 +355,7 @@ namespace Quarovan.Standard
                 }
             }
 
-            if (properties == null)
+            if (propertiesAreEmpty)
             {
                 return false;
             }
