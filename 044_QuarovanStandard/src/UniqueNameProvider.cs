@@ -65,7 +65,10 @@ namespace Quarovan.Standard
                 {
                     // Replace acts on every "(n)" occurrence in the name, not only the trailing
                     // one.
-                    searchName = searchName.Replace($"({indexer})", $"({++indexer})");
+                    searchName = searchName.Contains($"({indexer})")
+                        ? searchName.Replace($"({indexer})", $"({++indexer})")
+                        : searchName.Substring(0, searchName.LastIndexOf("(", StringComparison.Ordinal)) + $"({++indexer}" +
+                          searchName.Substring(searchName.LastIndexOf(")", StringComparison.Ordinal));
                 }
                 // Assigning without publishing events keeps OnAfterChange from calling back into
                 // this method.
