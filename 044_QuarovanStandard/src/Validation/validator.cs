@@ -118,9 +118,9 @@ namespace Quarovan.Standard.Validation
                     var propertyInfo = item.PropertyInfo;
                     var attribute = item.ValidationAttribute;
                     var unit = item.UnitType;
-                    // Generic property types are treated as lists: each element is validated on
-                    // its own with the translated label as the name.
-                    if (propertyInfo.PropertyType.IsGenericType)
+                    // Generic property types other than nullable values are treated as lists: each
+                    // element is validated on its own with the translated label as the name.
+                    if (propertyInfo.PropertyType.IsGenericType && Nullable.GetUnderlyingType(propertyInfo.PropertyType) == null)
                     {
                         var tempvalue = propertyInfo.GetValue(source, null);
                         // Generic and array properties need a Label attribute; without one
