@@ -159,7 +159,7 @@ namespace Quarovan.Standard
                     var validationAttribute = item.ValidationAttribute;
                     var unitType = item.UnitType;
 
-                    if (validatedPropertyInfo.PropertyType.IsGenericType)
+                    if (validatedPropertyInfo.PropertyType.IsGenericType && Nullable.GetUnderlyingType(validatedPropertyInfo.PropertyType) == null)
                     {
                         var propertyValue = validatedPropertyInfo.GetValue(source, null);
                         // Generic and array properties need a LabelAttribute; without one
