@@ -77,7 +77,7 @@ namespace Quarovan.Standard
             // persists between calls.
             for (var i = 0; i < values.Count - 1; i++)
             {
-                int index = i + peakIndexOffset;
+                int index = i;
                 if (index >= values.Count - 1)
                     index -= (values.Count - 1); // wrap around
                 var point0 = values[index];
@@ -135,6 +135,11 @@ namespace Quarovan.Standard
                     var weight = distance0/(distance0 + distance1);
                     return ((1.0 - weight)*point0.Y) + (weight*point1.Y);
                 }
+            }
+
+            if (peakValues != null)
+            {
+                return peakValues.Max();
             }
 
             // Reached for an empty series, or when no segment brackets x, which happens for
@@ -233,9 +238,9 @@ namespace Quarovan.Standard
             {
                 if (this.Values[i].X > maxX)
                 {
-                    // The partial tail is estimated from the values at both window ends, not from
-                    // the last point inside the window.
-                    totalArea += (maxX - prevX) * (maxValue + minValue) / 2;
+                    // The partial tail is estimated from the last point inside the window and the
+                    // value at the window end.
+                    totalArea += (maxX - prevX) * (maxValue + prevY) / 2;
                     prevX = maxX;
                     break;
                 }
@@ -245,7 +250,7 @@ namespace Quarovan.Standard
                     // in-window point has set prevX to a grid point.
                     if (fullAverage && contributions != null)
                     {
-                        totalArea += contributions[i - 1];
+                        totalArea += contributions[i] - contributions[i - 1];
                     }
                     else
                     {
@@ -265,7 +270,7 @@ namespace Quarovan.Standard
 
             if (prevX < maxX)
             {
-                totalArea += (maxX - prevX) * (maxValue + minValue) / 2;
+                totalArea += (maxX - prevX) * (maxValue + prevY) / 2;
             }
 
             // Average = area / width. For example, a constant Y of 2 over period 4 gives area 8
