@@ -725,13 +725,11 @@ namespace Quarovan.WaternetCreator.Creator
                 }
 
                 var upliftPolderSide = DetermineMaxHead(xCoorAtPolderSide, plLineType, waternetModelInput);
-                // When uplift also occurs at the polder-side point, the last two points are
-                // dropped, the toe point and the toe+20 point that the caller added. Capped points
-                // are added in their place.
+                // When uplift also occurs at the polder-side point, any points right of the toe
+                // are dropped, so the capped points take their place.
                 if (CalculateHeadPl3OrPl4AtX(waternetModelInput, plLineType, xCoorAtPolderSide) > upliftPolderSide)
                 {
-                    plLine.CalcPoints.Remove(plLine.CalcPoints.Last());
-                    plLine.CalcPoints.Remove(plLine.CalcPoints.Last());
+                    plLine.CalcPoints.RemoveAll(p => p.X > charPolderDikeToe.X + 0.0001);
                 }
 
                 var zAtMoment = CalculateHeadPl3OrPl4AtX(waternetModelInput, plLineType, xCoor);
