@@ -130,6 +130,7 @@ namespace Quarovan.WaternetCreator.Creator
             // regeneration.
             waternet = waterNet;
             waternet.IsGenerated = true;
+            isPl4Created = false;
             waternet.WaternetLineList.Clear();
 
             waternet.HeadLineList.Clear();
@@ -320,7 +321,7 @@ namespace Quarovan.WaternetCreator.Creator
         {
             // Pl1
             var pl1 = plLinesCreator.CreatePlLine(PlLineType.Pl1, waternetModelInput, waternet.Name);
-            if (pl1.CalcPoints.Count > 0)
+            if (pl1.CalcPoints.Count > 0 || waternet.PhreaticLine == null)
             {
                 waternet.PhreaticLine = new HeadLine { Name = LocalizationManager.GetTranslatedText(this, "PhreaticLine") };
             }
