@@ -311,10 +311,13 @@ namespace Quarovan.WaternetCreator.Creator
 
             ValidateHeadPlLine2(results);
             // ValidateAquifers and ValidateWaterPressureInterpolationModel read SoilProfile2D
-            // without a null check, so this method needs a soil profile.
-            results.AddRange(ValidateAquifers());
-            // Changes the input: all aquifer layers become hydrostatic.
-            results.AddRange(ValidateWaterPressureInterpolationModel());
+            // without a null check, so they run only when a soil profile is present.
+            if (SoilProfile2D != null)
+            {
+                results.AddRange(ValidateAquifers());
+                // Changes the input: all aquifer layers become hydrostatic.
+                results.AddRange(ValidateWaterPressureInterpolationModel());
+            }
 
             return results.ToArray();
         }
