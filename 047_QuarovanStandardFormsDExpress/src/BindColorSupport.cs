@@ -272,7 +272,7 @@ namespace Quarovan.Standard.Forms.DExpress
                             {
                                 invalidControls.Add(component);
                                 // An error replaces an earlier warning for the same binding.
-                                warningControls.Remove(component);
+                                warningControls.RemoveAll(c => c.Equals(component));
                             }
                             else if (validationResult.MessageType == ValidationResultType.Warning)
                             {
@@ -282,9 +282,9 @@ namespace Quarovan.Standard.Forms.DExpress
                                     warningControls.Add(component);
                                 }
                             }
-                            // List.Remove drops only one occurrence, so a binding added twice to
-                            // the snapshot can stay in it.
-                            previousInvalids.Remove(component);
+                            // RemoveAll drops every occurrence, so a binding added twice to
+                            // the snapshot leaves it entirely.
+                            previousInvalids.RemoveAll(c => c.Equals(component));
                         }
                     }
                 }
