@@ -98,7 +98,7 @@ namespace Quarovan.Standard.Forms.DExpress
             var sourceBinding = BindSupport.FindBindingForControl(sourceComponent) ??
                                 BindingRegistration.GetBinding(sourceComponent);
 
-            return new[] {sourceBinding};
+            return sourceBinding == null ? new ComponentBinding[0] : new[] {sourceBinding};
         }
     }
 }
