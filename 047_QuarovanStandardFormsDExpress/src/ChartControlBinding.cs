@@ -291,7 +291,19 @@ namespace Quarovan.Standard.Forms.DExpress
                 // Add palette
                 if (palette.Count > 0)
                 {
-                    chartControl.PaletteRepository.RegisterPalette(palette);
+                    if (Array.IndexOf(chartControl.PaletteRepository.PaletteNames, palette.Name) >= 0)
+                    {
+                        var registeredPalette = chartControl.PaletteRepository[palette.Name];
+                        registeredPalette.Clear();
+                        foreach (PaletteEntry entry in palette)
+                        {
+                            registeredPalette.Add(new PaletteEntry(entry.Color, entry.Color2));
+                        }
+                    }
+                    else
+                    {
+                        chartControl.PaletteRepository.RegisterPalette(palette);
+                    }
                     chartControl.PaletteName = palette.Name;
                 }
 
