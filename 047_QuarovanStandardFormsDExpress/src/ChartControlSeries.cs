@@ -237,8 +237,9 @@ namespace Quarovan.Standard.Forms.DExpress
                 case "XValue":
                 case "XDateTime":
                 case "XText":
-                    // Assumes the diagram is an XYDiagram; any other diagram makes the cast throw.
-                    return ((XYDiagram)chartControl.Diagram).AxisX.Title.Text;
+                    // Only an XYDiagram has an X axis; any other diagram gives no label.
+                    var xyDiagram = chartControl.Diagram as XYDiagram;
+                    return xyDiagram != null ? xyDiagram.AxisX.Title.Text : null;
             }
 
             return null;
@@ -260,7 +261,8 @@ namespace Quarovan.Standard.Forms.DExpress
                     }
                     else
                     {
-                        return new[] {((XYDiagram)chartControl.Diagram).AxisY.Title.Text};
+                        var xyDiagram = chartControl.Diagram as XYDiagram;
+                        return new[] {xyDiagram != null ? xyDiagram.AxisY.Title.Text : string.Empty};
                     }
             }
             return null;
