@@ -65,6 +65,11 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     }
                 }
 
+                if (type == typeof(Component) && !IsAssemblyLoaded(typeof(Control)))
+                {
+                    InitializeWindowsFormsBindings();
+                }
+
                 if (components.ContainsKey(type))
                 {
                     // The binding type needs a public constructor that takes a single Component.
