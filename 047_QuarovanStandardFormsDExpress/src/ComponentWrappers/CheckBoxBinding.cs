@@ -25,12 +25,11 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         }
 
         /// <summary>
-        /// The cast throws when the value is null, so a nullable bool with no value cannot be shown
-        /// here.
+        /// A null value, as from a nullable bool with no value, is shown unchecked.
         /// </summary>
         public override void SetValue(object value)
         {
-            checkBox.Checked = (bool)value;
+            checkBox.Checked = value != null && (bool)value;
         }
 
         public override object GetValue()
