@@ -42,10 +42,15 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         }
 
         /// <summary>
-        /// The cast throws on null or on a value that is not a DateTime.
+        /// A null value clears the editor; the cast throws on a value that is not a DateTime.
         /// </summary>
         public override void SetValue(object value)
         {
+            if (value == null)
+            {
+                dateEdit.EditValue = null;
+                return;
+            }
             dateEdit.DateTime = (DateTime) value;
         }
 
