@@ -314,9 +314,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             // from the first row.
             if (sender is IList && dynamicColumnProviders.Contains((IList) sender))
 			{
-				if (((IList) gridControl.DataSource).Count > 0)
+				if (gridControl.DataSource is IList source && source.Count > 0)
 				{
-					UpdateDynamicProperties(gridControl, ((IList) gridControl.DataSource)[0]);
+					UpdateDynamicProperties(gridControl, source[0]);
 				}
 			}
 		}
@@ -737,7 +737,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
 		/// <summary>
 		/// Views added later are bound by matching each existing column's field name to a property
-		/// of the element type; the field name is cleared afterwards so the column becomes unbound.
+		/// of the element type; the field name is then replaced by the column's own name so the column becomes unbound.
 		/// </summary>
 		private void grid_ViewRegistered(object sender, ViewOperationEventArgs e)
 		{
@@ -762,7 +762,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 					{
 						PropertyInfo info = type.GetProperty(gridColumn.FieldName);
 						gridColumn.FieldName = null;
-						InitializeGridColumn(prevColumns, gridColumn, new BindPropertyInfo(info));
+						var bindInfo = new BindPropertyInfo(info);
+						InitializeGridColumn(prevColumns, gridColumn, bindInfo);
+						SetColumnCaptionAndName(gridColumn, bindInfo, view.Columns.IndexOf(gridColumn));
 					}
 				}
 			}
@@ -1219,9 +1221,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 						var gvi = (GridViewInfo)self.GetViewInfo();
 						// The drop-down button is the rightmost part of the cell, as wide as the
 						// editor's right buttons; only a click there opens the list.
-						var b = new Rectangle(self.GridControl.Location.X + gvi.GetGridCellInfo(hi).Bounds.X +
+						var b = new Rectangle(gvi.GetGridCellInfo(hi).Bounds.X +
 							   gvi.GetGridCellInfo(hi).Bounds.Width - vi.RightButtons.Width,
-							self.GridControl.Location.Y + gvi.GetGridCellInfo(hi).Bounds.Y,
+							gvi.GetGridCellInfo(hi).Bounds.Y,
 							vi.RightButtons.Width,
 							gvi.GetGridCellInfo(hi).Bounds.Height);
 						if (b.X <= p.X && (b.X + b.Width) >= p.X)
@@ -1405,7 +1407,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 			if ((!pInGrid && newValue) ||
 				(!pInGrid && gridView.EditingValue != null && gridView.EditingValue.ToString() != gridView.FocusedValue.ToString()))
 			{
-				var sourceHandle = gridView.GetDataSourceRowIndex(gridView.FocusedRowHandle);
+				var sourceHandle = gridView.FocusedRowHandle;
 				// Setting -1 first makes the next assignment a real focus change even for the same
 				// row.
 				gridView.FocusedRowHandle = -1;
