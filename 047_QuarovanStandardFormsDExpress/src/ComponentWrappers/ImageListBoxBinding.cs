@@ -78,14 +78,12 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         /// </summary>
         public override void Refresh()
         {
-            // A null value leaves the old items and images on screen; only the control is
-            // repainted.
+            // A null value clears the old items and images and shows an empty list.
+            images.Clear();
+            imageListBox.Items.Clear();
+            imageListBox.ImageList.Clear();
             if (list != null)
             {
-                images.Clear();
-                imageListBox.Items.Clear();
-                imageListBox.ImageList.Clear();
-
                 // Filling the list must not itself publish data events, which would re-enter the
                 // list and change handlers below.
                 DataEventPublisher.InvokeWithoutPublishingEvents(delegate()
@@ -207,10 +205,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             if (e.Button == MouseButtons.Left && imageListBox.SelectedIndex != -1)
             {
-                // Uses the control's selected index as the list index, which only matches while
-                // every list item is shown, that is, when no items were left out for lack of an
-                // image.
-                imageListBox.DoDragDrop(list[imageListBox.SelectedIndex], DragDropEffects.Move);
+                // Drags the value of the selected row, which stays correct even when items were
+                // left out for lack of an image.
+                imageListBox.DoDragDrop(imageListBox.Items[imageListBox.SelectedIndex].Value, DragDropEffects.Move);
             }
         }
     }
