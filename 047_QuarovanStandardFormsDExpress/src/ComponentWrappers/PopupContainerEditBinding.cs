@@ -231,12 +231,12 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 }
                 else
                 {
-                    associatedValue = associatedValue.ToString();
+                    associatedValue = associatedValue?.ToString() ?? string.Empty;
                 }
                 popupEdit.Text = associatedValue.ToString();
                 // Typing is only allowed when the sibling property is enabled; otherwise the text
                 // can only be changed through the popup.
-                popupEdit.Properties.TextEditStyle = sibblingPropertyInfo.IsEnabled(value)
+                popupEdit.Properties.TextEditStyle = sibblingPropertyInfo.IsEnabled(siblingSource)
                     ? TextEditStyles.Standard
                     : TextEditStyles.DisableTextEditor;
             }
