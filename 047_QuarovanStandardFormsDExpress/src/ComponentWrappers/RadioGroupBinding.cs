@@ -59,9 +59,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             for (var i = 0; i < radioGroup.Properties.Items.Count; i++)
             {
                 var item = radioGroup.Properties.Items[i].Value;
-                // Matches by reference, on the item or on the Value of a DisplayItem; if several
+                // Matches by equality, on the item or on the Value of a DisplayItem; if several
                 // choices match, the last one wins.
-                if (item == value || (item is DisplayItem && ((DisplayItem) item).Value == value))
+                if (Equals(item, value) || (item is DisplayItem && Equals(((DisplayItem) item).Value, value)))
                 {
                     radioGroup.SelectedIndex = i;
                 }
