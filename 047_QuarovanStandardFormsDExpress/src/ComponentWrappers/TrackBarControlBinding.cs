@@ -45,8 +45,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
             // Both bounds must be present to apply a range; with only one, the control keeps its
             // default range.
-            Attribute minimumAttribute = propInfo.GetCustomAttribute(typeof(MinimumAttribute), true);
-            Attribute maximumAttribute = propInfo.GetCustomAttribute(typeof(MaximumAttribute), true);
+            Attribute minimumAttribute = propertyInfo.GetCustomAttribute(typeof(MinimumAttribute), true);
+            Attribute maximumAttribute = propertyInfo.GetCustomAttribute(typeof(MaximumAttribute), true);
 
             if ((maximumAttribute != null) && (minimumAttribute != null))
             {
