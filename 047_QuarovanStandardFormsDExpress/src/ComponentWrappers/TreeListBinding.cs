@@ -317,6 +317,10 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 return decimal.MaxValue;
             if (double.IsNegativeInfinity(value))
                 return decimal.MinValue;
+            if (value >= (double)decimal.MaxValue)
+                return decimal.MaxValue;
+            if (value <= (double)decimal.MinValue)
+                return decimal.MinValue;
             return Convert.ToDecimal(value);
         }
         
@@ -411,6 +415,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         private void DoLoadTree(object data)
         {
             treeListNodes.Clear();
+            dataNodes.Clear();
+            subLists.Clear();
             // Data that is not already a ChildObject gets wrapped, taking CompleteSelection from
             // the type; null data gives a root that AppendNode skips.
             var root = data as ChildObject ?? new ChildObject(data, data?.GetType().IsCompleteSelection() ?? false);
@@ -857,9 +863,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             var bindPropertyInfo = (BindPropertyInfo) e.Column.Tag;
             var data = TreeViewControl.GetInnerDataObject(e.Node.Tag);
 
-            // This compares the data with the property type, while SetNodeValue compares it with
-            // the declaring type.
-            if (!bindPropertyInfo.PropertyType.IsInstanceOfType(data))
+            // This compares the data with the declaring type, as SetNodeValue does.
+            if (!bindPropertyInfo.DeclaringType.IsInstanceOfType(data))
             {
                 bindPropertyInfo = PropertyInfoSupport.GetPropertyInfo(data.GetType(),
                     bindPropertyInfo.Name);
