@@ -27,7 +27,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
     {
         /// <summary>
         /// Static and shared by all page bindings, so each tab control has one status whatever the
-        /// number of bound pages. Entries are never removed here.
+        /// number of bound pages. Entries are removed when their tab control is disposed.
         /// </summary>
         private static readonly Dictionary<XtraTabControl, TabControlStatus> tabControls =
             new Dictionary<XtraTabControl, TabControlStatus>();
@@ -46,7 +46,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             // and styles come from that moment.
             if (!tabControls.ContainsKey(tabPage.TabControl))
             {
-                tabControls[tabPage.TabControl] = new TabControlStatus(tabPage.TabControl);
+                XtraTabControl tabControl = tabPage.TabControl;
+                tabControls[tabControl] = new TabControlStatus(tabControl);
+                tabControl.Disposed += (sender, e) => tabControls.Remove(tabControl);
             }
         }
 
