@@ -45,7 +45,7 @@ public class DisplayItem(System.Enum value) : System.IComparable
         }
         if (obj is System.Enum)
         {
-            return value.Equals(obj);
+            return value != null && value.Equals(obj);
         }
         return false;
     }
