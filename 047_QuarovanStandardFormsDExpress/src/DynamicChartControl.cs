@@ -16,9 +16,10 @@ public partial class DynamicChartControl : System.Windows.Forms.UserControl
     public DynamicChartControl()
     {
         InitializeComponent();
-        // Subscribes to a static event; no unsubscribe is shown, so the publisher keeps this
-        // control reachable.
+        // Subscribes to a static event; the handler is removed again when this control is
+        // disposed.
         DataEventPublisher.OnOpenRequest += DataEventPublisher_OnOpenRequest;
+        Disposed += (s, args) => DataEventPublisher.OnOpenRequest -= DataEventPublisher_OnOpenRequest;
     }
 
     public void RegisterChart(Type type, System.Windows.Forms.Control table, string caption)
