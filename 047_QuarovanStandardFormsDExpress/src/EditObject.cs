@@ -308,10 +308,10 @@ namespace Quarovan.Standard.Forms.DExpress
             Type editModelValueType = typeof(string);
             // The value type comes from the first cell's column tag; if the tag is not a
             // BindPropertyInfo, the value is treated as a string.
-            BindPropertyInfo propertyInfo = selectedGridCellValues[0].Tag as BindPropertyInfo;
+            BindPropertyInfo propertyInfo = (selectedGridCellValues.Count > 0 ? selectedGridCellValues[0].Tag : gridColumn.Tag) as BindPropertyInfo;
             if (propertyInfo != null)
             {
-                editModelValueType = ((BindPropertyInfo)selectedGridCellValues[0].Tag).PropertyType;
+                editModelValueType = propertyInfo.PropertyType;
             }
 
             // The edit type is chosen by the type name of the bound property, then refined by the
