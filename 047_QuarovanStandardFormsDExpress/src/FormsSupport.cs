@@ -17,8 +17,9 @@ using Quarovan.Standard.Forms.Properties;
 namespace Quarovan.Standard.Forms.DExpress
 {
     /// <summary>
-    /// Static layout helpers. Every dictionary here holds strong references to the controls and is
-    /// never pruned, so registered controls stay reachable for the lifetime of the process.
+    /// Static layout helpers. Every dictionary here holds strong references to the controls. The
+    /// anchoring entries of a container are removed when it is disposed; the others are never
+    /// pruned, so those controls stay reachable for the lifetime of the process.
     /// </summary>
     public static class FormsSupport
     {
@@ -80,6 +81,7 @@ namespace Quarovan.Standard.Forms.DExpress
         public static void RepairRightAnchoredControls(this Control container)
         {
             container.Resize += container_Resize;
+            container.Disposed += container_Disposed;
             rightAnchoredControls[container] = new List<Control>();
             bottomAnchoredControls[container] = new List<Control>();
             scrolling[container] = false;
@@ -96,10 +98,9 @@ namespace Quarovan.Standard.Forms.DExpress
                     if (rightAnchored)
                     {
                         rightAnchoredControls[container].Add(control);
-                        // The right gap is taken from the direct parent's width, but
-                        // container_Resize later applies it against the container's width. The two
-                        // only agree when the parent is the container or has the same width.
-                        rightOffset[control] = control.Parent.Width - control.Left - control.Width;
+                        // The right gap is taken from the container's width, matching
+                        // container_Resize, which applies it against the container's width.
+                        rightOffset[control] = container.Width - control.Left - control.Width;
                     }
                     if (bottomAnchored)
                     {
@@ -361,7 +362,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 SetFocus(control);
                 // The alert is placed 50 pixels right and 75 pixels down from this point, in the
                 // form's coordinates.
-                var point = control.FindForm().PointToClient(control.PointToScreen(control.Location));
+                var point = control.FindForm().PointToClient(control.PointToScreen(Point.Empty));
                 alertPoint = new Point(point.X + 50, point.Y + 75);
                 var image = typeof(Forms.Properties.Resources).GetProperty("Attention").GetValue(null, null) as Image;
                 var alertControl = new AlertControl
@@ -444,6 +445,30 @@ namespace Quarovan.Standard.Forms.DExpress
         private static void DataEventPublisher_OnActionCompleted(object sender, PublishEventArgs e)
         {
             UpdateDirtyControls();
+        }
+
+        private static void container_Disposed(object sender, EventArgs e)
+        {
+            var container = (Control)sender;
+            List<Control> list;
+            if (rightAnchoredControls.TryGetValue(container, out list))
+            {
+                foreach (var control in list)
+                {
+                    rightOffset.Remove(control);
+                }
+            }
+            if (bottomAnchoredControls.TryGetValue(container, out list))
+            {
+                foreach (var control in list)
+                {
+                    bottomOffset.Remove(control);
+                }
+            }
+            rightAnchoredControls.Remove(container);
+            bottomAnchoredControls.Remove(container);
+            scrolling.Remove(container);
+            treeControls.Remove(container);
         }
 
         private static void container_Resize(object sender, EventArgs e)
