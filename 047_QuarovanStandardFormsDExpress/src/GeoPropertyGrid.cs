@@ -98,7 +98,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             // The caller's dictionary is stored by reference and is emptied once the order has
             // been applied.
-            propertyOrderDictionary = sortorder;
+            propertyOrderDictionary = sortorder ?? new Dictionary<string, int>();
             SetPropertyOrder();
         }
 
@@ -537,7 +537,8 @@ namespace Quarovan.Standard.Forms.DExpress
                         Attribute[] attributes = null;
                         row = Rows[i];
                         // Walks the rows in display order through GetNext. It stops when no next
-                        // row exists or when the current row holds 30 or more children.
+                        // row exists, when the current row holds 30 or more children, or after
+                        // reaching the next top-level row, whose children its own pass handles.
                         while (row.ChildRows.Count < 30)
                         {
                             // to validate, if child row has child then don't bother tostop, as a field name has more words.
@@ -547,6 +548,11 @@ namespace Quarovan.Standard.Forms.DExpress
                             if (row.GetType() == typeof(CategoryRow))
                             {
                                 multipleColRow = row;
+                            }
+
+                            if (row.ParentRow == null && row != Rows[i])
+                            {
+                                break;
                             }
 
                             row = GetNext(row);
@@ -676,7 +682,7 @@ namespace Quarovan.Standard.Forms.DExpress
                             {
                                 Type rowParentType = null;
                                 var repositoryTextEdit = new GeoRepositoryTextEdit();
-                                if (row.ParentRow.GetType() != typeof(CategoryRow))
+                                if (row.ParentRow != null && row.ParentRow.GetType() != typeof(CategoryRow))
                                 {
                                     repositoryTextEdit.SetPropertyValues(row.ParentRow.Properties.RowType, attributes);
                                     rowParentType = row.ParentRow.Properties.RowType;
@@ -777,7 +783,7 @@ namespace Quarovan.Standard.Forms.DExpress
                             {
                                 //set units for string data types.
                                 bool isUnitAttributePresent = false;
-                                foreach (var att in attributes)
+                                foreach (var att in attributes ?? new Attribute[0])
                                 {
                                     if (att is UnitAttribute)
                                     {
@@ -866,7 +872,7 @@ namespace Quarovan.Standard.Forms.DExpress
                     {
                         Rows[1].Appearance.TextOptions.HAlignment = HorzAlignment.Near;
                         Rows[1].Properties.Caption = Rows[0].Properties.Caption;
-                        if (Rows[1].ChildRows.Count > 0)
+                        if (Rows[0].ChildRows.Count > 0 && Rows[1].ChildRows.Count > 0)
                         {
                             MoveRow(Rows[0].ChildRows[0], Rows[1].ChildRows[0], true);
                         }
