@@ -255,9 +255,16 @@ namespace Quarovan.Standard.Forms.DExpress {
                         count++;
                     }
                 }
-                // A minus key with no selection and a non-empty text puts the sign at the front
-                // instead of at the caret. The key press itself is then suppressed, so only one
-                // '-' is ever added.
+                // In scientific mode a minus typed right after the exponent letter is inserted at
+                // the caret as the exponent sign.
+                if (scientific && (txtEdt.SelectionLength == 0) && (txtEdt.SelectionStart > 0) &&
+                    (text[txtEdt.SelectionStart - 1] == 'e') &&
+                    !text.Substring(txtEdt.SelectionStart).StartsWith("-")) {
+                    return;
+                }
+                // Otherwise a minus key with no selection and a non-empty text puts the sign at
+                // the front instead of at the caret. The key press itself is then suppressed, so
+                // only one '-' is ever added.
                 if ((count == 0) && (txtEdt.SelectionLength == 0) && (txtEdt.Text.Length != 0)) //Number of minus symbol should not exceed 1
                 {
                     manualValidation = true;
@@ -343,9 +350,9 @@ namespace Quarovan.Standard.Forms.DExpress {
 
         private void OnValidateSimpleTextEdit(object sender, CancelEventArgs e) {
             var txtEdt = sender as TextEdit;
-            UnitsManager.GetUserValue(unitType,
+            double userMinimum = UnitsManager.GetUserValue(unitType,
                 Convert.ToDouble(MinimumRange));
-            UnitsManager.GetUserValue(unitType,
+            double userMaximum = UnitsManager.GetUserValue(unitType,
                 Convert.ToDouble(MaximumRange));
             double temptxt = 0.0;
             try {
@@ -371,25 +378,25 @@ namespace Quarovan.Standard.Forms.DExpress {
             bool status = GetValidationStatus();
             if (status) {
                 if (!isNotValid) {
-                    // The value is compared with the bounds without unit conversion. An
+                    // The value is compared with the bounds converted to the user's units. An
                     // out-of-range value is set to that bound, and cast to int when the format has
                     // no decimal places. isValidated is set so the next parse clears isNotValid.
-                    if (temptxt < MinimumRange) {
+                    if (temptxt < userMinimum) {
                         isNotValid = true;
                         isValidated = false;
                         if (noOfDecimalPlaces > 0) {
-                            txtEdt.EditValue = MinimumRange;
+                            txtEdt.EditValue = userMinimum;
                         } else {
-                            txtEdt.EditValue = Convert.ToInt32(MinimumRange);
+                            txtEdt.EditValue = Convert.ToInt32(userMinimum);
                         }
                         isValidated = true;
-                    } else if (temptxt > MaximumRange) {
+                    } else if (temptxt > userMaximum) {
                         isNotValid = true;
                         isValidated = false;
                         if (noOfDecimalPlaces > 0) {
-                            txtEdt.EditValue = MaximumRange;
+                            txtEdt.EditValue = userMaximum;
                         } else {
-                            txtEdt.EditValue = Convert.ToInt32(MaximumRange);
+                            txtEdt.EditValue = Convert.ToInt32(userMaximum);
                         }
                         isValidated = true;
                     } else {
@@ -451,11 +458,14 @@ namespace Quarovan.Standard.Forms.DExpress {
                     this.DisplayFormat.FormatString = "e3";
                 }
             }
-            // The text turns red if the value goes below any MinimumAttribute or above any
-            // MaximumAttribute on any property of the item type, not only on this column. The
-            // colour is never reset here.
+            // The text turns red if the value goes below the MinimumAttribute or above the
+            // MaximumAttribute of this column's property. The colour is reset first on each call.
             if (itemType is not null) {
+                repositoryItem!.Appearance.ForeColor = System.Drawing.Color.Empty;
                 foreach (var pinfo in itemType.GetProperties()) {
+                    if (pinfo.Name != GetPropertyName) {
+                        continue;
+                    }
                     foreach (object obj in pinfo.GetCustomAttributes(false)) {
                         if (obj.GetType() == typeof(MinimumAttribute)) {
                             if (Convert.ToDouble(dblValue) <
