@@ -378,6 +378,11 @@ namespace Quarovan.Standard.Forms.DExpress
             DataEventPublisher.OnSelectionChanged -= DataEventPublisherOnOnSelectionChanged;
             LocalizationManager.CultureChanged -= LocalizationManager_CultureChanged;
 
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+
             base.Dispose(disposing);
         }
 
