@@ -349,7 +349,7 @@ namespace Quarovan.Standard.Forms.DExpress
             // A RadioAttribute on the member switches the check box style.
             if (Attribute.IsDefined(propertyInfo, typeof (RadioAttribute)))
             {
-                ((RepositoryItemCheckEdit) column.ColumnEdit).CheckStyle = unchecked((CheckStyles) (-1));
+                ((RepositoryItemCheckEdit) column.ColumnEdit).CheckStyle = CheckStyles.Radio;
             }
 
             ((RepositoryItemCheckEdit) column.ColumnEdit).AllowGrayed = (propertyInfo.PropertyType ==
