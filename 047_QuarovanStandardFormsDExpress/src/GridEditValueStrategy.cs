@@ -64,13 +64,13 @@ namespace Quarovan.Standard.Forms.DExpress {
 
         /// <summary>
         /// If all the selected cells hold one value, that value is offered. Otherwise default(T) is
-        /// used. Cast&lt;T&gt; throws if a cell value is not of type T.
+        /// used. The cast to T throws if a non-null cell value is not of type T.
         /// </summary>
         public override T DefaultForSelected(GridView view) {
             var distinct =
                 view.GetSelectedCells().Select(
                         x => view.GetRowCellValue(x.RowHandle, x.Column))
-                    .Distinct().Cast<T>().ToArray();
+                    .Distinct().Select(x => x == null ? default! : (T)x).ToArray();
             return distinct.Length == 1 ? distinct[0] : default!;
         }
     }
