@@ -541,13 +541,13 @@ namespace Quarovan.Standard.Forms.DExpress
                 return;
             }
             var rowIndex = args.RowHandle;
-            // The row object is taken from the data source at the row handle, which matches only
-            // when the view is not sorted or filtered.
+            // The row object is taken from the view at the row handle, so sorting and filtering
+            // are respected.
             var collection = GridView.DataSource as IList;
             object rowObject = null;
             if (collection != null)
             {
-                rowObject = collection[rowIndex];
+                rowObject = GridView.GetRow(rowIndex);
             }
             var propertyName = args.Column.FieldName;
             var propertyInfo = args.Column.Tag as PropertyInfo;
@@ -637,6 +637,11 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             // The item type is the first generic argument of the data source's first generic base
             // class, so a data source with none of these fails here.
+            if (GridControl.DataSource == null)
+            {
+                ItemType = null;
+                return;
+            }
             Type type = GridControl.DataSource.GetType();
             ItemType = TypeHelper.GetGenericArgumentsFromFirstGenericSuperClass(type)[0];
             UpdateButtons();
@@ -745,11 +750,16 @@ namespace Quarovan.Standard.Forms.DExpress
 
             // Update combobox categories.
             int selectedCategoryIndex = CategoryComboBox.Items.IndexOf(CategoryBarEditItem.EditValue);
+            var previousCategory = selectedCategoryIndex > -1 ? CategoryComboBox.Items[selectedCategoryIndex] as CategoryDisplayItem : null;
             CategoryComboBox.Items.Clear();
             CategoryComboBox.Items.AddRange(categories);
-            if (selectedCategoryIndex > -1)
+            if (previousCategory != null)
             {
-                SelectedCategory = categories[selectedCategoryIndex];
+                var matchingCategory = categories.FirstOrDefault(c => c.Text == previousCategory.Text);
+                if (matchingCategory != null)
+                {
+                    SelectedCategory = matchingCategory;
+                }
             }
             BindSupport.Update(ControlPanel);
         }
@@ -1515,7 +1525,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             // With an empty grid, pasting starts at the first visible editable column. The value
-            // stored is the index into Columns, but it is later matched against VisibleIndex.
+            // stored is that column's VisibleIndex.
             if (gridView.RowCount == 0)
             {
                 for (var i = 0; i < GridView.Columns.Count; i++)
@@ -1524,7 +1534,7 @@ namespace Quarovan.Standard.Forms.DExpress
                     var isEditable = !AttributesExtensionHelper.IsReadOnly((BindPropertyInfo)column.Tag);
                     if (column.Visible && isEditable)
                     {
-                        initialColumnIndex = i;
+                        initialColumnIndex = column.VisibleIndex;
                         break;
                     }
                 }
