@@ -168,7 +168,7 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
-        /// Event subscriptions, including the one on the static publisher, are not removed here.
+        /// Event subscriptions on the grid are not removed here; the one on the static publisher is.
         /// </summary>
         public void Dispose()
         {
@@ -179,6 +179,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             if (disposing)
             {
+                DataEventPublisher.PermanentPublisher.SelectionChanged -= DataEventPublisher_OnSelectionChanged;
                 timer.Dispose();
             }
         }
