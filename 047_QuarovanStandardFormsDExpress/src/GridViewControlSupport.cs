@@ -135,10 +135,12 @@ namespace Quarovan.Standard.Forms.DExpress
 		{
 			bool isDynamic = IsDynamic(gridView);
 			var result = new List<GridColumn>();
-			// result is still empty here, so this test is always true and every call returns
-			// gridView.Columns in collection order; the reordering branch below is never reached.
+			result.AddRange(gridView.Columns.OfType<GridColumn>());
+			// A dynamic view, or a list that does not match the gridview, keeps gridView.Columns
+			// in collection order; otherwise the columns are reordered by visible index below.
 			if (isDynamic || result.Count != gridView.Columns.Count)
 			{
+				result.Clear();
 				foreach (GridColumn column in gridView.Columns)
 				{
 					result.Add(column);
@@ -636,7 +638,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
 					if (col.Visible && editable)
 					{
-						initialColumnIndex = i;
+						initialColumnIndex = col.VisibleIndex;
 						break;
 					}
 				}
