@@ -246,10 +246,7 @@ namespace Quarovan.MacroStability.Data
 
             if (Model.ModelOption == ModelOptions.Spencer)
             {
-                if (SpencerSlipPlaneErrorList == null)
-                {
-                    PopulateErrorList();
-                }
+                PopulateErrorList();
 
                 if (SpencerSlipPlaneErrorList == null)
                 {
@@ -262,9 +259,9 @@ namespace Quarovan.MacroStability.Data
                 // its order follows the planes and their points.
                 foreach (ValidationResult item in SpencerSlipPlaneErrorList)
                 {
-                    foreach (string property in item.InvalidProperties)
+                    foreach (string id in item.ID)
                     {
-                        if (property.Contains(atSamePoint))
+                        if (id.Contains(atSamePoint))
                         {
                             validationResults.Add(new ValidationResult(
                                                                     ValidationResultType.Error,
@@ -916,9 +913,9 @@ namespace Quarovan.MacroStability.Data
             if (Model.LastStage.SoilProfile != null && Model.IsUpliftVan && Model.SlipPlaneUpliftVan != null)
             {
                 GeometryPointString surfaceLine = Model.LastStage.GeometryData.SurfaceLine;
-                // For Uplift Van the radius starts from the top of the slip circle grid and ends
+                // For Uplift Van the radius starts from the top of each Uplift Van grid and ends
                 // at the bottom of the Uplift Van tangent line.
-                var r = Math.Abs(Model.SlipCircle.SlipCircleGrid.GridZTop - Model.SlipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom);
+                var r = Math.Abs(Model.SlipPlaneUpliftVan.SlipPlaneLeftGrid.GridZTop - Model.SlipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom);
 
                 // The left grid is compared with the left boundary and the right grid with the
                 // right boundary.
@@ -931,6 +928,7 @@ namespace Quarovan.MacroStability.Data
                     validationResults.Add(new ValidationResult(ValidationResultType.Warning, text));
                 }
 
+                r = Math.Abs(Model.SlipPlaneUpliftVan.SlipPlaneRightGrid.GridZTop - Model.SlipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom);
                 x = Model.SlipPlaneUpliftVan.SlipPlaneRightGrid.GridXRight - Model.LastStage.GeometryData.Right;
                 z = Model.SlipPlaneUpliftVan.SlipPlaneRightGrid.GridZTop - surfaceLine.GetZatX(Model.LastStage.GeometryData.Right);
 
@@ -1780,14 +1778,14 @@ namespace Quarovan.MacroStability.Data
         /// <summary>
         /// Returns the highest tangent line level of the Bishop interval that lies below zSurface.
         /// The top level is returned directly when it is already below the surface or when there is
-        /// only one line.
+        /// at most one line.
         /// </summary>
         private double DetermineHighestValidTangentLine(double zSurface)
         {
             var slipCircleTangentLine = Model.SlipCircle.SlipCircleTangentLine;
 
             if (slipCircleTangentLine.TangentLineZTop < zSurface ||
-                slipCircleTangentLine.TangentLineNumber == 1)
+                slipCircleTangentLine.TangentLineNumber <= 1)
             {
                 return slipCircleTangentLine.TangentLineZTop;
             }
