@@ -107,7 +107,7 @@ namespace Quarovan.SearchAlgorithms
 
             // The undamped diagonal is saved so each new lambda scales the original values instead
             // of an already damped one.
-            var diagonalMatrix = new double[VariableCount];
+            var diagonalMatrix = new double[ParameterCount];
 
             var luSolution = new ModelSample(sample.Input);
 
