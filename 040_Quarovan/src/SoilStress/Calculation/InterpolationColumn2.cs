@@ -407,10 +407,10 @@ namespace Quarovan.SoilStress.Calculation
             // lowest z. This also gives an answer where one side has no layers at all.
             var zLeftList = getZCoordinates(XLeft + xTolerance).ToList();
             var zRightList = getZCoordinates(XRight - xTolerance).ToList();
-            // Throws if both callbacks return empty arrays, since Min and Max of an empty sequence
-            // throw.
-            var min = Math.Min(zLeftList.Min(), zRightList.Min());
-            var max = Math.Max(zLeftList.Max(), zRightList.Max());
+            // Throws only if both callbacks return empty arrays, since Min and Max of an empty
+            // sequence throw.
+            var min = zLeftList.Concat(zRightList).Min();
+            var max = zLeftList.Concat(zRightList).Max();
 
             leftZCoordinates = new[] {max, min};
             rightZCoordinates = new[] {max, min};
