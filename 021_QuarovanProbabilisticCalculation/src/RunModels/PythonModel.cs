@@ -633,12 +633,11 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             {
                 var endpoint = new IPEndPoint(ipAddress, port);
 
-                // Create a TCP/IP socket.  
-                var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-
                 // Try in case it is not available yet
                 for (var i = 0; i < 10; i++)
                 {
+                    // Create a TCP/IP socket, a new one for each attempt.
+                    var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     // Connect the socket to the remote endpoint. Catch any errors.  
                     try
                     {
@@ -650,6 +649,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     }
                     catch
                     {
+                        socket.Close();
                         Thread.Sleep(100);
                     }
                 }
