@@ -696,13 +696,12 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             foreach (IPAddress address in hosts)
             {
                 var hostRemote = new IPEndPoint(address, port);
-                // Create a TCP/IP  socket.
-                var sender = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-
                 // Up to 10 tries, 100 ms apart (about 1 s), give the Python process time to bind
                 // and listen.
                 for (var i = 0; i < 10; i++)
                 {
+                    // Create a TCP/IP  socket, a new one for each try.
+                    var sender = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     try
                     {
                         sender.Connect(hostRemote);
@@ -711,6 +710,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     }
                     catch
                     {
+                        sender.Close();
                         Thread.Sleep(100);
                     }
                 }
