@@ -39,9 +39,9 @@ namespace Quarovan.Standard
         }
 
         /// <summary>
-        /// Computed once and then cached. It needs a public CLR property with the same name on the
+        /// Computed once and then cached. It reads a public CLR property with the same name on the
         /// instance's runtime type. If several PropertyOrderAttributes are present, the last one
-        /// read wins; with none, the order is 0.
+        /// read wins; with none, or without such a property, the order is 0.
         /// </summary>
         public int Order
         {
@@ -51,7 +51,7 @@ namespace Quarovan.Standard
                 {
                     order = 0;
                     System.Reflection.PropertyInfo memberProperty = instance.GetType().GetProperty(property);
-                    object[] customAttributes = memberProperty.GetCustomAttributes(true);
+                    object[] customAttributes = memberProperty != null ? memberProperty.GetCustomAttributes(true) : new object[0];
                     foreach (Attribute candidate in customAttributes)
                     {
                         if (candidate is PropertyOrderAttribute)
