@@ -298,8 +298,8 @@ namespace Quarovan.Standard
                     return false;
                 }
             }
-            // Methods count as properties too, so Execute targets are reported as present.
-            return (GetType().GetProperty(property) != null || GetType().GetMethod(property) != null);
+            // Parameterless methods count as properties too, so Execute targets are reported as present.
+            return (GetType().GetProperty(property) != null || GetMethod(property) != null);
         }
 
 
