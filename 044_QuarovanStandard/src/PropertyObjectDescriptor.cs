@@ -86,8 +86,11 @@ namespace Quarovan.Standard
             }
             PropertyDescriptorCollection propertyDescriptorCollection = new PropertyDescriptorCollection((PropertyDescriptor[])properties.ToArray(typeof(PropertyDescriptor)));
             // Sorting is done by PropertyDescriptorComparer, which decides the final display
-            // order.
-            propertyDescriptorCollection.Sort(new PropertyDescriptorComparer());
+            // order. It compares SubPropertyDescriptors, which only the instance branch makes.
+            if (instance != null)
+            {
+                propertyDescriptorCollection.Sort(new PropertyDescriptorComparer());
+            }
             return propertyDescriptorCollection;
         }
 
