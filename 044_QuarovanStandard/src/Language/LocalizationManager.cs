@@ -100,7 +100,6 @@ namespace Quarovan.Standard.Language
                 CreateTables(assembly);
                 LoadLanguage(assembly);
             }
-            // The indexer throws if the entry has no text for the current language.
             if (translations[assembly].ContainsKey(id))
             {
                 return translations[assembly][id][currentLanguageType];
@@ -252,8 +251,8 @@ namespace Quarovan.Standard.Language
 
         /// <summary>
         /// Attributes are looked up by full language names such as "nl-NL"; languages without an
-        /// attribute stay unset. An ID that appears again replaces the entry in the lookup but is
-        /// added to the save list a second time.
+        /// attribute get the placeholder texts that UpdateTranslation creates. An ID that appears
+        /// again replaces the entry in the lookup but is added to the save list a second time.
         /// </summary>
         private static void LoadDictionary(Assembly assembly, Stream translatedXmlFilePath)
         {
@@ -280,6 +279,12 @@ namespace Quarovan.Standard.Language
                     {
                         translationInfo[languageType] = translation;
                     }
+                    else
+                    {
+                        var english = node.Attributes[LanguageTypeHelper.GetLanguageString(LanguageType.English)]?.Value ?? id;
+                        translationInfo[languageType] = languageType == LanguageType.English ? english :
+                            LanguageTypeHelper.GetShortLanguageString(languageType) + "-" + english;
+                    }
                 }
                 languageTable[id] = translationInfo;
                 translationLists[assembly].Add(translationInfo);
@@ -290,8 +295,7 @@ namespace Quarovan.Standard.Language
 
 
         /// <summary>
-        /// Writes every entry with all language attributes; an entry without text for some language
-        /// makes the indexer throw.
+        /// Writes every entry with all language attributes.
         /// </summary>
         private static void SaveDictionary(Assembly assembly, string fileName)
         {
