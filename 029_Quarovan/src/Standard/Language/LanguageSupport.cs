@@ -27,7 +27,10 @@ namespace Quarovan.Standard.Language
         public static void LoadLibrary(string fileName)
         {
             fTable["iets"] = "iets";
-            LoadLibrary(File.OpenRead(fileName));
+            using (var stream = File.OpenRead(fileName))
+            {
+                LoadLibrary(stream);
+            }
         }
 
         /// <summary>
@@ -77,8 +80,8 @@ namespace Quarovan.Standard.Language
         }
 
         /// <summary>
-        /// Tries the full culture name (for example "nl-NL") first, then the two-letter name
-        /// ("nl"). English is the result when both fail.
+        /// Tries the full culture name (for example "nl-NL") first, then the specific culture of the
+        /// two-letter name ("nl" as "nl-NL"). English is the result when both fail.
         /// </summary>
         private static bool TryGetLanguageType(CultureInfo culture, out LanguageType languageType)
         {
@@ -97,9 +100,9 @@ namespace Quarovan.Standard.Language
 
             if (!succeeded)
             {
-                languageString = culture.TwoLetterISOLanguageName;
                 try
                 {
+                    languageString = CultureInfo.CreateSpecificCulture(culture.TwoLetterISOLanguageName).ToString();
                     languageType = LanguageTypeHelper.GetLanguageType(languageString);
                     succeeded = true;
                 }
