@@ -33,6 +33,13 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             imageListBox.MouseMove += imageListBox_MouseMove;
         }
 
+        private void ImageListBox_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed -= ImageListBox_Disposed;
+        }
+
         /// <summary>
         /// </summary>
         /// <param name="propertyInfo"></param>
@@ -44,6 +51,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             // refresh twice per event.
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed += ImageListBox_Disposed;
 
             // optional: image for an item in the property to list
             if (properties.Length > 0)
