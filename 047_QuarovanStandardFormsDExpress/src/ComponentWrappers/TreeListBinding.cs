@@ -61,13 +61,21 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             treeList = (TreeList)component;
 
-            // The handlers are subscribed here and never removed in the shown code, so the
-            // publisher keeps this binding alive for as long as it exists.
+            // The handlers are subscribed here and removed when the tree list is disposed.
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
             // OnChanged and OnAfterChange share one handler, since both only need the node of the
             // changed object redrawn.
             DataEventPublisher.OnChanged += DataEventPublisher_OnAfterChange;
+            treeList.Disposed += TreeList_Disposed;
+        }
+
+        private void TreeList_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            DataEventPublisher.OnChanged -= DataEventPublisher_OnAfterChange;
+            treeList.Disposed -= TreeList_Disposed;
         }
 
         /// <summary>
