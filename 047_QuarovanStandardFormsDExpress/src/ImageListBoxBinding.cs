@@ -33,6 +33,13 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
 
+        private void ImageListBox_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed -= ImageListBox_Disposed;
+        }
+
         /// <summary>
         /// Subscribing here rather than in the constructor means each further Initialize call adds
         /// another handler.
@@ -41,6 +48,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed += ImageListBox_Disposed;
 
             if (properties.Length > 0)
             {
