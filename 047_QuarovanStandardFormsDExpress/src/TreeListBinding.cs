@@ -46,11 +46,21 @@ namespace Quarovan.Standard.Forms.DExpress
             : base(component)
         {
             treeList = (TreeList)component;
-            // The static publisher keeps this binding reachable while these handlers are attached.
+            // The static publisher keeps this binding reachable while these handlers are attached,
+            // until the tree list is disposed.
             // OnChanged and OnAfterChange both re-display the changed object.
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
             DataEventPublisher.OnChanged += DataEventPublisher_OnAfterChange;
+            treeList.Disposed += TreeList_Disposed;
+        }
+
+        private void TreeList_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            DataEventPublisher.OnChanged -= DataEventPublisher_OnAfterChange;
+            treeList.Disposed -= TreeList_Disposed;
         }
 
         #endregion
