@@ -21,7 +21,15 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            listBox.Disposed += ListBox_Disposed;
             base.Initialize(propertyInfo, properties);
+        }
+
+        private void ListBox_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            listBox.Disposed -= ListBox_Disposed;
         }
 
         public override void SetEnabled(bool enabled)
