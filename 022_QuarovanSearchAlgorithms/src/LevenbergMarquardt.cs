@@ -109,7 +109,7 @@ namespace Quarovan.SearchAlgorithms
             // first trial boosts it to 256.
             var lambda = lambdaUpper/(lambdaBoost*lambdaBoost);
             int iterations = 0;
-            var scale = new double[VariableCount];
+            var scale = new double[ParameterCount];
             var prev = new ModelSample(sample.Input);
             ModelSample minSample = null;
             int innerLoopIterations = 0;
