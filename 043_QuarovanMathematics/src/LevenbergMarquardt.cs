@@ -185,7 +185,7 @@ namespace Quarovan.Mathematics
 			double lambda = LambdaUpper/Math.Pow(LambdaBoost, 2.0);
 			int iters = 0;
 			//Define the backup parameters to the Jacobian main diagonal
-			var diag = new double[VariableCount];
+			var diag = new double[ParameterCount];
 			//define the backup values to the current parameters
 			var pars = new double[Parameters.Length];
 
