@@ -111,7 +111,7 @@ namespace Quarovan.Mathematics
             set
             {
                 levenbergMarquardtOptions = value;
-                variableCount = levenbergMarquardtOptions.VariableCount;
+                SetVariableCount(levenbergMarquardtOptions.VariableCount);
                 FShift = levenbergMarquardtOptions.Shift;
                 driftGrant = levenbergMarquardtOptions.DriftGrant;
                 iterationCount = levenbergMarquardtOptions.IterationCount;
@@ -131,9 +131,10 @@ namespace Quarovan.Mathematics
             // damping used is lambdaUpper/boost, which is 256 with the defaults.
             double lambda = lambdaUpper/Math.Pow(lambdaBoost, 2);
             int iterations = 0;
-            var diagonal = new double[VariableCount];
+            var diagonal = new double[ParameterCount];
             var startingPoints = new double[Parameters.Length];
             Copy(Parameters, startingPoints);
+            valid = true;
 
             do
             {
@@ -199,10 +200,9 @@ namespace Quarovan.Mathematics
                         }
                     }
 
-                    // The raw step is copied into startingPoints before the clamp overwrites
-                    // solution.Vector. This means startingPoints no longer holds the initial
-                    // parameters.
-                    Copy(solution.Vector, startingPoints);
+                    // The current parameters are backed up in startingPoints before the clamp
+                    // overwrites solution.Vector.
+                    Copy(Parameters, startingPoints);
                     //check the physical restrictions
                     for (int l = 0; l < ParameterCount; l++)
                     {
