@@ -92,6 +92,29 @@ namespace Quarovan.Dam.Tests.StixFileWriter
         }
 
         [Test]
+        public void WriteStixFile_PopOfSuSoil_IsWrittenAsStatePointAtLayerCentroid()
+        {
+            // The peat uses the Su (Shansep) model, which reads its POP from the state.
+            MacroStabilityInput input = CreateInput();
+            Soil peat = input.StabilityModel.Soils.Last();
+            peat.ShearStrengthAbovePhreaticLevelModel = ShearStrengthModelType.Shansep;
+            peat.ShearStrengthBelowPhreaticLevelModel = ShearStrengthModelType.Shansep;
+            string fileName = Path.Combine(directory, "dike.stix");
+
+            new StixWriter().WriteStixFile(fileName, input);
+            PersistableDataModel model;
+            using (var reader = new PersistenceFactory().CreateArchiveReader(fileName))
+            {
+                model = reader.Read();
+            }
+
+            // The POP point lies at the centroid of the peat rectangle: (5, -7.5).
+            PersistableStatePoint statePoint = model.States.Single().StatePoints.Single();
+            Assert.That(new[] { statePoint.Point.X, statePoint.Point.Z, statePoint.Stress.Pop }, Is.EqualTo(new[] { 5.0, -7.5, 25.0 }));
+            Assert.That(statePoint.LayerId, Is.EqualTo("6"));
+        }
+
+        [Test]
         public void WriteStixFile_HeadLineWithOnePoint_IsLoggedAndNoFileWritten()
         {
             MacroStabilityInput input = CreateInput();
