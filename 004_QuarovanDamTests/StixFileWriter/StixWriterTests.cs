@@ -115,6 +115,24 @@ namespace Quarovan.Dam.Tests.StixFileWriter
         }
 
         [Test]
+        public void DetermineSafeCentroid_UShapedLayer_ReturnsPointInsideLayer()
+        {
+            // A U open at the top: its centroid (5, 4.08) lies in the opening, and so does the
+            // centroid of the first three points (6.67, 3.33). The next three points give the
+            // centroid of a corner of the right leg.
+            var polygon = new List<Point2D>
+            {
+                new Point2D(0, 0), new Point2D(10, 0), new Point2D(10, 10), new Point2D(8, 10),
+                new Point2D(8, 2), new Point2D(2, 2), new Point2D(2, 10), new Point2D(0, 10)
+            };
+
+            Point2D centroid = PolygonUtils.DetermineSafeCentroid(polygon);
+
+            Assert.That(centroid.X, Is.EqualTo(28.0 / 3).Within(1e-9));
+            Assert.That(centroid.Z, Is.EqualTo(20.0 / 3).Within(1e-9));
+        }
+
+        [Test]
         public void WriteStixFile_HeadLineWithOnePoint_IsLoggedAndNoFileWritten()
         {
             MacroStabilityInput input = CreateInput();
