@@ -90,9 +90,9 @@ namespace Quarovan.Standard.Forms.Maps
                         if (featureLayerDrawnState.IsSelected)
                         {
                             featureLayerDrawnState.IsSelected = selected;
-                            // Only a 20 by 20 map-unit square around the envelope's X and Y is
-                            // redrawn. For example, X=500 and Y=300 covers 490..510 by 290..310.
-                            Invalidate(new Extent(feature.Envelope.X - 10, feature.Envelope.Y - 10, feature.Envelope.X + 10, feature.Envelope.Y + 10));
+                            // The whole envelope, widened by 10 map units on each side, is
+                            // redrawn.
+                            Invalidate(new Extent(feature.Envelope.Minimum.X - 10, feature.Envelope.Minimum.Y - 10, feature.Envelope.Maximum.X + 10, feature.Envelope.Maximum.Y + 10));
                         }
                     }
                 }
@@ -116,7 +116,7 @@ namespace Quarovan.Standard.Forms.Maps
                             DrawingFilter.DrawnStates[feature].IsSelected = selected;
                         }
 
-                        Invalidate(new Extent(feature.Envelope.X - 10, feature.Envelope.Y - 10, feature.Envelope.X + 10, feature.Envelope.Y + 10));
+                        Invalidate(new Extent(feature.Envelope.Minimum.X - 10, feature.Envelope.Minimum.Y - 10, feature.Envelope.Maximum.X + 10, feature.Envelope.Maximum.Y + 10));
                         // Returns the last matching feature when selecting, and null when
                         // deselecting.
                         selectedFeature = selected ? feature : null;
