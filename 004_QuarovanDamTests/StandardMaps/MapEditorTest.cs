@@ -171,6 +171,21 @@ namespace Quarovan.Dam.Tests.StandardMaps
             CollectionAssert.IsEmpty(LegendItems());
         }
 
+        [Test]
+        public void AddRaster_RemovedAndAddedAgain_CornersShiftedByHalfACellOnce()
+        {
+            editor.RegisterLayer("Head", new RasterLayerDefinition(Color.Red, Color.Blue, 2));
+            var raster = new HeadRaster { Raster = "ncols 2\nnrows 2\nxllcorner 0\nyllcorner 0\ncellsize 10\nNODATA_value -9999\n-2 4\n12 7\n" };
+
+            editor.AddRaster(raster);
+            editor.RemoveRaster(raster);
+            editor.AddRaster(raster);
+
+            // Half of the cell size 10, once: x 0 becomes 5 and y 0 becomes -5.
+            StringAssert.Contains("xllcorner 5", raster.Raster);
+            StringAssert.Contains("yllcorner -5", raster.Raster);
+        }
+
         private List<Quarovan.Standard.Forms.LegendItem> LegendItems() =>
             (List<Quarovan.Standard.Forms.LegendItem>)typeof(MapEditor).GetField("legendItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
     }
