@@ -186,6 +186,20 @@ namespace Quarovan.Dam.Tests.StandardMaps
             StringAssert.Contains("yllcorner -5", raster.Raster);
         }
 
+        [Test]
+        [SetCulture("nl-NL")]
+        public void AddRaster_DecimalCornersUnderDutchCulture_ShiftedByHalfACell()
+        {
+            editor.RegisterLayer("Head", new RasterLayerDefinition(Color.Red, Color.Blue, 2));
+            var raster = new HeadRaster { Raster = "ncols 2\nnrows 2\nxllcorner 1000.5\nyllcorner 2000.5\ncellsize 10\nNODATA_value -9999\n-2 4\n12 7\n" };
+
+            editor.AddRaster(raster);
+
+            // The dot is the decimal separator of the raster text, not a group separator.
+            StringAssert.Contains("xllcorner 1005,50", raster.Raster);
+            StringAssert.Contains("yllcorner 1995,50", raster.Raster);
+        }
+
         private List<Quarovan.Standard.Forms.LegendItem> LegendItems() =>
             (List<Quarovan.Standard.Forms.LegendItem>)typeof(MapEditor).GetField("legendItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
     }
