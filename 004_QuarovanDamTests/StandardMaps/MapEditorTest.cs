@@ -200,6 +200,25 @@ namespace Quarovan.Dam.Tests.StandardMaps
             StringAssert.Contains("yllcorner 1995,50", raster.Raster);
         }
 
+        [Test]
+        public void ShapeFileExporter_EmptyNumberAfterTextColumn_ExportedWithoutValue()
+        {
+            var exporter = new ShapeFileExporter();
+            exporter.Initialize();
+            exporter.Add(new DikeLocation(10, 20));
+            exporter.AddingCompleted();
+            exporter.AddColumn("Name", typeof(string));
+            exporter.AddColumn("Height", typeof(double));
+
+            exporter.Update(new[] { "Name;Height", "Dike 1;" }, new[] { "Name", "Height" });
+
+            string fileName = Path.Combine(directory, "locations.shp");
+            exporter.Save(fileName);
+            var read = DotSpatial.Data.FeatureSet.Open(fileName);
+            read.FillAttributes();
+            Assert.AreEqual("Dike 1", read.Features[0].DataRow["Name"]);
+        }
+
         private List<Quarovan.Standard.Forms.LegendItem> LegendItems() =>
             (List<Quarovan.Standard.Forms.LegendItem>)typeof(MapEditor).GetField("legendItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
     }
