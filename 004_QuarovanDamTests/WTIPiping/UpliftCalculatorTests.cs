@@ -178,6 +178,28 @@ namespace Quarovan.Dam.Tests.WTIPiping
         }
 
         [Test]
+        public void ExitPointWithoutInwardDikeToeStartsAtFirstPoint()
+        {
+            // The line of ExitPointIsFirstPointWithUplift from its toe on, with no characteristic
+            // points: the first point (10, 3) takes the toe's place, so the results are the same.
+            var determinator = new ExitPointDeterminator
+            {
+                SoilProfile = CreateClaySandProfile(5.0),
+                SurfaceLine = CreateSurfaceLine(
+                    new PipingPoint(10, 0, 3),
+                    new PipingPoint(12, 0, 1),
+                    new PipingPoint(30, 0, 1)),
+                HRiver = 6, PhiPolder = 0, LeakageLength = 10, ModelFactorUplift = 1, RequiredFactorOfSafety = 1.2
+            };
+            Assert.IsEmpty(determinator.Validate());
+            determinator.Calculate();
+
+            Assert.AreEqual(11.5, determinator.ExitPoint.X, 1e-9);
+            Assert.AreEqual(0.992175, determinator.UpliftFactor, 1e-6);
+            Assert.AreEqual(41, determinator.GetUpliftLocationAndResultList().Count);
+        }
+
+        [Test]
         public void ExitPointMissingInputIsReported()
         {
             var determinator = new ExitPointDeterminator { Language = LanguageType.English };
