@@ -171,5 +171,29 @@ namespace Quarovan.Dam.Tests.Geometry
             Assert.IsTrue(loop.IsPointInLoopArea(new GeometryPoint(4, 0, 1)));
             Assert.IsFalse(loop.IsPointInLoopArea(new GeometryPoint(2, 0, 3.5)));
         }
+
+        private class AttachedPoints : IHasGeometryPointStringAttachedPoints
+        {
+            public GeometryPoint[] GetGeometryPointStringAttachedPoints() => new[] { new GeometryPoint(5, 0, 0) };
+        }
+
+        /// <summary>
+        /// A points provider added before any surface line provider is set is taken without an error.
+        /// </summary>
+        [Test]
+        public void AttacherTakesPointsBeforeItsSurfaceLine()
+        {
+            var attacher = new GeometryPointStringAttacher();
+            try
+            {
+                var provider = new AttachedPoints();
+                attacher.PointsProviders.Add(provider);
+                CollectionAssert.Contains(attacher.PointsProviders, provider);
+            }
+            finally
+            {
+                attacher.Dispose();
+            }
+        }
     }
 }
