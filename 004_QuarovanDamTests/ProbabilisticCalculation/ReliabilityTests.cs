@@ -126,5 +126,21 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             Assert.AreEqual(6.8, designPoint.Alphas[0].X, 0.2);
             Assert.AreEqual(6.8, designPoint.Alphas[1].X, 0.2);
         }
+
+        /// <summary>
+        /// R, S and T with correlations 0.9 (R, S), 0 (R, T) and 0.5 (S, T): the determinant
+        /// 1 - 0.81 - 0.25 = -0.06 is negative, so the matrix is not positive definite and the runner
+        /// is not valid.
+        /// </summary>
+        [Test]
+        public void CorrelationThatIsNotPositiveDefiniteMakesTheRunnerInvalid()
+        {
+            var stochasts = GetStochasts();
+            stochasts.Add(new Stochast("T", DistributionType.Normal, 0, 1));
+            stochasts[1].Correlation = new[] { 0.9 };
+            stochasts[2].Correlation = new[] { 0.0, 0.5 };
+
+            Assert.IsFalse(new ModelRunner(1, stochasts, new List<ZEvaluation>(), null).Valid);
+        }
     }
 }
