@@ -78,6 +78,25 @@ namespace Quarovan.Dam.Tests.MacroStability
         }
 
         [Test]
+        public void Bishop_PhreaticLine_UsesDryWeightAboveAndWetWeightBelowIt()
+        {
+            // The phreatic line of the test above with a soil of 16 kN/m³ above and 20 kN/m³ below it: the slice
+            // weights take the dry weight above the phreatic level and the wet weight below it. The hand calculation
+            // gives F = 1.178 (1.116 with the two weights swapped).
+            MacroStabilityInput input = CreateSingleCircleInput();
+            var phreaticLine = new List<Point2D> { new Point2D(-10, 6), new Point2D(5, 3), new Point2D(10, -0.5), new Point2D(30, -0.5) };
+            input.StabilityModel.ConstructionStages.Single().Waternet.PhreaticLine.Points = phreaticLine;
+            Soil soil = input.StabilityModel.Soils.Single();
+            soil.AbovePhreaticLevel = 16;
+            soil.BelowPhreaticLevel = 20;
+
+            StabilityOutput output = new Calculator(input).Calculate().StabilityOutput;
+
+            double expected = BishopByHand(5, 14, 15, Cohesion, FrictionAngle, x => Interpolate(phreaticLine, x), 16, 20);
+            Assert.That(output.SafetyFactor, Is.EqualTo(expected).Within(0.01 * expected));
+        }
+
+        [Test]
         public void Bishop_MirroredSlope_GivesSameSafetyFactor()
         {
             // The same slope and circle mirrored in x = 10 (centre (15, 14)): the soil now slides towards smaller x,
@@ -180,14 +199,16 @@ namespace Quarovan.Dam.Tests.MacroStability
         /// of equal width over the width of the circle (slices where the circle lies above the surface count for
         /// nothing):
         ///   F = sum[(c b + W tan(phi)) / m] / sum[W sin(alpha)],  m = cos(alpha) + sin(alpha) tan(phi) / F,
-        /// with W = gamma b (surface - circle) at the slice centre (less u b for the friction, u = gamma_w (phreatic
-        /// level - circle) where the phreatic line is above the circle) and alpha = asin((xc - x) / R), the angle of the
+        /// with W = gamma b (surface - circle) at the slice centre (the dry gamma above the phreatic level, the wet
+        /// gamma below it; less u b for the friction, u = gamma_w (phreatic level - circle) where the phreatic line is above
+        /// the circle) and alpha = asin((xc - x) / R), the angle of the
         /// circle bottom, positive where it rises towards the crest (the slip moves towards larger x). Iterated from
         /// F = 1. For the circle (5, 14), R = 15 (entry x = -9.457 on the crest, exit x = 10.385) this gives
         /// F = 1.491; the kernel must agree within 1 %.
         /// </summary>
         private static double BishopByHand(double xc, double zc, double radius, double cohesion, double frictionAngle,
-                                           Func<double, double> phreaticLevel = null)
+                                           Func<double, double> phreaticLevel = null,
+                                           double unitWeightAbove = UnitWeight, double unitWeightBelow = UnitWeight)
         {
             const int n = 40000;
             double width = 2 * radius / n;
@@ -204,7 +225,9 @@ namespace Quarovan.Dam.Tests.MacroStability
                     {
                         continue;
                     }
-                    double weight = UnitWeight * width * (Surface(x) - bottom);
+                    // Dry weight above the phreatic level, wet weight below it.
+                    double level = phreaticLevel == null ? bottom : Math.Min(Math.Max(phreaticLevel(x), bottom), Surface(x));
+                    double weight = width * (unitWeightAbove * (Surface(x) - level) + unitWeightBelow * (level - bottom));
                     double porePressure = phreaticLevel == null ? 0 : UnitWeightWater * Math.Max(phreaticLevel(x) - bottom, 0);
                     double alpha = Math.Asin((xc - x) / radius);
                     resisting += (cohesion * width + Math.Max(weight - porePressure * width, 0) * tanPhi) / (Math.Cos(alpha) + Math.Sin(alpha) * tanPhi / f);
