@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using NUnit.Framework;
 using Quarovan.Standard.IO.Xml;
 
@@ -40,6 +42,22 @@ namespace Quarovan.Dam.Tests.Standard
 
             var old = xml.Replace("Kind=\"First\"", "Kind=\"Old\"");
             Assert.AreEqual(ItemKind.Second, new XmlDeserializer().XmlDeserializeFromString<Container>(old).Kind);
+        }
+
+        [Test]
+        public void FloatIsReadBackAsWrittenUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
+                var text = XmlStringParser.GetText(1.5f, null);
+                Assert.AreEqual(1.5f, XmlStringParser.Parse(typeof(float), text));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
