@@ -66,8 +66,8 @@ namespace Quarovan.Standard.Reflection
         public override Type PropertyType => instance.GetType(property).IsSubclassOf(typeof(Enum)) ? typeof(string) : instance.GetType(property);
 
         /// <summary>
-        /// Computed once and cached; the reflection lookup needs a CLR property with this name on
-        /// the instance type.
+        /// Computed once and cached; a name with no CLR property on the instance type finds no
+        /// attributes.
         /// </summary>
         public int Order
         {
@@ -75,7 +75,7 @@ namespace Quarovan.Standard.Reflection
             {
                 if (!orderDetermined)
                 {
-                    foreach (var attribute in instance.GetType().GetProperty(property).GetCustomAttributes(true))
+                    foreach (var attribute in instance.GetType().GetProperty(property)?.GetCustomAttributes(true) ?? new object[0])
                     {
                         if (attribute is PropertyOrderAttribute)
                         {
