@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using NUnit.Framework;
+using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 
 namespace Quarovan.Dam.Tests.Standard
@@ -78,6 +79,35 @@ namespace Quarovan.Dam.Tests.Standard
             }
 
             Assert.AreEqual(new object[] { heard }, listener.Senders);
+        }
+
+        [Test, Timeout(10000)]
+        public void NameChangedToATakenNameWithALeadingZeroInARegisteredListGetsTheNextNumber()
+        {
+            var first = new NamedItem { Name = "Beam (01)" };
+            var second = new NamedItem { Name = "Beam" };
+            UniqueNameProvider.Register(new List<NamedItem> { first, second });
+
+            second.Name = "Beam (01)";
+
+            Assert.AreEqual("Beam (01)", first.Name);
+            Assert.AreEqual("Beam (2)", second.Name);
+        }
+
+        private class NamedItem : IName
+        {
+            private string name;
+
+            public string Name
+            {
+                get { return name; }
+                set
+                {
+                    DataEventPublisher.BeforeChange(this, "Name");
+                    name = value;
+                    DataEventPublisher.AfterChange(this, "Name");
+                }
+            }
         }
 
         private class Listener

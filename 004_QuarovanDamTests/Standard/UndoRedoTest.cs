@@ -31,5 +31,30 @@ namespace Quarovan.Dam.Tests.Standard
                 manager.Dispose();
             }
         }
+
+        [Test]
+        public void ChangeAfterAnUndoOutsideAnActionIsKeptAndCanBeUndone()
+        {
+            var item = new ObservedItem { Value = 1 };
+            var manager = new UndoRedoManager();
+            try
+            {
+                manager.BeginAction();
+                item.Value = 2;
+                manager.EndAction();
+                manager.Undo();
+
+                // No action is open: the change joins the last action's cluster.
+                item.Value = 5;
+                Assert.AreEqual(5.0, item.Value);
+
+                manager.Undo();
+                Assert.AreEqual(1.0, item.Value);
+            }
+            finally
+            {
+                manager.Dispose();
+            }
+        }
     }
 }
