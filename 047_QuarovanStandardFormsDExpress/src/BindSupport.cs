@@ -2384,14 +2384,14 @@ namespace Quarovan.Standard.Forms.DExpress
                             if (item.MessageType == ValidationResultType.Error)
                             {
                                 invalidControls.Add(control);
-                                warningControls.Remove(control);
+                                warningControls.RemoveAll(c => c.Equals(control));
                             }
                             else if (item.MessageType == ValidationResultType.Warning &&
                                      !invalidControls.Contains(control))
                             {
                                 warningControls.Add(control);
                             }
-                            previouslyMarkedControls.Remove(control);
+                            previouslyMarkedControls.RemoveAll(c => c.Equals(control));
                         }
                     }
                 }
