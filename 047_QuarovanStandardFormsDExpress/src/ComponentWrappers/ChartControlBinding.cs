@@ -301,7 +301,19 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 }
                 if (palette.Count > 0)
                 {
-                    chartControl.PaletteRepository.RegisterPalette(palette);
+                    var registeredPalette = chartControl.PaletteRepository[palette.Name];
+                    if (registeredPalette != null)
+                    {
+                        registeredPalette.Clear();
+                        foreach (PaletteEntry entry in palette)
+                        {
+                            registeredPalette.Add(new PaletteEntry(entry.Color, entry.Color2));
+                        }
+                    }
+                    else
+                    {
+                        chartControl.PaletteRepository.RegisterPalette(palette);
+                    }
                     chartControl.PaletteName = palette.Name;
                 }
             }
