@@ -33,10 +33,15 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
-        /// The value must be a DateTime; null throws on the unboxing.
+        /// A null value clears the editor; any other value must be a DateTime.
         /// </summary>
         public override void SetValue(object value)
         {
+            if (value == null)
+            {
+                dateEdit.EditValue = null;
+                return;
+            }
             dateEdit.DateTime = (DateTime)value;
         }
 
