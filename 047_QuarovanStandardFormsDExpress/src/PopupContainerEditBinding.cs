@@ -253,10 +253,10 @@ namespace Quarovan.Standard.Forms.DExpress
                 }
                 else
                 {
-                    sibblingValue = sibblingValue.ToString();
+                    sibblingValue = sibblingValue?.ToString() ?? string.Empty;
                 }
                 popupEdit.Text = sibblingValue.ToString();
-                popupEdit.Properties.TextEditStyle = sibblingPropertyInfo.IsEnabled(value) ? TextEditStyles.Standard : TextEditStyles.DisableTextEditor;
+                popupEdit.Properties.TextEditStyle = sibblingPropertyInfo.IsEnabled(siblingSource) ? TextEditStyles.Standard : TextEditStyles.DisableTextEditor;
             }
             else
             {
