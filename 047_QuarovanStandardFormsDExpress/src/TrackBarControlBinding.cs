@@ -33,8 +33,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
             // The limits are applied only when both Minimum and Maximum attributes are present;
             // otherwise the control keeps its own range.
-            Attribute minAtt = propInfo.GetCustomAttribute(typeof(MinimumAttribute), true);            
-            Attribute maxAtt = propInfo.GetCustomAttribute(typeof(MaximumAttribute), true);            
+            Attribute minAtt = propertyInfo.GetCustomAttribute(typeof(MinimumAttribute), true);            
+            Attribute maxAtt = propertyInfo.GetCustomAttribute(typeof(MaximumAttribute), true);            
             if ((maxAtt != null) && (minAtt != null))
             {
                 trackBarControl.Properties.Minimum = (int)((MinimumAttribute)minAtt).Minimum;
