@@ -422,6 +422,8 @@ namespace Quarovan.Standard.Forms.DExpress
         private void DoLoadTree(object data)
         {
             treeListNodes.Clear();
+            dataNodes.Clear();
+            subLists.Clear();
 
             // Data that is already a ChildObject is used as is. Otherwise it is wrapped and takes
             // its complete-selection flag from its type. Null data fails here on GetType.
@@ -771,7 +773,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
             // The node's data may be of a type other than the one the columns were built from. The
             // property is then looked up by name on the data's own type.
-            if (!bindPropertyInfo.PropertyType.IsInstanceOfType(data))
+            if (!bindPropertyInfo.DeclaringType.IsInstanceOfType(data))
             {
                 bindPropertyInfo = PropertyInfoSupport.GetPropertyInfo(data.GetType(), bindPropertyInfo.Name);
             }
