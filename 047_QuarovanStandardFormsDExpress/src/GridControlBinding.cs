@@ -355,12 +355,12 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             // A change in one of the domain lists behind the dynamic columns can add or remove
-            // columns, so they are rebuilt from the first row. This assumes DataSource is not null
-            // here.
+            // columns, so they are rebuilt from the first row when the grid has a list data
+            // source.
             if (sender is IList && dynamicColumnProviders.Contains((IList) sender) &&
-                ((IList) gridControl.DataSource).Count > 0)
+                gridControl.DataSource is IList source && source.Count > 0)
             {
-                UpdateDynamicProperties(gridControl, listType, ((IList) gridControl.DataSource)[0]);
+                UpdateDynamicProperties(gridControl, listType, source[0]);
             }
         }
 
@@ -864,11 +864,12 @@ namespace Quarovan.Standard.Forms.DExpress
                     foreach (GridColumn column in view.Columns)
                     {
                         var propertyInfo = genericType.GetProperty(column.FieldName);
-                        // FieldName is cleared so the column becomes unbound and its data flows
-                        // through CustomUnboundColumnData.
+                        // FieldName is replaced by the column's own name so the column becomes
+                        // unbound and its data flows through CustomUnboundColumnData.
                         column.FieldName = null;
-                        InitializeGridColumn(genericType, gridColumnsComponent, column,
-                                             new BindPropertyInfo(propertyInfo));
+                        var bindPropertyInfo = new BindPropertyInfo(propertyInfo);
+                        InitializeGridColumn(genericType, gridColumnsComponent, column, bindPropertyInfo);
+                        SetColumnCaptionAndName(column, bindPropertyInfo, view.Columns.IndexOf(column));
                     }
                 }
             }
@@ -1378,9 +1379,9 @@ namespace Quarovan.Standard.Forms.DExpress
                             // The button strip is the right edge of the cell, as wide as the
                             // editor's buttons. Only X is tested, so a click anywhere in that
                             // vertical band opens the list.
-                            var buttonRect = new Rectangle(gridViewInfo.GridControl.Location.X + gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.X
+                            var buttonRect = new Rectangle(gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.X
                                                            + gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.Width - buttonViewInfo.RightButtons.Width,
-                                                           gridViewInfo.GridControl.Location.Y + gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.Y,
+                                                           gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.Y,
                                                            buttonViewInfo.RightButtons.Width, gridViewInfo.GetGridCellInfo(gridHitInfo).Bounds.Height);
                             if (buttonRect.X <= location.X && buttonRect.X + buttonRect.Width >= location.X)
                             {
