@@ -79,12 +79,11 @@ namespace Quarovan.Standard.Forms.DExpress
 
         public override void Refresh()
         {
+            images.Clear();
+            imageListBox.Items.Clear();
+            ((ImageCollection) imageListBox.ImageList).Clear();
             if (list != null)
             {
-                
-                images.Clear();
-                imageListBox.Items.Clear();
-                ((ImageCollection) imageListBox.ImageList).Clear();
 
                 // Publishing is suspended while the list is read, so reading image properties does
                 // not raise events that lead back here.
@@ -207,9 +206,9 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             if (e.Button == MouseButtons.Left && imageListBox.SelectedIndex != -1)
             {
-                // Drags the list element at the selected index, which matches the shown item only
-                // when no items were left out for lack of an image.
-                imageListBox.DoDragDrop(list[imageListBox.SelectedIndex], DragDropEffects.Move);
+                // Drags the value of the selected row, which stays right when items were left out
+                // for lack of an image.
+                imageListBox.DoDragDrop(imageListBox.Items[imageListBox.SelectedIndex].Value, DragDropEffects.Move);
             }
         }
     }
