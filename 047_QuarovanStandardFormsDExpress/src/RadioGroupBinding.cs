@@ -63,10 +63,9 @@ namespace Quarovan.Standard.Forms.DExpress
                 object item = radioGroup.Properties.Items[i].Value;
                 bool valueisdisplayitem = item is DisplayItem;
 
-                // Matches by reference, either on the item itself or on the Value of a
-                // DisplayItem; equal but distinct boxed values do not match. If several items
-                // match, the last one wins.
-                if (item == value || (valueisdisplayitem && ((DisplayItem)item).Value == value))
+                // Matches by equality, either on the item itself or on the Value of a
+                // DisplayItem. If several items match, the last one wins.
+                if (Equals(item, value) || (valueisdisplayitem && Equals(((DisplayItem)item).Value, value)))
                 {
                     radioGroup.SelectedIndex = i;
                 }
