@@ -140,9 +140,10 @@ namespace Quarovan.Standard.Forms.DExpress
         public override double? DefaultForSelected(GridView view)
         {
             // Distinct runs on the boxed cell values before the cast, so equal doubles collapse
-            // into one entry. An empty selection leaves the array empty and indexing it throws; a
-            // non-double cell makes the cast throw InvalidCastException.
-            var values = view.GetSelectedCells().Select(x => view.GetRowCellValue(x.RowHandle, x.Column)).Distinct().Cast<double>().ToArray();
+            // into one entry. An empty selection leaves the array empty and indexing it throws; an
+            // empty cell gives null, and a non-double cell makes the cast throw
+            // InvalidCastException.
+            var values = view.GetSelectedCells().Select(x => view.GetRowCellValue(x.RowHandle, x.Column)).Distinct().Cast<double?>().ToArray();
             if (values.Length > 1)
             {
                 return null;
