@@ -1,7 +1,10 @@
+using System;
+using DevExpress.XtraEditors;
 using NUnit.Framework;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
+using Quarovan.Standard.Forms.DExpress.ComponentWrappers;
 
 namespace Quarovan.Dam.Tests.StandardForms
 {
@@ -45,6 +48,52 @@ namespace Quarovan.Dam.Tests.StandardForms
                 grid.SetCellValue(grid.GetRowByFieldName("Name"), 0, "edited");
                 Assert.AreEqual("edited", second.Name);
                 Assert.AreEqual("DK020", first.Name);
+            }
+        }
+
+        /// <summary>
+        /// A property grid given no property order (null, as its documentation allows) keeps its
+        /// rows as they are.
+        /// </summary>
+        [Test]
+        public void PropertyGridTakesNoPropertyOrder()
+        {
+            using (var grid = new GeoPropertyGrid())
+            {
+                Assert.DoesNotThrow(() => grid.SetPropertyOrder(null));
+            }
+        }
+
+        /// <summary>
+        /// A radio group offering 0.5 and 1.5 selects the second choice for a value of 1.5 read
+        /// from the data, a number equal to but not the same object as the offered one.
+        /// </summary>
+        [Test]
+        public void RadioGroupSelectsTheChoiceEqualToTheValue()
+        {
+            using (var radioGroup = new RadioGroup())
+            {
+                var binding = new RadioGroupBinding(radioGroup);
+                binding.SetDomain(new object[] { 0.5, 1.5 });
+                binding.SetValue(1.5);
+
+                Assert.AreEqual(1, radioGroup.SelectedIndex);
+            }
+        }
+
+        /// <summary>
+        /// A date editor showing a date is cleared when its nullable date property has no value.
+        /// </summary>
+        [Test]
+        public void DateEditorIsClearedForADateWithoutValue()
+        {
+            using (var dateEdit = new DateEdit())
+            {
+                var binding = new DateEditBinding(dateEdit);
+                binding.SetValue(new DateTime(2024, 3, 1));
+                binding.SetValue(null);
+
+                Assert.IsNull(dateEdit.EditValue);
             }
         }
 
