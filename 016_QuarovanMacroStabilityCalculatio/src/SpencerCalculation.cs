@@ -293,8 +293,8 @@ namespace Quarovan.MacroStability.Calculation
             DetermineResultantMoment();
             ForceSolutionWithinRestraints();
 
-            // Iteration 10 always ends in the marker value, so at most 10 Newton steps are taken
-            // and only the first nine can return a real result.
+            // At most 10 Newton steps are taken; a tenth step that does not converge ends in the
+            // marker value.
             while (!convergenceSucces && iterations <= 10)
             {
                 convergenceSucces = IterateConstantResultantSlopes();
@@ -303,9 +303,10 @@ namespace Quarovan.MacroStability.Calculation
                 iterations++;
                 // A negative safety factor or reaching the iteration limit both yield the
                 // rejection marker.
-                if (iterations == 10 || safety < 0.0)
+                if ((!convergenceSucces && iterations == 10) || safety < 0.0)
                 {
                     safety = 9999.999;
+                    convergenceSucces = false;
                     break;
                 }
             }
