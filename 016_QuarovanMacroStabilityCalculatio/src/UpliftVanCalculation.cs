@@ -741,7 +741,7 @@ namespace Quarovan.MacroStability.Calculation
 						stopCriterion = true;
 					}
 
-					// Caps the outer loop at 16 passes; 15 or more is reported as non-convergence
+					// Caps the outer loop at 16 passes; more than 15 is reported as non-convergence
 					// below.
 					if (iteration0 > 15) { // opvangen gevallen dat het proces vasthangt op SF
 						stopCriterion = true;
@@ -769,7 +769,7 @@ namespace Quarovan.MacroStability.Calculation
 							"MaximumNumberOfIterationsIsReachedForMomentEquilibrium"), 15, slidingCurve);
 					LogMessages.Add(new LogMessage(LogMessageType.Error, this, message));
 				}
-				if (iteration0 >= 15) {
+				if (iteration0 > 15) {
 					safetyFactor = 9999.999;
 					var message = string.Format(LocalizationManager
 						.GetTranslatedText(typeof(UpliftVanCalculation), "MaximumNumberOfIterationsIsReached"), 
