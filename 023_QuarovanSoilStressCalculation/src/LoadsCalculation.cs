@@ -170,7 +170,7 @@ namespace Quarovan.SoilStress.Calculation
         {
             if (lineLoads.Count > 0) return false;
             if (uniformLoads.Any(p => p.DistributionAngle != 0)) return false;
-            if (treeOnSlopes.Any(p => p.AngleOfDistribution != 0)) return false;
+            if (treeOnSlopes.Any(p => p != null && p.AngleOfDistribution != 0)) return false;
             return true;
         }
     }
