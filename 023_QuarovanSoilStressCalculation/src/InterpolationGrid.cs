@@ -36,8 +36,13 @@ namespace Quarovan.SoilStress.Calculation
 
 		private void CreateInterpolationColumns(double[] xCoordinates)
 		{
-			// Reset, remove all columns
+			// Reset, remove all columns and caches
 			InterpolationColumns.Clear();
+			cachedColumnsX.Clear();
+			lastX.Clear();
+			lastZ.Clear();
+			lastValue.Clear();
+			lastUsedColumn = 0;
 
 			// Collect coordinates and create columns in between.
 			for (int i = 0; i < xCoordinates.Length - 1; i++)
