@@ -358,7 +358,7 @@ namespace Quarovan.WaternetCreator.Creator
             // If Pl4 was created, the closed contour of the in-between cluster already has
             // waternet lines, so bottoms lying on it are not duplicated. Otherwise the deep
             // aquifer top is the line to compare against.
-            var alreadyExistingWaternetLine = isPl4Created ? GetContourOfInBetweenClusterOfAquifers() : GetAquiferGeometrySurface(true, GeometryTopBottom.Top);
+            var alreadyExistingWaternetLine = isPl4Created ? GetContourOfInBetweenClusterOfAquifers() : bottomAquiferLayer != null ? GetAquiferGeometrySurface(true, GeometryTopBottom.Top) : null;
             var listOfCreatedLines = CreateNewLinesForLayers(listOfLayersWherePhreaticLinePasses, alreadyExistingWaternetLine);
             AddWaternetLines(listOfCreatedLines);
         }
@@ -414,7 +414,7 @@ namespace Quarovan.WaternetCreator.Creator
                 foreach (var layer in listOfLayersWherePhreaticLinePasses)
                 {
                     var bottomGeometrySurface = layer.GeometrySurface.DetermineBottomGeometrySurface();
-                    if (!BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
+                    if (alreadyExistingWaternetLine == null || !BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
                     {
                         listOfCreatedLines.Add(bottomGeometrySurface);
                     }
