@@ -81,8 +81,18 @@ namespace Quarovan.MacroStability.Preprocessing
             var results = new List<IValidationResult>();
             foreach (var stage in automationModel.PreProcessingConstructionStages)
             {
-                // Stages that need none of the profile points are skipped entirely, including the
-                // edge checks below.
+                // Check whether dike top at polder exists
+                if (stage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
+                {
+                    // A missing point gives a warning, not an error, so it does not block the run.
+                    if (!stage.SurfaceLine.IsDefined(CharacteristicPointType.DikeTopAtPolder) && stage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
+                    {
+                        var msg = LocalizationManager.GetTranslatedText(this, "NoDikeTopAtPolderPhiForUpliftList");
+                        results.Add(new ValidationResult(ValidationResultType.Warning, msg, this));
+                    }
+                }
+
+                // Stages that do not need SurfaceLevelInside skip the edge checks below.
                 if (!stage.NeedsCharacteristicPoint(CharacteristicPointType.SurfaceLevelInside))
                 {
                     continue;
@@ -91,17 +101,6 @@ namespace Quarovan.MacroStability.Preprocessing
                 // The geometry always comes from the stability model's last stage, so every
                 // stage's surface line is compared against the same left and right edges.
                 var geometryData = stabilityModel.LastStage.GeometryData;
-
-                // Check whether dike top at polder exists
-                if (stage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
-                {
-                    // A missing point gives a warning, not an error, so it does not block the run.
-                    if (!surfaceLine.IsDefined(CharacteristicPointType.DikeTopAtPolder) && stage.NeedsCharacteristicPoint(CharacteristicPointType.DikeTopAtPolder))
-                    {
-                        var msg = LocalizationManager.GetTranslatedText(this, "NoDikeTopAtPolderPhiForUpliftList");
-                        results.Add(new ValidationResult(ValidationResultType.Warning, msg, this));
-                    }
-                }
 
                 // Check whether point is on right end on the surface, if defined. 
                 if (surfaceLine.IsDefined(CharacteristicPointType.SurfaceLevelInside))
