@@ -262,9 +262,10 @@ namespace Quarovan.WaternetCreator.Creator
         {
             var geoPointString = plLinesCreator.CreatePlLine(PlLineType.Pl1, waternetModelInput, waternet.Name);
 
-            // A new phreatic head line is made only when Pl1 has points. Otherwise the existing
-            // PhreaticLine object is reused, and it has already been cleared in UpdateWaterNet.
-            if (geoPointString.CalcPoints.Count > 0)
+            // A new phreatic head line is made only when Pl1 has points or there is none yet.
+            // Otherwise the existing PhreaticLine object is reused, and it has already been
+            // cleared in UpdateWaterNet.
+            if (geoPointString.CalcPoints.Count > 0 || waternet.PhreaticLine == null)
             {
                 waternet.PhreaticLine = new HeadLine()
                 {
