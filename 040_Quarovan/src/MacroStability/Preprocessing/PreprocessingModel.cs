@@ -86,11 +86,10 @@ namespace Quarovan.MacroStability.Preprocessing
         {
             get
             {
-                // The first read on an empty list adds a default stage, so reading this property
-                // can change PreProcessingConstructionStages. The result is then kept in
-                // lastStage, so stages added later are not returned here, while IsLastStage reads
-                // the list directly.
-                if (lastStage == null)
+                // A read on an empty list adds a default stage, so reading this property
+                // can change PreProcessingConstructionStages. lastStage is refreshed whenever the
+                // final stage in the list differs from it.
+                if (preProcessingConstructionStages.Count == 0 || lastStage != preProcessingConstructionStages[preProcessingConstructionStages.Count - 1])
                 {
                     if (preProcessingConstructionStages.Count == 0)
                     {
