@@ -171,6 +171,54 @@ namespace Quarovan.Dam.Tests.StandardMaps
             CollectionAssert.IsEmpty(LegendItems());
         }
 
+        [Test]
+        public void AddRaster_RemovedAndAddedAgain_CornersShiftedByHalfACellOnce()
+        {
+            editor.RegisterLayer("Head", new RasterLayerDefinition(Color.Red, Color.Blue, 2));
+            var raster = new HeadRaster { Raster = "ncols 2\nnrows 2\nxllcorner 0\nyllcorner 0\ncellsize 10\nNODATA_value -9999\n-2 4\n12 7\n" };
+
+            editor.AddRaster(raster);
+            editor.RemoveRaster(raster);
+            editor.AddRaster(raster);
+
+            // Half of the cell size 10, once: x 0 becomes 5 and y 0 becomes -5.
+            StringAssert.Contains("xllcorner 5", raster.Raster);
+            StringAssert.Contains("yllcorner -5", raster.Raster);
+        }
+
+        [Test]
+        [SetCulture("nl-NL")]
+        public void AddRaster_DecimalCornersUnderDutchCulture_ShiftedByHalfACell()
+        {
+            editor.RegisterLayer("Head", new RasterLayerDefinition(Color.Red, Color.Blue, 2));
+            var raster = new HeadRaster { Raster = "ncols 2\nnrows 2\nxllcorner 1000.5\nyllcorner 2000.5\ncellsize 10\nNODATA_value -9999\n-2 4\n12 7\n" };
+
+            editor.AddRaster(raster);
+
+            // The dot is the decimal separator of the raster text, not a group separator.
+            StringAssert.Contains("xllcorner 1005,50", raster.Raster);
+            StringAssert.Contains("yllcorner 1995,50", raster.Raster);
+        }
+
+        [Test]
+        public void ShapeFileExporter_EmptyNumberAfterTextColumn_ExportedWithoutValue()
+        {
+            var exporter = new ShapeFileExporter();
+            exporter.Initialize();
+            exporter.Add(new DikeLocation(10, 20));
+            exporter.AddingCompleted();
+            exporter.AddColumn("Name", typeof(string));
+            exporter.AddColumn("Height", typeof(double));
+
+            exporter.Update(new[] { "Name;Height", "Dike 1;" }, new[] { "Name", "Height" });
+
+            string fileName = Path.Combine(directory, "locations.shp");
+            exporter.Save(fileName);
+            var read = DotSpatial.Data.FeatureSet.Open(fileName);
+            read.FillAttributes();
+            Assert.AreEqual("Dike 1", read.Features[0].DataRow["Name"]);
+        }
+
         private List<Quarovan.Standard.Forms.LegendItem> LegendItems() =>
             (List<Quarovan.Standard.Forms.LegendItem>)typeof(MapEditor).GetField("legendItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
     }

@@ -113,14 +113,14 @@ namespace Quarovan.Dam.Tests.WTIPiping
             // at x = 10 + 0.5/1.5 = 10.333333, so the effective width is 14 - 10.333333 = 3.666667.
             Assert.AreEqual(3.666667, calculator.GetEffectiveWidthDitch(), 1e-6);
 
-            // At the ditch centre: wet height min(1, 0.5) + 2 = 2.5 is below the width 3.666667;
-            // the bottom width 2 exceeds the height at the centre, -0.5 + 2 = 1.5, so that is used.
-            // Cover from -0.5 down to -2 under water at 0.5: 1.5·20 + 1·9.81 - 2.5·9.81 = 15.285.
+            // At the ditch centre: the width 3.666667 exceeds the wet height min(1, 0.5) + 2 = 2.5,
+            // so heave at the corners: the cover under the lower bank, 2.5, is used.
+            // Cover from 0.5 down to -2 under water at 0.5: 2.5·20 - 2.5·9.81 = 25.475.
             calculator.ExitPointXCoordinate = 12;
             calculator.PhreaticLevel = 0.5;
             calculator.Calculate();
-            Assert.AreEqual(1.5, calculator.EffectiveHeight, 1e-9);
-            Assert.AreEqual(15.285, calculator.EffectiveStress, 1e-9);
+            Assert.AreEqual(2.5, calculator.EffectiveHeight, 1e-9);
+            Assert.AreEqual(25.475, calculator.EffectiveStress, 1e-9);
         }
 
         [Test]
@@ -175,6 +175,28 @@ namespace Quarovan.Dam.Tests.WTIPiping
             Assert.AreEqual(-0.028672, results[3].Zu, 1e-6);
             Assert.AreEqual(5.135576, results[3].Phicu, 1e-6);
             Assert.AreEqual(5.164248, results[3].Phi, 1e-6);
+        }
+
+        [Test]
+        public void ExitPointWithoutInwardDikeToeStartsAtFirstPoint()
+        {
+            // The line of ExitPointIsFirstPointWithUplift from its toe on, with no characteristic
+            // points: the first point (10, 3) takes the toe's place, so the results are the same.
+            var determinator = new ExitPointDeterminator
+            {
+                SoilProfile = CreateClaySandProfile(5.0),
+                SurfaceLine = CreateSurfaceLine(
+                    new PipingPoint(10, 0, 3),
+                    new PipingPoint(12, 0, 1),
+                    new PipingPoint(30, 0, 1)),
+                HRiver = 6, PhiPolder = 0, LeakageLength = 10, ModelFactorUplift = 1, RequiredFactorOfSafety = 1.2
+            };
+            Assert.IsEmpty(determinator.Validate());
+            determinator.Calculate();
+
+            Assert.AreEqual(11.5, determinator.ExitPoint.X, 1e-9);
+            Assert.AreEqual(0.992175, determinator.UpliftFactor, 1e-6);
+            Assert.AreEqual(41, determinator.GetUpliftLocationAndResultList().Count);
         }
 
         [Test]

@@ -130,6 +130,7 @@ namespace Quarovan.WaternetCreator.Creator
             // regeneration.
             waternet = waterNet;
             waternet.IsGenerated = true;
+            isPl4Created = false;
             waternet.WaternetLineList.Clear();
 
             waternet.HeadLineList.Clear();
@@ -320,7 +321,7 @@ namespace Quarovan.WaternetCreator.Creator
         {
             // Pl1
             var pl1 = plLinesCreator.CreatePlLine(PlLineType.Pl1, waternetModelInput, waternet.Name);
-            if (pl1.CalcPoints.Count > 0)
+            if (pl1.CalcPoints.Count > 0 || waternet.PhreaticLine == null)
             {
                 waternet.PhreaticLine = new HeadLine { Name = LocalizationManager.GetTranslatedText(this, "PhreaticLine") };
             }
@@ -357,7 +358,7 @@ namespace Quarovan.WaternetCreator.Creator
             // If Pl4 was created, the closed contour of the in-between cluster already has
             // waternet lines, so bottoms lying on it are not duplicated. Otherwise the deep
             // aquifer top is the line to compare against.
-            var alreadyExistingWaternetLine = isPl4Created ? GetContourOfInBetweenClusterOfAquifers() : GetAquiferGeometrySurface(true, GeometryTopBottom.Top);
+            var alreadyExistingWaternetLine = isPl4Created ? GetContourOfInBetweenClusterOfAquifers() : bottomAquiferLayer != null ? GetAquiferGeometrySurface(true, GeometryTopBottom.Top) : null;
             var listOfCreatedLines = CreateNewLinesForLayers(listOfLayersWherePhreaticLinePasses, alreadyExistingWaternetLine);
             AddWaternetLines(listOfCreatedLines);
         }
@@ -413,7 +414,7 @@ namespace Quarovan.WaternetCreator.Creator
                 foreach (var layer in listOfLayersWherePhreaticLinePasses)
                 {
                     var bottomGeometrySurface = layer.GeometrySurface.DetermineBottomGeometrySurface();
-                    if (!BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
+                    if (alreadyExistingWaternetLine == null || !BottomOfLayerCoincidesWithTheRelevantExistingWaternetLine(layer, alreadyExistingWaternetLine))
                     {
                         listOfCreatedLines.Add(bottomGeometrySurface);
                     }

@@ -33,6 +33,13 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
 
+        private void ImageListBox_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed -= ImageListBox_Disposed;
+        }
+
         /// <summary>
         /// Subscribing here rather than in the constructor means each further Initialize call adds
         /// another handler.
@@ -41,6 +48,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            imageListBox.Disposed += ImageListBox_Disposed;
 
             if (properties.Length > 0)
             {
@@ -71,12 +79,11 @@ namespace Quarovan.Standard.Forms.DExpress
 
         public override void Refresh()
         {
+            images.Clear();
+            imageListBox.Items.Clear();
+            ((ImageCollection) imageListBox.ImageList).Clear();
             if (list != null)
             {
-                
-                images.Clear();
-                imageListBox.Items.Clear();
-                ((ImageCollection) imageListBox.ImageList).Clear();
 
                 // Publishing is suspended while the list is read, so reading image properties does
                 // not raise events that lead back here.
@@ -199,9 +206,9 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             if (e.Button == MouseButtons.Left && imageListBox.SelectedIndex != -1)
             {
-                // Drags the list element at the selected index, which matches the shown item only
-                // when no items were left out for lack of an image.
-                imageListBox.DoDragDrop(list[imageListBox.SelectedIndex], DragDropEffects.Move);
+                // Drags the value of the selected row, which stays right when items were left out
+                // for lack of an image.
+                imageListBox.DoDragDrop(imageListBox.Items[imageListBox.SelectedIndex].Value, DragDropEffects.Move);
             }
         }
     }

@@ -46,11 +46,21 @@ namespace Quarovan.Standard.Forms.DExpress
             : base(component)
         {
             treeList = (TreeList)component;
-            // The static publisher keeps this binding reachable while these handlers are attached.
+            // The static publisher keeps this binding reachable while these handlers are attached,
+            // until the tree list is disposed.
             // OnChanged and OnAfterChange both re-display the changed object.
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
             DataEventPublisher.OnChanged += DataEventPublisher_OnAfterChange;
+            treeList.Disposed += TreeList_Disposed;
+        }
+
+        private void TreeList_Disposed(object sender, EventArgs e)
+        {
+            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
+            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
+            DataEventPublisher.OnChanged -= DataEventPublisher_OnAfterChange;
+            treeList.Disposed -= TreeList_Disposed;
         }
 
         #endregion
@@ -412,6 +422,8 @@ namespace Quarovan.Standard.Forms.DExpress
         private void DoLoadTree(object data)
         {
             treeListNodes.Clear();
+            dataNodes.Clear();
+            subLists.Clear();
 
             // Data that is already a ChildObject is used as is. Otherwise it is wrapped and takes
             // its complete-selection flag from its type. Null data fails here on GetType.
@@ -761,7 +773,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
             // The node's data may be of a type other than the one the columns were built from. The
             // property is then looked up by name on the data's own type.
-            if (!bindPropertyInfo.PropertyType.IsInstanceOfType(data))
+            if (!bindPropertyInfo.DeclaringType.IsInstanceOfType(data))
             {
                 bindPropertyInfo = PropertyInfoSupport.GetPropertyInfo(data.GetType(), bindPropertyInfo.Name);
             }
