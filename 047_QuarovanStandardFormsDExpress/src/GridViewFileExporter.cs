@@ -228,7 +228,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
                 // Removes quotes and joins bracketed headers that were split over two lines. For
                 // example "A\n[m];" becomes "Am;".
-                fieldDefinition = fieldDefinition.Replace("\"", "").Replace("\n[", "").Replace("];", ";");
+                fieldDefinition = fieldDefinition.Replace("\r\n", "\n").Replace("\"", "").Replace("\n[", "").Replace("];", ";");
 
                 var lines = fieldDefinition.Split(new[] { '\n' });
                 var fields = lines[0].Split(new[] { ';' });
