@@ -131,6 +131,7 @@ namespace Quarovan.Standard.Forms.DExpress
             view.FocusedRowHandle = hi.RowHandle;
             view.FocusedColumn = hi.Column;
             
+            ((RepositoryItemComboBox)hi.Column.RealColumnEdit).DrawItem -= GridViewMouseHandler_DrawItem;
             ((RepositoryItemComboBox)hi.Column.RealColumnEdit).DrawItem += GridViewMouseHandler_DrawItem;
             
             view.ShowEditor();
@@ -164,12 +165,12 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 var viewInfo = editor.GetViewInfo() as ButtonEditViewInfo;
                 var gridViewInfo = view.GetViewInfo() as GridViewInfo;
-                // Built in grid control coordinates, adding the control's location. Example:
-                // control at X 10, cell at X 100 and width 80, buttons 20 wide: the button strip
-                // runs from X 170 to 190.
+                // Built in grid control client coordinates, like the mouse point. Example:
+                // cell at X 100 and width 80, buttons 20 wide: the button strip
+                // runs from X 160 to 180.
                 Rectangle rightButtonBounds = new Rectangle(
-                    gridViewInfo.GridControl.Location.X + gridViewInfo.GetGridCellInfo(hi).Bounds.X + gridViewInfo.GetGridCellInfo(hi).Bounds.Width - viewInfo.RightButtons.Width,
-                    gridViewInfo.GridControl.Location.Y + gridViewInfo.GetGridCellInfo(hi).Bounds.Y,
+                    gridViewInfo.GetGridCellInfo(hi).Bounds.X + gridViewInfo.GetGridCellInfo(hi).Bounds.Width - viewInfo.RightButtons.Width,
+                    gridViewInfo.GetGridCellInfo(hi).Bounds.Y,
                     viewInfo.RightButtons.Width,
                     gridViewInfo.GetGridCellInfo(hi).Bounds.Height);
 
@@ -208,6 +209,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 }
             }
 
+            ((RepositoryItemComboBox)hi.Column.RealColumnEdit).DrawItem -= GridViewMouseHandler_DrawItem;
             ((RepositoryItemComboBox)hi.Column.RealColumnEdit).DrawItem += GridViewMouseHandler_DrawItem;
         }
 
@@ -436,11 +438,11 @@ namespace Quarovan.Standard.Forms.DExpress
         }
         /// <summary>
         /// Call before refreshing the grid data. Any active editor counts as open except a popup
-        /// container whose popup is closed; with no active editor the flag is still set to true.
+        /// container whose popup is closed; with no active editor the flag is false.
         /// </summary>
         public void BeginRefresh()
         {
-            editorOpen = true;
+            editorOpen = gridView.ActiveEditor != null;
 
             PopupContainerEdit popupContainerEdit;
             if ((popupContainerEdit = gridView.ActiveEditor as PopupContainerEdit) != null)
