@@ -36,6 +36,7 @@ namespace Quarovan.Standard.Forms.DExpress
             InitializeComponent();
             ImageListBox.SelectedIndexChanged += ImageListBox_SelectedIndexChanged;
             DataEventPublisher.OnSelectionChanged += DataEventPublisher_OnSelectionChanged;
+            Disposed += (s, e) => DataEventPublisher.OnSelectionChanged -= DataEventPublisher_OnSelectionChanged;
         }
         /// <summary>
         /// Set while the list is being synchronized from a published selection, so the resulting
