@@ -482,9 +482,12 @@ namespace Quarovan.Standard.Forms.DExpress
                 reloadableUI.RegisterUIComponent(ReloadManager);
             }
             dynamicTableControl.RegisterTable(type, control, caption);
-            // Each registered table control advances the splash progress; SplashDialog is used
-            // without a null check here.
-            SplashDialog.IncrementProgress();
+            // Each registered table control advances the splash progress when a splash dialog
+            // exists.
+            if (SplashDialog != null)
+            {
+                SplashDialog.IncrementProgress();
+            }
         }
 
         /// <summary>
@@ -518,16 +521,16 @@ namespace Quarovan.Standard.Forms.DExpress
                     return NewMRUbuttonList[3].Caption;
                 case "ShowDockPanel1":
                     // A dock panel with no content returns null from GetContentsControl, so
-                    // ToString would throw here.
-                    return GetContentsControl(DockPanel1).ToString();
+                    // the name is null then.
+                    return GetContentsControl(DockPanel1)?.ToString();
                 case "ShowDockPanel2":
-                    return GetContentsControl(DockPanel2).ToString();
+                    return GetContentsControl(DockPanel2)?.ToString();
                 case "ShowDockPanel3":
-                    return GetContentsControl(DockPanel3).ToString();
+                    return GetContentsControl(DockPanel3)?.ToString();
                 case "ShowDockPanel4":
-                    return GetContentsControl(DockPanel4).ToString();
+                    return GetContentsControl(DockPanel4)?.ToString();
                 case "ShowDockPanel5":
-                    return GetContentsControl(DockPanel5).ToString();
+                    return GetContentsControl(DockPanel5)?.ToString();
                 default:
                     return null;
             }
