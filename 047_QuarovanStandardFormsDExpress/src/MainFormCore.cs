@@ -366,9 +366,8 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 ApplicationTemplate.HasUnsavedChanges = false;
                 OpenProject(ProgramSettings.LastSavedProject);
-                // The caption drops the extension. This throws if the path has no dot, because
-                // LastIndexOf returns -1.
-                form.Text = AboutText + "  " + ProgramSettings.LastSavedProject.Substring(0, ProgramSettings.LastSavedProject.LastIndexOf('.'));
+                // The caption drops the extension when the path has one.
+                form.Text = AboutText + "  " + (ProgramSettings.LastSavedProject.LastIndexOf('.') < 0 ? ProgramSettings.LastSavedProject : ProgramSettings.LastSavedProject.Substring(0, ProgramSettings.LastSavedProject.LastIndexOf('.')));
                 // Stores the list in most-recent-first order, because recentlyUsedFiles is itself
                 // most-recent-first. Only runs when the extension has an open handler, so an
                 // unopenable name leaves the stored list as it was.
