@@ -133,9 +133,9 @@ namespace Quarovan.Standard.Forms.DExpress.Project
             {
                 if (model is Quarovan.Standard.Project.Project)
                 {
-                    // Only the field changes here; the editors are not reassigned, unlike in the
-                    // SelectedObject setter.
-                    _projectIdentification = model as Quarovan.Standard.Project.Project;
+                    // Goes through the SelectedObject setter so the field and the editors both
+                    // follow the new model.
+                    SelectedObject = model;
                 }
             }
         }
