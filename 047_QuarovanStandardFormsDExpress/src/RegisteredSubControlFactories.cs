@@ -61,7 +61,7 @@ namespace Quarovan.Standard.Forms.DExpress
             // Lookup goes through Instance, so the first call also loads the default factories.
             foreach (var keyValuePair in Instance.subControlFactories)
             {
-                if (keyValuePair.Key.IsAssignableFrom(type))
+                if (keyValuePair.Key.IsAssignableFrom(type) || keyValuePair.Key.IsAssignableFrom(type.StripGenericFromType()))
                 {
                     return keyValuePair.Value;
                 }
