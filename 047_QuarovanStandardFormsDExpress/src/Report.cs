@@ -270,6 +270,11 @@ namespace Quarovan.Standard.Forms.DExpress
                             bool isPropertyList = reportItemType == ReportItemType.PropertyList;
 
                             object target_ = isPropertyList ? source : target;
+
+                            if (target_ == null)
+                            {
+                                continue;
+                            }
                             BindPropertyInfo[] properties = isPropertyList
                                                                 ? GetGridProperties(reportItem)
                                                                 : PropertyInfoSupport.GetProperties(target_.GetType())
@@ -414,7 +419,8 @@ namespace Quarovan.Standard.Forms.DExpress
                                 // cellWidth no longer fits in the printable width. With width 650
                                 // and cellWidth 162, pairs start at 0 and 324, and the next start
                                 // of 648 wraps.
-                                if (left2 > report.PageWidth - report.Margins.Left - report.Margins.Right - 2 * cellWidth)
+                                if (bigProperty ||
+                                    left2 > report.PageWidth - report.Margins.Left - report.Margins.Right - 2 * cellWidth)
                                 {
                                     left2 = 0;
                                     top2 += cellHeight;
@@ -475,7 +481,9 @@ namespace Quarovan.Standard.Forms.DExpress
                                 // Only columns with a non-null value on at least one row are
                                 // considered, and a column is then kept only if at least one row
                                 // also reports it as visible.
-                                foreach (BindPropertyInfo propertyInfo in GetTableProperties((IList) target))
+                                foreach (BindPropertyInfo propertyInfo in target == null
+                                                                              ? new BindPropertyInfo[0]
+                                                                              : GetTableProperties((IList) target))
                                 {
                                     bool hasVisible = false;
 
