@@ -100,7 +100,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 {
                     spinEdit.EditValue = null;
                 }
-                else if (value is Double && double.IsNaN((double)value))
+                else if ((value is Double && double.IsNaN((double)value)) || (value is float && float.IsNaN((float)value)))
                 {
                     spinEdit.EditValue = null;
                 }
@@ -111,6 +111,10 @@ namespace Quarovan.Standard.Forms.DExpress
                 else if (value is float && (float.IsInfinity((float)value) || (float) value > Convert.ToDouble(decimal.MaxValue)))
                 {
                     spinEdit.Value = Convert.ToDecimal(decimal.MaxValue);
+                }
+                else if (value is Double && (double) value < Convert.ToDouble(decimal.MinValue))
+                {
+                    spinEdit.Value = decimal.MinValue;
                 }
                 else
                 {
