@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
@@ -13,7 +14,8 @@ namespace Quarovan.Standard.Forms.DExpress
         private readonly SplitGroupPanel panel;
         private readonly SplitContainerControl control;
         private bool isPanel1;
-        private bool requestedVisible = true;
+        private static readonly ConditionalWeakTable<SplitContainerControl, object> hiddenContainers =
+            new ConditionalWeakTable<SplitContainerControl, object>();
 
         public SplitGroupPanelBinding(Component component) : base(component)
         {
@@ -28,7 +30,8 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             // True when the other panel is currently showing; the panel's own visibility does not
             // count, and after the container was hidden this is false.
-            bool visibility = requestedVisible &&  
+            object hidden;
+            bool visibility = !hiddenContainers.TryGetValue(control, out hidden) &&
                               (control.PanelVisibility == SplitPanelVisibility.Both ||
                                control.PanelVisibility == (isPanel1 ? SplitPanelVisibility.Panel2 : SplitPanelVisibility.Panel1));
 
@@ -37,7 +40,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 // Showing always makes the container visible again, then shows both panels or only
                 // this one.
                 control.Visible = true;
-                requestedVisible = true;
+                hiddenContainers.Remove(control);
                 if (visibility)
                 {
                     control.PanelVisibility = SplitPanelVisibility.Both;
@@ -65,7 +68,7 @@ namespace Quarovan.Standard.Forms.DExpress
                     // Hiding the only visible panel hides the container and remembers it, so a
                     // later show of the other panel shows just that panel.
                     control.Visible = false;
-                    requestedVisible = false;
+                    hiddenContainers.GetValue(control, c => new object());
                 }
             }
             else
@@ -77,7 +80,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 else
                 {
                     control.Visible = false;
-                    requestedVisible = false;
+                    hiddenContainers.GetValue(control, c => new object());
                 }
             }
         }
