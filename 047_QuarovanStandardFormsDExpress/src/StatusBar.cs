@@ -213,6 +213,10 @@ namespace Quarovan.Standard.Forms.DExpress
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DataEventPublisher.OnDataListModified -= DataEventPublisherOnOnDataListModified;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
