@@ -426,8 +426,8 @@ namespace Quarovan.Standard.Forms.DExpress
             subLists.Clear();
 
             // Data that is already a ChildObject is used as is. Otherwise it is wrapped and takes
-            // its complete-selection flag from its type. Null data fails here on GetType.
-            ChildObject childObject = data as ChildObject ?? new ChildObject(data, data.GetType().IsCompleteSelection());
+            // its complete-selection flag from its type. Null data is wrapped without the flag.
+            ChildObject childObject = data as ChildObject ?? new ChildObject(data, data != null && data.GetType().IsCompleteSelection());
             // Kept so that Refresh can rebuild from the same root.
             hiddenFirstNodes = childObject;
 
@@ -616,13 +616,17 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             // bind events!
+            treeList.CellValueChanged -= treeList_CellValueChanged;
             treeList.CellValueChanged += treeList_CellValueChanged;
+            treeList.CustomNodeCellEdit -= treeList_CustomNodeCellEdit;
             treeList.CustomNodeCellEdit += treeList_CustomNodeCellEdit;
 
             // custom draw
+            treeList.CustomDrawNodeCell -= treeList_CustomDrawNodeCell;
             treeList.CustomDrawNodeCell += treeList_CustomDrawNodeCell;
 
             // buton click in editing mode
+            treeList.MouseUp -= treeList_MouseUp;
             treeList.MouseUp += treeList_MouseUp;
 
             BindSupport.Assign(c, new object());
@@ -952,6 +956,11 @@ namespace Quarovan.Standard.Forms.DExpress
                         {
                             treeList.ShowEditor();
                             var editor = treeList.ActiveEditor as PopupContainerEdit;
+                            if (editor == null)
+                            {
+                                RaiseLeave();
+                                return;
+                            }
 
                             object value = columnInfo.GetValue(data, null);
 
