@@ -448,10 +448,20 @@ namespace Quarovan.Standard.Forms.DExpress
 
 		private void SetDirtyForSender(object aSender)
 		{
-			if (aSender.GetType() == itemType)
+			if (aSender == null) return;
+			if (aSender.GetType() == itemType || ContainsDataObject(TreeList.Nodes, aSender))
 			{
 				dirty = true;
 			}
+		}
+
+		private bool ContainsDataObject(TreeListNodes nodes, object dataObject)
+		{
+			foreach (TreeListNode node in nodes)
+			{
+				if (ReferenceEquals(GetInnerDataObject(node.Tag), dataObject) || ContainsDataObject(node.Nodes, dataObject)) return true;
+			}
+			return false;
 		}
 
 		private void OnPublisherAfterChange(object sender, EventArgs e)
