@@ -92,13 +92,18 @@ namespace Quarovan.Standard.Maps
                 // Attributes are split without dropping empty entries, so an empty value keeps its
                 // position in the row.
                 string[] values = Features[i].Attributes.Split('|');
+                if (i >= dataTable.Rows.Count)
+                {
+                    dataTable.Rows.Add(dataTable.NewRow());
+                }
                 for (int j = 0; j < dataTable.Columns.Count; j++)
                 {
                     // Values are converted from text with the current culture, so the text must
                     // have been written in the same culture.
-                    object attField = Convert.ChangeType(values[j], columnTypes[j]);
-                    // Rows are written by index and never added here, so the table must already
-                    // hold at least one row per feature.
+                    object attField = values[j].Length == 0 && columnTypes[j] != typeof(string)
+                        ? DBNull.Value
+                        : Convert.ChangeType(values[j], columnTypes[j]);
+                    // Rows are written by index; a row missing for a feature is added above.
                     dataTable.Rows[i][j] = attField;
                 }
             }
