@@ -15,9 +15,8 @@ namespace Quarovan.Standard.Maps
     public class DotSpatialGeographicConverter
     {
         /// <summary>
-        /// The cache is keyed by the IGeographic's own equality, so a changed geographic object
-        /// still returns the feature built before the change. The same feature instance is also
-        /// returned on every call.
+        /// The cache holds only the most recent conversion and is cleared on each call, so every
+        /// call builds a new feature from the geographic object as it is now.
         /// </summary>
         private readonly IDictionary<IGeographic, IFeature> conversionCache = new Dictionary<IGeographic, IFeature>();
 
@@ -39,10 +38,7 @@ namespace Quarovan.Standard.Maps
                 throw new ArgumentNullException(nameof(geographic));
             }
 
-            if (conversionCache.ContainsKey(geographic))
-            {
-                return conversionCache[geographic];
-            }
+            conversionCache.Clear();
 
             // Types are tested in a fixed order. An object that implements more than one of these
             // interfaces is converted by the first match.
@@ -108,8 +104,8 @@ namespace Quarovan.Standard.Maps
             }
 
             var feature = ToFeature(geographic);
-            // Conversion goes through the cache, so the WKT reflects the geographic object as it
-            // was when first converted.
+            // Each conversion builds a new feature, so the WKT reflects the geographic object as it
+            // is now.
             return feature.GetWKT();
         }
 
