@@ -21,9 +21,9 @@ namespace Quarovan.Standard.Maps
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             var ss = feature.BasicGeometry.ToString();
             var wkt = ss.Replace(")", ";");
-            wkt = Regex.Replace(wkt, @"0+ ", " ");
-            wkt = Regex.Replace(wkt, @"0+, ", ", ");
-            wkt = Regex.Replace(wkt, @"0+; ", "; ");
+            wkt = Regex.Replace(wkt, @"(\.\d*?)0+ ", "$1 ");
+            wkt = Regex.Replace(wkt, @"(\.\d*?)0+, ", "$1, ");
+            wkt = Regex.Replace(wkt, @"(\.\d*?)0+; ", "$1; ");
             wkt = wkt.Replace(";", ")");
             // Removes a decimal point left bare after its zeros were stripped, as in "2. " to "2
             // ".
