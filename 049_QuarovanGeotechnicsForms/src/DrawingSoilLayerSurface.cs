@@ -310,6 +310,11 @@ public class DrawingSoilLayerSurface : DrawingSoilSurface
         var soilLayer = soilLayerSurface.SoilLayer;
         var oldTop = soilLayer.TopLevel;
 
+        if (soilLayer.SoilProfile is null)
+        {
+            return;
+        }
+
         var layersBelow = soilLayer.AllLayersBelow();
 
         // The bottom is written first, then any lower layer tops above it are pulled down to it,
