@@ -194,7 +194,7 @@ namespace Quarovan.Geotechnics.Forms
 
             // A change to the layer's material, or to the colour or description of its current
             // soil, alters the fill or label and needs a full view refresh.
-            if (sender == dataSoilSurface && e.Property == "SoilMaterial")
+            if (sender == dataSoilSurface && e.Property == nameof(SoilLayer2D.Soil))
             {
                 DataEventPublisher.DoRefreshView(null, null);
                 return;
