@@ -56,23 +56,23 @@ namespace Quarovan.Geotechnics.Forms
 
         public override Nullable<Rectangle> GetExtents(IProjection projection)
         {
-            // Uses point X and Y without the projection. Convert.ToInt32 rounds to even, so xMin
+            // Uses point X and Z without the projection. Convert.ToInt32 rounds to even, so xMin
             // 0.4 and xMax 10.6 give X 0 and width 10. A missing or empty line falls back to the
             // base extents.
             if (waternetLine != null && waternetLine.Points.Count > 0)
             {
                 var xMin = waternetLine.Points[0].X;
                 var xMax = waternetLine.Points[0].X;
-                var yMin = waternetLine.Points[0].Y;
-                var yMax = waternetLine.Points[0].Y;
+                var yMin = waternetLine.Points[0].Z;
+                var yMax = waternetLine.Points[0].Z;
 
                 foreach (var point in waternetLine.Points)
                 {
                     xMin = Math.Min(xMin, point.X);
                     xMax = Math.Max(xMax, point.X);
 
-                    yMin = Math.Min(yMin, point.Y);
-                    yMax = Math.Max(yMax, point.Y);
+                    yMin = Math.Min(yMin, point.Z);
+                    yMax = Math.Max(yMax, point.Z);
                 }
 
                 return new Rectangle(Convert.ToInt32(xMin), Convert.ToInt32(yMin),
