@@ -51,9 +51,8 @@ namespace Quarovan.Geotechnics.Forms
             set
             {
                 WaternetForCalculation = (Waternet)value;
-                // Throws NullReferenceException when no handler is subscribed, and in that case
-                // the waternet has already been stored.
-                OnUpdateWaternetUI();
+                // Notifies subscribers, if any, after the waternet has been stored.
+                OnUpdateWaternetUI?.Invoke();
             }
         }
     }
