@@ -50,7 +50,7 @@ namespace Quarovan.Geotechnics.Forms
                 }
 
                 this.Assign(soilLayer);
-                SoilControl.Assign(soilLayer.Soil);
+                SoilControl.Assign(soilLayer?.Soil);
             }
         }
 
