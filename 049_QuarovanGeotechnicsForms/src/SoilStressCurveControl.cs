@@ -24,6 +24,7 @@ namespace Quarovan.Geotechnics.Forms
             FormsSupport.RepairRightAnchoredControls(this);
 
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
+            Disposed += (s, e) => DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
         }
 
         private void DataEventPublisher_OnAfterChange(object sender, PublishEventArgs e)
@@ -56,6 +57,10 @@ namespace Quarovan.Geotechnics.Forms
                 else if (layer != null)
                 {
                     soil = layer.Soil;
+                }
+                else
+                {
+                    soil = null;
                 }
 
                 BindSupport.Assign(this, soil);
