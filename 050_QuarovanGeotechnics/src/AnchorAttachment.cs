@@ -107,7 +107,7 @@ namespace Quarovan.Geotechnics
                 Point3D bottomLocation = AttachmentProvider.BottomLocation();
                 Point3D topLocation = AttachmentProvider.TopLocation();
                 // interpolate
-                var componentX = attachmentHeight / (topLocation.Z - bottomLocation.Z) * (topLocation.X - bottomLocation.X);
+                var componentX = bottomLocation.X + attachmentHeight / (topLocation.Z - bottomLocation.Z) * (topLocation.X - bottomLocation.X);
                 var componentZ = bottomLocation.Z + attachmentHeight;
                 return new Point3D(componentX, 0, componentZ);
             }
