@@ -213,18 +213,15 @@ namespace Quarovan.Geotechnics
                 clone.Points.Add((GeometryPoint) geometryPoint.Clone());
             }
 
-            foreach (var characteristicPoint in CharacteristicPointsList)
+            foreach (var pair in CharacteristicPoints)
             {
-                var clonedCharacteristicPoint = new CharacteristicPoint();
-                clonedCharacteristicPoint.X = characteristicPoint.X;
-                clonedCharacteristicPoint.Y = characteristicPoint.Y;
-                clonedCharacteristicPoint.Z = characteristicPoint.Z;
-                clonedCharacteristicPoint.SurfaceLine = clone;
-                clonedCharacteristicPoint.CharacteristicPointType = characteristicPoint.CharacteristicPointType;
-
-                // The cloned key points are appended after the clone's own list is synchronized
-                // from its copied Points.
-                clone.CharacteristicPointsList.Add(clonedCharacteristicPoint);
+                // The clone's type mapping refers to its own copied points, so its key-point list
+                // is built from Points with the right types on first read.
+                int index = Points.IndexOf(pair.Value);
+                if (index >= 0)
+                {
+                    clone.CharacteristicPoints[pair.Key] = clone.Points[index];
+                }
             }
 
             return clone;
@@ -267,8 +264,8 @@ namespace Quarovan.Geotechnics
 
         /// <summary>
         /// Rebuilds the ordered key-point list from Points only when a change has marked it dirty.
-        /// An empty Points list returns early and leaves both the list and the dirty flag
-        /// untouched, so the next read tries again.
+        /// An empty Points list clears the list and returns early, leaving the dirty flag
+        /// set, so the next read tries again.
         /// </summary>
         protected virtual void SynchronizePoints()
         {
@@ -279,6 +276,7 @@ namespace Quarovan.Geotechnics
             
             if (Points.Count == 0)
             {
+                characteristicPointsList.Clear();
                 return;
             }
 
