@@ -381,7 +381,7 @@ namespace Quarovan.Geotechnics
             set
             {
                 this.preExcavationField = value;
-                this.preExcavationFieldSpecified = false;
+                this.preExcavationFieldSpecified = true;
             }
         }
 
