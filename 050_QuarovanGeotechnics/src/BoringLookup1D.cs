@@ -75,8 +75,8 @@ namespace Quarovan.Geotechnics
         /// <returns><see cref="Boring.Name"/></returns>
         public override string ToString()
         {
-            // Throws when no boring is set, even though Top and Bottom handle that case.
-            return boring.Name;
+            // Returns empty text when no boring is set, as Top and Bottom also handle that case.
+            return boring != null ? boring.Name : string.Empty;
         }
     }
 }
