@@ -96,8 +96,10 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
                 string propertyName = StaticReflection.GetMemberName<ConePenetrationTestData>(this, cpt => cpt.CPTDatarows);
                 DataEventPublisher.BeforeChange(this, propertyName);
                 // The new list is not initialized here; its flags and voids are handled on the
-                // next read of this property, but void removal is skipped if it already ran.
+                // next read of this property.
                 definition.MeasuredData = value;
+                essentialVoidsAreRemoved = false;
+                waterLevelDeterminedFromU2 = false;
                 DataEventPublisher.AfterChange(this, propertyName);
             }
         }
@@ -285,8 +287,8 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
         [Unit(UnitType.Length)]
         public double WaterLevelFromU2
         {
-            // Computed once and cached; later edits to the rows or the pressure void value do not
-            // recompute it, because nothing resets the flag.
+            // Computed once and cached; assigning a new row list recomputes it, but later edits to
+            // the rows or the pressure void value do not.
             get
             {
                 if (!waterLevelDeterminedFromU2)
@@ -579,7 +581,7 @@ namespace Quarovan.Geotechnics.ConePenetrationTest
                 dataRow.WaterPressureSpecified = hasPorePressure;
             }
 
-            // Void removal happens at most once per instance because the getter of the measured
+            // Void removal happens at most once per assigned row list because the getter of the measured
             // rows calls this method on every access, and the removal loop itself reads that
             // getter.
             if (!essentialVoidsAreRemoved)
