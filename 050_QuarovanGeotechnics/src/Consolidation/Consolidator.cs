@@ -52,7 +52,7 @@ namespace Quarovan.Geotechnics.Consolidation
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ConsolidatorType.GetHashCode();
         }
 
         public override string ToString()
