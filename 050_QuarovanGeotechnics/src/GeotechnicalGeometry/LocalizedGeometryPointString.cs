@@ -469,8 +469,9 @@ namespace Quarovan.Geotechnics.GeotechnicalGeometry
             sinLatitudeAngle = coordinateSystemConverter.SinAlpha;
             cosLatitudeAngle = coordinateSystemConverter.CosAlpha;
             // Atan2 keeps the quadrant, e.g. a sine of 1 and a cosine of 0 give 90 degrees. The
-            // cached origin is not reset here.
+            // cached origin is reset so it is worked out again.
             angle = (Math.Atan2(sinLatitudeAngle, cosLatitudeAngle) * 180.0) / Math.PI;
+            origin = null;
             originalXY = new GeographicPoint { X = coordinateSystemConverter.XEnd, Y = coordinateSystemConverter.YEnd };
             // Offset becomes the line length, and the end point of the line becomes OriginalXy, so
             // the local X of that end point equals the length.
