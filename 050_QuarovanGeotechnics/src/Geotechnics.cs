@@ -493,13 +493,14 @@ namespace Quarovan.Geotechnics {
         public bool IsVisible(string property) {
             // The 1D-to-2D options apply only for stability with 1D profiles and at least one
             // surface line available.
-            var inputUsedFor1DProfiles = GetSurfaceLineDomain().Count > 0 && Has1DProfiles() && (mechanism == Mechanism.Stability);
+            var surfaceLineDomain = GetSurfaceLineDomain();
+            var inputUsedFor1DProfiles = surfaceLineDomain != null && surfaceLineDomain.Count > 0 && Has1DProfiles() && (mechanism == Mechanism.Stability);
             switch (property)
             {
                 case ("Cpts"):
-                    return GetCptsDomain().Count > 0;
+                    return (GetCptsDomain()?.Count ?? 0) > 0;
                 case ("Borings"):
-                    return GetBoringsDomain().Count > 0;
+                    return (GetBoringsDomain()?.Count ?? 0) > 0;
                 case ("SurfaceLine"):
                     return inputUsedFor1DProfiles;
                 case ("DefaultFillMaterialName"):
