@@ -761,7 +761,7 @@ namespace Quarovan.Geotechnics
                     {
                         PropertyOrder = new[] { 5, 3 },
                         Min = 0.000030,
-                        Max = 0.002,
+                        Max = 1,
                         Format = "F2",
                         Default = 0.01
                     }
