@@ -405,6 +405,7 @@ namespace Quarovan.Geotechnics
                                     DataEventPublisher.Delete(CurrentWaternet.HeadLineList[headlineIndex].Points[0]);
                                     geometryData.Remove(containingWaternet.HeadLineList[headlineIndex].Points[0], false);
                                     Remove(containingWaternet.HeadLineList[headlineIndex], false);
+                                    headlineIndex--;
                                 }
                             }
                         }
@@ -447,6 +448,7 @@ namespace Quarovan.Geotechnics
                                     DataEventPublisher.Delete(CurrentWaternet.WaternetLineList[waternetLineIndex].Points[0]);
                                     geometryData.Remove(containingWaternet.WaternetLineList[waternetLineIndex].Points[0], false);
                                     Remove(containingWaternet.WaternetLineList[waternetLineIndex], false);
+                                    waternetLineIndex--;
                                 }
                             }
                         }
@@ -1293,9 +1295,11 @@ namespace Quarovan.Geotechnics
                 {
                     foreach (var item in validationResult.InvalidProperties)
                     {
-                        // Every invalid property of every head line point becomes a "values are
-                        // similar" warning, whatever its ID.
-                        results.Add(new ValidationResult(ValidationResultType.Warning, ((GeometryPoint)validationResult.Subject).Description + " " + ((IGeometryObject)validationResult.Subject).Name + " values are similar to the previous points values", validationResult.Subject, "Geometry GeometryPoint", "Same Start and End GeometryPoint", this));
+                        // Only duplicate head line points become a "values are similar" warning.
+                        if (validationResult.ID.Contains("AtSamePoint"))
+                        {
+                            results.Add(new ValidationResult(ValidationResultType.Warning, ((GeometryPoint)validationResult.Subject).Description + " " + ((IGeometryObject)validationResult.Subject).Name + " values are similar to the previous points values", validationResult.Subject, "Geometry GeometryPoint", "Same Start and End GeometryPoint", this));
+                        }
                     }
                 }
             }
