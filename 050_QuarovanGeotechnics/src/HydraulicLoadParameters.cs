@@ -125,12 +125,11 @@ namespace Quarovan.Geotechnics
         {
             var mechanismParameters = obj as HydraulicLoadParameters;
 
-            // A null or foreign object, or an empty own Name, always sorts this instance first. As
-            // a result, two unnamed sets each report -1 against the other, so the ordering is not
-            // symmetric.
+            // A null or foreign object, or an empty own Name, sorts this instance first. Two
+            // unnamed sets occur in the same position.
             if (mechanismParameters == null || string.IsNullOrEmpty(Name))
             {
-                return -1;
+                return mechanismParameters != null && string.IsNullOrEmpty(mechanismParameters.Name) ? 0 : -1;
             }
 
             // The comparison is a culture-sensitive string compare of the names. A null Name on
