@@ -54,11 +54,11 @@ namespace Quarovan.Geotechnics
                 return true;
             }
 
-            // For other sources, Points is enabled only while the waternet is generated, which is
-            // the reverse of the single-argument overload below.
+            // For other sources, Points is disabled while the waternet is generated, the same
+            // rule as the single-argument overload below.
             if (property == "Points")
             {
-                if (!this.Waternet.IsGenerated)
+                if (this.Waternet.IsGenerated)
                 {
                     return false;
                 }
