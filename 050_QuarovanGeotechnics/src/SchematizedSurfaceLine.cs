@@ -83,11 +83,11 @@ namespace Quarovan.Geotechnics
                     // clone does not rewrite Z values it has just copied.
                     if (value && !DataEventPublisher.IsDataEventPublishStopped)
                     {
-                        // Each point's Z is recomputed from the line it belongs to, so every point
-                        // is pulled back onto the current interpolation of its own X.
-                        foreach (var geometryPoint in SurfaceLine.Points)
+                        // Each characteristic point's Z is recomputed from the surface line, so every
+                        // characteristic point is pulled onto the current interpolation of its own X.
+                        foreach (var charPoint in CharacteristicPointsList)
                         {
-                            geometryPoint.Z = SurfaceLine.GetZAtX(geometryPoint.X);
+                            charPoint.Z = SurfaceLine.GetZAtX(charPoint.X);
                         }
                     }
                     DataEventPublisher.AfterChange(this, "SnapToOriginalPoints");
