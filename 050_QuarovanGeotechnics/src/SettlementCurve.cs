@@ -86,6 +86,7 @@ namespace Quarovan.Geotechnics
         public void ClearRelativePoints()
         {
             RelativePoints.Points.Clear();
+            MakeDirty();
         }
 
         public void AddRelativePoint(GeometryPoint point)
