@@ -110,7 +110,7 @@ namespace Quarovan.Geotechnics
             {
                 // Height is changed by moving Top only; Bottom stays fixed. E.g. Bottom -10, Top
                 // 0, set Height 5 gives Top -5.
-                var diff = value - Height;
+                var diff = (value < MinimumHeight ? MinimumHeight : value) - Height;
                 Top += diff;
                 // A requested height below 2 m is raised to the minimum by moving Top, not Bottom.
                 if (Height < MinimumHeight)
