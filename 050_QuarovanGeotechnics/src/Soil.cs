@@ -2887,8 +2887,8 @@ namespace Quarovan.Geotechnics.Soils
         [Browsable(false)]
         public double RelPorosity
         {
-            // The porosity is divided by 100 to give this value.
-            get { return Porosity / 100; }
+            // The porosity is already stored as a fraction, so it is returned as is.
+            get { return Porosity; }
         }
 
         [Mechanism(Mechanism.FlowSlide)]
