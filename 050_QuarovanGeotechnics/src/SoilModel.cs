@@ -232,7 +232,7 @@ namespace Quarovan.Geotechnics
         public void UpdateCounters()
         {
             long max = stressCurveList.Count;
-            long current = 1;
+            long current = 0;
             foreach (StressCurve sc in stressCurveList)
             {
                 string result = "";
@@ -246,13 +246,12 @@ namespace Quarovan.Geotechnics
             // Sets the next name number from the largest number found in existing curve names, or
             // from the list count plus one, whichever applies. Example: three curves named "Stress
             // curve 1", "Stress curve 2" and "Stress curve 7" give current 7 and max 3, so the
-            // counter becomes 7. With two curves whose names hold no number, the counter becomes
-            // 3. Note that when the largest number wins, the counter is set to that number itself
-            // and not one past it.
-            stressCurveDescriptionCounter = current > max ? current : max + 1;
+            // counter becomes 8. With two curves whose names hold no number, the counter becomes
+            // 3. When the largest number wins, the counter is set one past that number.
+            stressCurveDescriptionCounter = current > max ? current + 1 : max + 1;
 
             max = bondStressCurveList.Count;
-            current = 1;
+            current = 0;
             foreach (BondStressCurve bs in bondStressCurveList)
             {
                 string result = "";
@@ -261,7 +260,7 @@ namespace Quarovan.Geotechnics
                     current = long.Parse(result);
                 }
             }
-            bondStressCurveDescriptionCounter = current > max ? current : max + 1;
+            bondStressCurveDescriptionCounter = current > max ? current + 1 : max + 1;
         }
 
         #endregion
@@ -407,8 +406,7 @@ namespace Quarovan.Geotechnics
             if (aData == null) return false;
 
             // Exact type comparison is used, so a subclass of StressCurve or Soil matches no
-            // branch and nothing is removed. There is no BondStressCurve branch here, so bond
-            // curves are never removed by this method.
+            // branch and nothing is removed.
             if (aData.GetType() == typeof (StressCurve))
             {
                 DataEventPublisher.BeforeChange(this);
@@ -419,6 +417,17 @@ namespace Quarovan.Geotechnics
                 {
                     removed = stressCurveList.Remove(curve);
                     DataEventPublisher.DataListModified(stressCurveList);
+                }
+                DataEventPublisher.AfterChange(this);
+            }
+            else if (aData.GetType() == typeof (BondStressCurve))
+            {
+                DataEventPublisher.BeforeChange(this);
+                var bondCurve = aData as BondStressCurve;
+                if (bondStressCurveList.Contains(bondCurve))
+                {
+                    removed = bondStressCurveList.Remove(bondCurve);
+                    DataEventPublisher.DataListModified(bondStressCurveList);
                 }
                 DataEventPublisher.AfterChange(this);
             }
