@@ -89,8 +89,8 @@ namespace Quarovan.Geotechnics
             Name = soilProfile.Name;
             // The location object is shared with the source profile, not copied.
             Location = soilProfile.Location;
-            // Stresses are cloned and appended to the existing list, so calling Assign twice
-            // duplicates them.
+            // Stresses are cloned and replace the contents of the existing list.
+            preconsolidationStresses.Clear();
             foreach (PreConsolidationStress stress in soilProfile.PreconsolidationStresses)
             {
                 PreConsolidationStress preConsolidationStress = (PreConsolidationStress) stress.Clone();
