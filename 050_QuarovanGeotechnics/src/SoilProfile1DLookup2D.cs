@@ -138,8 +138,8 @@ namespace Quarovan.Geotechnics
         }
         public override string ToString()
         {
-            // Throws when no 1D profile is set, unlike Name.
-            return soilProfile1D.Name;
+            // Returns an empty string when no 1D profile is set, like Name.
+            return Name;
         }
     }
 }
