@@ -336,8 +336,8 @@ namespace Quarovan.Geotechnics
                         // neighbouring layers share their boundary points.
                         curve.HeadPoint = CheckPoint(curve.HeadPoint, geometry.Points);
                         curve.EndPoint = CheckPoint(curve.EndPoint, geometry.Points);
-                        // A curve matches only when both end points are the same instances in the
-                        // same direction; a reversed curve is added as a second one.
+                        // A curve matches when both end points are the same instances, in either
+                        // direction, so a shared boundary is held as one curve.
                         geometryLoop.CurveList[i] = CheckCurve(curve, geometry.Curves) ;
                     }
                     geometry.Loops.Add(geometryLoop);
@@ -711,7 +711,8 @@ namespace Quarovan.Geotechnics
 
         private GeometryCurve CheckCurve(GeometryCurve curve, List<GeometryCurve> curves2)
         {
-            var c =  curves2.Where(existing => ReferenceEquals(existing.HeadPoint, curve.HeadPoint) && ReferenceEquals(existing.EndPoint , curve.EndPoint)).FirstOrDefault();
+            var c =  curves2.Where(existing => (ReferenceEquals(existing.HeadPoint, curve.HeadPoint) && ReferenceEquals(existing.EndPoint , curve.EndPoint))
+                || (ReferenceEquals(existing.HeadPoint, curve.EndPoint) && ReferenceEquals(existing.EndPoint, curve.HeadPoint))).FirstOrDefault();
             if(c==null)
             {
                 curves2.Add(curve);
