@@ -687,8 +687,8 @@ namespace Quarovan.Geotechnics.Soils
         {
             // Update the maximum index for stress curves
             long numberOfCurves = StressCurves.Count;
-            // Starting at 1 means that names without a number never push the counter below 1.
-            long maxValue = 1;
+            // Starting at 0 means that names without a number leave the counter to the curve count.
+            long maxValue = 0;
             foreach (var curve in StressCurves)
             {
                 string output = "";
@@ -703,11 +703,11 @@ namespace Quarovan.Geotechnics.Soils
                 }
             }
 
-            // The counter takes the highest number found when it exceeds the curve count, and
+            // The counter takes one past the highest number found when it exceeds the curve count, and
             // otherwise count + 1. For example, three curves without numbers give a counter of 4.
             if (maxValue > numberOfCurves)
             {
-                StressCurveNameCounter = maxValue;
+                StressCurveNameCounter = maxValue + 1;
             }
             else
             {
@@ -717,7 +717,7 @@ namespace Quarovan.Geotechnics.Soils
             // Update the maximum index for sigma su curves
             numberOfCurves = SigmaSuCurves.Count;
             // The same rule applies to the sigma-Su curves.
-            maxValue = 1;
+            maxValue = 0;
             foreach (var curve in SigmaSuCurves)
             {
                 string output = "";
@@ -732,7 +732,7 @@ namespace Quarovan.Geotechnics.Soils
 
             if (maxValue > numberOfCurves)
             {
-                SigmaSuCurveNameCounter = maxValue;
+                SigmaSuCurveNameCounter = maxValue + 1;
             }
             else
             {
@@ -742,7 +742,7 @@ namespace Quarovan.Geotechnics.Soils
             // Update the maximum index for bond curves
             numberOfCurves = BondStressCurves.Count;
             // The same rule applies to the bond stress curves.
-            maxValue = 1;
+            maxValue = 0;
             foreach (var curve in BondStressCurves)
             {
                 string output = "";
@@ -757,7 +757,7 @@ namespace Quarovan.Geotechnics.Soils
 
             if (maxValue > numberOfCurves)
             {
-                BondStressCurveNameCounter = maxValue;
+                BondStressCurveNameCounter = maxValue + 1;
             }
             else
             {
