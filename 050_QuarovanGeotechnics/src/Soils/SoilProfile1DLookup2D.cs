@@ -99,7 +99,7 @@ namespace Quarovan.Geotechnics.Soils
 
         public override string ToString()
         {
-            return soilProfile1D.Name;
+            return Name;
         }
 
         public bool IsVisible(string property)
