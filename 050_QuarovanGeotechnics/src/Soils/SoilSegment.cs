@@ -441,16 +441,16 @@ namespace Quarovan.Geotechnics.Soils
         /// <returns>true if visible; false if not.</returns>
         public bool IsVisible(string property)
         {
-            var isEnabled = GetSurfaceLineDomain().Count > 0 && Has1DProfiles() && mechanism == Mechanism.Stability;
+            var isEnabled = (GetSurfaceLineDomain()?.Count ?? 0) > 0 && Has1DProfiles() && mechanism == Mechanism.Stability;
 
             switch (property)
             {
                 case nameof(Cpts):
                     // Cpts and Borings are shown only when the external callback supplies at least
                     // one candidate.
-                    return GetCptsDomain().Count > 0;
+                    return (GetCptsDomain()?.Count ?? 0) > 0;
                 case nameof(Borings):
-                    return GetBoringsDomain().Count > 0;
+                    return (GetBoringsDomain()?.Count ?? 0) > 0;
                 case nameof(SurfaceLine):
                 case nameof(DefaultFillMaterialName):
                 case nameof(Replace1DProfilesByCreating2DProfiles):
