@@ -420,6 +420,7 @@ namespace Quarovan.Geotechnics
         {
             var aResult = double.MinValue;
             var lijst = IntersectListWaterlines(aXCoord);
+            lijst.RemoveAll(w => w.HeadLine == null);
 
             // The phreatic crossing is always added, even when it is double.MinValue because there
             // is no crossing above z.
@@ -498,6 +499,10 @@ namespace Quarovan.Geotechnics
                 // lines at z = 0 and z = 4 with heads 2 and 6, point at z = 1, gives head 2 + 1 ×
                 // (4/4) = 3.
                 aResult = nextRefZ + ((aZCoord - nextZ) * ((prevRefZ - nextRefZ) / (prevZ - nextZ)));
+            }
+            else if (eqNext)
+            {
+                aResult = nextRefZ;
             }
             else if (eqPrev)
             {
