@@ -150,7 +150,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     return;
                 }
 
-                if (value is double && Double.IsNaN((double) value))
+                if ((value is double && Double.IsNaN((double) value)) || (value is float && Single.IsNaN((float) value)))
                 {
                     // NaN has no decimal form and Convert.ToDecimal would throw, so NaN is shown
                     // as empty.
@@ -162,9 +162,14 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     (Double.IsInfinity((double) value) || (double) value > Convert.ToDouble(decimal.MaxValue)))
                 {
                     // Infinity and values above decimal.MaxValue would overflow Convert.ToDecimal,
-                    // so they are clamped to decimal.MaxValue. Large negative values are not
-                    // clamped here.
+                    // so they are clamped to decimal.MaxValue.
                     spinEdit.Value = Convert.ToDecimal(decimal.MaxValue);
+                    return;
+                }
+
+                if (value is double && (double) value < Convert.ToDouble(decimal.MinValue))
+                {
+                    spinEdit.Value = decimal.MinValue;
                     return;
                 }
 
@@ -175,7 +180,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     return;
                 }
 
-                // Convert.ToDecimal throws OverflowException for values below decimal.MinValue and
+                // Convert.ToDecimal throws OverflowException for floats below decimal.MinValue and
                 // for non-numeric types that reach this point.
                 var converted = Convert.ToDecimal(value);
                 string ef = propertyInfo.GetFormatForValue(Convert.ToDouble(value), parent);
