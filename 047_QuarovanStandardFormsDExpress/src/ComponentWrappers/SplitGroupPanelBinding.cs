@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Quarovan.Standard.Reflection;
 using DevExpress.XtraEditors;
 
@@ -13,7 +14,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         private readonly SplitGroupPanel panel;
         private readonly SplitContainerControl control;
         private readonly bool isPanel1;
-        private bool requestedVisible = true;
+        private static readonly ConditionalWeakTable<SplitContainerControl, object> hiddenContainers =
+            new ConditionalWeakTable<SplitContainerControl, object>();
 
         /// <summary>
         /// Create <see cref="SplitGroupPanelBinding"/> for given component.
@@ -38,9 +40,10 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         /// <param name="visible">A value indicating if the component should become visible or not.</param>
         public override void SetVisible(bool visible)
         {
-            // isVisible holds whether the other panel is currently shown: the last request was not
-            // a full hide, and PanelVisibility still includes the other side.
-            bool isVisible = requestedVisible;
+            // isVisible holds whether the other panel is currently shown: the container was not
+            // hidden by a full hide, and PanelVisibility still includes the other side.
+            object hidden;
+            bool isVisible = !hiddenContainers.TryGetValue(control, out hidden);
             if (isPanel1)
             {
                 isVisible &= control.PanelVisibility == SplitPanelVisibility.Both ||
@@ -57,7 +60,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 // The container is made visible before PanelVisibility is changed, so that showing
                 // a panel after a full hide takes effect.
                 control.Visible = true; // Ensure attempt to enlarge visible panel doesn't get ignored
-                requestedVisible = true;
+                hiddenContainers.Remove(control);
 
                 if (isVisible)
                 {
@@ -88,10 +91,10 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     else
                     {
                         // Hiding the last visible panel hides the whole container rather than
-                        // setting a PanelVisibility that shows nothing. The request flag remembers
-                        // this, so a later show starts from single-panel mode.
+                        // setting a PanelVisibility that shows nothing. The container is remembered
+                        // as hidden, so a later show of either panel starts from single-panel mode.
                         control.Visible = false;
-                        requestedVisible = false;
+                        hiddenContainers.GetValue(control, c => new object());
                     }
                 }
                 else
@@ -103,7 +106,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                     else
                     {
                         control.Visible = false;
-                        requestedVisible = false;
+                        hiddenContainers.GetValue(control, c => new object());
                     }
                 }
             }
