@@ -554,14 +554,18 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 }
             }
 
-            // Each call adds these handlers again, so initializing the same binding twice makes
-            // every event run twice.
+            // Handlers from an earlier call are removed first, so initializing the same binding
+            // twice does not make every event run twice.
+            treeList.CellValueChanged -= treeList_CellValueChanged;
             treeList.CellValueChanged += treeList_CellValueChanged;
+            treeList.CustomNodeCellEdit -= treeList_CustomNodeCellEdit;
             treeList.CustomNodeCellEdit += treeList_CustomNodeCellEdit;
+            treeList.CustomDrawNodeCell -= treeList_CustomDrawNodeCell;
             treeList.CustomDrawNodeCell += treeList_CustomDrawNodeCell;
 
             // Catch events to be able to catch buttonclicks in the treeview 
             // (e.g. on timeseries to have a data editor available in the node)
+            treeList.MouseUp -= treeList_MouseUp;
             treeList.MouseUp += treeList_MouseUp;
             BindSupport.Assign(component, new object());
         }
@@ -789,6 +793,11 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                         {
                             treeList.ShowEditor();
                             var editor = treeList.ActiveEditor as PopupContainerEdit;
+                            if (editor == null)
+                            {
+                                RaiseLeave();
+                                return;
+                            }
 
                             object value = columnInfo.GetValue(data, null);
 
