@@ -55,8 +55,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
         private void DataEventPublisher_OnAfterChange(object sender, PublishEventArgs e)
         {
-            // The cast throws if DataSource is set but is not an IList.
-            if (listBox.DataSource != null && ((System.Collections.IList)listBox.DataSource).Contains(sender))
+            // Only a DataSource that is an IList is searched for the sender.
+            if (listBox.DataSource is System.Collections.IList list && list.Contains(sender))
             {
                 Delayed.Invoke(ThreadSafeRefresh);
             }
