@@ -46,8 +46,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
         public override void SetValue(object value)
         {
-            // The value is used directly as the DataSource; the change handler below casts it to
-            // IList, so any other non-null source throws there.
+            // The value is used directly as the DataSource; the change handler below searches it
+            // only when it is an IList.
             listBox.DataSource = value;
         }
 
@@ -64,7 +64,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         private void DataEventPublisher_OnAfterChange(object sender, PublishEventArgs e)
         {
             // just give it a second, since we're doing this on a display level
-            if (listBox.DataSource != null && ((IList)listBox.DataSource).Contains(sender))
+            if (listBox.DataSource is IList list && list.Contains(sender))
             {
                 Delayed.Invoke(ThreadSafeRefresh);
             }
