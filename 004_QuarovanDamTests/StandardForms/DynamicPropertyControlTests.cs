@@ -5,6 +5,7 @@ using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Forms.DExpress.ComponentWrappers;
+using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Dam.Tests.StandardForms
 {
@@ -97,9 +98,33 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// A spin editor bound to a float shows a NaN value as empty, and a double below the
+        /// smallest decimal as that smallest decimal.
+        /// </summary>
+        [Test]
+        public void SpinEditorShowsFloatNaNAndLargeNegativeDouble()
+        {
+            using (var spinEdit = new SpinEdit())
+            {
+                var binding = new SpinEditBinding(spinEdit);
+                binding.Initialize(PropertyInfoSupport.GetPropertyInfo(typeof(Part), nameof(Part.Ratio)));
+                binding.SetValue(float.NaN, null);
+                Assert.IsNull(spinEdit.EditValue);
+
+                binding.SetValue(-1e30, null);
+                Assert.AreEqual(decimal.MinValue, spinEdit.Value);
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }
+        }
+
+        public class Part
+        {
+            public float Ratio { get; set; }
         }
     }
 }
