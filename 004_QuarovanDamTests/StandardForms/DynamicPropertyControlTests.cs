@@ -117,6 +117,23 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// With only panel 1 shown, hiding it and then showing panel 2 shows panel 2 alone.
+        /// </summary>
+        [Test]
+        public void ShowingPanel2AfterHidingTheOnlyPanel1ShowsPanel2Alone()
+        {
+            using (var split = new SplitContainerControl { PanelVisibility = SplitPanelVisibility.Panel1 })
+            {
+                var panel1 = new SplitGroupPanelBinding(split.Panel1);
+                var panel2 = new SplitGroupPanelBinding(split.Panel2);
+                panel1.SetVisible(false);
+                panel2.SetVisible(true);
+
+                Assert.AreEqual(SplitPanelVisibility.Panel2, split.PanelVisibility);
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }
