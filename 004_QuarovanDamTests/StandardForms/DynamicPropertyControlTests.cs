@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using DevExpress.XtraEditors;
 using NUnit.Framework;
+using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
@@ -134,6 +136,21 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// A report of an object whose sub-object and list are not set is made: the sub-object's
+        /// properties are left out and the table shows "No data".
+        /// </summary>
+        [Test]
+        public void ReportOfAnObjectWithoutSubObjectAndListIsMade()
+        {
+            About.IgnoreAssemblyErrors = true;
+            var report = new Report();
+            report.Add(ReportItemType.SubPropertyList, typeof(Part), nameof(Part.Inner));
+            report.Add(ReportItemType.Table, typeof(Part), nameof(Part.Items));
+
+            Assert.DoesNotThrow(() => report.CreateDocument(new Part()));
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -142,6 +159,8 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Part
         {
             public float Ratio { get; set; }
+            public Part Inner { get; set; }
+            public List<Part> Items { get; set; }
         }
     }
 }
