@@ -120,6 +120,30 @@ namespace Quarovan.Dam.Tests.StandardMaps
         }
 
         [Test]
+        public void ShowBackgroundMap_ShapeFileWithEmptyNumber_ShownWithEmptyCell()
+        {
+            // Two polygons with a level; the second has none, so its cell is read back empty.
+            string fileName = Path.Combine(directory, "peil.shp");
+            var ring = new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(new[]
+            {
+                new NetTopologySuite.Geometries.Coordinate(0, 0), new NetTopologySuite.Geometries.Coordinate(10, 0),
+                new NetTopologySuite.Geometries.Coordinate(10, 5), new NetTopologySuite.Geometries.Coordinate(0, 0)
+            }));
+            Shapefile.WriteAllFeatures(new[]
+            {
+                new NetTopologySuite.Features.Feature(ring, new AttributesTable { { "PEIL", 2.0 } }),
+                new NetTopologySuite.Features.Feature(ring, new AttributesTable { { "PEIL", null } })
+            }, fileName);
+
+            BackgroundMap backgroundMap = FeatureSupport.GetBackgroundMap(fileName);
+            editor.ShowBackgroundMap(backgroundMap);
+
+            var table = editor.GetBackgroundLayer(backgroundMap).DataSet.DataTable;
+            Assert.AreEqual(2.0, table.Rows[0]["PEIL"]);
+            Assert.AreEqual(DBNull.Value, table.Rows[1]["PEIL"]);
+        }
+
+        [Test]
         public void ExportLayers_TickedLayer_ShapeFileNamedWithoutSpecialCharacters()
         {
             editor.RegisterLayer(typeof(DikeLocation), new MapLayerDefinition(FeatureType.Point, "Zone 1.b", Color.Red));
