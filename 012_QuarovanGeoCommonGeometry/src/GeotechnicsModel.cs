@@ -198,9 +198,12 @@ namespace Quarovan.Geo.Common.Geometry
                 {
                     foreach (string invalidProp in validationResult.InvalidProperties)
                     {
-                        // Every invalid property on a head line point is reported with the
-                        // "similar to previous points" message, whatever its ID.
-                        results.Add(new ValidationResult(ValidationResultType.Error, ((IGeometryObject)validationResult.Subject).Name + " values are similar to the previous points values", validationResult.Subject, "Geometry GeometryPoint", "Same Start and End GeometryPoint"));
+                        // Only duplicate head line points get the "similar to previous points"
+                        // message.
+                        if (validationResult.ID.Contains("AtSamePoint"))
+                        {
+                            results.Add(new ValidationResult(ValidationResultType.Error, ((IGeometryObject)validationResult.Subject).Name + " values are similar to the previous points values", validationResult.Subject, "Geometry GeometryPoint", "Same Start and End GeometryPoint"));
+                        }
                     }
                 }
 
