@@ -1,6 +1,8 @@
 using System.Linq;
 using NUnit.Framework;
+using Quarovan.Geographic;
 using Quarovan.Geometry;
+using Quarovan.Geotechnics.GeotechnicalGeometry;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geotechnics.Validation;
 
@@ -98,6 +100,23 @@ namespace Quarovan.Dam.Tests.Geotechnics
                 line.AddCharacteristicPoint(new GeometryPoint(16.5, 0, 4), CharacteristicPointType.TrafficLoadInside);
                 Assert.IsTrue(SurfaceLine2Validator.AreAllCombinationsAsRequired(line));
             }
+        }
+
+        /// <summary>
+        /// A global line from (100, 50) to (110, 50), its origin read before the conversion (then
+        /// (0, 0)): after the conversion the origin is the line's start, so the map point
+        /// (105, 50) lies at local X 5.
+        /// </summary>
+        [Test]
+        public void ConversionToLocalMovesTheOrigin()
+        {
+            var line = new LocalizedGeometryPointString();
+            line.Points.Add(new GeometryPoint(100, 50, 1));
+            line.Points.Add(new GeometryPoint(110, 50, 2));
+            Assert.AreEqual(0.0, line.Origin.X);
+            line.ConvertGlobalToLocalXZSurfaceLine();
+            Assert.AreEqual(100.0, line.Origin.X, 1e-9);
+            Assert.AreEqual(5.0, line.GetGeometryPoint(new GeographicPoint(105, 50)).X, 1e-9);
         }
 
         /// <summary>
