@@ -140,13 +140,13 @@ namespace Quarovan.Geotechnics.SurfaceLines
                 DataEventPublisher.BeforeChange(this, "SnapToOriginalPoints");
                 snapToOriginalPoints = value;
 
-                // Turning snapping on re-evaluates each original point at its own X; with
-                // publishing stopped (as during Clone) heights are left as they are.
+                // Turning snapping on puts each characteristic point on the original line at its
+                // own X; with publishing stopped (as during Clone) heights are left as they are.
                 if (value && !DataEventPublisher.IsDataEventPublishStopped)
                 {
-                    foreach (GeometryPoint point in SurfaceLine.Points)
+                    foreach (CharacteristicPoint characteristicPoint in CharacteristicPointsList)
                     {
-                        point.Z = SurfaceLine.GetZAtX(point.X);
+                        characteristicPoint.Z = SurfaceLine.GetZAtX(characteristicPoint.X);
                     }
                 }
 
