@@ -870,10 +870,11 @@ namespace Quarovan.Geotechnics.Soils
 
         private GeometryCurve CheckCurve(GeometryCurve curve, List<GeometryCurve> curves)
         {
-            // Matching is by point instance and is direction-sensitive, so a reversed curve
-            // between the same points is added as a new curve.
+            // Matching is by point instance, in either direction, so a shared boundary is held
+            // as one curve.
             foreach (var geometryCurve in
-                curves.Where(c => c.HeadPoint == curve.HeadPoint && c.EndPoint == curve.EndPoint))
+                curves.Where(c => (c.HeadPoint == curve.HeadPoint && c.EndPoint == curve.EndPoint) ||
+                                  (c.HeadPoint == curve.EndPoint && c.EndPoint == curve.HeadPoint)))
             {
                 return geometryCurve;
             }
