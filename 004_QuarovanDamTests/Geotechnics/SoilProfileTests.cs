@@ -1,6 +1,7 @@
 using System.Linq;
 using NUnit.Framework;
 using Quarovan.Geometry;
+using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 
@@ -80,6 +81,29 @@ namespace Quarovan.Dam.Tests.Geotechnics
                 Assert.AreEqual(-20.0, profile1D.BottomLevel, 1e-6);
                 Assert.IsTrue(profile1D.Layers[2].IsAquifer);
             }
+        }
+
+        /// <summary>
+        /// Two layers (0 to -5 and -5 to -10, x 0 to 10) each with its own points and clockwise
+        /// loop, as read from a database: their boundary at -5 runs one way in the upper loop and
+        /// the other way in the lower one, and the geometry holds it as one curve, 7 in all.
+        /// </summary>
+        [Test]
+        public void SharedBoundaryOfTwoLayersIsOneCurve()
+        {
+            var profile = new SoilProfile2D();
+            foreach (var (top, bottom) in new[] { (0.0, -5.0), (-5.0, -10.0) })
+            {
+                var p = new[] { new GeometryPoint(0, 0, top), new GeometryPoint(10, 0, top), new GeometryPoint(10, 0, bottom), new GeometryPoint(0, 0, bottom) };
+                var loop = new GeometryLoop();
+                for (var i = 0; i < 4; i++)
+                {
+                    loop.CurveList.Add(new GeometryCurve(p[i], p[(i + 1) % 4]));
+                }
+                profile.Surfaces.Add(new SoilLayer2D { GeometrySurface = new GeometrySurface(loop), Soil = clay });
+            }
+            profile.CreateGeometryData();
+            Assert.AreEqual(7, profile.Geometry.Curves.Count);
         }
     }
 }
