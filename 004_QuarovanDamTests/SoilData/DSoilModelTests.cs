@@ -77,6 +77,19 @@ namespace Quarovan.Dam.Tests.SoilData
         }
 
         /// <summary>
+        /// A segment that is handed no surface lines, CPTs or borings shows its plain properties and
+        /// hides the CPTs and the borings.
+        /// </summary>
+        [Test]
+        public void SegmentWithoutListsShowsItsPlainPropertiesOnly()
+        {
+            var segment = new SoilSegment { Name = "S" };
+            Assert.IsTrue(segment.IsVisible(nameof(SoilSegment.Name)));
+            Assert.IsFalse(segment.IsVisible(nameof(SoilSegment.Cpts)));
+            Assert.IsFalse(segment.IsVisible(nameof(SoilSegment.Borings)));
+        }
+
+        /// <summary>
         /// The database values of a soil (unit weights, cohesion, friction angle, soil type) set on a new
         /// soil through SoilUtils' numeric setter give the same soil values.
         /// </summary>
