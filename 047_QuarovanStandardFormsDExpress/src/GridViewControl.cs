@@ -2142,7 +2142,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
             // The CSV export is flattened to plain ';'-separated lines: quotes are removed, and
             // bracketed fragments are joined back onto the previous line before splitting on '\n'.
-            var lines = content.Replace("\"", "").Replace("\n[", "").Replace("];", ";").Split('\n');
+            var lines = content.Replace("\r\n", "\n").Replace("\"", "").Replace("\n[", "").Replace("];", ";").Split('\n');
             var columnNames = lines[0].Split(';');
             for (var i = 0; i < columnNames.Length; i++)
             {
