@@ -113,9 +113,12 @@ namespace Quarovan.Standard.Forms.DExpress
             UpdateSibling(value);
 
             popupEdit.Tag = value;
-            // Assumes the popup control was created in Initialize and holds exactly one child.
-            var control = popupEdit.Properties.PopupControl.Controls[0];
-            BindSupport.Assign(control, popupEdit.Tag);
+            // When the popup control was created in Initialize, it holds exactly one child.
+            if (popupEdit.Properties.PopupControl != null)
+            {
+                var control = popupEdit.Properties.PopupControl.Controls[0];
+                BindSupport.Assign(control, popupEdit.Tag);
+            }
 
             // Clears the modified flag that the programmatic text change set, so it is not written
             // back as a user edit.
@@ -261,7 +264,7 @@ namespace Quarovan.Standard.Forms.DExpress
             else
             {
                 popupEdit.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
-                popupEdit.Text = value.ToString();
+                popupEdit.Text = value != null ? value.ToString() : string.Empty;
             }
         }
     }
