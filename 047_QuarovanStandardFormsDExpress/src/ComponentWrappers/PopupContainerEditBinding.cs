@@ -45,8 +45,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             valuePropertyInfo = propertyInfo;
             popupEdit.Leave += PopupEditOnLeave;
 
-            // Without a popup control type, no popup is set up, and SetValue will then fail on
-            // PopupControl.Controls[0].
+            // Without a popup control type, no popup is set up, and SetValue then only sets the
+            // text.
             var controlType = BindSupport.GetPopupControl(propertyInfo.PropertyType);
             if (controlType != null)
             {
@@ -89,8 +89,11 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
             popupEdit.Tag = value;
             // The value is handed to the single popup control, the first child of the popup
-            // container.
-            BindSupport.Assign(popupEdit.Properties.PopupControl.Controls[0], popupEdit.Tag);
+            // container, when Initialize created one.
+            if (popupEdit.Properties.PopupControl != null)
+            {
+                BindSupport.Assign(popupEdit.Properties.PopupControl.Controls[0], popupEdit.Tag);
+            }
             popupEdit.IsModified = false;
 
             settingValue = false;
