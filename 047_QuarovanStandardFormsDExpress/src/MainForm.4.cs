@@ -262,10 +262,9 @@ namespace Quarovan.Standard.Forms.DExpress
 			// created default project.
 			applicationTemplate.HasUnsavedChanges = false;
 			OpenProject(ProgramSettings.LastSavedProject);
-			// The caption shows the path without its extension. This relies on the path containing
-			// a dot, because LastIndexOf returns -1 otherwise and Substring throws.
+			// The caption shows the path without its extension when it has one.
 			Text = "" + About.Product + "  " +
-				   ProgramSettings.LastSavedProject.Substring(0, ProgramSettings.LastSavedProject.LastIndexOf('.'));
+				   (ProgramSettings.LastSavedProject.LastIndexOf('.') < 0 ? ProgramSettings.LastSavedProject : ProgramSettings.LastSavedProject.Substring(0, ProgramSettings.LastSavedProject.LastIndexOf('.')));
 			PopulateMRUList(ProgramSettings.LastSavedProject);
 			isLastProjectLoaded = true;
 		}
