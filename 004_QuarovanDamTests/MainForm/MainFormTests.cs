@@ -135,6 +135,15 @@ namespace Quarovan.Dam.Tests.MainForm
         }
 
         [Test]
+        public void EmptyDockPanelHasNoNameAndTableControlRegistersWithoutSplash()
+        {
+            // A new window's dock panels are empty: their commands have no name of their own (the
+            // translation is used), and the test window has no splash dialog to advance.
+            Assert.IsNull(form.GetName("ShowDockPanel1"));
+            Assert.DoesNotThrow(() => form.RegisterTableControl(typeof(Item), new System.Windows.Forms.Control(), "Items"));
+        }
+
+        [Test]
         public void UndoAndRedoGoThroughTheUndoRedoManager()
         {
             var core = new MainFormCore();
