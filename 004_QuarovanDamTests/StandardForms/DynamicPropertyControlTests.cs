@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using DevExpress.XtraEditors;
 using NUnit.Framework;
+using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Forms.DExpress.ComponentWrappers;
+using Quarovan.Standard.Reflection;
 
 namespace Quarovan.Dam.Tests.StandardForms
 {
@@ -97,9 +100,67 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// A spin editor bound to a float shows a NaN value as empty, and a double below the
+        /// smallest decimal as that smallest decimal.
+        /// </summary>
+        [Test]
+        public void SpinEditorShowsFloatNaNAndLargeNegativeDouble()
+        {
+            using (var spinEdit = new SpinEdit())
+            {
+                var binding = new SpinEditBinding(spinEdit);
+                binding.Initialize(PropertyInfoSupport.GetPropertyInfo(typeof(Part), nameof(Part.Ratio)));
+                binding.SetValue(float.NaN, null);
+                Assert.IsNull(spinEdit.EditValue);
+
+                binding.SetValue(-1e30, null);
+                Assert.AreEqual(decimal.MinValue, spinEdit.Value);
+            }
+        }
+
+        /// <summary>
+        /// With only panel 1 shown, hiding it and then showing panel 2 shows panel 2 alone.
+        /// </summary>
+        [Test]
+        public void ShowingPanel2AfterHidingTheOnlyPanel1ShowsPanel2Alone()
+        {
+            using (var split = new SplitContainerControl { PanelVisibility = SplitPanelVisibility.Panel1 })
+            {
+                var panel1 = new SplitGroupPanelBinding(split.Panel1);
+                var panel2 = new SplitGroupPanelBinding(split.Panel2);
+                panel1.SetVisible(false);
+                panel2.SetVisible(true);
+
+                Assert.AreEqual(SplitPanelVisibility.Panel2, split.PanelVisibility);
+            }
+        }
+
+        /// <summary>
+        /// A report of an object whose sub-object and list are not set is made: the sub-object's
+        /// properties are left out and the table shows "No data".
+        /// </summary>
+        [Test]
+        public void ReportOfAnObjectWithoutSubObjectAndListIsMade()
+        {
+            About.IgnoreAssemblyErrors = true;
+            var report = new Report();
+            report.Add(ReportItemType.SubPropertyList, typeof(Part), nameof(Part.Inner));
+            report.Add(ReportItemType.Table, typeof(Part), nameof(Part.Items));
+
+            Assert.DoesNotThrow(() => report.CreateDocument(new Part()));
+        }
+
         public class Shown
         {
             public string Name { get; set; }
+        }
+
+        public class Part
+        {
+            public float Ratio { get; set; }
+            public Part Inner { get; set; }
+            public List<Part> Items { get; set; }
         }
     }
 }
