@@ -1333,7 +1333,8 @@ namespace Quarovan.Standard.Forms.Maps
         /// This hides Component.Dispose instead of overriding it. It runs when called on a
         /// MapEditor reference or through the IDisposable listed on this class. Disposal through a
         /// Control or Component reference, as a parent container does, goes straight to
-        /// Dispose(bool), which only releases the publisher handlers and timers.
+        /// Dispose(bool), which only releases the publisher handlers and timers; base.Dispose at
+        /// the end runs it here too.
         /// </summary>
         public new void Dispose()
         {
@@ -1353,16 +1354,6 @@ namespace Quarovan.Standard.Forms.Maps
             MapControl.MouseEnter -= MapControl_MouseEnter;
             MapControl.MouseLeave -= MapControl_MouseLeave;
             MapControl.Paint -= MapControl_Paint;
-
-            DataEventPublisher.OnDataListModified -= DataEventPublisher_OnDataListModified;
-            DataEventPublisher.OnAfterChange -= DataEventPublisher_OnAfterChange;
-            DataEventPublisher.OnSelectionChanged -= DataEventPublisher_OnSelectionChanged;
-            DataEventPublisher.OnActionCompleted -= DataEventPublisher_OnActionCompleted;
-
-            timer.Stop();
-            timer.Tick -= timer_Tick;
-            moveTimer.Stop();
-            moveTimer.Tick -= moveTimer_Tick;
 
             foreach (IMapLayer layer in MapControl.Layers)
             {
