@@ -87,11 +87,11 @@ namespace Quarovan.Dam.Forms
 
         public override bool? IsVisible(object source, string member)
         {
-            var soilControl = source as LocationScenariosControl;
+            var scenariosControl = source as LocationScenariosControl;
             // The scenario filter selector is shown only when the control has scenarios to filter.
-            if (soilControl != null && member == StaticReflection.GetMemberName<LocationScenariosControl>(x => x.SelectedContextFilter))
+            if (scenariosControl != null && member == StaticReflection.GetMemberName<LocationScenariosControl>(x => x.SelectedContextFilter))
             {
-                return soilControl.HasItems;
+                return scenariosControl.HasItems;
             }
 
             // Soil lists are always shown and, in IsEnabled, always enabled, before any soil
