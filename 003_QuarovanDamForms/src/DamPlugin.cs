@@ -1175,7 +1175,7 @@ namespace Quarovan.Dam.Forms
                 var fileNameBase = Path.Combine(path, Path.GetFileNameWithoutExtension(damProject.ProjectFileName));
                 
                 var exportListCharacteristicPoints = new List<CsvExportCharacteristicPoints>();
-                var exporListSurfaceLines = new List<CsvExportSurfaceLine>();
+                var exportListSurfaceLines = new List<CsvExportSurfaceLine>();
                 var itemsToBeDisposed = new List<SurfaceLine2>();
                 
                 // Every design result is asked for its redesigned surface line. Results that
@@ -1192,7 +1192,7 @@ namespace Quarovan.Dam.Forms
 
                         var ids = CreateCsvExportSurfaceLineIdentifiers(designResult);
                         exportListCharacteristicPoints.Add(new CsvExportCharacteristicPoints(ids, redesignedSurfaceLine));
-                        exporListSurfaceLines.Add(new CsvExportSurfaceLine(ids, redesignedSurfaceLine));
+                        exportListSurfaceLines.Add(new CsvExportSurfaceLine(ids, redesignedSurfaceLine));
                     }
                 }
 
@@ -1200,7 +1200,7 @@ namespace Quarovan.Dam.Forms
                 // rather than files that hold only a header.
                 if (exportListCharacteristicPoints.Count > 0)
                 {
-                    WriteSurfacelines(fileNameBase + "_Piping", exporListSurfaceLines, exportListCharacteristicPoints);
+                    WriteSurfacelines(fileNameBase + "_Piping", exportListSurfaceLines, exportListCharacteristicPoints);
                 }
 
                 foreach (var itemToBeDisposed in itemsToBeDisposed)
@@ -1216,7 +1216,7 @@ namespace Quarovan.Dam.Forms
                 // the lines from the first pass have been disposed. Its output goes to the
                 // "_Stability" files.
                 exportListCharacteristicPoints = new List<CsvExportCharacteristicPoints>();
-                exporListSurfaceLines = new List<CsvExportSurfaceLine>();
+                exportListSurfaceLines = new List<CsvExportSurfaceLine>();
                 foreach (CsvExportData designResult in damProject.DamProjectData.DesignCalculations)
                 {
                     var redesignedSurfaceLine = designResult.CreateRedesignedSurfaceLineGlobal();
@@ -1226,7 +1226,7 @@ namespace Quarovan.Dam.Forms
                         var ids = CreateCsvExportSurfaceLineIdentifiers(designResult);
                         exportListCharacteristicPoints.Add(new CsvExportCharacteristicPoints(ids,
                                                                                              redesignedSurfaceLine));
-                        exporListSurfaceLines.Add(new CsvExportSurfaceLine(ids, redesignedSurfaceLine));
+                        exportListSurfaceLines.Add(new CsvExportSurfaceLine(ids, redesignedSurfaceLine));
                     }
                 }
 
@@ -1234,7 +1234,7 @@ namespace Quarovan.Dam.Forms
                 // redesigned lines.
                 if (exportListCharacteristicPoints.Count > 0)
                 {
-                    WriteSurfacelines(fileNameBase + "_Stability", exporListSurfaceLines, exportListCharacteristicPoints);
+                    WriteSurfacelines(fileNameBase + "_Stability", exportListSurfaceLines, exportListCharacteristicPoints);
                 }
 
                 foreach (var itemToBeDisposed in itemsToBeDisposed)
