@@ -967,7 +967,6 @@ namespace Quarovan.Dam.Forms
 
         private void DataEventPublisher_OnSelectionChanged(object sender, PublishEventArgs e)
         {
-            sender?.GetType();
             // Selections published with reaction type None are ignored. SelectLocationJob and
             // SelectionChanged publish this way, which stops them from starting this handler
             // again.
