@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Drawing;
 using DotSpatial.Topology;
 using Quarovan.Dam.Data;
@@ -80,8 +79,8 @@ namespace Quarovan.Dam.Forms
 
                     // Background is added before locations, so the location points are drawn on
                     // top of it.
-                    mapEditor.AddLayer((IList)project.Dike.BackgroundRepositoryFeatures, true);
-                    mapEditor.AddLayer((IList)project.LocationJobs, true);
+                    mapEditor.AddLayer(project.Dike.BackgroundRepositoryFeatures, true);
+                    mapEditor.AddLayer(project.LocationJobs, true);
 
                     // Zooming happens after both layers are added, so the extent covers all
                     // features.
