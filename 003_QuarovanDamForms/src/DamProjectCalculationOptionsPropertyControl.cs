@@ -28,7 +28,7 @@ namespace Quarovan.Dam.Forms
         /// Set only by a DamProject change event. The other event paths reuse the last project's
         /// specification, which stays null until a project event arrives.
         /// </summary>
-        private DamProjectCalculationSpecification currentCalculatioSpecification;
+        private DamProjectCalculationSpecification currentCalculationSpecification;
 
         public DamProjectCalculationOptionsPropertyControl()
         {
@@ -156,7 +156,7 @@ namespace Quarovan.Dam.Forms
             {
                 // The project event is the only place that refreshes the calculation specification
                 // link.
-                this.currentCalculatioSpecification = project.DamProjectData.DamProjectCalculationSpecification;
+                this.currentCalculationSpecification = project.DamProjectData.DamProjectCalculationSpecification;
                 this.currentSpecification = project.DamProjectData.DamProjectCalculationSpecification.StabilityParameters;
                 this.SetSelectedDamCalculationSpecification();
             }
@@ -172,7 +172,7 @@ namespace Quarovan.Dam.Forms
             {
                 // Set before either panel is assigned, so the bound object already carries the
                 // link when the panels read it.
-                this.currentSpecification.SlipCircleDefinition.Specification = this.currentCalculatioSpecification;
+                this.currentSpecification.SlipCircleDefinition.Specification = this.currentCalculationSpecification;
 
                 // Change events may be raised off the UI thread. Invoke runs the Assign on the
                 // control's thread and blocks until it finishes, so both panels are refreshed in
