@@ -142,12 +142,12 @@ namespace Quarovan.Dam.Forms
                 this.SetSelectedDamCalculationSpecification();
             }
 
-            var stabilitySpecification = sender as DamProjectCalculationSpecification;
-            if (stabilitySpecification != null)
+            var calculationSpecification = sender as DamProjectCalculationSpecification;
+            if (calculationSpecification != null)
             {
                 // Only the stability parameters are replaced here. The calculation specification
                 // link keeps whatever the last project event set.
-                this.currentSpecification = stabilitySpecification.StabilityParameters;
+                this.currentSpecification = calculationSpecification.StabilityParameters;
                 this.SetSelectedDamCalculationSpecification();
             }
 
