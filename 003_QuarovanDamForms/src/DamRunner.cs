@@ -165,11 +165,11 @@ namespace Quarovan.Dam.Forms
                         // kept.
                         job.XML = results;
                         job.AttachResults(damProjectData.LocationJobs);
-                        var outputReward = FillOutputForMessage(damProjectData.LocationJobs);
-                        if (outputReward.StartsWith("Thread was being aborted"))
+                        var outputRWScenarios = FillOutputForMessage(damProjectData.LocationJobs);
+                        if (outputRWScenarios.StartsWith("Thread was being aborted"))
                             damProjectData.ResetCalculatedScenarios();
                         else
-                            ProcessResult(damProjectData, calculationResult, outputReward);
+                            ProcessResult(damProjectData, calculationResult, outputRWScenarios);
                         break;
                     case DamProjectType.StandAlone:
                         // Stand-alone projects without any calculation specification are skipped,
