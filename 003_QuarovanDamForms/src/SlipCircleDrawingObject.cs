@@ -47,10 +47,10 @@ namespace Quarovan.Dam.Forms
             var leftPoint = new Point3D { X = slipcircle.StabilityResultSlice[0].BottomLeftPoint.X, Y = 0, Z = slipcircle.StabilityResultSlice[0].BottomLeftPoint.Y }; // for plotting
             GetScaled3DPoint(info.Projection, leftPoint, ref leftPoint);
 
-            var endPoint = slipcircle.StabilityResultSlice.Count - 1;
+            var lastSliceIndex = slipcircle.StabilityResultSlice.Count - 1;
             // The right end uses the last slice's top right corner, which is joined to the passive
             // center or, failing that, the active one.
-            var rightPoint = new Point3D() { X = slipcircle.StabilityResultSlice[endPoint].TopRightPoint.X, Y = 0, Z = slipcircle.StabilityResultSlice[endPoint].TopRightPoint.Y }; // for plotting
+            var rightPoint = new Point3D() { X = slipcircle.StabilityResultSlice[lastSliceIndex].TopRightPoint.X, Y = 0, Z = slipcircle.StabilityResultSlice[lastSliceIndex].TopRightPoint.Y }; // for plotting
             GetScaled3DPoint(info.Projection, rightPoint, ref rightPoint);
 
 
