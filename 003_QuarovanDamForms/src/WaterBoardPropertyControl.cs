@@ -167,9 +167,9 @@ namespace Quarovan.Dam.Forms
                 }
                 else if (value is WaterBoardJob)
                 {
-                    if (waterBoard != ((DamJob)(WaterBoardJob)value).Subject)
+                    if (waterBoard != ((WaterBoardJob)value).Subject)
                     {
-                        waterBoard = ((DamJob)(WaterBoardJob)value).Subject as WaterBoard;
+                        waterBoard = ((WaterBoardJob)value).Subject as WaterBoard;
                         CalculationGroup.Visible = false;
                     }
                 }
