@@ -97,7 +97,7 @@ namespace Quarovan.Probabilistic.Distributions
             // Only the final mean is kept.
             DataEventPublisher.InvokeWithoutPublishingEvents(() =>
             {
-                var value = (double)bisection.CalculateValue(x, stochast.Mean, x, margin, stochastRunner.GetX);
+                var value = bisection.CalculateValue(x, stochast.Mean, x, margin, stochastRunner.GetX);
                 stochast.Mean = value;
             });
         }
@@ -254,7 +254,7 @@ namespace Quarovan.Probabilistic.Distributions
             var bisection = new BisectionCalculation();
             // The search starts in the bracket 0 to 1, which matches the unit interval of the
             // beta case.
-            return (double)bisection.CalculateValue(0, 1, cdf, margin, stochastRunner.GetCDF);
+            return bisection.CalculateValue(0, 1, cdf, margin, stochastRunner.GetCDF);
         }
 
         private class DistributionWithStochast
