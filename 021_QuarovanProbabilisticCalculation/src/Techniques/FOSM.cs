@@ -109,8 +109,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                     this.fParameterCovarianceUpdate[i, j] *= aExpectation[i] * aExpectation[j];
                 }
 
-                bool flag = this.fParameterCovarianceUpdate[i, i] < 0.0;
-                if (flag)
+                if (this.fParameterCovarianceUpdate[i, i] < 0.0)
                 {
                     string message = "Updated standard deviation " + i.ToString() + " amounts " + Convert.ToString(this.fParameterCovarianceUpdate[i, i]) + ". Set to " + Convert.ToString(0.00001) + ".";
                     LogManager.Add(new LogMessage(LogMessageType.Warning, this, message));
@@ -182,8 +181,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             int rows = aExpectation.Length;
             for (int i = 0; i < rows; i++)
             {
-                bool flag = aExpectation[i] == 0.0;
-                if (flag)
+                if (aExpectation[i] == 0.0)
                 {
                     throw new Exception("All elements of aExpection must be <> 0.");
                 }
@@ -192,8 +190,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             this.fParameterCovariance.SetDimensions(rows, rows);
             // When the correlation size does not match, correlations are ignored and only the
             // relative variances (sd / mean)^2 on the diagonal are used.
-            bool flag2 = aCorrelation.GetLength(0) == rows;
-            if (flag2)
+            if (aCorrelation.GetLength(0) == rows)
             {
                 for (int j = 0; j < rows; j++)
                 {
