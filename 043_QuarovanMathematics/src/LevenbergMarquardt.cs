@@ -394,7 +394,7 @@ namespace Quarovan.Mathematics
 			DetermineDerivative(parameters);
 			for (int i = 0; i < VariableCount; i++)
 			{
-				driftAfter += Math.Pow(Convert.ToDouble(functionValues[i]), 2);
+				driftAfter += Math.Pow(functionValues[i], 2);
 			}
 			// This is the root mean square of the gradient estimate: values 3 and 4 give
 			// sqrt(25/2) ≈ 3.54.

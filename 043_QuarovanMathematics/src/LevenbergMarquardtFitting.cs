@@ -25,7 +25,7 @@ namespace Quarovan.Mathematics
             functionValues = LevenbergMarquardtCalculation.ComputeFittingResult(parameters);
             for (int i = 0; i <= VariableCount - 1; i++)
             {
-                driftAfter += Math.Pow(Convert.ToDouble(functionValues[i]), 2);
+                driftAfter += Math.Pow(functionValues[i], 2);
             }
             driftAfter = Math.Sqrt(driftAfter / VariableCount);
         }

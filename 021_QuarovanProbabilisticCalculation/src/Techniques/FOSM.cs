@@ -204,7 +204,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             {
                 for (int j = 0; j < rows; j++)
                 {
-                    this.fParameterCovariance[j, j] = Math.Pow(Convert.ToDouble(aStdDev[j] / aExpectation[j]), 2.0);
+                    this.fParameterCovariance[j, j] = Math.Pow(aStdDev[j] / aExpectation[j], 2.0);
                 }
             }
         }
