@@ -474,8 +474,8 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
                     u[j] = relaxf * a + (1.0 - relaxf) * u[j];
                 }
             }
-            string text2 = inorde ? ("convergence reached - number of iterations:" + niter.ToString()) : "no convergence reached";
-            LogManager.Add(new LogMessage(LogMessageType.Debug, null, text2));
+            string convergenceMessage = inorde ? ("convergence reached - number of iterations:" + niter.ToString()) : "no convergence reached";
+            LogManager.Add(new LogMessage(LogMessageType.Debug, null, convergenceMessage));
             return beta;
 
         }
