@@ -1,21 +1,21 @@
-using NGeoUnitFraction = Quarovan.Standard.Attributes.LabelAttribute;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Standard.Units;
 
 public enum FractionUnit
 {
     /// <summary>
-    /// This is LabelAttribute under an alias, so it works the same as Label elsewhere.
+    /// Each member's Label is the symbol it is shown with.
     /// </summary>
-    [NGeoUnitFraction("÷")]
+    [Label("÷")]
     AsFraction,
 
-    [NGeoUnitFraction("%")]
+    [Label("%")]
     Percentage,
 
-    [NGeoUnitFraction("‰")]
+    [Label("‰")]
     Promillage,
 
-    [NGeoUnitFraction("ppm")]
+    [Label("ppm")]
     PartsPerMillion
 }

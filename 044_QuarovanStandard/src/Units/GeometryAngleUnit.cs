@@ -1,4 +1,4 @@
-using NGeoLabel = Quarovan.Standard.Attributes.LabelAttribute;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Standard.Units;
 
@@ -7,8 +7,8 @@ public enum GeometryAngleUnit
     /// <summary>
     /// Only deg has a label; the other members have none.
     /// </summary>
-    [NGeoLabel("DegreesID")]
-    [Quarovan.Standard.Attributes.Translation("DegreesID")]
+    [Label("DegreesID")]
+    [Translation("DegreesID")]
     deg,
     rad,
     grad,

@@ -1,18 +1,18 @@
-using NGeoTranslationAttribute = Quarovan.Standard.Attributes.LabelAttribute;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Standard.Units;
 
 public enum HourDayYearTimeUnit
 {
     /// <summary>
-    /// This is LabelAttribute under an alias, and its values are keys such as HourUnitID.
+    /// The Label values are keys such as HourUnitID.
     /// </summary>
-    [NGeoTranslationAttribute("HourUnitID")]
+    [Label("HourUnitID")]
     hr,
 
-    [NGeoTranslationAttribute("DayUnitID")]
+    [Label("DayUnitID")]
     day,
 
-    [NGeoTranslationAttribute("YearUnitID")]
+    [Label("YearUnitID")]
     year
 }

@@ -1,23 +1,22 @@
 using Quarovan.Standard.Attributes;
-using NApplicationUnit = Quarovan.Standard.Attributes.LabelAttribute;
 
 namespace Quarovan.Standard.Units;
 
 public enum ProbabilityUnit
 {
     /// <summary>
-    /// This is LabelAttribute under an alias; only Fraction also has a Translation.
+    /// Only Fraction also has a Translation.
     /// </summary>
-    [NApplicationUnit("-")]
+    [Label("-")]
     [Translation("-")]
     Fraction,
 
-    [NApplicationUnit("%")]
+    [Label("%")]
     Percentage,
 
-    [NApplicationUnit("‰")]
+    [Label("‰")]
     Promillage,
 
-    [NApplicationUnit("β")]
+    [Label("β")]
     Reliability
 }

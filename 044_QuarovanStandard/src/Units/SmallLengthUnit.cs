@@ -1,4 +1,4 @@
-using NGeoLabel = Quarovan.Standard.Attributes.LabelAttribute;
+using Quarovan.Standard.Attributes;
 
 namespace Quarovan.Standard.Units;
 
@@ -7,9 +7,9 @@ namespace Quarovan.Standard.Units;
 /// </summary>
 public enum SmallLengthUnit
 {
-    [NGeoLabel("mm")]
+    [Label("mm")]
     mm,
 
-    [NGeoLabel("cm")]
+    [Label("cm")]
     cm
 }
