@@ -133,14 +133,14 @@ namespace Quarovan.MacroStability.Calculation
 
                 // first get the properties of the one side
                 double cohesionLower = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, out double cohesionOutputLower, LimitType.Below); // C, S
-                double phiLower = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Below); double phiOutputLower = phiLower; // tanfi,  sf
+                double phiLower = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Below); // tanfi,  sf
                 // Each side's strength is compared at the same effective stress, so only cohesion
                 // and friction differ.
                 double lowerStrength = StressCalculation.GetShearStrength(cohesionLower, phiLower, slice.EffectiveStress);
 
                 // then get the properties of the other side
                 double cohesionUpper = StressCalculation.GetCalcCohesion(x, z, slice.UpliftReductionFactor, out double cohesionOutputUpper, LimitType.Above); // C, S
-                double phiUpper = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Above); double phiOutputUpper = phiUpper; // tanfi,  sf
+                double phiUpper = StressCalculation.GetCalcFriction(x, z, slice.UpliftReductionFactor, LimitType.Above); // tanfi,  sf
                 double upperStrength = StressCalculation.GetShearStrength(cohesionUpper, phiUpper, slice.EffectiveStress);
 
                 // select lowest value
@@ -152,7 +152,7 @@ namespace Quarovan.MacroStability.Calculation
                     slice.CohesionCalculated = cohesionUpper;
                     slice.CohesionOutput = cohesionOutputUpper;
                     slice.PhiCalculated = phiUpper;
-                    slice.PhiOutput = phiOutputUpper;
+                    slice.PhiOutput = phiUpper;
                 }
                 else
                 {
@@ -160,7 +160,7 @@ namespace Quarovan.MacroStability.Calculation
                     slice.CohesionCalculated = cohesionLower;
                     slice.CohesionOutput = cohesionOutputLower;
                     slice.PhiCalculated = phiLower;
-                    slice.PhiOutput = phiOutputLower;
+                    slice.PhiOutput = phiLower;
                 }
             }
 
