@@ -463,7 +463,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
 				// The known units are registered first (KnownUnits' first use does it; Mono does not
 				// run its initializer earlier), so that there are units to load.
-				var settings = KnownUnits.Units;
+				_ = KnownUnits.Units;
 				// Unit values are loaded without publishing data events, so listeners are not
 				// notified about half-applied settings during start-up.
 				action = () => DataEventPublisher.InvokeWithoutPublishingEvents(ProgramSettings.LoadUserUnitValues);
