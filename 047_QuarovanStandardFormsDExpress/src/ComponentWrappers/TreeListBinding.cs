@@ -708,7 +708,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
                     if (buttonEditIconRect.Contains(e.Location))
                     {
-                        ((treeList.ActiveEditor as ComboBoxEdit)).ShowPopup();
+                        editor.ShowPopup();
                     }
                     else
                     {
