@@ -30,8 +30,7 @@ namespace Quarovan.Standard.Forms.DExpress
         {
             // True when the other panel is currently showing; the panel's own visibility does not
             // count, and after the container was hidden this is false.
-            object hidden;
-            bool visibility = !hiddenContainers.TryGetValue(control, out hidden) &&
+            bool visibility = !hiddenContainers.TryGetValue(control, out _) &&
                               (control.PanelVisibility == SplitPanelVisibility.Both ||
                                control.PanelVisibility == (isPanel1 ? SplitPanelVisibility.Panel2 : SplitPanelVisibility.Panel1));
 

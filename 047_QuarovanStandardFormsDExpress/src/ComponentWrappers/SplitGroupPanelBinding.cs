@@ -42,8 +42,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             // isVisible holds whether the other panel is currently shown: the container was not
             // hidden by a full hide, and PanelVisibility still includes the other side.
-            object hidden;
-            bool isVisible = !hiddenContainers.TryGetValue(control, out hidden);
+            bool isVisible = !hiddenContainers.TryGetValue(control, out _);
             if (isPanel1)
             {
                 isVisible &= control.PanelVisibility == SplitPanelVisibility.Both ||
