@@ -2264,7 +2264,7 @@ namespace Quarovan.Standard.Forms.Maps
             {
                 for (int i = 0; i < rasterLayerDefinition.Intervals; i++)
                 {
-                    var category = ConstructCategory1(rasterLayerDefinition, format, raster.Minimum, raster.Maximum, i);
+                    var category = ConstructEqualIntervalCategory(rasterLayerDefinition, format, raster.Minimum, raster.Maximum, i);
                     categories.Add(category);
                 }
             }
@@ -2272,7 +2272,7 @@ namespace Quarovan.Standard.Forms.Maps
             {
                 for (int i = 0; i < rasterLayerDefinition.Boundaries.Length - 1; i++)
                 {
-                    var category = ConstructCategory2(rasterLayerDefinition, format, dataRange, i);
+                    var category = ConstructBoundaryCategory(rasterLayerDefinition, format, dataRange, i);
                     categories.Add(category);
                 }
             }
@@ -2286,7 +2286,7 @@ namespace Quarovan.Standard.Forms.Maps
             return colorScheme;
         }
 
-        private static ICategory ConstructCategory1(RasterLayerDefinition rasterLayerDefinition, string format, double rasterMinimum, double rasterMaximum, int i)
+        private static ICategory ConstructEqualIntervalCategory(RasterLayerDefinition rasterLayerDefinition, string format, double rasterMinimum, double rasterMaximum, int i)
         {
             // Equal bands over the raster's own minimum to maximum. Example: minimum 0, maximum
             // 100, Intervals 4, i = 1 gives position 0.25, band 25 to 50, legend "25.0 - 50.0"
@@ -2304,7 +2304,7 @@ namespace Quarovan.Standard.Forms.Maps
             return category;
         }
 
-        private static ICategory ConstructCategory2(RasterLayerDefinition rasterLayerDefinition, string format, double totalDataRange, int i)
+        private static ICategory ConstructBoundaryCategory(RasterLayerDefinition rasterLayerDefinition, string format, double totalDataRange, int i)
         {
             // The colour position is i divided by Intervals, not by the number of boundary pairs.
             double position = (double)i / rasterLayerDefinition.Intervals;
