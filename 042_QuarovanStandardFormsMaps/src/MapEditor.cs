@@ -2333,7 +2333,7 @@ namespace Quarovan.Standard.Forms.Maps
                 ? rasterLayerDefinition.Colors[i]
                 : GetIntermediateColor(rasterLayerDefinition.LowColor, rasterLayerDefinition.HighColor, 1 - position);
 
-            String Tag = Double.IsNegativeInfinity(minimum)
+            String legendText = Double.IsNegativeInfinity(minimum)
                 ? "< " + maximum.ToString(format)
                 : (Double.IsPositiveInfinity(maximum)
                     ? "≥ " + minimum.ToString(format)
@@ -2344,7 +2344,7 @@ namespace Quarovan.Standard.Forms.Maps
             category.Maximum = displayMaximum;
             category.LegendItemVisible = !(color.ToArgb().Equals(Color.Transparent.ToArgb()));
             category.Tag = i;
-            category.LegendText = Tag;
+            category.LegendText = legendText;
             return category;
         }
 
