@@ -82,8 +82,8 @@ namespace Quarovan.Standard.Forms.Maps
         private readonly ExportLayersDialog exportLayersDialog = new ExportLayersDialog();
         private readonly List<string> generatedFiles = new List<string>();
         private readonly Dictionary<IHasRaster, string> translatedRasters = new Dictionary<IHasRaster, string>();
-        private readonly BrtWmtsLayerConfigurationFactory brtWmtsLayerConfigurationFactoryFactory;
-        private readonly AerialWmtsLayerConfigurationFactory aerialWmtsLayerConfigurationFactoryFactory;
+        private readonly BrtWmtsLayerConfigurationFactory brtWmtsLayerConfigurationFactory;
+        private readonly AerialWmtsLayerConfigurationFactory aerialWmtsLayerConfigurationFactory;
 
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         private readonly System.Windows.Forms.Timer moveTimer = new System.Windows.Forms.Timer();
@@ -509,8 +509,8 @@ namespace Quarovan.Standard.Forms.Maps
             InitializeContextMenu();
 
             var wmtsConfigurationSettings = new WmtsConfigurationSettings();
-            brtWmtsLayerConfigurationFactoryFactory = new BrtWmtsLayerConfigurationFactory(wmtsConfigurationSettings.BrtWmtsCapabilityUrl);
-            aerialWmtsLayerConfigurationFactoryFactory = new AerialWmtsLayerConfigurationFactory(wmtsConfigurationSettings.AerialWmtsCapabilityUrl);
+            brtWmtsLayerConfigurationFactory = new BrtWmtsLayerConfigurationFactory(wmtsConfigurationSettings.BrtWmtsCapabilityUrl);
+            aerialWmtsLayerConfigurationFactory = new AerialWmtsLayerConfigurationFactory(wmtsConfigurationSettings.AerialWmtsCapabilityUrl);
 
             MapControl.MouseDown += MapControl_MouseDown;
             MapControl.MouseWheel += MapControl_MouseWheel;
@@ -1543,21 +1543,21 @@ namespace Quarovan.Standard.Forms.Maps
                 switch (layerType)
                 {
                     case WebLayerTypes.PdokAchtergrond:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreateStandardBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreateStandardBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                     case WebLayerTypes.PdokAchtergrondPastel:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreatePastelBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreatePastelBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                     case WebLayerTypes.PdokAchtergrondGrijs:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreateGrayBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreateGrayBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                 }
