@@ -10,6 +10,6 @@ namespace Quarovan.Standard.Forms.DExpress
     public static class BindMappingExtensions
     {
         public static void Bind(this Component parent, Component control, Type type, string property, Enum trueMapping) =>
-            BindSupport.Bind(parent, control, type, property, (object) trueMapping);
+            BindSupport.Bind(parent, control, type, property, trueMapping);
     }
 }
