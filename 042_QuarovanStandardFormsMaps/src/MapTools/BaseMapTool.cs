@@ -181,15 +181,15 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
         {
             var coordinate = MapControl.PixelToProj(screenPoint);
 
-            var worlddd = new double[] { coordinate.X, coordinate.Y };
+            var xy = new double[] { coordinate.X, coordinate.Y };
             // Only one point is reprojected, so the z-array is just a placeholder.
             var dummy = new double[1];
 
-            Reproject.ReprojectPoints(worlddd, dummy, MapControl.Projection,
+            Reproject.ReprojectPoints(xy, dummy, MapControl.Projection,
                 MapProjectionManager.Instance.GetActiveMapProjectionAsDotSpatial(), 0, 1);
 
-            coordinate.X = worlddd[0];
-            coordinate.Y = worlddd[1];
+            coordinate.X = xy[0];
+            coordinate.Y = xy[1];
 
             return coordinate;
         }
@@ -206,18 +206,18 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
             }
 
             var projectionCoordinate = MapControl.PixelToProj(e.Location);
-            var worlddd = new double[]
+            var xy = new double[]
             {
                 projectionCoordinate.X,
                 projectionCoordinate.Y
             };
             var dummy = new double[1];
 
-            Reproject.ReprojectPoints(worlddd, dummy, MapControl.Projection,
+            Reproject.ReprojectPoints(xy, dummy, MapControl.Projection,
                 MapProjectionManager.Instance.GetActiveMapProjectionAsDotSpatial(), 0, 1);
 
-            projectionCoordinate.X = worlddd[0];
-            projectionCoordinate.Y = worlddd[1];
+            projectionCoordinate.X = xy[0];
+            projectionCoordinate.Y = xy[1];
 
             var geographicPoint = new GeographicPoint(projectionCoordinate.X, projectionCoordinate.Y);
 
@@ -226,16 +226,16 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
 
         private Point GetScreenPoint(Coordinate worldPoint)
         {
-            var worlddd = new[] { worldPoint.X, worldPoint.Y };
+            var xy = new[] { worldPoint.X, worldPoint.Y };
             var dummy = new double[1];
 
             // The reverse of GetWorldPoint: active projection back to map projection, then to
             // pixels.
-            Reproject.ReprojectPoints(worlddd, dummy,
+            Reproject.ReprojectPoints(xy, dummy,
                 MapProjectionManager.Instance.GetActiveMapProjectionAsDotSpatial(), MapControl.Projection,
                 0, 1);
 
-            var result = MapControl.ProjToPixel(new Coordinate(worlddd[0], worlddd[1]));
+            var result = MapControl.ProjToPixel(new Coordinate(xy[0], xy[1]));
             return result;
         }
     }
