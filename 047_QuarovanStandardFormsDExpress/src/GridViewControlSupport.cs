@@ -237,8 +237,7 @@ namespace Quarovan.Standard.Forms.DExpress
 
 		public static bool IsEnabled(GridControl gridControl)
 		{
-			var eRepository = gridControl.EmbeddedNavigator.Enabled;
-			return eRepository;
+			return gridControl.EmbeddedNavigator.Enabled;
 		}
 
 		/// <summary>
