@@ -930,19 +930,19 @@ namespace Quarovan.Standard.Forms.Maps
 
                 // Skips a point layer with a zero-size extent whose first item is at (0, 0), and
                 // also such a layer with no items.
-                bool zotlPuntlaag = layer.Extent.Width == 0.0 && layer.Extent.Height == 0 && layer is MyMapPointLayer;
-                bool zotloegepunt = false;
-                if (zotlPuntlaag)
+                bool isZeroSizePointLayer = layer.Extent.Width == 0.0 && layer.Extent.Height == 0 && layer is MyMapPointLayer;
+                bool isFirstPointAtOrigin = false;
+                if (isZeroSizePointLayer)
                 {
                     IList dataSource = ((MyMapPointLayer)layer).DataSource;
                     if (dataSource == null || dataSource.Count == 0)
                     {
                         continue;
                     }
-                    zotloegepunt = dataSource[0] is Quarovan.Geographic.IGeographicPoint puntobject && puntobject.X == 0 && puntobject.Y == 0;
+                    isFirstPointAtOrigin = dataSource[0] is Quarovan.Geographic.IGeographicPoint puntobject && puntobject.X == 0 && puntobject.Y == 0;
                 }
 
-                if (zotlPuntlaag && zotloegepunt)
+                if (isZeroSizePointLayer && isFirstPointAtOrigin)
                 {
                     continue;
                 }
