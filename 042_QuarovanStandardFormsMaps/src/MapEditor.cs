@@ -3049,29 +3049,29 @@ namespace Quarovan.Standard.Forms.Maps
                 // Only pans, never zooms. A feature wider or taller than the view is not fully
                 // shown. Example: view X 0 to 1000 and feature X 1050 to 1100 give a shift of 100,
                 // plus a tenth of the width (100), so 200. The view becomes 200 to 1200.
-                double hoek = Math.Max(0, feature.Envelope.Maximum.X - MapControl.ViewExtents.MaxX);
+                double xShift = Math.Max(0, feature.Envelope.Maximum.X - MapControl.ViewExtents.MaxX);
 
-                if (hoek == 0)
+                if (xShift == 0)
                 {
-                    hoek = Math.Min(0, feature.Envelope.Minimum.X - MapControl.ViewExtents.MinX);
+                    xShift = Math.Min(0, feature.Envelope.Minimum.X - MapControl.ViewExtents.MinX);
                 }
 
-                double osDelta = Math.Max(0, feature.Envelope.Maximum.Y - MapControl.ViewExtents.MaxY);
+                double yShift = Math.Max(0, feature.Envelope.Maximum.Y - MapControl.ViewExtents.MaxY);
 
-                if (osDelta == 0)
+                if (yShift == 0)
                 {
-                    osDelta = Math.Min(0, feature.Envelope.Minimum.Y - MapControl.ViewExtents.MinY);
+                    yShift = Math.Min(0, feature.Envelope.Minimum.Y - MapControl.ViewExtents.MinY);
                 }
 
-                if (hoek != 0 || osDelta != 0)
+                if (xShift != 0 || yShift != 0)
                 {
-                    hoek += MapControl.ViewExtents.Width / 10 * Math.Sign(hoek);
-                    osDelta += MapControl.ViewExtents.Height / 10 * Math.Sign(osDelta);
+                    xShift += MapControl.ViewExtents.Width / 10 * Math.Sign(xShift);
+                    yShift += MapControl.ViewExtents.Height / 10 * Math.Sign(yShift);
 
                     // make sure the feature is in the middle, if it not visible now
                     Extent newVisibleExtent =
-                        new Extent(MapControl.ViewExtents.MinX + hoek, MapControl.ViewExtents.MinY + osDelta,
-                            MapControl.ViewExtents.MaxX + hoek, MapControl.ViewExtents.MaxY + osDelta);
+                        new Extent(MapControl.ViewExtents.MinX + xShift, MapControl.ViewExtents.MinY + yShift,
+                            MapControl.ViewExtents.MaxX + xShift, MapControl.ViewExtents.MaxY + yShift);
                     MapControl.ViewExtents = newVisibleExtent;
                 }
             }
