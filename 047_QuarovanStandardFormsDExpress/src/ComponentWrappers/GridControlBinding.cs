@@ -1180,7 +1180,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 			var self = sender as GridView;
 			// The handler is also attached to combo boxes, in which case the point is translated
 			// from the combo box into grid coordinates.
-			bool msCombo = self != null;
+			bool fromGridView = self != null;
 			if (self == null)
 			{ // combobox is someother grid, do some translations
 				self = (GridView)gridControl.Views[0];
@@ -1228,9 +1228,9 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 							gvi.GetGridCellInfo(hi).Bounds.Height);
 						if (b.X <= p.X && (b.X + b.Width) >= p.X)
 						{  // press on button "have to translate relative point"
-							var combo = msCombo ? self.ActiveEditor as ComboBoxEdit :
+							var combo = fromGridView ? self.ActiveEditor as ComboBoxEdit :
 								sender as ComboBoxEdit;
-							if (!msCombo)
+							if (!fromGridView)
 							{
 								self.CloseEditor();
 							}
