@@ -165,8 +165,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         /// </summary>
         private static T GetInstance<T>(T obj)
         {
-            var almtrExpr = Expression.New(obj.GetType());
-            var lambdaExpr = Expression.Lambda<Func<T>>(almtrExpr);
+            var newExpression = Expression.New(obj.GetType());
+            var lambdaExpr = Expression.Lambda<Func<T>>(newExpression);
             var compiled = lambdaExpr.Compile();
             return compiled();
         }
