@@ -81,10 +81,10 @@ namespace Quarovan.StixFileWriter
                         idFactory, dualSlidingCircleMinimumSafetyCurve, input.StabilityModel.SlipPlaneConstraints).ToList();
                     break;
                 case StabilityModelOptionType.Spencer:
-                    SpencerSlipPlanes spencerSearchGrid = input.StabilityModel.SpencerSlipPlanes;
-                    SearchAlgorithm let = input.StabilityModel.SearchAlgorithm;
-                    persistableCalculationSettings = calculationSettingsFactory.Create(let
-                        , spencerSearchGrid
+                    SpencerSlipPlanes spencerSlipPlanes = input.StabilityModel.SpencerSlipPlanes;
+                    SearchAlgorithm searchAlgorithm = input.StabilityModel.SearchAlgorithm;
+                    persistableCalculationSettings = calculationSettingsFactory.Create(searchAlgorithm
+                        , spencerSlipPlanes
                         , idFactory).ToList();
                     break;
                 default:
