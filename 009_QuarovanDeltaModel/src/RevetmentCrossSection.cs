@@ -281,11 +281,11 @@ namespace Quarovan.DeltaModel
         {
             // Bridges the gap around the removed segment by connecting the segment that led into
             // it to the one it led to.
-            var fromSegment = segments.FirstOrDefault(s => ((RevetmentSegment)s).IsConnectedTo(segment));
-            var toSegment = segments.FirstOrDefault(s => (segment).IsConnectedTo(s));
+            var fromSegment = segments.FirstOrDefault(s => s.IsConnectedTo(segment));
+            var toSegment = segments.FirstOrDefault(s => segment.IsConnectedTo(s));
             if (toSegment != null && fromSegment != null)
             {
-                ((RevetmentSegment)fromSegment).ConnectTo(toSegment);
+                fromSegment.ConnectTo(toSegment);
             }
             DataEventPublisher.DataListModified(segments);
         }
