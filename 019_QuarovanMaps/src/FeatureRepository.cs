@@ -132,8 +132,7 @@ namespace Quarovan.Maps
                 return this.Query(geometry.EnvelopeInternal);
             }
 
-            IEnumerable<IFeature> boxGeometriesNullOrEmpty = emptyGeometryFeatures;
-            return boxGeometriesNullOrEmpty;
+            return emptyGeometryFeatures;
         }
 
         /// <inheritdoc/>

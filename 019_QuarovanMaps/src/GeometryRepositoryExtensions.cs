@@ -57,8 +57,7 @@ namespace Quarovan.Maps
                 return intersectionSuccess.Select(r => r);
             }
 
-            IEnumerable<IntersectionResult> emptyResult = new List<IntersectionResult>();
-            return emptyResult;
+            return new List<IntersectionResult>();
         }
     }
 }
