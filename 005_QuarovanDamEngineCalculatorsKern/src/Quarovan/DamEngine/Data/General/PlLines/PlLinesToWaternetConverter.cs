@@ -50,8 +50,7 @@ namespace Quarovan.DamEngine.Data.General.PlLines
 
         private static Waternet CreatePhreaticLine(PlLines plLines)
         {
-            var waternet = new Waternet { PhreaticLine = CreateHeadLine("PL 1", plLines.Lines[PlLineType.Pl1]) };
-            return waternet;
+            return new Waternet { PhreaticLine = CreateHeadLine("PL 1", plLines.Lines[PlLineType.Pl1]) };
         }
 
         private static void AddAquiferLine(Waternet waternet, PlLines plLines, params Point2D[] points)
