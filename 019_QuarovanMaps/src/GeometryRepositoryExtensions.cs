@@ -2,7 +2,6 @@ namespace Quarovan.Maps
 {
     using System.Linq;
     using System.Collections.Generic;
-    using System.Linq;
     using NetTopologySuite.Geometries;
 
     /// <summary>
