@@ -32,7 +32,7 @@ namespace Quarovan.Maps
             {
                 var innerFeature = IgnoreAttributeData
                     ? new NetTopologySuite.Features.Feature(feature.Geometry, new AttributesTable())
-                    : (NetTopologySuite.Features.Feature)feature;
+                    : feature;
                 result.Add(Feature.Create(innerFeature));
             }
 
