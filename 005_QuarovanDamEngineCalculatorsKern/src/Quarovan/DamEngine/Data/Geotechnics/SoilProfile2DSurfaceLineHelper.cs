@@ -183,7 +183,7 @@ namespace Quarovan.DamEngine.Data.Geotechnics
                 {
                     area += loop[i].X * loop[(i + 1) % loop.Count].Z - loop[(i + 1) % loop.Count].X * loop[i].Z;
                 }
-                if (loop.Count >= 3 && Math.Abs(area) > 1e-9)
+                if (loop.Count >= 3 && Math.Abs(area) > Tolerance)
                 {
                     var layer = new SoilLayer2D { Soil = soil, IsAquifer = isAquifer };
                     layer.OuterLoop.AddRange(loop);
