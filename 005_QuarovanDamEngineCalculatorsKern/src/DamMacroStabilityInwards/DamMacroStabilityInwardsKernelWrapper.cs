@@ -628,10 +628,10 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.DamMacroStabilityInwards
         public bool EvaluateDesign(DamKernelInput damKernelInput, IKernelDataInput kernelDataInput, IKernelDataOutput kernelDataOutput,
                                           out DesignAdvise designAdvise, out string evaluationMessage)
         {
-            var damKernelInput1 = kernelDataInput as DamMacroStabilityInput;
+            var damStabilityInput = kernelDataInput as DamMacroStabilityInput;
             var damStabilityOutput = kernelDataOutput as DamMacroStabilityOutput;
 
-            DamMacroStabilityUtils.ThrowWhenMacroStabilityKernelInputNull(damKernelInput1);
+            DamMacroStabilityUtils.ThrowWhenMacroStabilityKernelInputNull(damStabilityInput);
             DamMacroStabilityUtils.ThrowWhenMacroStabilityKernelOutputNull(damStabilityOutput);
             DamMacroStabilityUtils.ThrowWhenMacroStabilityDamKernelInputNull(damKernelInput);
 
