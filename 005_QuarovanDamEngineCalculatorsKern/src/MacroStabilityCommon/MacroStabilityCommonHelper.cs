@@ -133,8 +133,8 @@ namespace Quarovan.DamEngine.Calculators.KernelWrappers.MacroStabilityCommon
 
         public static string GetStabilityInputFileName(DamKernelInput damKernelInput, int iterationIndex, StabilityModelType model)
         {
-            SoilGeometryProbability soilProfile2D = damKernelInput.SubSoilScenario;
-            string calcName = soilProfile2D.SoilProfile2DName;
+            SoilGeometryProbability subSoilScenario = damKernelInput.SubSoilScenario;
+            string calcName = subSoilScenario.SoilProfile2DName;
             string calculationFilename = DetermineCalculationFilename(damKernelInput.FilenamePrefix, calcName, iterationIndex) + ".skx";
 
             string fullname = Path.Combine(GetStabilityCalculationDirectory(model, damKernelInput.CalculationDir), calculationFilename);
