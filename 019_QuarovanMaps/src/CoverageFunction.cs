@@ -60,9 +60,9 @@ namespace Quarovan.Maps
         /// <param name="supportedAttributeNames">The supported attributes.</param>
         public static Func<double, double, object> GetCoverageFunc(this IFeatureRepository repository, string attributeName, IEnumerable<string> supportedAttributeNames)
         {
-            var workWithAttributesCaseSensitive = GetCoverageFunc(repository, supportedAttributeNames);
+            var coverageFunc = GetCoverageFunc(repository, supportedAttributeNames);
             // The returned function is fixed to one attribute name, and only the point varies.
-            return (x, y) => workWithAttributesCaseSensitive.Invoke(attributeName, x, y);
+            return (x, y) => coverageFunc.Invoke(attributeName, x, y);
         }
 
         /// <summary>
