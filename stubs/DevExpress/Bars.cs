@@ -102,7 +102,7 @@ namespace DevExpress.XtraBars
         /// <summary>Makes the tool strip item that shows this item in a menu or a tool bar.</summary>
         internal virtual ToolStripItem CreateView(BarItemLink link, bool inMenu)
         {
-            ToolStripItem view = inMenu ? new ToolStripMenuItem() : (ToolStripItem)new ToolStripButton();
+            ToolStripItem view = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             view.Click += (s, e) => PerformClick(link);
             return view;
         }
@@ -322,7 +322,7 @@ namespace DevExpress.XtraBars
 
         internal override ToolStripItem CreateView(BarItemLink link, bool inMenu)
         {
-            ToolStripDropDownItem view = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+            ToolStripDropDownItem view = inMenu ? new ToolStripMenuItem() : new ToolStripDropDownButton();
             view.DropDownItems.Add(new ToolStripSeparator());
             view.DropDownOpening += (s, e) =>
             {

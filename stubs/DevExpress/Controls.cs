@@ -242,7 +242,7 @@ namespace DevExpress.XtraEditors
 
         protected override void DrawItemContent(DrawItemEventArgs e, AppearanceObject appearance)
         {
-            var item = Items[e.Index] as ImageListBoxItem;
+            var item = Items[e.Index];
             var image = item != null ? ImageCollection.GetImage(ImageList, item.ImageIndex) : null;
             int x = e.Bounds.X + 2;
             if (image != null) { e.Graphics.DrawImage(image, x, e.Bounds.Y + (e.Bounds.Height - image.Height) / 2, image.Width, image.Height); x += image.Width + 2; }

@@ -260,7 +260,7 @@ namespace DevExpress.XtraVerticalGrid
             var row = new EditorRow(prefix + p.Name) { Descriptor = p, Component = component };
             row.Properties.Caption = p.DisplayName;
             row.Properties.RowType = p.PropertyType;
-            row.Properties.ReadOnly = p.IsReadOnly ? true : (bool?)null;
+            row.Properties.ReadOnly = p.IsReadOnly ? true : null;
             row.Properties.ToolTip = p.Description;
             if (depth < 3 && p.Converter != null && p.Converter.GetPropertiesSupported() && p.GetValue(component) is object child)
                 foreach (PropertyDescriptor cp in p.Converter.GetProperties(child).Cast<PropertyDescriptor>().Where(x => x.IsBrowsable))

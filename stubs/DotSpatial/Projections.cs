@@ -49,7 +49,7 @@ namespace DotSpatial.Projections
         }
 
         /// <summary>The coordinate system, parsed when first needed (after mapping ESRI names to those ProjNET knows).</summary>
-        internal CoordinateSystem CoordinateSystem => coordinateSystem ?? (coordinateSystem = (CoordinateSystem)factory.CreateFromWkt(ToOgcWkt(wkt)));
+        internal CoordinateSystem CoordinateSystem => coordinateSystem ?? (coordinateSystem = factory.CreateFromWkt(ToOgcWkt(wkt)));
 
         public static ProjectionInfo FromEsriString(string esriString)
         {

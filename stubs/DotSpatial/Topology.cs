@@ -141,7 +141,7 @@ namespace DotSpatial.Topology
         {
             switch (g)
             {
-                case Nts.Point p: return p.IsEmpty ? (IGeometry)new GeometryCollection(new IGeometry[0]) : new Point(Coordinate.FromNts(p.Coordinate));
+                case Nts.Point p: return p.IsEmpty ? new GeometryCollection(new IGeometry[0]) : new Point(Coordinate.FromNts(p.Coordinate));
                 case Nts.LinearRing r: return new LinearRing(FromNts(r.Coordinates));
                 case Nts.LineString l: return new LineString(FromNts(l.Coordinates));
                 case Nts.Polygon p: return new Polygon((LinearRing)FromNts(p.Shell), p.Holes.Select(h => (ILinearRing)FromNts(h)).ToArray());
