@@ -137,7 +137,7 @@ namespace Quarovan.Geotechnics.TestUtils
 
         private static CharacteristicPointType? Unless(CharacteristicPointType type, CharacteristicPointType? missing)
         {
-            return type == missing ? (CharacteristicPointType?)null : type;
+            return type == missing ? null : type;
         }
 
         /// <summary>A surface line whose characteristic points are also its geometry points.</summary>
