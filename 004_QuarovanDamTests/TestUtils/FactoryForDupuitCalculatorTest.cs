@@ -4,6 +4,7 @@ using Quarovan.Dam.Data;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geotechnics.TestUtils;
+using Quarovan.Standard.Units;
 
 namespace Quarovan.Dam.TestHelper
 {
@@ -64,7 +65,7 @@ namespace Quarovan.Dam.TestHelper
                 var plLines = new DupuitPLLines();
                 plLines.PLLines.Add(CreatePLLine(0, riverLevel, 30, riverLevel - 0.5, 50.5, 0, 75, -0.5));
                 plLines.PLLines.Add(CreatePLLine(0, riverLevel, 75, 0.5 + 0.1 * day));
-                timeSerie.Entries.Add(new DupuitTimeSerieEntry { TimeInSeconds = day * 86400.0, DupuitPlLines = plLines });
+                timeSerie.Entries.Add(new DupuitTimeSerieEntry { TimeInSeconds = day * PhysicalConstants.SecondsPerDay, DupuitPlLines = plLines });
             }
             return timeSerie;
         }
