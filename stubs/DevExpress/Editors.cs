@@ -376,7 +376,6 @@ namespace DevExpress.XtraEditors
                 if (!b.Visible) continue;
                 // The library shows a spin edit's own (designer) button as the up and down buttons this stand-in already has.
                 if (this is SpinEdit && b.Kind != ButtonPredefines.SpinUp && b.Kind != ButtonPredefines.SpinDown && string.IsNullOrEmpty(b.Caption) && b.Image == null) continue;
-                var editorButton = b;
                 int arrow = b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown || b.Kind == ButtonPredefines.Down || b.Kind == ButtonPredefines.SpinDown ? 1 : b.Kind == ButtonPredefines.Up || b.Kind == ButtonPredefines.SpinUp ? -1 : 0;
                 var button = new Button { Text = arrow == 0 || b.Caption.Length > 0 ? b.Glyph : "", Image = b.Image, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 18, Height = 20, Margin = Padding.Empty, Padding = Padding.Empty, TabStop = false, Tag = b };
                 if (arrow != 0 && b.Caption.Length == 0 && b.Image == null)
@@ -386,7 +385,7 @@ namespace DevExpress.XtraEditors
                         var tip = new[] { new Point(cx - 4, cy - 2 * arrow), new Point(cx + 4, cy - 2 * arrow), new Point(cx, cy + 2 * arrow) };
                         e.Graphics.FillPolygon(button.Enabled ? SystemBrushes.ControlText : SystemBrushes.GrayText, tip);
                     };
-                button.Click += (s, e) => PerformClick(editorButton);
+                button.Click += (s, e) => PerformClick(b);
                 buttonPanel.Controls.Add(button);
             }
         }
