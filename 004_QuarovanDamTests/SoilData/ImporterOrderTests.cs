@@ -32,7 +32,7 @@ namespace Quarovan.Dam.Tests.SoilData
                 var line = "D1";
                 for (int i = 0; i < xz.GetLength(0); i++)
                 {
-                    line += ";" + F(xz[i, 0]) + ";0.0;" + F(xz[i, 1]);
+                    line += ";" + Format(xz[i, 0]) + ";0.0;" + Format(xz[i, 1]);
                 }
                 var surfaceLinesFile = Path.Combine(folder, "surfacelines.csv");
                 File.WriteAllText(surfaceLinesFile, "LOCATIONID;X1;Y1;Z1\n" + line + "\n");
@@ -44,7 +44,7 @@ namespace Quarovan.Dam.Tests.SoilData
                     "Teen dijk buitenwaarts", "Maaiveld buitenwaarts" };
                 int[] xs = { 100, 89, 86, 83, 80, 75, 70, 62, 55, 52, 48, 45, 38, 30, 20, 0 };
                 var header = "Profielnaam;" + string.Join(";", names.Select(n => $"X_{n};Y_{n};Z_{n}")) + ";Volgnummer";
-                var values = "D1;" + string.Join(";", xs.Select(x => $"{x}.0;0.0;{Z(xz, x)}")) + ";1";
+                var values = "D1;" + string.Join(";", xs.Select(x => $"{x}.0;0.0;{ZAtX(xz, x)}")) + ";1";
                 var pointsFile = Path.Combine(folder, "characteristicpoints.csv");
                 File.WriteAllText(pointsFile, header + "\n" + values + "\n");
 
@@ -77,18 +77,18 @@ namespace Quarovan.Dam.Tests.SoilData
             }
         }
 
-        private static string F(double value)
+        private static string Format(double value)
         {
             return value.ToString("0.0##", System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        private static string Z(double[,] xz, int x)
+        private static string ZAtX(double[,] xz, int x)
         {
             for (int i = 0; i < xz.GetLength(0); i++)
             {
                 if (xz[i, 0] == x)
                 {
-                    return F(xz[i, 1]);
+                    return Format(xz[i, 1]);
                 }
             }
             return "0.0";
