@@ -149,7 +149,7 @@ namespace DGeoStability
                 return errors.Count > 0 ? errors : new List<string> { "No slip plane found." };
             }
 
-            string F(double value) => value.ToString("0.000", CultureInfo.InvariantCulture).PadLeft(10);
+            string Column(double value) => value.ToString("0.000", CultureInfo.InvariantCulture).PadLeft(10);
             File.WriteAllLines(Path.ChangeExtension(inputFile, ".std"), new[]
             {
                 "[Dumps]",
@@ -166,8 +166,8 @@ namespace DGeoStability
                 "Dump name",
                 "[End of Column Indication]",
                 "[Data]",
-                F(item.SafetyFactor) + F(item.ActiveCenterPoint.X) + F(item.ActiveCenterPoint.Z) + F(item.ActiveCenterPointRadius) +
-                F(item.ResultSlices.Min(s => s.TopLeftPoint.X)) + F(item.ResultSlices.Max(s => s.TopRightPoint.X)) + " " + model,
+                Column(item.SafetyFactor) + Column(item.ActiveCenterPoint.X) + Column(item.ActiveCenterPoint.Z) + Column(item.ActiveCenterPointRadius) +
+                Column(item.ResultSlices.Min(s => s.TopLeftPoint.X)) + Column(item.ResultSlices.Max(s => s.TopRightPoint.X)) + " " + model,
                 "[End of Data]",
                 "[End Of Dump Header]",
                 "[End of Dump]"
