@@ -31,7 +31,7 @@ namespace Quarovan.Dam.Data
 
                 // Without an uplift location no factor is computed and a fixed value of 90.0 is
                 // returned.
-                return 90.0;
+                return cDefaultMaxReturnValue;
             }
             catch (System.Exception exception)
             {

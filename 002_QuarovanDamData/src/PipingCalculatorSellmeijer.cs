@@ -91,7 +91,7 @@ namespace Quarovan.Dam.Data
 			
 			// 90 stands for "no loading": kept whenever the actual head drop is at or below the
 			// tolerance, which also prevents a division by zero or a negative value.
-			var pipingFactor = 90.0;
+			var pipingFactor = cDefaultMaxReturnValue;
 
 			if (hActual > cToleranceHead)
 			{
@@ -241,7 +241,7 @@ namespace Quarovan.Dam.Data
 
                 // Without an uplift location there is no piping path, so the "no loading" factor
                 // 90 is returned.
-                return 90;
+                return cDefaultMaxReturnValue;
             }
             catch (Exception exception)
             {

@@ -51,7 +51,7 @@ namespace Quarovan.Dam.Data
 
                 // Without uplift no piping check applies, and this fixed high value stands for "no
                 // piping risk".
-                return 90.0;
+                return cDefaultMaxReturnValue;
             }
             catch (Exception ex)
             {

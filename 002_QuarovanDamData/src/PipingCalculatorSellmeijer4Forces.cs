@@ -54,7 +54,7 @@ namespace Quarovan.Dam.Data
 
                 // This high value marks a location without uplift, the same as in the 2-forces
                 // variant.
-                return 90.0;
+                return cDefaultMaxReturnValue;
             }
             catch (Exception ex)
             {
