@@ -172,10 +172,10 @@ namespace Quarovan.Dam.Data
         {
             // The field is swapped to the reversed series only while the piezometric files are
             // written, then put back. After this method the series is again in the caller's order.
-            var reversedDupuitPLLinesTimeSerie = dupuitPLLinesTimeSerie;
-            dupuitPLLinesTimeSerie = reversedDupuitPLLinesTimeSerie != null ? ReverseDupuitPLLinesTimeSerie(reversedDupuitPLLinesTimeSerie) : null;
+            var originalDupuitPLLinesTimeSerie = dupuitPLLinesTimeSerie;
+            dupuitPLLinesTimeSerie = originalDupuitPLLinesTimeSerie != null ? ReverseDupuitPLLinesTimeSerie(originalDupuitPLLinesTimeSerie) : null;
             WritePlLines(filenameBase);
-            dupuitPLLinesTimeSerie = reversedDupuitPLLinesTimeSerie;
+            dupuitPLLinesTimeSerie = originalDupuitPLLinesTimeSerie;
             WriteSafetyFactors(filenameBase);
         }
 
