@@ -214,7 +214,7 @@ namespace Quarovan.Dam.Data
                 {
                     //Shoulder height calculation
                     double heightOfUpliftOccurence = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder).Z; //Distance from toe
-                    // The total shoulder height is the uplift height above DTICb plus the extra
+                    // The total shoulder height is the uplift height above DikeToeAtPolder plus the extra
                     // height the base calculator adds.
                     design.ShoulderHeightFromToe = heightOfUpliftOccurence + CalculateExtraShoulderHeight();
                     design.PipingLengthFromToe = UpliftLocationAndResult.X - surfaceLine.GetDikeToeInward().X;
