@@ -178,19 +178,19 @@ namespace Quarovan.Dam.Data
                     // scenario value keeps the location's own setting.
                     if (scenario.PlLineOffsetBelowDikeToeAtPolder != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeToeAtPolder = (double)scenario.PlLineOffsetBelowDikeToeAtPolder;
+                        scenario.Location.PlLineOffsetBelowDikeToeAtPolder = scenario.PlLineOffsetBelowDikeToeAtPolder;
                     }
                     if (scenario.PlLineOffsetBelowDikeTopAtPolder != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeTopAtPolder = (double)scenario.PlLineOffsetBelowDikeTopAtPolder;
+                        scenario.Location.PlLineOffsetBelowDikeTopAtPolder = scenario.PlLineOffsetBelowDikeTopAtPolder;
                     }
                     if (scenario.PlLineOffsetBelowDikeTopAtRiver != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeTopAtRiver = (double)scenario.PlLineOffsetBelowDikeTopAtRiver;
+                        scenario.Location.PlLineOffsetBelowDikeTopAtRiver = scenario.PlLineOffsetBelowDikeTopAtRiver;
                     }
                     if (scenario.PlLineOffsetBelowShoulderBaseInside != null)
                     {
-                        scenario.Location.PlLineOffsetBelowShoulderBaseInside = (double)scenario.PlLineOffsetBelowShoulderBaseInside;
+                        scenario.Location.PlLineOffsetBelowShoulderBaseInside = scenario.PlLineOffsetBelowShoulderBaseInside;
                     }
                     if (scenario.PlLineOffsetBelowDikeCrestMiddle != null)
                     {
@@ -211,12 +211,12 @@ namespace Quarovan.Dam.Data
 
                     if (scenario.HeadPl3 != null)
                     {
-                        scenario.Location.HeadPl3 = (double)scenario.HeadPl3;
+                        scenario.Location.HeadPl3 = scenario.HeadPl3;
                     }
 
                     if (scenario.HeadPl4 != null)
                     {
-                        scenario.Location.HeadPl4 = (double)scenario.HeadPl4;
+                        scenario.Location.HeadPl4 = scenario.HeadPl4;
                     }
 
                     var stabilityKernelType = StabilityKernelType.DamClassic;
