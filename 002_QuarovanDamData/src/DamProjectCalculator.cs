@@ -399,12 +399,11 @@ namespace Quarovan.Dam.Data
                         {
                             foreach (var nwoResult in scenario.NwoResults)
                             {
-                                var nwoRes = nwoResult;
-                                var message = scenario.GetResultMessage(nwoRes.SoilProfileProbability.SoilProfile, nwoRes.SoilProfileProbability.SoilGeometry2DName);
-                                csvExportDataBuilder.Append("\"", (++i), " - ", message, " - ", nwoRes.NwoId, " - ", nwoRes.LocationXrdStart, " - ", nwoRes.MStabResults.CalculationName, "\"");
+                                var message = scenario.GetResultMessage(nwoResult.SoilProfileProbability.SoilProfile, nwoResult.SoilProfileProbability.SoilGeometry2DName);
+                                csvExportDataBuilder.Append("\"", (++i), " - ", message, " - ", nwoResult.NwoId, " - ", nwoResult.LocationXrdStart, " - ", nwoResult.MStabResults.CalculationName, "\"");
                                 // The position in NwoResults is passed to Build so each NWO result
                                 // row can be told apart.
-                                scenario.CalculationResults.Add(csvExportDataBuilder.Build(nwoRes.SoilProfileProbability, scenario.NwoResults.IndexOf(nwoResult)));
+                                scenario.CalculationResults.Add(csvExportDataBuilder.Build(nwoResult.SoilProfileProbability, scenario.NwoResults.IndexOf(nwoResult)));
                                 scenario.CalculationResult = CalculationResult.NoRun;
                             }
                             foreach (var error in scenario.Errors)
