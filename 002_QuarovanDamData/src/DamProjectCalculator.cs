@@ -165,7 +165,6 @@ namespace Quarovan.Dam.Data
                 try
                 {
                     location = scenario.Location;
-                    var scenarioID = scenario.LocationScenarioID;
 
                     scenario.ClearResults();
                     scenario.ClearErrors();
