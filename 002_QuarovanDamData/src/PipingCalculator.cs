@@ -8,6 +8,7 @@ using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geometry;
 using Quarovan.Piping.Data;
+using Quarovan.Standard;
 using Quarovan.Uplift;
 
 namespace Quarovan.Dam.Data
@@ -360,7 +361,7 @@ namespace Quarovan.Dam.Data
         protected static double KIntrinisc(double permeabilityPipingLayer, double waterViscosity)
         {
             //Kintrinsic = k . nu / g
-            double retval = permeabilityPipingLayer * waterViscosity / (9.81);
+            double retval = permeabilityPipingLayer * waterViscosity / Physics.GravityConstant;
             return retval;
         }
 

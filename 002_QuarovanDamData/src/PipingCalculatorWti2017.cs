@@ -8,6 +8,7 @@ using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geometry;
 using Quarovan.Piping.Data;
+using Quarovan.Standard;
 using Quarovan.WTIPiping;
 
 namespace Quarovan.Dam.Data
@@ -206,7 +207,7 @@ namespace Quarovan.Dam.Data
             exitPointDeterminator.RToe = 1.0 - location.DampingFactorPL3;
             exitPointDeterminator.RExit = 1.0 - location.SlopeDampingPiezometricHeightPolderSide;
             exitPointDeterminator.RequiredFactorOfSafety = upliftCriterion;
-            exitPointDeterminator.VolumetricWeightOfWater = 9.81;
+            exitPointDeterminator.VolumetricWeightOfWater = Physics.UnitWeightOfwater;
             exitPointDeterminator.Calculate();
 
             // The full list is stored before the exit-point check, so it is kept even when no exit
@@ -258,10 +259,10 @@ namespace Quarovan.Dam.Data
             // 16.5 / 9.81 = 1.68195..., which equals the CGammaPDividedByGammaW ratio in the base
             // class.
             sellmeijerCalculator.GammaSubParticles = 16.5;
-            sellmeijerCalculator.VolumetricWeightOfWater = 9.81;
+            sellmeijerCalculator.VolumetricWeightOfWater = Physics.UnitWeightOfwater;
             // The input holds D70 scaled by 1e6, and this scales it back. For example, 0.0002
             // becomes 200 in the input and 0.0002 again here.
-            sellmeijerCalculator.D70 = 1e-6 * input.D70;
+            sellmeijerCalculator.D70 = Physics.FactorMicroMeterToMeter * input.D70;
             sellmeijerCalculator.SeepageLength = input.Length;
             sellmeijerCalculator.DarcyPermeability = aquiferLayerWithParameters.PermeabilityKx;
             sellmeijerCalculator.DAquifer = aquiferLayerWithParameters.Height;

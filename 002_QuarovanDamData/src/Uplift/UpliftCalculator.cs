@@ -1,5 +1,6 @@
 using System;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard;
 
 namespace Quarovan.Uplift
 {
@@ -17,7 +18,7 @@ namespace Quarovan.Uplift
     {
         public UpliftCalculator()
         {
-            VolumicWeightOfWater = 9.81;
+            VolumicWeightOfWater = Physics.UnitWeightOfwater;
         }
 
         public double VolumicWeightOfWater { get; set; }
