@@ -163,8 +163,7 @@ namespace Quarovan.Dam.Data
             // by zero.
             if (hActual > cToleranceHead)
             {
-                double h = hCritical;
-                retval = h / hActual;
+                retval = hCritical / hActual;
             }
             if (retval > cDefaultMaxReturnValue)
             {
