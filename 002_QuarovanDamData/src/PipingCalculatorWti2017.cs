@@ -185,8 +185,8 @@ namespace Quarovan.Dam.Data
         {
             // Both heads are read at the DikeToeAtPolder point: PL3 gives the river-side head
             // and PL1 the polder-side head.
-            GeometryPoint geometryPointSurfaceLevel = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
-            double X = geometryPointSurfaceLevel.X; //X locatie binnenteen/kreukpunt teen
+            GeometryPoint geometryPointDikeToeAtPolder = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
+            double X = geometryPointDikeToeAtPolder.X; //X locatie binnenteen/kreukpunt teen
             double phiRiver = PLLines.Lines[PLLineType.PL3].ZFromX(X);
             double phiPolder = PLLines.Lines[PLLineType.PL1].ZFromX(X);
 
