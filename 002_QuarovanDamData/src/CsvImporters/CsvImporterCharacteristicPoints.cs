@@ -31,7 +31,7 @@ namespace Quarovan.Dam.Data.CsvImporters
                     var y = table.Number(row, "Y_" + name);
                     var z = table.Number(row, "Z_" + name);
                     if (x.HasValue && z.HasValue &&
-                        !(x == CsvExportCharacteristicPoints.MissingValue && (y ?? -1) == CsvExportCharacteristicPoints.MissingValue &&
+                        !(x == CsvExportCharacteristicPoints.MissingValue && (y ?? CsvExportCharacteristicPoints.MissingValue) == CsvExportCharacteristicPoints.MissingValue &&
                           z == CsvExportCharacteristicPoints.MissingValue))
                     {
                         record.Points.Add(new CharPoint { Type = type, X = x.Value, Y = y ?? 0, Z = z.Value });
