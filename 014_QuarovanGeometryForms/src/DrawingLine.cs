@@ -160,7 +160,7 @@ public class DrawingLine : DrawingObject
         var centerPoint = new System.Drawing.Point(Convert.ToInt32((headPoint.X + endPoint.X) / 2),
                                                    Convert.ToInt32((headPoint.Z + endPoint.Z) / 2));
 
-        var name = ((GeometryObject)this.dataLine).Name;
+        var name = this.dataLine.Name;
         DrawingSupport.DrawLabelAtPoint(info, centerPoint, name, System.Drawing.Brushes.Black,
                                             System.Drawing.Brushes.White,
                                             System.Drawing.Brushes.Black);
