@@ -620,8 +620,7 @@ namespace Quarovan.Geometry
                 {
                     break;
                 }
-                var point = current;
-                curveToFollow = outline.FirstOrDefault(c => !used.Contains(c) && (c.HeadPoint == point || c.EndPoint == point));
+                curveToFollow = outline.FirstOrDefault(c => !used.Contains(c) && (c.HeadPoint == current || c.EndPoint == current));
             }
         }
 
