@@ -609,8 +609,7 @@ namespace Quarovan.Geotechnics.Soils
         {
             if (property == StaticReflection.GetMemberName<Soil>(this, s => s.AbovePhreaticLevel))
             {
-                string translate = "Above level = " + AbovePhreaticLevel.ToString(LocalizationManager.CurrentCultureInfo);
-                return translate;
+                return "Above level = " + AbovePhreaticLevel.ToString(LocalizationManager.CurrentCultureInfo);
             }
 
             return null;

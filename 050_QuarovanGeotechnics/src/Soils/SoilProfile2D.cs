@@ -671,8 +671,7 @@ namespace Quarovan.Geotechnics.Soils
             // An empty model, or one with no aquifer touching the left edge, leaves xMaximum at
             // Left. The method then returns false unless Left already lies within the tolerance of
             // Right.
-            var toReturn = xMaximum >= Geometry.Right - tolerance;
-            return toReturn;
+            return xMaximum >= Geometry.Right - tolerance;
         }
 
         /// <summary>
