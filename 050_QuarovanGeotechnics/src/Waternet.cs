@@ -18,7 +18,7 @@ namespace Quarovan.Geotechnics
     {
         private double externalWaterLevel;
         private PhreaticLine phreaticLine;
-        private double unitWeight = 9.81;
+        private double unitWeight = Physics.UnitWeightOfwater;
 
         [Unit(UnitType.None)]
         [Minimum(0, true, 1.0E-6)]
