@@ -389,11 +389,10 @@ namespace Quarovan.Geotechnics
 
                 var current = LayerList[layerindex];
                 var castPrevious = (Layer)previous;
-                var castCurrent = current;
 
-                if (ComputeDoubles.IsGreaterThanOrEqualTo(castPrevious.StartPoint.Z, castCurrent.StartPoint.Z))
+                if (ComputeDoubles.IsGreaterThanOrEqualTo(castPrevious.StartPoint.Z, current.StartPoint.Z))
                 {
-                    if (ComputeDoubles.IsLessThanOrEqualTo(castPrevious.EndPoint.Z, castCurrent.EndPoint.Z))
+                    if (ComputeDoubles.IsLessThanOrEqualTo(castPrevious.EndPoint.Z, current.EndPoint.Z))
                     {
                         layerToRemoveList.Add(LayerList[layerindex]);
                         continue;
