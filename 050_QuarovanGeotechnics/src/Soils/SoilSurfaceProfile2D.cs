@@ -591,7 +591,7 @@ namespace Quarovan.Geotechnics.Soils
             var point = new Point3D(current.X, current.Y, current.Z);
             // The first line point is joined to the left edge; the last is joined to the right
             // edge further on.
-            current = HandleConnectionPointOfSurfaceLineToGeometry(point, (GeometryPoint) current, modifiedGeometryData, true);
+            current = HandleConnectionPointOfSurfaceLineToGeometry(point, current, modifiedGeometryData, true);
 
             // Walk the list of surfaceline points, N points.
             for (var i = 1; i < surfaceLinePoints.Count; ++i)
