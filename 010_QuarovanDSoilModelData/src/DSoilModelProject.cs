@@ -309,11 +309,11 @@ namespace Quarovan.DSoilModel.Data
                 AddSoilProfile1DToProject(profile);
             }
 
-            if (((Importer) soilImporter).ErrorMessages.Count > 0)
+            if (soilImporter.ErrorMessages.Count > 0)
             {
                 DataEventPublisher.InvokeAndPublish(() =>
                 {
-                    foreach (var logMessage in ((Importer) soilImporter).ErrorMessages)
+                    foreach (var logMessage in soilImporter.ErrorMessages)
                     {
                         LogManager.Add(new LogMessage(LogMessageType.Warning, this, fileName + " : " + logMessage));
                     }
