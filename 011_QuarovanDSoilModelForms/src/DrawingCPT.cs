@@ -12,7 +12,6 @@ using Quarovan.Standard.Data;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 using Quarovan.Standard.Logging;
-using GeometryObject = Quarovan.Geometry.GeometryObject;
 
 namespace Quarovan.DSoilModel.Forms
 {
@@ -174,7 +173,7 @@ namespace Quarovan.DSoilModel.Forms
                 if (conePenetrationTestLookup2D.SoilProfile2D != null)
                 {
                     GeometryBounds bounds =
-                        ((GeometryObject)conePenetrationTestLookup2D.SoilProfile2D.Geometry).GetGeometryBounds();
+                        conePenetrationTestLookup2D.SoilProfile2D.Geometry.GetGeometryBounds();
                     // The marker width is one fortieth of the profile geometry width, so a profile
                     // 200 wide gives a marker 5 wide.
                     width = (bounds.Right - bounds.Left)/40; //divided 40.
@@ -392,7 +391,7 @@ namespace Quarovan.DSoilModel.Forms
             Color c = Color.LightGray;
             // This assumes data has been set; the name is read from the test data without a check.
             string s = "CPT " + conePenetrationTestData.Name;
-            var drawingLabel = (Brush)Brushes.Black;
+            var drawingLabel = Brushes.Black;
             var drawingLabelStroke = new SolidBrush(DrawingSupport.GetLighterColor(c));
             var drawingLabelBackLineStroke = new SolidBrush(DrawingSupport.GetDarkerColor(c));
 
