@@ -1741,7 +1741,7 @@ namespace Quarovan.Geotechnics.IO
                                 }
                                 materialId = materials[layer.Soil.Name];
                             }
-                            var layerId = (long)InsertLayer1DRecord(layer, profileId, materialId, layerNumber);
+                            var layerId = InsertLayer1DRecord(layer, profileId, materialId, layerNumber);
                             // IsAquifer and the interpolation model are always stored as layer
                             // parameters. Files from 15.0.0 on get IsAquifer from the layer rather
                             // than from the soil.
@@ -2158,7 +2158,7 @@ namespace Quarovan.Geotechnics.IO
                                 }
                                 materialId = materials[layer.Soil.Name];
                             }
-                            var layerId = (long)InsertLayer2DRecord(layer, profileId, materialId);
+                            var layerId = InsertLayer2DRecord(layer, profileId, materialId);
 
                             // store isAquifer value in LayerParameterValues
                             InsertSoilLayerParameter(layer, layerId, "IsAquifer", layer.IsAquifer);
