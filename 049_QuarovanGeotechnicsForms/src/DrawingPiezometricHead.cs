@@ -87,7 +87,7 @@ namespace Quarovan.Geotechnics.Forms
             DrawingSupport.Brush3D(Color.Black);
             DrawingSupport.Pen3D(DashStyle.Dot, GetThickness(info), Color.DarkRed);
             // Alpha 0x80 makes the fill about half transparent.
-            DrawingSupport.Material3D(new SolidBrush(Color.FromArgb((int) 0x80, Color.DarkRed)));
+            DrawingSupport.Material3D(new SolidBrush(Color.FromArgb(0x80, Color.DarkRed)));
             // Hidden levels and NaN values are skipped here, in labels and in picking alike.
             foreach (var headLevel in headLevels.Where(l => l.IsVisible()))
             {

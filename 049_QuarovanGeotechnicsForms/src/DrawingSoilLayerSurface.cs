@@ -598,7 +598,7 @@ public class DrawingSoilLayerSurface : DrawingSoilSurface
 
         // Only outer loop points exactly at the surface line's extreme X count; that needs two or
         // more of them, or nothing is drawn.
-        return ((GeometryPointString)surface.OuterLoop).Points.Where(p => p.X == x).ToList();
+        return surface.OuterLoop.Points.Where(p => p.X == x).ToList();
     }
 
     private bool CanDragDrop()
