@@ -181,7 +181,7 @@ namespace Quarovan.Geotechnics
                         || !ComputeDoubles.IsNearEqual(pointList[intersectIndex].IntersectionPoint.Y, ((LayerIntersectionPoint)previous).IntersectionPoint.Y))
                     {
                         var current = pointList[intersectIndex];
-                        FindLayer((LayerIntersectionPoint)previous, (LayerIntersectionPoint)current);
+                        FindLayer((LayerIntersectionPoint)previous, current);
                         previous = pointList[intersectIndex];
                     }
                 }

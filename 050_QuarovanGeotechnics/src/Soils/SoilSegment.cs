@@ -430,7 +430,7 @@ namespace Quarovan.Geotechnics.Soils
         {
             var clone = new SoilSegment();
             clone.Assign(this);
-            var list1 = GetListOfUsedStochasticSoilModels(list as System.Collections.IList);
+            var list1 = GetListOfUsedStochasticSoilModels(list);
             clone.StochasticSoilModel.Name = UniqueNameProvider.ProvideNewUniqueName(list1, clone.StochasticSoilModel.Name);
             return clone;
         }
