@@ -144,9 +144,9 @@ namespace Quarovan.Geotechnics.Soils
             // Names and descriptions compare ordinally and case-sensitively.
             bool nameSame = string.Equals(name, bondStressOther.name);
             bool descriptionSame = string.Equals(description, bondStressOther.description);
-            bool respondersSame = EqualBondStresses(this.BondStresses, bondStressOther.BondStresses);
+            bool bondStressesSame = EqualBondStresses(this.BondStresses, bondStressOther.BondStresses);
 
-            return nameSame && descriptionSame && respondersSame;
+            return nameSame && descriptionSame && bondStressesSame;
         }
 
         /// <summary>

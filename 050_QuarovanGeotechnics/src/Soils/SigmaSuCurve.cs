@@ -133,22 +133,22 @@ namespace Quarovan.Geotechnics.Soils
         /// </summary>
         public bool HasSomeValuesEqualToValuesOf(object other)
         {
-            var sigmaTauOther = (SigmaSuCurve) other;
+            var sigmaSuCurveOther = (SigmaSuCurve) other;
 
             // Names and descriptions compare ordinally and case-sensitively.
-            bool nameSame = string.Equals(name, sigmaTauOther.name);
-            bool descriptionSame = string.Equals(description, sigmaTauOther.description);
-            bool numberSame = numberOfTest == sigmaTauOther.numberOfTest;
-            bool respondersSame = EqualSimaTaus(this.SigmaSus, sigmaTauOther.SigmaSus);
+            bool nameSame = string.Equals(name, sigmaSuCurveOther.name);
+            bool descriptionSame = string.Equals(description, sigmaSuCurveOther.description);
+            bool numberSame = numberOfTest == sigmaSuCurveOther.numberOfTest;
+            bool sigmaSusSame = EqualSigmaSus(this.SigmaSus, sigmaSuCurveOther.SigmaSus);
 
-            return nameSame && descriptionSame && numberSame && respondersSame;
+            return nameSame && descriptionSame && numberSame && sigmaSusSame;
         }
 
         /// <summary>
         /// Lists are equal only with the same length and pairwise equal points in the same order;
         /// two empty lists are equal.
         /// </summary>
-        private static bool EqualSimaTaus(System.Collections.Generic.IList<SigmaSu> list1, System.Collections.Generic.IList<SigmaSu> list2)
+        private static bool EqualSigmaSus(System.Collections.Generic.IList<SigmaSu> list1, System.Collections.Generic.IList<SigmaSu> list2)
         {
             if (list1.Count != list2.Count)
             {
