@@ -153,18 +153,18 @@ namespace Quarovan.Geotechnics.Soils
             // access below throw.
             var stressCurve = (StressCurve) other;
 
-            bool stressCurveName = string.Equals(name, stressCurve.name);
+            bool equalName = string.Equals(name, stressCurve.name);
             bool equalDescription = string.Equals(description, stressCurve.description);
             bool equalNumberOfTest = numberOfTest == stressCurve.numberOfTest;
             // The points are compared in order, so the same values in a different order count as
             // unequal.
-            bool equalSimaTaus = EqualSimaTaus(SigmaTaus, stressCurve.SigmaTaus);
+            bool equalSigmaTaus = EqualSigmaTaus(SigmaTaus, stressCurve.SigmaTaus);
 
-            return stressCurveName && equalDescription && equalNumberOfTest && equalSimaTaus;
+            return equalName && equalDescription && equalNumberOfTest && equalSigmaTaus;
         }
 
 
-        private static bool EqualSimaTaus(IList<SigmaTau> list1, IList<SigmaTau> list2)
+        private static bool EqualSigmaTaus(IList<SigmaTau> list1, IList<SigmaTau> list2)
         {
             // A different count ends the check at once, before any point is compared.
             if (list1.Count != list2.Count)
