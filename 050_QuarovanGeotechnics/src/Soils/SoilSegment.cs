@@ -430,8 +430,8 @@ namespace Quarovan.Geotechnics.Soils
         {
             var clone = new SoilSegment();
             clone.Assign(this);
-            var list1 = GetListOfUsedStochasticSoilModels(list);
-            clone.StochasticSoilModel.Name = UniqueNameProvider.ProvideNewUniqueName(list1, clone.StochasticSoilModel.Name);
+            var usedSoilModels = GetListOfUsedStochasticSoilModels(list);
+            clone.StochasticSoilModel.Name = UniqueNameProvider.ProvideNewUniqueName(usedSoilModels, clone.StochasticSoilModel.Name);
             return clone;
         }
         /// <summary>
