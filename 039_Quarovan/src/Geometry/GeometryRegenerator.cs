@@ -173,8 +173,7 @@ namespace Quarovan.Geometry
                 }
                 // Point3D is reused for every curve; its values are read into a new Point2D right
                 // away, so later Init calls do not change earlier entries.
-                var localPoint = point3D;
-                point2Ds.Add( new Point2D( localPoint.X, localPoint.Z ) );
+                point2Ds.Add( new Point2D( point3D.X, point3D.Z ) );
             }
             return point2Ds;
         }
@@ -1151,16 +1150,15 @@ namespace Quarovan.Geometry
             }
             foreach ( var geometryPoint in replacedPoints.Keys )
             {
-                var pointForRemoving = geometryPoint;
-                geometryData.Points.Remove( pointForRemoving );
-                if ( geometryData.NewlyEffectedPoints.Contains( pointForRemoving ) )
+                geometryData.Points.Remove( geometryPoint );
+                if ( geometryData.NewlyEffectedPoints.Contains( geometryPoint ) )
                 {
-                    geometryData.NewlyEffectedPoints.Remove( pointForRemoving );
+                    geometryData.NewlyEffectedPoints.Remove( geometryPoint );
                     // A removed point that was marked as affected passes that mark to its
                     // survivor, so MergePoints still looks at that spot.
-                    if ( !geometryData.NewlyEffectedPoints.Contains( replacedPoints[ pointForRemoving ] ) )
+                    if ( !geometryData.NewlyEffectedPoints.Contains( replacedPoints[ geometryPoint ] ) )
                     {
-                        geometryData.NewlyEffectedPoints.Add( replacedPoints[ pointForRemoving ] );
+                        geometryData.NewlyEffectedPoints.Add( replacedPoints[ geometryPoint ] );
                     }
                 }
             }
