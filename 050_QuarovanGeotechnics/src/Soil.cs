@@ -2384,7 +2384,7 @@ namespace Quarovan.Geotechnics.Soils
         [Description("Bedding angle")]
         [Unit(UnitType.Angle)]
         [Label("Bedding angle")]
-        [Minimum(18.0, Inclusive = true)]
+        [Minimum(MinBeddingAngle, Inclusive = true)]
         [Format("F2")]
         [UserColumnFilter(UserColumnFilters.Probability)]
         [Maximum(72.0, Inclusive = true)]
@@ -2429,7 +2429,7 @@ namespace Quarovan.Geotechnics.Soils
         [Label("Whites constant")]
         [Description("Whites constant")]
         [UserColumnFilter(UserColumnFilters.Probability)]
-        [Minimum(0.1, Inclusive = true)]
+        [Minimum(MinWhitesConstant, Inclusive = true)]
         [Maximum(1.0, Inclusive = true)]
         [Format("F2")]
         public virtual double WhitesConstant
