@@ -278,7 +278,7 @@ namespace Quarovan.Geotechnics.Soils
             geometry.Rebox();
 
             //Shift
-            if (Math.Abs(soilProfile2D.Geometry.Left) > 0.001 && surfaceLine.GetGeometryBounds() != null && Math.Abs(surfaceLine.GetGeometryBounds().Left) < 0.001)
+            if (Math.Abs(soilProfile2D.Geometry.Left) > Epsilon && surfaceLine.GetGeometryBounds() != null && Math.Abs(surfaceLine.GetGeometryBounds().Left) < Epsilon)
             {
                 shift = -soilProfile2D.Geometry.Left;
                 foreach (var point in geometry.Points)
