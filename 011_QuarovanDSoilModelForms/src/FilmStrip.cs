@@ -236,7 +236,7 @@ namespace Quarovan.DSoilModel.Forms
             }
 
             double height = Math.Abs(maxHeight - minHeight);
-            int width = Math.Abs(-10);
+            int width = 10;
             // The 1D box is 10 wide, centred on x = 0. The doubles are truncated toward zero: a
             // top of 2.4 and a bottom of -10.7 give (-5, 2, 10, 13).
             boundingBox1D = new Rectangle(-5, (int)maxHeight, width, (int)height);
