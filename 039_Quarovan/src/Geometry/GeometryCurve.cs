@@ -210,7 +210,7 @@ namespace Quarovan.Geometry
         /// </summary>
         public GeometryPoint GetHeadPoint(CurveDirection aDirection)
         {
-            // Left direction walks from head to end. Any other direction walks the curve reversed.
+            // Forward direction walks from head to end. Any other direction walks the curve reversed.
             if (aDirection == CurveDirection.Forward)
             {
                 return headPoint;
