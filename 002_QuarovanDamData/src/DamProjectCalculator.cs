@@ -165,7 +165,6 @@ namespace Quarovan.Dam.Data
                 try
                 {
                     location = scenario.Location;
-                    var scenarioID = scenario.LocationScenarioID;
 
                     scenario.ClearResults();
                     scenario.ClearErrors();
@@ -178,19 +177,19 @@ namespace Quarovan.Dam.Data
                     // scenario value keeps the location's own setting.
                     if (scenario.PlLineOffsetBelowDikeToeAtPolder != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeToeAtPolder = (double)scenario.PlLineOffsetBelowDikeToeAtPolder;
+                        scenario.Location.PlLineOffsetBelowDikeToeAtPolder = scenario.PlLineOffsetBelowDikeToeAtPolder;
                     }
                     if (scenario.PlLineOffsetBelowDikeTopAtPolder != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeTopAtPolder = (double)scenario.PlLineOffsetBelowDikeTopAtPolder;
+                        scenario.Location.PlLineOffsetBelowDikeTopAtPolder = scenario.PlLineOffsetBelowDikeTopAtPolder;
                     }
                     if (scenario.PlLineOffsetBelowDikeTopAtRiver != null)
                     {
-                        scenario.Location.PlLineOffsetBelowDikeTopAtRiver = (double)scenario.PlLineOffsetBelowDikeTopAtRiver;
+                        scenario.Location.PlLineOffsetBelowDikeTopAtRiver = scenario.PlLineOffsetBelowDikeTopAtRiver;
                     }
                     if (scenario.PlLineOffsetBelowShoulderBaseInside != null)
                     {
-                        scenario.Location.PlLineOffsetBelowShoulderBaseInside = (double)scenario.PlLineOffsetBelowShoulderBaseInside;
+                        scenario.Location.PlLineOffsetBelowShoulderBaseInside = scenario.PlLineOffsetBelowShoulderBaseInside;
                     }
                     if (scenario.PlLineOffsetBelowDikeCrestMiddle != null)
                     {
@@ -211,12 +210,12 @@ namespace Quarovan.Dam.Data
 
                     if (scenario.HeadPl3 != null)
                     {
-                        scenario.Location.HeadPl3 = (double)scenario.HeadPl3;
+                        scenario.Location.HeadPl3 = scenario.HeadPl3;
                     }
 
                     if (scenario.HeadPl4 != null)
                     {
-                        scenario.Location.HeadPl4 = (double)scenario.HeadPl4;
+                        scenario.Location.HeadPl4 = scenario.HeadPl4;
                     }
 
                     var stabilityKernelType = StabilityKernelType.DamClassic;
@@ -399,12 +398,11 @@ namespace Quarovan.Dam.Data
                         {
                             foreach (var nwoResult in scenario.NwoResults)
                             {
-                                var nwoRes = nwoResult;
-                                var message = scenario.GetResultMessage(nwoRes.SoilProfileProbability.SoilProfile, nwoRes.SoilProfileProbability.SoilGeometry2DName);
-                                csvExportDataBuilder.Append("\"", (++i), " - ", message, " - ", nwoRes.NwoId, " - ", nwoRes.LocationXrdStart, " - ", nwoRes.MStabResults.CalculationName, "\"");
+                                var message = scenario.GetResultMessage(nwoResult.SoilProfileProbability.SoilProfile, nwoResult.SoilProfileProbability.SoilGeometry2DName);
+                                csvExportDataBuilder.Append("\"", (++i), " - ", message, " - ", nwoResult.NwoId, " - ", nwoResult.LocationXrdStart, " - ", nwoResult.MStabResults.CalculationName, "\"");
                                 // The position in NwoResults is passed to Build so each NWO result
                                 // row can be told apart.
-                                scenario.CalculationResults.Add(csvExportDataBuilder.Build(nwoRes.SoilProfileProbability, scenario.NwoResults.IndexOf(nwoResult)));
+                                scenario.CalculationResults.Add(csvExportDataBuilder.Build(nwoResult.SoilProfileProbability, scenario.NwoResults.IndexOf(nwoResult)));
                                 scenario.CalculationResult = CalculationResult.NoRun;
                             }
                             foreach (var error in scenario.Errors)

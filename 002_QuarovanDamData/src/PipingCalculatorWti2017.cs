@@ -8,6 +8,7 @@ using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geometry;
 using Quarovan.Piping.Data;
+using Quarovan.Standard;
 using Quarovan.WTIPiping;
 
 namespace Quarovan.Dam.Data
@@ -184,8 +185,8 @@ namespace Quarovan.Dam.Data
         {
             // Both heads are read at the DikeToeAtPolder point: PL3 gives the river-side head
             // and PL1 the polder-side head.
-            GeometryPoint geometryPointSurfaceLevel = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
-            double X = geometryPointSurfaceLevel.X; //X locatie binnenteen/kreukpunt teen
+            GeometryPoint geometryPointDikeToeAtPolder = surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.DikeToeAtPolder);
+            double X = geometryPointDikeToeAtPolder.X; //X locatie binnenteen/kreukpunt teen
             double phiRiver = PLLines.Lines[PLLineType.PL3].ZFromX(X);
             double phiPolder = PLLines.Lines[PLLineType.PL1].ZFromX(X);
 
@@ -206,7 +207,7 @@ namespace Quarovan.Dam.Data
             exitPointDeterminator.RToe = 1.0 - location.DampingFactorPL3;
             exitPointDeterminator.RExit = 1.0 - location.SlopeDampingPiezometricHeightPolderSide;
             exitPointDeterminator.RequiredFactorOfSafety = upliftCriterion;
-            exitPointDeterminator.VolumetricWeightOfWater = 9.81;
+            exitPointDeterminator.VolumetricWeightOfWater = Physics.UnitWeightOfwater;
             exitPointDeterminator.Calculate();
 
             // The full list is stored before the exit-point check, so it is kept even when no exit
@@ -258,10 +259,10 @@ namespace Quarovan.Dam.Data
             // 16.5 / 9.81 = 1.68195..., which equals the CGammaPDividedByGammaW ratio in the base
             // class.
             sellmeijerCalculator.GammaSubParticles = 16.5;
-            sellmeijerCalculator.VolumetricWeightOfWater = 9.81;
+            sellmeijerCalculator.VolumetricWeightOfWater = Physics.UnitWeightOfwater;
             // The input holds D70 scaled by 1e6, and this scales it back. For example, 0.0002
             // becomes 200 in the input and 0.0002 again here.
-            sellmeijerCalculator.D70 = 1e-6 * input.D70;
+            sellmeijerCalculator.D70 = Physics.FactorMicroMeterToMeter * input.D70;
             sellmeijerCalculator.SeepageLength = input.Length;
             sellmeijerCalculator.DarcyPermeability = aquiferLayerWithParameters.PermeabilityKx;
             sellmeijerCalculator.DAquifer = aquiferLayerWithParameters.Height;

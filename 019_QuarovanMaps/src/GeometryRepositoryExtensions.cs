@@ -2,7 +2,6 @@ namespace Quarovan.Maps
 {
     using System.Linq;
     using System.Collections.Generic;
-    using System.Linq;
     using NetTopologySuite.Geometries;
 
     /// <summary>
@@ -57,8 +56,7 @@ namespace Quarovan.Maps
                 return intersectionSuccess.Select(r => r);
             }
 
-            IEnumerable<IntersectionResult> emptyResult = new List<IntersectionResult>();
-            return emptyResult;
+            return new List<IntersectionResult>();
         }
     }
 }

@@ -82,8 +82,8 @@ namespace Quarovan.Standard.Forms.Maps
         private readonly ExportLayersDialog exportLayersDialog = new ExportLayersDialog();
         private readonly List<string> generatedFiles = new List<string>();
         private readonly Dictionary<IHasRaster, string> translatedRasters = new Dictionary<IHasRaster, string>();
-        private readonly BrtWmtsLayerConfigurationFactory brtWmtsLayerConfigurationFactoryFactory;
-        private readonly AerialWmtsLayerConfigurationFactory aerialWmtsLayerConfigurationFactoryFactory;
+        private readonly BrtWmtsLayerConfigurationFactory brtWmtsLayerConfigurationFactory;
+        private readonly AerialWmtsLayerConfigurationFactory aerialWmtsLayerConfigurationFactory;
 
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         private readonly System.Windows.Forms.Timer moveTimer = new System.Windows.Forms.Timer();
@@ -509,8 +509,8 @@ namespace Quarovan.Standard.Forms.Maps
             InitializeContextMenu();
 
             var wmtsConfigurationSettings = new WmtsConfigurationSettings();
-            brtWmtsLayerConfigurationFactoryFactory = new BrtWmtsLayerConfigurationFactory(wmtsConfigurationSettings.BrtWmtsCapabilityUrl);
-            aerialWmtsLayerConfigurationFactoryFactory = new AerialWmtsLayerConfigurationFactory(wmtsConfigurationSettings.AerialWmtsCapabilityUrl);
+            brtWmtsLayerConfigurationFactory = new BrtWmtsLayerConfigurationFactory(wmtsConfigurationSettings.BrtWmtsCapabilityUrl);
+            aerialWmtsLayerConfigurationFactory = new AerialWmtsLayerConfigurationFactory(wmtsConfigurationSettings.AerialWmtsCapabilityUrl);
 
             MapControl.MouseDown += MapControl_MouseDown;
             MapControl.MouseWheel += MapControl_MouseWheel;
@@ -930,19 +930,19 @@ namespace Quarovan.Standard.Forms.Maps
 
                 // Skips a point layer with a zero-size extent whose first item is at (0, 0), and
                 // also such a layer with no items.
-                bool zotlPuntlaag = layer.Extent.Width == 0.0 && layer.Extent.Height == 0 && layer is MyMapPointLayer;
-                bool zotloegepunt = false;
-                if (zotlPuntlaag)
+                bool isZeroSizePointLayer = layer.Extent.Width == 0.0 && layer.Extent.Height == 0 && layer is MyMapPointLayer;
+                bool isFirstPointAtOrigin = false;
+                if (isZeroSizePointLayer)
                 {
                     IList dataSource = ((MyMapPointLayer)layer).DataSource;
                     if (dataSource == null || dataSource.Count == 0)
                     {
                         continue;
                     }
-                    zotloegepunt = dataSource[0] is Quarovan.Geographic.IGeographicPoint puntobject && puntobject.X == 0 && puntobject.Y == 0;
+                    isFirstPointAtOrigin = dataSource[0] is Quarovan.Geographic.IGeographicPoint puntobject && puntobject.X == 0 && puntobject.Y == 0;
                 }
 
-                if (zotlPuntlaag && zotloegepunt)
+                if (isZeroSizePointLayer && isFirstPointAtOrigin)
                 {
                     continue;
                 }
@@ -1543,21 +1543,21 @@ namespace Quarovan.Standard.Forms.Maps
                 switch (layerType)
                 {
                     case WebLayerTypes.PdokAchtergrond:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreateStandardBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreateStandardBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                     case WebLayerTypes.PdokAchtergrondPastel:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreatePastelBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreatePastelBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                     case WebLayerTypes.PdokAchtergrondGrijs:
-                        if (IsUrlAlive(brtWmtsLayerConfigurationFactoryFactory.CapabilitiesUrl, 5)) // check https connection
+                        if (IsUrlAlive(brtWmtsLayerConfigurationFactory.CapabilitiesUrl, 5)) // check https connection
                         {
-                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactoryFactory.CreateGrayBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
+                            layer = new BruTileLayer(brtWmtsLayerConfigurationFactory.CreateGrayBackgroundWmtsLayerConfiguration()) { LegendItemVisible = false };
                         }
                         break;
                 }
@@ -2264,7 +2264,7 @@ namespace Quarovan.Standard.Forms.Maps
             {
                 for (int i = 0; i < rasterLayerDefinition.Intervals; i++)
                 {
-                    var category = ConstructCategory1(rasterLayerDefinition, format, raster.Minimum, raster.Maximum, i);
+                    var category = ConstructEqualIntervalCategory(rasterLayerDefinition, format, raster.Minimum, raster.Maximum, i);
                     categories.Add(category);
                 }
             }
@@ -2272,7 +2272,7 @@ namespace Quarovan.Standard.Forms.Maps
             {
                 for (int i = 0; i < rasterLayerDefinition.Boundaries.Length - 1; i++)
                 {
-                    var category = ConstructCategory2(rasterLayerDefinition, format, dataRange, i);
+                    var category = ConstructBoundaryCategory(rasterLayerDefinition, format, dataRange, i);
                     categories.Add(category);
                 }
             }
@@ -2286,7 +2286,7 @@ namespace Quarovan.Standard.Forms.Maps
             return colorScheme;
         }
 
-        private static ICategory ConstructCategory1(RasterLayerDefinition rasterLayerDefinition, string format, double rasterMinimum, double rasterMaximum, int i)
+        private static ICategory ConstructEqualIntervalCategory(RasterLayerDefinition rasterLayerDefinition, string format, double rasterMinimum, double rasterMaximum, int i)
         {
             // Equal bands over the raster's own minimum to maximum. Example: minimum 0, maximum
             // 100, Intervals 4, i = 1 gives position 0.25, band 25 to 50, legend "25.0 - 50.0"
@@ -2304,7 +2304,7 @@ namespace Quarovan.Standard.Forms.Maps
             return category;
         }
 
-        private static ICategory ConstructCategory2(RasterLayerDefinition rasterLayerDefinition, string format, double totalDataRange, int i)
+        private static ICategory ConstructBoundaryCategory(RasterLayerDefinition rasterLayerDefinition, string format, double totalDataRange, int i)
         {
             // The colour position is i divided by Intervals, not by the number of boundary pairs.
             double position = (double)i / rasterLayerDefinition.Intervals;
@@ -2333,7 +2333,7 @@ namespace Quarovan.Standard.Forms.Maps
                 ? rasterLayerDefinition.Colors[i]
                 : GetIntermediateColor(rasterLayerDefinition.LowColor, rasterLayerDefinition.HighColor, 1 - position);
 
-            String Tag = Double.IsNegativeInfinity(minimum)
+            String legendText = Double.IsNegativeInfinity(minimum)
                 ? "< " + maximum.ToString(format)
                 : (Double.IsPositiveInfinity(maximum)
                     ? "≥ " + minimum.ToString(format)
@@ -2344,7 +2344,7 @@ namespace Quarovan.Standard.Forms.Maps
             category.Maximum = displayMaximum;
             category.LegendItemVisible = !(color.ToArgb().Equals(Color.Transparent.ToArgb()));
             category.Tag = i;
-            category.LegendText = Tag;
+            category.LegendText = legendText;
             return category;
         }
 
@@ -3049,29 +3049,29 @@ namespace Quarovan.Standard.Forms.Maps
                 // Only pans, never zooms. A feature wider or taller than the view is not fully
                 // shown. Example: view X 0 to 1000 and feature X 1050 to 1100 give a shift of 100,
                 // plus a tenth of the width (100), so 200. The view becomes 200 to 1200.
-                double hoek = Math.Max(0, feature.Envelope.Maximum.X - MapControl.ViewExtents.MaxX);
+                double xShift = Math.Max(0, feature.Envelope.Maximum.X - MapControl.ViewExtents.MaxX);
 
-                if (hoek == 0)
+                if (xShift == 0)
                 {
-                    hoek = Math.Min(0, feature.Envelope.Minimum.X - MapControl.ViewExtents.MinX);
+                    xShift = Math.Min(0, feature.Envelope.Minimum.X - MapControl.ViewExtents.MinX);
                 }
 
-                double osDelta = Math.Max(0, feature.Envelope.Maximum.Y - MapControl.ViewExtents.MaxY);
+                double yShift = Math.Max(0, feature.Envelope.Maximum.Y - MapControl.ViewExtents.MaxY);
 
-                if (osDelta == 0)
+                if (yShift == 0)
                 {
-                    osDelta = Math.Min(0, feature.Envelope.Minimum.Y - MapControl.ViewExtents.MinY);
+                    yShift = Math.Min(0, feature.Envelope.Minimum.Y - MapControl.ViewExtents.MinY);
                 }
 
-                if (hoek != 0 || osDelta != 0)
+                if (xShift != 0 || yShift != 0)
                 {
-                    hoek += MapControl.ViewExtents.Width / 10 * Math.Sign(hoek);
-                    osDelta += MapControl.ViewExtents.Height / 10 * Math.Sign(osDelta);
+                    xShift += MapControl.ViewExtents.Width / 10 * Math.Sign(xShift);
+                    yShift += MapControl.ViewExtents.Height / 10 * Math.Sign(yShift);
 
                     // make sure the feature is in the middle, if it not visible now
                     Extent newVisibleExtent =
-                        new Extent(MapControl.ViewExtents.MinX + hoek, MapControl.ViewExtents.MinY + osDelta,
-                            MapControl.ViewExtents.MaxX + hoek, MapControl.ViewExtents.MaxY + osDelta);
+                        new Extent(MapControl.ViewExtents.MinX + xShift, MapControl.ViewExtents.MinY + yShift,
+                            MapControl.ViewExtents.MaxX + xShift, MapControl.ViewExtents.MaxY + yShift);
                     MapControl.ViewExtents = newVisibleExtent;
                 }
             }

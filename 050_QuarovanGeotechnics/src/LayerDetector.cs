@@ -181,7 +181,7 @@ namespace Quarovan.Geotechnics
                         || !ComputeDoubles.IsNearEqual(pointList[intersectIndex].IntersectionPoint.Y, ((LayerIntersectionPoint)previous).IntersectionPoint.Y))
                     {
                         var current = pointList[intersectIndex];
-                        FindLayer((LayerIntersectionPoint)previous, (LayerIntersectionPoint)current);
+                        FindLayer((LayerIntersectionPoint)previous, current);
                         previous = pointList[intersectIndex];
                     }
                 }
@@ -389,11 +389,10 @@ namespace Quarovan.Geotechnics
 
                 var current = LayerList[layerindex];
                 var castPrevious = (Layer)previous;
-                var castCurrent = current;
 
-                if (ComputeDoubles.IsGreaterThanOrEqualTo(castPrevious.StartPoint.Z, castCurrent.StartPoint.Z))
+                if (ComputeDoubles.IsGreaterThanOrEqualTo(castPrevious.StartPoint.Z, current.StartPoint.Z))
                 {
-                    if (ComputeDoubles.IsLessThanOrEqualTo(castPrevious.EndPoint.Z, castCurrent.EndPoint.Z))
+                    if (ComputeDoubles.IsLessThanOrEqualTo(castPrevious.EndPoint.Z, current.EndPoint.Z))
                     {
                         layerToRemoveList.Add(LayerList[layerindex]);
                         continue;
