@@ -648,7 +648,7 @@ namespace Quarovan.Dam.Data
                     var calculationResult = SelectStabilityNormativeResult(bishopCalculationRecord, upliftVanCalculationResult, bishopCalculationRecord.AnalysisType, bishopCalculationRecord.ProbabilisticType);
                     // The chosen row is cloned so the original Bishop or UpliftVan row keeps its
                     // own specification.
-                    calculationResult = (CsvExportData)calculationResult.Clone();
+                    calculationResult = calculationResult.Clone();
                     calculationResult.DamProjectCalculationSpecification = damCalculationSpecification;
                     bishopUpliftVanResults.Add(calculationResult);
                     calculationResult.Scenario.CalculationResults.Add(calculationResult);

@@ -158,7 +158,7 @@ namespace Quarovan.Dam.Data
         {
             // This uses the surface-line x with no offset, unlike the section cut above, which
             // used geometry coordinates.
-            double surfaceLineZ = ((GeometryPointString) SurfaceLine.Geometry).GetZAtUnsortedX(xCoordinate);
+            double surfaceLineZ = SurfaceLine.Geometry.GetZAtUnsortedX(xCoordinate);
             // Assumes Layers is ordered top-down and not empty; Layers[0] is taken to be the
             // highest layer.
             if (surfaceLineZ > soilProfile.Layers[0].TopLevel)

@@ -323,8 +323,8 @@ namespace Quarovan.Dam.Data
             var result = new UpliftLocationAndResult
                              {
                                  UpliftFactor = upliftResult.UpliftFactor,
-                                 X = ((PipingPoint)upliftResult).X,
-                                 Z = ((PipingPoint)upliftResult).Z
+                                 X = upliftResult.X,
+                                 Z = upliftResult.Z
                              };
             return result;
         }

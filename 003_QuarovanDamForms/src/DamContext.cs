@@ -350,13 +350,13 @@ namespace Quarovan.Dam.Forms
             {
                 // Menu items are matched by their English caption text. If the captions are shown
                 // in another language, nothing matches and the items stay visible.
-                DXMenuItem menuItem = ((DXSubMenuItem)menu).Items.FirstOrDefault(item => item.Caption == "Show Auto Filter Row");
+                DXMenuItem menuItem = menu.Items.FirstOrDefault(item => item.Caption == "Show Auto Filter Row");
                 if (menuItem != null)
                 {
                     menuItem.Visible = false;
                 }
 
-                DXMenuItem menuItemFilterEditor = ((DXSubMenuItem)menu).Items.FirstOrDefault(item => item.Caption == "Filter Editor...");
+                DXMenuItem menuItemFilterEditor = menu.Items.FirstOrDefault(item => item.Caption == "Filter Editor...");
                 if (menuItemFilterEditor != null)
                 {
                     menuItemFilterEditor.Visible = false;

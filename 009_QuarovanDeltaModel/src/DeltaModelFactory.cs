@@ -70,7 +70,7 @@ namespace Quarovan.DeltaModel
                 // first Add, so listeners see the list as it was before the import changed it.
                 if (!modifiedLists.Contains(objectList))
                 {
-                    DataEventPublisher.BeforeChange(objectList as object);
+                    DataEventPublisher.BeforeChange(objectList);
                     modifiedLists.Add(objectList);
                 }
 
