@@ -32,7 +32,7 @@ namespace Quarovan.Dam.Tests
             pp.Lines[PLLineType.PL1] = pl;
             // LocationEquals compares coordinates, so a new point with the same values matches the
             // stored one.
-            Assert.IsTrue(((PLLinePoint)(pp.Lines[PLLineType.PL1].Points[0])).LocationEquals(new PLLinePoint(1, 2)));
+            Assert.IsTrue(pp.Lines[PLLineType.PL1].Points[0].LocationEquals(new PLLinePoint(1, 2)));
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Quarovan.Dam.Tests
             PLLine pl = new PLLine();
             pl.Points.Add(new PLLinePoint(3, 4));
             pp.Lines[PLLineType.PL4] = pl;
-            Assert.IsTrue(((PLLinePoint)(pp.Lines[PLLineType.PL4].Points[0])).LocationEquals(new PLLinePoint(3, 4)));
+            Assert.IsTrue(pp.Lines[PLLineType.PL4].Points[0].LocationEquals(new PLLinePoint(3, 4)));
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace Quarovan.Dam.Tests
             using (var location = new Location())
             {
                 SoilProfile1D soilProfile = FactoryForSoilProfileTests.CreatePipingSellmeijerProfileWithOneSandlayer();
-                ((Quarovan.Geotechnics.SoilLayer)soilProfile.Layers[0]).Soil.AbovePhreaticLevel = 20.0;
-                ((Quarovan.Geotechnics.SoilLayer)soilProfile.Layers[0]).Soil.BelowPhreaticLevel = 22.0;
+                soilProfile.Layers[0].Soil.AbovePhreaticLevel = 20.0;
+                soilProfile.Layers[0].Soil.BelowPhreaticLevel = 22.0;
 
                 ModelParametersForPLLines modelParameters = new ModelParametersForPLLines();
                 PipingCalculatorSellmeijer4Forces calculator = new PipingCalculatorSellmeijer4Forces(modelParameters, 1.0, dike.GaugePLLines, dike.Gauges, 1.0);

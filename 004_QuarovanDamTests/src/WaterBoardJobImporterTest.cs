@@ -52,7 +52,7 @@ namespace Quarovan.Dam.Tests
             disposables.AddRange(FactoryForWaterBoard.GetDisposableObjectsFromWaterBoardJob(waterBoardJob));
             
             // We change the name of the location due to the lookup for the location
-            ((((CompositeJob)waterBoardJob).Jobs[0] as DikeJob).Jobs[0] as LocationJob).Location.Name = "Othername";
+            ((waterBoardJob.Jobs[0] as DikeJob).Jobs[0] as LocationJob).Location.Name = "Othername";
             // This collection holds series for the factory's location name only, so after the
             // rename no series has a matching name and nothing is assigned.
             var timeSeriesCollection = FactoryForWaterBoard.CreateTimeSerieCollectionWithOneLocation();
