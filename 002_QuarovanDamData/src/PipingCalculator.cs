@@ -329,7 +329,7 @@ namespace Quarovan.Dam.Data
             input.BeddingAngle = topAquiferSoil.BeddingAngle;
             // Scaled by 1e6, so a D70 of 0.0002 is stored as 200. The probabilistic D70 and its
             // deviation use the same scale.
-            input.D70 = 1e6 * topAquiferSoil.DiameterD70;
+            input.D70 = Physics.FactorMeterToMicroMeter * topAquiferSoil.DiameterD70;
             input.PermeabilityInBetweenAquiferlayer = topAquiferSoil.PermeabKx;
             input.PermeabilityBottomAquiferlayer = bottomAquiferSoil.PermeabKx;
 
@@ -346,7 +346,7 @@ namespace Quarovan.Dam.Data
                 input.ProbBeddingAngle = new ProbabilisticStruct(topAquiferSoil.BeddingAngle, topAquiferSoil.BeddingAngleStochast.Deviation,
                     (int)topAquiferSoil.BeddingAngleStochast.DistributionType, true);
 
-                input.ProbD70 = new ProbabilisticStruct(1e6 * topAquiferSoil.DiameterD70, 1e6 * topAquiferSoil.DiameterD70Stochast.Deviation,
+                input.ProbD70 = new ProbabilisticStruct(Physics.FactorMeterToMicroMeter * topAquiferSoil.DiameterD70, Physics.FactorMeterToMicroMeter * topAquiferSoil.DiameterD70Stochast.Deviation,
                     (int)topAquiferSoil.DiameterD70Stochast.DistributionType, true);
             }
 
