@@ -258,7 +258,7 @@ namespace Quarovan.Dam.Data
             pipingModel2Calculation.HeadDrop = 0;
             pipingModel2Calculation.PipingCommonData.BeddingAngle = input.BeddingAngle;
             pipingModel2Calculation.PipingCommonData.FluidisationGradient = CDefaultFluidisationGradient;
-            pipingModel2Calculation.PipingCommonData.WaterUnitWeight = 9.81;
+            pipingModel2Calculation.PipingCommonData.WaterUnitWeight = Physics.UnitWeightOfwater;
             pipingModel2Calculation.PipingCommonData.WaterViscosity = input.WaterViscosity;
             pipingModel2Calculation.PipingCommonData.WhitesConstant = input.WhitesConstant;
             pipingModel2Calculation.PipingCommonData.SafetyFactor = 1.2;
@@ -284,7 +284,7 @@ namespace Quarovan.Dam.Data
 
             pipingModel2Calculation.HeadDrop = 0;
             pipingModel2Calculation.PipingCommonData.FluidisationGradient = CDefaultFluidisationGradient;
-            pipingModel2Calculation.PipingCommonData.WaterUnitWeight = 9.81;
+            pipingModel2Calculation.PipingCommonData.WaterUnitWeight = Physics.UnitWeightOfwater;
             pipingModel2Calculation.PipingCommonData.WaterViscosity = input.WaterViscosity;
             pipingModel2Calculation.PipingCommonData.SafetyFactor = 1.2;
             pipingModel2Calculation.PipingCommonData.IsAdjustHeadDrop = true;
