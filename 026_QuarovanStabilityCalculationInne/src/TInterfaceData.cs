@@ -371,7 +371,7 @@ namespace Quarovan.Stability.Calculation.Inner
 		public TCalculationOptions GetCalculationOptions()
 		{
 			TCalculationOptions result = FCalculationOptions;
-			if ((int) result.StriveSlice == 0)
+			if (result.StriveSlice == 0)
 			{
 				result.StriveSlice = 30;
 			}
@@ -387,7 +387,7 @@ namespace Quarovan.Stability.Calculation.Inner
 		public void SetCalculationOptions(TCalculationOptions ACalculationOptions)
 		{
 			FCalculationOptions = ACalculationOptions;
-			if ((int) FCalculationOptions.StriveSlice == 0)
+			if (FCalculationOptions.StriveSlice == 0)
 			{
 				FCalculationOptions.StriveSlice = 30;
 			}
