@@ -804,7 +804,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			TSoilParameterConversion SoilParameterconversion = new TSoilParameterConversion();
 			result = 0;
 			// An unset input kind (0) falls back to the model's default input kind.
-			if ((int)ASoil.ProbInputValues == 0)
+			if (ASoil.ProbInputValues == TProbInputValuesSet.pivNone)
 			{
 				aprobType = FModelData.DefaultInputValues;
 			}
@@ -869,7 +869,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			{
 				bool calcAlpha;
 				TProbInputValuesSet aprobType = ASoil.ProbInputValues;
-				if ((int)aprobType == 0)
+				if (aprobType == TProbInputValuesSet.pivNone)
 				{
 					aprobType = FModelData.DefaultInputValues;
 				}
