@@ -587,7 +587,7 @@ namespace Quarovan.Stability.Calculation.Inner
 										// The root-mean-square step is divided once more by NM.
 										// For example, NM 4 with a squared step sum of 0.0016
 										// gives 0.04/4 = 0.01, which is just at the tolerance.
-										stepNorm = Math.Sqrt(stepNorm) / (double)NM;
+										stepNorm = Math.Sqrt(stepNorm) / NM;
 									}
 								}
 							}
@@ -662,7 +662,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				// 15 down to 1.
 				do
 				{
-					fraction = ((double)term / (absolute + fraction));
+					fraction = (term / (absolute + fraction));
 					term--;
 				}
 				while (term != 0);
@@ -677,7 +677,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			{
 				do
 				{
-					fraction = squared / (2.0 + (1.0 + (double)sign * fraction) / (double)term);
+					fraction = squared / (2.0 + (1.0 + sign * fraction) / term);
 					term--;
 					sign = -sign;
 				}
@@ -877,7 +877,7 @@ namespace Quarovan.Stability.Calculation.Inner
 					// off-diagonal size are rotated. Later sweeps rotate every nonzero element.
 					if (sweep < 3)
 					{
-						threshold = 0.2 * offDiagonalSum / (double)(N * N);
+						threshold = 0.2 * offDiagonalSum / (N * N);
 					}
 					for (int i = 1; i <= last; i++)
 					{
@@ -1144,7 +1144,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			// value removes one power from F^RN.
 			FD = FDI * P * RN;
 			double factor = FV;
-			double caseSum = (double)(IT + KOMP);
+			double caseSum = IT + KOMP;
 			if (caseSum == 2.0)
 			{
 				factor = 1.0 - factor;
@@ -1152,7 +1152,7 @@ namespace Quarovan.Stability.Calculation.Inner
 			FD *= factor;
 			if (FD != 0.0)
 			{
-				caseSum = (double)(IT + KOMPI);
+				caseSum = IT + KOMPI;
 				factor = P * FVI;
 				if (caseSum == 2.0)
 				{
@@ -1286,7 +1286,7 @@ namespace Quarovan.Stability.Calculation.Inner
 					}
 					stepNorm += delta * delta;
 				}
-				stepNorm = Math.Sqrt(stepNorm) / (double)N;
+				stepNorm = Math.Sqrt(stepNorm) / N;
 				betaChange = Math.Abs(BETA - previousBeta);
 				double absoluteBeta = Math.Abs(BETA);
 				if (absoluteBeta > 1.0)
@@ -1878,8 +1878,8 @@ namespace Quarovan.Stability.Calculation.Inner
 							double previousQuotient = absolute;
 							int term = 2;
 							int sign = -1;
-							double coefficientA = (double)sign * squared * ((double)term - 1.0);
-							double coefficientB = 2.0 * (double)term - 1.0;
+							double coefficientA = sign * squared * (term - 1.0);
+							double coefficientB = 2.0 * term - 1.0;
 							double nextNumerator = numerator * coefficientB + previousNumerator * coefficientA;
 							double nextDenominator = denominator * coefficientB + previousDenominator * coefficientA;
 							double quotient = nextNumerator / nextDenominator;
@@ -1892,8 +1892,8 @@ namespace Quarovan.Stability.Calculation.Inner
 								previousQuotient = quotient;
 								term++;
 								sign = -sign;
-								coefficientA = (double)sign * squared * ((double)term - 1.0);
-								coefficientB = 2.0 * (double)term - 1.0;
+								coefficientA = sign * squared * (term - 1.0);
+								coefficientB = 2.0 * term - 1.0;
 								nextNumerator = numerator * coefficientB + previousNumerator * coefficientA;
 								nextDenominator = denominator * coefficientB + previousDenominator * coefficientA;
 								quotient = nextNumerator / nextDenominator;
@@ -2089,7 +2089,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				do
 				{
 					termCount++;
-					double count = (double)termCount;
+					double count = termCount;
 					double factor = (RN - count + 1.0) / count * Y;
 					term *= factor;
 					sum += term;
@@ -2468,7 +2468,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				do
 				{
 					count++;
-					term = term * Y / (double)count;
+					term = term * Y / count;
 					sum += term;
 					if (count >= 100)
 					{
@@ -2756,7 +2756,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				if (IV[i - 1] > 0)
 				{
 					int baseType = IV[i - 1];
-					baseType -= Convert.ToInt32(Math.Floor((double)baseType / 100.0)) * 100;
+					baseType -= Convert.ToInt32(Math.Floor(baseType / 100.0)) * 100;
 					int extension = IV[i - 1] - baseType;
 					activeCount++;
 					if (extension > 0 || baseType < 96)
