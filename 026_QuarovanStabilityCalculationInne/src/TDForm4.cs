@@ -817,10 +817,10 @@ namespace Quarovan.Stability.Calculation.Inner
 		/// eigenvectors as columns. B and Z are scratch arrays of length N. There are at most 50
 		/// sweeps.
 		/// </summary>
-		protected void Yacobi(int IVEC, int N, ref double[][] A, int NA, ref double[] EW, int __New, ref double[][] EV, int NEV, ref int IROT, ref int IERror, ref double[] B, ref double[] Z)
+		protected void Yacobi(int IVEC, int N, ref double[][] A, int NA, ref double[] EW, int NEW, ref double[][] EV, int NEV, ref int IROT, ref int IERror, ref double[] B, ref double[] Z)
 		{
 			IERror = 0;
-			if (N > NA || N > __New)
+			if (N > NA || N > NEW)
 			{
 				IERror = 1;
 				return;
