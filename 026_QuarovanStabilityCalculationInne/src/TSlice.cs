@@ -1283,8 +1283,8 @@ namespace Quarovan.Stability.Calculation.Inner
 			double num4 = this.FPoreOnSurface * Width;
 			// Denominator: the projection of the right force direction onto the slip base, with
 			// friction divided by the safety factor. A zero value gives an infinite result.
-			num2 = Math.Cos(-BottomAngle - FRightForceAngle) + Math.Tan(FPhiBottom * 0.017453292519943295) * Math.Sin(-BottomAngle - FRightForceAngle) / FTmpSafety;
-			num3 = num4 * Math.Sin(-BottomAngle + TopAngle) + num * Math.Sin(-BottomAngle) + FHorizontalQuakeforce * Math.Cos(-BottomAngle) - FCohBottom * ArcLength / FTmpSafety - Math.Tan(FPhiBottom * 0.017453292519943295) / FTmpSafety * (num4 * Math.Cos(-BottomAngle + TopAngle) + num * Math.Cos(-BottomAngle) - FHorizontalQuakeforce * Math.Sin(-BottomAngle) - TotalPore * ArcLength) + FLeftForce * (Math.Cos(-BottomAngle - FLeftForceAngle) + Math.Tan(FPhiBottom * 0.017453292519943295) * Math.Sin(-BottomAngle - FLeftForceAngle) / FTmpSafety);
+			num2 = Math.Cos(-BottomAngle - FRightForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FRightForceAngle) / FTmpSafety;
+			num3 = num4 * Math.Sin(-BottomAngle + TopAngle) + num * Math.Sin(-BottomAngle) + FHorizontalQuakeforce * Math.Cos(-BottomAngle) - FCohBottom * ArcLength / FTmpSafety - Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety * (num4 * Math.Cos(-BottomAngle + TopAngle) + num * Math.Cos(-BottomAngle) - FHorizontalQuakeforce * Math.Sin(-BottomAngle) - TotalPore * ArcLength) + FLeftForce * (Math.Cos(-BottomAngle - FLeftForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FLeftForceAngle) / FTmpSafety);
 			result = num3 / num2;
 			return result;
 		}
@@ -1329,12 +1329,12 @@ namespace Quarovan.Stability.Calculation.Inner
 			double num2 = FPoreOnSurface * FWidth / Math.Cos(-FTopAngle);
 			// Mobilised friction angle. For phi = 30 and TmpSafety = 1.5: atan(0.577 / 1.5) gives
 			// about 0.367 rad.
-			double num3 = Math.Atan(Math.Tan(FPhiBottom * 0.017453292519943295) / FTmpSafety);
+			double num3 = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
 			this.FResultantNorm = num2 * Math.Sin(-FBottomAngle + FTopAngle - num3) + num * Math.Sin(-BottomAngle - num3) + FHorizontalQuakeforce * Math.Cos(-BottomAngle - num3) - FCohBottom * ArcLength / FTmpSafety * Math.Cos(num3) + FTotalPore * ArcLength * Math.Sin(num3);
 		}
 		public void DetermineResultantForce()
 		{
-			double num = Math.Atan(Math.Tan(FPhiBottom * 0.017453292519943295) / FTmpSafety);
+			double num = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
 			// Needs ResultantNorm and ResultantAngle set first. When ResultantAngle is still NaN,
 			// the result is NaN.
 			FResultantForce = FResultantNorm / Math.Cos(-BottomAngle - num - FResultantAngle);

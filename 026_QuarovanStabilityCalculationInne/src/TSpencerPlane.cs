@@ -540,13 +540,13 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 double phi;
                 Tslice slice = this.FSlices[i];
-                if ((slice.PhiBottom * 0.017453292519943295) < 1E-12)
+                if ((slice.PhiBottom * MStabConstants.DEG) < 1E-12)
                 {
                     phi = 1E-12;
                 }
                 else
                 {
-                    phi = slice.PhiBottom * 0.017453292519943295;
+                    phi = slice.PhiBottom * MStabConstants.DEG;
                 }
                 double minDelta = -this.FSlices[i].BottomAngle - (3.1415926535897931 + Math.Atan(-this.FSafety / Math.Tan(phi)));
                 AMinDelta = Math.Max(minDelta, AMinDelta);
