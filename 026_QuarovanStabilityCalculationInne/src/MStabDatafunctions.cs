@@ -845,7 +845,7 @@ namespace Quarovan.Stability.Calculation.Inner
             // The winding-angle test treats the point as inside when the total angle is more than
             // 0.95 * 2*pi (5.969...) in either direction.
             twopi15scale = 5.969026041820607;
-            onevw = 3.141592653589793;
+            onevw = Math.PI;
 
             int L = APolynome.GetUpperBound(0) + 1;
             F = false;

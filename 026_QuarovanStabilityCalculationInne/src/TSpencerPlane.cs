@@ -496,7 +496,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     slice.NormalStress = 0.0;
                 }
-                double tanPhi = Math.Tan((slice.PhiBottom * 3.1415926535897931) / 180.0);
+                double tanPhi = Math.Tan((slice.PhiBottom * Math.PI) / 180.0);
                 double normalStress = slice.NormalStress;
                 double cohBottom = slice.CohBottom;
                 slice.ShearStress = ((normalStress * tanPhi) + cohBottom) / this.FSafety;
@@ -548,9 +548,9 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     phi = slice.PhiBottom * MStabConstants.DEG;
                 }
-                double minDelta = -this.FSlices[i].BottomAngle - (3.1415926535897931 + Math.Atan(-this.FSafety / Math.Tan(phi)));
+                double minDelta = -this.FSlices[i].BottomAngle - (Math.PI + Math.Atan(-this.FSafety / Math.Tan(phi)));
                 AMinDelta = Math.Max(minDelta, AMinDelta);
-                double maxDelta = minDelta + 3.1415926535897931;
+                double maxDelta = minDelta + Math.PI;
                 AMaxDelta = Math.Min(maxDelta, AMaxDelta);
             }
         }
@@ -585,7 +585,7 @@ namespace Quarovan.Stability.Calculation.Inner
             for (int i = 0; i < this.FNSlices; i++)
             {
                 Tslice slice = this.FSlices[i];
-                double candidate = -Math.Tan(-slice.BottomAngle - slice.LeftForceAngle) * Math.Tan((slice.PhiBottom * 3.1415926535897931) / 180.0);
+                double candidate = -Math.Tan(-slice.BottomAngle - slice.LeftForceAngle) * Math.Tan((slice.PhiBottom * Math.PI) / 180.0);
                 critical = Math.Max(candidate, critical);
             }
             return critical;
@@ -804,7 +804,7 @@ namespace Quarovan.Stability.Calculation.Inner
             for (index = 0; index < this.FNSlices; index++)
             {
                 lowerDelta = Math.Max(lowerDelta, -1.5707963267948966 - this.FSlices[index].BottomAngle);
-                upperDelta = Math.Min(upperDelta, (1.5707963267948966 - Math.Atan(Math.Tan((this.FSlices[index].PhiBottom * 3.1415926535897931) / 180.0) * factor)) - this.FSlices[index].BottomAngle);
+                upperDelta = Math.Min(upperDelta, (1.5707963267948966 - Math.Atan(Math.Tan((this.FSlices[index].PhiBottom * Math.PI) / 180.0) * factor)) - this.FSlices[index].BottomAngle);
             }
             double delta = Math.Max(lowerDelta + 0.02, Math.Min(this.FDelta, upperDelta - CDeltaShift));
             this.FDelta = delta;
