@@ -1276,22 +1276,22 @@ namespace Quarovan.Stability.Calculation.Inner
 		{
 			double result;
 			// Vertical load: weight plus external load plus soil quake stress times width.
-			double num = this.FWeight + this.FExternalLoad + this.FSigmaSoilQuake * Width;
-			double num2;
-			double num3;
+			double verticalLoad = this.FWeight + this.FExternalLoad + this.FSigmaSoilQuake * Width;
+			double denominator;
+			double numerator;
 			// Water on the surface turned into a force by multiplying by width.
-			double num4 = this.FPoreOnSurface * Width;
+			double surfaceWaterForce = this.FPoreOnSurface * Width;
 			// Denominator: the projection of the right force direction onto the slip base, with
 			// friction divided by the safety factor. A zero value gives an infinite result.
-			num2 = Math.Cos(-BottomAngle - FRightForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FRightForceAngle) / FTmpSafety;
-			num3 = num4 * Math.Sin(-BottomAngle + TopAngle) + num * Math.Sin(-BottomAngle) + FHorizontalQuakeforce * Math.Cos(-BottomAngle) - FCohBottom * ArcLength / FTmpSafety - Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety * (num4 * Math.Cos(-BottomAngle + TopAngle) + num * Math.Cos(-BottomAngle) - FHorizontalQuakeforce * Math.Sin(-BottomAngle) - TotalPore * ArcLength) + FLeftForce * (Math.Cos(-BottomAngle - FLeftForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FLeftForceAngle) / FTmpSafety);
-			result = num3 / num2;
+			denominator = Math.Cos(-BottomAngle - FRightForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FRightForceAngle) / FTmpSafety;
+			numerator = surfaceWaterForce * Math.Sin(-BottomAngle + TopAngle) + verticalLoad * Math.Sin(-BottomAngle) + FHorizontalQuakeforce * Math.Cos(-BottomAngle) - FCohBottom * ArcLength / FTmpSafety - Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety * (surfaceWaterForce * Math.Cos(-BottomAngle + TopAngle) + verticalLoad * Math.Cos(-BottomAngle) - FHorizontalQuakeforce * Math.Sin(-BottomAngle) - TotalPore * ArcLength) + FLeftForce * (Math.Cos(-BottomAngle - FLeftForceAngle) + Math.Tan(FPhiBottom * MStabConstants.DEG) * Math.Sin(-BottomAngle - FLeftForceAngle) / FTmpSafety);
+			result = numerator / denominator;
 			return result;
 		}
 		public double GetRightForceZ()
 		{
 			double result;
-			double num = this.FPoreOnSurface * Width;
+			double surfaceWaterForce = this.FPoreOnSurface * Width;
 			// Horizontal component of the right force. When it is zero the method returns 0 and no
 			// lever arm is computed, which avoids dividing by zero.
 			result = this.FRightForce * Math.Cos(this.FRightForceAngle);
@@ -1300,7 +1300,7 @@ namespace Quarovan.Stability.Calculation.Inner
 				// Moment balance about the base midpoint gives the force height. For example, when
 				// only the left force acts horizontally at the same height as the right force, the
 				// result equals LeftForceZ.
-				result = ZBottomMid + (FLeftForce * Math.Cos(FLeftForceAngle) * (FLeftForceZ - ZBottomMid) - FLeftForce * Math.Sin(FLeftForceAngle) * 0.5 * Width - FRightForce * Math.Sin(FRightForceAngle) * 0.5 * Width + FHorizontalQuakeforce * (FZwaartepunt - ZBottomMid) - num * Math.Sin(-TopAngle) * (ZTopMid - ZBottomMid)) / result;
+				result = ZBottomMid + (FLeftForce * Math.Cos(FLeftForceAngle) * (FLeftForceZ - ZBottomMid) - FLeftForce * Math.Sin(FLeftForceAngle) * 0.5 * Width - FRightForce * Math.Sin(FRightForceAngle) * 0.5 * Width + FHorizontalQuakeforce * (FZwaartepunt - ZBottomMid) - surfaceWaterForce * Math.Sin(-TopAngle) * (ZTopMid - ZBottomMid)) / result;
 			}
 			return result;
 		}
@@ -1325,19 +1325,19 @@ namespace Quarovan.Stability.Calculation.Inner
 		/// </summary>
 		public void DetermineResultantNorm()
 		{
-			double num = FWeight + FExternalLoad + FSigmaSoilQuake * FWidth;
-			double num2 = FPoreOnSurface * FWidth / Math.Cos(-FTopAngle);
+			double verticalLoad = FWeight + FExternalLoad + FSigmaSoilQuake * FWidth;
+			double surfaceWaterForce = FPoreOnSurface * FWidth / Math.Cos(-FTopAngle);
 			// Mobilised friction angle. For phi = 30 and TmpSafety = 1.5: atan(0.577 / 1.5) gives
 			// about 0.367 rad.
-			double num3 = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
-			this.FResultantNorm = num2 * Math.Sin(-FBottomAngle + FTopAngle - num3) + num * Math.Sin(-BottomAngle - num3) + FHorizontalQuakeforce * Math.Cos(-BottomAngle - num3) - FCohBottom * ArcLength / FTmpSafety * Math.Cos(num3) + FTotalPore * ArcLength * Math.Sin(num3);
+			double mobilisedPhi = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
+			this.FResultantNorm = surfaceWaterForce * Math.Sin(-FBottomAngle + FTopAngle - mobilisedPhi) + verticalLoad * Math.Sin(-BottomAngle - mobilisedPhi) + FHorizontalQuakeforce * Math.Cos(-BottomAngle - mobilisedPhi) - FCohBottom * ArcLength / FTmpSafety * Math.Cos(mobilisedPhi) + FTotalPore * ArcLength * Math.Sin(mobilisedPhi);
 		}
 		public void DetermineResultantForce()
 		{
-			double num = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
+			double mobilisedPhi = Math.Atan(Math.Tan(FPhiBottom * MStabConstants.DEG) / FTmpSafety);
 			// Needs ResultantNorm and ResultantAngle set first. When ResultantAngle is still NaN,
 			// the result is NaN.
-			FResultantForce = FResultantNorm / Math.Cos(-BottomAngle - num - FResultantAngle);
+			FResultantForce = FResultantNorm / Math.Cos(-BottomAngle - mobilisedPhi - FResultantAngle);
 		}
 		/// <summary>
 		/// Order matters: call DetermineResultantMoment, then DetermineResultantNorm, then
