@@ -311,11 +311,11 @@ namespace Quarovan.Stability.Calculation.Inner
         protected void CheckSpencerForbiddenLine()
         {
             TForbiddenLine line;
-            bool flag = false;
+            bool intersects = false;
             int count = this.FInterfaceData.ForbiddenLines.Length;
             if (count > 0)
             {
-                for (int i = 0; (i < count) && !flag; i++)
+                for (int i = 0; (i < count) && !intersects; i++)
                 {
                     line = this.FInterfaceData.ForbiddenLines[i];
                     int length = this.SlipPlanePoints.Length;
@@ -323,11 +323,11 @@ namespace Quarovan.Stability.Calculation.Inner
                     {
                         if (line.LineIntersectsForbiddenLine(this.SlipPlanePoints[j].XCoor, this.SlipPlanePoints[j].ZCoor, this.SlipPlanePoints[j + 1].XCoor, this.SlipPlanePoints[j + 1].ZCoor))
                         {
-                            flag = true;
+                            intersects = true;
                         }
                     }
                 }
-                if (flag)
+                if (intersects)
                 {
                     this.FErrorNote = this.FErrorNote + "Intersects Forbidden Line";
                 }
@@ -391,7 +391,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         protected void CheckOnForbiddenLines()
         {
-            bool flag = false;
+            bool intersects = false;
             double xLeftCentre;
             double zLeftCentre;
             double xRightCentre;
@@ -414,26 +414,26 @@ namespace Quarovan.Stability.Calculation.Inner
             int length = this.FInterfaceData.ForbiddenLines.Length;
             if (length > 0)
             {
-                for (int i = 0; (i < length) && !flag; i++)
+                for (int i = 0; (i < length) && !intersects; i++)
                 {
                     TForbiddenLine line = this.FInterfaceData.ForbiddenLines[i];
                     radius = zLeftCentre - this.FZTangent;
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.CircleIntersectsForbiddenLine(xLeftCentre, zLeftCentre, radius, this.FxLeftSurface, xLeftCentre);
+                        intersects = line.CircleIntersectsForbiddenLine(xLeftCentre, zLeftCentre, radius, this.FxLeftSurface, xLeftCentre);
                     }
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.LineIntersectsForbiddenLine(xLeftCentre, this.FZTangent, xRightCentre, this.FZTangent);
+                        intersects = line.LineIntersectsForbiddenLine(xLeftCentre, this.FZTangent, xRightCentre, this.FZTangent);
                     }
                     radius = zRightCentre - this.FZTangent;
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.CircleIntersectsForbiddenLine(xRightCentre, zRightCentre, radius, xRightCentre, this.FXRightSurface);
+                        intersects = line.CircleIntersectsForbiddenLine(xRightCentre, zRightCentre, radius, xRightCentre, this.FXRightSurface);
                     }
                 }
             }
-            if (flag)
+            if (intersects)
             {
                 this.FErrorNote = this.FErrorNote + "Intersects Forbidden Line";
             }
@@ -445,7 +445,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         protected bool IsUpliftSlipPlaneValid()
         {
-            bool flag;
+            bool valid;
             try
             {
                 this.FindUpliftEntreepoints();
@@ -454,14 +454,14 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     this.CheckOnForbiddenLines();
                 }
-                flag = this.FErrorNote == "";
+                valid = this.FErrorNote == "";
             }
             catch (Exception exception1)
             {
                 string message = exception1.Message;
                 throw;
             }
-            return flag;
+            return valid;
         }
 
         protected bool IsSpencerSlipPlaneValid()
