@@ -283,7 +283,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         private void FindNonActiveSlices()
         {
-            var num2 = 0;
+            var i = 0;
             double xlimit;
 
             if (this.FReverseGeom)
@@ -295,18 +295,18 @@ namespace Quarovan.Stability.Calculation.Inner
                 xlimit = this.FSlices[this.FNSlices - 1].xRight;
             }
 
-            while (num2 < this.FNSlices)
+            while (i < this.FNSlices)
             {
                 if (this.FReverseGeom)
                 {
-                    this.FSlices[num2].IsActive = this.FSlices[num2].XMidRotated > xlimit;
+                    this.FSlices[i].IsActive = this.FSlices[i].XMidRotated > xlimit;
                 }
                 else
                 {
-                    this.FSlices[num2].IsActive = this.FSlices[num2].XMidRotated < xlimit;
+                    this.FSlices[i].IsActive = this.FSlices[i].XMidRotated < xlimit;
                 }
 
-                num2++;
+                i++;
             }
         }
 

@@ -37,11 +37,11 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     waternetCount = this.FInterfaceData.Waternets.Length;
                 }
-                for (int num = 1; num <= waternetCount; num++)
+                for (int i = 1; i <= waternetCount; i++)
                 {
                     if (this.FInterfaceData.ModelData.IsProbabilistic)
                     {
-                        this.FInterfaceData.CurrentWaternet = this.FInterfaceData.Waternets[num - 1];
+                        this.FInterfaceData.CurrentWaternet = this.FInterfaceData.Waternets[i - 1];
                         this.FInterfaceData.PrepareSoilData();
                     }
                     calculation = null;
