@@ -62,14 +62,14 @@ namespace Quarovan.Standard.Forms
 					var labelAttributes = (LabelAttribute[])propertyInfo.GetCustomAttributes(typeof(LabelAttribute), true);//Extract the label
 					if (labelAttributes.Length > 0)
 					{
-						LabelAttribute labelAttribute = labelAttributes[0] as LabelAttribute;
+						LabelAttribute labelAttribute = labelAttributes[0];
 						column.HeaderText = labelAttribute.Name;
 					}
 
 					var formatAttributes = (FormatAttribute[])propertyInfo.GetCustomAttributes(typeof(FormatAttribute), true);//Extract the format
 					if (formatAttributes.Length > 0)
 					{
-						FormatAttribute formatAttribute = formatAttributes[0] as FormatAttribute;
+						FormatAttribute formatAttribute = formatAttributes[0];
 						column.DefaultCellStyle.Format = formatAttribute.Format;
 					}
 				}
