@@ -286,8 +286,7 @@ namespace Quarovan.Standard.Forms
 
 		public static void SetIEPDraw3D(this Graphics aDraw3D)
 		{
-			//Cast the IDraw3D
-			graphics = (Graphics)aDraw3D;
+			graphics = aDraw3D;
 			graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 		}
 
