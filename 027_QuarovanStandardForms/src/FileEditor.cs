@@ -29,7 +29,7 @@ namespace Quarovan.Standard.Forms
 			// nothing in between, so each must carry its own separators.
 			dialog.Title = fPropertyObject.GetName(fProperty);
 			dialog.Filter = "";
-			foreach (string filter in (Object[])fPropertyObject.GetChoices(fProperty))
+			foreach (string filter in fPropertyObject.GetChoices(fProperty))
 			{
 				dialog.Filter = dialog.Filter + filter;
 			}
