@@ -1307,7 +1307,7 @@ namespace Quarovan.Standard.Forms.Maps
             backgroundMap.SaveToTable(featureSet.DataTable);
             featureSet.FillAttributes();
 
-            IMapFeatureLayer layer = AddLayer((IFeatureSet)featureSet);
+            IMapFeatureLayer layer = AddLayer(featureSet);
             if (layer == null)
             {
                 return;
