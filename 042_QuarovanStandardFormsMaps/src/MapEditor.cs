@@ -2211,15 +2211,15 @@ namespace Quarovan.Standard.Forms.Maps
 
             if (rasterLayerDefinition.Scheme != null)
             {
-                ((IRasterLayer)layer).Symbolizer.Scheme = rasterLayerDefinition.Scheme;
+                layer.Symbolizer.Scheme = rasterLayerDefinition.Scheme;
             }
             else
             {
                 IColorScheme colorScheme = CreateColorScheme(raster, rasterLayerDefinition);
-                ((IRasterLayer)layer).Symbolizer.Scheme = colorScheme;
+                layer.Symbolizer.Scheme = colorScheme;
             }
 
-            ((IRasterLayer)layer).WriteBitmap();
+            layer.WriteBitmap();
                 
             layer.VisibleChanged += layer_VisibleChanged;
             UpdateLegendItems();
