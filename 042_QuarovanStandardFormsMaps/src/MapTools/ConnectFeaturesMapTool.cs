@@ -30,7 +30,7 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
                 // The link object is read only when the feature set has a "Tag" column. Otherwise
                 // it stays null, and MouseDown will not start a drag.
                 if (SelectedFeature != null && SelectedFeature.ParentFeatureSet != null &&
-                    ((IAttributeSource) SelectedFeature.ParentFeatureSet).GetColumn("Tag") != null)
+                    SelectedFeature.ParentFeatureSet.GetColumn("Tag") != null)
                 {
                     connectionPoint = SelectedFeature.DataRow["Tag"] as IConnectable;
                 }
@@ -46,8 +46,8 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
             // Callers must ensure SelectedLayer is registered. A layer without an EnabledRule
             // counts as enabled.
             return
-                RegisteredLayers[(IFeatureLayer) SelectedLayer].EnabledRule == null ||
-                RegisteredLayers[(IFeatureLayer) SelectedLayer].EnabledRule();
+                RegisteredLayers[SelectedLayer].EnabledRule == null ||
+                RegisteredLayers[SelectedLayer].EnabledRule();
         }
 
         public override void MapControl_MouseDown(object sender, MouseEventArgs e)
@@ -55,14 +55,14 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
             // Checks ContainsKey before IsEnabled so the registered-layer indexer is only reached
             // for a layer that has an entry.
             if (e.Button == MouseButtons.Left && SelectedLayer != null && connectionPoint != null &&
-                RegisteredLayers.ContainsKey((IFeatureLayer) SelectedLayer) && IsEnabled() &&
+                RegisteredLayers.ContainsKey(SelectedLayer) && IsEnabled() &&
                 IsSelectedFeatureGeographicPointAndInHitArea(SelectedFeature, e.X, e.Y))
             {
                 // Opens the undo action so the link is recorded as one step. MouseUp closes it
                 // after connecting.
                 UndoRedoManager.Instance.BeginAction(true);
                 // The snap rule is taken at press time and used for the whole drag.
-                snapRule = RegisteredLayers[(IFeatureLayer) SelectedLayer].SnapRule;
+                snapRule = RegisteredLayers[SelectedLayer].SnapRule;
                 sourcePoint = e.Location;
                 targetPoint = e.Location;
 

@@ -29,14 +29,14 @@ namespace Quarovan.Standard.Forms.Maps.MapTools
         {
             // Removes only the first feature matching the selection, then stops. Removing inside
             // the loop is only allowed because the loop breaks right after.
-            foreach (var row in ((IFeatureLayer)SelectedLayer).DataSet.Features)
+            foreach (var row in SelectedLayer.DataSet.Features)
             {
                 if (row == SelectedFeature)
                 {
                     // The tag is read before the row is removed, because afterwards the row is no
                     // longer available.
                     var tag = row.DataRow["Tag"];
-                    ((IFeatureLayer)SelectedLayer).DataSet.Features.Remove(row);
+                    SelectedLayer.DataSet.Features.Remove(row);
 
                     // notify in case of GeographicPoint that is in list
                     if (SelectedList.Contains(tag))
