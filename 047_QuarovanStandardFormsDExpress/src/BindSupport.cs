@@ -253,7 +253,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
             else if (control is GridColumn col)
             {
-                return GetOwner(((BaseView)col.View).GridControl);
+                return GetOwner(col.View.GridControl);
             }
             else if (control is TreeListColumn column)
             {
@@ -1759,7 +1759,7 @@ namespace Quarovan.Standard.Forms.DExpress
             // source, so nested controls refresh against that object.
             if (type == BindingType.Assign)
             {
-                Assign(((ComponentBinding) control).Component, ((PropertyInfo) memberInfo).GetValue(dataSource, null));
+                Assign(((ComponentBinding) control).Component, memberInfo.GetValue(dataSource, null));
                 return;
             }
             if (type == BindingType.LabelAndValue || type == BindingType.Value)
@@ -2158,10 +2158,10 @@ namespace Quarovan.Standard.Forms.DExpress
             Type actualType = source.GetType();
             // When the source's runtime type is not the declaring type, the property is looked up
             // again by name on the runtime type.
-            if (actualType != ((PropertyInfo) propertyInfo).DeclaringType)
+            if (actualType != propertyInfo.DeclaringType)
             {
                 // FIX for propertyinfo wrapper:
-                string memberName = ((PropertyInfo)propertyInfo).Name;
+                string memberName = propertyInfo.Name;
                 propertyInfo = PropertyInfoSupport.GetPropertyInfo(actualType, memberName);
                 if (propertyInfo == null)
                 {
@@ -2169,11 +2169,11 @@ namespace Quarovan.Standard.Forms.DExpress
                 }
             }
             // File system properties are always written as they are, including null.
-            if (((PropertyInfo) propertyInfo).PropertyType == typeof(FileInfo) || 
-                ((PropertyInfo) propertyInfo).PropertyType == typeof(DirectoryInfo) || 
-                ((PropertyInfo) propertyInfo).PropertyType == typeof(FileSystemInfo))
+            if (propertyInfo.PropertyType == typeof(FileInfo) || 
+                propertyInfo.PropertyType == typeof(DirectoryInfo) || 
+                propertyInfo.PropertyType == typeof(FileSystemInfo))
             {
-                ((PropertyInfo) propertyInfo).SetValue(source, value, null);
+                propertyInfo.SetValue(source, value, null);
                 return true;
             }
             bool allowNullInput = propertyInfo.AllowNullInput();
@@ -2185,26 +2185,26 @@ namespace Quarovan.Standard.Forms.DExpress
                 // The specified flag is not changed while controls are being refreshed.
                 if (!Loading)
                 {
-                    specified.SetSpecified(((PropertyInfo) propertyInfo).Name, value != null);
+                    specified.SetSpecified(propertyInfo.Name, value != null);
                 }
                 if (value == null)
                 {
-                    value = GetDefaultValue(((PropertyInfo) propertyInfo).PropertyType);
+                    value = GetDefaultValue(propertyInfo.PropertyType);
                 }
-                ((PropertyInfo) propertyInfo).SetValue(source, value, null);
+                propertyInfo.SetValue(source, value, null);
                 return true;
             }
             
             if (value != null)
             {
-                ((PropertyInfo) propertyInfo).SetValue(source, value, null);
+                propertyInfo.SetValue(source, value, null);
                 return true;
             }
 
             if (allowNullInput && value == null)
             {
                 // can set to null
-                ((PropertyInfo) propertyInfo).SetValue(source, null, null);
+                propertyInfo.SetValue(source, null, null);
                 return true;
             }
             
