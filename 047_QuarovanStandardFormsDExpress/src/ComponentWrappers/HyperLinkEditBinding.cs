@@ -46,7 +46,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
             // A method binding keeps the enabled state it is given; a value binding is enabled
             // only while a target is set, so a null target disables the link whatever is passed
             // in.
-            if (((MemberInfo)propInfo).MemberType == MemberTypes.Method)
+            if (propInfo.MemberType == MemberTypes.Method)
             {
                 base.SetEnabled(enabled);
             }
@@ -60,7 +60,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             // Method bindings raise the action and stop here, so a selection is never published
             // for them.
-            if (((MemberInfo)propInfo).MemberType == MemberTypes.Method)
+            if (propInfo.MemberType == MemberTypes.Method)
             {
                 RaiseActionPerformed();
                 return;
