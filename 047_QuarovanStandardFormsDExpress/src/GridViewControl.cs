@@ -1629,8 +1629,8 @@ namespace Quarovan.Standard.Forms.DExpress
             if (creatingList != null)
             {
                 var createdItem = creatingList.Create();
-                index = index == -1 ? ((ICollection)creatingList).Count : index;
-                ((IList)creatingList).Insert(index, createdItem);
+                index = index == -1 ? creatingList.Count : index;
+                creatingList.Insert(index, createdItem);
                 DataEventPublisher.Create(createdItem);
                 return createdItem;
             }
