@@ -393,9 +393,9 @@ namespace Quarovan.Standard.Forms.DExpress
 
         private void GridViewOnGotFocus(object sender, EventArgs eventArgs)
         {
-            PasteBarItem.ItemShortcut = new BarShortcut((Keys)(Keys.Control | Keys.V));
-            CopyBarItem.ItemShortcut = new BarShortcut((Keys)(Keys.Control | Keys.C));
-            CutBarItem.ItemShortcut = new BarShortcut((Keys)(Keys.Control | Keys.X));
+            PasteBarItem.ItemShortcut = new BarShortcut(Keys.Control | Keys.V);
+            CopyBarItem.ItemShortcut = new BarShortcut(Keys.Control | Keys.C);
+            CutBarItem.ItemShortcut = new BarShortcut(Keys.Control | Keys.X);
         }
 
         private void GridViewOnMouseDown(object sender, MouseEventArgs mouseEventArgs)
