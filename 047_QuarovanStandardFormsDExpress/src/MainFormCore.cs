@@ -752,7 +752,7 @@ namespace Quarovan.Standard.Forms.DExpress
                     return;
                 }
                 PropertyInfo property = type.GetProperty(e.Property);
-                if (property != (PropertyInfo)null)
+                if (property != null)
                 {
                     if (!string.IsNullOrEmpty(e.Property) && Attribute.IsDefined(property, typeof(ImpactAttribute)))
                     {
