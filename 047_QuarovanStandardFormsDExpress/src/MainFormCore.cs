@@ -651,10 +651,10 @@ namespace Quarovan.Standard.Forms.DExpress
             aOpenFileDialog.Title = LocalizationManager.GetTranslatedText(typeof(MainFormCore), "Open");
             // In silent mode no dialog is shown, and the file name comes from SilentManager. The
             // filter index is still read back into the settings.
-            bool flag = SilentManager != null && SilentManager.IsSilent();
-            DialogResult dialogResult = (flag ? DialogResult.OK : aOpenFileDialog.ShowDialog());
+            bool isSilent = SilentManager != null && SilentManager.IsSilent();
+            DialogResult dialogResult = (isSilent ? DialogResult.OK : aOpenFileDialog.ShowDialog());
             ProgramSettings.OpenFileFiterIndex = aOpenFileDialog.FilterIndex;
-            if (flag)
+            if (isSilent)
             {
                 aFileName = SilentManager.GetOpenFile();
             }
@@ -674,9 +674,9 @@ namespace Quarovan.Standard.Forms.DExpress
             saveDialog.FileName = (ApplicationTemplate.HasBeenSavedPreviously ? fileName : currentProjectFileName);
             saveDialog.Title = LocalizationManager.GetTranslatedText(typeof(MainFormCore), "Save");
             saveDialog.Title = LocalizationManager.GetTranslatedText(typeof(MainFormCore), "Save");
-            bool flag = SilentManager != null && SilentManager.IsSilent();
-            DialogResult dialogResult = (flag ? DialogResult.OK : saveDialog.ShowDialog());
-            if (flag)
+            bool isSilent = SilentManager != null && SilentManager.IsSilent();
+            DialogResult dialogResult = (isSilent ? DialogResult.OK : saveDialog.ShowDialog());
+            if (isSilent)
             {
                 fileName = SilentManager.GetSaveFile();
             }
