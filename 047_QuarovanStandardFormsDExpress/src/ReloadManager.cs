@@ -98,7 +98,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// </summary>
         public void ApplyCulture(IReloadableUI aform)
         {
-            object form = aform as object;
+            object form = aform;
 
             // DeclaredOnly means fields defined in a base form class are not translated here.
             FieldInfo[] fields = form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | BindingFlags.Public);
