@@ -25,7 +25,7 @@ namespace Quarovan.Standard.Maps
                 IFeature feature = leftSegment.Intersection(rightSegment);
                 try
                 {
-                    intsec = converter.ToGeographicPoint(((IBasicGeometry) feature).Coordinates[0]);
+                    intsec = converter.ToGeographicPoint(feature.Coordinates[0]);
                 }
                 catch (Exception)
                 {

@@ -28,7 +28,7 @@ namespace Quarovan.Standard.Maps
 
         private void ImportGeometry(IFeature feature, object target)
         {
-            var geometryType = ((IBasicGeometry) feature).GeometryType;
+            var geometryType = feature.GeometryType;
             var converter = GetConverter(geometryType);
             converter.ImportShapeGeometry(feature.BasicGeometry, target);
         }
