@@ -5,7 +5,6 @@ using Quarovan.MacroStability.Data;
 using Quarovan.MacroStability.Reliability.Data;
 using Quarovan.MacroStability.Reliability.Io.XmlInput;
 using Quarovan.MacroStability.Reliability.Io.XmlOutput;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +19,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       ReliabilityOutputType reliabilityOutput = FillXmlOutputFromDomain.CreateReliabilityOutput(reliabilityModel, reliabilityInput, calculationResult);
       // Appends the progress messages after the model's own log messages, so model messages always
       // come first in the output.
-      reliabilityOutput.Messages = ((IEnumerable<MessagesTypeMessage>) reliabilityOutput.Messages).Concat<MessagesTypeMessage>((IEnumerable<MessagesTypeMessage>) FillXmlOutputFromDomain.ConvertMessages(progressMessages)).ToArray<MessagesTypeMessage>();
+      reliabilityOutput.Messages = reliabilityOutput.Messages.Concat<MessagesTypeMessage>(FillXmlOutputFromDomain.ConvertMessages(progressMessages)).ToArray<MessagesTypeMessage>();
       return reliabilityOutput;
     }
 
@@ -30,7 +29,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       // order. Zip stops at the shorter list, so extra entries on either side are dropped and
       // their alphas cannot be resolved later. A duplicate domain stochast makes ToDictionary
       // throw.
-      Dictionary<Stochast, StochastType> stochastMapping = reliabilityModel.Stochasts.Zip((IEnumerable<StochastType>) reliabilityInput.Stochasts, (k, v) => new { k, v }).ToDictionary(x => x.k, x => x.v);
+      Dictionary<Stochast, StochastType> stochastMapping = reliabilityModel.Stochasts.Zip(reliabilityInput.Stochasts, (k, v) => new { k, v }).ToDictionary(x => x.k, x => x.v);
       ReliabilityOutputType reliabilityOutput = new ReliabilityOutputType()
       {
         ConvergenceInfo = new ConvergenceInfoType()
@@ -52,17 +51,17 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       }
       // A null message list on the model yields an empty Messages array instead of a null one.
       List<LogMessage> logMessages = reliabilityModel.LogMessages ?? new List<LogMessage>();
-      reliabilityOutput.Messages = FillXmlOutputFromDomain.ConvertMessages((IEnumerable<LogMessage>) logMessages);
+      reliabilityOutput.Messages = FillXmlOutputFromDomain.ConvertMessages(logMessages);
       return reliabilityOutput;
     }
 
     private static MessagesTypeMessage[] ConvertMessages(IEnumerable<LogMessage> messages)
     {
-      return messages.Select<LogMessage, MessagesTypeMessage>((Func<LogMessage, MessagesTypeMessage>) (message => new MessagesTypeMessage()
+      return messages.Select<LogMessage, MessagesTypeMessage>(message => new MessagesTypeMessage()
       {
         Message = message.Message,
         MessageType = ConversionHelper.ConvertToOutputType(message.MessageType)
-      })).ToArray<MessagesTypeMessage>();
+      }).ToArray<MessagesTypeMessage>();
     }
 
     private static void TransferDesignPoint(DesignPoint designPoint, ReliabilityOutputType reliabilityOutput, Dictionary<Stochast, StochastType> stochastMapping)
@@ -72,7 +71,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       // The array is sized from Alphas.Count and filled by position in TransferAlphas, so every
       // alpha gets one slot in the same order.
       reliabilityOutput.DesignPoint.Alphas = new AlphaType[designPoint.Alphas.Count];
-      FillXmlOutputFromDomain.TransferAlphas((IEnumerable<DesignPointAlpha>) designPoint.Alphas, (IList<AlphaType>) reliabilityOutput.DesignPoint.Alphas, (IDictionary<Stochast, StochastType>) stochastMapping);
+      FillXmlOutputFromDomain.TransferAlphas(designPoint.Alphas, reliabilityOutput.DesignPoint.Alphas, stochastMapping);
       FillXmlOutputFromDomain.TransferReliabilitySlipPlanes(designPoint.ReliabilitySlipPlanes, reliabilityOutput.DesignPoint);
     }
 
@@ -80,9 +79,9 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
     {
       // All three slip plane groups are cleared first, so a type with no planes is absent from the
       // output rather than left from an earlier value.
-      reliabilityOutputDesignPoint.BishopReliabilitySlipPlanes = (DesignPointTypeBishopReliabilitySlipPlanes) null;
-      reliabilityOutputDesignPoint.UpliftVanReliabilitySlipPlanes = (DesignPointTypeUpliftVanReliabilitySlipPlanes) null;
-      reliabilityOutputDesignPoint.SpencerReliabilitySlipPlanes = (DesignPointTypeSpencerReliabilitySlipPlanes) null;
+      reliabilityOutputDesignPoint.BishopReliabilitySlipPlanes = null;
+      reliabilityOutputDesignPoint.UpliftVanReliabilitySlipPlanes = null;
+      reliabilityOutputDesignPoint.SpencerReliabilitySlipPlanes = null;
       // With no slip planes at all, every group stays null.
       if (designPointReliabilitySlipPlanes == null)
         return;
@@ -207,7 +206,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       if (domainSlidingCurve is SlidingCircle)
       {
         SlidingCircle domainSlidingCircle = (SlidingCircle) domainSlidingCurve;
-        reliabilityOutput.DesignPoint.MinimumSafetyCurve = (MinimumSafetyCurveBaseType) new SlidingCircleMinimumSafetyCurveType()
+        reliabilityOutput.DesignPoint.MinimumSafetyCurve = new SlidingCircleMinimumSafetyCurveType()
         {
           Center = new Point2DType()
           {
@@ -243,7 +242,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       else if (domainSlidingCurve is SlidingDualCircle)
       {
         SlidingDualCircle domainSlidingDualCircle = (SlidingDualCircle) domainSlidingCurve;
-        reliabilityOutput.DesignPoint.MinimumSafetyCurve = (MinimumSafetyCurveBaseType) new DualSlidingCircleMinimumSafetyCurveType()
+        reliabilityOutput.DesignPoint.MinimumSafetyCurve = new DualSlidingCircleMinimumSafetyCurveType()
         {
           ActiveCircleCenter = new Point2DType()
           {
@@ -288,7 +287,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
       else if (domainSlidingCurve is SlidingPlane)
       {
         SlidingPlane domainSlidingPlane = (SlidingPlane) domainSlidingCurve;
-        reliabilityOutput.DesignPoint.MinimumSafetyCurve = (MinimumSafetyCurveBaseType) new SlidingPlaneMinimumSafetyCurveType()
+        reliabilityOutput.DesignPoint.MinimumSafetyCurve = new SlidingPlaneMinimumSafetyCurveType()
         {
           SpencerSlipPlane = new Point2DType[domainSlidingPlane.SpencerSlipPlane.Count]
         };
@@ -463,7 +462,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
     private static void TransferAlphas(IEnumerable<DesignPointAlpha> alphas, IList<AlphaType> alphaTypes, IDictionary<Stochast, StochastType> stochastMapping)
     {
       int index = 0;
-      List<Stochast> list1 = stochastMapping.Select<KeyValuePair<Stochast, StochastType>, Stochast>((Func<KeyValuePair<Stochast, StochastType>, Stochast>) (s => s.Key)).ToList<Stochast>();
+      List<Stochast> list1 = stochastMapping.Select<KeyValuePair<Stochast, StochastType>, Stochast>(s => s.Key).ToList<Stochast>();
       foreach (DesignPointAlpha alpha1 in alphas)
       {
         // Copies the loop variable into a local for the Single lambda below.
@@ -480,7 +479,7 @@ namespace Quarovan.MacroStability.Reliability.XmlConversion
           // Looks the domain stochast up in the key list and indexes the mapping with it, so the
           // written value is the matching input stochast's Key. Single throws if the stochast is
           // not among the mapped keys; reference equality decides the match.
-          alphaTypes[index].Stochast = stochastMapping[list1.Single<Stochast>((Func<Stochast, bool>) (s => s == alpha.Stochast))].Key;
+          alphaTypes[index].Stochast = stochastMapping[list1.Single<Stochast>(s => s == alpha.Stochast)].Key;
         }
         alphaTypes[index].AlphaCorrelatedSpecified = false;
         // NaN marks a value that was not computed; only real numbers are written.
