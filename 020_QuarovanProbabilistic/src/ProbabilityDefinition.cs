@@ -1,5 +1,4 @@
 using System;
-using System.Linq.Expressions;
 using Quarovan.Standard;
 using Quarovan.Standard.Attributes;
 using Quarovan.Standard.EventPublisher;
@@ -44,7 +43,7 @@ namespace Quarovan.Probabilistic
             set {
                 // The setter goes through SetAndNotify2 so that the change is published, unlike
                 // the constructor, which writes the field silently.
-                DataEventPublisherHelper.SetAndNotify2(this, out probability, value, (Expression<Func<ProbabilityDefinition, object>>) (x => x.Probability), true, true);
+                DataEventPublisherHelper.SetAndNotify2(this, out probability, value, x => x.Probability, true, true);
             }
         }
 
