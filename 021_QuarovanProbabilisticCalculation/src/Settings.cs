@@ -54,7 +54,7 @@ namespace Quarovan.Probabilistic.Calculation
                 var xmlSerializer = new XmlSerializer();
                 // Writes under the common application data folder, which is shared by all users of
                 // the machine.
-                xmlSerializer.Serialize((ProbabilisticToolkitSettings)instance, SettingsFile);
+                xmlSerializer.Serialize(instance, SettingsFile);
             }
         }
         #endregion
