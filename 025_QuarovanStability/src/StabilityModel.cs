@@ -4570,7 +4570,7 @@ namespace Quarovan.Stability
             }
             else if (sender is Soil)
             {
-                if (e.Objects != null && ((Object[])e.Objects).Length > 0 && ((Object[])e.Objects)[0].ToString() == "Description")
+                if (e.Objects != null && e.Objects.Length > 0 && e.Objects[0].ToString() == "Description")
                 {
                     foreach (var layer in soilProfile.Surfaces)
                     {
