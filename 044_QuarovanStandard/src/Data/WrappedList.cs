@@ -42,7 +42,7 @@ namespace Quarovan.Standard.Data
         
         public override T this[int index]
         {
-            get { return (T) internalList[index]; }
+            get { return internalList[index]; }
             set { internalList[index] = (U) value; }
         }
 
@@ -86,7 +86,7 @@ namespace Quarovan.Standard.Data
             T[] array = new T[internalList.Count];
             for (int i = 0; i < array.Length; i++)
             {
-                array[i] = (T)internalList[i];
+                array[i] = internalList[i];
             }
             return array;
         }
