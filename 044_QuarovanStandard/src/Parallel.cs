@@ -39,7 +39,7 @@ namespace Quarovan.Standard
 		/// <param name="parallelTask">The parallel task.</param>
 		public static void Run(IList list, TaskDelegate parallelTask)
         {
-            Run(list, parallelTask, (ProgressDelegate) null, -1);
+            Run(list, parallelTask, null, -1);
 		}
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Quarovan.Standard
         /// <param name="maxProcesses">The maximum processes.</param>
         public static void Run(IList list, TaskDelegate parallelTask, int maxProcesses)
 		{
-            Run(list, parallelTask, (ProgressDelegate) null, maxProcesses);
+            Run(list, parallelTask, null, maxProcesses);
 		}
 
         /// <summary>
