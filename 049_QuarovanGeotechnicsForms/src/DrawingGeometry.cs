@@ -110,7 +110,7 @@ namespace Quarovan.Geotechnics.Forms
             right = p1.X;
             bottom = p.Y;
 
-            var outlineDrawingPen = new Pen(Color.Black, (float) GetThickness(info));
+            var outlineDrawingPen = new Pen(Color.Black, GetThickness(info));
             var wStripeFillingBrush = new HatchBrush(HatchStyle.Percent05, Color.Black, Color.White);
 
             //geometry indicator left wall
