@@ -432,7 +432,7 @@ namespace Quarovan.Geotechnics
             // An explicit value set through this property or Clone takes precedence over the
             // definition's coordinate.
             get => x ?? definition.Xworld;
-            set => DataEventPublisherHelper.SetAndNotify2(this, out x, (double?)value, b => b.X, true, true);
+            set => DataEventPublisherHelper.SetAndNotify2(this, out x, value, b => b.X, true, true);
         }
 
         [PropertyOrder(1, 2)]
@@ -442,7 +442,7 @@ namespace Quarovan.Geotechnics
         public double Y
         {
             get => y ?? definition.Yworld;
-            set => DataEventPublisherHelper.SetAndNotify2(this, out y, (double?)value, b => b.Y, true, true);
+            set => DataEventPublisherHelper.SetAndNotify2(this, out y, value, b => b.Y, true, true);
         }
 
         [PropertyOrder(0, 0)]
