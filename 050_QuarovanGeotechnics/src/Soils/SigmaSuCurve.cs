@@ -57,7 +57,7 @@ namespace Quarovan.Geotechnics.Soils
         /// outside the declared minimum but the setter does not reject them.
         /// </summary>
         [Minimum(0, Inclusive = true, Delta = 1e-06)]
-        [Maximum((double) int.MaxValue, Inclusive = true, Delta = 1e-06)]
+        [Maximum(int.MaxValue, Inclusive = true, Delta = 1e-06)]
         [PropertyOrder(5)]
         [Label("Number of tests")]
         [Category("StressCategory")]
