@@ -511,7 +511,7 @@ namespace Quarovan.Geotechnics.SurfaceLines
                 foreach (var geometryPoint in this.Geometry.Points)
                 {
                     // Vertices with no cached type get type None, which has value zero.
-                    var characteristicPointType = (CharacteristicPointType)(typeCache.ContainsValue(geometryPoint) ? typeCache.First(kvp => kvp.Value == geometryPoint).Key : 0);
+                    var characteristicPointType = typeCache.ContainsValue(geometryPoint) ? typeCache.First(kvp => kvp.Value == geometryPoint).Key : CharacteristicPointType.None;
 
                     if (characteristicPointType == CharacteristicPointType.None)
                     {
