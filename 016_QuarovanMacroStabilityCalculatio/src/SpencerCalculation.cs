@@ -268,7 +268,7 @@ namespace Quarovan.MacroStability.Calculation
                     // off at zero.
                     curSlice.NormalStress = Math.Max(0, (resHeadforce * cosResHead) - (resPorePressure * curSlice.ArcLength) + (resExForce * cosBottom) - leftForce + rightForce) / curSlice.ArcLength;
 
-                    double tanPhiCalculated = Math.Tan(curSlice.PhiCalculated * 0.01745329251994329444444444444444);
+                    double tanPhiCalculated = Math.Tan(curSlice.PhiCalculated * Constants.CDegreeToRad);
                     curSlice.ShearStress = ((curSlice.NormalStress * tanPhiCalculated) + curSlice.CohesionCalculated) / safety;
                 }
             }
