@@ -142,7 +142,7 @@ namespace Quarovan.Geotechnics
             {
                 if (height > 0)
                 {
-                    return height * 2 * Math.PI / (9.80665 * period * period);
+                    return height * 2 * Math.PI / (PhysicalConstants.GravitationalConstant * period * period);
                 }
                 return 0;
             }
@@ -151,7 +151,7 @@ namespace Quarovan.Geotechnics
             // the period is about 6.
             set
             {
-                Period = Math.Sqrt(height / (value * 9.80665 / (2 * Math.PI)));
+                Period = Math.Sqrt(height / (value * PhysicalConstants.GravitationalConstant / (2 * Math.PI)));
             }
         }
 
