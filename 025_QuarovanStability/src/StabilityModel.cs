@@ -2603,7 +2603,7 @@ namespace Quarovan.Stability
             }
         }
 
-        [Minimum(1.0, true, 1e-6), Maximum(999.0, true, 1e-6), ValidationIgnore, XmlIgnore,
+        [Minimum(1.0, true, 1e-6), Maximum(Constants.CMaxSlices, true, 1e-6), ValidationIgnore, XmlIgnore,
          PropertyOrder(1), Unit(UnitType.Count)]
         public int RequestedNumberOfSlices
         {
