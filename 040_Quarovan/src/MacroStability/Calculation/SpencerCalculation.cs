@@ -141,7 +141,7 @@ namespace Quarovan.MacroStability.Calculation
             //but towards these limits are steps getting larger and larger...especially
             //for the Bishop formula but it is also for the detached slices (due the Norm component)
             //Hence the algorithm to find a minimum will not find the minimum in most cases
-            var inverseSafety = 1 / safety + 0.01;
+            var inverseSafety = 1 / safety + cInverseSafetyShift;
             var deltaMin = double.MinValue;
             var deltaMax = double.MaxValue;
             for (var i = 0; i < slidingCurve.Slices.Count; i++)
