@@ -256,7 +256,7 @@ namespace Quarovan.MacroStability.Calculation
             var deltaSafety = (momentDerivativeWrtSlopeAngle * forceImbalancePreviousSlopeAngle - forceDerivativeWrtSlopeAngle * momentImbalancePreviousSlopeAngle) / determinant;
             var deltaSlope = (forceDerivativeWrtSafetyInv * momentImbalancePreviousSlopeAngle - momentDerivativeWrtSafetyInv * forceImbalancePreviousSlopeAngle) / determinant;
             // Convergence is judged on the size of the step, not on the residual imbalances.
-            var converged = (Math.Abs(deltaSafety) < 1.0E-4) && (Math.Abs(deltaSlope) < 1.0E-4);
+            var converged = (Math.Abs(deltaSafety) < Constants.CSafetyAccuracySpencer) && (Math.Abs(deltaSlope) < Constants.CDeltaAccuracySpencer);
 
             // deltaSafety is a step in 1/safety. For example, safety 2.0 with deltaSafety 0.1
             // gives 1/safety 0.4, so safety becomes 2.5.
@@ -328,7 +328,7 @@ namespace Quarovan.MacroStability.Calculation
             var phiAndSigmaTauCalculationHasConverged = false;
             // Outer loop refits c and phi from the sigma-tau tables until the assumed and computed
             // normal stresses agree, for at most 6 passes (0 to 5).
-            while (!phiAndSigmaTauCalculationHasConverged && iterationsPhiAndStress <= 5)
+            while (!phiAndSigmaTauCalculationHasConverged && iterationsPhiAndStress <= Constants.CMaxIterationsSigmaTauTable)
             {
                 DetermineCohesionAndFrictionAngleFromSigmaTauTable(iterationsPhiAndStress == 0);
 
@@ -343,14 +343,14 @@ namespace Quarovan.MacroStability.Calculation
                 DetermineResultantMomentForAllSlices();
                 ForceSolutionWithinRestraints();
 
-                while (!converged && (iterations <= 10))
+                while (!converged && (iterations <= Constants.CMaxSpencerIterations))
                 {
                     converged = IterateConstantResultantSlopes();
                     ForceSolutionWithinRestraints();
                     iterations++;
                     // Reaching 10 iterations without convergence, or a negative safety, is
                     // reported as the sentinel value 9999.999 rather than an error.
-                    if ((!converged && iterations == 10) || safety < 0)
+                    if ((!converged && iterations == Constants.CMaxSpencerIterations) || safety < 0)
                     {
                         safety = 9999.999;
                         converged = false;
@@ -370,10 +370,10 @@ namespace Quarovan.MacroStability.Calculation
                 ++iterationsPhiAndStress;
             }
 
-            if (iterationsPhiAndStress > 5 && !phiAndSigmaTauCalculationHasConverged)
+            if (iterationsPhiAndStress > Constants.CMaxIterationsSigmaTauTable && !phiAndSigmaTauCalculationHasConverged)
             {
                 safety = 9999.999;
-                var message = string.Format(LocalizationManager.GetTranslatedText(typeof(SpencerCalculation), "MaximumNumberOfIterationsForSigmaTauTableIsReached"), 5, slidingCurve);
+                var message = string.Format(LocalizationManager.GetTranslatedText(typeof(SpencerCalculation), "MaximumNumberOfIterationsForSigmaTauTableIsReached"), Constants.CMaxIterationsSigmaTauTable, slidingCurve);
                 LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
             }
 
@@ -445,7 +445,7 @@ namespace Quarovan.MacroStability.Calculation
                 if (isSigmaTauTable)
                 {
                     var sigmaDifference = assumedNormalStressPerSlice[i] - slidingCurve.Slices[i].NormalStress;
-                    accuracyReached = accuracyReached && Math.Abs(sigmaDifference) < 0.01;
+                    accuracyReached = accuracyReached && Math.Abs(sigmaDifference) < Constants.AccuracySigmaTauTable;
                 }
             }
 
