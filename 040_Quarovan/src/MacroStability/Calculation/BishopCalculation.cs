@@ -81,7 +81,7 @@ namespace Quarovan.MacroStability.Calculation
 
       // With a near-zero driving moment the loop never runs, so the safety factor stays at
       // StartValueSafetyFactor until it is replaced by 9999.999 below.
-      bool convergenceIsReached = (Math.Abs(slidingCircle.DrivingMoment) < 0.001);
+      bool convergenceIsReached = (Math.Abs(slidingCircle.DrivingMoment) < Constants.MinimumAllowedMoment);
 
       while (!convergenceIsReached)
       {
@@ -108,16 +108,16 @@ namespace Quarovan.MacroStability.Calculation
       var safetyFactor = safetyFactorCalculated;
       // 9999.999 marks an unusable result; the checks run in order, so a tiny driving moment takes
       // precedence over the iteration limit.
-      if (Math.Abs(slidingCircle.DrivingMoment) < 0.001)
+      if (Math.Abs(slidingCircle.DrivingMoment) < Constants.MinimumAllowedMoment)
       {
         safetyFactor = 9999.999;
         string message = string.Format(LocalizationManager.GetTranslatedText(typeof(BishopCalculation), "DrivingMomentTooSmall"), 15, slidingCircle);
         LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
       } 
-      else if (iterationCount >= 15)
+      else if (iterationCount >= Constants.CMaxIterationsFoS)
       {
         safetyFactor = 9999.999;
-        string message = string.Format(LocalizationManager.GetTranslatedText(typeof(BishopCalculation), "MaximumNumberOfIterationsIsReached"), 15, slidingCircle);
+        string message = string.Format(LocalizationManager.GetTranslatedText(typeof(BishopCalculation), "MaximumNumberOfIterationsIsReached"), Constants.CMaxIterationsFoS, slidingCircle);
         LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
       }
       else if (isIterationUsedForSafetyFactorCalculation)
@@ -136,7 +136,7 @@ namespace Quarovan.MacroStability.Calculation
       {
         string message =
           string.Format(LocalizationManager.GetTranslatedText(typeof(BishopCalculation), "MaximumNumberOfIterationsForSigmaTauTableIsReached"), 
-            5, slidingCircle);
+            Constants.CMaxIterationsSigmaTauTable, slidingCircle);
         LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
       }
       return safetyFactor;
@@ -151,7 +151,7 @@ namespace Quarovan.MacroStability.Calculation
       const double epsilonZero = 0.001;
 
       var differenceBetweenSafetyFactorsIsWithinMargin = Math.Abs(safetyFactorCalculated - safetyFactorAssumed) < epsilonZero;
-      var iterationCountIsExceeded = (iterationCount > 15);
+      var iterationCountIsExceeded = (iterationCount > Constants.CMaxIterationsFoS);
       var resultIsInvalid = isIterationUsedForSafetyFactorCalculation && (Math.Abs(resistingMoment) < epsilonZero ||
                                                                           safetyFactorCalculated < epsilonZero);
 
