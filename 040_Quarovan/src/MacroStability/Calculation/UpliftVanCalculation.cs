@@ -163,7 +163,7 @@ namespace Quarovan.MacroStability.Calculation
             DrivingMoment = DrivingMoment + horizontalWaterForceOnBoundary;
             // A driving force below 0.001 skips the iteration. EvaluateIterationResult then
             // reports DrivingMomentTooSmall using the same threshold.
-            if (Math.Abs(DrivingMoment) >= 0.001)
+            if (Math.Abs(DrivingMoment) >= Constants.MinimumAllowedMoment)
             {
                 numberOfSteps = IterateLiftMethod(slidingCurve, relaxationFactor, momentParameters, upliftVanDimensionsHelper, 
                     horizontalWaterForceOnBoundary, ref fn, ref numberOfIterations, out isSigmaTauAccurate);
@@ -695,7 +695,7 @@ namespace Quarovan.MacroStability.Calculation
         private double EvaluateIterationResult(SlidingDualCircle slidingCurve, int numberOfSteps, int numberOfIterations, double fn, bool isSigmaTauAccurate)
         {
             double foslift = fn;
-            if (Math.Abs(DrivingMoment) < 0.001)
+            if (Math.Abs(DrivingMoment) < Constants.MinimumAllowedMoment)
             {
                 foslift = 9999.999;
                 var message = string.Format(
@@ -704,7 +704,7 @@ namespace Quarovan.MacroStability.Calculation
 
                 LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
             }
-            else if (numberOfSteps >= 20)
+            else if (numberOfSteps >= Constants.CMaxIterUpliftEquilibrium)
             {
                 foslift = 9999.999;
                 var message = string.Format(
@@ -713,16 +713,16 @@ namespace Quarovan.MacroStability.Calculation
 
                 LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
             }
-            else if (numberOfIterations > 15)
+            else if (numberOfIterations > Constants.CMaxIterationsFoS)
             {
                 foslift = 9999.999;
                 var message = string.Format(
                     LocalizationManager.GetTranslatedText(typeof(UpliftVanCalculation),
-                        "MaximumNumberOfIterationsIsReached"), 15, slidingCurve);
+                        "MaximumNumberOfIterationsIsReached"), Constants.CMaxIterationsFoS, slidingCurve);
 
                 LogMessages.Add(new LogMessage(LogMessageType.Warning, this, message));
             }
-            else if (Math.Abs(resistingMoment) < 0.001 || fn < 0.001)
+            else if (Math.Abs(resistingMoment) < Constants.MinimumAllowedMoment || fn < Constants.MinimumAllowedSafetyFactor)
             {
                 foslift = 9999.999;
                 var message = string.Format(
@@ -739,7 +739,7 @@ namespace Quarovan.MacroStability.Calculation
                 (
                     LocalizationManager.GetTranslatedText(typeof(UpliftVanCalculation),
                         "MaximumNumberOfIterationsForSigmaTauTableIsReached"),
-                    5,
+                    Constants.CMaxIterationsSigmaTauTable,
                     slidingCurve
                 );
 
@@ -861,9 +861,9 @@ namespace Quarovan.MacroStability.Calculation
         private bool IsIterativeMethodForSafetyFactorFinished(int iterationCount, double safetyFactorAssumed, 
             double safetyFactorCalculated)
         {
-            var isSafetyfactorFinished = Math.Abs(safetyFactorCalculated - safetyFactorAssumed) < 0.001;
-            var isNumberOfIterationsReached = iterationCount > 15;
-            var isResistingMomentTooSmall = Math.Abs(resistingMoment) < 0.001 || safetyFactorCalculated < 0.001;
+            var isSafetyfactorFinished = Math.Abs(safetyFactorCalculated - safetyFactorAssumed) < Constants.AccuracySafetyFactor;
+            var isNumberOfIterationsReached = iterationCount > Constants.CMaxIterationsFoS;
+            var isResistingMomentTooSmall = Math.Abs(resistingMoment) < Constants.MinimumAllowedMoment || safetyFactorCalculated < Constants.MinimumAllowedSafetyFactor;
 
             return isSafetyfactorFinished || isNumberOfIterationsReached || isResistingMomentTooSmall;
         }
@@ -992,7 +992,7 @@ namespace Quarovan.MacroStability.Calculation
                 {
                     break;
                 }
-            } while (numberOfSteps < 20);
+            } while (numberOfSteps < Constants.CMaxIterUpliftEquilibrium);
         }
 
         private void DetermineForcesByMomentsEquilibrium(MomentParameters momentParameters, out double forceIa, out double forceIp)
@@ -1019,7 +1019,7 @@ namespace Quarovan.MacroStability.Calculation
             DeterminePassiveAndActiveCircles(slidingCurve); 
 
             // 0.7 is the relaxation factor for the active force height.
-            slidingCurve.SafetyFactor = LiftMethod(slidingCurve, 0.7);
+            slidingCurve.SafetyFactor = LiftMethod(slidingCurve, Constants.RelaxationFactorUpliftMomentEquilibrium);
             return slidingCurve.SafetyFactor;
         }
 
