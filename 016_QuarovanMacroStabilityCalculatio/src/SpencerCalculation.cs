@@ -224,7 +224,7 @@ namespace Quarovan.MacroStability.Calculation
             double deltaDelta = ((dFds * momentImbalance) - (dMds * forceImbalance)) / det;
             // Convergence is judged on the step size, below 1e-4 for both unknowns, not on the
             // remaining imbalance.
-            bool convergenceSucces = Math.Abs(deltaInverseSafety) < 0.0001 && Math.Abs(deltaDelta) < 0.0001;
+            bool convergenceSucces = Math.Abs(deltaInverseSafety) < Constants.CSafetyAccuracySpencer && Math.Abs(deltaDelta) < Constants.CDeltaAccuracySpencer;
 
             // The inverse safety is updated, not F itself: 1/F_new = 1/F - step.
             safety /= 1 - (safety * deltaInverseSafety);
@@ -295,7 +295,7 @@ namespace Quarovan.MacroStability.Calculation
 
             // At most 10 Newton steps are taken; a tenth step that does not converge ends in the
             // marker value.
-            while (!convergenceSucces && iterations <= 10)
+            while (!convergenceSucces && iterations <= Constants.CMaxSpencerIterations)
             {
                 convergenceSucces = IterateConstantResultantSlopes();
                 ForceSolutionWithinRestraints();
@@ -303,7 +303,7 @@ namespace Quarovan.MacroStability.Calculation
                 iterations++;
                 // A negative safety factor or reaching the iteration limit both yield the
                 // rejection marker.
-                if ((!convergenceSucces && iterations == 10) || safety < 0.0)
+                if ((!convergenceSucces && iterations == Constants.CMaxSpencerIterations) || safety < 0.0)
                 {
                     safety = 9999.999;
                     convergenceSucces = false;
