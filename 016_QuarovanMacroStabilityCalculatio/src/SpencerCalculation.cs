@@ -125,7 +125,7 @@ namespace Quarovan.MacroStability.Calculation
             double inverseSafety = (1.0 / safety) + cInverseSafetyShift;
             const double arctanMax = 1.5707963267948966; // Math.atan double.MaxValue
             const double arctanMin = -1.5707963267948966; // Math.atan double.MinValue
-            const double arctanEpsilon = 0.017453292519943295; // degrees to radians
+            const double degreesToRadians = 0.017453292519943295; // degrees to radians
 
             double maxDeltaLimit = double.MinValue;
             double minDeltaLimit = double.MaxValue;
@@ -136,7 +136,7 @@ namespace Quarovan.MacroStability.Calculation
                 maxDeltaLimit = Math.Max(maxDeltaLimit, arctanMin - slidingCurve.Slices[i].BottomAngle);
                 // The upper bound keeps the resultant angle below pi/2 once the mobilised friction
                 // angle, atan(tan(phi)/F), is taken into account.
-                minDeltaLimit = Math.Min(minDeltaLimit, arctanMax - Math.Atan(Math.Tan(slidingCurve.Slices[i].PhiCalculated * arctanEpsilon) * inverseSafety) - slidingCurve.Slices[i].BottomAngle);
+                minDeltaLimit = Math.Min(minDeltaLimit, arctanMax - Math.Atan(Math.Tan(slidingCurve.Slices[i].PhiCalculated * degreesToRadians) * inverseSafety) - slidingCurve.Slices[i].BottomAngle);
             }
 
             // Delta is clamped with margins of 0.02 above the lower bound and 0.01 below the upper
@@ -224,7 +224,7 @@ namespace Quarovan.MacroStability.Calculation
             double deltaDelta = ((dFds * momentImbalance) - (dMds * forceImbalance)) / det;
             // Convergence is judged on the step size, below 1e-4 for both unknowns, not on the
             // remaining imbalance.
-            bool convergenceSucces = Math.Abs(deltaInverseSafety) < 0.0001 && Math.Abs(deltaDelta) < 0.0001;
+            bool convergenceSucces = Math.Abs(deltaInverseSafety) < Constants.CSafetyAccuracySpencer && Math.Abs(deltaDelta) < Constants.CDeltaAccuracySpencer;
 
             // The inverse safety is updated, not F itself: 1/F_new = 1/F - step.
             safety /= 1 - (safety * deltaInverseSafety);
@@ -268,7 +268,7 @@ namespace Quarovan.MacroStability.Calculation
                     // off at zero.
                     curSlice.NormalStress = Math.Max(0, (resHeadforce * cosResHead) - (resPorePressure * curSlice.ArcLength) + (resExForce * cosBottom) - leftForce + rightForce) / curSlice.ArcLength;
 
-                    double tanPhiCalculated = Math.Tan(curSlice.PhiCalculated * 0.01745329251994329444444444444444);
+                    double tanPhiCalculated = Math.Tan(curSlice.PhiCalculated * Constants.CDegreeToRad);
                     curSlice.ShearStress = ((curSlice.NormalStress * tanPhiCalculated) + curSlice.CohesionCalculated) / safety;
                 }
             }
@@ -295,7 +295,7 @@ namespace Quarovan.MacroStability.Calculation
 
             // At most 10 Newton steps are taken; a tenth step that does not converge ends in the
             // marker value.
-            while (!convergenceSucces && iterations <= 10)
+            while (!convergenceSucces && iterations <= Constants.CMaxSpencerIterations)
             {
                 convergenceSucces = IterateConstantResultantSlopes();
                 ForceSolutionWithinRestraints();
@@ -303,7 +303,7 @@ namespace Quarovan.MacroStability.Calculation
                 iterations++;
                 // A negative safety factor or reaching the iteration limit both yield the
                 // rejection marker.
-                if ((!convergenceSucces && iterations == 10) || safety < 0.0)
+                if ((!convergenceSucces && iterations == Constants.CMaxSpencerIterations) || safety < 0.0)
                 {
                     safety = 9999.999;
                     convergenceSucces = false;

@@ -2603,7 +2603,7 @@ namespace Quarovan.Stability
             }
         }
 
-        [Minimum(1.0, true, 1e-6), Maximum(999.0, true, 1e-6), ValidationIgnore, XmlIgnore,
+        [Minimum(1.0, true, 1e-6), Maximum(Constants.CMaxSlices, true, 1e-6), ValidationIgnore, XmlIgnore,
          PropertyOrder(1), Unit(UnitType.Count)]
         public int RequestedNumberOfSlices
         {
@@ -4570,7 +4570,7 @@ namespace Quarovan.Stability
             }
             else if (sender is Soil)
             {
-                if (e.Objects != null && ((Object[])e.Objects).Length > 0 && ((Object[])e.Objects)[0].ToString() == "Description")
+                if (e.Objects != null && e.Objects.Length > 0 && e.Objects[0].ToString() == "Description")
                 {
                     foreach (var layer in soilProfile.Surfaces)
                     {

@@ -311,11 +311,11 @@ namespace Quarovan.Stability.Calculation.Inner
         protected void CheckSpencerForbiddenLine()
         {
             TForbiddenLine line;
-            bool flag = false;
+            bool intersects = false;
             int count = this.FInterfaceData.ForbiddenLines.Length;
             if (count > 0)
             {
-                for (int i = 0; (i < count) && !flag; i++)
+                for (int i = 0; (i < count) && !intersects; i++)
                 {
                     line = this.FInterfaceData.ForbiddenLines[i];
                     int length = this.SlipPlanePoints.Length;
@@ -323,11 +323,11 @@ namespace Quarovan.Stability.Calculation.Inner
                     {
                         if (line.LineIntersectsForbiddenLine(this.SlipPlanePoints[j].XCoor, this.SlipPlanePoints[j].ZCoor, this.SlipPlanePoints[j + 1].XCoor, this.SlipPlanePoints[j + 1].ZCoor))
                         {
-                            flag = true;
+                            intersects = true;
                         }
                     }
                 }
-                if (flag)
+                if (intersects)
                 {
                     this.FErrorNote = this.FErrorNote + "Intersects Forbidden Line";
                 }
@@ -391,7 +391,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         protected void CheckOnForbiddenLines()
         {
-            bool flag = false;
+            bool intersects = false;
             double xLeftCentre;
             double zLeftCentre;
             double xRightCentre;
@@ -414,26 +414,26 @@ namespace Quarovan.Stability.Calculation.Inner
             int length = this.FInterfaceData.ForbiddenLines.Length;
             if (length > 0)
             {
-                for (int i = 0; (i < length) && !flag; i++)
+                for (int i = 0; (i < length) && !intersects; i++)
                 {
                     TForbiddenLine line = this.FInterfaceData.ForbiddenLines[i];
                     radius = zLeftCentre - this.FZTangent;
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.CircleIntersectsForbiddenLine(xLeftCentre, zLeftCentre, radius, this.FxLeftSurface, xLeftCentre);
+                        intersects = line.CircleIntersectsForbiddenLine(xLeftCentre, zLeftCentre, radius, this.FxLeftSurface, xLeftCentre);
                     }
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.LineIntersectsForbiddenLine(xLeftCentre, this.FZTangent, xRightCentre, this.FZTangent);
+                        intersects = line.LineIntersectsForbiddenLine(xLeftCentre, this.FZTangent, xRightCentre, this.FZTangent);
                     }
                     radius = zRightCentre - this.FZTangent;
-                    if (!flag)
+                    if (!intersects)
                     {
-                        flag = line.CircleIntersectsForbiddenLine(xRightCentre, zRightCentre, radius, xRightCentre, this.FXRightSurface);
+                        intersects = line.CircleIntersectsForbiddenLine(xRightCentre, zRightCentre, radius, xRightCentre, this.FXRightSurface);
                     }
                 }
             }
-            if (flag)
+            if (intersects)
             {
                 this.FErrorNote = this.FErrorNote + "Intersects Forbidden Line";
             }
@@ -445,7 +445,7 @@ namespace Quarovan.Stability.Calculation.Inner
         /// </summary>
         protected bool IsUpliftSlipPlaneValid()
         {
-            bool flag;
+            bool valid;
             try
             {
                 this.FindUpliftEntreepoints();
@@ -454,14 +454,14 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     this.CheckOnForbiddenLines();
                 }
-                flag = this.FErrorNote == "";
+                valid = this.FErrorNote == "";
             }
             catch (Exception exception1)
             {
                 string message = exception1.Message;
                 throw;
             }
-            return flag;
+            return valid;
         }
 
         protected bool IsSpencerSlipPlaneValid()
@@ -496,7 +496,7 @@ namespace Quarovan.Stability.Calculation.Inner
                 {
                     slice.NormalStress = 0.0;
                 }
-                double tanPhi = Math.Tan((slice.PhiBottom * 3.1415926535897931) / 180.0);
+                double tanPhi = Math.Tan((slice.PhiBottom * Math.PI) / 180.0);
                 double normalStress = slice.NormalStress;
                 double cohBottom = slice.CohBottom;
                 slice.ShearStress = ((normalStress * tanPhi) + cohBottom) / this.FSafety;
@@ -540,17 +540,17 @@ namespace Quarovan.Stability.Calculation.Inner
             {
                 double phi;
                 Tslice slice = this.FSlices[i];
-                if ((slice.PhiBottom * 0.017453292519943295) < 1E-12)
+                if ((slice.PhiBottom * MStabConstants.DEG) < 1E-12)
                 {
                     phi = 1E-12;
                 }
                 else
                 {
-                    phi = slice.PhiBottom * 0.017453292519943295;
+                    phi = slice.PhiBottom * MStabConstants.DEG;
                 }
-                double minDelta = -this.FSlices[i].BottomAngle - (3.1415926535897931 + Math.Atan(-this.FSafety / Math.Tan(phi)));
+                double minDelta = -this.FSlices[i].BottomAngle - (Math.PI + Math.Atan(-this.FSafety / Math.Tan(phi)));
                 AMinDelta = Math.Max(minDelta, AMinDelta);
-                double maxDelta = minDelta + 3.1415926535897931;
+                double maxDelta = minDelta + Math.PI;
                 AMaxDelta = Math.Min(maxDelta, AMaxDelta);
             }
         }
@@ -585,7 +585,7 @@ namespace Quarovan.Stability.Calculation.Inner
             for (int i = 0; i < this.FNSlices; i++)
             {
                 Tslice slice = this.FSlices[i];
-                double candidate = -Math.Tan(-slice.BottomAngle - slice.LeftForceAngle) * Math.Tan((slice.PhiBottom * 3.1415926535897931) / 180.0);
+                double candidate = -Math.Tan(-slice.BottomAngle - slice.LeftForceAngle) * Math.Tan((slice.PhiBottom * Math.PI) / 180.0);
                 critical = Math.Max(candidate, critical);
             }
             return critical;
@@ -804,7 +804,7 @@ namespace Quarovan.Stability.Calculation.Inner
             for (index = 0; index < this.FNSlices; index++)
             {
                 lowerDelta = Math.Max(lowerDelta, -1.5707963267948966 - this.FSlices[index].BottomAngle);
-                upperDelta = Math.Min(upperDelta, (1.5707963267948966 - Math.Atan(Math.Tan((this.FSlices[index].PhiBottom * 3.1415926535897931) / 180.0) * factor)) - this.FSlices[index].BottomAngle);
+                upperDelta = Math.Min(upperDelta, (1.5707963267948966 - Math.Atan(Math.Tan((this.FSlices[index].PhiBottom * Math.PI) / 180.0) * factor)) - this.FSlices[index].BottomAngle);
             }
             double delta = Math.Max(lowerDelta + 0.02, Math.Min(this.FDelta, upperDelta - CDeltaShift));
             this.FDelta = delta;
