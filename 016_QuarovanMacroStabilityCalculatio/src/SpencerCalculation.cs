@@ -125,7 +125,6 @@ namespace Quarovan.MacroStability.Calculation
             double inverseSafety = (1.0 / safety) + cInverseSafetyShift;
             const double arctanMax = 1.5707963267948966; // Math.atan double.MaxValue
             const double arctanMin = -1.5707963267948966; // Math.atan double.MinValue
-            const double degreesToRadians = 0.017453292519943295; // degrees to radians
 
             double maxDeltaLimit = double.MinValue;
             double minDeltaLimit = double.MaxValue;
@@ -136,7 +135,7 @@ namespace Quarovan.MacroStability.Calculation
                 maxDeltaLimit = Math.Max(maxDeltaLimit, arctanMin - slidingCurve.Slices[i].BottomAngle);
                 // The upper bound keeps the resultant angle below pi/2 once the mobilised friction
                 // angle, atan(tan(phi)/F), is taken into account.
-                minDeltaLimit = Math.Min(minDeltaLimit, arctanMax - Math.Atan(Math.Tan(slidingCurve.Slices[i].PhiCalculated * degreesToRadians) * inverseSafety) - slidingCurve.Slices[i].BottomAngle);
+                minDeltaLimit = Math.Min(minDeltaLimit, arctanMax - Math.Atan(Math.Tan(slidingCurve.Slices[i].PhiCalculated * Constants.CDegreeToRad) * inverseSafety) - slidingCurve.Slices[i].BottomAngle);
             }
 
             // Delta is clamped with margins of 0.02 above the lower bound and 0.01 below the upper
