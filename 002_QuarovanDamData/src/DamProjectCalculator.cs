@@ -106,8 +106,7 @@ namespace Quarovan.Dam.Data
             ValidateGeneral();
         
             // RunScenario is started for each scenario, up to MaxCalculationCores at a time. Each
-            // run writes only to its own scenario, apart from the shared project data and the
-            // static model subdirectory.
+            // run writes only to its own scenario, apart from the shared project data.
             Quarovan.Standard.Parallel.Run((System.Collections.IList)scenarios, RunScenario, Progress, MaxCalculationCores);
 
             // One list of result rows per scenario, in the same order as the scenarios list.
@@ -358,8 +357,7 @@ namespace Quarovan.Dam.Data
             if (damFailureMechanismeCalculationSpecification.FailureMechanismSystemType == FailureMechanismSystemType.StabilityInside
             	|| damFailureMechanismeCalculationSpecification.FailureMechanismSystemType == FailureMechanismSystemType.StabilityOutside)
             {
-            	// This static value is shared by all scenarios running in parallel; the last
-            	// stability run to set it decides the model subdirectory.
+            	// Per thread: each scenario running in parallel keeps its own model subdirectory.
             	StabilityCalculator.ModelSubDirectory = damFailureMechanismeCalculationSpecification.FailureMechanismeParamatersMStab.MStabParameters.Model.ToString();
             }
 

@@ -68,8 +68,12 @@ namespace Quarovan.Dam.Data
         /// <summary>The stability program the calculations run by default.</summary>
         public static string MStabExePath { get; set; } = Settings.Default.MStabExePath;
 
-        /// <summary>The subfolder (the model's name) of the stability files; shared by all calculators.</summary>
-        public static string ModelSubDirectory { get; set; } = "";
+        /// <summary>
+        /// The subfolder (the model's name) of the stability files; per thread, so scenarios
+        /// calculated in parallel each keep their own model's (null on a thread that set none).
+        /// </summary>
+        [field: ThreadStatic]
+        public static string ModelSubDirectory { get; set; }
 
         public StabilityKernelType SelectedStabilityKernelType { get; set; } = StabilityKernelType.DamClassic;
 

@@ -47,6 +47,21 @@ namespace Quarovan.Dam.Tests.DamCalc
         }
 
         /// <summary>
+        /// Scenarios run in parallel threads: a model subdirectory set on another thread (an
+        /// Uplift-Van run beside this one) leaves this thread's calculation directory as it was.
+        /// </summary>
+        [Test]
+        public void ModelSubDirectoryOfAnotherThreadLeavesThisThreadsDirectory()
+        {
+            var directory = StabilityCalculator.GetStabilityCalculationDirectory();
+            var thread = new System.Threading.Thread(() => StabilityCalculator.ModelSubDirectory = "UpliftVan");
+            thread.Start();
+            thread.Join();
+
+            Assert.AreEqual(directory, StabilityCalculator.GetStabilityCalculationDirectory());
+        }
+
+        /// <summary>
         /// The input document of the tutorial dike at river level 3: the project file, a 1D geometry
         /// with clay as dike material, the calculator's traffic load (10), minimal circle depth (1) and
         /// required safety factor (1.1), the polder level -0.5, the three layers of the profile and the
