@@ -833,10 +833,8 @@ namespace Quarovan.DeltaModel
         [Unit(UnitType.Percentage)]
         public double HydraulicBoundaryPartitioning
         {
-            // The stored share is used only when both links are set. With only boundary 2 linked,
-            // this returns 1.0; with only boundary 1 linked, it returns 0. So the value is not the
-            // share of boundary 1 in every case, and callers should not compare it without
-            // checking which links are set.
+            // The share of boundary 1. The stored share is used only when both links are set.
+            // With only boundary 1 linked, this returns 1.0; without boundary 1, it returns 0.
             get
             {
                 if ((hydraulicBoundary1 != null) && (hydraulicBoundary2 != null))
@@ -846,12 +844,12 @@ namespace Quarovan.DeltaModel
                  
                 if (hydraulicBoundary1 == null)
                 {
-                    return 1.0;
+                    return 0;
                 }
                  
                 if (hydraulicBoundary2 == null)
                 {
-                    return 0;
+                    return 1.0;
                 }
 
                 return 0;
