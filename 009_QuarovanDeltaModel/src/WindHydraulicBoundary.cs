@@ -26,8 +26,8 @@ namespace Quarovan.DeltaModel
         /// </summary>
         public WindHydraulicBoundary()
         {
-            // This subscription is never removed, so the static publisher keeps every instance
-            // alive.
+            // This subscription is never removed; the publisher holds its handlers weakly, so a
+            // discarded instance is still collected and then dropped from the publisher.
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
         }
 
