@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using NUnit.Framework;
 using Quarovan.Probabilistic.Calculation.RunModels;
 
@@ -88,6 +89,28 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             finally
             {
                 Directory.Delete(directory, true);
+            }
+        }
+
+        [Test]
+        public void PrnResponseOfMissingColumnKeepsTheNextColumnInItsPlace()
+        {
+            var modelData = new RunModelData();
+            modelData.ResponseTemplates.Add(new ParameterTemplate { ColumnHeader = "Height" });
+            modelData.ResponseTemplates.Add(new ParameterTemplate { ColumnHeader = "Width" });
+            var handler = new ResponseFileHandler { RunModelData = modelData };
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".prn");
+            var block = new[] { "Timestep 1 year 2020", "", "", "HeightMax Width", "", "1", "3.0 5.0" };
+            File.WriteAllLines(file, block.Concat(block));
+            try
+            {
+                // "Height" is only part of the name "HeightMax", so its value is missing.
+                CollectionAssert.AreEqual(new[] { "Height", "Width" }, handler.GetResponseParameters(file));
+                CollectionAssert.AreEqual(new[] { double.NaN, 5.0 }, handler.GetResponse(file, null));
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

@@ -208,7 +208,7 @@ namespace Quarovan.Probabilistic.Calculation
                     // locate the column header line in the file
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        if (lines[i].ToLower().Contains(parameterTemplate.ColumnHeader.ToLower()))
+                        if (lines[i].ToLower().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Contains(parameterTemplate.ColumnHeader.ToLower()))
                         {
                             // get the column count from two lines down
                             var columnLine = lines[i + 2];

@@ -137,6 +137,7 @@ namespace Quarovan.Probabilistic.Calculation
             {
                 var responseTemplate = RunModelData.ResponseTemplates[index];
                 var responseName = responseTemplate.ColumnHeader.ToLower();
+                var responseFound = false;
 
                 for (var timesStepIndex = 0; timesStepIndex < 2; timesStepIndex++)
                 {
@@ -160,6 +161,7 @@ namespace Quarovan.Probabilistic.Calculation
                             // must split into matching columns on spaces.
                             if (responseNameFromFile.ToLower().Equals(responseName))
                             {
+                                responseFound = true;
                                 var mergeLine = outputLines[responseLine + 2];
                                 // The first token on the count line gives how many value rows
                                 // follow. With 4, rows responseLine+3 through responseLine+6 are
@@ -200,6 +202,10 @@ namespace Quarovan.Probabilistic.Calculation
                         break;
                     }
                 }
+
+                // A missing column still takes its place, as its name does, so the later values
+                // keep their positions.
+                if (!responseFound && responseTemplate.MergeType != ParameterMergeType.Multiple) returnResponses.Add(Double.NaN);
             }
 
             return returnResponses.ToArray();

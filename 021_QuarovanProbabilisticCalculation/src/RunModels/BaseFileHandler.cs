@@ -237,7 +237,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 {
                     for (var i = 0; i < lines.Length; i++)
                     {
-                        if (lines[i].ToLower().Contains(template.ColumnHeader.ToLower()))
+                        if (lines[i].ToLower().Split(new[] {' '}, System.StringSplitOptions.RemoveEmptyEntries).Contains(template.ColumnHeader.ToLower()))
                         {
                             // The parameter count is read as the first number two lines below the
                             // header and fails if those lines are missing.

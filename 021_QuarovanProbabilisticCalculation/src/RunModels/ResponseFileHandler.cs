@@ -137,6 +137,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             for (var j = 0; j < RunModelData.ResponseTemplates.Count; j++)
             {
                 var columnHeader = RunModelData.ResponseTemplates[j].ColumnHeader.ToLower();
+                var found = false;
                 for (var k = 0; k < 2; k++)
                 {
                     // Uses only the last two timestep blocks; fewer than two blocks makes the
@@ -156,6 +157,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                         {
                             if (columnHeaders[l].ToLower().Equals(columnHeader))
                             {
+                                found = true;
                                 var timeSteps = int.Parse(lines[beginIndex + 2].Split(new char[]{' '}, System.StringSplitOptions.RemoveEmptyEntries)[0]);
                                 if (RunModelData.ResponseTemplates[j].MergeType == ParameterMergeType.Multiple)
                                 {
@@ -185,6 +187,13 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                         // column, so each template is read once.
                         break; // both parts of the block are found for column `columnHeader`
                     }
+                }
+
+                // A missing column still takes its place, as its name does, so the later values
+                // keep their positions.
+                if (!found && RunModelData.ResponseTemplates[j].MergeType != ParameterMergeType.Multiple)
+                {
+                    bestOptimumReached.Add(double.NaN);
                 }
             }
 
