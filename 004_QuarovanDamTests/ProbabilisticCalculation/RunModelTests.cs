@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using NUnit.Framework;
+using Quarovan.Probabilistic.Calculation;
 using Quarovan.Probabilistic.Calculation.RunModels;
 
 namespace Quarovan.Dam.Tests.ProbabilisticCalculation
@@ -111,6 +112,35 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Test]
+        public void ExecutableOutputPlaceholderIsTheOutputFile()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var caseDirectory = Path.Combine(directory, "case");
+            Directory.CreateDirectory(caseDirectory);
+            try
+            {
+                var inputFile = Path.Combine(caseDirectory, "model.txt");
+                File.WriteAllText(inputFile, "a = 1");
+                var script = Path.Combine(directory, "model.sh");
+                File.WriteAllText(script, "#!/bin/sh\necho \"z = 3\" > \"$2\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+
+                var runModel = new ExecutableRunModel { ExecutableFileInfo = new FileInfo(script), Arguments = "{input} {output}" };
+                runModel.ModelData.CopyInputType = SystemInputType.Directory;
+                runModel.ModelData.InputFileInfo = new FileInfo(inputFile);
+                runModel.ModelData.OutputFiles = "out.txt";
+                runModel.ModelData.ResponseTemplates.Add(new ParameterTemplate("z"));
+
+                string location = null;
+                CollectionAssert.AreEqual(new[] { 3.0 }, runModel.GetResponse(new double[0], ref location));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
             }
         }
 

@@ -109,12 +109,14 @@ namespace Quarovan.Probabilistic.Calculation
             for (var i = 0; i < ModelData.Runs; i++)
             {
             	var subDir = ModelData.ApplyInput(x, i);
+            	// The output placeholder takes the output files of this copy, separated by ';'.
+            	var outputName = string.Join(";", ModelData.GetOutputFiles(subDir));
             	// Arguments are split on spaces before substitution, so an argument cannot itself
-            	// contain a space. Both {input} and {output} become the same run directory.
+            	// contain a space.
             	var resolvedArguments = Arguments.Split(new char[]{' '}, StringSplitOptions.RemoveEmptyEntries);
             	for (int j = 0; j < resolvedArguments.Length; j++) {
             		resolvedArguments[j] = resolvedArguments[j].Replace("{input}", subDir);
-                    resolvedArguments[j] = resolvedArguments[j].Replace("{output}", subDir);
+                    resolvedArguments[j] = resolvedArguments[j].Replace("{output}", outputName);
             	}
             	
             	executable.Run(executableFileInfo.FullName, ModelData.GetWorkingDir(subDir), resolvedArguments);
@@ -125,7 +127,7 @@ namespace Quarovan.Probabilistic.Calculation
                     for (int j = 0; j < resolvedArguments.Length; j++)
                     {
                         resolvedArguments[j] = resolvedArguments[j].Replace("{input}", subDir);
-                        resolvedArguments[j] = resolvedArguments[j].Replace("{output}", subDir);
+                        resolvedArguments[j] = resolvedArguments[j].Replace("{output}", outputName);
                     }
                     executable.Run(secondExecutableFileInfo.FullName, ModelData.GetWorkingDir(subDir), resolvedArguments);
                 }

@@ -958,7 +958,7 @@ namespace Quarovan.Probabilistic.Calculation
         /// OutputFiles, a semicolon list, is resolved against the folder. A path that does not
         /// exist gives no outputs.
         /// </summary>
-        private string[] GetOutputFiles(string inputDirectory)
+        public string[] GetOutputFiles(string inputDirectory)
         {
             if (File.Exists(inputDirectory))
             {
@@ -1011,8 +1011,7 @@ namespace Quarovan.Probabilistic.Calculation
             for (int i = 0; i < arguments.Length; i++)
             {
                 arguments[i] = arguments[i].Replace("{input}", freeLocation);
-                // Both {input} and {output} are replaced by the same working location.
-                arguments[i] = arguments[i].Replace("{output}", freeLocation);
+                arguments[i] = arguments[i].Replace("{output}", string.Join(";", GetOutputFiles(freeLocation)));
             }
 
             Process process = new Process();

@@ -124,6 +124,8 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 // Each run writes its own populated input, and the name returned is used for the
                 // placeholders and the working directory.
                 string inputName = ModelData.ApplyInput(x, i);
+                // The output placeholder takes the output files of this copy, separated by ';'.
+                string outputName = string.Join(";", ModelData.GetOutputFiles(inputName));
 
                 // Arguments are split on spaces, so a quoted argument that contains a space is
                 // passed as separate pieces.
@@ -131,8 +133,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 for (int j = 0; j < argumentSplits.Length; j++)
                 {
                     argumentSplits[j] = argumentSplits[j].Replace("{input}", inputName);
-                    // Both placeholders are replaced by the same input name.
-                    argumentSplits[j] = argumentSplits[j].Replace("{output}", inputName);
+                    argumentSplits[j] = argumentSplits[j].Replace("{output}", outputName);
                 }
                 executable.Run(executableFileInfo.FullName, ModelData.GetWorkingDir(inputName), argumentSplits);
 
@@ -145,7 +146,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     for (int j = 0; j < argumentSplits.Length; j++)
                     {
                         argumentSplits[j] = argumentSplits[j].Replace("{input}", inputName);
-                        argumentSplits[j] = argumentSplits[j].Replace("{output}", inputName);
+                        argumentSplits[j] = argumentSplits[j].Replace("{output}", outputName);
                     }
                     executable.Run(secondExecutableFileInfo.FullName, ModelData.GetWorkingDir(inputName), argumentSplits);
                 }

@@ -992,7 +992,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         /// in the semicolon-separated OutputFiles becomes one path. A path that exists as neither
         /// gives no files.
         /// </summary>
-        private string[] GetOutputFiles(string inputDirectory)
+        public string[] GetOutputFiles(string inputDirectory)
         {
             if (File.Exists(inputDirectory))
             {
@@ -1031,9 +1031,10 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
         }
 
         /// <summary>
-        /// Starts the configured executable with OpenArguments split on spaces; both "{input}" and
-        /// "{output}" are replaced by the same location. OpenFileInfo must be set. The process is
-        /// tracked in processFiles so the Exited handler can find its location.
+        /// Starts the configured executable with OpenArguments split on spaces; "{input}" is replaced
+        /// by the location and "{output}" by its output files, separated by ';'. OpenFileInfo must
+        /// be set. The process is tracked in processFiles so the Exited handler can find its
+        /// location.
         /// </summary>
         private void OpenFile(string freeLocation, bool removeFilesAfterRun)
         {
@@ -1043,7 +1044,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             for (int i = 0; i < arguments.Length; i++)
             {
                 arguments[i] = arguments[i].Replace("{input}", freeLocation);
-                arguments[i] = arguments[i].Replace("{output}", freeLocation);
+                arguments[i] = arguments[i].Replace("{output}", string.Join(";", GetOutputFiles(freeLocation)));
             }
 
             Process process = new Process();
