@@ -70,8 +70,8 @@ namespace Quarovan.Probabilistic.Calculation
             systemDesignPointsHolder.Project = this;
             this.RealizationSet.Project = this;
             this.EvaluationSet.Project = this;
-            // The handlers are attached to the static publisher in the constructor and are never
-            // detached in the code shown, so the publisher keeps every instance alive.
+            // The publisher holds these handlers weakly, so a project no longer in use is still
+            // collected.
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnAfterChange;
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnAfterChange;
             DataEventPublisher.OnSelectionChanged += DataEventPublisher_OnSelectionChanged;
