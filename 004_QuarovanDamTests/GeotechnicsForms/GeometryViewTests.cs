@@ -149,6 +149,22 @@ namespace Quarovan.Dam.Tests.GeotechnicsForms
         }
 
         /// <summary>
+        /// A phreatic line and a head line from (x 0, z 2) to (x 60, z -1) extend, on the screen,
+        /// over their points: x 100 to 700, y 230 to 260.
+        /// </summary>
+        [Test]
+        public void WaterLinesExtendOverTheirPointsOnTheScreen()
+        {
+            var waternet = new Waternet();
+            foreach (var line in new GeometryPointString[] { new PhreaticLine { Waternet = waternet }, new HeadLine { Waternet = waternet } })
+            {
+                line.Points.Add(new GeometryPoint(0, 0, 2));
+                line.Points.Add(new GeometryPoint(60, 0, -1));
+                Assert.AreEqual(new Rectangle(100, 230, 600, 30), editor.AddObject(line).GetExtents(editor.CoordinateSystem), line.GetType().Name);
+            }
+        }
+
+        /// <summary>
         /// Left click at world (x, z); the soil name of the selected layer, or null without one.
         /// </summary>
         private string SoilAt(double x, double z)

@@ -29,27 +29,29 @@ namespace Quarovan.Geotechnics.Forms
         }
 
         /// <summary>
-        /// Bounds come from the head line's own point coordinates. A null or empty line falls back
-        /// to the base class.
+        /// Bounds are those of the head line's points (x, z) on the screen. A null or empty line
+        /// falls back to the base class.
         /// </summary>
         public override Rectangle? GetExtents(IProjection projection)
         {
             if (headLine != null && headLine.Points.Count > 0)
             {
-                double minX = headLine.Points[0].X;
-                double maxX = headLine.Points[0].X;
-                double minY = headLine.Points[0].Y;
-                double maxY = headLine.Points[0].Y;
+                Point first = projection.ConvertToScreen(headLine.Points[0].GetPointXz());
+                int minX = first.X;
+                int maxX = first.X;
+                int minY = first.Y;
+                int maxY = first.Y;
                 foreach(GeometryPoint point in headLine.Points)
                 {
-                    minX = Math.Min(minX, point.X);
-                    maxX = Math.Max(maxX, point.X);
-                    minY = Math.Min(minY, point.Y);
-                    maxY = Math.Max(maxY, point.Y);
+                    Point screenPoint = projection.ConvertToScreen(point.GetPointXz());
+                    minX = Math.Min(minX, screenPoint.X);
+                    maxX = Math.Max(maxX, screenPoint.X);
+                    minY = Math.Min(minY, screenPoint.Y);
+                    maxY = Math.Max(maxY, screenPoint.Y);
                 }
-                // Example: points (0, 2) and (10, -3) give the rectangle x 0, y -3, width 10,
-                // height 5.
-                return new Rectangle(Convert.ToInt32(minX), Convert.ToInt32(minY), Convert.ToInt32(maxX - minX), Convert.ToInt32(maxY - minY));
+                // Example: with factors 10 and -10 and no offsets, points (x 0, z 2) and (x 10,
+                // z -3) give the screen rectangle x 0, y -20, width 100, height 50.
+                return new Rectangle(minX, minY, maxX - minX, maxY - minY);
             }
             return base.GetExtents(projection);
         }

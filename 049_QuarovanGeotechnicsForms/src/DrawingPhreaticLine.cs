@@ -52,23 +52,22 @@ namespace Quarovan.Geotechnics.Forms
             if (phreaticLine != null && phreaticLine.Points.Count > 0)
             {
                 // Extents start from the first point so the min and max are taken over real
-                // points, not from zero.
-                var xright = phreaticLine.Points[0].X;
-                var xleft = phreaticLine.Points[0].X;
-                var ytop = phreaticLine.Points[0].Y;
-                var ybottom = phreaticLine.Points[0].Y;
+                // points, not from zero. The points (x, z) are taken in screen coordinates.
+                var first = projection.ConvertToScreen(phreaticLine.Points[0].GetPointXz());
+                var xright = first.X;
+                var xleft = first.X;
+                var ytop = first.Y;
+                var ybottom = first.Y;
                 foreach (var point in phreaticLine.Points)
                 {
-                    xleft = Math.Min(xleft, point.X);
-                    xright = Math.Max(xright, point.X);
-                    ytop = Math.Min(ytop, point.Y);
-                    ybottom = Math.Max(ybottom, point.Y);
+                    var screenPoint = projection.ConvertToScreen(point.GetPointXz());
+                    xleft = Math.Min(xleft, screenPoint.X);
+                    xright = Math.Max(xright, screenPoint.X);
+                    ytop = Math.Min(ytop, screenPoint.Y);
+                    ybottom = Math.Max(ybottom, screenPoint.Y);
                 }
 
-                // Coordinates are rounded to whole numbers, so a line from x 0.4 to 10.6 gives
-                // left 0 and width 10.
-                return new Rectangle(Convert.ToInt32(xleft), Convert.ToInt32(ytop), Convert.ToInt32(xright - xleft),
-                    Convert.ToInt32(ybottom - ytop));
+                return new Rectangle(xleft, ytop, xright - xleft, ybottom - ytop);
             }
 
             return base.GetExtents(projection);
