@@ -45,21 +45,17 @@ namespace Quarovan.Geo.Common.Geometry
         [XmlIgnore]
         public virtual double BottomLevel
         {
-            // The bottom is computed once and cached. It becomes 0 when there is no profile, and
-            // the cache is never cleared when the layers change.
+            // The bottom is looked up again on every read, so it follows changes of the layers and
+            // the profile. It is 0 when there is no profile.
             get
             {
-                if (!Double.IsNaN(bottomLevel))
-                {
-                    return bottomLevel;
-                }
                 bottomLevel = SoilProfile == null ? 0 : SoilProfile.GetBottomLevel(this);
                 return bottomLevel;
             }
             set
             {
                 // Setting the bottom moves the top of the layer below, or the profile bottom if
-                // this is the lowest layer. The cached bottomLevel itself is not updated here.
+                // this is the lowest layer; the next read of BottomLevel looks the new bottom up.
                 if (Math.Abs(value - BottomLevel) > 1E-3)
                 {
                     var layerBelow = LayerBelow();
