@@ -7,6 +7,7 @@ using Quarovan.Geographic;
 using Quarovan.Geotechnics.ConePenetrationTest;
 using Quarovan.Geotechnics.Xsd;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard.Forms;
 using Quarovan.Standard.Forms.Maps;
 
 namespace Quarovan.Dam.Tests.SoilData
@@ -59,6 +60,23 @@ namespace Quarovan.Dam.Tests.SoilData
                 control.SelectedObject = new StochasticSoilProfile { Profile = new SoilProfile2D { Name = "G" } };
                 Assert.IsNull(control.SelectedObject);
                 Assert.IsFalse(control.IsVisible);
+            }
+        }
+
+        /// <summary>
+        /// A lookup panel whose selection is cleared before it ever showed a lookup stays empty,
+        /// as does the panel of the boring or CPT inside it.
+        /// </summary>
+        [Test]
+        public void LookupControlsClearedBeforeAnyLookupStayEmpty()
+        {
+            foreach (var control in new IPropertyControl[] { new BoringLookup1DControl(), new BoringLookup2DControl(), new CPTLookup1DControl(), new CPTLookup2DControl() })
+            {
+                using (control)
+                {
+                    control.SelectedObject = null;
+                    Assert.IsNull(control.SelectedObject, control.GetType().Name);
+                }
             }
         }
 

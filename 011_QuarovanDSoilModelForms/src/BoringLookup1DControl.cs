@@ -32,8 +32,8 @@ namespace Quarovan.DSoilModel.Forms
             get { return boringLookup; }
             set
             {
-                // Any other value, including null, keeps the previous lookup. The first value
-                // assigned must be a BoringLookup1D, because boringLookup.Boring is read below.
+                // Any other value, including null, keeps the previous lookup. Before any lookup is
+                // assigned, null is bound here and in the nested control.
                 if (value is BoringLookup1D boringLookup1D)
                 {
                     boringLookup = boringLookup1D;
@@ -42,7 +42,7 @@ namespace Quarovan.DSoilModel.Forms
                 // The lookup is bound before its Boring goes to the nested control. This control
                 // binds no editors of its own.
                 BindSupport.Assign(this, boringLookup);
-                this.BoringControl.SelectedObject = boringLookup.Boring;
+                this.BoringControl.SelectedObject = boringLookup?.Boring;
             }
         }
 

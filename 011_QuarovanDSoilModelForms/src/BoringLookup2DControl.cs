@@ -37,8 +37,8 @@ namespace Quarovan.DSoilModel.Forms
             get { return boringLookup; }
             set
             {
-                // Any other value, including null, keeps the previous lookup. The first value
-                // assigned must be a BoringLookup2D, because boringLookup.Boring is read below.
+                // Any other value, including null, keeps the previous lookup. Before any lookup is
+                // assigned, null is bound here and in the nested control.
                 if (value is BoringLookup2D boringLookup2D)
                 {
                     boringLookup = boringLookup2D;
@@ -47,7 +47,7 @@ namespace Quarovan.DSoilModel.Forms
                 // Binding the lookup fills the offset edit, and its Boring then goes to the nested
                 // BoringControl.
                 BindSupport.Assign(this, boringLookup);
-                this.BoringControl.SelectedObject = boringLookup.Boring;
+                this.BoringControl.SelectedObject = boringLookup?.Boring;
             }
         }
 

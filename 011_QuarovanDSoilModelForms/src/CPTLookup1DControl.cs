@@ -23,9 +23,8 @@ namespace Quarovan.DSoilModel.Forms
             get { return conePenetrationTestLookup; }
             set
             {
-                // The first value assigned must be a ConePenetrationTestLookup1D. Null or any
-                // other type keeps the current lookup, which is then rebound to the panel and its
-                // CPT data.
+                // Null or any other type keeps the current lookup, which is then rebound to the
+                // panel and its CPT data; before any lookup is assigned, null is bound.
                 if (value is ConePenetrationTestLookup1D penetrationTestLookup)
                 {
                     conePenetrationTestLookup = penetrationTestLookup;
@@ -33,7 +32,7 @@ namespace Quarovan.DSoilModel.Forms
                 
                 BindSupport.Assign(this, conePenetrationTestLookup);
                
-                cptControl.SelectedObject = conePenetrationTestLookup.ConePenetrationTestData;
+                cptControl.SelectedObject = conePenetrationTestLookup?.ConePenetrationTestData;
             }
         }
         

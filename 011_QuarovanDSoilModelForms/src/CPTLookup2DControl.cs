@@ -33,14 +33,14 @@ namespace Quarovan.DSoilModel.Forms
             get { return conePenetrationTestLookup; }
             set
             {
-                // The first value must be a ConePenetrationTestLookup2D. Null or any other type
-                // keeps the current lookup, which is then rebound.
+                // Null or any other type keeps the current lookup, which is then rebound; before
+                // any lookup is assigned, null is bound.
                 if (value is ConePenetrationTestLookup2D penetrationTestLookup)
                 {
                     conePenetrationTestLookup = penetrationTestLookup;
                 }
                 BindSupport.Assign(this, conePenetrationTestLookup);
-                CptControl.SelectedObject = conePenetrationTestLookup.ConePenetrationTestData;
+                CptControl.SelectedObject = conePenetrationTestLookup?.ConePenetrationTestData;
             }
         }
 
