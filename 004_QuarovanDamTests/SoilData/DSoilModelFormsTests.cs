@@ -81,6 +81,21 @@ namespace Quarovan.Dam.Tests.SoilData
         }
 
         /// <summary>
+        /// Clearing the selection of the split location panel lets go of the location shown, so no
+        /// edit reaches it any more.
+        /// </summary>
+        [Test]
+        public void SplitLocationControlLetsGoOfTheLocationWhenTheSelectionIsCleared()
+        {
+            using (var control = new SoilSegmentSplitLocationControl())
+            {
+                control.SelectedObject = new SoilSegmentSplitLocation { XCoordinate = 10 };
+                control.SelectedObject = null;
+                Assert.IsNull(control.SelectedObject);
+            }
+        }
+
+        /// <summary>
         /// A cone penetration test with measured water pressures (50 and 60 kPa) is drawn with its water
         /// pressure curve, up to 0.06 MPa, whether its cone is a piezo cone or an electric one.
         /// </summary>

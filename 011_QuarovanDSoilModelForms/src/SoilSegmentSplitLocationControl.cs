@@ -34,14 +34,9 @@ namespace Quarovan.DSoilModel.Forms
             get { return splitLocation; }
             set
             {
-                // Null or an object of another type keeps the previous split location, so both
-                // bindings below are refreshed with the last valid object instead of being
-                // cleared.
-                var newSplitLocation = value as SoilSegmentSplitLocation;
-                if (newSplitLocation != null)
-                {
-                    this.splitLocation = newSplitLocation;
-                }
+                // Null or an object of another type clears the split location, so both bindings
+                // below are cleared too.
+                this.splitLocation = value as SoilSegmentSplitLocation;
                 BindSupport.Assign(this, splitLocation);
                 BindSupport.Assign(IdentificationGroupControl, splitLocation);
             }
