@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using NUnit.Framework;
 using Quarovan.DSoilModel.Data;
 using Quarovan.DSoilModel.Forms;
@@ -7,7 +8,10 @@ using Quarovan.Geographic;
 using Quarovan.Geotechnics.ConePenetrationTest;
 using Quarovan.Geotechnics.Xsd;
 using Quarovan.Geotechnics.Soils;
+using Quarovan.Standard;
+using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
+using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Forms.Maps;
 
 namespace Quarovan.Dam.Tests.SoilData
@@ -92,6 +96,49 @@ namespace Quarovan.Dam.Tests.SoilData
                 control.SelectedObject = new SoilSegmentSplitLocation { XCoordinate = 10 };
                 control.SelectedObject = null;
                 Assert.IsNull(control.SelectedObject);
+            }
+        }
+
+        /// <summary>
+        /// A split location placed in the length profile of a segment and dropped unsplit, by showing
+        /// another segment, leaves no undo action open: two later edits undo one at a time.
+        /// </summary>
+        [Test]
+        public void EditsAfterAnUnsplitSplitLocationAreUndoneOneByOne()
+        {
+            var segment = new SoilSegment { Name = "S1", StochasticSoilModel = new StochasticSoilModel() };
+            segment.StochasticSoilModel.StochasticSoilProfiles.Add(new StochasticSoilProfile());
+            segment.Points.Add(new GeographicPoint(155000, 463000));
+            segment.Points.Add(new GeographicPoint(155400, 463000));
+            var publishStopped = DataEventPublisher.IsDataEventPublishStopped;
+            DataEventPublisher.IsDataEventPublishStopped = false;
+            UndoRedoManager.Instance.Clear();
+            try
+            {
+                using (var geometryEditor = new GeometryEditor { Size = new Size(400, 300) })
+                {
+                    var editor = new DSoilModelSegmentGeometryEditor(geometryEditor) { Project = new DSoilModelProject() };
+                    DataEventPublisher.SelectionChanged(segment);
+                    typeof(DSoilModelSegmentGeometryEditor).GetMethod("SplitSegmentLocation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, null);
+                    Assert.IsTrue(editor.IsEnabled("SplitSegment"), "split location placed");
+                    DataEventPublisher.SelectionChanged(new SoilSegment { Name = "S2" });
+                    editor.Dispose();
+                }
+
+                foreach (var name in new[] { "A", "B" })
+                {
+                    UndoRedoManager.Instance.BeginAction();
+                    segment.Name = name;
+                    UndoRedoManager.Instance.EndAction();
+                }
+                UndoRedoManager.Instance.Undo();
+
+                Assert.AreEqual("A", segment.Name);
+            }
+            finally
+            {
+                UndoRedoManager.Instance.Clear();
+                DataEventPublisher.IsDataEventPublishStopped = publishStopped;
             }
         }
 

@@ -186,9 +186,6 @@ namespace Quarovan.DSoilModel.Forms
                                 this.ShowSoilSegment(this.splitLocation.SoilSegment, false);
                             }
                         });
-                // The undo action opened here is closed only in SplitSegment; placing a location
-                // without splitting leaves it open.
-                UndoRedoManager.Instance.BeginAction();
                 this.spatialEditor.AddObject(this.splitLocation);
                 this.spatialEditor.Refresh();
                 // AfterChange lets bound UI items recheck IsEnabled, so "SplitSegment" becomes
@@ -438,13 +435,13 @@ namespace Quarovan.DSoilModel.Forms
         }
 
         /// <summary>
-        /// Performs the split at the placed x coordinate and closes the undo action opened when the
-        /// location was placed.
+        /// Performs the split at the placed x coordinate as one undo action.
         /// </summary>
         private void SplitSegment()
         {
             if (this.selectedSegment != null && this.splitLocation != null)
             {
+                UndoRedoManager.Instance.BeginAction();
                 this.project.SplitSoilSegment(this.selectedSegment, this.splitLocation.XCoordinate);
                 this.splitLocation = null;
                 UndoRedoManager.Instance.EndAction();
