@@ -220,12 +220,12 @@ namespace Quarovan.Standard
 				}
 				catch (Exception exception)
 				{
-					// Logs the whole inner-exception chain as one trace message per level.
+					// Logs the whole inner-exception chain as one error message per level.
 					Exception current = exception;
 					while (current != null)
 					{
 						// Log everything that went wrong
-						LogManager.Add(new LogMessage(LogMessageType.Trace, task,
+						LogManager.Add(new LogMessage(LogMessageType.Error, task,
 						                              "Exception occurred in parallel run: " + current.Message + Environment.NewLine + "Stacktrace: " + Environment.NewLine + current.StackTrace));
 						current = current.InnerException;
 					}
