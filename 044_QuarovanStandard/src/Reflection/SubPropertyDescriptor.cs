@@ -75,6 +75,7 @@ namespace Quarovan.Standard.Reflection
             {
                 if (!orderDetermined)
                 {
+                    order = 0;
                     foreach (var attribute in instance.GetType().GetProperty(property)?.GetCustomAttributes(true) ?? new object[0])
                     {
                         if (attribute is PropertyOrderAttribute)
@@ -82,7 +83,6 @@ namespace Quarovan.Standard.Reflection
                             order = ((PropertyOrderAttribute) attribute).PrimaryRank;
                         }
                     }
-                    order = 0;
                     orderDetermined = true;
                 }
                 return order;
