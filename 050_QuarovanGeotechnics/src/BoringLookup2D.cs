@@ -103,11 +103,14 @@ namespace Quarovan.Geotechnics
                 {
                     return Boring.Name;
                 }
-                // Returns null with no boring, but the setter below then throws.
                 return null;
             }
             set
             {
+                if (Boring == null)
+                {
+                    return;
+                }
                 var propname = StaticReflection.GetMemberName<BoringLookup2D>(this, bl => bl.Name);
                 DataEventPublisher.BeforeChange(this, propname);
                 // Renames the shared Boring itself, so every lookup and segment that uses that
