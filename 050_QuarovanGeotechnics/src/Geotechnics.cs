@@ -167,18 +167,19 @@ namespace Quarovan.Geotechnics {
         /// </summary>
         public override object Clone() {
 
-            // The clone receives the same StressStochast instance after StressValue is set, so the
-            // clone and the source share one stochast object.
-            return new PreConsolidationStress()
+            // The clone keeps its own stochast, owned by the clone; the source's stochast is
+            // copied into it with Assign.
+            var clone = new PreConsolidationStress()
             {
                 Name = Name,
                 Description = Description,
                 StressValue = StressValue,
-                StressStochast = StressStochast,
                 X = x,
                 Y = y,
                 Z = z
             };
+            clone.StressStochast.Assign(StressStochast);
+            return clone;
         }
     }
 
