@@ -148,18 +148,18 @@ namespace Quarovan.Geotechnics.Soils
         /// </returns>
         public override object Clone()
         {
-            // StressStochast is assigned by reference, so the clone shares the stochast with this
-            // instance and a change to its mean through either point affects both.
+            // The clone keeps its own stochast, owned by the clone; the source's stochast is
+            // copied into it with Assign.
             var cloned = new PreConsolidationStress
                              {
                                  Name = Name,
                                  Description = Description,
                                  StressValue = StressValue,
-                                 StressStochast = StressStochast,
                                  X = x,
                                  Y = y,
                                  Z = z
                              };
+            cloned.StressStochast.Assign(StressStochast);
             return cloned;
         }
     }
