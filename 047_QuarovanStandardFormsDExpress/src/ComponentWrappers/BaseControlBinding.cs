@@ -24,7 +24,7 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         protected readonly SuperToolTip superTip;
         private readonly BaseControl control;
 
-        protected BaseControlBinding(Component component) : base(component)
+        public BaseControlBinding(Component component) : base(component)
         {
             superTip = new SuperToolTip
             {
