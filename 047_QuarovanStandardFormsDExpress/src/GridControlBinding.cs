@@ -137,13 +137,13 @@ namespace Quarovan.Standard.Forms.DExpress
                 // the list, not a row handle, so it still points at the same item after regrouping
                 // or sorting.
                 var editorIndex = isEditing ? view.GetFocusedDataSourceRowIndex() : -1;
-                // The list is set again only when it is a different instance. For the same list
-                // the grid only regroups and refits.
+                // The list is set again only when it is a different instance. The rows are read
+                // again either way, so items added to or removed from the same list show.
                 if (!ReferenceEquals(gridControl.DataSource, value))
                 {
                     gridControl.DataSource = value;
-                    gridControl.RefreshDataSource();
                 }
+                gridControl.RefreshDataSource();
                 ((GridView) gridControl.Views[0]).ExpandAllGroups();
                 view.TopRowIndex = topRow;
                 if (gridControl.Views.Count > 0)

@@ -125,13 +125,13 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 		private int RefreshData(GridView view, IList currentValue, int topRowIndex)
 		{
 			int focusedRowIndex = view.GetFocusedDataSourceRowIndex();
-			// Rebinding is skipped for the same list instance so only a new list triggers a full
-			// data source reset.
+			// Rebinding is skipped for the same list instance; the rows are read again either
+			// way, so items added to or removed from the same list show.
 			if (!ReferenceEquals(gridControl.DataSource, currentValue))
 			{
 				gridControl.DataSource = currentValue;
-				gridControl.RefreshDataSource();
 			}
+			gridControl.RefreshDataSource();
 			((GridView) gridControl.Views[0]).ExpandAllGroups();
 			view.TopRowIndex = topRowIndex;
 
