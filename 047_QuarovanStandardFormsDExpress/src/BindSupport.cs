@@ -2023,7 +2023,7 @@ namespace Quarovan.Standard.Forms.DExpress
         /// </summary>
         private static object ValidateValue(Component control, BindPropertyInfo propertyInfo, Type targetType, object source, object value)
         {
-            TreeViewControl.GetInnerDataObject(value);
+            value = TreeViewControl.GetInnerDataObject(value);
             if (value is DisplayItem)
             {
                 value = ((DisplayItem) value).Value;
