@@ -62,9 +62,7 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 try
                 {
-                    // Non-string values return right after conversion, without the binding's value
-                    // conversion below.
-                    return Convert.ToDouble(value);
+                    cellValue = Convert.ToDouble(value);
                 }
                 catch (FormatException)
                 {
@@ -75,7 +73,6 @@ namespace Quarovan.Standard.Forms.DExpress
             var bindingInfo = BindSupport.GetBindingInfo(control);
             if (bindingInfo != null)
             {
-                // Only parsed strings pass through the binding's conversion.
                 cellValue = bindingInfo.GetConvertedValue(cellValue);
             }
             return cellValue;
