@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DevExpress.XtraBars;
 using NUnit.Framework;
 using Quarovan.Dam.Tests.Standard;
 using Quarovan.Standard;
+using Quarovan.Standard.Application;
 using Quarovan.Standard.EventPublisher;
 using Quarovan.Standard.Forms;
 using Quarovan.Standard.Forms.DExpress;
@@ -162,6 +164,24 @@ namespace Quarovan.Dam.Tests.MainForm
             core.ExecuteRedo();
             Assert.AreEqual(2, item.Value);
             UndoRedoManager.Instance.Clear();
+        }
+
+        /// <summary>
+        /// A save whose handler fails (disk full) leaves the project unsaved, so closing still
+        /// asks to save it.
+        /// </summary>
+        [Test]
+        public void FailedSaveLeavesTheProjectUnsaved()
+        {
+            form.RegisterSaveFileHandler("prj", "Projects (*.prj)|*.prj", (fileName, data) => throw new IOException("disk full"));
+            form.ProjectIsSaved(Path.Combine(directory, "a.prj"));
+            var template = (ApplicationBase)typeof(Quarovan.Standard.Forms.DExpress.MainForm)
+                .GetField("applicationTemplate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            template.HasUnsavedChanges = true;
+
+            var save = typeof(Quarovan.Standard.Forms.DExpress.MainForm).GetMethod("ExecuteSaveCommand", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Throws<TargetInvocationException>(() => save.Invoke(form, null));
+            Assert.IsTrue(template.HasUnsavedChanges);
         }
 
         public class Item

@@ -462,8 +462,8 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
-        /// The finally block marks the project as saved under this name even when no handler
-        /// matched or the handler threw.
+        /// The project is marked as saved under this name only when a handler matched and wrote
+        /// it without throwing.
         /// </summary>
         private void SaveProject ( string fileName )
         {
@@ -478,14 +478,14 @@ namespace Quarovan.Standard.Forms.DExpress
                     saveFileHandlers[ext].Invoke ( fileName, applicationTemplate.Project );
                     PopulateMRUList ( fileName );
                     SetMainWindowCaption ( fileName );
+                    applicationTemplate.HasUnsavedChanges = false;
+                    applicationTemplate.HasBeenSavedPreviously = true;
+                    applicationTemplate.FileName = fileName;
                 }
             } 
             finally
             {
                 isSaving = false;
-                applicationTemplate.HasUnsavedChanges = false;
-                applicationTemplate.HasBeenSavedPreviously = true;
-                applicationTemplate.FileName = fileName;
             }
         }
 

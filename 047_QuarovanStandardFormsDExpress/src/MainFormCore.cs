@@ -883,9 +883,9 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
-        /// The finally block marks the project saved and records fileName even if no handler
-        /// matched or the handler threw. isSaving guards Save against re-entry from
-        /// OnBeginValidationOrSave handlers.
+        /// The project is marked saved under fileName only when a handler matched and wrote it
+        /// without throwing. isSaving guards Save against re-entry from OnBeginValidationOrSave
+        /// handlers.
         /// </summary>
         private void SaveProject(string fileName)
         {
@@ -905,14 +905,15 @@ namespace Quarovan.Standard.Forms.DExpress
                         recentlyUsedFiles.Insert(0, fileName);
                         SaveRecentlyFiles(fileName);
                     }
+
+                    ApplicationTemplate.HasUnsavedChanges = false;
+                    ApplicationTemplate.HasBeenSavedPreviously = true;
+                    ApplicationTemplate.FileName = fileName;
                 }
             }
             finally
             {
                 isSaving = false;
-                ApplicationTemplate.HasUnsavedChanges = false;
-                ApplicationTemplate.HasBeenSavedPreviously = true;
-                ApplicationTemplate.FileName = fileName;
             }
         }
 
