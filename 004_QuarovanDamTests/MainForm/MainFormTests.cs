@@ -184,9 +184,34 @@ namespace Quarovan.Dam.Tests.MainForm
             Assert.IsTrue(template.HasUnsavedChanges);
         }
 
+        /// <summary>
+        /// A program may register its plug-ins in its Initialize, which runs before Start.
+        /// </summary>
+        [Test]
+        public void ProgramRegistersAPluginInInitialize()
+        {
+            var programInfo = About.ProgramInfo;
+            try
+            {
+                Assert.DoesNotThrow(() => new PluginProgram());
+            }
+            finally
+            {
+                About.ProgramInfo = programInfo;
+            }
+        }
+
         public class Item
         {
             public int Value { get; set; }
+        }
+
+        private class PluginProgram : ProgramBase
+        {
+            protected override void Initialize()
+            {
+                RegisterPlugin(null);
+            }
         }
 
         private class TestMainForm : Quarovan.Standard.Forms.DExpress.MainForm

@@ -25,13 +25,13 @@ namespace Quarovan.Standard.Forms.DExpress
         /// </summary>
         protected ProgramBase()
         {
-            // Initialize is virtual and runs before this constructor assigns any fields. Overrides
-            // must therefore not rely on info or plugins, which are still null at that point.
-            InitializeTheApp();
-            About.ProgramInfo = this;
-
+            // Initialize is virtual: info and plugins are set first, so overrides can register
+            // plugins.
             info = new AssemblyInfoHelper(GetType());
             plugins = new List<IMainFormPlugin>();
+
+            InitializeTheApp();
+            About.ProgramInfo = this;
         }
 
         /// <summary>

@@ -23,13 +23,13 @@ namespace Quarovan.Standard.Application
 
         protected ProgramBase()
         {            
-            // Runs before the fields below are set, so an Initialize override cannot use info or
-            // plugins.
+            // The fields are set first, so an Initialize override can register plug-ins.
+            info = new AssemblyInfoHelper(GetType());            
+            plugins = new List<IMainFormPlugin>();
+
             InitializeTheApp();
 
             About.ProgramInfo = this;
-            info = new AssemblyInfoHelper(GetType());            
-            plugins = new List<IMainFormPlugin>();
         }
 
         protected string BetaString
