@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using DevExpress.XtraEditors;
+using DevExpress.XtraTab;
 using NUnit.Framework;
 using Quarovan.Standard;
 using Quarovan.Standard.EventPublisher;
@@ -51,6 +54,37 @@ namespace Quarovan.Dam.Tests.StandardForms
                 grid.SetCellValue(grid.GetRowByFieldName("Name"), 0, "edited");
                 Assert.AreEqual("edited", second.Name);
                 Assert.AreEqual("DK020", first.Name);
+            }
+        }
+
+        /// <summary>
+        /// A change raised on a worker thread for an object shown in an association tab refreshes
+        /// that tab on the thread that made the control.
+        /// </summary>
+        [Test]
+        public void ChangeOfAnAssociatedObjectOnAWorkerThreadIsShownOnTheControlsThread()
+        {
+            var owner = new Owner { Inner = new Shown { Name = "location" } };
+            using (var control = new DynamicPropertyControl())
+            {
+                control.AddAssociationsForType<Owner>(o => o.Inner);
+                control.SelectedObject = owner;
+                control.DisplaySelectedObject();
+                Assert.AreNotEqual(IntPtr.Zero, control.Handle);
+                Thread shownOn = null;
+                var tab = control.Controls.OfType<XtraTabControl>().Single().TabPages.SelectMany(p => p.Controls.OfType<PropertyControl>()).Single();
+                tab.SelectedObjectSelector = value => { shownOn = Thread.CurrentThread; return value; };
+                var shown = owner.Inner;
+                owner.Inner = new Shown { Name = "other" };
+
+                var worker = new Thread(() => DataEventPublisher.AfterChange(shown, nameof(Shown.Name)));
+                worker.Start();
+                while (!worker.Join(10))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                Assert.AreSame(Thread.CurrentThread, shownOn);
             }
         }
 
@@ -154,6 +188,11 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Shown
         {
             public string Name { get; set; }
+        }
+
+        public class Owner
+        {
+            public Shown Inner { get; set; }
         }
 
         public class Part

@@ -346,6 +346,14 @@ namespace Quarovan.Standard.Forms.DExpress
 
         private void DataEventPublisher_OnChanged(object sender, PublishEventArgs e)
         {
+            // The change may be raised off the UI thread. It is marshalled before any tab is
+            // touched.
+            if (InvokeRequired)
+            {
+                Invoke(new DataEventPublisherEventDelegate(DataEventPublisher_OnChanged), sender, e);
+                return;
+            }
+
             // A change to some other object only matters when it is shown in an association tab,
             // which then refreshes the whole association tree.
             if (sender != SelectedObject)
@@ -360,14 +368,6 @@ namespace Quarovan.Standard.Forms.DExpress
 
             if (objectType == null || !propertyControls.ContainsKey(objectType))
             {
-                return;
-            }
-
-            // The change may be raised off the UI thread. It is marshalled before any tab is
-            // touched.
-            if (InvokeRequired)
-            {
-                Invoke(new DataEventPublisherEventDelegate(DataEventPublisher_OnChanged), sender, e);
                 return;
             }
 
