@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using NUnit.Framework;
+using Quarovan.Probabilistic.Calculation;
 using Quarovan.Probabilistic.Calculation.RunModels;
 
 namespace Quarovan.Dam.Tests.ProbabilisticCalculation
@@ -84,6 +86,57 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
                 handler.ApplyInput(inputFile, populatedFile, new[] { 4.0, 5.0, 20.0 }, 1, 2);
 
                 CollectionAssert.AreEqual(new[] { "[Dike]", "Height = 5", "[Soil]", "Weight = 20" }, File.ReadAllLines(populatedFile));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
+        [Test]
+        public void PrnResponseOfMissingColumnKeepsTheNextColumnInItsPlace()
+        {
+            var modelData = new RunModelData();
+            modelData.ResponseTemplates.Add(new ParameterTemplate { ColumnHeader = "Height" });
+            modelData.ResponseTemplates.Add(new ParameterTemplate { ColumnHeader = "Width" });
+            var handler = new ResponseFileHandler { RunModelData = modelData };
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".prn");
+            var block = new[] { "Timestep 1 year 2020", "", "", "HeightMax Width", "", "1", "3.0 5.0" };
+            File.WriteAllLines(file, block.Concat(block));
+            try
+            {
+                // "Height" is only part of the name "HeightMax", so its value is missing.
+                CollectionAssert.AreEqual(new[] { "Height", "Width" }, handler.GetResponseParameters(file));
+                CollectionAssert.AreEqual(new[] { double.NaN, 5.0 }, handler.GetResponse(file, null));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Test]
+        public void ExecutableOutputPlaceholderIsTheOutputFile()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var caseDirectory = Path.Combine(directory, "case");
+            Directory.CreateDirectory(caseDirectory);
+            try
+            {
+                var inputFile = Path.Combine(caseDirectory, "model.txt");
+                File.WriteAllText(inputFile, "a = 1");
+                var script = Path.Combine(directory, "model.sh");
+                File.WriteAllText(script, "#!/bin/sh\necho \"z = 3\" > \"$2\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+
+                var runModel = new ExecutableRunModel { ExecutableFileInfo = new FileInfo(script), Arguments = "{input} {output}" };
+                runModel.ModelData.CopyInputType = SystemInputType.Directory;
+                runModel.ModelData.InputFileInfo = new FileInfo(inputFile);
+                runModel.ModelData.OutputFiles = "out.txt";
+                runModel.ModelData.ResponseTemplates.Add(new ParameterTemplate("z"));
+
+                string location = null;
+                CollectionAssert.AreEqual(new[] { 3.0 }, runModel.GetResponse(new double[0], ref location));
             }
             finally
             {
