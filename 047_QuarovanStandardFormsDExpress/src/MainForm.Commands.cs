@@ -411,8 +411,9 @@ namespace Quarovan.Standard.Forms.DExpress
         }
 
         /// <summary>
-        /// Returns Cancel only when the user cancels the save dialog. If a previously saved project
-        /// has an extension with a save handler, it is saved straight to its file name.
+        /// Returns Cancel when the user cancels the save dialog, or when the name chosen there left
+        /// the changes unsaved. If a previously saved project has an extension with a save handler,
+        /// it is saved straight to its file name.
         /// </summary>
         private DialogResult SaveProject ( bool isSaveAs )
         {
@@ -452,7 +453,8 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 case DialogResult.OK:
                     SaveProject ( fileName );
-                    return DialogResult.OK;
+                    // A name that no save handler takes writes nothing; the changes stay unsaved.
+                    return applicationTemplate.HasUnsavedChanges ? DialogResult.Cancel : DialogResult.OK;
                 case DialogResult.Cancel:
                     return DialogResult.Cancel;
                 default:

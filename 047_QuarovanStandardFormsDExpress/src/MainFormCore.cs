@@ -872,7 +872,8 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 case DialogResult.OK:
                     SaveProject(value);
-                    return DialogResult.OK;
+                    // A name that no save handler takes writes nothing; the changes stay unsaved.
+                    return ApplicationTemplate.HasUnsavedChanges ? DialogResult.Cancel : DialogResult.OK;
                 case DialogResult.Cancel:
                     return DialogResult.Cancel;
                 // Results other than OK and Cancel are reported as OK, so the caller treats them
