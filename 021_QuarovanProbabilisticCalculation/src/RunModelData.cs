@@ -1008,10 +1008,11 @@ namespace Quarovan.Probabilistic.Calculation
             // contains spaces stays inside one argument, and how it is quoted depends on
             // CombineArguments.
             string[] arguments = OpenArguments.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string outputName = string.Join(";", GetOutputFiles(freeLocation));
             for (int i = 0; i < arguments.Length; i++)
             {
                 arguments[i] = arguments[i].Replace("{input}", freeLocation);
-                arguments[i] = arguments[i].Replace("{output}", string.Join(";", GetOutputFiles(freeLocation)));
+                arguments[i] = arguments[i].Replace("{output}", outputName);
             }
 
             Process process = new Process();

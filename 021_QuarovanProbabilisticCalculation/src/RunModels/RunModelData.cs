@@ -1041,10 +1041,11 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             string[] arguments = OpenArguments.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
+            string outputName = string.Join(";", GetOutputFiles(freeLocation));
             for (int i = 0; i < arguments.Length; i++)
             {
                 arguments[i] = arguments[i].Replace("{input}", freeLocation);
-                arguments[i] = arguments[i].Replace("{output}", string.Join(";", GetOutputFiles(freeLocation)));
+                arguments[i] = arguments[i].Replace("{output}", outputName);
             }
 
             Process process = new Process();
