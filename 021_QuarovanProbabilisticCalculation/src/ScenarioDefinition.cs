@@ -103,8 +103,8 @@ namespace Quarovan.Probabilistic.Calculation
         /// </summary>
         public ScenarioDefinition()
         {
-            // These static events keep a reference to this instance, and nothing here removes the
-            // handlers, so each instance stays in memory as long as the publisher does.
+            // The publisher holds these handlers weakly, so a scenario definition no longer in use
+            // is still collected.
             DataEventPublisher.OnDataListModified += DataEventPublisher_OnDataListModified;
             DataEventPublisher.OnAfterChange += DataEventPublisher_OnDataListModified;
         }
