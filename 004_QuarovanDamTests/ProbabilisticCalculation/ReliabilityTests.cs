@@ -44,6 +44,21 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             public override Solicitation ComputeSolicitation(double[] x) => new Solicitation("Z", x[0] - x[1] - x[2]);
         }
 
+        /// <summary>
+        /// Z = R - S, from a model whose preparation of the runs fails (as a run model that cannot
+        /// write its input files).
+        /// </summary>
+        private class FailingPreparationModel : LinearModel, IPrepareRun
+        {
+            public bool CanPrepareRun => true;
+
+            public void PrepareRun(double[] x) => throw new System.IO.IOException("The input file cannot be written");
+
+            public void AfterPrepare()
+            {
+            }
+        }
+
         private static List<Stochast> GetStochasts() => new List<Stochast>
         {
             new Stochast("R", DistributionType.Normal, 10, 2),
@@ -125,6 +140,20 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             // The grid cell nearest to R* = S* = 6.8 on the failing side, with cells of 0.1 in u.
             Assert.AreEqual(6.8, designPoint.Alphas[0].X, 0.2);
             Assert.AreEqual(6.8, designPoint.Alphas[1].X, 0.2);
+        }
+
+        /// <summary>
+        /// A FOSM band width whose model runs fail gives no result, rather than a normal stochast with
+        /// mean 0 and deviation 0.
+        /// </summary>
+        [Test]
+        public void FosmBandWidthOfAFailingModelGivesNoResult()
+        {
+            var stochasts = GetStochasts();
+            var settings = new ProbabilisticSettings { Method = ProbabilisticMethod.FOSM };
+
+            Assert.Throws<System.IO.IOException>(() => new FOSM().CalculateBandWidth(new FailingPreparationModel(),
+                new LimitStateFunction("Z", FailureEnum.TooLow, 0), settings, stochasts, stochasts, new List<ZEvaluation>(), null, null));
         }
 
         /// <summary>

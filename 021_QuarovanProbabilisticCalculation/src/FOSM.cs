@@ -75,8 +75,8 @@ namespace Quarovan.Probabilistic.Calculation
                 Alphas = new double[nstochasts]
             };
 
-            // Exceptions are logged but not rethrown; the result then carries rec's default zero
-            // mean and deviation.
+            // Exceptions are logged and rethrown, so that no result with rec's default zero mean
+            // and deviation is returned.
             try
             {
                 CalculateBound(stochasticCount, expectations, deviations, correlations, ref rec);
@@ -86,6 +86,7 @@ namespace Quarovan.Probabilistic.Calculation
             {
                 LogManager.Add(
                     new LogMessage(LogMessageType.Error,this, ex.ToString()));
+                throw;
             }
 
             return new Stochast("Value", DistributionType.Normal, 

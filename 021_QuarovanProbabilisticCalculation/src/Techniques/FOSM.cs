@@ -64,8 +64,8 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             {
                 Alphas = new double[nstochasts]
             };
-            // A failure in the bound calculation is only logged; the returned stochast then keeps
-            // the record's default mean and deviation of 0.
+            // A failure in the bound calculation is logged and passed on, so that no stochast with
+            // the record's default mean and deviation of 0 is returned as a result.
             try
             {
                 this.CalculateBound(stochasticCount, expectation, stdDev, corr, ref boundValuesFOSM);
@@ -73,6 +73,7 @@ namespace Quarovan.Probabilistic.Calculation.Techniques
             catch (Exception projectException)
             {
                 LogManager.Add(new LogMessage(LogMessageType.Error, this, projectException.ToString()));
+                throw;
             }
 
             return new Stochast("Value", DistributionType.Normal, new double[]
