@@ -94,6 +94,31 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
         }
 
         [Test]
+        public void ColumnInputWithoutALineOfAllHeadersIsNotWritten()
+        {
+            var modelData = new RunModelData();
+            modelData.InputTemplates.Add(new ParameterTemplate { ColumnHeader = "Height" });
+            modelData.InputTemplates.Add(new ParameterTemplate { ColumnHeader = "Width" });
+            var handler = new InputFileHandler { RunModelData = modelData };
+            var directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(directory);
+            try
+            {
+                var inputFile = Path.Combine(directory, "model.txt");
+                var populatedFile = Path.Combine(directory, "model.run.txt");
+                // No line holds "Width", so the width has no column to go to.
+                File.WriteAllLines(inputFile, new[] { "Height  Breadth", "1.0  2.0" });
+
+                Assert.Throws<InvalidDataException>(() => handler.ApplyInput(inputFile, populatedFile, new[] { 4.0, 5.0 }));
+                Assert.IsFalse(File.Exists(populatedFile));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
+        [Test]
         public void PrnResponseOfMissingColumnKeepsTheNextColumnInItsPlace()
         {
             var modelData = new RunModelData();

@@ -199,8 +199,9 @@ namespace Quarovan.Probabilistic.Calculation
             var columnHeaders = RunModelData.InputTemplates.Select(parameterTemplate => parameterTemplate.ColumnHeader).ToList();
             var lines = File.ReadAllLines(inputFileName);
 
-            // look back for the first line that contains column headers
-            var columnheaderline = 0;
+            // look back for the first line that contains column headers; without one the values
+            // have no columns to go to, and the file is not written
+            var columnheaderline = -1;
             for (int i = 0; i < lines.Length; i++)
             {
                 var line = lines[i];
@@ -218,6 +219,11 @@ namespace Quarovan.Probabilistic.Calculation
                     columnheaderline = i;
                     break;
                 }
+            }
+
+            if (columnheaderline < 0)
+            {
+                throw new InvalidDataException(string.Format("No line in {0} holds all column headers ({1})", inputFileName, string.Join(", ", columnHeaders)));
             }
 
             // get column header names

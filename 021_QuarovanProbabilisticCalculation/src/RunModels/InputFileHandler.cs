@@ -221,8 +221,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             List<string> columnHeaders = RunModelData.InputTemplates.Select(parameterTemplate => parameterTemplate.ColumnHeader).ToList();
 
             string[] lines = File.ReadAllLines(inputFileName);
-            // If no line holds every header, line 0 is used as the header row.
-            int startLineIndex = 0;
+            // If no line holds every header, the values have no columns to go to, and the file is
+            // not written.
+            int startLineIndex = -1;
 
             for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
             {
@@ -243,6 +244,11 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     startLineIndex = lineIndex;
                     break;
                 }
+            }
+
+            if (startLineIndex < 0)
+            {
+                throw new InvalidDataException(string.Format("No line in {0} holds all column headers ({1})", inputFileName, string.Join(", ", columnHeaders)));
             }
 
             // Columns are split on spaces and tabs, with runs of them treated as one.
