@@ -242,13 +242,23 @@ namespace Quarovan.Dam.Data
                             var probabilisticType = dps.SelectedProbabilisticType;
                             var analysisType = DamProjectCalculationSpecification.SelectedAnalysisType;
                             ValidateSpecification();
-                            if (IsStabilityBishopLiftVanCalculation(damFailureMechanismeCalculationSpecification))
+                            try
                             {
-                                CalculateStabilityBishopUpliftvanForScenario(scenario, damFailureMechanismeCalculationSpecification, probabilisticType, analysisType);
+                                if (IsStabilityBishopLiftVanCalculation(damFailureMechanismeCalculationSpecification))
+                                {
+                                    CalculateStabilityBishopUpliftvanForScenario(scenario, damFailureMechanismeCalculationSpecification, probabilisticType, analysisType);
+                                }
+                                else
+                                {
+                                    CalculateOneCalculationTypeForScenario(scenario, damFailureMechanismeCalculationSpecification, probabilisticType, analysisType);
+                                }
                             }
-                            else
+                            catch
                             {
-                                CalculateOneCalculationTypeForScenario(scenario, damFailureMechanismeCalculationSpecification, probabilisticType, analysisType);
+                                // The rows of the specifications calculated before are put back
+                                // ahead of this one's error rows before the scenario is stopped.
+                                scenario.CalculationResults.InsertRange(0, totalResults);
+                                throw;
                             }
                             // CalculateOneCalculationTypeForScenario clears the scenario results
                             // on every call, so each specification's rows are copied out here
@@ -320,7 +330,16 @@ namespace Quarovan.Dam.Data
             // scenario.CalculationResults at its start.
             var totalResults = new List<CsvExportData>();
             totalResults.AddRange(scenario.CalculationResults);
-            CalculateOneCalculationTypeForScenario(scenario, upliftvanCalculationSpecification, probabilisticType, analysisType);
+            try
+            {
+                CalculateOneCalculationTypeForScenario(scenario, upliftvanCalculationSpecification, probabilisticType, analysisType);
+            }
+            catch
+            {
+                // The Bishop rows are kept ahead of the UpliftVan error rows.
+                scenario.CalculationResults.InsertRange(0, totalResults);
+                throw;
+            }
             totalResults.AddRange(scenario.CalculationResults);
             scenario.CalculationResults.Clear();
             scenario.CalculationResults.AddRange(totalResults);
