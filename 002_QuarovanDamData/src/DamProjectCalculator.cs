@@ -256,8 +256,10 @@ namespace Quarovan.Dam.Data
                             catch
                             {
                                 // The rows of the specifications calculated before are put back
-                                // ahead of this one's error rows before the scenario is stopped.
-                                scenario.CalculationResults.InsertRange(0, totalResults);
+                                // ahead of this one's error rows before the scenario is stopped
+                                // (those of the last one are still there when it threw before
+                                // clearing them).
+                                scenario.CalculationResults.InsertRange(0, totalResults.Where(row => !scenario.CalculationResults.Contains(row)).ToList());
                                 throw;
                             }
                             // CalculateOneCalculationTypeForScenario clears the scenario results
