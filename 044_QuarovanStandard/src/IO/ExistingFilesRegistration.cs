@@ -26,8 +26,6 @@ namespace Quarovan.Standard.IO
         #region Private Methods
         private static void Load()
         {
-            // Set before reading, so a failed or missing load is never retried.
-            loaded = true;
             if (File.Exists(SettingsFile))
             {
                 var settings = File.ReadAllLines(SettingsFile);
@@ -45,6 +43,9 @@ namespace Quarovan.Standard.IO
                     { }
                 }
             }
+            // Set after reading, so a failed read is retried and Save never writes a list that
+            // lacks the stored entries; a missing file is not read again.
+            loaded = true;
         }
 
         private static void Save()
