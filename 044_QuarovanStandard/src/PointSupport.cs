@@ -496,8 +496,8 @@ namespace Quarovan.Standard
             }
             double sum = 0.0;
             double partialSum = 0.0;
-            // Shoelace-style sum of (x2−x1)(y2+y1). A positive sum is mapped to Anticlockwise by
-            // this code.
+            // Shoelace-style sum of (x2−x1)(y2+y1); with y pointing up, a positive sum means
+            // clockwise.
             for (var i = 0; i < distinctPoints.Count - 1; i++)
             {
                 partialSum = ((distinctPoints[i + 1].X) - (distinctPoints[i].X))
@@ -515,7 +515,7 @@ namespace Quarovan.Standard
             {
                 return Clockwise.PointsOnLine;
             }
-            return returnValue > 0 ? Clockwise.AntiClockwise : Clockwise.IsClockwise;
+            return returnValue > 0 ? Clockwise.IsClockwise : Clockwise.AntiClockwise;
         }
 
         /// <summary>
