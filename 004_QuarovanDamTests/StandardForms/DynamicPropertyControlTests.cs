@@ -185,6 +185,36 @@ namespace Quarovan.Dam.Tests.StandardForms
             Assert.DoesNotThrow(() => report.CreateDocument(new Part()));
         }
 
+        /// <summary>
+        /// In delayed mode, with no invoke control set, a change notice queued while no edit is
+        /// pending is handled when the timer ticks.
+        /// </summary>
+        [Test]
+        public void DelayedChangeNoticeWithoutPendingEditIsHandledOnTheTimer()
+        {
+            var invokeControl = BindSupport.InvokeControl;
+            BindSupport.InvokeControl = null;
+            BindSupport.Delayed = true;
+            try
+            {
+                DataEventPublisher.Changed(new Shown { Name = "location" });
+                var end = DateTime.Now.AddSeconds(1.5);
+                Assert.DoesNotThrow(() =>
+                {
+                    while (DateTime.Now < end)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                });
+            }
+            finally
+            {
+                BindSupport.Delayed = false;
+                BindSupport.InvokeControl = invokeControl;
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }

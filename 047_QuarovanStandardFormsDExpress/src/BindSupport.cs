@@ -1595,6 +1595,12 @@ namespace Quarovan.Standard.Forms.DExpress
             {
                 InvokeControl.Invoke(action);
             }
+            else if (dirtyControls.Count == 0)
+            {
+                // The Forms timer ticks on the UI thread, so with no dirty control to invoke on
+                // (only delayed notices queued) the action runs straight away.
+                action();
+            }
             else
             {
                 // Without an invoke control, the parent of the first dirty control is used as the
