@@ -154,6 +154,25 @@ namespace Quarovan.Dam.Tests.StandardForms
         }
 
         /// <summary>
+        /// A button editor bound to a text property reports typed text as a change, so the edit
+        /// is written to the data.
+        /// </summary>
+        [Test]
+        public void ButtonEditorBoundToTextReportsTypedText()
+        {
+            using (var buttonEdit = new ButtonEdit())
+            {
+                var binding = new ButtonEditBinding(buttonEdit);
+                binding.Initialize(PropertyInfoSupport.GetPropertyInfo(typeof(Shown), nameof(Shown.Name)));
+                var reported = false;
+                binding.ValueChanged += (sender, e) => reported = true;
+                buttonEdit.Text = "DK010";
+
+                Assert.IsTrue(reported);
+            }
+        }
+
+        /// <summary>
         /// With only panel 1 shown, hiding it and then showing panel 2 shows panel 2 alone.
         /// </summary>
         [Test]

@@ -37,8 +37,10 @@ namespace Quarovan.Standard.Forms.DExpress
             bool allowNullInput = propertyInfo.AllowNullInput();
             buttonEdit.Properties.AllowNullInput = allowNullInput ? DefaultBoolean.True : DefaultBoolean.False;
 
-            // Change and leave events are wired only for file system types, so other property
-            // types never report edits.
+            // Change and leave events are wired for every property type, so typed edits reach the
+            // data; file system types also get the picker button.
+            buttonEdit.TextChanged += new EventHandler(ButtonEditValueChanged);
+            buttonEdit.Leave += new EventHandler(ButtonEditLeave);
             if (propertyInfo.PropertyType.Equals(typeof(FileInfo)) ||
                 propertyInfo.PropertyType.Equals(typeof(DirectoryInfo)) ||
                 propertyInfo.PropertyType.Equals(typeof(FileSystemInfo)))
@@ -52,9 +54,6 @@ namespace Quarovan.Standard.Forms.DExpress
                 buttonEdit.Properties.Buttons[0].Kind = ButtonPredefines.Close;
                 buttonEdit.Properties.TextEditStyle = TextEditStyles.Standard;
                 buttonEdit.Properties.ButtonClick += OpenFilePopup;
-
-                buttonEdit.TextChanged += new EventHandler(ButtonEditValueChanged);
-                buttonEdit.Leave += new EventHandler(ButtonEditLeave);
             }
 
             base.Initialize(propertyInfo, properties);

@@ -10,8 +10,8 @@ using System.Linq.Expressions;
 namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 {
     /// <summary>
-    /// Text-based editor binding. For FileInfo, DirectoryInfo and FileSystemInfo properties, it
-    /// adds an ellipsis picker and reports typed edits.
+    /// Text-based editor binding that reports typed edits. For FileInfo, DirectoryInfo and
+    /// FileSystemInfo properties, it also adds an ellipsis picker.
     /// </summary>
     public class ButtonEditBinding : BaseControlBinding
     {
@@ -31,6 +31,8 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
         {
             buttonEdit.Properties.AllowNullInput = propertyInfo.AllowNullInput() ? DevExpress.Utils.DefaultBoolean.True : DevExpress.Utils.DefaultBoolean.False;
 
+            buttonEdit.TextChanged += ButtonEditValueChanged;
+            buttonEdit.Leave += ButtonEditLeave;
             if (propertyInfo.PropertyType.Equals(typeof(FileInfo)) ||
                 propertyInfo.PropertyType.Equals(typeof(DirectoryInfo)) ||
                 propertyInfo.PropertyType.Equals(typeof(FileSystemInfo)))
@@ -46,9 +48,6 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 buttonEdit.Properties.TextEditStyle = TextEditStyles.Standard;
 
                 buttonEdit.Properties.ButtonClick += OpenFilePopup;
-
-                buttonEdit.TextChanged += ButtonEditValueChanged;
-                buttonEdit.Leave += ButtonEditLeave;
             }
             
             base.Initialize(propertyInfo, properties);
