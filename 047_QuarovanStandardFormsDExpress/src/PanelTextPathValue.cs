@@ -50,12 +50,18 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             // An existing path preselects its folder and file name in the dialog; whitespace-only
-            // text is treated as empty.
+            // text is treated as empty, and text that is no valid path preselects nothing.
             if (!string.IsNullOrWhiteSpace(editControl.Text))
             {
-                var fi = new FileInfo(editControl.Text);
-                dialog.InitialDirectory = fi.DirectoryName;
-                dialog.FileName = fi.Name;
+                try
+                {
+                    var fi = new FileInfo(editControl.Text);
+                    dialog.InitialDirectory = fi.DirectoryName;
+                    dialog.FileName = fi.Name;
+                }
+                catch (Exception ex) when (ex is ArgumentException || ex is PathTooLongException || ex is NotSupportedException)
+                {
+                }
             }
 
             // Cancelling the dialog leaves the text unchanged.

@@ -336,10 +336,16 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
                 if (!string.IsNullOrWhiteSpace(value))
                 {
                     // The current path is split so the dialog opens in its folder with the file
-                    // name preselected.
-                    FileInfo fileInfo = new FileInfo(value);
-                    fileDialog.InitialDirectory = fileInfo.DirectoryName;
-                    fileDialog.FileName = fileInfo.Name;
+                    // name preselected; typed text that is no valid path preselects nothing.
+                    try
+                    {
+                        FileInfo fileInfo = new FileInfo(value);
+                        fileDialog.InitialDirectory = fileInfo.DirectoryName;
+                        fileDialog.FileName = fileInfo.Name;
+                    }
+                    catch (Exception e) when (e is ArgumentException || e is PathTooLongException || e is NotSupportedException)
+                    {
+                    }
                 }
 
                 if (fileDialog.ShowDialog() == DialogResult.OK)
