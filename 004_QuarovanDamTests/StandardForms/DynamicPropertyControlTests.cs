@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using NUnit.Framework;
 using Quarovan.Standard;
@@ -234,6 +238,31 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// Editing the values of selected cells of a color column that are all red, confirmed
+        /// without picking a color, leaves them red.
+        /// </summary>
+        [Test]
+        public void EditingRedColorCellsWithoutPickingAColorKeepsThemRed()
+        {
+            var rows = new List<Paint> { new Paint { Fill = Color.Red }, new Paint { Fill = Color.Red } };
+            using (var grid = new GridControl())
+            {
+                var view = new GridView(grid);
+                var column = view.Columns.AddVisible(nameof(Paint.Fill));
+                column.ColumnEdit = new RepositoryItemColorEdit();
+                column.Tag = PropertyInfoSupport.GetPropertyInfo(typeof(Paint), nameof(Paint.Fill));
+                grid.DataSource = rows;
+                view.SelectAll();
+                var editObject = new EditObject();
+                editObject.SetGridView(view);
+                editObject.Initialize();
+                editObject.AssignValue();
+
+                Assert.AreEqual(new[] { Color.Red, Color.Red }, rows.Select(r => r.Fill));
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -242,6 +271,11 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Owner
         {
             public Shown Inner { get; set; }
+        }
+
+        public class Paint
+        {
+            public Color Fill { get; set; }
         }
 
         public class Part

@@ -301,7 +301,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 .Select(t => new { CellValue = gridView.GetRowCellValue(t.RowHandle, t.Column), Tag = t.Column.Tag })
                 .Distinct().ToList();
             // Exactly one distinct pair means all selected cells agree, so that value can be shown
-            // as the starting value; otherwise the editor starts empty.
+            // as the starting value; otherwise the editor starts empty (a color editor white).
             bool sameValueType = selectedGridCellValues.Count == 1;
             var gridCellValue = sameValueType ? selectedGridCellValues[0].CellValue : null;
 
@@ -315,7 +315,7 @@ namespace Quarovan.Standard.Forms.DExpress
             }
 
             // The edit type is chosen by the type name of the bound property, then refined by the
-            // column's repository editor for object and other types.
+            // column's repository editor for color, object and other types.
             switch (editModelValueType.Name)
             {
                 case "Decimal":  // hard wired to Decimal cell and Double edit model values
@@ -324,10 +324,12 @@ namespace Quarovan.Standard.Forms.DExpress
                     // prepare cell based on Decimal cellvalue, init all components with cell values
                     NumericFormat = gridColumn.DisplayFormat.FormatString;
                     break;
+                case "Color":
                 case "Object":
                     if (gridColumn.ColumnEdit is RepositoryItemColorEdit)
                     {
                         EditObjectType = EditObjectType.Color;
+                        ColorValue = sameValueType && gridCellValue is Color ? (Color)gridCellValue : Color.White;
                     }
                     else if (gridColumn.ColumnEdit is RepositoryItemComboBox)
                     {
