@@ -713,12 +713,12 @@ namespace Quarovan.Standard.Forms.DExpress
                     value = ((DisplayItem) value).Value;
                 }
 
-                // Only bool? accepts null here. Any other property throws, and the finally block
-                // still runs. Values of another type are converted with Convert.ChangeType, so an
-                // unconvertible value also throws.
+                // Only bool? accepts null here. For any other property null (an unchecked box on a
+                // mapped column) writes nothing, and the finally block still runs. Values of another
+                // type are converted with Convert.ChangeType, so an unconvertible value throws.
                 if (!(bindPropertyInfo.PropertyType == typeof (bool?)))
                 {
-                    if (value == null) throw new ArgumentException("value cannot be null");
+                    if (value == null) return;
 
                     if (value.GetType() != bindPropertyInfo.PropertyType)
                     {

@@ -639,9 +639,10 @@ namespace Quarovan.Standard.Forms.DExpress.ComponentWrappers
 
                 if (!(bindPropertyInfo.PropertyType == typeof(bool?)))
                 {
-                    // Only bool? properties accept null; null for any other type is rejected.
+                    // Only bool? properties accept null; for any other type null (an unchecked box
+                    // on a mapped column) writes nothing.
                     if (val == null)
-                        throw new ArgumentException("value cannot be null");
+                        return;
 
                     if (val.GetType() != bindPropertyInfo.PropertyType)
                         val = Convert.ChangeType(val, bindPropertyInfo.PropertyType);
