@@ -185,6 +185,38 @@ namespace Quarovan.Dam.Tests.MainForm
         }
 
         /// <summary>
+        /// Save As onto the existing project file, whose save handler then fails (disk full),
+        /// leaves that file as it was.
+        /// </summary>
+        [Test]
+        public void FailedSaveAsKeepsTheExistingFile()
+        {
+            string path = Path.Combine(directory, "a.prj");
+            File.WriteAllText(path, "old");
+            form.RegisterSaveFileHandler("prj", "Projects (*.prj)|*.prj", (fileName, data) => throw new IOException("disk full"));
+            form.ProjectIsSaved(path);
+            var type = typeof(Quarovan.Standard.Forms.DExpress.MainForm);
+            ((System.Windows.Forms.SaveFileDialog)type.GetField("saveDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).OverwritePrompt = false;
+
+            // The save dialog opens on the project's file name; its Save button is pressed.
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.AcceptButton != null);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    dialog.AcceptButton.PerformClick();
+                }
+            };
+            timer.Start();
+            var saveAs = type.GetMethod("ExecuteSaveAsCommand", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Throws<TargetInvocationException>(() => saveAs.Invoke(form, null));
+            timer.Dispose();
+            Assert.AreEqual("old", File.ReadAllText(path));
+        }
+
+        /// <summary>
         /// A program may register its plug-ins in its Initialize, which runs before Start.
         /// </summary>
         [Test]

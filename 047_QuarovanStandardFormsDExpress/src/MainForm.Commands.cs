@@ -109,8 +109,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
         /// <summary>
         /// When auto naming is on, the dialog starts from the caller's name, but only for a project
-        /// saved before; otherwise it starts from the current project name. On OK any existing file
-        /// at the chosen path is deleted before the name is handed back.
+        /// saved before; otherwise it starts from the current project name. On OK the name is handed
+        /// back; an existing file there is left for the save handler to overwrite.
         /// </summary>
         private DialogResult SaveFile ( ref string fileName, bool isAutoFileDirectoryNamingOn )
         {
@@ -127,10 +127,6 @@ namespace Quarovan.Standard.Forms.DExpress
 
             if ( result == DialogResult.OK )
             {
-                if ( File.Exists ( saveDialog.FileName ) )
-                {
-                    File.Delete ( saveDialog.FileName );
-                }
                 fileName = saveDialog.FileName;
             }
 
