@@ -682,13 +682,8 @@ namespace Quarovan.Standard.Forms.DExpress
             }
             else if (dialogResult == DialogResult.OK)
             {
-                // An existing file at the chosen path is deleted before the handler writes, once
-                // the dialog has confirmed OK.
-                if (File.Exists(saveDialog.FileName))
-                {
-                    File.Delete(saveDialog.FileName);
-                }
-
+                // An existing file at the chosen path is left for the save handler to overwrite,
+                // so a save that fails keeps it.
                 fileName = saveDialog.FileName;
             }
             return dialogResult;
