@@ -13,5 +13,12 @@ namespace Quarovan.Dam.Tests.Geotechnics
             Assert.DoesNotThrow(() => lookup.Name = "B1");
             Assert.IsNull(lookup.Name);
         }
+
+        [Test]
+        public void ToStringWithoutBoringGivesNullAsName()
+        {
+            var lookup = new BoringLookup2D();
+            Assert.IsNull(lookup.ToString());
+        }
     }
 }

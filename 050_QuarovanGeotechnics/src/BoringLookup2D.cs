@@ -122,10 +122,13 @@ namespace Quarovan.Geotechnics
         /// <summary>
         /// <see cref="object.ToString"/>
         /// </summary>
-        /// <returns><see cref="Boring.Name"/></returns>
+        /// <returns><see cref="Boring.Name"/>, or null when no boring is set (as <see cref="Name"/>)</returns>
         public override string ToString()
         {
-            // Throws when Boring is null, unlike Name, which returns null in that case.
+            if (boring == null)
+            {
+                return null;
+            }
             return boring.Name;
         }
     }
