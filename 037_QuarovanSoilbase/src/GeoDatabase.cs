@@ -137,6 +137,11 @@ namespace Quarovan.Soilbase
                 Open();
             }
 
+            if (soilDictionary == null)
+            {
+                ReadSoilDictionary(soilList);
+            }
+
             List<SoilProfile2D> soilProfiles = new List<SoilProfile2D>();
 
             IDataReader reader = GetDataReader("select SP_NR, SP_NAME, SP_DESCR, SP_RDX1, SP_RDY1, SP_RDX2, SP_RDY2, SP_GEO from SUBPROJECTS");
@@ -171,10 +176,10 @@ namespace Quarovan.Soilbase
                 {
                     foreach (SoilLayer2D layer in soilProfile.Surfaces)
                     {
-                        // aquiferDictionary and originalSoilNamesDictionary are only built by
-                        // ReadSoilDictionary. ReadSoils or ReadSoilProfiles must therefore have
-                        // run before this method.
-                        layer.IsAquifer = aquiferDictionary[layer.Soil];
+                        // The layer holds the soil of its name from soilList (not necessarily a
+                        // material read here) or no soil, so the flag is taken from the database
+                        // material of that name, ignoring case as the converter does.
+                        layer.IsAquifer = layer.Soil != null && aquiferDictionary.Any(a => a.Value && a.Key.Name.Equals(layer.Soil.Name, StringComparison.InvariantCultureIgnoreCase));
                     }
                     soilProfile.Name = name;
                     soilProfile.XBegin = x1;
@@ -468,9 +473,9 @@ namespace Quarovan.Soilbase
                 
                 layer.Soil = soil;
                 layer.TopLevel = Convert.ToDouble(reader.GetValue(2));
-                // The lookup uses the instance found in soilList. It succeeds only when that
-                // instance is a key added by ReadSoilDictionary.
-                layer.IsAquifer = aquiferDictionary[soil];
+                // The flag is that of the database material, as the instance found in soilList
+                // need not be a key added by ReadSoilDictionary.
+                layer.IsAquifer = aquiferDictionary[originalSoil];
                 soilProfile.Layers.Add(layer);
             }
             reader.Close();
