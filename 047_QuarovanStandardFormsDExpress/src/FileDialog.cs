@@ -128,12 +128,8 @@ namespace Quarovan.Standard.Forms.DExpress
 
             if (result == DialogResult.OK)
             {
-                // An existing file is deleted as soon as the user confirms, before anything is
-                // written.
-                if (File.Exists(customSaveDialog.FileDlgFileName))
-                {
-                    File.Delete(customSaveDialog.FileDlgFileName);
-                }
+                // An existing file is left for the save handler to overwrite, so a save that
+                // fails keeps it.
                 fileName = customSaveDialog.FileDlgFileName;
             }
             return result;
@@ -152,10 +148,6 @@ namespace Quarovan.Standard.Forms.DExpress
 
             if (result == DialogResult.OK)
             {
-                if (File.Exists(saveDialog.FileName))
-                {
-                    File.Delete(saveDialog.FileName);
-                }
                 fileName = saveDialog.FileName;
             }
             return result;
