@@ -207,6 +207,29 @@ namespace Quarovan.Dam.Tests.StabilityInner
                 new TStartCalculation().Calculate(CreateSlope(10.0, 0.0, TCalculationTypeSet.csBishopProb), new TDump()));
         }
 
+        /// <summary>
+        /// FORM's input check: a normal variable (code 1) whose parameter VP[4] is 0 (it must lie in
+        /// (0, 1e6]) is refused with 121000, also when its mean is valid, and the search is not run.
+        /// </summary>
+        [Test]
+        public void FormRefusesInvalidParameterWithValidMean()
+        {
+            var form = new TDForm4();
+            form.GG = (int n, double[] x, double theta, ref int error, ref double z) => { error = 0; z = 3.0 - x[0]; };
+            double[][] vp = new double[8][];
+            for (int i = 0; i < vp.Length; i++)
+            {
+                vp[i] = new double[1];
+            }
+            double[][] cov = { new[] { 1.0 } };
+            double[][] eivec = { new[] { 1.0 } };
+            double stuurpar = 0.0, beta = 0.0;
+            double[] x = new double[1], u = new double[1], zes = new double[3];
+            int ierror = 0, izs = 0;
+            form.FORM4(1, new[] { 1 }, new[] { 1.0 }, new[] { 1.0 }, ref vp, ref cov, 1, eivec, 1, ref stuurpar, ref beta, ref x, ref u, ref zes, ref ierror, ref izs);
+            Assert.AreEqual(121000, ierror);
+        }
+
         private static double Surface(double x)
         {
             return x <= 10.0 ? 0.0 : x >= 20.0 ? 5.0 : 0.5 * (x - 10.0);

@@ -2761,7 +2761,11 @@ namespace Quarovan.Stability.Calculation.Inner
 					activeCount++;
 					if (extension > 0 || baseType < 96)
 					{
-						Ierror = FormCalculation.YPruefcheck(extension, baseType);
+						int checkError = FormCalculation.YPruefcheck(extension, baseType);
+						if (checkError != 0)
+						{
+							Ierror = checkError;
+						}
 						if (SX[i - 1] <= 0.0)
 						{
 							Ierror = 112000;
@@ -2785,7 +2789,11 @@ namespace Quarovan.Stability.Calculation.Inner
 								Ierror = 124000;
 							}
 						}
-						Ierror = FormCalculation.verwachtingCheck(i, EX, VP, baseType);
+						checkError = FormCalculation.verwachtingCheck(i, EX, VP, baseType);
+						if (checkError != 0)
+						{
+							Ierror = checkError;
+						}
 					}
 				}
 			}
