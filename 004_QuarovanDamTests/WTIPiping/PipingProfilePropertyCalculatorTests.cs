@@ -43,6 +43,22 @@ namespace Quarovan.Dam.Tests.WTIPiping
         }
 
         [Test]
+        public void SecondRunWithoutAquitardAboveExitPointGivesNaN()
+        {
+            var calculator = new PipingProfilePropertyCalculator { SoilProfile = CreateProfile(), SurfaceLine = CreateSurfaceLine(4), ExitPointX = 50 };
+            calculator.Calculate();
+            Assert.AreEqual(1.0, calculator.BottomLevelAquitardAboveExitPoint, 1e-9);
+
+            // Clay from 5 straight down to the sand at -2: no aquifer lies above the exit level 1.
+            var profile = new PipingProfile { BottomLevel = -10 };
+            profile.Layers.Add(new PipingLayer { Name = "Clay1", TopLevel = 5 });
+            profile.Layers.Add(new PipingLayer { Name = "Sand2", TopLevel = -2, IsAquifer = true });
+            calculator.SoilProfile = profile;
+            calculator.Calculate();
+            Assert.IsNaN(calculator.BottomLevelAquitardAboveExitPoint);
+        }
+
+        [Test]
         public void InvalidInputIsReported()
         {
             var calculator = new PipingProfilePropertyCalculator { Language = LanguageType.English };

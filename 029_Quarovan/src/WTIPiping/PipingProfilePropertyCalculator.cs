@@ -187,6 +187,7 @@ namespace Quarovan.WTIPiping
         {
             // Only levels below the highest surface point are accepted as an aquitard bottom.
             var separatingLevel = SurfaceLine.Points.Max(p => p.Z);
+            BottomLevelAquitardAboveExitPoint = double.NaN;
 
             // The layers are walked in reverse. Layers with a top below the exit level are
             // skipped, plus one more layer, and then non-aquifers are skipped. The first aquifer
@@ -204,8 +205,8 @@ namespace Quarovan.WTIPiping
                 // as the aquitard bottom. Example: top 2.0 and height 1.5 give z = 0.5.
                 var z = layerBelowEvaluatedLayer.TopLevel
                         - SoilProfile.GetLayerHeight(layerBelowEvaluatedLayer);
-                // If no layer qualifies, or z is not below the separating level, the value from
-                // the constructor or an earlier run stays unchanged.
+                // If no layer qualifies, or z is not below the separating level, the value stays
+                // NaN.
                 if (z < separatingLevel)
                 {
                     BottomLevelAquitardAboveExitPoint = z;
