@@ -377,7 +377,7 @@ namespace Quarovan.MacroStability.Interface
             {
                 constructionStage.SoilStresses.Add(
                     new FixedSoilStress((Soil) keyDictionary[fixedSoilStress.Soil],
-                        StressValueType.UsePreconsolidationStress, fixedSoilStress.POP));
+                        StressValueType.POP, fixedSoilStress.POP));
             }
         }
 
