@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using NUnit.Framework;
 using Quarovan.Standard;
@@ -154,6 +158,25 @@ namespace Quarovan.Dam.Tests.StandardForms
         }
 
         /// <summary>
+        /// A button editor bound to a text property reports typed text as a change, so the edit
+        /// is written to the data.
+        /// </summary>
+        [Test]
+        public void ButtonEditorBoundToTextReportsTypedText()
+        {
+            using (var buttonEdit = new ButtonEdit())
+            {
+                var binding = new ButtonEditBinding(buttonEdit);
+                binding.Initialize(PropertyInfoSupport.GetPropertyInfo(typeof(Shown), nameof(Shown.Name)));
+                var reported = false;
+                binding.ValueChanged += (sender, e) => reported = true;
+                buttonEdit.Text = "DK010";
+
+                Assert.IsTrue(reported);
+            }
+        }
+
+        /// <summary>
         /// With only panel 1 shown, hiding it and then showing panel 2 shows panel 2 alone.
         /// </summary>
         [Test]
@@ -185,6 +208,61 @@ namespace Quarovan.Dam.Tests.StandardForms
             Assert.DoesNotThrow(() => report.CreateDocument(new Part()));
         }
 
+        /// <summary>
+        /// In delayed mode, with no invoke control set, a change notice queued while no edit is
+        /// pending is handled when the timer ticks.
+        /// </summary>
+        [Test]
+        public void DelayedChangeNoticeWithoutPendingEditIsHandledOnTheTimer()
+        {
+            var invokeControl = BindSupport.InvokeControl;
+            BindSupport.InvokeControl = null;
+            BindSupport.Delayed = true;
+            try
+            {
+                DataEventPublisher.Changed(new Shown { Name = "location" });
+                var end = DateTime.Now.AddSeconds(1.5);
+                Assert.DoesNotThrow(() =>
+                {
+                    while (DateTime.Now < end)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                });
+            }
+            finally
+            {
+                BindSupport.Delayed = false;
+                BindSupport.InvokeControl = invokeControl;
+            }
+        }
+
+        /// <summary>
+        /// Editing the values of selected cells of a color column that are all red, confirmed
+        /// without picking a color, leaves them red.
+        /// </summary>
+        [Test]
+        public void EditingRedColorCellsWithoutPickingAColorKeepsThemRed()
+        {
+            var rows = new List<Paint> { new Paint { Fill = Color.Red }, new Paint { Fill = Color.Red } };
+            using (var grid = new GridControl())
+            {
+                var view = new GridView(grid);
+                var column = view.Columns.AddVisible(nameof(Paint.Fill));
+                column.ColumnEdit = new RepositoryItemColorEdit();
+                column.Tag = PropertyInfoSupport.GetPropertyInfo(typeof(Paint), nameof(Paint.Fill));
+                grid.DataSource = rows;
+                view.SelectAll();
+                var editObject = new EditObject();
+                editObject.SetGridView(view);
+                editObject.Initialize();
+                editObject.AssignValue();
+
+                Assert.AreEqual(new[] { Color.Red, Color.Red }, rows.Select(r => r.Fill));
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -193,6 +271,11 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Owner
         {
             public Shown Inner { get; set; }
+        }
+
+        public class Paint
+        {
+            public Color Fill { get; set; }
         }
 
         public class Part
