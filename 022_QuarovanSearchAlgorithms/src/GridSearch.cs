@@ -145,7 +145,7 @@ namespace Quarovan.SearchAlgorithms
                 // Only ranged, movable dimensions with more than two values count. With two values
                 // every point lies on an edge, and the grid would move forever.
                 if (searchArea.Dimensions[i].Move && searchArea.Dimensions[i].NumberOfValues > 2 &&
-                    searchArea.Dimensions[i].SearchValuesType == SearchValuesType.Ranged)
+                    searchArea.Dimensions[i].SearchValuesType == SearchValuesType.Interval)
                 {
                     if (searchArea.Dimensions[i].MinValue.AlmostEquals(sample[i], Tolerance) ||
                         searchArea.Dimensions[i].MaxValue.AlmostEquals(sample[i], Tolerance))
@@ -169,7 +169,7 @@ namespace Quarovan.SearchAlgorithms
             {
                 var dimension = searchArea.Dimensions[i];
                 if (dimension.Move && dimension.NumberOfValues > 2 &&
-                    dimension.SearchValuesType == SearchValuesType.Ranged)
+                    dimension.SearchValuesType == SearchValuesType.Interval)
                 {
                     var interval = dimension.Interval;
                     if (dimension.MinValue.AlmostEquals(sample[i], Tolerance))
@@ -199,7 +199,7 @@ namespace Quarovan.SearchAlgorithms
                 var dimension = searchArea.Dimensions[i];
                 if (refinements < dimension.NumberOfRefinements)
                 {
-                    if (dimension.SearchValuesType == SearchValuesType.Ranged)
+                    if (dimension.SearchValuesType == SearchValuesType.Interval)
                     {
                         // The new range is one interval wide, centred on the best point, with
                         // three values. Example: best 5 and interval 2 give 4, 5, 6.
@@ -252,7 +252,7 @@ namespace Quarovan.SearchAlgorithms
                 {
                     // Dimensions that have used up their refinements are pinned to the best value,
                     // so later passes stop varying them.
-                    if (dimension.SearchValuesType == SearchValuesType.Ranged)
+                    if (dimension.SearchValuesType == SearchValuesType.Interval)
                     {
                         dimension.MinValue = input[i];
                         dimension.MaxValue = input[i];
