@@ -7,7 +7,7 @@ namespace Quarovan.SearchAlgorithms
     /// Message is used as a composite format string with args. Braces in it that do not match args
     /// throw FormatException.
     /// </summary>
-    public class SearchAlgorithmMatrixException : Exception
+    public partial class SearchAlgorithmMatrixException : Exception
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SearchAlgorithmMatrixException"/> class.

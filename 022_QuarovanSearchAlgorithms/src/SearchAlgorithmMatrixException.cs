@@ -5,7 +5,7 @@ namespace Quarovan.SearchAlgorithms
     /// <summary>
     /// Exception type for matrix operations in the search algorithms.
     /// </summary>
-    public class SearchAlgorithmMatrixException : Exception
+    public partial class SearchAlgorithmMatrixException : Exception
     {
         public SearchAlgorithmMatrixException(string message)
             : base(message)
