@@ -293,12 +293,15 @@ namespace Quarovan.Dam.Data
             {
                 if (upliftLocationAndResult.UpliftFactor != null && upliftLocationAndResult.UpliftFactor.Value < upliftCriterion)
                 {
+                    // The design is made at the given point: the piping input and the extra
+                    // shoulder height read UpliftLocationAndResult.
+                    UpliftLocationAndResult = upliftLocationAndResult;
                     var pipingCalculation = CalculatePipingFactorAtLevel(location, waterLevel, point.Z);
                     if (pipingCalculation < requiredSafetyFactor)
                     {
-                        // The height and length come from the exit point found by the search, not
-                        // from the given point. For example, an exit Z of 1.2 against an outside
-                        // surface Z of 0.5 gives 0.7 before the extra uplift height is added.
+                        // The height and length come from the given point. For example, a point Z
+                        // of 1.2 against an outside surface Z of 0.5 gives 0.7 before the extra
+                        // uplift height is added.
                         double shoulderHeight = UpliftLocationAndResult.Z - surfaceLine.CharacteristicPoints.GetGeometryPoint(CharacteristicPointType.SurfaceLevelOutside).Z;
 
                         design.ShoulderHeightFromToe = shoulderHeight + CalculateExtraShoulderHeight();
@@ -318,13 +321,13 @@ namespace Quarovan.Dam.Data
             {
                 return null;
             }
-            // Only the factor, X and Z are copied. LayerWhereUpliftOccuresId is left unset on the
-            // result.
+            // Only the factor, X, Z and the layer are copied.
             var result = new UpliftLocationAndResult
                              {
                                  UpliftFactor = upliftResult.UpliftFactor,
                                  X = upliftResult.X,
-                                 Z = upliftResult.Z
+                                 Z = upliftResult.Z,
+                                 LayerWhereUpliftOccuresId = upliftResult.LayerWhereUpliftOccuresId
                              };
             return result;
         }

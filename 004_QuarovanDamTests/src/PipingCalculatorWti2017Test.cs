@@ -85,6 +85,29 @@ namespace Quarovan.Dam.Tests
         }
 
         [Test]
+        public void DesignAtAPointBeyondTheExitPointIsMadeAtThatPoint()
+        {
+            using (var surfaceLine = FactoryForSurfaceLineTests.CreateSurfaceLineTutorial1(false))
+            using (var dike = new Dike())
+            using (var location = new Location())
+            {
+                var soilProfile = FactoryForSoilProfileTests.CreatePipingSellmeijerProfileWithOneSandlayer();
+                soilProfile.Layers[0].Soil.AbovePhreaticLevel = 11;
+                soilProfile.Layers[0].Soil.BelowPhreaticLevel = 12;
+                var modelParameter = new ModelParametersForPLLines {DampingFactorPL4 = 0};
+                var pipingCalculator = new PipingCalculatorWti2017(modelParameter, 10, dike.GaugePLLines, dike.Gauges, 1.0);
+                location.HeadPl3 = 1;
+                location.PolderLevel = -1;
+
+                // The exit point is the inner dike toe at X 50.5; the design is asked at X 55.
+                var design = pipingCalculator.CalculateDesignAtPoint(location, surfaceLine, soilProfile, 1.0, new GeometryPoint(55, 0, 0));
+
+                Assert.IsNotNull(design);
+                Assert.AreEqual(55 - 50.5, design.PipingLengthFromToe, 1e-6);
+            }
+        }
+
+        [Test]
         [Ignore("Following test is derived PipingCalculatorSellmeijerTest and should be revised for PipingCalculatorWti2017")]
         public void CanCalculatePipingDesignUsingWti2017()
         {
