@@ -54,6 +54,17 @@ namespace Quarovan.Dam.Tests.Geotechnics
         }
 
         /// <summary>
+        /// A clone of a hydrostatic layer is hydrostatic too.
+        /// </summary>
+        [Test]
+        public void CloneKeepsWaterpressureInterpolationModel()
+        {
+            var layer = new SoilLayer1D(clay, 0) { WaterpressureInterpolationModel = WaterpressureInterpolationModel.Hydrostatic };
+            var clone = (SoilLayer1D) layer.Clone();
+            Assert.AreEqual(WaterpressureInterpolationModel.Hydrostatic, clone.WaterpressureInterpolationModel);
+        }
+
+        /// <summary>
         /// The 1D profile under a flat surface line at 2 (x 0 to 40), as a 2D profile: the strip
         /// from 0 to 2 is filled with the dike material (peat), so at x = 20 the layers from the
         /// top are peat (2), clay (0) and sand (-5), bottom -20. At the ends too the 1D profile is

@@ -292,6 +292,7 @@ namespace Quarovan.Geotechnics.Soils
             TopLevel = layer.TopLevel;
             Soil = layer.Soil;
             IsAquifer = layer.IsAquifer;
+            WaterpressureInterpolationModel = layer.WaterpressureInterpolationModel;
         }
 
         /// <summary>

@@ -180,6 +180,7 @@ namespace Quarovan.Geo.Common.Geometry
             TopLevel = layer.TopLevel;
             Soil = layer.Soil;
             IsAquifer = layer.IsAquifer;
+            WaterpressureInterpolationModel = layer.WaterpressureInterpolationModel;
             NewInStage = layer.NewInStage;
         }
 
