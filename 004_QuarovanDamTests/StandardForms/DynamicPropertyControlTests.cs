@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
@@ -15,6 +16,8 @@ using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Forms.DExpress.ComponentWrappers;
 using Quarovan.Standard.Reflection;
+using Quarovan.Standard.Units;
+using Quarovan.Dam.Tests.Standard;
 
 namespace Quarovan.Dam.Tests.StandardForms
 {
@@ -263,6 +266,39 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// A length typed as text into an editor bound to a float property is stored in meters:
+        /// 150 typed with centimeters as the user's unit stores 1.5.
+        /// </summary>
+        [Test]
+        public void LengthTypedAsTextIsStoredInMeters()
+        {
+            UnitsTest.WithUserUnit(UnitType.Length, GeometryLengthUnit.cm, () =>
+            {
+                var measure = new Measure();
+                using (var parent = new UserControl())
+                using (var textEdit = new TextEdit())
+                {
+                    parent.Controls.Add(textEdit);
+                    var bypass = BindSupport.BypassTimerForUnitTest;
+                    BindSupport.BypassTimerForUnitTest = true;
+                    try
+                    {
+                        BindSupport.Bind(parent, textEdit, typeof(Measure), nameof(Measure.Depth));
+                        BindSupport.Assign(parent, measure);
+                        textEdit.Text = "150";
+                    }
+                    finally
+                    {
+                        BindSupport.BypassTimerForUnitTest = bypass;
+                        BindSupport.Unbind(textEdit);
+                    }
+                }
+
+                Assert.AreEqual(1.5f, measure.Depth, 1e-6f);
+            });
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -276,6 +312,12 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Paint
         {
             public Color Fill { get; set; }
+        }
+
+        public class Measure
+        {
+            [Unit(UnitType.Length)]
+            public float Depth { get; set; }
         }
 
         public class Part

@@ -1163,9 +1163,8 @@ namespace Quarovan.Standard.Forms.DExpress
                     return value;
                 }
 
-                // Text is parsed as a double and not converted with the property's unit, unlike
-                // numbers from the control.
-                tmp = parseToDouble.Value;
+                // Typed text is in the property's display unit, as numbers from the control are.
+                tmp = UnitsManager.GetBaseValue(propertyInfo.GetUnit(source), parseToDouble.Value);
             }
             else
             {
