@@ -299,6 +299,19 @@ namespace Quarovan.Dam.Tests.StandardForms
             });
         }
 
+        /// <summary>
+        /// A numeric cell of a property without a format shows three decimals, as its default
+        /// format says.
+        /// </summary>
+        [Test]
+        public void NumberWithoutFormatIsShownWithThreeDecimals()
+        {
+            var item = new GeoRepositoryTextEdit();
+            item.SetPropertyValues(typeof(Measure), nameof(Measure.Level));
+
+            Assert.AreEqual(1.5.ToString("F3"), item.GetDisplayText(1.5));
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -316,6 +329,7 @@ namespace Quarovan.Dam.Tests.StandardForms
 
         public class Measure
         {
+            public double Level { get; set; }
             [Unit(UnitType.Length)]
             public float Depth { get; set; }
         }

@@ -41,7 +41,7 @@ namespace Quarovan.Standard.Forms.DExpress {
 
         private bool manualValidation;
 
-        private int noOfDecimalPlaces;
+        private int noOfDecimalPlaces = 3;
 
         private bool scientific;
 
