@@ -312,6 +312,44 @@ namespace Quarovan.Dam.Tests.StandardForms
             Assert.AreEqual(1.5.ToString("F3"), item.GetDisplayText(1.5));
         }
 
+        /// <summary>
+        /// An editor unbound while its typed text waits for the timer leaves nothing behind: the
+        /// timer's tick that follows passes.
+        /// </summary>
+        [Test]
+        public void UnbindingAnEditorWithAQueuedEditLeavesNothingForTheTimer()
+        {
+            var invokeControl = BindSupport.InvokeControl;
+            using (var parent = new UserControl())
+            using (var buttonEdit = new ButtonEdit())
+            {
+                parent.Controls.Add(buttonEdit);
+                Assert.AreNotEqual(IntPtr.Zero, parent.Handle);
+                BindSupport.InvokeControl = parent;
+                try
+                {
+                    BindSupport.Bind(parent, buttonEdit, typeof(Shown), nameof(Shown.Name));
+                    BindSupport.Assign(parent, new Shown { Name = "DK010" });
+                    buttonEdit.Text = "DK020";
+                    BindSupport.Unbind(buttonEdit);
+
+                    var end = DateTime.Now.AddSeconds(1.5);
+                    Assert.DoesNotThrow(() =>
+                    {
+                        while (DateTime.Now < end)
+                        {
+                            System.Windows.Forms.Application.DoEvents();
+                            Thread.Sleep(10);
+                        }
+                    });
+                }
+                finally
+                {
+                    BindSupport.InvokeControl = invokeControl;
+                }
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }

@@ -523,6 +523,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 mappings.Remove(control);
                 units.Remove(control);
                 dataUnits.Remove(control);
+                dirtyControls.Remove(binding);
                 binding.Dispose();
             }
             else
