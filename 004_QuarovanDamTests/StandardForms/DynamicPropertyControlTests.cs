@@ -350,6 +350,20 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// The selection of a list whose list box is not bound can be passed on to another
+        /// control.
+        /// </summary>
+        [Test]
+        public void SelectionOfAListWithoutBoundListBoxIsBound()
+        {
+            using (var list = new ListViewControl())
+            using (var target = new UserControl())
+            {
+                Assert.DoesNotThrow(() => BindSupport.BindSelection(list, target));
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }

@@ -91,7 +91,7 @@ namespace Quarovan.Standard.Forms.DExpress
             // binding is used only when there are none.
             if (collection.Any())
             {
-                return collection.Select(BindSupport.FindBindingForControl);
+                return collection.Select(BindSupport.FindBindingForControl).Where(b => b != null);
             }
 
             // The result may be null if neither lookup finds a binding.

@@ -1426,9 +1426,9 @@ namespace Quarovan.Standard.Forms.DExpress
                 var childComponents = GetBindableChildComponents(sourceComponent);
                 if (childComponents.Any())
                 {
-                    // A component with bindable children yields one lookup per child, which is
-                    // null for any child that is not bound yet.
-                    return childComponents.Select(FindBindingForControl);
+                    // A component with bindable children yields the bindings of its bound
+                    // children; a child that is not bound yet is skipped.
+                    return childComponents.Select(FindBindingForControl).Where(b => b != null);
                 }
 
                 // Falls back to the registered binding, which may not be bound, when no bound
