@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using NUnit.Framework;
 using Quarovan.Probabilistic.Calculation;
 using Quarovan.Probabilistic.Calculation.RunModels;
@@ -175,6 +178,53 @@ namespace Quarovan.Dam.Tests.ProbabilisticCalculation
             var modelData = new RunModelData { Runs = 3 };
 
             CollectionAssert.AreEqual(new[] { "Run1", "Run2", "Run3" }, modelData.GetDomain("SelectedRunString"));
+        }
+
+        [Test]
+        public void PythonModelWithManyInputsAndOutputsGivesAllItsResponses()
+        {
+            string python = (Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(Path.PathSeparator)
+                .Select(directory => Path.Combine(directory, "python3")).FirstOrDefault(File.Exists);
+            if (python == null)
+            {
+                Assert.Ignore("python3 is not installed");
+            }
+
+            var runModel = new CompiledRunModel();
+            runModel.PythonModel.PythonFile = new FileInfo(python);
+            // The server binds to the address Python gives the host name, which Mono's lookup may
+            // not list, so the client is pointed at that address.
+            var lookup = new ProcessStartInfo(python, "-c \"import socket; print(socket.gethostbyname(socket.gethostname()))\"")
+                { RedirectStandardOutput = true, UseShellExecute = false };
+            using (Process process = Process.Start(lookup))
+            {
+                typeof(PythonModel).GetField("preferredIpAddress", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(runModel.PythonModel, IPAddress.Parse(process.StandardOutput.ReadLine()));
+            }
+
+            runModel.Language = CompileLanguageType.Python;
+            var names = Enumerable.Range(0, 100).Select(i => "z" + i).ToArray();
+            foreach (string name in names)
+            {
+                runModel.InputParameters.Add(new CompiledRunModelParameter { Name = "r" + name });
+                runModel.OutputParameters.Add(new CompiledRunModelParameter { Name = name });
+            }
+
+            // The request and the reply each hold 100 values of 15 digits or more, far more than
+            // 1024 bytes.
+            runModel.SourceCode = string.Join(" = ", names) + " = rz99 / 4";
+            try
+            {
+                string location = null;
+                double[] x = Enumerable.Repeat(0.123456789012345, 100).ToArray();
+                double[] expected = Enumerable.Repeat(0.123456789012345 / 4, 100).ToArray();
+                CollectionAssert.AreEqual(expected, runModel.GetResponse(x, ref location));
+                CollectionAssert.AreEqual(expected, runModel.GetResponse(x, ref location));
+            }
+            finally
+            {
+                runModel.StopServer();
+            }
         }
     }
 }

@@ -461,10 +461,11 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             commands.Add("print('Started')");
             commands.Add("conn, addr = s.accept()");
             commands.Add("print('Connected with ' + addr[0] + ':' + str(addr[1]))");
+            commands.Add("requests = conn.makefile()");
             commands.Add(Indent(0, "while True:"));
-            // Each recv is taken as one whole command, so the client must send one message and
-            // wait for its reply before sending the next.
-            commands.Add(Indent(1, "data = conn.recv(1024).decode()"));
+            // Each line is one whole command, so the client must send one message and wait for
+            // its reply before sending the next.
+            commands.Add(Indent(1, "data = requests.readline().strip()"));
             commands.Add(Indent(1, "reply = ''"));
 
             commands.Add(Indent(1, "if data == 'exit':"));
@@ -493,9 +494,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             commands.Add(Indent(2, "reply = cc.get_response(" + argString + ")"));
 
             // A send failure is printed and the loop keeps running. For commands that no branch
-            // matches, the empty reply is still sent.
+            // matches, the empty reply is still sent. Each reply ends with a newline.
             commands.Add(Indent(1, "try:"));
-            commands.Add(Indent(2, "conn.send(str(reply).encode())"));
+            commands.Add(Indent(2, "conn.sendall((str(reply) + '\\n').encode())"));
             commands.Add(Indent(1, "except Exception as e:"));
             commands.Add(Indent(2, "msg = str(e)"));
             commands.Add(Indent(2, "print('Error Code : ' + msg)"));
@@ -574,7 +575,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
             }
 
             // Encode the data string into a byte array.  
-            byte[] msg = Encoding.ASCII.GetBytes(message);
+            byte[] msg = Encoding.ASCII.GetBytes(message + "\n");
 
             // Send the data through the socket.  
             sender.Send(msg);
@@ -588,10 +589,16 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             // Receive the response from the remote device.  
             var bytes = new byte[1024];
-            // One Receive of at most 1024 bytes is taken as the whole reply, so a longer reply is
-            // cut off and the rest is left in the socket for the next call on it. Replies are
-            // decoded as ASCII, the same as the request.
-            int bytesRec = sender.Receive(bytes);
+            // The reply may arrive in parts, so it is read up to its closing newline (or until the
+            // server closes). Replies are decoded as ASCII, the same as the request.
+            var reply = new StringBuilder();
+            int bytesRec;
+            do
+            {
+                bytesRec = sender.Receive(bytes);
+                reply.Append(Encoding.ASCII.GetString(bytes, 0, bytesRec));
+            }
+            while (bytesRec > 0 && reply[reply.Length - 1] != '\n');
 
             // This lock is the same one GetFreeSocket holds when it changes socketStates, so each
             // state change is made under that lock.
@@ -603,7 +610,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 socketStates[sender] = false;
             }
 
-            return Encoding.ASCII.GetString(bytes, 0, bytesRec);
+            return reply.ToString().TrimEnd('\n');
         }
 
         private void StopClient(Socket sender)

@@ -555,10 +555,11 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add("conn, addr = s.accept()");
             result.Add("print('Connected with ' + addr[0] + ':' + str(addr[1]))");
+            result.Add("requests = conn.makefile()");
 
             result.Add(Indent(0, "while True:"));
-            // A request or reply longer than 1024 bytes is cut off, on both sides.
-            result.Add(Indent(1, "data = conn.recv(1024).decode()"));
+            // Each request and each reply is one line, so neither is cut off whatever its length.
+            result.Add(Indent(1, "data = requests.readline().strip()"));
             result.Add(Indent(1, "reply = ''"));
             result.Add(Indent(1, "if data == 'exit':"));
             result.Add(Indent(2, "break"));
@@ -584,9 +585,9 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
 
             result.Add(Indent(2, "reply = cc." + responseCommand + "(" + inputs + ")"));
             result.Add(Indent(1, "try:"));
-            // Every reply, including lists, is sent as its str() form, which the C# side parses by
-            // stripping brackets and quotes.
-            result.Add(Indent(2, "conn.send(str(reply).encode())"));
+            // Every reply, including lists, is sent as its str() form and a newline, which the C#
+            // side parses by stripping brackets and quotes.
+            result.Add(Indent(2, "conn.sendall((str(reply) + '\\n').encode())"));
             result.Add(Indent(1, "except Exception as e:"));
             result.Add(Indent(2, "msg = str(e)"));
             result.Add(Indent(2, "print('Error Code : ' + msg)"));
@@ -649,15 +650,22 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                 return string.Empty;
             }
 
-            var bytes = Encoding.ASCII.GetBytes(message);
+            var bytes = Encoding.ASCII.GetBytes(message + "\n");
             sender.Send(bytes);
 
             if (!message.Equals("exit"))
             {
                 var receiveBuffer = new byte[1024];
-                // A single Receive is assumed to hold the whole reply; longer replies arrive only
-                // in part.
-                var length = sender.Receive(receiveBuffer);
+                // The reply may arrive in parts, so it is read up to its closing newline (or until
+                // the server closes).
+                var reply = new StringBuilder();
+                int length;
+                do
+                {
+                    length = sender.Receive(receiveBuffer);
+                    reply.Append(Encoding.ASCII.GetString(receiveBuffer, 0, length));
+                }
+                while (length > 0 && reply[reply.Length - 1] != '\n');
 
                 lock (this)
                 {
@@ -665,7 +673,7 @@ namespace Quarovan.Probabilistic.Calculation.RunModels
                     socketStates[sender] = false;
                 }
 
-                return Encoding.ASCII.GetString(receiveBuffer, 0, length);
+                return reply.ToString().TrimEnd('\n');
             }
 
             return "";
