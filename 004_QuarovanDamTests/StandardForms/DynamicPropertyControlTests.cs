@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
@@ -15,6 +16,8 @@ using Quarovan.Standard.EventPublisher.Enum;
 using Quarovan.Standard.Forms.DExpress;
 using Quarovan.Standard.Forms.DExpress.ComponentWrappers;
 using Quarovan.Standard.Reflection;
+using Quarovan.Standard.Units;
+using Quarovan.Dam.Tests.Standard;
 
 namespace Quarovan.Dam.Tests.StandardForms
 {
@@ -263,6 +266,104 @@ namespace Quarovan.Dam.Tests.StandardForms
             }
         }
 
+        /// <summary>
+        /// A length typed as text into an editor bound to a float property is stored in meters:
+        /// 150 typed with centimeters as the user's unit stores 1.5.
+        /// </summary>
+        [Test]
+        public void LengthTypedAsTextIsStoredInMeters()
+        {
+            UnitsTest.WithUserUnit(UnitType.Length, GeometryLengthUnit.cm, () =>
+            {
+                var measure = new Measure();
+                using (var parent = new UserControl())
+                using (var textEdit = new TextEdit())
+                {
+                    parent.Controls.Add(textEdit);
+                    var bypass = BindSupport.BypassTimerForUnitTest;
+                    BindSupport.BypassTimerForUnitTest = true;
+                    try
+                    {
+                        BindSupport.Bind(parent, textEdit, typeof(Measure), nameof(Measure.Depth));
+                        BindSupport.Assign(parent, measure);
+                        textEdit.Text = "150";
+                    }
+                    finally
+                    {
+                        BindSupport.BypassTimerForUnitTest = bypass;
+                        BindSupport.Unbind(textEdit);
+                    }
+                }
+
+                Assert.AreEqual(1.5f, measure.Depth, 1e-6f);
+            });
+        }
+
+        /// <summary>
+        /// A numeric cell of a property without a format shows three decimals, as its default
+        /// format says.
+        /// </summary>
+        [Test]
+        public void NumberWithoutFormatIsShownWithThreeDecimals()
+        {
+            var item = new GeoRepositoryTextEdit();
+            item.SetPropertyValues(typeof(Measure), nameof(Measure.Level));
+
+            Assert.AreEqual(1.5.ToString("F3"), item.GetDisplayText(1.5));
+        }
+
+        /// <summary>
+        /// An editor unbound while its typed text waits for the timer leaves nothing behind: the
+        /// timer's tick that follows passes.
+        /// </summary>
+        [Test]
+        public void UnbindingAnEditorWithAQueuedEditLeavesNothingForTheTimer()
+        {
+            var invokeControl = BindSupport.InvokeControl;
+            using (var parent = new UserControl())
+            using (var buttonEdit = new ButtonEdit())
+            {
+                parent.Controls.Add(buttonEdit);
+                Assert.AreNotEqual(IntPtr.Zero, parent.Handle);
+                BindSupport.InvokeControl = parent;
+                try
+                {
+                    BindSupport.Bind(parent, buttonEdit, typeof(Shown), nameof(Shown.Name));
+                    BindSupport.Assign(parent, new Shown { Name = "DK010" });
+                    buttonEdit.Text = "DK020";
+                    BindSupport.Unbind(buttonEdit);
+
+                    var end = DateTime.Now.AddSeconds(1.5);
+                    Assert.DoesNotThrow(() =>
+                    {
+                        while (DateTime.Now < end)
+                        {
+                            System.Windows.Forms.Application.DoEvents();
+                            Thread.Sleep(10);
+                        }
+                    });
+                }
+                finally
+                {
+                    BindSupport.InvokeControl = invokeControl;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The selection of a list whose list box is not bound can be passed on to another
+        /// control.
+        /// </summary>
+        [Test]
+        public void SelectionOfAListWithoutBoundListBoxIsBound()
+        {
+            using (var list = new ListViewControl())
+            using (var target = new UserControl())
+            {
+                Assert.DoesNotThrow(() => BindSupport.BindSelection(list, target));
+            }
+        }
+
         public class Shown
         {
             public string Name { get; set; }
@@ -276,6 +377,13 @@ namespace Quarovan.Dam.Tests.StandardForms
         public class Paint
         {
             public Color Fill { get; set; }
+        }
+
+        public class Measure
+        {
+            public double Level { get; set; }
+            [Unit(UnitType.Length)]
+            public float Depth { get; set; }
         }
 
         public class Part

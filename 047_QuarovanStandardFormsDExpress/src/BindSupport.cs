@@ -523,6 +523,7 @@ namespace Quarovan.Standard.Forms.DExpress
                 mappings.Remove(control);
                 units.Remove(control);
                 dataUnits.Remove(control);
+                dirtyControls.Remove(binding);
                 binding.Dispose();
             }
             else
@@ -1163,9 +1164,8 @@ namespace Quarovan.Standard.Forms.DExpress
                     return value;
                 }
 
-                // Text is parsed as a double and not converted with the property's unit, unlike
-                // numbers from the control.
-                tmp = parseToDouble.Value;
+                // Typed text is in the property's display unit, as numbers from the control are.
+                tmp = UnitsManager.GetBaseValue(propertyInfo.GetUnit(source), parseToDouble.Value);
             }
             else
             {
@@ -1426,9 +1426,9 @@ namespace Quarovan.Standard.Forms.DExpress
                 var childComponents = GetBindableChildComponents(sourceComponent);
                 if (childComponents.Any())
                 {
-                    // A component with bindable children yields one lookup per child, which is
-                    // null for any child that is not bound yet.
-                    return childComponents.Select(FindBindingForControl);
+                    // A component with bindable children yields the bindings of its bound
+                    // children; a child that is not bound yet is skipped.
+                    return childComponents.Select(FindBindingForControl).Where(b => b != null);
                 }
 
                 // Falls back to the registered binding, which may not be bound, when no bound
