@@ -224,15 +224,7 @@ namespace Quarovan.Dam.Tests.StandardForms
             try
             {
                 DataEventPublisher.Changed(new Shown { Name = "location" });
-                var end = DateTime.Now.AddSeconds(1.5);
-                Assert.DoesNotThrow(() =>
-                {
-                    while (DateTime.Now < end)
-                    {
-                        System.Windows.Forms.Application.DoEvents();
-                        Thread.Sleep(10);
-                    }
-                });
+                AssertTimerTicksWithoutException();
             }
             finally
             {
@@ -333,15 +325,7 @@ namespace Quarovan.Dam.Tests.StandardForms
                     buttonEdit.Text = "DK020";
                     BindSupport.Unbind(buttonEdit);
 
-                    var end = DateTime.Now.AddSeconds(1.5);
-                    Assert.DoesNotThrow(() =>
-                    {
-                        while (DateTime.Now < end)
-                        {
-                            System.Windows.Forms.Application.DoEvents();
-                            Thread.Sleep(10);
-                        }
-                    });
+                    AssertTimerTicksWithoutException();
                 }
                 finally
                 {
@@ -391,6 +375,22 @@ namespace Quarovan.Dam.Tests.StandardForms
             public float Ratio { get; set; }
             public Part Inner { get; set; }
             public List<Part> Items { get; set; }
+        }
+
+        /// <summary>
+        /// Pumps the message loop for 1.5 s, so BindSupport's timer ticks, and asserts that nothing throws.
+        /// </summary>
+        private static void AssertTimerTicksWithoutException()
+        {
+            var end = DateTime.Now.AddSeconds(1.5);
+            Assert.DoesNotThrow(() =>
+            {
+                while (DateTime.Now < end)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            });
         }
     }
 }
